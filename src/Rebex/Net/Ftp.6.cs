@@ -1,0 +1,1147 @@
+using System;
+using System.Collections;
+using System.IO;
+using Rebex;
+using Rebex.Net;
+using Rebex.IO;
+using Rebex.Utils;
+
+namespace Rebex.Net
+{
+	/// <summary>
+	/// Implements the FTP client.
+	/// </summary>
+	public partial class Ftp : NetworkSession, IFtp, IControlChannelTrigger, IDisposable
+	{
+		/// <summary>
+		/// Sends file using FTP commands.
+		/// </summary>
+		/// <param name="command">"STOR", "APPE" or "STOU" string which defines how data is stored on the remote site.</param>
+		/// <param name="remotePath">Path on remote host, can include file name.</param>
+		/// <param name="inputStream">Stream where data is taken from.</param>
+		/// <param name="remoteOffset">Remote offset from the beginning of the remote file.</param>
+		/// <param name="maxLength">Maximum number of bytes to upload.</param>
+		/// <param name="transferInfo">Transfer information structure.</param>
+		/// <returns>Server response of the transfer and number of bytes transferred.</returns>
+		internal FtpTransferResponse SendPayload(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, TransferInfo transferInfo)
+		{
+			if (transferInfo.IsStandalone)
+				CheckEnabled();
+
+			long totalBytes;
+
+			try
+			{
+				OpenCommandChannel();
+
+				// append path to the command unless it is 'STOU' command
+
+				if (command != "STOU")
+					command = command + " " + remotePath;
+
+				if (transferInfo.RaiseEvents)
+				{
+					// When the length cannot be read or percentages are off, maxLength is used. It
+					// may be negative, which leaves the total unknown.
+					if (inputStream.CanSeek && !szaru.DisableProgressPercentage)
+						totalBytes = inputStream.Length - inputStream.Position;
+					else
+						totalBytes = maxLength;
+				}
+				else
+				{
+					totalBytes = inputStream.Length - inputStream.Position;
+				}
+
+				// This caps the total at the requested limit. For example, 10000 bytes left in the
+				// stream with maxLength 4096 gives 4096.
+				if (maxLength >= 0)
+					totalBytes = Math.Min(totalBytes, maxLength);
+
+				transferInfo.TotalBytes = totalBytes;
+
+				if (transferInfo.RaiseEvents)
+				{
+					transferInfo.ProposedSize = totalBytes;
+					transferInfo.UserState = mualh;
+
+					// batch log
+
+					TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+				}
+
+				// The previous channel object is passed to the new one. In Block mode it survives
+				// between transfers, see finally.
+				jqafv = new FtpUploadChannel(transferInfo.IsStandalone, this, jqafv, command, remoteOffset, remotePath);
+				zasic = new DataChannelStream(jqafv);
+				zasic.ReceiveBufferSize = uebom;
+				zasic.SendBufferSize = agpib;
+
+				StartFtpCommandOpenedChannel(command, false, jqafv, transferInfo, remoteOffset, FtpTransferState.Uploading);
+			}
+			catch (Exception exception)
+			{
+				// Setup failure undoes the opened state only for standalone calls, which are the
+				// only ones checked by CheckEnabled above.
+				if (transferInfo.IsStandalone)
+					LeaveOpenedState();
+
+				CreateError(exception);
+				throw;
+			}
+
+			long totalPayload = 0;
+			bool success = false;
+
+			try
+			{
+				bool aborted = false;
+				long speed = 0;
+				long reportedBytes = 0;
+
+				if (voshe == FtpTransferMode.Zlib)
+				{
+					ZlibStream compressor = new ZlibStream(szaru.CompressionLevel);
+					byte[] buffer = new byte[49152];
+					int length = 0;
+					int timeBase = Environment.TickCount;
+					while (true)
+					{
+						switch (compressor.CodingState)
+						{
+							case ZlibStreamCodingState.ReadingProvider:
+								// Progress counts uncompressed bytes read from the input, not the
+								// bytes sent. It is reported only when new input was read since
+								// the last report.
+								if (totalPayload != reportedBytes)
+									UpdateTransferProgress(false, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+
+								int count = buffer.Length;
+								// A negative maxLength means no limit. The result fits in an int
+								// because it never exceeds the buffer size. For example, with
+								// maxLength 100000 and 98304 already read, only 1696 bytes are
+								// requested.
+								if (maxLength >= 0)
+									count = (int)Math.Min(maxLength - totalPayload, count);
+								// Once maxLength bytes have been taken, Read is skipped and the
+								// count stays 0, which ends the input.
+								if (count != 0)
+									count = inputStream.Read(buffer, 0, count);
+								totalPayload += count;
+								// A zero-length block with End tells the compressor that input is
+								// over, so it can emit its final data and reach Finished.
+								if (count == 0)
+									compressor.AddProviderData(buffer, 0, 0, ZlibStreamCodingOptions.End);
+								else
+									compressor.AddProviderData(buffer, 0, count, ZlibStreamCodingOptions.None);
+								continue;
+
+							// Compressed output collects in oqihk until fqajw bytes are ready.
+							// Only a full buffer or the Finished state falls through to the write
+							// below, so small chunks from the compressor are never sent one by
+							// one.
+							case ZlibStreamCodingState.WritingOutput:
+								length += compressor.GetOutputData(oqihk, length, fqajw - length);
+								if (length < fqajw)
+									continue;
+								break;
+
+							case ZlibStreamCodingState.Finished:
+								break;
+						}
+
+						// Only Finished can arrive here with nothing pending. If Finished still
+						// holds bytes, they are written and the next pass ends the loop.
+						if (length <= 0)
+							break;
+
+						zasic.Write(oqihk, 0, length);
+						length = 0;
+
+						TimeoutWrapper();
+
+						// The abort flag is read under kjqoa after every written buffer, so an
+						// abort takes effect at most one buffer late.
+						lock (kjqoa)
+						{
+							if (smrre)
+							{
+								aborted = true;
+								break;
+							}
+						}
+					}
+
+					// The final progress report is skipped after an abort, so listeners never see
+					// a completed transfer that was cut short.
+					if (!aborted)
+						UpdateTransferProgress(true, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+				}
+				else
+				{
+					int timeBase = Environment.TickCount;
+					while (true)
+					{
+						int count = fqajw;
+						if (maxLength >= 0)
+							count = (int)Math.Min(maxLength - totalPayload, count);
+						if (count != 0)
+							count = inputStream.Read(oqihk, 0, count);
+						if (count == 0)
+						{
+							// batch log
+							// to fill up statistics data
+
+							UpdateTransferProgress(true, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+							break;
+						}
+						zasic.Write(oqihk, 0, count);
+						totalPayload += count;
+
+						TimeoutWrapper();
+
+						// batch events
+
+						if (count > 0)
+							UpdateTransferProgress(false, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+
+						lock (kjqoa)
+						{
+							if (smrre)
+							{
+								aborted = true;
+								break;
+							}
+						}
+					}
+				}
+
+				// The exception carries the number of bytes already sent, so callers can tell how
+				// far the upload got.
+				if (aborted)
+					throw new FtpException("The operation was aborted.", null, FtpExceptionStatus.OperationAborted, totalPayload);
+
+				success = true;
+				return new FtpTransferResponse(jqafv.TransferResponse, totalPayload);
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				// Only Block mode keeps the channel for the next transfer. Every other mode drops
+				// it after each file.
+				if (voshe != FtpTransferMode.Block)
+					jqafv = null;
+
+				if (zasic != null)
+					zasic.Close();
+
+				// batch log
+				if (success && transferInfo.RaiseEvents)
+				{
+					// Batch counters and the FileTransferred event change only after success. A
+					// failed or aborted file leaves them as they were.
+					transferInfo.ProcessedCount += 1;
+					transferInfo.TotalCount += 1;
+					transferInfo.BytesProcessed += totalPayload;
+
+					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets a remote file using FTP commands.
+		/// </summary>
+		/// <param name="getCommand">FTP command that is passed to server.</param>
+		/// <param name="skipData">Passed on when the command is started on the opened data channel.</param>
+		/// <param name="outputStream">Output stream.</param>
+		/// <param name="remoteOffset">Specifies optional offset in data stream on remote side.</param>
+		/// <param name="remotePath">Path of remote file.</param>
+		/// <param name="transferInfo">Transfer information structure.</param>
+		/// <returns>Number of bytes transferred.</returns>
+		/// <exception cref="Rebex.Net.FtpException">Network error or invalid server response.</exception>
+		long ReceivePayload(string getCommand, bool skipData, Stream outputStream, long remoteOffset, string remotePath, TransferInfo transferInfo)
+		{
+			long totalPayload = 0;
+			bool success = false;
+
+			try
+			{
+				ListTransferStream listStream = outputStream as ListTransferStream;
+
+				try
+				{
+					long totalBytes = -1;
+
+					if (transferInfo.RaiseEvents)
+					{
+						// SIZE is asked only for binary data transfers with a known path, because
+						// a size reported in another type need not match the bytes received.
+						if (transferInfo.IsDataTransfer &&
+							remotePath != null && modup == FtpTransferType.Binary &&
+							IsAllowedSizeCommand(transferInfo) &&
+							!szaru.DisableProgressPercentage)
+						{
+							// SIZE depends on the transfer type, so the type is switched to modup
+							// first whenever xzwxj differs.
+							if (xzwxj != (int)modup)
+								SetTransferType(modup);
+
+							SendFtpCommand("SIZE " + remotePath);
+							FtpResponse response = GetFtpResponse(0);
+							// If the reply is not 2xx, no error is raised and the size stays -1,
+							// meaning unknown.
+							if (response.Group == 2)
+							{
+								totalBytes = HelperMethods.ParseInt64(response.Raw);
+								((TransferItem)transferInfo.Item).SetLength(totalBytes);
+							}
+						}
+					}
+					else
+					{
+						totalBytes = transferInfo.Item.Length;
+					}
+
+					// The resume offset is subtracted only from a known positive size, and the
+					// result is clamped at zero. For example, size 1000 with offset 300 gives 700,
+					// and offset 1200 gives 0.
+					if (totalBytes > 0)
+					{
+						totalBytes -= remoteOffset;
+						totalBytes = Math.Max(0, totalBytes);
+					}
+
+					transferInfo.TotalBytes = totalBytes;
+
+					if (transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+					{
+						transferInfo.ProposedSize = totalBytes;
+						transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+
+						// batch log
+
+						TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+					}
+
+					jqafv = new FtpDownloadChannel(transferInfo.IsStandalone, this, jqafv, getCommand, remoteOffset);
+					zasic = new DataChannelStream(jqafv);
+					zasic.ReceiveBufferSize = uebom;
+					zasic.SendBufferSize = agpib;
+
+					StartFtpCommandOpenedChannel(getCommand, skipData, jqafv, transferInfo, remoteOffset, FtpTransferState.Downloading);
+				}
+				catch (Exception exception)
+				{
+					if (transferInfo.IsStandalone)
+						LeaveOpenedState();
+
+					CreateError(exception);
+					throw;
+				}
+
+				try
+				{
+					// open transfer stream
+
+					Stream inputStream = zasic;
+					// In Zlib mode the data stream is wrapped so that inflated bytes reach the
+					// output and the byte count.
+					if (voshe == FtpTransferMode.Zlib)
+						inputStream = new ZlibInflateStream(inputStream, false);
+
+					bool aborted = false;
+					long speed = 0;
+					int timeBase = Environment.TickCount;
+					long reportedBytes = 0;
+					while (true)
+					{
+						int bytes = inputStream.Read(oqihk, 0, orldr);
+						if (bytes == 0)
+						{
+							// batch log
+							// to fill up statistics data
+
+							UpdateTransferProgress(true, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+							break;
+						}
+						outputStream.Write(oqihk, 0, bytes);
+						totalPayload += bytes;
+
+						TimeoutWrapper();
+
+						// batch events
+
+						UpdateTransferProgress(false, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
+
+						// A listing consumer can stop early. This is not an abort: the method
+						// still succeeds and returns the bytes read so far.
+						if (listStream != null && listStream.StopRequested)
+							break;
+
+						lock (kjqoa)
+						{
+							if (smrre)
+							{
+								aborted = true;
+								break;
+							}
+						}
+					}
+
+					if (aborted)
+						throw new FtpException("The operation was aborted.", null, FtpExceptionStatus.OperationAborted, totalPayload);
+
+					success = true;
+
+					return totalPayload;
+				}
+				finally
+				{
+					// As in SendPayload, only Block mode keeps the channel. The data stream is
+					// closed on every path.
+					if (voshe != FtpTransferMode.Block)
+						jqafv = null;
+
+					if (zasic != null)
+						zasic.Close();
+				}
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				// Counters and the FileTransferred event are only for successful data transfers.
+				// Listings do not count as files.
+				if (success && transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+				{
+					transferInfo.ProcessedCount += 1;
+					transferInfo.TotalCount += 1;
+					transferInfo.BytesProcessed += totalPayload;
+					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sends a command to the server and waits for answer.
+		/// </summary>
+		/// <param name="command">FTP command to be sent.</param>
+		/// <returns>FTP server response.</returns>
+		/// <exception cref="FtpException">Network error or invalid server response.</exception>
+		FtpResponse SendCommand(string command)
+		{
+			return SendCommand(command, false);
+		}
+
+		/// <summary>
+		/// Sends a command to the server and waits for answer.
+		/// </summary>
+		/// <param name="command">FTP command to be sent.</param>
+		/// <param name="isDelete">Indicated whether it is delete command or not.</param>
+		/// <returns>FTP server response.</returns>
+		/// <exception cref="FtpException">Network error or invalid server response.</exception>
+		FtpResponse SendCommand(string command, bool isDelete)
+		{
+			return SendCommand(command, TransferInfo.FromHighLevelDeleteCommand(isDelete));
+		}
+
+		/// <summary>
+		/// Sends a command to the server and waits for answer.
+		/// </summary>
+		/// <param name="command">FTP command to be sent.</param>
+		/// <param name="transferInfo">Transfer information structure.</param>
+		/// <returns>FTP server response.</returns>
+		/// <exception cref="FtpException">Network error or invalid server response.</exception>
+		FtpResponse SendCommand(string command, TransferInfo transferInfo)
+		{
+			if (transferInfo.IsStandalone)
+				CheckEnabled();
+
+			bool success = false;
+			try
+			{
+				OpenCommandChannel();
+
+				// batch log
+
+				if (transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				{
+					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+
+					// The two prefixes are checked separately. A command matching neither still
+					// gets DeleteCompleted on success.
+					if (command.StartsWith("DELE", StringComparison.Ordinal))
+					{
+						ProcessingItem(DeleteProgressState.FileDeleting, transferInfo);
+					}
+					if (command.StartsWith("RMD", StringComparison.Ordinal))
+					{
+						ProcessingItem(DeleteProgressState.DirectoryProcessing, transferInfo);
+					}
+				}
+
+				// start: ftp command
+
+				SendFtpCommand(command);
+				// A reply outside the 2xx group is expected to surface as an exception, so success
+				// is set only after an accepted reply.
+				FtpResponse result = GetFtpResponse(2);
+
+				success = true;
+				return result;
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				if (transferInfo.IsStandalone)
+					LeaveOpenedState();
+
+				// batch log
+
+				if (success && transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				{
+					transferInfo.ProcessedCount += 1;
+					transferInfo.TotalCount += 1;
+					if (command.StartsWith("DELE", StringComparison.Ordinal))
+					{
+						ProcessingItem(DeleteProgressState.FileDeleted, transferInfo);
+					}
+					if (command.StartsWith("RMD", StringComparison.Ordinal))
+					{
+						ProcessingItem(DeleteProgressState.DirectoryDeleted, transferInfo);
+					}
+					ProcessingItem(DeleteProgressState.DeleteCompleted, transferInfo);
+				}
+			}
+		}
+
+		static FtpException TransformException(string description, Exception exception)
+		{
+			return new FtpException(description, exception, FtpExceptionStatus.OperationFailure);
+		}
+
+		/// <summary>
+		/// Discards control TLS channel and returns to unprotected FTP channel.
+		/// </summary>
+		/// <remarks>
+		/// <note type="caution">
+		/// This method can be dangerous to some FTP servers (i.e. may have no response). Use it 
+		/// only if you are sure that both server and client supports such scenario.
+		/// </note>
+		/// </remarks>
+		[AsyncMethod]
+		public void ClearCommandChannel()
+		{
+			ClearCommandChannelImpl();
+		}
+
+		/// <summary>
+		/// Discards the TLS control channel and sends CCC command to the server
+		/// </summary>
+		void ClearCommandChannelImpl()
+		{
+			TlsSocket tlsSocket = null;
+			var options = TlsOptions.None;
+			CheckEnabled();
+			try
+			{
+				OpenCommandChannel();
+
+				tlsSocket = iqzxq.TlsSocket;
+
+				if (tlsSocket == null)
+					throw new InvalidOperationException("TLS/SSL is not currently in use.");
+
+				// The control session is stored before the TLS layer is torn down, and only when
+				// reuse is enabled.
+				if (szaru.ReuseControlConnectionSession)
+					qmgzs = iqzxq.TlsSocket.Session;
+
+				// The original options are saved so that finally can restore them if CCC or the
+				// teardown fails. After success tlsSocket is null and nothing is restored.
+				options = tlsSocket.Parameters.Options;
+
+				// Data channel protection is turned off before CCC is sent.
+				ProtectDataChannel(false);
+
+				ProtectDataChannelSetupChanged(dryin);
+
+				// StayConnected keeps the underlying connection open when the TLS layer is
+				// discarded after CCC, so the command channel goes on in plain form.
+				tlsSocket.Parameters.Options |= TlsOptions.StayConnected;
+
+				if (!szaru.ForceActiveCcc)
+					tlsSocket.Parameters.Options |= TlsOptions.SilentUnprotect;
+
+				SendFtpCommand("CCC");
+				GetFtpResponse(2);
+
+				iqzxq.DisconnectTlsChannel();
+				tlsSocket = null;
+				// The TLS layer is cleared and noiuv is reset, but only after the server has
+				// accepted CCC with a 2xx reply.
+				noiuv = false;
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				if (tlsSocket != null)
+					tlsSocket.Parameters.Options = options;
+
+				LeaveOpenedState();
+			}
+		}
+
+		/// <summary>
+		/// Renames file or directory.
+		/// </summary>
+		/// <param name="fromPath">Current file or directory path.</param>
+		/// <param name="toPath">New file or directory path.</param>
+		/// <exception cref="FtpException">An I/O and network error.</exception>
+		[AsyncMethod]
+		public void Rename(string fromPath, string toPath)
+		{
+			if (fromPath == null)
+			{
+				throw new ArgumentNullException("fromPath", "Path cannot be null.");
+			}
+
+			// Each path is checked for null, then for characters in unkpk, then for being empty. A
+			// null path therefore always gives ArgumentNullException.
+			if (fromPath.IndexOfAny(unkpk) >= 0)
+			{
+				throw new ArgumentException("Illegal characters in path.", "fromPath");
+			}
+
+			if (fromPath.Length == 0)
+			{
+				throw new ArgumentException("Path cannot be empty.", "fromPath");
+			}
+
+			if (toPath == null)
+			{
+				throw new ArgumentNullException("toPath", "Path cannot be null.");
+			}
+
+			if (toPath.IndexOfAny(unkpk) >= 0)
+			{
+				throw new ArgumentException("Illegal characters in path.", "toPath");
+			}
+
+			if (toPath.Length == 0)
+			{
+				throw new ArgumentException("Path cannot be empty.", "toPath");
+			}
+
+			RenameImpl(fromPath, toPath);
+		}
+
+		/// <summary>
+		/// Renames file or directory.
+		/// </summary>
+		void RenameImpl(string fromPath, string toPath)
+		{
+			CheckEnabled();
+			try
+			{
+				OpenCommandChannel();
+				// RNFR must get an intermediate 3xx reply before RNTO is sent, and RNTO must be
+				// accepted with 2xx. The pair is sent back to back on one channel.
+				SendFtpCommand("RNFR " + fromPath);
+				GetFtpResponse(3);
+				SendFtpCommand("RNTO " + toPath);
+				GetFtpResponse(2);
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				LeaveOpenedState();
+			}
+		}
+
+
+		/// <summary>
+		/// Gets list of files using specified arguments and listing type.
+		/// </summary>
+		/// <param name="arguments">Arguments to the list command.</param>
+		/// <param name="listingType">Used listing type.</param>
+		/// <returns>List of the files as a string array.</returns>
+		/// <exception cref="FtpException">More than one exception can happen:
+		/// <list type="bullet">
+		/// <item><term>File or directory unavailable error.</term></item>
+		/// <item><term>Transient processing problem, such as the requested directory is busy.</term></item>
+		/// <item><term>No transfer channel could be opened.</term></item>
+		/// </list>
+		/// </exception>
+		[AsyncMethod]
+		public string[] GetRawList(string arguments, FtpListingType listingType)
+		{
+			return GetRawListImpl(arguments, listingType);
+		}
+
+		/// <summary>
+		/// Gets a list of files using specified arguments and listing type.
+		/// </summary>
+		/// <param name="arguments">Arguments to the list command.</param>
+		/// <param name="listingType">Used listing type.</param>
+		/// <returns>List of the files as a string array.</returns>
+		string[] GetRawListImpl(string arguments, FtpListingType listingType)
+		{
+			CheckEnabled();
+
+			ArrayList list = new ArrayList();
+			ListTransferStream transferHandler;
+			string command;
+
+			try
+			{
+				OpenCommandChannel();
+
+				switch (listingType)
+				{
+					case FtpListingType.List:
+						command = "LIST";
+						// The -la flag is added right after LIST, before any caller arguments.
+						if (szaru.ForceListHiddenFiles)
+							command += " -la";
+						break;
+
+					case FtpListingType.MachineProcessingList:
+						// For MLSD the arguments pass through FixWildcardsInMlsdFsh before they
+						// are appended.
+						arguments = FixWildcardsInMlsdFsh(arguments);
+						command = "MLSD";
+						break;
+
+					case FtpListingType.NameList:
+						command = "NLST";
+						break;
+
+					default:
+						throw new ArgumentException("Unknown listing type.", "listingType");
+				}
+
+				if (arguments != null && arguments.Length > 0)
+				{
+					command += " " + arguments;
+				}
+				transferHandler = new ListTransferStream(this, listingType, list);
+			}
+			catch (Exception exception)
+			{
+				// Setup failure leaves the opened state here in every case, since this method
+				// always ran CheckEnabled.
+				LeaveOpenedState();
+				CreateError(exception);
+				throw;
+			}
+
+			// A null remotePath keeps ReceivePayload from sending SIZE for a listing.
+			ReceivePayload(command, true, transferHandler, 0, null, CreateDefaultTransferInfo(null));
+
+			return (string[])list.ToArray(typeof(string));
+		}
+
+		/// <summary>
+		/// Gets list of files in the specified directory.
+		/// </summary>
+		/// <param name="arguments">Specifies a name of the directory to list. 
+		/// When parameter is null, the current directory is assumed.</param>
+		/// <returns>
+		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
+		/// </returns>
+		[AsyncMethod]
+		public FtpItemCollection GetList(string arguments)
+		{
+			return GetList(arguments, CreateDefaultTransferInfo(null));
+		}
+
+		/// <summary>
+		/// Gets list of files in the current directory.
+		/// </summary>
+		/// <returns>
+		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
+		/// </returns>
+		/// <exception cref="FtpException">More than one exception can happen:
+		/// <list type="bullet">
+		/// <item><term>File or directory is not valid.</term></item>
+		/// <item><term>Transient processing problem, such as the requested directory is busy.</term></item>
+		/// <item><term>No transfer channel could be opened.</term></item>
+		/// </list>
+		/// </exception>
+		[AsyncMethod]
+		public FtpItemCollection GetList()
+		{
+			return GetList((string)null);
+		}
+
+		/// <summary>
+		/// Gets list of files in the specified directory.
+		/// </summary>
+		/// <param name="arguments">Specifies a name of the directory to list. 
+		/// When parameter is null, the current directory is assumed.</param>
+		/// <param name="transferInfo">Transfer information structure.</param>
+		/// <returns>
+		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
+		/// </returns>
+		internal FtpItemCollection GetList(string arguments, TransferInfo transferInfo)
+		{
+			if (transferInfo.IsStandalone)
+				CheckEnabled();
+
+			var list = new FtpItemCollection();
+
+			string command;
+			FtpListingType listingType;
+			ParsingTransferStream handler;
+
+			try
+			{
+				OpenCommandChannel();
+
+				bool canMlsd = dcpld != FtpListingTypeSupported.NotSupported;
+				// MLSD is used only when dcpld does not rule it out and MachineProcessingList is
+				// set in both lwjzz and fsfie. Otherwise LIST is used.
+				if (canMlsd && (lwjzz & fsfie & FtpExtensions.MachineProcessingList) != 0)
+				{
+					command = "MLSD";
+					arguments = FixWildcardsInMlsdFsh(arguments);
+					listingType = FtpListingType.MachineProcessingList;
+				}
+				else
+				{
+					command = "LIST";
+					if (szaru.ForceListHiddenFiles)
+						command += " -la";
+					listingType = FtpListingType.List;
+				}
+
+				if (arguments != null && arguments.Length > 0)
+				{
+					command += " " + arguments;
+				}
+
+				handler = new ParsingTransferStream(list, listingType, this, transferInfo);
+			}
+			catch (Exception exception)
+			{
+				if (transferInfo.IsStandalone)
+					LeaveOpenedState();
+
+				CreateError(exception);
+				throw;
+			}
+
+			bool success = false;
+			try
+			{
+				if (transferInfo.RaiseEvents)
+				{
+					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+
+					TraversingEvent(TraversingState.HierarchyRetrieving, transferInfo);
+					BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
+					TraversingEvent(TraversingState.DirectoryRetrieving, transferInfo);
+					BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
+				}
+				else
+					vnxyq = true;
+
+				var infoSend = new TransferInfo(TransferAction.Listing, true, transferInfo.IsStandalone);
+				// The listing item has length -1, so no size is known for the listing data.
+				infoSend.SetItem(TransferItem.Create(null, null, -1), null, null);
+				ReceivePayload(command, true, handler, 0, null, infoSend);
+				success = true;
+
+				return list;
+			}
+			finally
+			{
+				vnxyq = false;
+
+				// batch log
+
+				if (transferInfo.RaiseEvents)
+				{
+					if (success)
+					{
+						TraversingEvent(TraversingState.DirectoryRetrieved, transferInfo);
+						BatchEvent(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
+						TraversingEvent(TraversingState.HierarchyRetrieved, transferInfo);
+						BatchEvent(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
+					}
+					else
+					{
+						BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
+						BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets list of files using enumeration path, recursively.
+		/// </summary>
+		/// <param name="remotePath">An enumeration path (file pattern).</param>
+		public FtpItemCollection GetItems(string remotePath)
+		{
+			return GetItems(remotePath, TraversalMode.Recursive);
+		}
+
+		/// <summary>
+		/// Gets list of files using enumeration path.
+		/// </summary>
+		/// <param name="remotePath">An enumeration path (file pattern).</param>
+		/// <param name="traversalMode">Sub-directory behavior.</param>
+		/// <returns>An instance of the <see cref="FtpItemCollection"/> class.</returns>
+		[AsyncMethod]
+		public FtpItemCollection GetItems(string remotePath, TraversalMode traversalMode)
+		{
+			CheckPath(remotePath);
+			TraversalValidator.VerifyTraversalParameters(traversalMode, "traversalMode");
+			PatternPathValidator.VerifyPatternPath(remotePath, traversalMode, GetBatchContext(), "remotePath");
+
+			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			return GetItemsImpl(new BatchTransferOptions(GetBatchContext(), remotePath, traversalMode, TransferAction.Listing, false));
+		}
+
+		/// <summary>
+		/// Gets list of files using specified file set definition.
+		/// </summary>
+		/// <param name="set">
+		/// The <see cref="Rebex.IO.FileSet"/> definition structure.
+		/// </param>
+		/// <returns>
+		/// The <see cref="FtpItemCollection"/> instance containing files and directories
+		/// filtered according to <paramref name="set"/>.
+		/// </returns>
+		[AsyncMethod]
+		public FtpItemCollection GetItems(FileSet set)
+		{
+			if (set == null)
+				throw new ArgumentNullException("set", "Set cannot be null.");
+
+			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", set.BasePath);
+			return GetItemsImpl(new BatchTransferOptions(set));
+		}
+
+		/// <summary>
+		/// Gets list of files using facility defined as a batch transfer options.
+		/// </summary>
+		/// <param name="options">Batch transfer options.</param>
+		/// <returns>The listed items.</returns>
+		FtpItemCollection GetItemsImpl(BatchTransferOptions options)
+		{
+			CheckEnabled();
+
+			try
+			{
+				OpenCommandChannel();
+				var recursiveLister = new RecursiveLister(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+
+				return recursiveLister.GetItems(options, Settings.MultiFileLinkMode);
+			}
+			catch (Exception exception)
+			{
+				CreateError(exception);
+				throw;
+			}
+			finally
+			{
+				LeaveOpenedState();
+			}
+		}
+
+		/// <summary>
+		/// Gets the file from the server.
+		/// </summary>
+		/// <param name="remotePath">Path on remote host, can include file name.</param>
+		/// <param name="outputStream">Stream where data is stored.</param>
+		/// <param name="remoteOffset">A specified offset in the data stream on the remote side. 
+		/// A non-zero value specifies where the server will start transferring the data.</param>
+		/// <returns>Number of bytes transferred.</returns>
+		/// <remarks>
+		/// <p>
+		/// This method downloads the entire file from the server unless you specify
+		/// <paramref name="remoteOffset"/>.
+		/// </p>
+		/// <p>
+		/// Some servers do not support the REST command and
+		/// fail or report that they do not recognize it.
+		/// </p>
+		/// </remarks>
+		[AsyncMethod]
+		public long GetFile(string remotePath, Stream outputStream, long remoteOffset)
+		{
+			// The remote path and offset are checked before the stream, so a bad path is reported
+			// first even when the stream is null.
+			CheckRemotePathAndOffset(remotePath, remoteOffset);
+
+			if (outputStream == null)
+				throw new ArgumentNullException("outputStream", "Stream cannot be null.");
+
+			return GetFileImpl(remotePath, outputStream, remoteOffset);
+		}
+
+		/// <summary>
+		/// Gets the remote file from the server.
+		/// </summary>
+		long GetFileImpl(string remotePath, Stream outputStream, long remoteOffset)
+		{
+			CheckEnabled();
+			try
+			{
+				OpenCommandChannel();
+			}
+			catch (Exception exception)
+			{
+				// Setup failure leaves the opened state before the error is reported, because this
+				// path always ran CheckEnabled.
+				LeaveOpenedState();
+				CreateError(exception);
+				throw;
+			}
+
+			return ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, CreateTransferInfo(TransferAction.Downloading, remotePath, outputStream));
+		}
+
+		/// <summary>
+		/// Gets the file from the server.
+		/// </summary>
+		/// <param name="remotePath">Path on remote host, can include file name.</param>
+		/// <param name="localPath">Local name of the downloaded file.</param>
+		/// <param name="remoteOffset">Specifies optional offset in data stream on remote side. A non-zero value
+		/// specifies where the server will start transferring the data. </param>
+		/// <param name="localOffset">Specifies optional local offset in the destination file where the data is to be stored.
+		/// A non-zero value specifies where the data will be written in the local file.
+		/// </param>
+		/// <returns>Number of bytes transferred.</returns>
+		/// <remarks>
+		/// <p>
+		/// This method downloads the entire file from the server unless you specify
+		/// a <paramref name="remoteOffset"/> and/or a <paramref name="localOffset"/>.
+		/// </p>
+		/// <p>
+		/// Some servers do not support the REST command and
+		/// fail or report that they do not recognize it.
+		/// </p>
+		/// </remarks>
+		[AsyncMethod]
+		public long GetFile(string remotePath, string localPath, long remoteOffset, long localOffset)
+		{
+			CheckRemotePathAndOffset(remotePath, remoteOffset);
+			CheckLocalPathAndOffset(localPath, localOffset, 0);
+
+			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, CreateTransferInfo(TransferAction.Downloading, remotePath, localPath));
+		}
+
+		/// <summary>
+		/// Gets the remote file from the server.
+		/// </summary>
+		internal long GetFileImpl(string remotePath, string localPath, long remoteOffset, long localOffset, TransferInfo transferInfo)
+		{
+			bool standalone = transferInfo.IsStandalone;
+			if (standalone)
+			{
+				transferInfo.SetFinished(false);
+				CheckEnabled();
+			}
+
+			FileStream outputStream = null;
+			try
+			{
+				try
+				{
+					OpenCommandChannel();
+
+					if (localOffset > 0)
+					{
+						// opens the file either for writing, or if it does not exist for creating.
+						// the file is NOT TRUNCATED, it is used to resume the previous transfer.
+						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read, TransformException);
+						// establish file pointer to specified position
+
+						outputStream.Seek(localOffset, SeekOrigin.Current);
+					}
+					else
+					{
+						// opens the file for writing, truncates it if it exists.
+						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, TransformException);
+					}
+				}
+				catch (Exception exception)
+				{
+					CreateError(exception);
+					throw;
+				}
+
+				var totalBytes = ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, transferInfo);
+
+				// the file is closed before setting the file time
+				outputStream.Close();
+				outputStream = null;
+
+				// Restoring the time prefers the time already known for the item. Only when none
+				// is known is it asked from the server, which takes another command.
+				if ((szaru.RestoreDateTime & ItemDateTimes.LastWriteTime) != 0)
+				{
+					DateTime time;
+					if (transferInfo.Item != null && transferInfo.Item.LastWriteTime.HasValue)
+					{
+						time = transferInfo.Item.LastWriteTime.Value;
+					}
+					else
+					{
+						time = GetLastWriteTime(remotePath, true);
+					}
+
+					try
+					{
+						var fileInfo = new LocalItem(localPath);
+						fileInfo.SetLastWriteTime(time);
+					}
+					catch (Exception exception)
+					{
+						CreateError(exception);
+						throw;
+					}
+				}
+
+				return totalBytes;
+			}
+			finally
+			{
+				if (outputStream != null)
+					outputStream.Close();
+
+				// Only standalone calls mark the transfer finished and leave the opened state. The
+				// local file is closed on every path.
+				if (standalone)
+				{
+					transferInfo.SetFinished(true);
+					LeaveOpenedState();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,1063 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Rebex;
+using Rebex.IO;
+using Rebex.Utils;
+
+namespace Rebex.Net
+{
+	public partial class Ftp : NetworkSession, IFtp
+	{
+		// server extensions that require a STAT command before a transfer
+		private const long StatBeforeTransferFlag = 8;
+
+		// transfer mode that keeps the direct processor after a transfer
+		private const int ProcessorPreservingMode = 3;
+
+		#region socket operations
+
+		/// <summary>
+		/// Opens the data connection for cmd. Any failure here clears the transfer state, aborts
+		/// the processor and rethrows the original exception. On success the processor is left with
+		/// the first 1xx or 2xx reply.
+		/// </summary>
+		private void BeginTransfer(string cmd, bool lt,
+			SocketProcessor processor, TransferInfo ti,
+			long startOffset, FtpTransferState transferState)
+		{
+			WriteLog(LogLevel.Debug, "Info", "Starting data transfer.");
+
+			if (noiuv)
+			{
+				WaitForRestart(dryin);
+			}
+
+			SetAborted(false);
+
+			// S/FTP - preparation TLS
+			if (uzkea == SecurityLayer.Tls)
+			{
+				processor.SetTlsDebugInfo(vaqph, stykg);
+
+				// save a reference to the existing control connection TLS
+				// session, for later use in data connection's session resuming.
+				if (qmgzs == null && szaru.ReuseControlConnectionSession)
+				{
+					qmgzs = iqzxq.TlsSocket.Session;
+				}
+			}
+
+			// TYPE is sent only when the wanted type differs from xzwxj, and MODE only when tezuf
+			// differs from voshe. This avoids a redundant command before every transfer.
+			FtpTransferType type = lt ? FtpTransferType.Ascii : modup;
+			if ((int)type != xzwxj)
+			{
+				SetType(type);
+			}
+
+			if (tezuf != voshe)
+			{
+				SetMode(tezuf);
+			}
+
+			// When PreparePassive returns true, the processor handles the data connection itself
+			// and neither PASV nor PORT is sent.
+			bool ok = processor.PreparePassive(voshe, uzkea);
+
+			try
+			{
+				FtpResponse reply;
+				if (ok)
+				{
+					// resume broken transfer
+					ResumeTransfer(cmd, startOffset);
+
+					// data connection parameters
+					SetTransfer(transferState, ti.TransferSize,
+						ti.CurrentDirectory, ti.RemoteFileName);
+
+					SendMessage(cmd);
+
+					reply = Read(0);
+					// A 1xx reply means the transfer is under way and a 2xx reply means it is
+					// already finished. Any other reply aborts the start.
+					if ((reply.Group != 1) && (reply.Group != 2))
+					{
+						throw new FtpException(reply);
+					}
+				}
+				else
+				{
+					// For XfbGateway, TLS on a passive data connection is negotiated before the
+					// command is sent, so connecting after the command is turned off for it.
+					bool deferredOpeningPassive = (dcpld == FtpServerVendor.XfbGateway);
+
+					bool connectPassiveLater = szaru.ConnectPassiveLater && !deferredOpeningPassive;
+
+					bool usePassive = zziqv;
+					if (!usePassive)
+					{
+						// check if the transport layer can handle connections (from server) effectively
+						if (vvxrk.RequiresPassive || processor.RequiresPassive(iqzxq.SocketFactory))
+						{
+							WriteLog(LogLevel.Info, "Info", "Active mode is not supported by the transport layer, using passive mode instead.");
+							usePassive = true;
+						}
+					}
+
+					// PASV mode
+					if (usePassive)
+					{
+						// STAT is sent only when both lwjzz and fsfie have bit 8 set.
+						if (((long)lwjzz & (long)fsfie & StatBeforeTransferFlag) != 0)
+						{
+							NlstStat(cmd);
+						}
+
+						IPEndPoint epData = EnterPassiveMode();
+
+						// The restart offset is sent after PASV and before the transfer command,
+						// the same order as in the other two paths.
+						ResumeTransfer(cmd, startOffset);
+
+						if (!connectPassiveLater)
+						{
+							processor.ConnectPassive(epData);
+						}
+
+						// data connection parameters
+						SetTransfer(transferState, ti.TransferSize,
+							ti.CurrentDirectory, ti.RemoteFileName);
+
+						if (uzkea == SecurityLayer.Tls && deferredOpeningPassive)
+						{
+							processor.NegotiateTls(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
+						}
+
+						SendMessage(cmd);
+
+						// With ConnectPassiveLater, the data socket is opened only after the
+						// command is sent, not right after PASV.
+						if (connectPassiveLater)
+						{
+							processor.ConnectPassive(epData);
+						}
+
+						reply = Read(0);
+						if ((reply.Group != 1) && (reply.Group != 2))
+						{
+							throw new FtpException(reply);
+						}
+					}
+					else
+					{
+						// data connection parameters
+						EndPoint epData = processor.PrepareActive(iqzxq.SocketFactory);
+
+						// The expected endpoint must be recorded before PORT and the command go
+						// out, because the server may connect back at once.
+						SetExpectedEndPoint(epData);
+
+						// resume
+						ResumeTransfer(cmd, startOffset);
+						SendMessage(cmd);
+
+						try
+						{
+							reply = Read(0);
+						}
+						catch (FtpException ex)
+						{
+							// In active mode a timeout here usually means the server could not
+							// reach our listening endpoint, so the message says so.
+							if (ex.Status == FtpExceptionStatus.Timeout)
+							{
+								throw new FtpException("Timeout exceeded while waiting for server response. The server was probably unable to establish the active mode data connection.", ex, ex.Status);
+							}
+							throw new FtpException(ex);
+						}
+						if ((reply.Group != 1) && (reply.Group != 2))
+						{
+							throw new FtpException(reply);
+						}
+
+						// accept incoming connection from server
+						BackConnectionOpening();
+						// While waiting for the server to connect back, the control connection is
+						// polled. A pending reply after a 1xx that is not 2xx cancels the accept
+						// and is thrown. A 2xx keeps the loop waiting for the connection.
+						IAsyncResult ar = processor.AsyncAccept();
+						while (!ar.IsCompleted)
+						{
+							if (reply.Group == 1 && iqzxq.CheckReadAvailability(1))
+							{
+								// failure -> read rest of message
+								reply = Read(0);
+								if (reply.Group != 2)
+								{
+									processor.EndAccept(ar, true);
+									throw new FtpException(reply);
+								}
+							}
+							OnTransferActive();
+							// Sleeping 1 ms keeps this polling loop from spinning a CPU core.
+							System.Threading.Thread.Sleep(1);
+						}
+						processor.EndAccept(ar, false);
+
+						SetTransfer(transferState, ti.TransferSize,
+							ti.CurrentDirectory, ti.RemoteFileName);
+					}
+
+					if (uzkea == SecurityLayer.Tls && (!deferredOpeningPassive || !zziqv))
+					{
+						try
+						{
+							processor.NegotiateTls(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
+						}
+						catch (TlsException ex)
+						{
+							// When the TLS handshake fails, a 4xx or 5xx control reply that
+							// arrives in time is reported instead of the generic "connection
+							// closed" error.
+							if (iqzxq.CheckReadAvailability(1000))
+							{
+								reply = Read(0);
+								if (reply.Group == 4 || reply.Group == 5)
+								{
+									throw new FtpException(reply);
+								}
+							}
+							throw new FtpException("The server has closed the connection.", ex, FtpExceptionStatus.ConnectionClosed);
+						}
+					}
+				}
+
+				// sfapr is reset here because EndTransfer treats sfapr > 0 as "keepalives were
+				// sent during this transfer".
+				sfapr = 0;
+				sykgj = Environment.TickCount;
+				processor.InitiateTransfer(reply);
+
+				WriteLog(LogLevel.Debug, "Info", "Data transfer started.");
+			}
+			catch (System.Exception exc)
+			{
+				WriteLogFormat(LogLevel.Debug, "Info", "Error while starting data transfer: {0}", new object[] { exc });
+				SetTransfer(FtpTransferState.None, -1, null, null);
+				processor.Close(CloseReason.Abort);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Called by EndTransfer in order to complete
+		/// any preceding data transfer.
+		/// </summary>
+		/// <param name="processor">an object responsible
+		/// for encoding a response into transfered stream
+		/// if needed</param>
+		/// <param name="reply">A last Reply from a server</param>
+		/// <param name="cmd">the command that started transfer</param>
+		/// <param name="transferSize">length of transfered data</param>
+		/// <param name="remoteFileName">the remote file of the transfer</param>
+		/// <param name="incomplete">if the upload was ended by the server</param>	
+		/// <param name="releaseLock">If true, the session lock is released.</param>
+		internal void EndTransfer(
+			SocketProcessor processor,
+			FtpResponse reply,
+			string cmd, long transferSize, string remoteFileName, bool incomplete, bool releaseLock)
+		{
+			try
+			{
+				int group = reply.Group;
+				// A 1xx reply means the final reply is still pending. If the state is no longer
+				// Reading, that reply has already been consumed elsewhere.
+				if (group == 1)
+				{
+					// we need final 250 message
+					if (afdft != FtpState.Reading)
+					{
+						WriteLog(LogLevel.Debug, "Info", "Final transfer response already arrived.");
+						return;
+					}
+					WriteLog(LogLevel.Debug, "Info", "Waiting for data transfer ending message.");
+
+					reply = ReadResponse(0, true);
+					WriteLog(LogLevel.Debug, "Info", "Data transfer ended.");
+				}
+				bool sizeCheckBug = false;
+				if (reply.Group != 2)
+				{
+					WriteLogFormat(LogLevel.Debug, "Info", "Transfer ended with error code {0}.", new object[] { reply.Code });
+
+					// A 426, or a 451 from Pure-FTPd, on a non-APPE upload over TLS to Cerberus or
+					// Pure-FTPd is re-checked with SIZE. If the remote size equals transferSize,
+					// the error is ignored and the transfer counts as successful.
+					if (reply.Code == 426 ||
+						(reply.Code == 451 && dcpld == FtpServerVendor.PureFtpd))
+					{
+						/* 426 Connection closed; transfer aborted. */
+						/* 451 Requested action aborted. Local error in processing. (Pure-FTPd) */
+
+						if (ztipr == FtpTransferState.Uploading)
+						{
+							if (remoteFileName != null)
+							{
+								if (!szaru.KeepAliveDuringTransfer && !cmd.StartsWith("APPE ", StringComparison.Ordinal))
+								{
+									bool workaround = false;
+									if ((dcpld == FtpServerVendor.CerberusFtp ||
+										dcpld == FtpServerVendor.PureFtpd) &&
+										uzkea == SecurityLayer.Tls)
+									{
+										workaround = true;
+										WriteLog(LogLevel.Debug, "Info", "Upload bug detected, applying workaround.");
+									}
+									if (workaround)
+									{
+										SendMessage("SIZE " + remoteFileName);
+										FtpResponse resp = Read(0);
+										// If SIZE fails or the sizes differ, sizeCheckBug stays
+										// false and the original error reply is thrown.
+										if (resp.Group == 2)
+										{
+											long finalSize = FtpParser.ParseInt64(resp.Raw);
+											// size check OK?
+											if (finalSize == transferSize)
+											{
+												// pretend it's all right
+												sizeCheckBug = true;
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+
+					if (!sizeCheckBug)
+					{
+						throw new FtpException(reply);
+					}
+				}
+				// Even with a 2xx reply, an upload the server ended early is reported as a
+				// connection reset.
+				if (incomplete)
+				{
+					WriteLog(LogLevel.Debug, "Info", "Upload was ended by the server.");
+					throw new SocketException((int)SocketError.ConnectionReset);
+				}
+				WriteLog(LogLevel.Debug, "Info", "Transfer ended successfully.");
+
+				if (szaru.KeepAliveDuringTransfer && sfapr > 0)
+				{
+					WriteLog(LogLevel.Debug, "Info", "Checking for any outstanding NOOP responses.");
+					// some keepalives were sent during the transfer, we need to check
+					// for responses just to make sure nothing's left over
+					while (iqzxq.CheckReadAvailability(500000))
+					{
+						iqzxq.Flush();
+					}
+					sfapr = 0;
+				}
+				if (uzkea == SecurityLayer.Tls)
+				{
+					//save the session for next time
+					qmgzs = processor.TlsSession;
+				}
+			}
+			finally
+			{
+				// Runs even when the final reply throws, so the transfer state is always reset and
+				// the lock released when requested.
+				UnlockProcessor(releaseLock);
+			}
+		}
+
+		/// <summary>
+		/// Sets the transfer state fields corresponding
+		/// to data and control socket states to
+		/// the default state.
+		/// </summary>
+		/// <param name="releaseLock">whether the session lock is released</param>
+		internal void UnlockProcessor(bool releaseLock)
+		{
+			try
+			{
+				// The processor in jqafv is kept only in mode 3. New processors receive the
+				// previous one when they are created.
+				if ((int)voshe != ProcessorPreservingMode)
+				{
+					jqafv = null;
+				}
+				zasic = null;
+
+				SetTransfer(FtpTransferState.None, -1, null, null);
+			}
+			finally
+			{
+				if (releaseLock)
+				{
+					LeaveSessionLock();
+				}
+			}
+		}
+
+		#endregion
+
+		#region FTP commands
+
+		/// <summary>
+		/// Opens a data connection and returns a Stream beginning at the server file.
+		/// Connection must be established by Connect first.
+		/// </summary>
+		/// <param name="remotePath">A remote path for downloading.</param>
+		/// <param name="origin">A relative origin of the stream position.</param>
+		/// <param name="offset">A stream position.</param>
+		/// <returns>A resulting stream.</returns>
+		/// <exclude/>
+		[AsyncMethod]
+		public Stream GetDownloadStream(string remotePath, SeekOrigin origin, long offset)
+		{
+			CheckPath(remotePath);
+			CheckSeekOrigin(origin, offset);
+			return GetDownloadStreamImpl(remotePath, origin, offset);
+		}
+
+		private Stream GetDownloadStreamImpl(string remotePath, SeekOrigin origin, long offset)
+		{
+			// On success the session lock stays held while the returned stream is open; it is
+			// released through UnlockProcessor with releaseLock set. On failure it is released
+			// here.
+			EnterSessionLock();
+
+			try
+			{
+				CheckReady();
+
+				// command
+				if (origin == SeekOrigin.End)
+				{
+					// we got offset from the end, instead we should retrieve remote size
+					offset += GetSize(remotePath);
+				}
+				if (offset < 0)
+				{
+					throw new FtpException("Cannot seek before the beginning of the file.", FtpExceptionStatus.OperationFailure);
+				}
+
+				string cmd = "RETR " + remotePath;
+
+				TransferInfo ti = TransferInfo.Create(TransferAction.Downloading, remotePath, null, GetInitialTransferSize());
+
+				jqafv = new DownloadProcessor(true,
+					this, jqafv, cmd, offset);
+
+				BeginTransfer(cmd, false, jqafv, ti, offset, FtpTransferState.Downloading);
+
+				// create data stream
+				zasic = new FtpStream(jqafv);
+				zasic.OperationTimeout = uebom;
+				zasic.Timeout = agpib;
+				Stream downloadStream = zasic;
+
+				// With Zlib mode the caller reads decompressed data through the decorator, not the
+				// raw FtpStream.
+				if (voshe == FtpTransferMode.Zlib)
+				{
+					downloadStream = new ZlibDecorator(downloadStream, false);
+				}
+
+				// return it
+				return downloadStream;
+			}
+			catch (System.Exception exc)
+			{
+				LeaveSessionLock();
+				HandleException(exc);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Opens a data connection and returns a Stream beginning at the server file.
+		/// Connection must be established by Connect first.
+		/// </summary>
+		/// <param name="remotePath">A remote path for uploading.</param>
+		/// <param name="origin">A relative origin of the stream position.</param>
+		/// <param name="offset">A stream position.</param>
+		/// <returns>A resulting stream.</returns>
+		/// <exclude/>
+		[AsyncMethod]
+		public Stream GetUploadStream(string remotePath, SeekOrigin origin, long offset)
+		{
+			CheckPath(remotePath);
+			CheckSeekOrigin(origin, offset);
+
+			return GetUploadStreamImpl(remotePath, origin, offset);
+		}
+
+		private Stream GetUploadStreamImpl(string remotePath, SeekOrigin origin, long offset)
+		{
+			EnterSessionLock();
+
+			try
+			{
+				CheckReady();
+
+				// command
+				string cmd = GetUploadCommand() + " " + remotePath;
+
+				// SeekOrigin.End with offset 0 becomes APPE and skips the SIZE request. Any other
+				// end offset is turned into an absolute one. For example, a size of 500 and an
+				// offset of -100 gives 400.
+				if (origin == SeekOrigin.End && offset == 0)
+				{
+					// we have been explicitly asked to append from the end
+					cmd = "APPE " + remotePath;
+				}
+				else if (origin == SeekOrigin.End)
+				{
+					// we got offset from the end, instead we should retrieve remote size
+					offset += GetSize(remotePath);
+				}
+				if (offset < 0)
+				{
+					throw new FtpException("Cannot seek before the beginning of the file.", FtpExceptionStatus.OperationFailure);
+				}
+
+				TransferInfo ti = TransferInfo.Create(TransferAction.Uploading, remotePath, null, GetInitialTransferSize());
+
+				jqafv = new UploadProcessor(true,
+					this, jqafv, cmd, offset, remotePath);
+
+				BeginTransfer(cmd, false, jqafv, ti, offset, FtpTransferState.Uploading);
+
+				zasic = new FtpStream(jqafv);
+				zasic.OperationTimeout = uebom;
+				zasic.Timeout = agpib;
+				Stream uploadStream = zasic;
+
+				if (voshe == FtpTransferMode.Zlib)
+				{
+					uploadStream = new ZlibDecorator(uploadStream, true, szaru.CompressionLevel);
+				}
+
+				return uploadStream;
+			}
+			catch (System.Exception exc)
+			{
+				LeaveSessionLock();
+				HandleException(exc);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Connects to the specified server. Use another overload for other connection procedures.
+		/// </summary>
+		/// <param name="serverName">A name of the FTP server to connect. The serverName parameter admits
+		/// a network hostname in domain or IP address format of a remote computer.</param>
+		/// <returns>A welcome message from the server.</returns>
+		[AsyncMethod]
+		public string Connect(string serverName)
+		{
+			return DoConnect(serverName, DefaultPort, null, SslMode.None, szaru.SslUpgradeType);
+		}
+
+		/// <summary>
+		/// Connects to the specified server. Use another overload for other connection procedures.
+		/// </summary>
+		/// <param name="serverName">A name of the FTP server to connect. The serverName parameter admits
+		/// a network hostname in domain or IP address format of a remote computer.</param>
+		/// <param name="serverPort">The port on the server to connect to. Generally set to DefaultPort.</param>
+		/// <returns>A welcome message from the server.</returns>
+		[AsyncMethod]
+		public string Connect(string serverName, int serverPort)
+		{
+			return DoConnect(serverName, serverPort, null, SslMode.None, szaru.SslUpgradeType);
+		}
+
+		/// <summary>
+		/// Connects to the specified server. Use another overload for other connection procedures.
+		/// </summary>
+		/// <param name="serverName">A name of the FTP server to connect. The serverName parameter admits
+		/// a network hostname in domain or IP address format of a remote computer.</param>
+		/// <param name="serverPort">The port on the server to connect to. Generally set to DefaultPort.</param>
+		/// <param name="security">A security mode used when connecting to a server.</param>
+		/// <returns>A welcome message from the server.</returns>
+		[AsyncMethod]
+		public string Connect(string serverName, int serverPort, SslMode security)
+		{
+			return DoConnect(serverName, serverPort, null, security, szaru.SslUpgradeType);
+		}
+
+		/// <summary>
+		/// Connects to the specified server. Use another overload for other connection procedures.
+		/// </summary>
+		/// <param name="serverName">A name of the FTP server to connect. The serverName parameter admits
+		/// a network hostname in domain or IP address format of a remote computer.</param>
+		/// <param name="security">A security mode used when connecting to a server.</param>
+		/// <returns>A welcome message from the server.</returns>
+		[AsyncMethod]
+		public string Connect(string serverName, SslMode security)
+		{
+			// Port 0 lets DoConnect pick the default port for the security mode.
+			return DoConnect(serverName, 0, null, security, szaru.SslUpgradeType);
+		}
+
+		[Browsable(false)]
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[Obsolete("This overload of the Connect method has been deprecated and will be removed. Use another variant and specify parameters using Settings object instead.", true)]
+		public string Connect(string serverName, int serverPort, TlsParameters parameters, FtpSecurity security)
+		{
+			// Explicit3 is mapped to Explicit with the TumbleweedTunnel upgrade type; every other
+			// value uses Any.
+			FtpSecureUpgradeType upgr = (security == FtpSecurity.Explicit3) ? FtpSecureUpgradeType.TumbleweedTunnel : FtpSecureUpgradeType.Any;
+			security = (security == FtpSecurity.Explicit3) ? FtpSecurity.Explicit : security;
+
+			return DoConnect(serverName, serverPort, parameters, (SslMode)security, upgr);
+		}
+
+		#endregion
+
+		#region core ASYNC/SYNC
+
+		[AsyncMethod]
+		internal string DoConnect(string serverName, int serverPort,
+			TlsParameters parameters, SslMode security, FtpSecureUpgradeType upgr)
+		{
+			if (serverName == null)
+				throw new ArgumentNullException("serverName", "Hostname cannot be null.");
+			serverName = serverName.Trim();
+			if (serverName.Length == 0)
+				throw new ArgumentException("Hostname cannot be empty.", "serverName");
+			// Port 0 selects DefaultImplicitSslPort for implicit TLS and DefaultPort otherwise.
+			if (serverPort == 0)
+			{
+				if (security == SslMode.Implicit)
+				{
+					serverPort = DefaultImplicitSslPort;
+				}
+				else
+				{
+					serverPort = DefaultPort;
+				}
+			}
+
+			// check if hostname contains ftp:// scheme
+			if (serverName.StartsWith("ftp://", StringComparison.Ordinal))
+			{
+				Uri uri;
+				try
+				{
+					uri = new Uri(serverName);
+				}
+				catch
+				{
+					uri = null;
+				}
+				if (uri != null)
+				{
+					if (uri.Port != DefaultPort && uri.Port != serverPort)
+					{
+						if (serverPort != DefaultPort)
+							throw new InvalidOperationException("Two different server ports specified.");
+						serverPort = uri.Port;
+					}
+					serverName = uri.Host;
+				}
+			}
+
+			if (!HostUtil.IsValidHost(serverName))
+				throw new ArgumentException("Hostname is invalid.", "serverName");
+
+			if (serverPort < 1 || serverPort > 65535)
+				throw ExceptionFactory.CreateArgumentOutOfRange("serverPort", serverPort,
+					"Port is out of range of valid values.");
+
+			// prepare the registration
+			try
+			{
+				PreCheckRegistration(RegistrationHelper.GetCaller());
+			}
+			catch (RegistrationException exc)
+			{
+				WriteLog(LogLevel.Error, "Info", exc.Message);
+				throw new FtpException(exc.Message);
+			}
+
+			// connect to the peer
+			return DoConnectImpl(serverName, serverPort, parameters, security, upgr);
+		}
+
+		private string DoConnectImpl(string serverName, int serverPort,
+			TlsParameters parameters, SslMode security, FtpSecureUpgradeType upgr)
+		{
+			EnterSessionLock();
+
+			try
+			{
+				try
+				{
+					// jeirk is used only when lwtpv is null. Otherwise the control connection
+					// starts with a default FtpProxy.
+					if (jeirk != null && lwtpv == null)
+					{
+						vvxrk = jeirk;
+					}
+					else
+					{
+						vvxrk = new FtpProxy();
+					}
+
+					// Proxy types that log in through FTP commands on the control connection are
+					// refused together with TLS.
+					if (security != SslMode.None)
+					{
+						switch (vvxrk.ProxyType)
+						{
+							case FtpProxyType.FtpSite:
+							case FtpProxyType.FtpUser:
+							case FtpProxyType.FtpOpen:
+								throw new InvalidOperationException("TLS/SSL through FTP proxy is not possible.");
+						}
+					}
+
+					SetState(FtpState.Connecting);
+					WriteLogFormat(LogLevel.Info, "Info", "Connecting to {0}:{1} using {2}.", new object[] { serverName, serverPort, ctkqj });
+					CheckRegistration(RegistrationHelper.GetCaller());
+
+					if (lwtpv != null)
+					{
+						WriteLogFormat(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { lwtpv });
+					}
+					else if (jeirk != null)
+					{
+						WriteLogFormat(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { jeirk });
+					}
+
+					iqzxq = new FtpSocket(this);
+					iqzxq.Connect(serverName, serverPort);
+					ServerName = serverName;
+					ServerPort = serverPort;
+
+					if (security == SslMode.Implicit)
+					{
+						iqzxq.SetTlsDebugInfo(vaqph, stykg);
+						parameters = PrepareTlsParameters(parameters);
+						try
+						{
+							iqzxq.Secure(parameters);
+							parameters.Version = iqzxq.TlsSocket.Cipher.ToTlsVersion();
+						}
+						catch (TlsException ex)
+						{
+							string tlsData = ex.Data["TlsData"] as string;
+							if (tlsData != null)
+							{
+								// The bytes received instead of a TLS handshake are inspected.
+								// "SSH-" points to an SSH server, and three digits followed by a
+								// space or hyphen look like a plain FTP reply.
+								if (tlsData.StartsWith("SSH-", StringComparison.Ordinal))
+								{
+									throw new FtpException("Rebex FTP/SSL does not support SFTP/SSH protocol. Use Rebex SFTP or SSH component instead.", ex, FtpExceptionStatus.ServerProtocolViolation);
+								}
+
+								if (char.IsNumber(tlsData[0]) && char.IsNumber(tlsData[1]) && char.IsNumber(tlsData[2]) &&
+									(tlsData[3] == ' ' || tlsData[3] == '-'))
+								{
+									throw new FtpException("Unable to connect to an ordinary FTP or explicitly secured FTP/SSL server using implicit FTP/SSL. Try using explicit security mode instead.", ex, FtpExceptionStatus.ServerProtocolViolation);
+								}
+							}
+							throw new TlsException(ex.Message, ex);
+						}
+						ezkzf = true;
+						ubldd = parameters;
+						gpdef = security;
+						noiuv = true;
+					}
+
+					SetState(FtpState.Reading);
+					FtpResponse response;
+					try
+					{
+						response = Read(2);
+					}
+					catch (FtpException ex)
+					{
+						if (ex.Status == FtpExceptionStatus.Timeout)
+						{
+							throw new FtpException("Timeout exceeded while waiting for welcome message. Make sure you are connecting to an ordinary FTP or explicitly secured FTP/SSL server.", ex, FtpExceptionStatus.Timeout);
+						}
+						throw new FtpException(ex);
+					}
+
+					xpbsi = "";
+					whqpc = "";
+					FtpProxyType proxyType = vvxrk.ProxyType;
+					// A non-default port is appended as "host:port" to the target name sent to the
+					// proxy in SITE, OPEN or USER.
+					if (serverPort != DefaultPort)
+					{
+						serverName = serverName + ":" + serverPort;
+					}
+
+					string welcome = response.Raw;
+					switch (proxyType)
+					{
+						// After a proxy login the proxy is replaced by a fresh FtpProxy that keeps
+						// only its type. response then holds the target's reply, so vendor
+						// detection below sees the target server and not the proxy.
+						case FtpProxyType.FtpSite:
+						case FtpProxyType.FtpOpen:
+							if (!string.IsNullOrEmpty(vvxrk.UserName))
+							{
+								SendMessage("USER " + vvxrk.UserName);
+								response = Read(0);
+								if (response.Group == 3)
+								{
+									SendSecretMessage("PASS " + vvxrk.Password, "PASS **********");
+									response = Read(0);
+								}
+								if (response.Group != 2)
+								{
+									throw new FtpException(response);
+								}
+							}
+							if (proxyType == FtpProxyType.FtpSite)
+							{
+								SendMessage("SITE " + serverName);
+							}
+							else
+							{
+								SendMessage("OPEN " + serverName);
+							}
+							response = Read(2);
+							vvxrk = new FtpProxy();
+							vvxrk.ProxyType = proxyType;
+							break;
+
+						case FtpProxyType.FtpUser:
+							// The target is encoded into the login. The user name gets "@host"
+							// appended, and proxy credentials, if set, are also appended with "@".
+							xpbsi = "@" + serverName;
+							if (vvxrk.UserName != null && vvxrk.UserName.Length > 0)
+							{
+								xpbsi = "@" + vvxrk.UserName + xpbsi;
+								if (vvxrk.Password != null && vvxrk.Password.Length > 0)
+								{
+									whqpc = "@" + vvxrk.Password;
+								}
+							}
+							vvxrk = new FtpProxy();
+							vvxrk.ProxyType = proxyType;
+							break;
+
+						case FtpProxyType.FtpDoubleLogin:
+							SendMessage("USER " + vvxrk.UserName + "@" + serverName);
+							response = Read(0);
+							if (response.Group == 3)
+							{
+								SendSecretMessage("PASS " + vvxrk.Password, "PASS **********");
+								response = Read(0);
+							}
+							if (response.Group != 2)
+							{
+								throw new FtpException(response);
+							}
+							vvxrk = new FtpProxy();
+							vvxrk.ProxyType = proxyType;
+							break;
+
+						default:
+							if (welcome != null && welcome.IndexOf("Microsoft FTP Service (Version 5.0)", StringComparison.Ordinal) >= 0)
+							{
+								dcpld = FtpServerVendor.MicrosoftIis5;
+							}
+							vvxrk = (FtpProxy)vvxrk.Clone();
+							break;
+					}
+
+					// detect the server software
+					welcome = response.Raw;
+					if (welcome != null)
+					{
+						if (welcome.IndexOf("Microsoft FTP Service (Version 5.0)", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.MicrosoftIis5;
+						}
+						else if (welcome.IndexOf("EFT Server", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.GlobalScapeEft;
+							// Only EFT versions 6 and 7 are recognised, as adorf 60 and 70. Other
+							// versions leave adorf unchanged.
+							if (welcome.IndexOf(" 7.", StringComparison.Ordinal) > 0)
+							{
+								adorf = 70;
+							}
+							else if (welcome.IndexOf(" 6.", StringComparison.Ordinal) > 0)
+							{
+								adorf = 60;
+							}
+						}
+						else if (welcome.IndexOf("GlobalSCAPE", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.GlobalScapeEft;
+						}
+						else if (welcome.IndexOf("WS_FTP", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.WsFtp;
+						}
+						else if (welcome.IndexOf("XFB Gateway", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.XfbGateway;
+						}
+						else if (welcome.IndexOf("zFTPServer", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.ZFtpServer;
+						}
+						else if (welcome.IndexOf("Serv-U", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.ServU;
+						}
+						else if (welcome.IndexOf("SecureTransport", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.SecureTransport;
+						}
+						else if (welcome.IndexOf("VShell", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.VShell;
+						}
+						else if (welcome.IndexOf("BulletProof FTP Server", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.BulletProof;
+						}
+						else if (welcome.IndexOf("Titan FTP Server", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.Titan;
+						}
+						else if (welcome.IndexOf("ProFTPD", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.ProFtpd;
+							// ProFTPD defaults to 133 and is lowered to 132 only for the 1.3.2
+							// check below.
+							adorf = 133;
+							if (welcome.IndexOf("ProFTPD 1.3.2", StringComparison.Ordinal) >= 0)
+							{
+								if (welcome.Length == 13 || (welcome.Length >= 14 && !char.IsDigit(welcome, 13)))
+								{
+									adorf = 132;
+								}
+							}
+						}
+						else if (welcome.IndexOf("Gene6", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.Gene6;
+							Match match = Regex.Match(welcome, ".*v(\\d+)\\.(\\d+)\\..*");
+							if (match != null && match.Success)
+							{
+								// Major * 100 + minor. For example, "v3.10.0" gives 310. The
+								// version must have at least three dot-separated parts to match.
+								adorf = int.Parse(match.Groups[1].Value) * 100 + int.Parse(match.Groups[2].Value);
+							}
+						}
+						else if (welcome.IndexOf("vsFTPd", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.VsFtpd;
+							if (welcome.IndexOf("vsFTPd 1.", StringComparison.Ordinal) >= 0)
+							{
+								// vsFTPd 1.x gives 10, 2.0 gives 20, and any other version gives
+								// 21.
+								adorf = 10;
+							}
+							else if (welcome.IndexOf("vsFTPd 2.0", StringComparison.Ordinal) >= 0)
+							{
+								adorf = 20;
+							}
+							else
+							{
+								adorf = 21;
+							}
+						}
+						else if (welcome.IndexOf("Pure-FTPd", StringComparison.Ordinal) >= 0)
+						{
+							dcpld = FtpServerVendor.PureFtpd;
+						}
+					}
+
+					oijfg = true;
+					// Explicit TLS is negotiated after the welcome and any proxy login, and before
+					// feature detection, so FEAT is sent over the secured connection.
+					if (security == SslMode.Explicit)
+					{
+						UpgradeToTls(parameters, upgr);
+						gpdef = security;
+					}
+
+					DetectFeatures();
+					// On success the lock is released here. Every failure path below closes the
+					// session before the exception leaves.
+					LeaveSessionLock();
+					return welcome;
+				}
+				catch (SocketException ex)
+				{
+					CloseSession(CloseReason.SocketFailure);
+					throw new FtpException(ex, FtpExceptionStatus.SocketError);
+				}
+				catch (ProxySocketException ex)
+				{
+					CloseSession(CloseReason.SocketFailure);
+					FtpExceptionStatus status;
+					// Proxy socket failures are mapped to the matching FtpExceptionStatus, and
+					// anything unlisted becomes SocketError.
+					switch (ex.Status)
+					{
+						case ProxySocketExceptionStatus.ConnectFailure:
+							status = FtpExceptionStatus.ConnectFailure;
+							break;
+						case ProxySocketExceptionStatus.NameResolutionFailure:
+							status = FtpExceptionStatus.NameResolutionFailure;
+							break;
+						case ProxySocketExceptionStatus.ProxyNameResolutionFailure:
+							status = FtpExceptionStatus.ProxyNameResolutionFailure;
+							break;
+						case ProxySocketExceptionStatus.ConnectionClosed:
+							status = FtpExceptionStatus.ConnectionClosed;
+							break;
+						case ProxySocketExceptionStatus.Timeout:
+							status = FtpExceptionStatus.Timeout;
+							break;
+						default:
+							status = FtpExceptionStatus.SocketError;
+							break;
+					}
+					throw new FtpException(ex.Message, ex, status);
+				}
+				catch (TlsException ex)
+				{
+					CloseSession(CloseReason.ProtocolFailure);
+					throw new TlsException(ex.Message, ex);
+				}
+				catch
+				{
+					CloseSession(CloseReason.ProtocolFailure);
+					throw;
+				}
+			}
+			catch (System.Exception exc)
+			{
+				HandleException(exc);
+				throw;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,969 @@
+using System;
+using System.Text;
+using Rebex;
+using Rebex.Utils;
+using Rebex.Security.Certificates;
+using Rebex.Security.Cryptography;
+
+namespace draralor
+{
+	/// <summary>
+	/// Derives TLS 1.3 secrets with HKDF-Expand-Label. Each call builds a new HMAC state, so the
+	/// key is set exactly once per expansion.
+	/// </summary>
+	internal static class TlsKeySchedule
+	{
+		/// <summary>
+		/// Carries the HMAC key setup across the repeated calls the expand step makes. The key is
+		/// set lazily on the first call only, and every later block reuses it.
+		/// </summary>
+		private sealed class HmacState
+		{
+			public bool KeyPending;
+
+			public HashingAlgorithm Algorithm;
+
+			public dzieq<byte> ComputeHmac(dzieq<byte> key, dzieq<byte> data)
+			{
+				// Switching KeyMode and setting the key changes the caller's HashingAlgorithm
+				// instance itself. That instance stays keyed with this secret after the expansion
+				// returns.
+				if (KeyPending)
+				{
+					Algorithm.KeyMode = HashingAlgorithmKeyMode.HMAC;
+					Algorithm.SetKey(key.dxivr());
+					KeyPending = false;
+				}
+				return (dzieq<byte>)Algorithm.ComputeHash(data.dxivr());
+			}
+		}
+
+		public static Secret DeriveSecret(Secret secret, HkdfLabel label, MessagesHash messagesHash, HashingAlgorithm algorithm)
+		{
+			// The context is the transcript hash. The length passed is the same hash-size value
+			// ExpandLabel passes as the block size, so the derived secret is exactly one hash
+			// output long.
+			return ExpandLabel(secret, label, (nkjey)messagesHash, (int)ofjvg.ofcnk(algorithm), algorithm);
+		}
+
+		public static Secret ExpandLabel(Secret secret, HkdfLabel label, nkjey context, int length, HashingAlgorithm algorithm)
+		{
+			HmacState state = new HmacState();
+			state.Algorithm = algorithm;
+			dzieq<byte> hkdfLabel = BuildHkdfLabel(label, context, length);
+			// Set only after the label is built and right before expansion, so the first HMAC call
+			// installs the secret as the key.
+			state.KeyPending = true;
+			OutputKeyingMaterial output = aqpix.yoort((PseudoRandomKey)secret, hkdfLabel, (int)ofjvg.ofcnk(state.Algorithm), length, state.ComputeHmac);
+			itnrq.kbqgk(hkdfLabel);
+			return output;
+		}
+
+		/// <summary>
+		/// Lays out the HkdfLabel structure as a two-byte output length, a one-byte label length,
+		/// the label, a one-byte context length, then the context. For example, a 10-byte label
+		/// with a 32-byte context gives 4 + 10 + 32 = 46 bytes.
+		/// </summary>
+		private static dzieq<byte> BuildHkdfLabel(HkdfLabel label, nkjey context, int length)
+		{
+			dzieq<byte> contextBytes = context.iaies;
+			int contextLength = contextBytes.pgxxk;
+			dzieq<byte> labelBytes = label.Value;
+			int labelLength = labelBytes.pgxxk;
+			// The 4 covers the two-byte length and the two one-byte length prefixes. The buffer is
+			// sized exactly, so any extra field would overflow the writer.
+			int size = 4 + labelLength + contextLength;
+			dzieq<byte> result = supcr.wckdr(asurg<byte>.otxvx.iqays(size), 0, size);
+			estfw writer = new estfw(result);
+			// The byte and ushort casts keep only the low bits. Callers must keep the label and
+			// context at 255 bytes or less, and the length at 65535 or less.
+			writer.wmfah((ushort)length);
+			writer.inwhm((byte)labelLength);
+			fmuzo.nuitk(writer, label);
+			writer.inwhm((byte)contextLength);
+			fmuzo.nuitk(writer, context);
+			return result;
+		}
+	}
+
+	/// <summary>
+	/// ASCII-encoded HKDF label. A default instance has IsValid false, and converting it to bytes
+	/// fails through EnsureValid.
+	/// </summary>
+	internal struct HkdfLabel : IEquatable<HkdfLabel>
+	{
+		private static readonly Func<string, dzieq<byte>> labelEncoder = EncodeAscii;
+
+		[ReadOnlyField]
+		private string rawLabel;
+
+		[ReadOnlyField]
+		private dzieq<byte> value;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public bool IsValid => isValid;
+
+		public dzieq<byte> Value => value;
+
+		public string RawLabel
+		{
+			get
+			{
+				string text = rawLabel;
+				if (text == null)
+				{
+					// A default struct has a null label. Substituting "<Null>" keeps Equals and
+					// ToString from throwing on it.
+					text = "<Null>";
+				}
+				return text;
+			}
+		}
+
+		static HkdfLabel()
+		{
+			labelEncoder = qsgsb.dfnof(labelEncoder);
+		}
+
+		public HkdfLabel(string rawLabel)
+		{
+			if (rawLabel == null)
+			{
+				throw new ArgumentNullException("rawLabel");
+			}
+			this.rawLabel = rawLabel;
+			// Non-ASCII characters do not survive Encoding.ASCII, so two different labels can
+			// produce the same bytes.
+			value = labelEncoder(rawLabel);
+			isValid = true;
+		}
+
+		public static implicit operator dzieq<byte>(HkdfLabel label)
+		{
+			label.EnsureValid();
+			return label.Value;
+		}
+
+		public bool Equals(HkdfLabel other)
+		{
+			// Equality compares the label text, while the hash code comes from the encoded bytes.
+			// Equal text always yields equal bytes, so the two stay consistent.
+			return RawLabel.Equals(other.RawLabel);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is HkdfLabel))
+			{
+				return false;
+			}
+			return Equals((HkdfLabel)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return Value.GetHashCode();
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<HkdfLabel>();
+			}
+		}
+
+		private static dzieq<byte> EncodeAscii(string text)
+		{
+			return Encoding.ASCII.GetBytes(text);
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("IsValid: {0}, RawLabel: {1}, Value: {2}", IsValid, RawLabel, Value);
+		}
+	}
+
+	/// <summary>
+	/// Transcript hash tied to its algorithm. Its length must equal that algorithm's output size.
+	/// </summary>
+	internal struct MessagesHash : IEquatable<MessagesHash>
+	{
+		[ReadOnlyField]
+		private dzieq<byte> hash;
+
+		[ReadOnlyField]
+		private HashingAlgorithmId algorithmId;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public dzieq<byte> Hash => hash;
+
+		public int HashSize => Hash.pgxxk;
+
+		public bool IsValid => isValid;
+
+		public HashingAlgorithmId AlgorithmId => algorithmId;
+
+		public MessagesHash(dzieq<byte> hash, HashingAlgorithmId hashingAlgorithmId)
+		{
+			// Rejects a hash of the wrong length here, so key derivation never mixes sizes.
+			if (hash.pgxxk != (int)npjjf.zlbsm(hashingAlgorithmId))
+			{
+				throw new ArgumentException("hash");
+			}
+			this.hash = hash;
+			algorithmId = hashingAlgorithmId;
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<nkjey>();
+			}
+		}
+
+		public bool Equals(MessagesHash other)
+		{
+			// Only the hash bytes are compared. Two hashes with the same bytes under different
+			// algorithm ids are equal.
+			return Hash.Equals(other.Hash);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is MessagesHash))
+			{
+				return false;
+			}
+			return Equals((MessagesHash)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return Hash.GetHashCode();
+		}
+
+		public static implicit operator dzieq<byte>(MessagesHash messagesHash)
+		{
+			messagesHash.EnsureValid();
+			return messagesHash.Hash;
+		}
+
+		public static implicit operator nkjey(MessagesHash messagesHash)
+		{
+			messagesHash.EnsureValid();
+			return new nkjey(messagesHash.Hash);
+		}
+	}
+
+	internal struct OutputKeyingMaterial : IEquatable<OutputKeyingMaterial>
+	{
+		[ReadOnlyField]
+		private dzieq<byte> key;
+
+		public dzieq<byte> Key => key;
+
+		/// <summary>
+		/// No IsValid flag exists here, so a default instance converts to bytes without any check.
+		/// </summary>
+		public OutputKeyingMaterial(dzieq<byte> key)
+		{
+			if (key.hgfpu)
+			{
+				throw new ArgumentNullException("key");
+			}
+			this.key = key;
+		}
+
+		public bool Equals(OutputKeyingMaterial other)
+		{
+			return Key.Equals(other.Key);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is OutputKeyingMaterial))
+			{
+				return false;
+			}
+			return Equals((OutputKeyingMaterial)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return Key.GetHashCode();
+		}
+
+		public static implicit operator dzieq<byte>(OutputKeyingMaterial ikm)
+		{
+			return ikm.Key;
+		}
+	}
+
+	/// <summary>
+	/// A secret whose byte length is pinned to the hash size. The same rule applies to
+	/// ResumptionSecret and ServerSecret.
+	/// </summary>
+	internal struct PreBaseSecret : IEquatable<PreBaseSecret>
+	{
+		[ReadOnlyField]
+		private Secret secret;
+
+		[ReadOnlyField]
+		private ykcia hashSize;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public bool IsValid => isValid;
+
+		public dzieq<byte> Value => secret.Value;
+
+		public ykcia HashSize => hashSize;
+
+		public PreBaseSecret(Secret secret, ykcia hashSizeInBytes)
+		{
+			// The inner secret and the size are checked before the length comparison, so that
+			// comparison never reads an invalid default value.
+			secret.EnsureValid();
+			hashSizeInBytes.wxgvn();
+			this.secret = secret;
+			hashSize = hashSizeInBytes;
+			if (secret.Value.pgxxk != (int)hashSizeInBytes)
+			{
+				throw new ArgumentException("secret");
+			}
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<PreBaseSecret>();
+			}
+		}
+
+		public bool Equals(PreBaseSecret other)
+		{
+			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
+			{
+				return true;
+			}
+			return false;
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is PreBaseSecret))
+			{
+				return false;
+			}
+			return Equals((PreBaseSecret)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			// 397 is only a mixing multiplier for the two field hashes.
+			return secret.GetHashCode() * 397 ^ hashSize.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("PreBaseSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+		}
+
+		public static implicit operator Secret(PreBaseSecret preBaseSecret)
+		{
+			preBaseSecret.EnsureValid();
+			return preBaseSecret.secret;
+		}
+
+		public static implicit operator dzieq<byte>(PreBaseSecret preBaseSecret)
+		{
+			preBaseSecret.EnsureValid();
+			return preBaseSecret.Value;
+		}
+
+		public static PreBaseSecret CreateZeroFilled(ykcia hashSizeInBytes)
+		{
+			// The byte array length equals the hash size, so the constructor's length check always
+			// passes.
+			Secret secret = new Secret(new byte[(int)hashSizeInBytes]);
+			return new PreBaseSecret(secret, hashSizeInBytes);
+		}
+	}
+
+	internal struct PseudoRandomKey : IEquatable<PseudoRandomKey>
+	{
+		[ReadOnlyField]
+		private dzieq<byte> key;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public dzieq<byte> Key => key;
+
+		public bool IsValid => isValid;
+
+		/// <summary>
+		/// An empty key is rejected here. A default instance still has IsValid false.
+		/// </summary>
+		public PseudoRandomKey(dzieq<byte> key)
+		{
+			if (key.hgfpu)
+			{
+				throw new ArgumentException("key");
+			}
+			this.key = key;
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<PseudoRandomKey>();
+			}
+		}
+
+		public bool Equals(PseudoRandomKey other)
+		{
+			return Key.Equals(other.Key);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is PseudoRandomKey))
+			{
+				return false;
+			}
+			return Equals((PseudoRandomKey)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return Key.GetHashCode();
+		}
+
+		public static implicit operator dzieq<byte>(PseudoRandomKey prk)
+		{
+			return prk.Key;
+		}
+	}
+
+	internal struct ResumptionSecret : IEquatable<ResumptionSecret>
+	{
+		[ReadOnlyField]
+		private Secret secret;
+
+		[ReadOnlyField]
+		private ykcia hashSize;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public bool IsValid => isValid;
+
+		public dzieq<byte> Value => secret.Value;
+
+		public ykcia HashSize => hashSize;
+
+		public ResumptionSecret(Secret secret, ykcia hasSizeInBytes)
+		{
+			secret.EnsureValid();
+			hasSizeInBytes.wxgvn();
+			this.secret = secret;
+			hashSize = hasSizeInBytes;
+			if (secret.Value.pgxxk != (int)hasSizeInBytes)
+			{
+				throw new ArgumentException("secret");
+			}
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<ResumptionSecret>();
+			}
+		}
+
+		public bool Equals(ResumptionSecret other)
+		{
+			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
+			{
+				return true;
+			}
+			return false;
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is ResumptionSecret))
+			{
+				return false;
+			}
+			return Equals((ResumptionSecret)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return secret.GetHashCode() * 397 ^ hashSize.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("ResumptionSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+		}
+
+		public static implicit operator Secret(ResumptionSecret resumptionSecret)
+		{
+			resumptionSecret.EnsureValid();
+			return resumptionSecret.secret;
+		}
+
+		public static implicit operator dzieq<byte>(ResumptionSecret resumptionSecret)
+		{
+			resumptionSecret.EnsureValid();
+			return resumptionSecret.Value;
+		}
+	}
+
+	/// <summary>
+	/// Base wrapper for secret bytes. Equality and hashing use the bytes only, not the validity
+	/// flag.
+	/// </summary>
+	internal struct Secret : IEquatable<Secret>
+	{
+		[ReadOnlyField]
+		private dzieq<byte> value;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public bool IsValid => isValid;
+
+		public dzieq<byte> Value => value;
+
+		public Secret(dzieq<byte> secret)
+		{
+			// An empty value is rejected, so a valid Secret always holds bytes.
+			if (secret.hgfpu)
+			{
+				throw new ArgumentNullException("secret");
+			}
+			value = secret;
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<Secret>();
+			}
+		}
+
+		public bool Equals(Secret other)
+		{
+			return Value.Equals(other.Value);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is Secret))
+			{
+				return false;
+			}
+			return Equals((Secret)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return Value.GetHashCode();
+		}
+
+		public static implicit operator dzieq<byte>(Secret secret)
+		{
+			secret.EnsureValid();
+			return secret.Value;
+		}
+
+		public static implicit operator PseudoRandomKey(Secret secret)
+		{
+			secret.EnsureValid();
+			return new PseudoRandomKey(secret.Value);
+		}
+
+		/// <summary>
+		/// Converting a PRK or OKM back into a Secret re-runs the empty check in the Secret
+		/// constructor.
+		/// </summary>
+		public static implicit operator Secret(PseudoRandomKey pseudoRandomKey)
+		{
+			return new Secret(pseudoRandomKey.Key);
+		}
+
+		public static implicit operator Secret(OutputKeyingMaterial outputKeyingMaterial)
+		{
+			return new Secret(outputKeyingMaterial.Key);
+		}
+
+		public override string ToString()
+		{
+			// The formatted text includes the secret bytes.
+			return licmh.cubxy("Value: {0}", value);
+		}
+	}
+
+	internal struct ServerSecret : IEquatable<ServerSecret>
+	{
+		[ReadOnlyField]
+		private Secret secret;
+
+		[ReadOnlyField]
+		private ykcia hashSize;
+
+		[ReadOnlyField]
+		private bool isValid;
+
+		public bool IsValid => isValid;
+
+		public dzieq<byte> Value => secret.Value;
+
+		public ykcia HashSize => hashSize;
+
+		public ServerSecret(Secret secret, ykcia hasSizeInBytes)
+		{
+			secret.EnsureValid();
+			hasSizeInBytes.wxgvn();
+			this.secret = secret;
+			hashSize = hasSizeInBytes;
+			if (secret.Value.pgxxk != (int)hasSizeInBytes)
+			{
+				throw new ArgumentException("secret");
+			}
+			isValid = true;
+		}
+
+		public void EnsureValid()
+		{
+			if (!IsValid)
+			{
+				ywjvt.yavjm<ServerSecret>();
+			}
+		}
+
+		public bool Equals(ServerSecret other)
+		{
+			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
+			{
+				return true;
+			}
+			return false;
+		}
+
+		public override bool Equals(object obj)
+		{
+			if ((object)null == obj)
+			{
+				return false;
+			}
+			if (!(obj is ServerSecret))
+			{
+				return false;
+			}
+			return Equals((ServerSecret)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return secret.GetHashCode() * 397 ^ hashSize.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("ServerSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+		}
+
+		public static implicit operator Secret(ServerSecret serverSecret)
+		{
+			serverSecret.EnsureValid();
+			return serverSecret.secret;
+		}
+
+		public static implicit operator dzieq<byte>(ServerSecret serverSecret)
+		{
+			serverSecret.EnsureValid();
+			return serverSecret.Value;
+		}
+	}
+
+	internal static class RecordHeaderWriter
+	{
+		/// <summary>
+		/// A record header is always 5 bytes: a content type byte, a two-byte version and a
+		/// two-byte length.
+		/// </summary>
+		public static irmfi CreateHeader(int length, wjbac contentType)
+		{
+			return WriteHeader(length, contentType, new estfw(new byte[5]));
+		}
+
+		public static irmfi WriteHeader(int length, wjbac contentType, estfw writer)
+		{
+			// Rewinding to 0 lets one writer be reused, with each header overwriting the previous
+			// one.
+			writer.wkqoh = 0;
+			writer.inwhm((byte)contentType);
+			// The version field is written as the constant 0x0303 (771).
+			writer.wmfah(771);
+			// Lengths above 65535 wrap under the ushort cast, so callers must keep records within
+			// that limit.
+			writer.wmfah((ushort)length);
+			return new irmfi(writer.rlhtf());
+		}
+	}
+
+	/// <summary>
+	/// Outcome of reading one record. A partial read reports how many more bytes a full record
+	/// still needs.
+	/// </summary>
+	internal class DeserializeRecordResult
+	{
+		private deqwe<emmst> header;
+
+		private int missingBytes;
+
+		/// <summary>
+		/// Null means it is not yet known whether the record is protected.
+		/// </summary>
+		private System.Nullable<bool> isProtected;
+
+		private bool isKnownFragmentedHandshake;
+
+		private drsad recordType;
+
+		private dzieq<byte> rawRecordBytes;
+
+		private wjbac recordContentType;
+
+		private dzieq<byte> content;
+
+		private dzieq<byte> fragmentStartBytes;
+
+		private static DeserializeRecordResult empty;
+
+		public deqwe<emmst> RecordHeader
+		{
+			get
+			{
+				return header;
+			}
+			private set
+			{
+				header = value;
+			}
+		}
+
+		public int MissingBytesForFullRecord
+		{
+			get
+			{
+				return missingBytes;
+			}
+			private set
+			{
+				missingBytes = value;
+			}
+		}
+
+		public System.Nullable<bool> IsProtectedRecord
+		{
+			get
+			{
+				return isProtected;
+			}
+			private set
+			{
+				isProtected = value;
+			}
+		}
+
+		public bool IsKnownFragmentedHandshakeRecord
+		{
+			get
+			{
+				return isKnownFragmentedHandshake;
+			}
+			private set
+			{
+				isKnownFragmentedHandshake = value;
+			}
+		}
+
+		public drsad Type
+		{
+			get
+			{
+				return recordType;
+			}
+			private set
+			{
+				recordType = value;
+			}
+		}
+
+		public dzieq<byte> RawRecord
+		{
+			get
+			{
+				return rawRecordBytes;
+			}
+			private set
+			{
+				rawRecordBytes = value;
+			}
+		}
+
+		public wjbac ContentType
+		{
+			get
+			{
+				return recordContentType;
+			}
+			private set
+			{
+				recordContentType = value;
+			}
+		}
+
+		public dzieq<byte> RecordContent
+		{
+			get
+			{
+				return content;
+			}
+			private set
+			{
+				content = value;
+			}
+		}
+
+		public dzieq<byte> FragmentStart
+		{
+			get
+			{
+				return fragmentStartBytes;
+			}
+			private set
+			{
+				fragmentStartBytes = value;
+			}
+		}
+
+		public static DeserializeRecordResult Empty
+		{
+			get
+			{
+				return empty;
+			}
+			private set
+			{
+				empty = value;
+			}
+		}
+
+		public DeserializeRecordResult(drsad type, dzieq<byte> rawRecord, dzieq<byte> recordContent, dzieq<byte> fragmentStart, wjbac contentType, System.Nullable<bool> isProtectedRecord, deqwe<emmst> recordHeader, int missingBytesForFullRecord = 0)
+		{
+			// The default record type is refused, so every result states what kind of read it
+			// describes.
+			if (type == default(drsad))
+			{
+				throw new ArgumentNullException("type");
+			}
+			Type = type;
+			RawRecord = rawRecord;
+			RecordContent = recordContent;
+			FragmentStart = fragmentStart;
+			ContentType = contentType;
+			IsProtectedRecord = isProtectedRecord;
+			MissingBytesForFullRecord = missingBytesForFullRecord;
+			deqwe<emmst> recordHeader2 = recordHeader;
+			// A null header is stored as the empty header, so readers never see null.
+			if (recordHeader == null)
+			{
+				recordHeader2 = deqwe<emmst>.pmvke;
+			}
+			RecordHeader = recordHeader2;
+		}
+
+		/// <summary>
+		/// Changes this instance in place and returns it, which allows chaining. It is allowed only
+		/// for the one content type checked below.
+		/// </summary>
+		public DeserializeRecordResult MarkAsKnownFragmentedHandshake()
+		{
+			if (ContentType != wjbac.kppcl)
+			{
+				throw new InvalidOperationException();
+			}
+			IsKnownFragmentedHandshakeRecord = true;
+			return this;
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("DeserializeRecordResult - ContentType: {0}, FragmentStart: {1}, IsKnownFragmentedHandshakeRecord: {2}, Type: {3}", ContentType, FragmentStart, IsKnownFragmentedHandshakeRecord, Type);
+		}
+
+		public static DeserializeRecordResult FromFragmentStart(dzieq<byte> fragmentStart)
+		{
+			// Only the fragment start is kept. The content type is 0 and the protection flag is
+			// left unknown.
+			return new DeserializeRecordResult(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, fragmentStart, (wjbac)0, null, deqwe<emmst>.pmvke, 0);
+		}
+
+		static DeserializeRecordResult()
+		{
+			// A single shared instance. Callers must not mark or otherwise alter it.
+			Empty = new DeserializeRecordResult(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, dzieq<byte>.pklaw, (wjbac)23, null, deqwe<emmst>.pmvke, 0);
+		}
+	}
+}

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+
+namespace draralor
+{
+    /// <summary>
+    /// Holds either a value or an error. A default instance has _isError false and reports a value
+    /// equal to default(T), not an error.
+    /// </summary>
+    internal struct Tls13Result<T> : IEquatable<Tls13Result<T>>
+    {
+        private const string UninitializedMessage = "Detected use of the uninitialized instance of the Tls13result.";
+
+        private const string ValueFormat = "Value - {0}";
+
+        private const string ErrorFormat = "Error - {0}";
+
+        private const string NoValueMessage = "Tls13Result does not have value.";
+
+        private const string NoErrorMessage = "Tls13Result does not have error.";
+
+
+        [Rebex.Utils.ReadOnlyField]
+        private T _value;
+
+        [Rebex.Utils.ReadOnlyField]
+        private Tls13Error _error;
+
+        [Rebex.Utils.ReadOnlyField]
+        private bool _isError;
+
+
+        // constructor
+
+        public Tls13Result(Tls13Error error)
+            :
+            this()
+        {
+            // A result built as an error must have an error object, so Error never returns null
+            // when IsError is true.
+            if (error == null)
+                throw new ArgumentNullException("error");
+
+            _error = error;
+            _isError = true;
+        }
+
+        public Tls13Result(T value)
+            :
+            this()
+        {
+            // A null value is accepted; only the error side is checked for null.
+            _value = value;
+            _isError = false;
+        }
+
+        // common methods
+
+        public T Value
+        {
+            get
+            {
+                // Reading the wrong side throws instead of returning a default, so callers check
+                // HasValue or IsError first, or use Match or Switch.
+                if (!HasValue)
+                    throw new InvalidOperationException(NoValueMessage);
+
+                return _value;
+            }
+        }
+
+        public Tls13Error Error
+        {
+            get
+            {
+                if (!IsError)
+                    throw new InvalidOperationException(NoErrorMessage);
+
+                return _error;
+            }
+        }
+
+        public bool IsError
+        {
+            get { return _isError; }
+        }
+
+        public bool HasValue
+        {
+            get { return !_isError; }
+        }
+
+        public TResult Match<TResult>(Func<Tls13Error, TResult> errorFunc, Func<T, TResult> valueFunc)
+        {
+            // Both delegates are checked before either runs, so a null delegate fails even on the
+            // side that would not be used.
+            if (errorFunc == null)
+                throw new ArgumentNullException("errorFunc");
+            if (valueFunc == null)
+                throw new ArgumentNullException("valueFunc");
+
+            return
+                HasValue
+                    ?
+                    valueFunc(Value)
+                    :
+                    errorFunc(Error);
+        }
+
+        public void Switch(Action<Tls13Error> errorAction, Action<T> valueAction)
+        {
+            if (errorAction == null)
+                throw new ArgumentNullException("errorAction");
+            if (valueAction == null)
+                throw new ArgumentNullException("valueAction");
+
+            if (HasValue)
+                valueAction(Value);
+            else
+                errorAction(Error);
+        }
+
+        // operator overloading
+
+        public static implicit operator Tls13Result<T>(Tls13Error error)
+        {
+            return new Tls13Result<T>(error);
+        }
+
+        public static implicit operator Tls13Result<T>(T result)
+        {
+            return new Tls13Result<T>(result);
+        }
+
+        /// <summary>
+        /// A null either is rejected; otherwise each side maps to the matching result kind.
+        /// </summary>
+        public static implicit operator Tls13Result<T>(knojd<Tls13Error, T> either)
+        {
+            if (either == null)
+                throw new ArgumentNullException("either");
+
+            return
+                either.tjvix(error => new Tls13Result<T>(error), value => (Tls13Result<T>)value);
+        }
+
+        public static implicit operator knojd<Tls13Error, T>(Tls13Result<T> tls13Result)
+        {
+            return
+                tls13Result.Match(error => new knojd<Tls13Error, T>(error),
+                    value => (knojd<Tls13Error, T>)value);
+        }
+
+        // Equals, GetHashCode, ToString
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj))
+                return false;
+            if (obj.GetType() != GetType())
+                return false;
+
+            return Equals((Tls13Result<T>)obj);
+        }
+
+        /// <summary>
+        /// Only the other result's kind is tested; an error result compared with a value result
+        /// falls back to comparing the value fields or the error fields on their own.
+        /// </summary>
+        public bool Equals(Tls13Result<T> other)
+        {
+            return
+                !other.HasValue
+                    ?
+                    Equals(_error, other._error)
+                    :
+                    EqualityComparer<T>.Default.Equals(_value, other._value);
+        }
+
+        /// <summary>
+        /// Both fields go into the hash; an error result adds default(T) there, and a value result
+        /// adds 0 for the error.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return
+                (EqualityComparer<T>.Default.GetHashCode(_value)
+                 *
+                 397)
+                ^
+                ((_error != null)
+                    ?
+                    _error.GetHashCode()
+                    :
+                    0);
+        }
+
+        /// <summary>
+        /// Equals(object) boxes both structs and goes through the GetType check before the typed
+        /// comparison.
+        /// </summary>
+        public static bool operator ==(Tls13Result<T> left, Tls13Result<T> right)
+        {
+            return Equals(left, right);
+        }
+
+        public static bool operator !=(Tls13Result<T> left, Tls13Result<T> right)
+        {
+            return !Equals(left, right);
+        }
+
+        public override string ToString()
+        {
+            return
+                Match(
+                    error => licmh.cubxy(ErrorFormat,
+                        new object[] { error }),
+                    value => licmh.cubxy(ValueFormat,
+                        new object[] { value }));
+        }
+    }
+}

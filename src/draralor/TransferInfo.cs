@@ -1,0 +1,411 @@
+using Rebex;
+using Rebex.IO;
+using System;
+using System.IO;
+
+namespace draralor
+{
+    /// <summary>
+    /// Tracks one upload, download, listing or delete: the item, both paths, and byte and item
+    /// counters for progress. The action, item, single-operation and locking flags can only be set
+    /// inside this class. The counters are set by callers.
+    /// </summary>
+    internal class TransferInfo
+    {
+        public bool IsForSingleOperation
+        {
+            get
+            {
+                return this.isForSingleOperation;
+            }
+            private set
+            {
+                this.isForSingleOperation = value;
+            }
+        }
+
+        public bool IsLocking
+        {
+            get
+            {
+                return this.isLocking;
+            }
+            private set
+            {
+                this.isLocking = value;
+            }
+        }
+
+        public TransferAction Action
+        {
+            get
+            {
+                return this.action;
+            }
+            private set
+            {
+                this.action = value;
+            }
+        }
+
+        public FileSystemItem Item
+        {
+            get
+            {
+                return this.item;
+            }
+            private set
+            {
+                this.item = value;
+            }
+        }
+
+        /// <summary>
+        /// For downloads, listings and deletes this returns the local path, which is null for
+        /// listings. Only uploads target the remote path.
+        /// </summary>
+        public string TargetPath
+        {
+            get
+            {
+                if (this.Action != TransferAction.Uploading)
+                {
+                    return this.LocalPath;
+                }
+                return this.RemotePath;
+            }
+        }
+
+        public string LocalPath
+        {
+            get
+            {
+                return this.localPath;
+            }
+            set
+            {
+                this.localPath = value;
+            }
+        }
+
+        public string RemotePath
+        {
+            get
+            {
+                return this.remotePath;
+            }
+            set
+            {
+                this.remotePath = value;
+            }
+        }
+
+        public long TotalBytes
+        {
+            get
+            {
+                return this.totalBytes;
+            }
+            set
+            {
+                this.totalBytes = value;
+            }
+        }
+
+        public long ProcessedBytes
+        {
+            get
+            {
+                return this.processedBytes;
+            }
+            set
+            {
+                this.processedBytes = value;
+            }
+        }
+
+        public int ItemsTotal
+        {
+            get
+            {
+                return this.itemsTotal;
+            }
+            set
+            {
+                this.itemsTotal = value;
+            }
+        }
+
+        public int ItemsProcessed
+        {
+            get
+            {
+                return this.itemsProcessed;
+            }
+            set
+            {
+                this.itemsProcessed = value;
+            }
+        }
+
+        public int ItemsSkipped
+        {
+            get
+            {
+                return this.itemsSkipped;
+            }
+            set
+            {
+                this.itemsSkipped = value;
+            }
+        }
+
+        public long CurrentItemTotalBytes
+        {
+            get
+            {
+                return this.currentItemTotalBytes;
+            }
+            set
+            {
+                this.currentItemTotalBytes = value;
+            }
+        }
+
+        public long CurrentItemProcessedBytes
+        {
+            get
+            {
+                return this.currentItemProcessedBytes;
+            }
+            set
+            {
+                this.currentItemProcessedBytes = value;
+            }
+        }
+
+        public long LastReportedBytes
+        {
+            get
+            {
+                return this.lastReportedBytes;
+            }
+            set
+            {
+                this.lastReportedBytes = value;
+            }
+        }
+
+        public long LastReportTicks
+        {
+            get
+            {
+                return this.lastReportTicks;
+            }
+            set
+            {
+                this.lastReportTicks = value;
+            }
+        }
+
+        public object UserState
+        {
+            get
+            {
+                return this.userState;
+            }
+            set
+            {
+                this.userState = value;
+            }
+        }
+
+        public bool IsUploading
+        {
+            get
+            {
+                return this.Action == TransferAction.Uploading;
+            }
+        }
+
+        public bool IsDownloading
+        {
+            get
+            {
+                return this.Action == TransferAction.Downloading;
+            }
+        }
+
+        public bool IsDeleting
+        {
+            get
+            {
+                return this.Action == TransferAction.Deleting;
+            }
+        }
+
+        public bool IsListing
+        {
+            get
+            {
+                return this.Action == TransferAction.Listing;
+            }
+        }
+
+        public TransferInfo(TransferAction action, bool isForSingleOperation, bool isLocking)
+        {
+            this.Action = action;
+            this.IsForSingleOperation = isForSingleOperation;
+            this.IsLocking = isLocking;
+        }
+
+        /// <summary>
+        /// Shallow copy: the clone shares the same Item and UserState objects, so a SetLength on a
+        /// VirtualItem shows through both.
+        /// </summary>
+        public TransferInfo Clone()
+        {
+            return (TransferInfo)base.MemberwiseClone();
+        }
+
+        public void SetItem(FileSystemItem item, string remotePath, string localPath)
+        {
+            this.Item = item;
+            this.RemotePath = remotePath;
+            this.LocalPath = localPath;
+        }
+
+        public void SetLocking(bool isLocking)
+        {
+            this.IsLocking = isLocking;
+        }
+
+        /// <summary>
+        /// TotalBytes is copied from the item's length. It stays -1 when the size is unknown, as
+        /// for remote files or uploads with no local path.
+        /// </summary>
+        public static TransferInfo CreateForFile(TransferAction action, string remotePath, string localPath, char[] separators)
+        {
+            TransferInfo info = new TransferInfo(action, true, true);
+            info.ItemsTotal = 1;
+            if (action == TransferAction.Uploading)
+            {
+                if (localPath == null)
+                {
+                    // Upload from a source with no local path: the size is unknown here and may be
+                    // set later by CreateForStream.
+                    info.SetItem(VirtualItem.CreateFile(null, null, -1L), remotePath, localPath);
+                }
+                else
+                {
+                    info.SetItem(new LocalItem(localPath), remotePath, localPath);
+                }
+            }
+            else
+            {
+                // For anything other than an upload the remote size is not known yet, so -1 is
+                // recorded.
+                info.SetItem(VirtualItem.CreateFile(remotePath, TransferInfo.GetName(remotePath, separators), -1L), remotePath, localPath);
+            }
+            info.TotalBytes = info.Item.Length;
+            return info;
+        }
+
+        public static TransferInfo CreateForStream(TransferAction action, string remotePath, Stream stream, bool skipLength, char[] separators)
+        {
+            // A null stream gives a null result, so callers must check for it.
+            if (stream == null)
+            {
+                return null;
+            }
+            string localPath = yqtvm.huhoj(stream);
+            TransferInfo info = TransferInfo.CreateForFile(action, remotePath, localPath, separators);
+            // The cast holds because CreateForFile builds a VirtualItem when uploading with a null
+            // local path. The size is read only from a seekable stream and only when not skipped.
+            // Otherwise it stays -1.
+            if (action == TransferAction.Uploading && localPath == null && !skipLength && stream.CanSeek)
+            {
+                ((VirtualItem)info.Item).SetLength(stream.Length);
+                // TotalBytes was copied before the length changed, so it has to be refreshed here.
+                info.TotalBytes = info.Item.Length;
+            }
+            return info;
+        }
+
+        public static TransferInfo CreateForListing(string path, char[] separators)
+        {
+            TransferInfo info = new TransferInfo(TransferAction.Listing, true, true);
+            info.SetItem(VirtualItem.CreateDirectory(path, TransferInfo.GetName(path, separators)), path, null);
+            info.ItemsTotal = 1;
+            return info;
+        }
+
+        /// <summary>
+        /// Unlike CreateForListing, ItemsTotal is left at zero here.
+        /// </summary>
+        public static TransferInfo CreateForDirectory(string path, char[] separators)
+        {
+            TransferInfo info = new TransferInfo(TransferAction.Listing, true, true);
+            info.SetItem(VirtualItem.CreateDirectory(path, TransferInfo.GetName(path, separators)), path, null);
+            return info;
+        }
+
+        /// <summary>
+        /// Lock-free means IsLocking is false. The action is left at the enum's default value.
+        /// </summary>
+        public static TransferInfo CreateEmpty(bool isLockFree)
+        {
+            return new TransferInfo(default(TransferAction), true, !isLockFree);
+        }
+
+        /// <summary>
+        /// A null path gives a null name. A negative index from uuzpf means the whole path is the
+        /// name. Otherwise the name is the text after that index.
+        /// </summary>
+        private static string GetName(string path, char[] separators)
+        {
+            if (path == null)
+            {
+                return null;
+            }
+            int index = licmh.uuzpf(path, separators);
+            if (index < 0)
+            {
+                return path;
+            }
+            return path.Substring(index + 1);
+        }
+
+        private bool isForSingleOperation;
+
+        private bool isLocking;
+
+        private TransferAction action;
+
+        private FileSystemItem item;
+
+        private string localPath;
+
+        private string remotePath;
+
+        private long totalBytes;
+
+        private long processedBytes;
+
+        private int itemsTotal;
+
+        private int itemsProcessed;
+
+        private int itemsSkipped;
+
+        private long currentItemTotalBytes;
+
+        private long currentItemProcessedBytes;
+
+        private long lastReportedBytes;
+
+        private long lastReportTicks;
+
+        private object userState;
+    }
+}

@@ -1,0 +1,604 @@
+using System;
+using System.Runtime.Serialization;
+using Rebex.Net;
+
+namespace draralor
+{
+    /// <summary>
+    /// Describes a TLS 1.3 failure: an optional alert, an optional cause, a message and custom
+    /// data, plus a propagated flag that can be set once.
+    /// </summary>
+    internal class Tls13Error : IEquatable<Tls13Error>
+    {
+        private readonly fvldy _propagatedFlag;
+
+        private deqwe<khlec> _alert;
+        
+        private deqwe<Exception> _cause;
+        
+        private string _message;
+        
+        private object _customData;
+
+
+        // constructor
+
+        public Tls13Error(khlec alert)
+            :
+            this(alert, deqwe<Exception>.pmvke)
+        {
+        }
+
+        public Tls13Error(khlec alert, string message)
+            :
+            this(alert, deqwe<Exception>.pmvke, message)
+        {
+        }
+
+        public Tls13Error(khlec alert, deqwe<Exception> exception, string message)
+            :
+            this(alert, exception, message, false)
+        {
+        }
+
+        public Tls13Error(khlec alert, deqwe<Exception> exception)
+            :
+            this(alert, exception, false)
+        {
+        }
+
+        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated)
+            :
+            this(alert, exception, message, isErrorPropagated, null)
+        {
+        }
+
+        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated,
+            object customData)
+        {
+            // A null wrapper is replaced by an empty one, so Alert and Cause are never null after
+            // construction.
+            alert = alert ?? jjgzg.pbivd<khlec>();
+            exception = exception ?? jjgzg.pbivd<Exception>();
+
+            _propagatedFlag = new fvldy();
+
+            // The error starts as propagated when the caller says so or when the alert itself
+            // reports lrnbh; an absent alert counts as false.
+            if (isErrorPropagated
+                ||
+                alert.odmne(value => value.lrnbh(), () => false))
+                _propagatedFlag.gesqn();
+
+
+            Alert = alert;
+            Cause = exception;
+            // A null message becomes an empty string, so Message is never null.
+            Message = message ?? string.Empty;
+            CustomData = customData;
+        }
+
+        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, bool isErrorPropagated)
+            :
+            this(alert, exception, string.Empty, isErrorPropagated)
+        {
+        }
+
+
+        // public 
+
+        public bool IsErrorPropagated
+        {
+            get { return _propagatedFlag.akfzm; }
+        }
+        public deqwe<khlec> Alert
+        {
+            get { return _alert; }
+
+            private set { _alert = value; }
+        }
+        public deqwe<Exception> Cause
+        {
+            get { return _cause; }
+
+            private set { _cause = value; }
+        }
+        public string Message
+        {
+            get { return _message; }
+
+            private set { _message = value; }
+        }
+        public object CustomData
+        {
+            get { return _customData; }
+
+            private set { _customData = value; }
+        }
+
+
+
+        /// <summary>
+        /// Equality compares the propagated flag as well, so the same error before and after
+        /// MarkPropagated is not equal.
+        /// </summary>
+        public bool Equals(Tls13Error other)
+        {
+            if (ReferenceEquals(null, other))
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return
+                (IsErrorPropagated == other.IsErrorPropagated)
+                &&
+                Equals(Alert, other.Alert)
+                &&
+                Equals(Cause, other.Cause)
+                &&
+                Equals(Message, other.Message)
+                &&
+                Equals(CustomData, other.CustomData);
+        }
+
+        /// <summary>
+        /// Sets the propagated flag on this instance; the return value comes straight from
+        /// fvldy.gesqn.
+        /// </summary>
+        public bool MarkPropagated()
+        {
+            return _propagatedFlag.gesqn();
+        }
+
+        /// <summary>
+        /// Returns a new error and leaves this one unchanged. Existing data is paired with the new
+        /// data in a two-element array, so calling this twice nests arrays: with A, then B, then C
+        /// the data becomes [[A, B], C].
+        /// </summary>
+        public Tls13Error WithCustomData(object data)
+        {
+            var combined = CustomData == null
+                ? data
+                : new[] { CustomData, data };
+
+            // The copy is built from the current IsErrorPropagated, so a flag already set stays
+            // set.
+            return new Tls13Error(Alert, Cause, Message, IsErrorPropagated, combined);
+        }
+
+
+        // Equals(Object), GetHashCode, ToString
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj))
+                return false;
+            if (ReferenceEquals(this, obj))
+                return true;
+
+            return
+                (obj.GetType() == GetType())
+                &&
+                Equals((Tls13Error)obj);
+        }
+
+        /// <summary>
+        /// CustomData is left out of the hash; that is allowed because equal errors still get equal
+        /// hashes.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            var propagated = IsErrorPropagated;
+            return
+                ((((propagated.GetHashCode()
+                    *
+                    397)
+                   ^
+                   ((Alert != null)
+                       ?
+                       Alert.GetHashCode()
+                       :
+                       0)
+                  )
+                  *
+                  397)
+                 ^
+                 ((Cause != null)
+                     ?
+                     Cause.GetHashCode()
+                     :
+                     0)
+                )
+                *
+                397
+                ^
+                ((Message != null)
+                    ?
+                    Message.GetHashCode()
+                    :
+                    0);
+        }
+
+        public override string ToString()
+        {
+            return licmh.cubxy("Alert: {0}, Exception: {1}, IsErrorPropagated: {2} Message:{3}",
+                new object[]
+                {
+                    Alert,
+                    Cause.odmne(e => e.Message, () => "<None>"),
+                    IsErrorPropagated,
+                    Message
+                });
+        }
+
+
+        // implicit
+
+        public static implicit operator Tls13Error(khlec alert)
+        {
+            return new Tls13Error(alert);
+        }
+
+        /// <summary>
+        /// Any exception converts to an error with the hkbjr alert and the exception as its cause.
+        /// </summary>
+        public static implicit operator Tls13Error(Exception exception)
+        {
+            return
+                new Tls13Error(new khlec(tdwbk.wexss, jlldc.hkbjr), exception);
+        }
+
+
+        // static factory method 
+
+        public static Tls13Error InternalError(deqwe<Exception> exception)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.hkbjr),
+                    exception);
+        }
+        public static Tls13Error IllegalParameter()
+        {
+            return IllegalParameter(string.Empty);
+        }
+        public static Tls13Error UnexpectedMessage()
+        {
+            return UnexpectedMessage(string.Empty);
+        }
+        public static Tls13Error UnsupportedExtension()
+        {
+            return UnsupportedExtension(string.Empty);
+        }
+        public static Tls13Error DecryptError()
+        {
+            return DecryptError(string.Empty);
+        }
+        public static Tls13Error DecryptError(string message)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.itvir),
+                    deqwe<Exception>.pmvke,
+                    message);
+        }
+        public static Tls13Error DecodeError()
+        {
+            return DecodeError(string.Empty);
+        }
+        public static Tls13Error DecodeError(string message)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.itqir),
+                    deqwe<Exception>.pmvke,
+                    message);
+        }
+        public static Tls13Error BadCertificate()
+        {
+            return BadCertificate(string.Empty);
+        }
+        public static Tls13Error BadCertificate(string message)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.itiir),
+                    deqwe<Exception>.pmvke,
+                    message);
+        }
+        public static Tls13Error BadRecordMac(deqwe<Exception> exception)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.dpfmm),
+                    exception);
+        }
+        public static Tls13Error BadRecordMac()
+        {
+            return BadRecordMac(deqwe<Exception>.pmvke);
+        }
+        public static Tls13Error FromAlert(jlldc description)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, description),
+                    deqwe<Exception>.pmvke);
+        }
+        public static Tls13Error FromAlert(string message, jlldc description)
+        {
+            return new Tls13Error(
+                new khlec(tdwbk.wexss, description),
+                deqwe<Exception>.pmvke,
+                message);
+        }
+        public static Tls13Error FromAlert(string message, jlldc description, deqwe<Exception> exception)
+        {
+            return new Tls13Error(
+                new khlec(tdwbk.wexss, description),
+                exception,
+                message);
+        }
+        public static Tls13Error IllegalParameter(string message)
+        {
+            var alert = new khlec(tdwbk.wexss, jlldc.gbkxe);
+            return
+                new Tls13Error(alert, message);
+        }
+        internal static Tls13Error UnexpectedMessage(string message)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.itkhv),
+                    deqwe<Exception>.pmvke,
+                    message);
+        }
+        public static Tls13Error UnsupportedExtension(string message)
+        {
+            return
+                new Tls13Error(
+                    new khlec(tdwbk.wexss, jlldc.dnfxr),
+                    deqwe<Exception>.pmvke,
+                    message);
+        }
+        public static Tls13Error RecordOverflow()
+        {
+            return RecordOverflow(string.Empty);
+        }
+        public static Tls13Error RecordOverflow(string message)
+        {
+            var alert = new khlec(tdwbk.wexss, jlldc.btkyc);
+            return
+                new Tls13Error(alert, message);
+        }
+        public static Tls13Error HandshakeFailure()
+        {
+            return HandshakeFailure(string.Empty);
+        }
+        public static Tls13Error HandshakeFailure(string message)
+        {
+            var alert = new khlec(tdwbk.wexss, jlldc.ebwqj);
+            return
+                new Tls13Error(alert, message);
+        }
+        public static Tls13Error MissingExtension()
+        {
+            return MissingExtension(string.Empty);
+        }
+        public static Tls13Error MissingExtension(string message)
+        {
+            var alert = new khlec(tdwbk.wexss, jlldc.hkmqw);
+            return
+                new Tls13Error(alert, message);
+        }
+        public static Tls13Error CertificateRequired()
+        {
+            return CertificateRequired(string.Empty);
+        }
+        public static Tls13Error CertificateRequired(string message)
+        {
+            var alert = new khlec(tdwbk.wexss, jlldc.xoqpc);
+            return
+                new Tls13Error(alert, message);
+        }
+
+        /// <summary>
+        /// The cause is a new vzywm carrying the same alert; its text is exceptionMessage when
+        /// given, otherwise the error's own message.
+        /// </summary>
+        public static Tls13Error FromAlertWithException(string message, jlldc description, string exceptionMessage = null)
+        {
+            var alert = new khlec(tdwbk.wexss, description);
+            return
+                new Tls13Error(
+                    alert,
+                    new vzywm(exceptionMessage ?? message, alert),
+                    message);
+        }
+
+    }
+
+    /// <summary>
+    /// Exception that always carries the gbkxe alert, the same one the IllegalParameter factory
+    /// uses.
+    /// </summary>
+    internal class Tls13IllegalParameterException : vzywm
+    {
+        private static readonly deqwe<khlec> DefaultAlert
+            =
+            new khlec(tdwbk.wexss, jlldc.gbkxe);
+        
+        private static deqwe<khlec> GetDefaultAlert()
+        {
+            return DefaultAlert;
+        }
+
+        public Tls13IllegalParameterException()
+            :
+            base(GetDefaultAlert())
+        {
+        }
+
+        public Tls13IllegalParameterException(string message)
+            :
+            base(message, GetDefaultAlert())
+        {
+        }
+
+        public Tls13IllegalParameterException(string message, Exception innerException)
+            :
+            base(message, innerException, GetDefaultAlert())
+        {
+        }
+
+        protected Tls13IllegalParameterException(SerializationInfo info, StreamingContext context)
+            :
+            base(info, context)
+        {
+        }
+
+        public override chlxb rmdnx
+        {
+            get { return chlxb.zfcui; }
+        }
+
+    }
+
+    internal class Tls13ProtocolException : vzywm
+    {
+        #region ctor...
+
+        public Tls13ProtocolException()
+        {
+        }
+
+        public Tls13ProtocolException(deqwe<khlec> alert)
+            :
+            base(alert)
+        {
+        }
+
+        public Tls13ProtocolException(string message)
+            :
+            base(message)
+        {
+        }
+
+        public Tls13ProtocolException(string message,
+            deqwe<khlec> alert)
+            :
+            base(message, alert)
+        {
+        }
+
+        public Tls13ProtocolException(string message,
+            Exception innerException,
+            deqwe<khlec> alert)
+            :
+            base(message, innerException, alert)
+        {
+        }
+
+        public Tls13ProtocolException(string message, Exception innerException)
+            :
+            base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// The status is assigned after the base constructor has run, overriding whatever the base
+        /// set.
+        /// </summary>
+        public Tls13ProtocolException(string message, Exception innerException, NetworkSessionExceptionStatus status)
+            :
+            base(message, innerException)
+        {
+            Status = status;
+        }
+
+        protected Tls13ProtocolException(SerializationInfo info, StreamingContext context)
+            :
+            base(info, context)
+        {
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Exception that always carries the itqir alert, the same one the DecodeError factory uses.
+    /// </summary>
+    internal class Tls13DecodeException : vzywm
+    {
+        private static readonly deqwe<khlec> DefaultAlert =
+            new khlec(tdwbk.wexss, jlldc.itqir);
+
+        private static deqwe<khlec> GetDefaultAlert()
+        {
+            return DefaultAlert;
+        }
+
+        public Tls13DecodeException()
+            :
+            base(GetDefaultAlert())
+        {
+        }
+
+        public Tls13DecodeException(string message)
+            :
+            base(message, GetDefaultAlert())
+        {
+        }
+
+        public Tls13DecodeException(string message, Exception innerException)
+            :
+            base(message, innerException, GetDefaultAlert())
+        {
+        }
+
+        protected Tls13DecodeException(SerializationInfo info, StreamingContext context)
+            :
+            base(info, context)
+        {
+        }
+
+        public override chlxb rmdnx
+        {
+            get { return chlxb.mqgzh; }
+        }
+
+    }
+
+    /// <summary>
+    /// Raised when the peer's channel ends; it carries no alert, since none can be sent on a closed
+    /// channel.
+    /// </summary>
+    internal class Tls13ChannelClosedException : vzywm
+    {
+        #region Constructors
+
+        public Tls13ChannelClosedException()
+            : base("Receive channel closed (read 0 bytes).", deqwe<khlec>.pmvke)
+        {
+        }
+
+        public Tls13ChannelClosedException(string message) : base(message, deqwe<khlec>.pmvke)
+        {
+        }
+
+        public Tls13ChannelClosedException(string message, Exception innerException) : base(message, innerException, deqwe<khlec>.pmvke)
+        {
+        }
+
+        protected Tls13ChannelClosedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        #endregion
+
+        public override chlxb rmdnx
+        {
+            get { return chlxb.iqwer; }
+        }
+    }
+}

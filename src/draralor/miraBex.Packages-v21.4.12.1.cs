@@ -1,0 +1,338 @@
+using System.Linq;
+namespace draralor
+{
+    internal static class TlsErrorExtensions
+    {
+        public static bool IsAlertException(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            return error.yjdpv.odmne(ex => ex is rmffe, () => false);
+        }
+        public static bool IsClosedException(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            return error.yjdpv.odmne(ex => ex is fngsc, () => false);
+        }
+        public static System.Exception ToException(this hcgfj error, akhtb cancellationToken)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // With no exception in yjdpv, a vzywm is built from the alert alone, and an empty or
+            // null phrpf is replaced by text derived from rllrq by lcnbz.taiay.
+            return error.yjdpv.odmne<System.Exception>(exception => {
+                // A non-cancellation exception, or any exception while the token's xakul has not
+                // requested cancellation, is returned unchanged, and fngsc is always returned
+                // unchanged, so only cancellations that match a requested token are rewrapped
+                // below.
+                if ((!(exception is System.OperationCanceledException) && !cancellationToken.xakul.IsCancellationRequested) || exception is fngsc)
+                    return exception;
+                // When exyfo.zzaxd accepts the exception it is wrapped by vzywm.iidoq; every other
+                // exception is wrapped with the error's phrpf and rllrq.
+                if (exyfo.zzaxd(exception))
+                    return vzywm.iidoq(exception);
+                return vzywm.wvurj(error.phrpf, exception, error.rllrq);
+            }, () => vzywm.wvurj(string.IsNullOrEmpty(error.phrpf) ? lcnbz.taiay(error.rllrq) : error.phrpf, null, error.rllrq));
+        }
+        public static bool IsCanceled(this hcgfj error, akhtb cancellationToken)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // True only for an OperationCanceledException while the given token has not requested
+            // cancellation, which keeps this apart from a cancellation raised by the token itself.
+            return error.yjdpv.odmne(ex => ex is System.OperationCanceledException && !cancellationToken.xakul.IsCancellationRequested, () => false);
+        }
+        public static bool IsOperationCanceled(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // rfcmq() is read only after xtkrj confirms that a value is present.
+            return error.yjdpv.xtkrj && error.yjdpv.rfcmq() is System.OperationCanceledException;
+        }
+        public static bool IsCloseNotifyAlert(this hcgfj error)
+        {
+            // This method lacks the null guard the other methods have, so a null error fails when
+            // rllrq is read rather than with ArgumentNullException.
+            return error.rllrq.odmne(alert => alert.xlloi == jlldc.lnjbc, () => false);
+        }
+        public static khlec GetAlert(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // With no alert in rllrq, a Fatal alert is made up, its description taken from
+            // tzhvg.kerdx of the exception, or jlldc.rhpvf when there is no exception either.
+            return error.rllrq.odmne(alert => alert, () => new khlec(tdwbk.Fatal, error.yjdpv.odmne(ex => tzhvg.kerdx(ex), () => jlldc.rhpvf)));
+        }
+        public static bool ShouldReportAlert(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // When mkzrw is set the alert is never reported; otherwise it is reported unless the
+            // exception is an OperationCanceledException, and always when there is no exception.
+            if (!error.mkzrw)
+                return error.yjdpv.odmne(ex => !(ex is System.OperationCanceledException), () => true);
+            return false;
+        }
+        public static bool IsUserCanceledAlert(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            return error.rllrq.odmne(alert => alert.xlloi == jlldc.qnklx, () => false);
+        }
+        public static bool IsTransportError(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            // xtkrj is checked first, so an error without an exception is never a transport error.
+            return error.yjdpv.xtkrj && exyfo.zzaxd(error.yjdpv.rfcmq());
+        }
+    }
+    internal static class TlsSwitches
+    {
+        /// <summary>
+        /// These defaults are set once per AppDomain; the fields are public, static and mutable, so
+        /// a write anywhere changes every later reader.
+        /// </summary>
+        static TlsSwitches()
+        {
+            Option1 = true;
+            Option2 = true;
+            Option3 = false;
+            Option4 = true;
+            Option5 = true;
+            Option6 = true;
+            Option7 = false;
+            Option8 = false;
+            Option9 = true;
+        }
+        public static bool Option1;
+        public static bool Option2;
+        public static bool Option3;
+        public static bool Option4;
+        public static bool Option5;
+        public static bool Option6;
+        public static bool Option7;
+        public static bool Option8;
+        public static bool Option9;
+    }
+    internal static class ObjectExtensions
+    {
+        public static string ToStringOrNull(this object value)
+        {
+            if (value != null)
+                return value.ToString();
+            else
+                return "<Null>";
+        }
+    }
+    internal static class AsyncResultExtensions
+    {
+        public static mmylx<TResult> ToErrorResult<TResult>(this hcgfj error)
+        {
+            if (error == null)
+                throw new System.ArgumentNullException("error");
+            return new mmylx<TResult>(error);
+        }
+        public static mmylx<TResult> ToSuccessResult<TResult>(this TResult result)
+        {
+            return new mmylx<TResult>(result);
+        }
+        public static mmylx<TRR> Select<TR, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TRR> selectResultFunc)
+        {
+            if (selectResultFunc == null)
+                throw new System.ArgumentNullException("selectResultFunc");
+            // An error short-circuits the chain: the same hcgfj is carried into the new result
+            // type and selectResultFunc is not called.
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return new mmylx<TRR>(selectResultFunc(asyncResult.otyfh));
+        }
+        public static mmylx<TRR> SelectBoth<TR, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<hcgfj, hcgfj> selectErrorFunc,
+          System.Func<TR, TRR> selectResultFunc)
+        {
+            if (selectErrorFunc == null)
+                throw new System.ArgumentNullException("selectErrorFunc");
+            if (selectResultFunc == null)
+                throw new System.ArgumentNullException("selectResultFunc");
+            // Only the function that matches the state runs, so selectErrorFunc never sees a
+            // success value.
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(selectErrorFunc(asyncResult.iausw));
+            return new mmylx<TRR>(selectResultFunc(asyncResult.otyfh));
+        }
+        public static mmylx<TRR> Bind<TR, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, mmylx<TRR>> selector)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh);
+        }
+
+        public static mmylx<TRR> SelectMany<TR, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, mmylx<TRR>> selector)
+        {
+            // SelectMany with one selector delegates to Bind, which lets C# query syntax chain
+            // mmylx values.
+            return asyncResult.Bind(selector);
+        }
+
+        public static mmylx<TRRR> SelectMany<TR, TRR, TRRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, mmylx<TRR>> selector,
+          System.Func<TR, TRR, TRRR> resultSelector)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (resultSelector == null)
+                throw new System.ArgumentNullException("resultSelector");
+            // The first error stops the chain before selector runs, and an error from selector
+            // stops it before resultSelector runs.
+            if (asyncResult.nzijp)
+                return new mmylx<TRRR>(asyncResult.iausw);
+            // The original value is passed to resultSelector together with the selected value, as
+            // query syntax requires.
+            mmylx<TRR> selected = selector(asyncResult.otyfh);
+            if (selected.nzijp)
+                return new mmylx<TRRR>(selected.iausw);
+            return new mmylx<TRRR>(resultSelector(asyncResult.otyfh, selected.otyfh));
+        }
+
+        public static mmylx<TRR> Bind<TR, TA1, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TA1, mmylx<TRR>> selector,
+          TA1 arg1)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh, arg1);
+        }
+
+        public static mmylx<TRR> Bind<TR, TA1, TA2, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TA1, TA2, mmylx<TRR>> selector,
+          TA1 arg1,
+          TA2 arg2)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh, arg1, arg2);
+        }
+
+        public static mmylx<TRR> Bind<TR, TA1, TA2, TA3, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TA1, TA2, TA3, mmylx<TRR>> selector,
+          TA1 arg1,
+          TA2 arg2,
+          TA3 arg3)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh, arg1, arg2, arg3);
+        }
+
+        public static mmylx<TRR> Bind<TR, TA1, TA2, TA3, TA4, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TA1, TA2, TA3, TA4, mmylx<TRR>> selector,
+          TA1 arg1,
+          TA2 arg2,
+          TA3 arg3,
+          TA4 arg4)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh, arg1, arg2, arg3, arg4);
+        }
+
+        public static mmylx<TRR> Bind<TR, TA1, TA2, TA3, TA4, TA5, TRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, TA1, TA2, TA3, TA4, TA5, mmylx<TRR>> selector,
+          TA1 arg1,
+          TA2 arg2,
+          TA3 arg3,
+          TA4 arg4,
+          TA5 arg5)
+        {
+            if (selector == null)
+                throw new System.ArgumentNullException("selector");
+            if (asyncResult.nzijp)
+                return new mmylx<TRR>(asyncResult.iausw);
+            return selector(asyncResult.otyfh, arg1, arg2, arg3, arg4, arg5);
+        }
+    }
+    internal class TlsThrowHelper
+    {
+        public static void ThrowObjectDisposed(System.Type type)
+        {
+            // type must not be null, because FullName is read while the message is built, before
+            // the throw.
+            throw new System.ObjectDisposedException(null, licmh.cubxy("TLS 1.3: Cannot access a disposed instance ({0}).", new object[] { type.FullName }));
+        }
+
+        public static void ThrowInvalidObject<TObject>()
+        {
+            throw new System.InvalidOperationException(licmh.cubxy("TLS 1.3: Object is not valid ({0}).", new object[] { typeof(TObject).FullName }));
+        }
+
+        public static void HandleException(System.Exception exception)
+        {
+            HandleException(null, exception);
+        }
+
+        public static void HandleException(string errorMessage, System.Exception exception)
+        {
+            // Only the first inner exception of an AggregateException is inspected; the others are
+            // ignored.
+            if (exception is System.AggregateException)
+                exception = exception.InnerException;
+            if (exception == null || exception is fngsc)
+                return;
+            // A TaskCanceledException with no inner exception is treated as a plain cancellation
+            // and ignored.
+            if (exception is System.Threading.Tasks.TaskCanceledException && exception.InnerException == null)
+                return;
+            // Only imftc and vzywm go on to be unwrapped; every other type ends the method here.
+            if (!(exception is imftc) && !(exception is vzywm))
+                return;
+            // The unwrapped inner exception is assigned to the local only, and the method then
+            // returns without throwing.
+            exception = exception.InnerException;
+        }
+    }
+    internal static class TlsExtensions
+    {
+        public static int GetSerializedLength(this System.Collections.Generic.IEnumerable<lskat> certificateEntries)
+        {
+            if (certificateEntries == null)
+                throw new System.ArgumentNullException("certificateEntries");
+            // Each entry adds 3 + fwwqq().pgxxk + 2 + pzont(); for example, two entries with pgxxk
+            // 100 and pzont() 0 give 105 + 105 = 210. An empty sequence gives 0.
+            return certificateEntries.Aggregate(0, (current, certificateEntry) => current + 3 + certificateEntry.fwwqq().pgxxk + 2 + certificateEntry.pzont());
+        }
+
+        public static bool HasOptions(this Rebex.Net.TlsParameters parameters, Rebex.Net.TlsOptions optionsToMatch)
+        {
+            if (parameters == null)
+                throw new System.ArgumentNullException("parameters");
+            // True only when every bit in optionsToMatch is set; an empty optionsToMatch always
+            // matches.
+            return (parameters.Options & optionsToMatch) == optionsToMatch;
+        }
+    }
+}

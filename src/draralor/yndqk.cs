@@ -1,0 +1,777 @@
+using System;
+using System.Text;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+
+
+using Rebex;
+using Rebex.Net;
+using Rebex.Security.Certificates;
+using Rebex.Security.Cryptography;
+
+
+namespace draralor
+{
+	static class SocketExtensions
+	{
+		/// <summary>
+		/// Gets a value indicating whether and how to cast the specified socket to <see cref="System.Net.Sockets.Socket"/>.
+		/// </summary>
+		public static SocketExtensions.Result TryGetSocket(this Rebex.Net.ISocket socket)
+		{
+			if (socket == null)
+			{
+				throw new System.ArgumentNullException("socket");
+			}
+
+			// A socket is returned only for ryiwk; otherwise IsKnownImplementor is false.
+			var x = socket as ryiwk;
+			if (x != null)
+			{
+				return new Result(true, x.ldtlf);
+			}
+
+			// caller must assume that the direct access to the socket is not available
+			return new Result(false, jjgzg.pbivd<System.Net.Sockets.Socket>());
+		}
+		/// <summary>
+		/// Result of a try-cast to <see cref="System.Net.Sockets.Socket"/>.
+		/// </summary>
+		internal struct Result
+		{
+	        [Rebex.Utils.ReadOnlyField]
+			private bool isKnown;
+
+	        [Rebex.Utils.ReadOnlyField]
+			private readonly deqwe<System.Net.Sockets.Socket> socket;
+
+			/// <summary>
+			/// Initializes a new instance of the <see cref="Result"/> struct.
+			/// </summary>
+			/// <param name="isKnownSocketOwnerImplementor">Value indicating that the object is a known socket owner implementation.</param>
+			/// <param name="socket">Socket obtained from the known implementation. Undefined if <paramref name="isKnownSocketOwnerImplementor"/> is <c>false</c>.</param>
+			public Result(bool isKnownSocketOwnerImplementor, deqwe<System.Net.Sockets.Socket> socket)
+			{
+				isKnown = isKnownSocketOwnerImplementor;
+				this.socket = socket;
+			}
+			/// <summary>
+			/// Gets a value indicating whether the socket was obtained from a known implementation.
+			/// </summary>
+			public bool IsKnownImplementor
+			{
+				get
+				{
+					return this.isKnown;
+				}
+			}
+
+			/// <summary>
+			/// Gets the actual value of the parameter.
+			/// </summary>
+			public deqwe<System.Net.Sockets.Socket> Socket
+			{
+				get
+				{
+					return this.socket;
+				}
+			}
+		}
+	}
+
+	class PacketReader
+	{
+		public const string NotEnoughData = "Not enough data.";
+		public const string DataTooLong = "Data too long.";
+		public const string InvalidData = "Invalid data.";
+
+		readonly System.Text.Encoding textEncoding;
+		readonly byte[] data;
+		int position;
+		int remaining;
+
+		public byte[] GetBuffer()
+		{
+			return data;
+		}
+
+		public int Position
+		{
+			get { return position; }
+		}
+
+		public int Remaining
+		{
+			get { return remaining; }
+		}
+
+		/// <summary>
+		/// Reads bytes offset..offset+count-1 of buffer without copying it, so GetBuffer returns
+		/// the caller's array.
+		/// </summary>
+		public PacketReader(byte[] buffer, int offset, int count, System.Text.Encoding encoding)
+		{
+			data = buffer;
+			position = offset;
+			remaining = count;
+			textEncoding = encoding;
+		}
+
+		public byte ReadByte()
+		{
+			if (remaining == 0)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			byte b = data[position];
+			position++;
+			remaining -= 1;
+			return b;
+		}
+
+		public bool ReadBoolean()
+		{
+			byte b = ReadByte();
+			return b != 0;
+		}
+
+		/// <summary>
+		/// Reinterprets the bits: 0xFFFFFFFF gives -1.
+		/// </summary>
+		public int ReadInt32()
+		{
+			return (int)ReadUInt32();
+		}
+
+		public uint ReadUInt32()
+		{
+			if (remaining < 4)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			// Big-endian: 00 00 01 02 gives 258.
+			uint ui = data[position] * (uint)0x1000000 + data[position + 1] * (uint)0x10000 + data[position + 2] * (uint)0x100 + data[position + 3];
+			position += 4;
+			remaining -= 4;
+			return ui;
+		}
+
+		public long ReadInt64()
+		{
+			return (long)ReadUInt64();
+		}
+
+		public ulong ReadUInt64()
+		{
+			uint i1 = ReadUInt32();
+			uint i2 = ReadUInt32();
+			// The high word comes first: 00 00 00 01 00 00 00 02 gives 0x100000002.
+			return ((ulong)i1 << 32) + i2;
+		}
+
+		public byte[] ReadBytes(int length)
+		{
+			if (remaining < length)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			byte[] b = new byte[length];
+			System.Array.Copy(data, position, b, 0, length);
+			position += length;
+			remaining -= length;
+			return b;
+		}
+
+		/// <summary>
+		/// Length prefixes above 0xFFFF are rejected. With stripLeadingZero, a first byte of 0x80
+		/// or more is rejected as negative, and a single leading zero is dropped: 00 00 00 02 00 80
+		/// yields {0x80}. A zero length yields an empty array.
+		/// </summary>
+		public byte[] ReadMPInt(bool stripLeadingZero)
+		{
+			uint ui = ReadUInt32();
+
+			if (ui > 0xFFFF)
+			{
+				throw new System.InvalidOperationException(DataTooLong);
+			}
+
+			if (remaining < ui)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			if (ui == 0)
+			{
+				return new byte[0];
+			}
+
+			if (stripLeadingZero)
+			{
+				if (data[position] >= 0x80)
+				{
+					throw new System.InvalidOperationException(InvalidData);
+				}
+
+				if (data[position] == 0)
+				{
+					// skip the first octet
+					ui--;
+					position++;
+					remaining--;
+				}
+			}
+
+			return ReadBytes((int)ui);
+		}
+
+		public byte[] ReadByteString()
+		{
+			uint ui = ReadUInt32();
+
+			// Up to 0x10000 (65536) bytes are allowed.
+			if (ui > 0x10000)
+			{
+				throw new System.InvalidOperationException(DataTooLong);
+			}
+
+			if (remaining < ui)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			return ReadBytes((int)ui);
+		}
+
+		/// <summary>
+		/// After decoding, characters below space are removed, except tab, CR and LF.
+		/// </summary>
+		public string ReadString()
+		{
+			byte[] buffer = ReadByteString();
+			string s = textEncoding.GetString(buffer, 0, buffer.Length);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+
+			for (int i = 0; i < s.Length; i++)
+			{
+			 	char c = s[i];
+
+			 	// filter out the control characters
+			 	if (c >= ' ' || c == '\t' || c == '\r' || c == '\n')
+			 	{
+			 		sb.Append(c);
+			 	}
+			}
+
+			return sb.ToString();
+		}
+
+		public string[] ReadNameList()
+		{
+			string s = ReadString();
+
+			if (s.Length == 0)
+			{
+				return new string[0];
+			}
+
+			// Trailing commas are dropped, so "a,b," gives {"a","b"}. An inner ",," still yields
+			// an empty name.
+			return s.TrimEnd(',').Split(',');
+		}
+
+		public byte[] ReadRemaining()
+		{
+			return ReadBytes(remaining);
+		}
+
+	}
+
+  
+	abstract class MessageBase
+	{
+		bool flag;
+
+		public bool Flag
+		{
+			get { return flag; }
+			set	{ flag = value; }
+		}
+
+		public virtual void WriteTo(idvtn writer)
+		{
+			throw new System.NotSupportedException();
+		}
+
+		/// <summary>
+		/// This converts/serializes the instance into its binary representation.
+		/// </summary>
+		/// <returns>Returns the binary representation of the instance.</returns>
+		public byte[] ToBytes(System.Text.Encoding encoding)
+		{
+			// Subclasses must override WriteTo, since the base throws.
+			idvtn hol = new idvtn(encoding);
+			WriteTo(hol);
+			return hol.ToArray();
+		}
+
+		public static void WriteByte(idvtn writer, byte value)
+		{
+			writer.WriteByte(value);
+		}
+
+		public static void WriteBoolean(idvtn writer, bool value)
+		{
+			writer.WriteByte(value ? (byte)1 : (byte)0);
+		}
+
+		/// <summary>
+		/// Big-endian, most significant byte first.
+		/// </summary>
+		public static void WriteUInt32(idvtn writer, uint value)
+		{
+			writer.WriteByte((byte)((value & 0xFF000000) >> 24));
+			writer.WriteByte((byte)((value & 0x00FF0000) >> 16));
+			writer.WriteByte((byte)((value & 0x0000FF00) >> 8));
+			writer.WriteByte((byte)(value & 0x000000FF));
+		}
+
+		public static void WriteInt64(idvtn writer, long value)
+		{
+			ulong ul = (ulong)value;
+			WriteUInt32(writer, (uint)((ul & 0xFFFFFFFF00000000) >> 32));
+			WriteUInt32(writer, (uint)(ul & 0x00000000FFFFFFFF));
+		}
+		
+		/// <summary>
+		/// An empty value or one with the top bit set gets an extra zero byte, so it reads back as
+		/// non-negative. For example, {0x80} is written as 00 00 00 02 00 80.
+		/// </summary>
+		public static void WriteMPInt(idvtn writer, byte[] data)
+		{
+			int length = data.Length;
+
+			if (length == 0 || data[0]>= 0x80)
+			{
+				WriteUInt32(writer, (uint)(length + 1));
+				writer.WriteByte(0);
+			}
+			else
+			{
+				WriteUInt32(writer, (uint)length);
+			}
+
+			if (data != null)
+			{
+				writer.Write(data, 0, data.Length);
+			}
+		}
+
+		/// <summary>
+		/// When raw is true, no length prefix is written.
+		/// </summary>
+		public static void WriteBytes(idvtn writer, byte[] data, bool raw)
+		{
+			if (!raw)
+			{
+				WriteUInt32(writer, (uint)data.Length);
+			}
+
+			writer.Write(data, 0, data.Length);
+		}
+
+		public static void WriteBytes(idvtn writer, byte[] data, int offset, int count, bool raw)
+		{
+			if (offset < 0)
+			{
+				throw zjdis.cpbwk("offset", offset, licmh.cubxy("Negative offset ({0}).", new object[] { offset }));
+			}
+
+			if (count < 0)
+			{
+				throw zjdis.cpbwk("count", count, licmh.cubxy("Negative byte count ({0}).", new object[] { count }));
+			}
+
+			if (!raw)
+			{
+				WriteUInt32(writer, (uint)count);
+			}
+
+			writer.Write(data, offset, count);
+		}
+
+		public static void WriteNameList(idvtn writer, string[] names)
+		{
+			WriteString(writer, string.Join(",", names));
+		}
+
+		public static void WriteString(idvtn writer, string value)
+		{
+			byte[] buffer = writer.hgqjm.GetBytes(value);
+			WriteBytes(writer, buffer, false);
+		}
+
+		/// <summary>
+		/// Only uint and string elements are accepted; anything else, including null, throws. A
+		/// null array writes nothing.
+		/// </summary>
+		public static void WriteValues(idvtn writer, object[] values)
+		{
+			if (values == null)
+			{
+				return;
+			}
+
+			int i;
+
+			for (i = 0; i < values.Length; i++)
+			{
+				object o = values[i];
+
+				if (o is uint)
+				{
+					WriteUInt32(writer, (uint)o);
+					continue;
+				}
+
+				var s = o as string;
+				if (s != null)
+				{
+					WriteString(writer, s);
+					continue;
+				}
+
+				throw new System.NotSupportedException();
+			}
+		}
+
+		/// <summary>
+		/// For example, {0x00, 0x0A} gives "A", and all zero bytes give "0".
+		/// </summary>
+		public static string ToShortHex(byte[] hash)
+		{
+			// converts one hash value to a short form by removing leading
+			// zeros.
+			string s = System.BitConverter.ToString(hash).Replace("-", "").TrimStart('0');
+			if (s.Length != 0)
+			{
+				return s;
+			}
+			else
+			{
+				return "0";
+			}
+		}
+	}
+
+	// watches the owner's socket on a background thread
+
+	class SocketMonitor : System.IDisposable
+	{
+		readonly int threadId;
+		readonly Worker worker;
+
+		public SocketMonitor(axeuq owner, string name)
+		{
+			worker = new Worker(owner, name);
+			// The thread already exists here, before Start, so ThreadId is known at once.
+			threadId = worker.thread.ManagedThreadId;
+		}
+
+		public void Start()
+		{
+			worker.Start();
+		}
+
+		~SocketMonitor()
+		{
+			Dispose(false);
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			System.GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
+		/// Only signals the worker to stop; the socket and thread are left untouched.
+		/// </summary>
+		void Dispose(bool disposing)
+		{
+			Worker current = worker;
+
+			if (current != null)
+			{
+				// we need to inform the worker thread about the connection state
+				current.closing = true;
+			}
+		}
+
+		public int ThreadId
+		{
+			get { return threadId; }
+		}
+
+		private class Worker
+		{
+			internal readonly Rebex.Net.ISocket socket;
+			internal readonly System.WeakReference owner;
+			internal readonly System.Threading.Thread thread;
+
+			// indicates whether the owner is closing
+			internal volatile bool closing;
+
+			/// <summary>
+			/// The background thread does not keep the process running, and the weak reference does
+			/// not keep the owner alive.
+			/// </summary>
+			public Worker(axeuq owner, string name)
+			{
+				this.socket = owner.Socket;
+				this.owner = new System.WeakReference(owner);
+				thread = new System.Threading.Thread(Run);
+				thread.Name = name;
+				thread.IsBackground = true;
+			}
+
+			public void Start()
+			{
+				thread.Start();
+			}
+
+			/// <summary>
+			/// Kept out of line so the strong reference to the owner exists only during this call,
+			/// and Run holds only the weak one.
+			/// </summary>
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			bool NotifyOwner()
+			{
+				axeuq current = owner.Target as axeuq;
+
+				if (current == null)
+				{
+					return false;
+				}
+
+				return current.lhkjo();
+			}
+
+			/// <summary>
+			/// Poll waits up to 5,000,000 microseconds (5 seconds). Closing is only seen between
+			/// polls, so Dispose can take that long to stop the loop. A throwing Poll still
+			/// notifies the owner once, then the loop ends.
+			/// </summary>
+			void Run()
+			{
+				while (!closing)
+				{
+					bool error;
+
+					try
+					{
+						error = socket.Poll(5000000, Rebex.Net.SocketSelectMode.SelectRead);
+					}
+					catch
+					{
+						error = true;
+						closing = true;
+					}
+
+					if (error)
+					{
+						// The loop continues only while the owner is alive and lhkjo returns true.
+						if (!NotifyOwner())
+						{
+							// the owner is gone
+							break;
+						}
+					}
+					else
+					{
+						if (!owner.IsAlive)
+						{
+							// the owner is gone
+							break;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	// provides a method how to derive key used for securing the TLS session
+
+	abstract class MasterSecretDeriver : System.IDisposable
+	{
+		protected const string MasterSecretLabel = "master secret";
+
+		public abstract byte[] DeriveMasterSecret(Rebex.Net.TlsProtocol protocol, Rebex.Security.Certificates.SignatureHashAlgorithm hashAlgorithm, byte[] seed);
+
+		/// <summary>
+		/// See <see cref="System.IDisposable"/> for more information.
+		/// </summary>
+		public abstract void Dispose();
+	}
+
+	// derives the key from the pre-master secret using the TLS pseudo-random function
+
+	class PreMasterSecretDeriver : MasterSecretDeriver
+	{
+		readonly byte[] preMasterSecret;
+
+		public byte[] PreMasterSecret
+		{
+			get { return preMasterSecret; }
+		}
+
+		public PreMasterSecretDeriver(byte[] preMasterSecret)
+		{
+			this.preMasterSecret = preMasterSecret;
+		}
+
+		public override byte[] DeriveMasterSecret(Rebex.Net.TlsProtocol protocol, Rebex.Security.Certificates.SignatureHashAlgorithm hashAlgorithm, byte[] seed)
+		{
+			// Before TLS 1.2 the PRF always uses the combined MD5/SHA-1 hash, whatever the caller
+			// passed.
+			if (protocol < TlsProtocol.Tls12)
+			{
+				hashAlgorithm = SignatureHashAlgorithm.MD5SHA1;
+			}
+			
+			unlza prf = new unlza(hashAlgorithm, preMasterSecret, MasterSecretLabel, seed);
+
+			try
+			{
+				// The master secret is always 48 bytes; Reset in finally drops any buffered PRF
+				// output.
+				return prf.GetBytes(48);
+			}
+			finally
+			{
+				prf.Reset();
+			}
+		}
+
+        /// <summary>
+        /// Zeroes the caller's array in place, so PreMasterSecret returns zeros afterwards.
+        /// </summary>
+        public override void Dispose()
+        {
+            System.Array.Clear(preMasterSecret, 0, preMasterSecret.Length);
+        }
+	}
+
+	// derives the key using Rebex.Security.Cryptography.KeyMaterialDeriver
+
+	class KeyMaterialMasterSecretDeriver : MasterSecretDeriver
+	{
+		readonly Rebex.Security.Cryptography.KeyMaterialDeriver deriver;
+
+		public KeyMaterialMasterSecretDeriver(Rebex.Security.Cryptography.KeyMaterialDeriver inner)
+		{
+			deriver = inner;
+		}
+
+
+		public override byte[] DeriveMasterSecret(Rebex.Net.TlsProtocol protocol, Rebex.Security.Certificates.SignatureHashAlgorithm hashAlgorithm, byte[] seed)
+		{
+			KeyDerivationParameters kdp = new KeyDerivationParameters
+			{
+				KeyDerivationFunction = "TLS_PRF",
+				pjfgi = (int)protocol,
+				pfbrq = seed,
+				vbglk = Rebex.EncodingTools.ASCII.GetBytes(MasterSecretLabel)
+			};
+			
+			// The hash is set only for TLS 1.2 and later; earlier versions leave the deriver to
+			// choose.
+			if (protocol >= TlsProtocol.Tls12)
+			{
+				kdp.HashAlgorithm = armpb.lcngy(hashAlgorithm.ToString());
+			}
+
+			return deriver.DeriveKeyMaterial(kdp);
+		}
+
+		public override void Dispose()
+		{
+			deriver.Dispose();
+		}
+	}
+
+	class TlsPseudoRandomFunction : DeriveBytes
+	{
+		byte[] hashChain;
+		byte[] labelSeed;
+		IHashTransform hmac;
+		ByteBuffer output;
+
+		public TlsPseudoRandomFunction(HashingAlgorithmId alg, byte[] secret, byte[] label_seed)
+		{
+			HashingAlgorithm ha = new HashingAlgorithm(alg);
+			ha.KeyMode = HashingAlgorithmKeyMode.HMAC;
+			ha.SetKey(secret);
+
+			hmac = ha.CreateTransform();
+			labelSeed = label_seed;
+			output = new ByteBuffer();
+			Reset();
+		}
+
+		/// <summary>
+		/// Restarts the chain at A(0) and drops buffered output, so the next GetBytes begins the
+		/// sequence again.
+		/// </summary>
+		public override void Reset()
+		{
+			output.Clear();
+			hashChain = labelSeed;
+		}
+
+		/// <summary>
+		/// A(i) = HMAC(A(i-1)) with A(0) = labelSeed, and each round appends HMAC(A(i) +
+		/// labelSeed). Surplus bytes are kept for the next call. For example, with 32-byte SHA-256
+		/// output, 48 bytes takes two rounds and leaves 16 buffered.
+		/// </summary>
+		public override byte[] GetBytes(int count)
+		{
+			// The TLS PRF generates the output by appending the result of subsequent PRF_HMAC hash calls.
+			// It is documented in RFC 2246, section 5, "HMAC and the Pseudorandom Function".
+
+			while (output.Length < count)
+			{
+				IHashTransform hm1 = hmac;
+
+				hm1.Process(hashChain, 0, hashChain.Length);
+				hashChain = hm1.GetHash();
+				hm1.Reset();
+
+				hm1.Process(hashChain, 0, hashChain.Length);
+				hm1.Process(labelSeed, 0, labelSeed.Length);
+
+				byte[] data_bytes = hm1.GetHash();
+				hm1.Reset();
+
+				output.Write(data_bytes, 0, data_bytes.Length);
+			}
+
+			byte[] ret = output.ReadRange(0, count);
+			output.Discard(count);
+			return ret;
+		}
+
+		public void Release()
+		{
+			hmac.Dispose();
+
+			hashChain = null;
+			labelSeed = null;
+		}	
+	}
+}
