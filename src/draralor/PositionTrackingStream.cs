@@ -7,7 +7,7 @@ namespace draralor
 	/// <summary>
 	/// Position is a cached value that only Read, Seek and the Position setter change.
 	/// </summary>
-	class PositionTrackingStream : DisposableStream
+	class PositionTrackingStream : azqtu
 	{
 		readonly Stream baseStream;
 		readonly bool ownsBaseStream;
@@ -72,9 +72,9 @@ namespace draralor
 
 		public override void Write(byte[] buffer, int offset, int count)		{			baseStream.Write(buffer, offset, count);		}
 
-		protected override void OnDisposing()
+		protected override void rzymi()
 		{
-			base.OnDisposing();
+			base.rzymi();
 			if (ownsBaseStream)
 			{
 				((IDisposable)baseStream).Dispose();

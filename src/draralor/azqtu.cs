@@ -2,9 +2,9 @@ using System.IO;
 
 namespace draralor
 {
-	abstract class DisposableStream : Stream
+	abstract class azqtu : Stream
 	{
-		protected virtual void OnDisposing()	{}
+		protected virtual void rzymi()	{}
 
 		public void Close()	{	    base.Close();	}
 		protected override void Dispose(bool disposing)
@@ -12,12 +12,12 @@ namespace draralor
 			if (disposing)
 			{
 				// Runs only on explicit disposal, never from a finalizer.
-				OnDisposing();
+				rzymi();
 			}
 
 			base.Dispose(disposing);
 		}
 
-		protected DisposableStream()	{	}
+		protected azqtu()	{	}
 	}
 }
