@@ -2,12 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace miraBex.Packages
+namespace draralor
 {
-    internal struct ArrayView<T> : IEquatable<ArrayView<T>>, IEnumerable<T>, IArrayView<T>
+    internal struct dzieq<T> : IEquatable<dzieq<T>>, IEnumerable<T>
     {
-        private const string ChainedToSegmentMessage = "Cannot cast chained (non-contiguous) ArrayView to ArraySegment. Consider using Coalesce method before casting.";
-        private const string NoContiguousBufferMessage = "Contiguous buffer is not available. Consider using Coalesce method.";
+        private const string ChainedToSegmentMessage = "Cannot cast chained (non-contiguous) ArrayView to ArraySegment. Consider using zrlxb method before casting.";
+        private const string NoContiguousBufferMessage = "Contiguous buffer is not available. Consider using zrlxb method.";
         private const string NoMatchMessage = "No matching item found in the collection.";
         private const string NoPredicateMatchMessage = "No items matched the predicate";
         private const string MoreThanOneMatchMessage = "Sequence contains more than one matching element.";
@@ -17,34 +17,34 @@ namespace miraBex.Packages
         /// default(ArrayView&lt;T&gt;) has no array, no sub-views and a count of 0; every empty
         /// result is this value.
         /// </summary>
-        private static readonly ArrayView<T> _empty = default(ArrayView<T>);
+        private static readonly dzieq<T> _empty = default(dzieq<T>);
         private static Func<T, T> _identity;
 
-        private ArrayView<T>[] _subViews;
+        private dzieq<T>[] _subViews;
         private T[] _array;
         private int _offset;
         private int _count;
 
-        public static ArrayView<T> Empty
+        public static dzieq<T> pklaw
         {
             get { return _empty; }
         }
 
-        public ArrayView(T[] array)
+        public dzieq(T[] array)
             : this(array, 0, array.Length)
         {
         }
 
-        public ArrayView(T[] array, int offset)
+        public dzieq(T[] array, int offset)
             : this(array, offset, array.Length - offset)
         {
         }
 
-        public ArrayView(T[] array, int offset, int count)
+        public dzieq(T[] array, int offset, int count)
         {
             // A struct constructor must assign every field before returning; clearing this first
             // meets that rule before the argument checks.
-            this = default(ArrayView<T>);
+            this = default(dzieq<T>);
             if (array == null)
                 throw new ArgumentNullException("array");
             if (offset < 0 || offset > array.Length)
@@ -58,7 +58,7 @@ namespace miraBex.Packages
             _subViews = null;
         }
 
-        public ArrayView(params ArrayView<T>[] subViews)
+        public dzieq(params dzieq<T>[] subViews)
             : this(0, null, subViews)
         {
         }
@@ -68,22 +68,22 @@ namespace miraBex.Packages
         /// to end. The result is empty when nothing is left, and it collapses to a plain view when
         /// the window lies in one array.
         /// </summary>
-        private ArrayView(int offset, int? count, params ArrayView<T>[] subViews)
+        private dzieq(int offset, int? count, params dzieq<T>[] subViews)
         {
-            this = default(ArrayView<T>);
+            this = default(dzieq<T>);
             if (offset < 0)
                 throw new ArgumentOutOfRangeException("offset");
 
             if (subViews == null || subViews.Length == 0)
             {
-                this = Empty;
+                this = pklaw;
                 return;
             }
 
             // count is null when called from the public constructor, and a null never equals a
-            // Count, so a single sub-view passed that way does not take this path. It is still
+            // pgxxk, so a single sub-view passed that way does not take this path. It is still
             // collapsed by TryGetContiguous below.
-            if (subViews.Length == 1 && offset == 0 && count == subViews[0].Count)
+            if (subViews.Length == 1 && offset == 0 && count == subViews[0].pgxxk)
             {
                 this = subViews[0];
                 return;
@@ -91,7 +91,7 @@ namespace miraBex.Packages
 
             if (count == 0)
             {
-                this = Empty;
+                this = pklaw;
                 return;
             }
 
@@ -99,11 +99,11 @@ namespace miraBex.Packages
             // example, sub-views of 3 and 4 with offset 2 give total 5.
             int total = -offset;
             for (int i = 0; i < subViews.Length; i++)
-                total += subViews[i].Count;
+                total += subViews[i].pgxxk;
 
             if (total == 0)
             {
-                this = Empty;
+                this = pklaw;
                 return;
             }
 
@@ -119,71 +119,71 @@ namespace miraBex.Packages
             T[] array;
             int? arrayOffset;
             // A chain whose pieces turn out to be adjacent in one array is replaced by a plain
-            // view, so IsChained stays false wherever a single buffer would do.
+            // view, so tlnye stays false wherever a single buffer would do.
             if (TryGetContiguous(out array, out arrayOffset))
-                this = new ArrayView<T>(array, arrayOffset.Value, _count);
+                this = new dzieq<T>(array, arrayOffset.Value, _count);
         }
 
-        public T[] UnderlyingArray
+        public T[] uwori
         {
             get
             {
-                if (IsChained)
+                if (tlnye)
                     throw new InvalidOperationException(NoContiguousBufferMessage);
                 return _array;
             }
         }
 
-        public int Offset
+        public int ymzvh
         {
             get { return _offset; }
         }
 
-        public int Count
+        public int pgxxk
         {
             get { return _count; }
         }
 
-        public int Length
+        public int vjgxz
         {
             get { return _count; }
         }
 
-        public bool IsChained
+        public bool tlnye
         {
             get { return _subViews != null; }
         }
 
-        public bool IsContiguous
+        public bool eyars
         {
-            get { return !IsChained; }
+            get { return !tlnye; }
         }
 
         /// <summary>
-        /// Yields the pieces actually visible through this view, trimmed by Offset and Count. Each
+        /// Yields the pieces actually visible through this view, trimmed by ymzvh and pgxxk. Each
         /// piece is a view of the same storage, not a copy.
         /// </summary>
-        public IEnumerable<ArrayView<T>> SubViews
+        public IEnumerable<dzieq<T>> eevpt
         {
             get
             {
-                if (IsEmpty || IsContiguous)
+                if (hgfpu || eyars)
                     yield break;
 
                 int firstIndex, firstInner;
                 FindPosition(0, out firstIndex, out firstInner);
-                int remaining = Count;
+                int remaining = pgxxk;
 
                 for (int i = firstIndex; i < _subViews.Length && remaining > 0; i++)
                 {
-                    ArrayView<T> subView = _subViews[i];
+                    dzieq<T> subView = _subViews[i];
                     if (i == firstIndex)
-                        subView = subView.Slice(firstInner, Math.Min(subView.Count - firstInner, remaining));
-                    else if (subView.Count > remaining)
-                        subView = subView.Slice(0, remaining);
+                        subView = subView.vwwze(firstInner, Math.Min(subView.pgxxk - firstInner, remaining));
+                    else if (subView.pgxxk > remaining)
+                        subView = subView.vwwze(0, remaining);
 
                     yield return subView;
-                    remaining -= subView.Count;
+                    remaining -= subView.pgxxk;
                 }
             }
         }
@@ -192,16 +192,16 @@ namespace miraBex.Packages
         /// Chained views are copied into a new array, so the result no longer shares storage with
         /// the original pieces.
         /// </summary>
-        public ArrayView<T> Coalesce()
+        public dzieq<T> zrlxb()
         {
-            if (!IsChained)
+            if (!tlnye)
                 return this;
-            return (ArrayView<T>)ToArray();
+            return (dzieq<T>)tqjbi();
         }
 
-        public bool IsEmpty
+        public bool hgfpu
         {
-            get { return Count == 0; }
+            get { return pgxxk == 0; }
         }
 
         public T this[int index]
@@ -214,111 +214,111 @@ namespace miraBex.Packages
         /// When either side is empty the other is returned unchanged, so no one-piece chain is
         /// built.
         /// </summary>
-        public ArrayView<T> Prepend(ArrayView<T> other)
+        public dzieq<T> pblcs(dzieq<T> other)
         {
-            if (other.IsEmpty)
+            if (other.hgfpu)
                 return this;
-            if (IsEmpty)
+            if (hgfpu)
                 return other;
-            return new ArrayView<T>(other, this);
+            return new dzieq<T>(other, this);
         }
 
-        public ArrayView<T> Append(ArrayView<T> other)
+        public dzieq<T> nfwub(dzieq<T> other)
         {
-            if (other.IsEmpty)
+            if (other.hgfpu)
                 return this;
-            if (IsEmpty)
+            if (hgfpu)
                 return other;
-            return new ArrayView<T>(this, other);
+            return new dzieq<T>(this, other);
         }
 
-        public ArrayView<T> Slice(int offset)
+        public dzieq<T> dxmwr(int offset)
         {
-            if (offset < 0 || offset > Count)
+            if (offset < 0 || offset > pgxxk)
                 throw new ArgumentException("offset");
-            return Slice(offset, Count - offset);
+            return vwwze(offset, pgxxk - offset);
         }
 
         /// <summary>
-        /// offset and count are relative to this view, and both may reach Count to give an empty
+        /// offset and count are relative to this view, and both may reach pgxxk to give an empty
         /// slice.
         /// </summary>
-        public ArrayView<T> Slice(int offset, int count)
+        public dzieq<T> vwwze(int offset, int count)
         {
-            if (offset < 0 || offset > Count)
+            if (offset < 0 || offset > pgxxk)
                 throw new ArgumentException("offset");
-            if (count < 0 || offset + count > Count)
+            if (count < 0 || offset + count > pgxxk)
                 throw new ArgumentException("count");
 
             if (offset == 0 && count == _count)
                 return this;
 
-            // A plain view slices by adding its own Offset, so the new view indexes the same array
+            // A plain view slices by adding its own ymzvh, so the new view indexes the same array
             // directly.
-            if (!IsChained)
-                return new ArrayView<T>(UnderlyingArray, offset + Offset, count);
+            if (!tlnye)
+                return new dzieq<T>(uwori, offset + ymzvh, count);
 
             if (offset == _count)
-                return Empty;
+                return pklaw;
 
             int subViewIndex, innerIndex;
             FindPosition(offset, out subViewIndex, out innerIndex);
-            ArrayView<T> subView = _subViews[subViewIndex];
+            dzieq<T> subView = _subViews[subViewIndex];
             // If the range fits inside the sub-view holding its start, that sub-view is sliced and
             // returned, so the result is not chained. Otherwise a new chain shares the same
             // sub-view array with a shifted window.
-            if (subView.Count - innerIndex < count)
-                return new ArrayView<T>(offset + Offset, count, _subViews);
-            return subView.Slice(innerIndex, count);
+            if (subView.pgxxk - innerIndex < count)
+                return new dzieq<T>(offset + ymzvh, count, _subViews);
+            return subView.vwwze(innerIndex, count);
         }
 
-        public static implicit operator ArrayView<T>(ArraySegment<T> arraySegment)
+        public static implicit operator dzieq<T>(ArraySegment<T> arraySegment)
         {
-            return new ArrayView<T>(arraySegment.Array, arraySegment.Offset, arraySegment.Count);
+            return new dzieq<T>(arraySegment.Array, arraySegment.Offset, arraySegment.Count);
         }
 
         /// <summary>
         /// The default (empty) view has no array, so an empty array stands in to give a valid
         /// segment with count 0.
         /// </summary>
-        public static implicit operator ArraySegment<T>(ArrayView<T> arrayView)
+        public static implicit operator ArraySegment<T>(dzieq<T> arrayView)
         {
-            if (arrayView.IsChained)
+            if (arrayView.tlnye)
                 throw new InvalidOperationException(ChainedToSegmentMessage);
-            T[] array = arrayView.UnderlyingArray ?? new T[0];
-            return new ArraySegment<T>(array, arrayView.Offset, arrayView.Count);
+            T[] array = arrayView.uwori ?? new T[0];
+            return new ArraySegment<T>(array, arrayView.ymzvh, arrayView.pgxxk);
         }
 
-        public static implicit operator ArrayView<T>(T[] sourceArray)
+        public static implicit operator dzieq<T>(T[] sourceArray)
         {
             if (sourceArray == null)
                 throw new ArgumentNullException("sourceArray");
-            return new ArrayView<T>(sourceArray);
+            return new dzieq<T>(sourceArray);
         }
 
-        public static explicit operator T[](ArrayView<T> arrayView)
+        public static explicit operator T[](dzieq<T> arrayView)
         {
-            return arrayView.ToArray();
+            return arrayView.tqjbi();
         }
 
         /// <summary>
         /// Always returns a new array, even for a plain view covering a whole array.
         /// </summary>
-        public T[] ToArray()
+        public T[] tqjbi()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return new T[0];
 
-            var result = new T[Count];
-            if (IsChained)
+            var result = new T[pgxxk];
+            if (tlnye)
             {
-                ArrayView<T> target = ArrayViewExtensions.ToArrayView<T>(result);
-                foreach (ArrayView<T> subView in SubViews)
+                dzieq<T> target = new dzieq<T>(result);
+                foreach (dzieq<T> subView in eevpt)
                 {
                     // target advances by each piece's length, so the pieces land in result back to
                     // back in chain order.
-                    subView.CopyTo(target);
-                    target = target.Slice(subView.Count);
+                    subView.nfxdp(target);
+                    target = target.dxmwr(subView.pgxxk);
                 }
             }
             else
@@ -332,35 +332,35 @@ namespace miraBex.Packages
         /// Returns the underlying array itself when the view covers it exactly, so writes to the
         /// result are seen through this view. In every other case the result is a copy.
         /// </summary>
-        public T[] GetArrayOrCopy()
+        public T[] dxivr()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return new T[0];
-            if (IsChained || Count != UnderlyingArray.Length)
-                return ToArray();
-            return UnderlyingArray;
+            if (tlnye || pgxxk != uwori.Length)
+                return tqjbi();
+            return uwori;
         }
 
         /// <summary>
-        /// other must hold at least Count items. Only the first Count positions of other are
+        /// other must hold at least pgxxk items. Only the first pgxxk positions of other are
         /// written.
         /// </summary>
-        public void CopyTo(ArrayView<T> other)
+        public void nfxdp(dzieq<T> other)
         {
-            if (other.Count < Count)
+            if (other.pgxxk < pgxxk)
                 throw new ArgumentException("other");
-            if (IsEmpty)
+            if (hgfpu)
                 return;
 
             // Two plain views copy in one block. Any chained side falls back to copying one item
             // at a time through the indexers.
-            if (!IsChained && !other.IsChained)
+            if (!tlnye && !other.tlnye)
             {
-                Array.Copy(_array, _offset, other._array, other.Offset, _count);
+                Array.Copy(_array, _offset, other._array, other.ymzvh, _count);
                 return;
             }
 
-            for (int i = 0; i < Count; i++)
+            for (int i = 0; i < pgxxk; i++)
                 other[i] = this[i];
         }
 
@@ -368,7 +368,7 @@ namespace miraBex.Packages
         /// Compares identity, not contents. The arrays and sub-view arrays must be the same
         /// references, and two views over equal data in different arrays are not equal.
         /// </summary>
-        public bool Equals(ArrayView<T> other)
+        public bool Equals(dzieq<T> other)
         {
             return Equals(_array, other._array)
                 && Equals(_subViews, other._subViews)
@@ -376,14 +376,14 @@ namespace miraBex.Packages
                 && _count == other._count;
         }
 
-        public Enumerator GetEnumerator()
+        public bim dmxzf()
         {
-            return new Enumerator(this);
+            return new bim(this);
         }
 
         IEnumerator<T> IEnumerable<T>.GetEnumerator()
         {
-            return new Enumerator(this);
+            return new bim(this);
         }
 
         public override int GetHashCode()
@@ -397,53 +397,53 @@ namespace miraBex.Packages
 
         public override string ToString()
         {
-            if (IsChained)
+            if (tlnye)
             {
-                return StringExtensions.FormatInvariant(
-                    "ArrayView({0}[], {1}, {2}, 'Chained')",
-                    new object[] { typeof(T).Name, Offset, Count });
+                return licmh.cubxy(
+                    "dzieq({0}[], {1}, {2}, 'Chained')",
+                    new object[] { typeof(T).Name, ymzvh, pgxxk });
             }
 
-            return StringExtensions.FormatInvariant(
-                "ArrayView({0}[{1}], {2}, {3}, 'Contiguous')",
-                new object[] { typeof(T).Name, UnderlyingArray != null ? UnderlyingArray.Length : 0, Offset, Count });
+            return licmh.cubxy(
+                "dzieq({0}[{1}], {2}, {3}, 'Contiguous')",
+                new object[] { typeof(T).Name, uwori != null ? uwori.Length : 0, ymzvh, pgxxk });
         }
 
         public override bool Equals(object obj)
         {
             if (ReferenceEquals(null, obj))
                 return false;
-            return obj is ArrayView<T> && Equals((ArrayView<T>)obj);
+            return obj is dzieq<T> && Equals((dzieq<T>)obj);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return dmxzf();
         }
 
-        public static bool operator ==(ArrayView<T> left, ArrayView<T> right)
+        public static bool operator ==(dzieq<T> left, dzieq<T> right)
         {
             return left.Equals(right);
         }
 
-        public static bool operator !=(ArrayView<T> left, ArrayView<T> right)
+        public static bool operator !=(dzieq<T> left, dzieq<T> right)
         {
             return !left.Equals(right);
         }
 
         public bool Any()
         {
-            return !IsEmpty;
+            return !hgfpu;
         }
 
-        public bool Any(Func<T, bool> predicate)
+        public bool yrjuo(Func<T, bool> predicate)
         {
             if (predicate == null)
                 throw new ArgumentNullException("predicate");
-            if (IsEmpty)
+            if (hgfpu)
                 return false;
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -456,33 +456,33 @@ namespace miraBex.Packages
 
         public T FirstOrDefault()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return default(T);
             return this[0];
         }
 
         public T First()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 throw new InvalidOperationException(NoMatchMessage);
             return this[0];
         }
 
-        public T First(Func<T, bool> predicate)
+        public T czmcr(Func<T, bool> predicate)
         {
             return Find(predicate, true);
         }
 
-        public T FirstOrDefault(Func<T, bool> predicate)
+        public T chxzr(Func<T, bool> predicate)
         {
             return Find(predicate, false);
         }
 
-        public T Single()
+        public T zidpf()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 throw new InvalidOperationException(NoPredicateMatchMessage);
-            if (Count > 1)
+            if (pgxxk > 1)
                 throw new InvalidOperationException(MoreThanOneMatchMessage);
             return this[0];
         }
@@ -494,9 +494,9 @@ namespace miraBex.Packages
 
         public T SingleOrDefault()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return default(T);
-            if (Count > 1)
+            if (pgxxk > 1)
                 throw new InvalidOperationException(MoreThanOneMatchMessage);
             return this[0];
         }
@@ -508,16 +508,16 @@ namespace miraBex.Packages
 
         public T Last()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 throw new InvalidOperationException(NoLastItemMessage);
-            return this[Count - 1];
+            return this[pgxxk - 1];
         }
 
         public T LastOrDefault()
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return default(T);
-            return this[Count - 1];
+            return this[pgxxk - 1];
         }
 
         public T Last(Func<T, bool> predicate)
@@ -530,19 +530,19 @@ namespace miraBex.Packages
             return FindLast(predicate, false);
         }
 
-        public bool Contains(T item)
+        public bool ymgpc(T item)
         {
-            return Contains(item, EqualityComparer<T>.Default);
+            return ymgpc(item, EqualityComparer<T>.Default);
         }
 
-        public bool Contains(T item, EqualityComparer<T> comparer)
+        public bool ymgpc(T item, EqualityComparer<T> comparer)
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return false;
 
             comparer = comparer ?? EqualityComparer<T>.Default;
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -557,10 +557,10 @@ namespace miraBex.Packages
         {
             if (predicate == null)
                 throw new ArgumentNullException("predicate");
-            if (IsEmpty)
+            if (hgfpu)
                 return true;
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -571,15 +571,15 @@ namespace miraBex.Packages
             return true;
         }
 
-        public TReturn Aggregate<TReturn>(TReturn seed, Func<TReturn, T, TReturn> aggregator)
+        public TReturn dalss<TReturn>(TReturn seed, Func<TReturn, T, TReturn> aggregator)
         {
             if (aggregator == null)
                 throw new ArgumentNullException("aggregator");
-            if (IsEmpty)
+            if (hgfpu)
                 return seed;
 
             TReturn result = seed;
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                     result = aggregator(result, enumerator.Current);
@@ -587,11 +587,11 @@ namespace miraBex.Packages
             return result;
         }
 
-        public TReturn Aggregate<TAccumulate, TReturn>(TAccumulate seed, Func<TAccumulate, T, TAccumulate> aggregator, Func<TAccumulate, TReturn> resultSelector)
+        public TReturn dalss<TAccumulate, TReturn>(TAccumulate seed, Func<TAccumulate, T, TAccumulate> aggregator, Func<TAccumulate, TReturn> resultSelector)
         {
             if (resultSelector == null)
                 throw new ArgumentNullException("resultSelector");
-            return resultSelector(Aggregate<TAccumulate>(seed, aggregator));
+            return resultSelector(dalss<TAccumulate>(seed, aggregator));
         }
 
         /// <summary>
@@ -601,10 +601,10 @@ namespace miraBex.Packages
         {
             if (predicate == null)
                 throw new ArgumentNullException("predicate");
-            if (IsEmpty)
+            if (hgfpu)
                 return NotFound(throwIfNotFound);
 
-            for (int i = Count - 1; i >= 0; i--)
+            for (int i = pgxxk - 1; i >= 0; i--)
             {
                 T item = this[i];
                 if (predicate(item))
@@ -643,14 +643,14 @@ namespace miraBex.Packages
 
             // When there are items, the dictionary is given the item count up front so it does not
             // resize while filling.
-            Dictionary<TKey, TElement> result = IsEmpty
+            Dictionary<TKey, TElement> result = hgfpu
                 ? new Dictionary<TKey, TElement>(comparer)
-                : new Dictionary<TKey, TElement>(Count, comparer);
+                : new Dictionary<TKey, TElement>(pgxxk, comparer);
 
-            if (IsEmpty)
+            if (hgfpu)
                 return result;
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -664,27 +664,27 @@ namespace miraBex.Packages
         /// <summary>
         /// Each call allocates a one-item array and builds a chain around it.
         /// </summary>
-        public ArrayView<T> Append(T item)
+        public dzieq<T> Append(T item)
         {
-            return new ArrayView<T>(this, new ArrayView<T>(new[] { item }));
+            return new dzieq<T>(this, new dzieq<T>(new[] { item }));
         }
 
-        public ArrayView<T> Prepend(T item)
+        public dzieq<T> Prepend(T item)
         {
-            return new ArrayView<T>(new ArrayView<T>(new[] { item }), this);
+            return new dzieq<T>(new dzieq<T>(new[] { item }), this);
         }
 
-        public ArrayView<T> Concat(ArrayView<T> other)
+        public dzieq<T> ahqvu(dzieq<T> other)
         {
-            return Append(other);
+            return nfwub(other);
         }
 
-        public void ForEach(Action<T> action)
+        public void ftian(Action<T> action)
         {
-            if (IsEmpty)
+            if (hgfpu)
                 return;
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                     action(enumerator.Current);
@@ -694,7 +694,7 @@ namespace miraBex.Packages
         /// <summary>
         /// checked makes an overflowing total throw OverflowException instead of wrapping.
         /// </summary>
-        public int Sum(Func<T, int> selector)
+        public int ohwba(Func<T, int> selector)
         {
             if (selector == null)
                 throw new ArgumentNullException("selector");
@@ -720,10 +720,10 @@ namespace miraBex.Packages
         {
             if (predicate == null)
                 throw new ArgumentNullException("predicate");
-            if (IsEmpty)
+            if (hgfpu)
                 return NotFound(throwIfNotFound);
 
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -743,12 +743,12 @@ namespace miraBex.Packages
         {
             if (predicate == null)
                 throw new ArgumentNullException("predicate");
-            if (IsEmpty)
+            if (hgfpu)
                 return NotFound(throwIfNotFound);
 
             T result = default(T);
             bool found = false;
-            using (Enumerator enumerator = GetEnumerator())
+            using (bim enumerator = dmxzf())
             {
                 while (enumerator.MoveNext())
                 {
@@ -785,46 +785,46 @@ namespace miraBex.Packages
         }
 
         /// <summary>
-        /// Used by both indexer paths. Valid indexes are 0 to Count - 1.
+        /// Used by both indexer paths. Valid indexes are 0 to pgxxk - 1.
         /// </summary>
         private void ValidateIndex(int index)
         {
-            if (index < 0 || index >= Count)
+            if (index < 0 || index >= pgxxk)
                 throw new ArgumentException("offset");
         }
 
         /// <summary>
-        /// Maps an index of this view to a sub-view and a position inside it. Offset is counted
-        /// across the whole chain, so position = Offset + index. With sub-views of 3 and 4 items,
-        /// Offset 2 and index 2: position 4 passes the first end (3) and stops at end 7, giving
+        /// Maps an index of this view to a sub-view and a position inside it. ymzvh is counted
+        /// across the whole chain, so position = ymzvh + index. With sub-views of 3 and 4 items,
+        /// ymzvh 2 and index 2: position 4 passes the first end (3) and stops at end 7, giving
         /// sub-view 1 and inner index 4 - 3 = 1.
         /// </summary>
         private void FindPosition(int index, out int subViewIndex, out int innerIndex)
         {
-            int position = Offset + index;
-            // index == Count has no item of its own; it maps to the last item of the last sub-view
+            int position = ymzvh + index;
+            // index == pgxxk has no item of its own; it maps to the last item of the last sub-view
             // so callers such as Slice can ask for the end position without walking past the
             // array.
-            if (index == Count)
+            if (index == pgxxk)
             {
                 subViewIndex = _subViews.Length - 1;
-                innerIndex = _subViews[subViewIndex].Count - 1;
+                innerIndex = _subViews[subViewIndex].pgxxk - 1;
                 return;
             }
 
             int end = 0;
             subViewIndex = -1;
-            ArrayView<T> subView;
+            dzieq<T> subView;
             // The loop always runs at least once and relies on position being below the total
             // count, which ValidateIndex or the slice checks guarantee before this is reached.
             do
             {
                 subViewIndex++;
                 subView = _subViews[subViewIndex];
-                end += subView.Count;
+                end += subView.pgxxk;
             } while (position >= end);
 
-            innerIndex = position - (end - subView.Count);
+            innerIndex = position - (end - subView.pgxxk);
         }
 
         /// <summary>
@@ -834,8 +834,8 @@ namespace miraBex.Packages
         private T GetItem(int index)
         {
             ValidateIndex(index);
-            if (IsContiguous)
-                return _array[Offset + index];
+            if (eyars)
+                return _array[ymzvh + index];
 
             int subViewIndex, innerIndex;
             FindPosition(index, out subViewIndex, out innerIndex);
@@ -845,9 +845,9 @@ namespace miraBex.Packages
         private void SetItem(int index, T value)
         {
             ValidateIndex(index);
-            if (IsContiguous)
+            if (eyars)
             {
-                _array[Offset + index] = value;
+                _array[ymzvh + index] = value;
                 return;
             }
 
@@ -863,10 +863,10 @@ namespace miraBex.Packages
         /// </summary>
         private bool TryGetContiguous(out T[] array, out int? offset)
         {
-            if (IsContiguous)
+            if (eyars)
             {
-                array = UnderlyingArray;
-                offset = Offset;
+                array = uwori;
+                offset = ymzvh;
                 return true;
             }
 
@@ -886,17 +886,17 @@ namespace miraBex.Packages
 
             for (int i = firstIndex; i <= lastIndex; i++)
             {
-                ArrayView<T> subView = _subViews[i];
+                dzieq<T> subView = _subViews[i];
                 // The first and last pieces are trimmed to the visible range, so parts of
-                // sub-views hidden by Offset or Count do not block the merge.
+                // sub-views hidden by ymzvh or pgxxk do not block the merge.
                 if (i == firstIndex)
-                    subView = subView.Slice(firstInner);
+                    subView = subView.dxmwr(firstInner);
                 if (i == lastIndex)
                     subView = firstIndex == lastIndex
-                        ? subView.Slice(0, lastInner - firstInner + 1)
-                        : subView.Slice(0, lastInner + 1);
+                        ? subView.vwwze(0, lastInner - firstInner + 1)
+                        : subView.vwwze(0, lastInner + 1);
 
-                if (subView.IsEmpty)
+                if (subView.hgfpu)
                     continue;
 
                 T[] subArray;
@@ -908,7 +908,7 @@ namespace miraBex.Packages
                     // starts at the expected position. The first piece sets both.
                     if (current == null || ReferenceEquals(current, subArray))
                     {
-                        if (i == firstIndex || subView.Offset == expectedOffset)
+                        if (i == firstIndex || subView.ymzvh == expectedOffset)
                             accepted = true;
                     }
                 }
@@ -922,7 +922,7 @@ namespace miraBex.Packages
 
                 current = subArray;
                 array = subArray;
-                expectedOffset = expectedOffset + subView.Count;
+                expectedOffset = expectedOffset + subView.pgxxk;
             }
 
             return true;
@@ -932,14 +932,14 @@ namespace miraBex.Packages
         /// Each step reads through the view's indexer, so a chained view is walked from its first
         /// sub-view for every item.
         /// </summary>
-        public struct Enumerator : IEnumerator<T>
+        public struct bim : IEnumerator<T>
         {
-            private ArrayView<T> _view;
+            private dzieq<T> _view;
             private int _index;
 
-            public Enumerator(ArrayView<T> arrayView)
+            public bim(dzieq<T> arrayView)
             {
-                this = default(Enumerator);
+                this = default(bim);
                 _view = arrayView;
                 _index = -1;
             }
@@ -955,7 +955,7 @@ namespace miraBex.Packages
 
             public bool MoveNext()
             {
-                return ++_index < _view.Count;
+                return ++_index < _view.pgxxk;
             }
 
             public void Reset()

@@ -8,9 +8,9 @@ namespace draralor
     /// Formats with the invariant culture so numbers and dates come out the same on every machine,
     /// whatever the regional settings.
     /// </summary>
-    static class StringBuilderExtensions
+    static class pywhz
     {
-        public static void AppendFormatInvariant(this StringBuilder builder, string format, object arg0)
+        public static void spwya(this StringBuilder builder, string format, object arg0)
         {
             if (builder == null)
             {
@@ -20,7 +20,7 @@ namespace draralor
             builder.AppendFormat(CultureInfo.InvariantCulture, format, arg0);
         }
 
-        public static void AppendFormatInvariant(this StringBuilder builder, string format, object arg0, object arg1)
+        public static void spwya(this StringBuilder builder, string format, object arg0, object arg1)
         {
             if (builder == null)
             {
@@ -30,7 +30,7 @@ namespace draralor
             builder.AppendFormat(CultureInfo.InvariantCulture, format, arg0, arg1);
         }
 
-        public static void AppendFormatInvariant(this StringBuilder builder, string format, params object[] args)
+        public static void spwya(this StringBuilder builder, string format, params object[] args)
         {
             if (builder == null)
             {
@@ -40,11 +40,11 @@ namespace draralor
             builder.AppendFormat(CultureInfo.InvariantCulture, format, args);
         }
 
-        public static void AppendInvariant(this StringBuilder builder, object arg0)
+        public static void nckbk(this StringBuilder builder, object arg0)
         {
             // Goes through the "{0}" format so a null argument appends nothing instead of
             // throwing.
-            AppendFormatInvariant(builder, "{0}", arg0);
+            spwya(builder, "{0}", arg0);
         }
     }
 }

@@ -5,30 +5,30 @@ using System.Threading.Tasks;
 
 namespace draralor
 {
-	internal static class TaskHelper
+	internal static class hympc
 	{
 		public const int UnobservedHandlerNotRegistered = 0;
 		public const int UnobservedHandlerRegistered = 1;
 
-		static TaskHelper()
+		static hympc()
 		{
 			unobservedHandlerState = 0;
 			unobservedExceptionCount = 0;
 			// These shared completed tasks must be created before handler registration only in the
 			// sense that all fields are set before anything else can run; registration runs last
 			// and swallows its own failures.
-			completedTask = FromResult<object>(null);
-			zeroTask = FromResult<int>(0);
-			trueTask = FromResult<bool>(true);
-			falseTask = FromResult<bool>(false);
+			completedTask = pmnhe<object>(null);
+			zeroTask = pmnhe<int>(0);
+			trueTask = pmnhe<bool>(true);
+			falseTask = pmnhe<bool>(false);
 			cancelCompletionSource = state => ((TaskCompletionSource<object>)state).TrySetCanceled();
 			disposeState = (_, state) => ((IDisposable)state).Dispose();
 			completeCompletionSource = state => ((TaskCompletionSource<object>)state).TrySetResult(null);
 			// Handling starts enabled; setting this false after the type is initialized does not
 			// remove an already attached handler, but makes IsUnobservedHandlerRegistered report
 			// false.
-			UnobservedExceptionHandlingEnabled = true;
-			RegisterUnobservedExceptionHandler();
+			kdvre = true;
+			paajy();
 		}
 
 		private static int unobservedHandlerState;
@@ -37,7 +37,7 @@ namespace draralor
 		private static readonly TimerCallback completeCompletionSource;
 		private static bool unobservedExceptionHandlingEnabled;
 
-		public static bool UnobservedExceptionHandlingEnabled
+		public static bool kdvre
 		{
 			get
 			{
@@ -59,11 +59,11 @@ namespace draralor
 		{
 			return Task.Factory.StartNew(action, state, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 		}
-		public static Task<TResult> Run<TResult>(Func<TResult> function)
+		public static Task<TResult> xjrif<TResult>(Func<TResult> function)
 		{
 			return Task.Factory.StartNew(function, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 		}
-		public static Task<TResult> Run<TResult>(Func<object, TResult> function, object state)
+		public static Task<TResult> ylndk<TResult>(Func<object, TResult> function, object state)
 		{
 			return Task.Factory.StartNew(function, state, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 		}
@@ -79,7 +79,7 @@ namespace draralor
 			a.SetException(exception);
 			return a.Task;
 		}
-		public static Task<TResult> FromResult<TResult>(TResult result)
+		public static Task<TResult> pmnhe<TResult>(TResult result)
 		{
 			var a = new TaskCompletionSource<TResult>();
 			a.SetResult(result);
@@ -92,11 +92,11 @@ namespace draralor
 
         static readonly Task completedTask;
         /// <summary>Gets a task that's already been completed successfully.</summary>
-        public static Task CompletedTask { get { return completedTask; } }
+        public static Task gsqfc { get { return completedTask; } }
 
         static readonly Task<int> zeroTask;
         /// <summary>Gets a <see cref="Task{Int32}"/> that's already been completed successfully with a result of 0.</summary>
-        public static Task<int> ZeroTask { get { return zeroTask; } }
+        public static Task<int> ypsgs { get { return zeroTask; } }
 
         static readonly Task<bool> trueTask;
         /// <summary>Gets a <see cref="Task{Boolean}"/> that's already been completed successfully with a result of true.</summary>
@@ -111,10 +111,10 @@ namespace draralor
         {
             // CompareExchange with equal compare and new values (-1, -1) never changes the state;
             // it is used as an interlocked read of the current value.
-            get { return UnobservedExceptionHandlingEnabled && Interlocked.CompareExchange(ref unobservedHandlerState, -1, -1) == 1; }
+            get { return kdvre && Interlocked.CompareExchange(ref unobservedHandlerState, -1, -1) == 1; }
         }
 
-        public static Task EmptyTask { get { return CompletedTask; } }
+        public static Task lwjdz { get { return gsqfc; } }
 		/// <summary>
 		/// Creates a <see cref="Task"/> that will complete after a time delay.
 		/// </summary>
@@ -206,7 +206,7 @@ namespace draralor
 		/// <summary>Creates a Task that represents the completion of all of the supplied tasks.</summary>
 		/// <param name="tasks">The tasks from which to create the new Task.</param>
 		/// <returns>The new Task.</returns>
-		public static System.Threading.Tasks.Task WhenAll(params System.Threading.Tasks.Task[] tasks)
+		public static System.Threading.Tasks.Task awpho(params System.Threading.Tasks.Task[] tasks)
 		{
 			if (tasks == null)
 				throw new ArgumentNullException("tasks");
@@ -371,7 +371,7 @@ namespace draralor
 				throw new ArgumentNullException("action");
 			// The state is passed to StartNew so the returned task's AsyncState is the caller's
 			// state, as the Begin/End pattern expects.
-			Task<TResult> toRet = Run<TResult>(_ => function(), state);
+			Task<TResult> toRet = ylndk<TResult>(_ => function(), state);
 			if (callback != null)
 				izmys.oqyyh(toRet, _ => callback(toRet));
 			return toRet;
@@ -392,7 +392,7 @@ namespace draralor
 			return izmys.rsvfq<TResult>(p);
 		}
 
-		public static Task<TResult> ToBaseResult<TInnerResult, TResult>(this Task<TInnerResult> task)
+		public static Task<TResult> xccza<TInnerResult, TResult>(this Task<TInnerResult> task)
 			where TInnerResult : TResult
 		{
 			var tcs = new TaskCompletionSource<TResult>();
@@ -481,17 +481,17 @@ namespace draralor
 			}
 		}
 		[System.Security.SecuritySafeCritical]
-		public static void RegisterUnobservedExceptionHandler()
+		public static void paajy()
 		{
 			try {
-				if (!UnobservedExceptionHandlingEnabled || !RequiresUnobservedExceptionHandling()) return;
+				if (!kdvre || !RequiresUnobservedExceptionHandling()) return;
 				if (TryMarkRegistered()) TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
 			} catch (Exception) {
 			} // ignore failures due to partial trust and such
 		}
 		/// <summary>Removes the handler for unobserved task exceptions.</summary>
 		[System.Security.SecuritySafeCritical]
-		public static void UnregisterUnobservedExceptionHandler()
+		public static void dvqqo()
 		{
 			try {
 				// Does not check the enabled flag, so the handler can be removed even after

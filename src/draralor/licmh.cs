@@ -9,7 +9,7 @@ namespace draralor
 	/// <summary>
 	/// Contains common string operations.
 	/// </summary>
-	internal static class StringHelper
+	internal static class licmh
 	{
 		/// <summary>
 		/// The maximum size of data to handle per encoding iteration.
@@ -122,7 +122,7 @@ namespace draralor
 		/// <param name="str">The string to evaluate.</param>
 		/// <param name="values">The characters to find.</param>
 		/// <returns>The index of a specified set of characters, if any are found; otherwise, -1.</returns>
-		public static int LastIndexOfAnyChar( string str, params char[] values )
+		public static int uuzpf( string str, params char[] values )
 		{
 			if( str == null )
 			{
@@ -221,7 +221,7 @@ namespace draralor
 		/// </summary>
 		/// <param name="values">An array that contains the elements to concatenate.</param>
 		/// <returns>A string consisting of the elements of the string array.</returns>
-		public static string ConcatStrings( params string[] values )
+		public static string nnuow( params string[] values )
 		{
 			if( values == null )
 			{
@@ -237,7 +237,7 @@ namespace draralor
 		/// </summary>
 		/// <param name="values">An array that contains the elements to concatenate.</param>
 		/// <returns>The concatenated objects.</returns>
-		public static string ConcatObjects( params object[] values )
+		public static string dmuzm( params object[] values )
 		{
 			if( values == null )
 			{
@@ -268,7 +268,7 @@ namespace draralor
 		/// <param name="format">The format string.</param>
 		/// <param name="args">The values to format.</param>
 		/// <returns>The formatted string.</returns>
-		public static string FormatInvariant( string format, params object[] args )
+		public static string cubxy( string format, params object[] args )
 		{
 			return String.Format( CultureInfo.InvariantCulture, format, args );
 		}
@@ -382,7 +382,7 @@ namespace draralor
 		/// </summary>
 		/// <param name="data">The base16 string.</param>
 		/// <returns>The byte array.</returns>
-		public static byte[] FromBase16( string data )
+		public static byte[] dvnud( string data )
 		{
 			if( data == null )
 			{
@@ -412,7 +412,7 @@ namespace draralor
 		/// </summary>
 		/// <param name="data">The data to encode.</param>
 		/// <returns>The Base16 string.</returns>
-		public static string ToBase16( byte[] data )
+		public static string wclau( byte[] data )
 		{
 			var builder = new StringBuilder();
 			for (var i = 0; i < data.Length; i++)

@@ -1,0 +1,122 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace draralor
+{
+    /// <summary>
+    /// Argument checks, path characters and small platform helpers.
+    /// </summary>
+    internal static class vcxwq
+    {
+        /// <summary>The drive letter separator (C:).</summary>
+        public const char yvvna = ':';
+
+        /// <summary>Remote path separators.</summary>
+        public static readonly char[] pkwfg = new char[] { '/' };
+
+        /// <summary>Local path separators.</summary>
+        public static readonly char[] qygyj = new char[] { '/', '\\' };
+
+        /// <summary>Wildcard characters.</summary>
+        public static readonly char[] fgylx = new char[] { '*', '?' };
+
+        public static void gptxd(object value, string paramName)
+        {
+            if (value == null)
+                throw new ArgumentNullException(paramName);
+        }
+
+        public static void etyjn<T>(ArraySegment<T> value, string paramName)
+        {
+            if (value.Array == null)
+                throw new ArgumentNullException(paramName);
+        }
+
+        public static void qdupn(string value, string paramName)
+        {
+            if (value == null)
+                throw new ArgumentNullException(paramName);
+            if (value.Length == 0)
+                throw new ArgumentException("Argument cannot be empty.", paramName);
+        }
+
+        public static void gzahg(int port, string paramName)
+        {
+            if (port < 1 || port > 65535)
+                throw zjdis.cpbwk(paramName, port, "Argument is out of range of valid values.");
+        }
+
+        /// <summary>Checks that offset and count select a range of the buffer.</summary>
+        public static void tsqes(Array buffer, int offset, int count)
+        {
+            xlkrw(buffer, "buffer", offset, "offset", count, "count");
+        }
+
+        public static void xlkrw(Array buffer, string bufferName, int offset, string offsetName, int count, string countName)
+        {
+            if (buffer == null)
+                throw new ArgumentNullException(bufferName);
+            if (offset < 0 || offset > buffer.Length)
+                throw zjdis.cpbwk(offsetName, offset, "Argument is out of range of valid values.");
+            if (count < 0 || count > buffer.Length - offset)
+                throw zjdis.cpbwk(countName, count, "Argument is out of range of valid values.");
+        }
+
+        /// <summary>Characters a local path cannot hold.</summary>
+        public static char[] ytoun()
+        {
+            return Path.GetInvalidPathChars();
+        }
+
+        /// <summary>Characters a file name cannot hold on any common file system.</summary>
+        public static char[] piagq()
+        {
+            return new char[]
+            {
+                '"', '<', '>', '|', '\0', '\x1', '\x2', '\x3', '\x4', '\x5', '\x6', '\x7', '\x8', '\x9', '\xA', '\xB', '\xC', '\xD',
+                '\xE', '\xF', '\x10', '\x11', '\x12', '\x13', '\x14', '\x15', '\x16', '\x17', '\x18', '\x19', '\x1A', '\x1B', '\x1C',
+                '\x1D', '\x1E', '\x1F', ':', '*', '?', '\\', '/'
+            };
+        }
+
+        /// <summary>The regex for a wildcard pattern; win32 matches case-insensitively.</summary>
+        public static Regex vrwig(string pattern, bool win32)
+        {
+            string rx = "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            return new Regex(rx, win32 ? RegexOptions.IgnoreCase | RegexOptions.CultureInvariant : RegexOptions.CultureInvariant);
+        }
+
+        /// <summary>The version of the assembly that holds the type.</summary>
+        public static Version qemqu(Type type)
+        {
+            return type.Assembly.GetName().Version;
+        }
+
+        public static bool nyjpd(string value, out int result)
+        {
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+        }
+
+        /// <summary>Runs the action once after the delay; an exception it throws goes to the error action.</summary>
+        public static void wuajg(Action action, Action<Exception> error, int milliseconds)
+        {
+            Timer timer = null;
+            timer = new Timer(state =>
+            {
+                timer.Dispose();
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    error(ex);
+                }
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            timer.Change(milliseconds, Timeout.Infinite);
+        }
+    }
+}
