@@ -57,13 +57,13 @@ namespace draralor
 			});
 		}
 
-		public static jlbfq<ArraySegment<byte>> WrapStream(idvtn stream, ObjectPool<idvtn> pool)
+		public static jlbfq<ArraySegment<byte>> WrapStream(idvtn stream, mtwck<idvtn> pool)
 		{
 			// The segment spans GetBuffer() from 0 to Length. Disposing hands the stream back to
 			// the pool, so the segment must not be used afterwards.
 			return new jlbfq<ArraySegment<byte>>(new ArraySegment<byte>(stream.GetBuffer(), 0, (int)stream.Length), delegate (ArraySegment<byte> released)
 			{
-				pool.Release(stream);
+				pool.gnfdd(stream);
 			});
 		}
 

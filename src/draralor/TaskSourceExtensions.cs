@@ -9,7 +9,7 @@ namespace draralor
         /// Copies the outcome of an already completed task to target, and a fault or a cancellation
         /// takes precedence over a result.
         /// </summary>
-        public static void CompleteWithResult<TR, TRR>( this TaskSource<TR> target, Task<TRR> task ) where TRR : TR
+        public static void CompleteWithResult<TR, TRR>( this izqwi<TR> target, Task<TRR> task ) where TRR : TR
         {
             if( target == null )
             {
@@ -33,10 +33,10 @@ namespace draralor
             }
 
             // The Try method is used, so a target that is already complete stays unchanged.
-            target.TrySetResult( task.Result );
+            target.bqavg( task.Result );
         }
 
-        public static void CompleteWithoutResult<TR>( this TaskSource<TR> target, Task task )
+        public static void CompleteWithoutResult<TR>( this izqwi<TR> target, Task task )
         {
             if( target == null )
             {
@@ -59,10 +59,10 @@ namespace draralor
             }
 
             // A task without a result completes target with default(TR), such as null or 0.
-            target.TrySetResult( default(TR) );
+            target.bqavg( default(TR) );
         }
 
-        static bool TryCompleteUnsuccessful<TR>( this TaskSource<TR> target, Task task )
+        static bool TryCompleteUnsuccessful<TR>( this izqwi<TR> target, Task task )
         {
             if( task.IsFaulted )
             {
@@ -77,7 +77,7 @@ namespace draralor
                 return false;
             }
 
-            target.TrySetCanceled();
+            target.ftult();
             return true;
         }
     }

@@ -85,6 +85,16 @@ namespace draralor
             return !hasValue || EqualityComparer<T>.Default.Equals(value, other.value);
         }
 
+        public override bool Equals(object obj)
+        {
+            return dfiks(obj as deqwe<T>);
+        }
+
+        public override int GetHashCode()
+        {
+            return hasValue && value != null ? value.GetHashCode() : 0;
+        }
+
         public static explicit operator deqwe<T>(T value)
         {
             return value == null ? pmvke : new deqwe<T>(value);

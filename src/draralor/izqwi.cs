@@ -9,10 +9,10 @@ namespace draralor
 	/// asynchrous operations.
 	/// </summary>
 	/// <typeparam name="T0">The return type.</typeparam>
-	internal class TaskSource<T0>
+	internal class izqwi<T0>
 	{
 		#region constructors
-		public TaskSource()
+		public izqwi()
 		{
 			completionSource = new TaskCompletionSource<T0>();
 			// The strategy is fixed once per T0 when the selector type initializes, so all
@@ -20,7 +20,7 @@ namespace draralor
 			strategy = CompletionStrategySelector<T0>.Current;
 		}
 
-		public static readonly Func<TaskSource<T0>> Factory = ()=>new TaskSource<T0>();
+		public static readonly Func<izqwi<T0>> Factory = ()=>new izqwi<T0>();
 
 		#endregion
 
@@ -43,7 +43,7 @@ namespace draralor
         /// </summary>
         /// <param name="exception">The exception.</param>
         /// <returns><b>True</b> if the <see cref="Task" /> was opened for setting; otherwise, <b>false</b>.</returns>
-        public bool TrySetException( Exception exception )
+        public bool hfrtz( Exception exception )
 		{
 			return strategy.dxhuz( exception, completionSource );
 		}
@@ -87,7 +87,7 @@ namespace draralor
 		/// </summary>
 		/// <param name="result">The result value.</param>
 		/// <returns><b>True</b> if the <see cref="Task" /> was opened for setting; otherwise, <b>false</b>.</returns>
-		public bool TrySetResult( T0 result )
+		public bool bqavg( T0 result )
 		{
 			return strategy.xuhrs( result, completionSource );
 		}
@@ -98,7 +98,7 @@ namespace draralor
 		/// cannot be set.
 		/// </summary>
 		/// <param name="result">The result value.</param>
-		public void SetResult( T0 result )
+		public void jylhc( T0 result )
 		{
 			strategy.gqqun( result, completionSource );
 		}
@@ -117,7 +117,7 @@ namespace draralor
 		/// Cancels the <see cref="Task" /> and returns a value indicating whether it was set.
 		/// </summary>
 		/// <returns><b>True</b> if operation is canceled; otherwise, <b>false</b>.</returns>
-		public bool TrySetCanceled()
+		public bool ftult()
 		{
 			return strategy.irzip( completionSource );
 		}
@@ -127,7 +127,7 @@ namespace draralor
 		/// <summary>
 		/// Gets the promised task to complete.
 		/// </summary>
-		public Task<T0> Task
+		public Task<T0> mcwdm
 		{
 			// Reset replaces the source, so a Task read before Reset stays tied to the old source.
 			get { return completionSource.Task; }

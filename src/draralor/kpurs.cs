@@ -14,7 +14,7 @@ namespace draralor
 
 	/// </summary>
 
-	internal class Atomic<T0>
+	internal class kpurs<T0>
 
 		where T0 : class
 
@@ -26,11 +26,11 @@ namespace draralor
 
 		/// <summary>
 
-		/// Initializes <see cref="Atomic{T0}"/> class.
+		/// Initializes <see cref="kpurs{T0}"/> class.
 
 		/// </summary>
 
-		public Atomic()
+		public kpurs()
 
 		{
 
@@ -42,11 +42,11 @@ namespace draralor
 
 		/// <summary>
 
-		/// Initializes <see cref="Atomic{T0}"/> class with specified value.
+		/// Initializes <see cref="kpurs{T0}"/> class with specified value.
 
 		/// </summary>
 
-		public Atomic(T0 value)
+		public kpurs(T0 value)
 
 		{
 
@@ -62,7 +62,7 @@ namespace draralor
 
 		/// </summary>
 
-		public T0 Value
+		public T0 gxujb
 
 		{
 
@@ -78,7 +78,7 @@ namespace draralor
 
 		/// </summary>
 
-		public T0 Exchange(T0 newValue)
+		public T0 kcytw(T0 newValue)
 
 		{
 
@@ -142,7 +142,7 @@ namespace draralor
 
 		/// <returns><c>true</c> if the existing value was changed, <c>false</c> otherwise.</returns>
 
-		public bool TrySetIf(T0 newValue, Func<T0, T0, bool> comparer)
+		public bool njyox(T0 newValue, Func<T0, T0, bool> comparer)
 
 		{
 
@@ -180,7 +180,7 @@ namespace draralor
 
 		/// </summary>
 
-		static public implicit operator T0(Atomic<T0> atomic)
+		static public implicit operator T0(kpurs<T0> atomic)
 
 		{
 
@@ -191,7 +191,7 @@ namespace draralor
 
 
 
-			return atomic.Value;
+			return atomic.gxujb;
 
 		}
 

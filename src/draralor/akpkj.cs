@@ -6,14 +6,14 @@ namespace draralor
 	/// Pool that uses delegates to create and destroy items. Simpler to use when you don't want to write a custom subclass.
 	/// </summary>
 	/// <typeparam name="T">Type of items in this pool.</typeparam>
-	internal class DelegateObjectPool<T>: ObjectPool<T>
+	internal class akpkj<T>: mtwck<T>
 	{
 		/// <summary>
-		/// Initializes a new <see cref="DelegateObjectPool{T}"/> instance.
+		/// Initializes a new <see cref="akpkj{T}"/> instance.
 		/// </summary>
 		/// <param name="maxSize">Maximum number of items to keep in the pool.</param>
 		/// <param name="create">Factory method used to create a new object.</param>
-		public DelegateObjectPool(int maxSize, Func<T> create) : base(maxSize)
+		public akpkj(int maxSize, Func<T> create) : base(maxSize)
 		{
 			// Create calls this delegate without a null check, so it is validated once here.
 			if (create == null)
@@ -24,13 +24,13 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// Initializes a new <see cref="DelegateObjectPool{T}"/> instance.
+		/// Initializes a new <see cref="akpkj{T}"/> instance.
 		/// </summary>
 		/// <param name="maxSize">Maximum number of items to keep in the pool.</param>
 		/// <param name="create">Factory method used to create a new object.</param>
 		/// <param name="cleanUp">Clean-up method used to clean up an object after it is released by a client.</param>
 		/// <param name="destroy">Destructor used to destroy an object.</param>
-		public DelegateObjectPool(int maxSize, Func<T> create, Action<T> cleanUp, Action<T> destroy) : this(maxSize, create)
+		public akpkj(int maxSize, Func<T> create, Action<T> cleanUp, Action<T> destroy) : this(maxSize, create)
 		{
 			// This constructor chains to the two-argument one so create is validated first.
 			// cleanUp and destroy may be null; the overrides then do nothing.

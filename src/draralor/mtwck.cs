@@ -12,13 +12,13 @@ namespace draralor
 	///  message formatting etc. You can quickly create a pooling mechanism by using the <see cref="DelegateObjectPool{T}"/> subclass,
 	///  but often you may want a custom object pooling logic.
 	/// </remarks>
-	internal abstract class ObjectPool<T>: IDisposable
+	internal abstract class mtwck<T>: IDisposable
 	{
 		/// <summary>
 		/// Initializes a new <see cref="ObjectPool{T}"/> instance.
 		/// </summary>
 		/// <param name="maxSize">Maximum number of items to keep in the pool.</param>
-		protected ObjectPool(int maxSize)
+		protected mtwck(int maxSize)
 		{
 			// maxSize fixes the stack capacity for the pool's lifetime. With 0, every Release
 			// destroys its item; a negative value throws OverflowException here.
@@ -29,7 +29,7 @@ namespace draralor
 		/// Allocates a pooled item. If there isn't an appropriate object in the pool, it is created using the factory method.
 		/// </summary>
 		/// <returns>Pooled item. After use, do not forget to call <see cref="Release"/> to return it to the pool.</returns>
-		public T Allocate()
+		public T aochv()
 		{
 			// Only the stack pop is locked. Create runs after the lock is left, so a slow factory
 			// never blocks other callers.
@@ -52,8 +52,8 @@ namespace draralor
 		/// </summary>
 		public jlbfq<T> AllocateResource()
 		{
-			T item = Allocate();
-			return new jlbfq<T>(item, this.Release);
+			T item = aochv();
+			return new jlbfq<T>(item, this.gnfdd);
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace draralor
 		/// Objects released back to the pool should only be returned if they come from a call to <see cref="Allocate"/>.
 		/// If the pool is already full, the item is destroyed instead.
 		/// </remarks>
-		public void Release(T item)
+		public void gnfdd(T item)
 		{
 			// CleanUp runs before the capacity check and outside the lock, so an item that ends up
 			// discarded is still cleaned up and then destroyed.
@@ -119,7 +119,7 @@ namespace draralor
 			bool found = TryAllocate(out item);
 			// resource is null when nothing was pooled, so callers must check the return value
 			// first.
-			resource = found ? new jlbfq<T>(item, Release) : null;
+			resource = found ? new jlbfq<T>(item, gnfdd) : null;
 			return found;
 		}
 
