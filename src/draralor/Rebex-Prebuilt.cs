@@ -418,7 +418,7 @@ namespace draralor
 		private byte type;
 	}
 
-	internal static class ChannelExtensions
+	internal static partial class vcaqz
 	{
 		public static eroju WithData(this eroju channel, dzieq<byte> data, exokn role)
 		{
@@ -436,7 +436,7 @@ namespace draralor
 			return layer;
 		}
 
-		public static eroju WithFilter(this eroju channel, fvldy filter)
+		public static eroju jiuhb(this eroju channel, fvldy filter)
 		{
 			if (channel == null)
 			{

@@ -456,7 +456,7 @@ namespace draralor
     /// <summary>
     /// Utility, never connected channel.
     /// </summary>
-    class AlwaysDisconnectedChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
+    class qdsqv : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
     {
         /// <summary>
         /// Common exception message.
@@ -466,12 +466,12 @@ namespace draralor
         /// <summary>
         /// Common instance.
         /// </summary>
-        public static eroju Instance = new AlwaysDisconnectedChannel();
+        public static eroju xwnqp = new qdsqv();
 
         /// <summary>
         /// The private constructor means all users share Instance.
         /// </summary>
-        private AlwaysDisconnectedChannel()
+        private qdsqv()
         {
         }
 

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace draralor {
 
-    internal static class ChannelExtensions {
+    internal static partial class vcaqz {
     
         /// <summary>
         /// Keeps reading until data.pgxxk bytes have arrived. data.pgxxk - remaining is the number
@@ -306,13 +306,13 @@ namespace draralor {
         }
     }
 
-    internal class LazyChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq {
+    internal class uojgv : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq {
     
-        public LazyChannel(Func<eroju> createChannelFunc)
+        public uojgv(Func<eroju> createChannelFunc)
             : this(createChannelFunc, mgqpo.ktigy) {
         }
     
-        public LazyChannel(Func<eroju> createChannelFunc, mgqpo behavior) {
+        public uojgv(Func<eroju> createChannelFunc, mgqpo behavior) {
             if (createChannelFunc == null)
             {
                 throw new ArgumentNullException("createChannelFunc");

@@ -7,9 +7,9 @@ namespace draralor
     /// Passes reads and writes through but skips disposal and the two cleanup calls while the
     /// shared switch's akfzm is set.
     /// </summary>
-    internal class CleanupSuppressingChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
+    internal class ddkem : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
     {
-        public CleanupSuppressingChannel(eroju innerChannel, fvldy suppressCleanupSwitch)
+        public ddkem(eroju innerChannel, fvldy suppressCleanupSwitch)
         {
             bool flag = innerChannel == null;
             if (flag)

@@ -8,9 +8,9 @@ namespace draralor
     /// Wraps a channel so that reads first return prependData, buffered earlier, and only then read
     /// from the real channel.
     /// </summary>
-    internal class PrependedDataChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
+    internal class twkrl : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq
     {
-        public PrependedDataChannel(eroju realChannel, dzieq<byte> prependData)
+        public twkrl(eroju realChannel, dzieq<byte> prependData)
         {
             bool flag = realChannel == null;
             if (flag)

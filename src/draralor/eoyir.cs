@@ -1,0 +1,14 @@
+using System;
+using System.Threading.Tasks;
+
+namespace draralor
+{
+    /// <summary>
+    /// The sending side of a channel.
+    /// </summary>
+    internal interface eoyir : unnqi
+    {
+        /// <summary>Sends some of the bytes; the task gives how many were sent.</summary>
+        Task<int> yvkux(ArraySegment<byte> buffer);
+    }
+}
