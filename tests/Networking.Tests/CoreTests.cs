@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Numerics;
 using System.Text;
@@ -31,18 +32,96 @@ namespace Networking.Tests
 		}
 
 		[Fact]
-		public void Base64DecodingStreamDecodesWrappedText()
+		public void Base64StreamsRoundTripAFile()
 		{
-			byte[] original = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();
-			string text = Convert.ToBase64String(original, Base64FormattingOptions.InsertLineBreaks);
-			var output = new MemoryStream();
-			using (var decoder = new Base64DecodingStream(output, false, e => e))
+			string path = Path.GetTempFileName();
+			try
 			{
-				byte[] encoded = Encoding.ASCII.GetBytes(text);
-				decoder.Write(encoded, 0, 1001);
-				decoder.Write(encoded, 1001, encoded.Length - 1001);
+				File.WriteAllBytes(path, Enumerable.Range(0, 3001).Select(i => (byte)(i * 7)).ToArray());
+				var encoded = new MemoryStream();
+				using (var file = File.OpenRead(path))
+				using (var encoder = new Base64EncodingStream(encoded))
+					file.CopyTo(encoder, 1000); // 1000 is no multiple of the 57-byte block
+				string text = Encoding.ASCII.GetString(encoded.ToArray());
+				Assert.Equal(Convert.ToBase64String(File.ReadAllBytes(path), Base64FormattingOptions.InsertLineBreaks), text.TrimEnd());
+
+				var decoded = new MemoryStream();
+				using (var decoder = new Base64DecodingStream(decoded, false, e => e))
+				{
+					byte[] bytes = encoded.ToArray();
+					decoder.Write(bytes, 0, 1001); // split inside a line
+					decoder.Write(bytes, 1001, bytes.Length - 1001);
+				}
+				Assert.Equal(File.ReadAllBytes(path), decoded.ToArray());
 			}
-			Assert.Equal(original, output.ToArray());
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void CompressionStreamSpeaksZlib()
+		{
+			byte[] data = Enumerable.Range(0, 100000).Select(i => (byte)(i % 251 < 100 ? i % 7 : i * 13)).ToArray();
+
+			var compressed = new MemoryStream();
+			using (var compressor = new CompressionStream(compressed, true))
+			{
+				compressor.Write(data, 0, 40000);
+				compressor.Flush();
+				compressor.Write(data, 40000, data.Length - 40000);
+			}
+			var readBack = new MemoryStream();
+			using (var zlib = new ZLibStream(new MemoryStream(compressed.ToArray()), System.IO.Compression.CompressionMode.Decompress))
+				zlib.CopyTo(readBack);
+			Assert.Equal(data, readBack.ToArray());
+			Assert.True(compressed.ToArray().Length < data.Length / 2);
+
+			var netCompressed = new MemoryStream();
+			using (var zlib = new ZLibStream(netCompressed, CompressionLevel.Optimal, true))
+				zlib.Write(data, 0, data.Length);
+			var decompressed = new MemoryStream();
+			using (var decompressor = new CompressionStream(new MemoryStream(netCompressed.ToArray()), false))
+			{
+				byte[] buffer = new byte[3000];
+				int n;
+				while ((n = decompressor.Read(buffer, 0, buffer.Length)) > 0)
+					decompressed.Write(buffer, 0, n);
+			}
+			Assert.Equal(data, decompressed.ToArray());
+		}
+
+		[Fact]
+		public void ArrayViewSlicesAndJoinsAcrossPieceBoundaries()
+		{
+			byte[] a = { 0, 1, 2 }, b = { 3, 4 }, c = { 5, 6, 7, 8 };
+			var chain = new dzieq<byte>(new dzieq<byte>(a), new dzieq<byte>(b, 0, 2), new dzieq<byte>(c, 1, 3));
+			Assert.True(chain.tlnye);
+			Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 6, 7, 8 }, chain.tqjbi());
+			Assert.Equal(8, chain.pgxxk);
+
+			// a slice that starts at the last byte of one piece and ends at the first of another
+			Assert.Equal(new byte[] { 2, 3, 4, 6 }, chain.vwwze(2, 4).tqjbi());
+			Assert.Equal(new byte[] { 3, 4 }, chain.vwwze(3, 2).tqjbi());
+			Assert.False(chain.vwwze(3, 2).tlnye); // inside one piece: a plain view
+			Assert.Equal(new byte[] { 8 }, chain.dxmwr(7).tqjbi());
+			Assert.True(chain.dxmwr(8).hgfpu);
+			Assert.True(chain.vwwze(5, 0).hgfpu);
+			Assert.ThrowsAny<ArgumentException>(() => chain.vwwze(6, 3)); // past the end
+			Assert.Equal(new[] { 2, 2, 1 }, chain.vwwze(1, 5).eevpt.Select(v => v.pgxxk));
+
+			// adjacent views of one array collapse into one piece
+			byte[] whole = { 9, 8, 7, 6 };
+			var joined = new dzieq<byte>(whole, 0, 2).nfwub(new dzieq<byte>(whole, 2, 2));
+			Assert.False(joined.tlnye);
+			Assert.Same(whole, joined.dxivr());
+
+			// copying into a chained target writes through to every piece
+			var target = new dzieq<byte>(new dzieq<byte>(new byte[2]), new dzieq<byte>(new byte[3]));
+			chain.vwwze(1, 5).nfxdp(target);
+			Assert.Equal(new byte[] { 1, 2, 3, 4, 6 }, target.tqjbi());
+			Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 6, 7, 8, 5 }, chain.pblcs(dzieq<byte>.pklaw).nfwub(new byte[] { 5 }).tqjbi());
 		}
 
 		static BigInteger ToBig(uint[] words) =>
@@ -60,6 +139,21 @@ namespace Networking.Tests
 			uint[] sum = { 0xFFFFFFFF, 0xFFFFFFFF, 0 };
 			BigNumberAddition.AddAssign(sum, new uint[] { 1, 0, 0 });
 			Assert.Equal(new uint[] { 0, 0, 1 }, sum);
+		}
+
+		[Theory]
+		[InlineData(new uint[] { 0x89ABCDEF, 0x01234567, 0xFFFFFFFF, 0x7FFFFFFF }, new uint[] { 0xFFFFFFFF, 0x00000001 })]
+		[InlineData(new uint[] { 0, 0, 0x80000000 }, new uint[] { 1, 0x80000000 })]
+		[InlineData(new uint[] { 0xDEADBEEF, 0x12345678 }, new uint[] { 0x10001 })]
+		public void BigNumberDivisionGivesQuotientAndRemainder(uint[] numerator, uint[] denominator)
+		{
+			BigInteger expectedQuotient = BigInteger.DivRem(ToBig(numerator), ToBig(denominator), out BigInteger expectedRemainder);
+			uint[] num = (uint[])numerator.Clone();
+			int lenNum = num.Length;
+			uint[] quot = new uint[num.Length];
+			BigNumberDivision.Divide(num, ref lenNum, denominator, denominator.Length, quot, out int lenQuot);
+			Assert.Equal(expectedQuotient, ToBig(quot.Take(lenQuot).ToArray()));
+			Assert.Equal(expectedRemainder, ToBig(num.Take(lenNum).ToArray()));
 		}
 	}
 }
