@@ -3,7 +3,6 @@ using System.Threading;
 using System.Collections.Concurrent;
 using System.Linq;
 
-using draralor.jcsha;
 
 namespace draralor
 {

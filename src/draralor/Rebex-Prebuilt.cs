@@ -184,13 +184,13 @@ namespace draralor
 		public const string SendInProgress = "Another Send operation is in progress.";
 	}
 
-	internal class TlsAlert : IEquatable<TlsAlert>
+	internal class khlec : IEquatable<khlec>
 	{
-		public TlsAlert(tdwbk alertLevel, jlldc alertDescription) : this(alertLevel, alertDescription, oumzd.csinz)
+		public khlec(tdwbk alertLevel, jlldc alertDescription) : this(alertLevel, alertDescription, oumzd.csinz)
 		{
 		}
 
-		public TlsAlert(tdwbk alertLevel, jlldc alertDescription, oumzd alertSource)
+		public khlec(tdwbk alertLevel, jlldc alertDescription, oumzd alertSource)
 		{
 			lokxk.wooha(alertLevel);
 			lokxk.aehhp(alertDescription);
@@ -200,12 +200,12 @@ namespace draralor
 			{
 				throw new ArgumentException("alertSource");
 			}
-			this.Level = alertLevel;
-			this.Description = alertDescription;
+			this.gjtxx = alertLevel;
+			this.xlloi = alertDescription;
 			this.Source = alertSource;
 		}
 
-		public tdwbk Level
+		public tdwbk gjtxx
 		{
 			get
 			{
@@ -217,7 +217,7 @@ namespace draralor
 			}
 		}
 
-		public jlldc Description
+		public jlldc xlloi
 		{
 			get
 			{
@@ -241,7 +241,7 @@ namespace draralor
 			}
 		}
 
-		public bool IsRemote()
+		public bool lrnbh()
 		{
 			return this.Source == oumzd.pomin;
 		}
@@ -255,7 +255,7 @@ namespace draralor
 		/// Two alerts are equal only when level, description and source all match. The same alert
 		/// received from the peer and raised locally are therefore not equal.
 		/// </summary>
-		public bool Equals(TlsAlert other)
+		public bool Equals(khlec other)
 		{
 			if (object.ReferenceEquals(null, other))
 			{
@@ -265,7 +265,7 @@ namespace draralor
 			{
 				return true;
 			}
-			if (this.Level != other.Level || this.Description != other.Description)
+			if (this.gjtxx != other.gjtxx || this.xlloi != other.xlloi)
 			{
 				return false;
 			}
@@ -286,7 +286,7 @@ namespace draralor
 			{
 				return false;
 			}
-			return this.Equals((TlsAlert)obj);
+			return this.Equals((khlec)obj);
 		}
 
 		public override int GetHashCode()
@@ -294,22 +294,22 @@ namespace draralor
 			// Level and description are cast to bytes before mixing. Level is multiplied by 397 so
 			// that swapping level and description changes the hash. For example, level 2 with
 			// description 40 gives 794 ^ 40 ^ source.
-			return (byte)this.Level * 397 ^ (byte)this.Description ^ (int)this.Source;
+			return (byte)this.gjtxx * 397 ^ (byte)this.xlloi ^ (int)this.Source;
 		}
 
-		public string GetDescriptionName()
+		public string gjktr()
 		{
-			return lokxk.obhrc(this.Description);
+			return lokxk.obhrc(this.xlloi);
 		}
 
 		public override string ToString()
 		{
-			return licmh.cubxy("Alert:{0}, Level:{1}, Source:{2}", lokxk.obhrc(this.Description), lokxk.qycvn(this.Level), lokxk.vzyhp(this.Source));
+			return licmh.cubxy("Alert:{0}, Level:{1}, Source:{2}", lokxk.obhrc(this.xlloi), lokxk.qycvn(this.gjtxx), lokxk.vzyhp(this.Source));
 		}
 
-		public string ToDetailedString()
+		public string elybn()
 		{
-			return licmh.cubxy(TlsAlert.DetailedFormat, lokxk.obhrc(this.Description), lokxk.qycvn(this.Level), lokxk.vzyhp(this.Source));
+			return licmh.cubxy(khlec.DetailedFormat, lokxk.obhrc(this.xlloi), lokxk.qycvn(this.gjtxx), lokxk.vzyhp(this.Source));
 		}
 
 		public const int AlertSize = 2;
@@ -325,7 +325,7 @@ namespace draralor
 
 	internal class TlsAlertReader
 	{
-		public virtual TlsAlert ReadAlert(hywmj bigEndianReader)
+		public virtual khlec ReadAlert(hywmj bigEndianReader)
 		{
 			if (bigEndianReader == null)
 			{
@@ -340,7 +340,7 @@ namespace draralor
 			tdwbk level = (tdwbk)bigEndianReader.kpspf();
 			jlldc description = (jlldc)bigEndianReader.kpspf();
 			// Alerts parsed from the wire are always marked as coming from the remote side.
-			return new TlsAlert(level, description, oumzd.pomin);
+			return new khlec(level, description, oumzd.pomin);
 		}
 
 		public TlsAlertReader()
@@ -350,7 +350,7 @@ namespace draralor
 
 	internal class TlsAlertWriter
 	{
-		public virtual void WriteAlert(TlsAlert alert, estfw rawPacket)
+		public virtual void WriteAlert(khlec alert, estfw rawPacket)
 		{
 			if (alert == null)
 			{
@@ -361,8 +361,8 @@ namespace draralor
 				throw new ArgumentNullException("rawPacket");
 			}
 			// The write order, level first and then description, mirrors what ReadAlert expects.
-			rawPacket.inwhm((byte)alert.Level);
-			rawPacket.inwhm((byte)alert.Description);
+			rawPacket.inwhm((byte)alert.gjtxx);
+			rawPacket.inwhm((byte)alert.xlloi);
 		}
 
 		public TlsAlertWriter()
@@ -654,7 +654,7 @@ namespace draralor
 			byte[] bytes = qyepl.eknah<byte>(last.ikklv, last.oelkm).tqjbi();
 			sbnsj message = this.SecondaryMessage.rfcmq();
 			dzieq<byte> naguw = this.PrimaryMessage.rfcmq().naguw;
-			hcgfj result = new hcgfj(deqwe<TlsAlert>.pmvke, new fngsc(this.EndPointRole, this.PeerCertificate.rfcmq(), naguw, bytes), true);
+			hcgfj result = new hcgfj(deqwe<khlec>.pmvke, new fngsc(this.EndPointRole, this.PeerCertificate.rfcmq(), naguw, bytes), true);
 			// Only the secondary message is disposed here. The primary message's data has already
 			// been passed into the result without being disposed.
 			message.Dispose();
@@ -706,7 +706,7 @@ namespace draralor
 			hutcq last = System.Linq.Enumerable.Last<hutcq>(context.mumey);
 			dzieq<byte> naguw = this.PrimaryMessage.rfcmq().naguw;
 			byte[] bytes = qyepl.eknah<byte>(last.ikklv, last.oelkm).tqjbi();
-			hcgfj result = new hcgfj(deqwe<TlsAlert>.pmvke, new fngsc(this.EndPointRole, this.PeerCertificate.rfcmq(), naguw, bytes), true);
+			hcgfj result = new hcgfj(deqwe<khlec>.pmvke, new fngsc(this.EndPointRole, this.PeerCertificate.rfcmq(), naguw, bytes), true);
 			// The primary message is disposed only after the result has taken its data and
 			// certificate. If the order were reversed, the result would be built from a disposed
 			// message.

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using draralor.oixhg;
-using draralor.pddhx;
 
 namespace draralor
 {

@@ -95,7 +95,7 @@ namespace draralor
             return hasValue && value != null ? value.GetHashCode() : 0;
         }
 
-        public static explicit operator deqwe<T>(T value)
+        public static implicit operator deqwe<T>(T value)
         {
             return value == null ? pmvke : new deqwe<T>(value);
         }

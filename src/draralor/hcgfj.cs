@@ -8,7 +8,7 @@ namespace draralor
     /// Describes a TLS 1.3 failure: an optional alert, an optional cause, a message and custom
     /// data, plus a propagated flag that can be set once.
     /// </summary>
-    internal class Tls13Error : IEquatable<Tls13Error>
+    internal class hcgfj : IEquatable<hcgfj>
     {
         private readonly fvldy _propagatedFlag;
 
@@ -23,37 +23,37 @@ namespace draralor
 
         // constructor
 
-        public Tls13Error(khlec alert)
+        public hcgfj(khlec alert)
             :
             this(alert, deqwe<Exception>.pmvke)
         {
         }
 
-        public Tls13Error(khlec alert, string message)
+        public hcgfj(khlec alert, string message)
             :
             this(alert, deqwe<Exception>.pmvke, message)
         {
         }
 
-        public Tls13Error(khlec alert, deqwe<Exception> exception, string message)
+        public hcgfj(khlec alert, deqwe<Exception> exception, string message)
             :
             this(alert, exception, message, false)
         {
         }
 
-        public Tls13Error(khlec alert, deqwe<Exception> exception)
+        public hcgfj(khlec alert, deqwe<Exception> exception)
             :
             this(alert, exception, false)
         {
         }
 
-        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated)
+        public hcgfj(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated)
             :
             this(alert, exception, message, isErrorPropagated, null)
         {
         }
 
-        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated,
+        public hcgfj(deqwe<khlec> alert, deqwe<Exception> exception, string message, bool isErrorPropagated,
             object customData)
         {
             // A null wrapper is replaced by an empty one, so Alert and Cause are never null after
@@ -71,14 +71,14 @@ namespace draralor
                 _propagatedFlag.gesqn();
 
 
-            Alert = alert;
-            Cause = exception;
+            rllrq = alert;
+            yjdpv = exception;
             // A null message becomes an empty string, so Message is never null.
-            Message = message ?? string.Empty;
+            phrpf = message ?? string.Empty;
             CustomData = customData;
         }
 
-        public Tls13Error(deqwe<khlec> alert, deqwe<Exception> exception, bool isErrorPropagated)
+        public hcgfj(deqwe<khlec> alert, deqwe<Exception> exception, bool isErrorPropagated)
             :
             this(alert, exception, string.Empty, isErrorPropagated)
         {
@@ -87,23 +87,23 @@ namespace draralor
 
         // public 
 
-        public bool IsErrorPropagated
+        public bool mkzrw
         {
             get { return _propagatedFlag.akfzm; }
         }
-        public deqwe<khlec> Alert
+        public deqwe<khlec> rllrq
         {
             get { return _alert; }
 
             private set { _alert = value; }
         }
-        public deqwe<Exception> Cause
+        public deqwe<Exception> yjdpv
         {
             get { return _cause; }
 
             private set { _cause = value; }
         }
-        public string Message
+        public string phrpf
         {
             get { return _message; }
 
@@ -122,7 +122,7 @@ namespace draralor
         /// Equality compares the propagated flag as well, so the same error before and after
         /// MarkPropagated is not equal.
         /// </summary>
-        public bool Equals(Tls13Error other)
+        public bool Equals(hcgfj other)
         {
             if (ReferenceEquals(null, other))
                 return false;
@@ -130,13 +130,13 @@ namespace draralor
                 return true;
 
             return
-                (IsErrorPropagated == other.IsErrorPropagated)
+                (mkzrw == other.mkzrw)
                 &&
-                Equals(Alert, other.Alert)
+                Equals(rllrq, other.rllrq)
                 &&
-                Equals(Cause, other.Cause)
+                Equals(yjdpv, other.yjdpv)
                 &&
-                Equals(Message, other.Message)
+                Equals(phrpf, other.phrpf)
                 &&
                 Equals(CustomData, other.CustomData);
         }
@@ -155,15 +155,15 @@ namespace draralor
         /// data in a two-element array, so calling this twice nests arrays: with A, then B, then C
         /// the data becomes [[A, B], C].
         /// </summary>
-        public Tls13Error WithCustomData(object data)
+        public hcgfj WithCustomData(object data)
         {
             var combined = CustomData == null
                 ? data
                 : new[] { CustomData, data };
 
-            // The copy is built from the current IsErrorPropagated, so a flag already set stays
+            // The copy is built from the current mkzrw, so a flag already set stays
             // set.
-            return new Tls13Error(Alert, Cause, Message, IsErrorPropagated, combined);
+            return new hcgfj(rllrq, yjdpv, phrpf, mkzrw, combined);
         }
 
 
@@ -179,7 +179,7 @@ namespace draralor
             return
                 (obj.GetType() == GetType())
                 &&
-                Equals((Tls13Error)obj);
+                Equals((hcgfj)obj);
         }
 
         /// <summary>
@@ -188,33 +188,33 @@ namespace draralor
         /// </summary>
         public override int GetHashCode()
         {
-            var propagated = IsErrorPropagated;
+            var propagated = mkzrw;
             return
                 ((((propagated.GetHashCode()
                     *
                     397)
                    ^
-                   ((Alert != null)
+                   ((rllrq != null)
                        ?
-                       Alert.GetHashCode()
+                       rllrq.GetHashCode()
                        :
                        0)
                   )
                   *
                   397)
                  ^
-                 ((Cause != null)
+                 ((yjdpv != null)
                      ?
-                     Cause.GetHashCode()
+                     yjdpv.GetHashCode()
                      :
                      0)
                 )
                 *
                 397
                 ^
-                ((Message != null)
+                ((phrpf != null)
                     ?
-                    Message.GetHashCode()
+                    phrpf.GetHashCode()
                     :
                     0);
         }
@@ -224,192 +224,192 @@ namespace draralor
             return licmh.cubxy("Alert: {0}, Exception: {1}, IsErrorPropagated: {2} Message:{3}",
                 new object[]
                 {
-                    Alert,
-                    Cause.odmne(e => e.Message, () => "<None>"),
-                    IsErrorPropagated,
-                    Message
+                    rllrq,
+                    yjdpv.odmne(e => e.Message, () => "<None>"),
+                    mkzrw,
+                    phrpf
                 });
         }
 
 
         // implicit
 
-        public static implicit operator Tls13Error(khlec alert)
+        public static implicit operator hcgfj(khlec alert)
         {
-            return new Tls13Error(alert);
+            return new hcgfj(alert);
         }
 
         /// <summary>
         /// Any exception converts to an error with the hkbjr alert and the exception as its cause.
         /// </summary>
-        public static implicit operator Tls13Error(Exception exception)
+        public static implicit operator hcgfj(Exception exception)
         {
             return
-                new Tls13Error(new khlec(tdwbk.wexss, jlldc.hkbjr), exception);
+                new hcgfj(new khlec(tdwbk.wexss, jlldc.hkbjr), exception);
         }
 
 
         // static factory method 
 
-        public static Tls13Error InternalError(deqwe<Exception> exception)
+        public static hcgfj nizwm(deqwe<Exception> exception)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.hkbjr),
                     exception);
         }
-        public static Tls13Error IllegalParameter()
+        public static hcgfj vzufe()
         {
-            return IllegalParameter(string.Empty);
+            return gefqx(string.Empty);
         }
-        public static Tls13Error UnexpectedMessage()
+        public static hcgfj UnexpectedMessage()
         {
-            return UnexpectedMessage(string.Empty);
+            return rghvx(string.Empty);
         }
-        public static Tls13Error UnsupportedExtension()
+        public static hcgfj UnsupportedExtension()
         {
             return UnsupportedExtension(string.Empty);
         }
-        public static Tls13Error DecryptError()
+        public static hcgfj DecryptError()
         {
-            return DecryptError(string.Empty);
+            return xfdif(string.Empty);
         }
-        public static Tls13Error DecryptError(string message)
+        public static hcgfj xfdif(string message)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.itvir),
                     deqwe<Exception>.pmvke,
                     message);
         }
-        public static Tls13Error DecodeError()
+        public static hcgfj DecodeError()
         {
-            return DecodeError(string.Empty);
+            return hydti(string.Empty);
         }
-        public static Tls13Error DecodeError(string message)
+        public static hcgfj hydti(string message)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.itqir),
                     deqwe<Exception>.pmvke,
                     message);
         }
-        public static Tls13Error BadCertificate()
+        public static hcgfj BadCertificate()
         {
-            return BadCertificate(string.Empty);
+            return ntflv(string.Empty);
         }
-        public static Tls13Error BadCertificate(string message)
+        public static hcgfj ntflv(string message)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.itiir),
                     deqwe<Exception>.pmvke,
                     message);
         }
-        public static Tls13Error BadRecordMac(deqwe<Exception> exception)
+        public static hcgfj BadRecordMac(deqwe<Exception> exception)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.dpfmm),
                     exception);
         }
-        public static Tls13Error BadRecordMac()
+        public static hcgfj BadRecordMac()
         {
             return BadRecordMac(deqwe<Exception>.pmvke);
         }
-        public static Tls13Error FromAlert(jlldc description)
+        public static hcgfj FromAlert(jlldc description)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, description),
                     deqwe<Exception>.pmvke);
         }
-        public static Tls13Error FromAlert(string message, jlldc description)
+        public static hcgfj FromAlert(string message, jlldc description)
         {
-            return new Tls13Error(
+            return new hcgfj(
                 new khlec(tdwbk.wexss, description),
                 deqwe<Exception>.pmvke,
                 message);
         }
-        public static Tls13Error FromAlert(string message, jlldc description, deqwe<Exception> exception)
+        public static hcgfj rbiwe(string message, jlldc description, deqwe<Exception> exception)
         {
-            return new Tls13Error(
+            return new hcgfj(
                 new khlec(tdwbk.wexss, description),
                 exception,
                 message);
         }
-        public static Tls13Error IllegalParameter(string message)
+        public static hcgfj gefqx(string message)
         {
             var alert = new khlec(tdwbk.wexss, jlldc.gbkxe);
             return
-                new Tls13Error(alert, message);
+                new hcgfj(alert, message);
         }
-        internal static Tls13Error UnexpectedMessage(string message)
+        internal static hcgfj rghvx(string message)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.itkhv),
                     deqwe<Exception>.pmvke,
                     message);
         }
-        public static Tls13Error UnsupportedExtension(string message)
+        public static hcgfj UnsupportedExtension(string message)
         {
             return
-                new Tls13Error(
+                new hcgfj(
                     new khlec(tdwbk.wexss, jlldc.dnfxr),
                     deqwe<Exception>.pmvke,
                     message);
         }
-        public static Tls13Error RecordOverflow()
+        public static hcgfj RecordOverflow()
         {
             return RecordOverflow(string.Empty);
         }
-        public static Tls13Error RecordOverflow(string message)
+        public static hcgfj RecordOverflow(string message)
         {
             var alert = new khlec(tdwbk.wexss, jlldc.btkyc);
             return
-                new Tls13Error(alert, message);
+                new hcgfj(alert, message);
         }
-        public static Tls13Error HandshakeFailure()
+        public static hcgfj HandshakeFailure()
         {
-            return HandshakeFailure(string.Empty);
+            return geurp(string.Empty);
         }
-        public static Tls13Error HandshakeFailure(string message)
+        public static hcgfj geurp(string message)
         {
             var alert = new khlec(tdwbk.wexss, jlldc.ebwqj);
             return
-                new Tls13Error(alert, message);
+                new hcgfj(alert, message);
         }
-        public static Tls13Error MissingExtension()
+        public static hcgfj MissingExtension()
         {
-            return MissingExtension(string.Empty);
+            return xybbb(string.Empty);
         }
-        public static Tls13Error MissingExtension(string message)
+        public static hcgfj xybbb(string message)
         {
             var alert = new khlec(tdwbk.wexss, jlldc.hkmqw);
             return
-                new Tls13Error(alert, message);
+                new hcgfj(alert, message);
         }
-        public static Tls13Error CertificateRequired()
+        public static hcgfj CertificateRequired()
         {
             return CertificateRequired(string.Empty);
         }
-        public static Tls13Error CertificateRequired(string message)
+        public static hcgfj CertificateRequired(string message)
         {
             var alert = new khlec(tdwbk.wexss, jlldc.xoqpc);
             return
-                new Tls13Error(alert, message);
+                new hcgfj(alert, message);
         }
 
         /// <summary>
         /// The cause is a new vzywm carrying the same alert; its text is exceptionMessage when
         /// given, otherwise the error's own message.
         /// </summary>
-        public static Tls13Error FromAlertWithException(string message, jlldc description, string exceptionMessage = null)
+        public static hcgfj FromAlertWithException(string message, jlldc description, string exceptionMessage = null)
         {
             var alert = new khlec(tdwbk.wexss, description);
             return
-                new Tls13Error(
+                new hcgfj(
                     alert,
                     new vzywm(exceptionMessage ?? message, alert),
                     message);

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 
-using draralor.jcsha;
-using draralor.keybb;
 
 namespace draralor
 {

@@ -7,7 +7,7 @@ namespace draralor
     /// Holds either a value or an error. A default instance has _isError false and reports a value
     /// equal to default(T), not an error.
     /// </summary>
-    internal struct Tls13Result<T> : IEquatable<Tls13Result<T>>
+    internal struct mmylx<T> : IEquatable<mmylx<T>>
     {
         private const string UninitializedMessage = "Detected use of the uninitialized instance of the Tls13result.";
 
@@ -24,7 +24,7 @@ namespace draralor
         private T _value;
 
         [Rebex.Utils.ReadOnlyField]
-        private Tls13Error _error;
+        private hcgfj _error;
 
         [Rebex.Utils.ReadOnlyField]
         private bool _isError;
@@ -32,12 +32,12 @@ namespace draralor
 
         // constructor
 
-        public Tls13Result(Tls13Error error)
+        public mmylx(hcgfj error)
             :
             this()
         {
             // A result built as an error must have an error object, so Error never returns null
-            // when IsError is true.
+            // when nzijp is true.
             if (error == null)
                 throw new ArgumentNullException("error");
 
@@ -45,7 +45,7 @@ namespace draralor
             _isError = true;
         }
 
-        public Tls13Result(T value)
+        public mmylx(T value)
             :
             this()
         {
@@ -56,41 +56,41 @@ namespace draralor
 
         // common methods
 
-        public T Value
+        public T otyfh
         {
             get
             {
                 // Reading the wrong side throws instead of returning a default, so callers check
-                // HasValue or IsError first, or use Match or Switch.
-                if (!HasValue)
+                // qmtpb or nzijp first, or use Match or Switch.
+                if (!qmtpb)
                     throw new InvalidOperationException(NoValueMessage);
 
                 return _value;
             }
         }
 
-        public Tls13Error Error
+        public hcgfj iausw
         {
             get
             {
-                if (!IsError)
+                if (!nzijp)
                     throw new InvalidOperationException(NoErrorMessage);
 
                 return _error;
             }
         }
 
-        public bool IsError
+        public bool nzijp
         {
             get { return _isError; }
         }
 
-        public bool HasValue
+        public bool qmtpb
         {
             get { return !_isError; }
         }
 
-        public TResult Match<TResult>(Func<Tls13Error, TResult> errorFunc, Func<T, TResult> valueFunc)
+        public TResult pugoo<TResult>(Func<hcgfj, TResult> errorFunc, Func<T, TResult> valueFunc)
         {
             // Both delegates are checked before either runs, so a null delegate fails even on the
             // side that would not be used.
@@ -100,55 +100,55 @@ namespace draralor
                 throw new ArgumentNullException("valueFunc");
 
             return
-                HasValue
+                qmtpb
                     ?
-                    valueFunc(Value)
+                    valueFunc(otyfh)
                     :
-                    errorFunc(Error);
+                    errorFunc(iausw);
         }
 
-        public void Switch(Action<Tls13Error> errorAction, Action<T> valueAction)
+        public void Switch(Action<hcgfj> errorAction, Action<T> valueAction)
         {
             if (errorAction == null)
                 throw new ArgumentNullException("errorAction");
             if (valueAction == null)
                 throw new ArgumentNullException("valueAction");
 
-            if (HasValue)
-                valueAction(Value);
+            if (qmtpb)
+                valueAction(otyfh);
             else
-                errorAction(Error);
+                errorAction(iausw);
         }
 
         // operator overloading
 
-        public static implicit operator Tls13Result<T>(Tls13Error error)
+        public static implicit operator mmylx<T>(hcgfj error)
         {
-            return new Tls13Result<T>(error);
+            return new mmylx<T>(error);
         }
 
-        public static implicit operator Tls13Result<T>(T result)
+        public static implicit operator mmylx<T>(T result)
         {
-            return new Tls13Result<T>(result);
+            return new mmylx<T>(result);
         }
 
         /// <summary>
         /// A null either is rejected; otherwise each side maps to the matching result kind.
         /// </summary>
-        public static implicit operator Tls13Result<T>(knojd<Tls13Error, T> either)
+        public static implicit operator mmylx<T>(knojd<hcgfj, T> either)
         {
             if (either == null)
                 throw new ArgumentNullException("either");
 
             return
-                either.tjvix(error => new Tls13Result<T>(error), value => (Tls13Result<T>)value);
+                either.tjvix(error => new mmylx<T>(error), value => (mmylx<T>)value);
         }
 
-        public static implicit operator knojd<Tls13Error, T>(Tls13Result<T> tls13Result)
+        public static implicit operator knojd<hcgfj, T>(mmylx<T> tls13Result)
         {
             return
-                tls13Result.Match(error => new knojd<Tls13Error, T>(error),
-                    value => (knojd<Tls13Error, T>)value);
+                tls13Result.pugoo(error => new knojd<hcgfj, T>(error),
+                    value => (knojd<hcgfj, T>)value);
         }
 
         // Equals, GetHashCode, ToString
@@ -160,17 +160,17 @@ namespace draralor
             if (obj.GetType() != GetType())
                 return false;
 
-            return Equals((Tls13Result<T>)obj);
+            return Equals((mmylx<T>)obj);
         }
 
         /// <summary>
         /// Only the other result's kind is tested; an error result compared with a value result
         /// falls back to comparing the value fields or the error fields on their own.
         /// </summary>
-        public bool Equals(Tls13Result<T> other)
+        public bool Equals(mmylx<T> other)
         {
             return
-                !other.HasValue
+                !other.qmtpb
                     ?
                     Equals(_error, other._error)
                     :
@@ -199,12 +199,12 @@ namespace draralor
         /// Equals(object) boxes both structs and goes through the GetType check before the typed
         /// comparison.
         /// </summary>
-        public static bool operator ==(Tls13Result<T> left, Tls13Result<T> right)
+        public static bool operator ==(mmylx<T> left, mmylx<T> right)
         {
             return Equals(left, right);
         }
 
-        public static bool operator !=(Tls13Result<T> left, Tls13Result<T> right)
+        public static bool operator !=(mmylx<T> left, mmylx<T> right)
         {
             return !Equals(left, right);
         }
@@ -212,7 +212,7 @@ namespace draralor
         public override string ToString()
         {
             return
-                Match(
+                pugoo(
                     error => licmh.cubxy(ErrorFormat,
                         new object[] { error }),
                     value => licmh.cubxy(ValueFormat,
