@@ -88,7 +88,7 @@ namespace draralor
         List = 16
     }
 
-    enum ReadState : int
+    enum MessageReadState : int
     {
         Header = 0,
 

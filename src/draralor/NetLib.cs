@@ -24,7 +24,7 @@ namespace draralor
         internal const int Block = 16;
     }
 
-    static class SshAlgorithmNames
+    static partial class SshAlgorithmNames
     {
         public const string EcdsaNistP256 = "ecdsa-sha2-nistp256";
 
@@ -837,14 +837,6 @@ namespace draralor
         ioimn CreatePublicKey(byte[] data, gfzld parameters);
 
         blxyy CreatePrivateKey(byte[] data, gfzld parameters);
-    }
-
-    interface ISequenced
-    {
-        ulong SequenceNumber
-        {
-            get;
-        }
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ namespace draralor
         Both = 3,
     }
 
-    internal enum TransferState : int
+    internal enum ChannelTransferState : int
     {
         Idle = 0,
         Opening = 1,
@@ -199,7 +199,7 @@ namespace draralor
         Tls13 = 772,
     }
 
-    internal interface IMessageChannel : wyjcr, IDisposable
+    internal interface IAttachableMessageChannel : wyjcr, IDisposable
     {
         void Send(ygogb message);
         ygogb Receive();
@@ -303,7 +303,7 @@ namespace draralor
         T[] ToArray();
     }
 
-    internal delegate Task<int> SegmentHandler<T>(ArraySegment<T> segment);
+    internal delegate Task<int> AsyncSegmentHandler<T>(ArraySegment<T> segment);
 
     internal enum OperationKind : int
     {
@@ -504,15 +504,12 @@ namespace draralor
         int Transform(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset);
     }
 
-    internal static class SshAlgorithmNames
+    internal static partial class SshAlgorithmNames
     {
         public const string DiffieHellmanGroup1Sha1 = "diffie-hellman-group1-sha1";
         public const string DiffieHellmanGroup14Sha1 = "diffie-hellman-group14-sha1";
         public const string DiffieHellmanGroupExchangeSha1 = "diffie-hellman-group-exchange-sha1";
         public const string DiffieHellmanGroupExchangeSha256 = "diffie-hellman-group-exchange-sha256";
-        public const string EcdhNistP256 = "ecdh-sha2-nistp256";
-        public const string EcdhNistP384 = "ecdh-sha2-nistp384";
-        public const string EcdhNistP521 = "ecdh-sha2-nistp521";
         /// <summary>
         /// The libssh.org form and the plain name describe the same exchange. Both are kept so that
         /// peers offering either one can agree.
@@ -597,7 +594,7 @@ namespace draralor
         byte[] Sign(byte[] data);
     }
 
-    internal interface ISignatureProvider : IDisposable
+    internal interface ISignatureFactory : IDisposable
     {
         gzcdq CreateSignature(vidak key, dzieq<byte> data, HashingAlgorithmId hashAlgorithm);
     }

@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace draralor
 {
-    internal class PendingRequest
+    internal class udsge
 	{
 		private lvbvn handler;
 
@@ -54,7 +54,7 @@ namespace draralor
 			}
 		}
 
-		public PendingRequest(object state)
+		public udsge(object state)
 		{
 			// Ids come from a shared counter and stay unique across threads.
 			id = Interlocked.Increment(ref lastId);
