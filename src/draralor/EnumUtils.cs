@@ -8,12 +8,12 @@ namespace draralor
 	/// Methods simplifying mutual conversions between members of FTP checksum
 	/// enumerations and members of checksum algorithm enumeration from Rebex for .NET.
 	/// </summary>
-	internal static class EnumUtils
+	internal static class leokt
 	{
 		/// <summary>
 		/// Ensures that the value of enum is valid.
 		/// </summary>
-		public static void CheckFtpChecksumTypeEnumValue(FtpChecksumType value, string valueName)
+		public static void nnnfx(FtpChecksumType value, string valueName)
 		{
 			// Only Crc, MD5 and SHA1 pass; any other member or undefined cast value throws, naming
 			// valueName as the parameter.
@@ -29,7 +29,7 @@ namespace draralor
 		/// <summary>
 		/// Ensures that the value of enum is valid.
 		/// </summary>
-		public static void CheckChecksumAlgorithmEnumValue(ChecksumAlgorithm value, string valueName)
+		public static void djbfm(ChecksumAlgorithm value, string valueName)
 		{
 			// Accepts the same three algorithms the FTP conversion maps to, so a value passing
 			// this check always converts.
@@ -47,7 +47,7 @@ namespace draralor
 		/// enumeration member value if its corresponding non-FTP value. Throws an exception
 		/// if there is no 1to1 mapping.
 		/// </summary>
-		public static ChecksumAlgorithm ConvertFtpChecksumTypeToChecksumAlgorithm(FtpChecksumType type)
+		public static ChecksumAlgorithm wvcqz(FtpChecksumType type)
 		{
 			// Crc maps to CRC32; the other two keep their names, and this stays the exact inverse
 			// of the reverse conversion.

@@ -5,13 +5,13 @@ namespace draralor
     /// <summary>
     ///   Contains various FTP commands and related functions.
     /// </summary>
-    internal sealed class FtpCommandHelper
+    internal sealed class oqkor
     {
-        private FtpCommandHelper()
+        private oqkor()
         {
         }
 
-        public static string ParseStouFileName(Rebex.Net.FtpResponse response)
+        public static string zslbn(Rebex.Net.FtpResponse response)
         {
             string description = response.Description;
             // A reply whose description starts with "FILE:" carries the name directly after that
@@ -58,16 +58,16 @@ namespace draralor
             throw new Rebex.Net.FtpException(licmh.cubxy("Unable to parse server response to {0} command.", (object)"STOU"), Rebex.Net.FtpExceptionStatus.ServerProtocolViolation);
         }
 
-        public static string ParsePath(string response)
+        public static string jriec(string response)
         {
             string responseDescription;
-            return FtpCommandHelper.ParsePath(response, out responseDescription);
+            return ejcws(response, out responseDescription);
         }
 
-        public static string ParsePath(string response, out string description)
+        public static string ejcws(string response, out string description)
         {
             description = string.Empty;
-            response = FtpCommandHelper.GetResponseDescription(response);
+            response = GetResponseDescription(response);
             // A quoted path needs at least two characters, its two quotes.
             if (response.Length < 2)
                 return (string)null;
@@ -100,11 +100,11 @@ namespace draralor
             return response.Substring(startIndex, length - startIndex).Trim().Replace("\r", "");
         }
 
-        public static long ParseSize(string response)
+        public static long icgho(string response)
         {
             try
             {
-                string str = FtpCommandHelper.GetResponseDescription(response);
+                string str = GetResponseDescription(response);
                 // Trailing dots and a "bytes" suffix are removed, so "1024 bytes." parses as 1024.
                 str = str.TrimEnd(new char[1] { '.' });
                 if (str.EndsWith("bytes"))
@@ -120,10 +120,10 @@ namespace draralor
             }
         }
 
-        public static bool TryParseTimestamp(string response, out DateTime? timestamp)
+        public static bool leuht(string response, out DateTime? timestamp)
         {
             timestamp = new DateTime?();
-            string value = FtpCommandHelper.GetResponseDescription(response);
+            string value = GetResponseDescription(response);
             // Accepts YYYYMMDDHHMMSS with up to three fraction digits, 14 to 18 characters in all.
             if (value.Length < 14)
                 return false;
@@ -155,15 +155,15 @@ namespace draralor
             }
         }
 
-        public static DateTime ParseTimestamp(string response)
+        public static DateTime jwncm(string response)
         {
             DateTime? nullable;
-            if (!FtpCommandHelper.TryParseTimestamp(response, out nullable))
+            if (!leuht(response, out nullable))
                 throw new Rebex.Net.FtpException(licmh.cubxy("Unable to parse server response to {0} command.", (object)"MDTM"), Rebex.Net.FtpExceptionStatus.ServerProtocolViolation);
             return nullable.Value;
         }
 
-        public static string GetMlstLine(string response)
+        public static string yyrfs(string response)
         {
             // Lines are compared in lower case, so the returned line is lower case too.
             response = response.Replace("\r", "").TrimEnd(new char[0]).ToLowerInvariant();
@@ -193,7 +193,7 @@ namespace draralor
             return "";
         }
 
-        public static string GetPortCommand(
+        public static string jwign(
           System.Net.EndPoint endPoint,
           bool extended)
         {
@@ -227,12 +227,12 @@ namespace draralor
             return licmh.cubxy("PORT {0},{1},{2},{3},{4},{5}", (object)addressBytes[0], (object)addressBytes[1], (object)addressBytes[2], (object)addressBytes[3], (object)(port >> 8 & (int)byte.MaxValue), (object)(port & (int)byte.MaxValue));
         }
 
-        public static System.Net.IPEndPoint ParsePassiveEndPoint(
+        public static System.Net.IPEndPoint yqbnp(
           System.Net.EndPoint controlEndPoint,
           string command,
           string response)
         {
-            string s = FtpCommandHelper.GetResponseDescription(response);
+            string s = GetResponseDescription(response);
             if (command == "PASV")
             {
                 string str1 = "";
@@ -330,7 +330,7 @@ namespace draralor
             }
         }
 
-        public static string ParseOtpChallenge(Rebex.Net.FtpResponse response, out Rebex.Security.Cryptography.HashingAlgorithm algorithm, out int sequence)
+        public static string glbpr(Rebex.Net.FtpResponse response, out Rebex.Security.Cryptography.HashingAlgorithm algorithm, out int sequence)
         {
             algorithm = null;
             sequence = 0;
@@ -367,7 +367,7 @@ namespace draralor
             return strArray[2];
         }
 
-        public static string GetResponseText(Rebex.Net.FtpResponse response)
+        public static string catno(Rebex.Net.FtpResponse response)
         {
             string local = response.Raw;
             if (local == null)

@@ -10,9 +10,9 @@ namespace draralor
     /// counters for progress. The action, item, single-operation and locking flags can only be set
     /// inside this class. The counters are set by callers.
     /// </summary>
-    internal class TransferInfo
+    internal class iifoc
     {
-        public bool IsForSingleOperation
+        public bool rwnvj
         {
             get
             {
@@ -24,7 +24,7 @@ namespace draralor
             }
         }
 
-        public bool IsLocking
+        public bool xtxnc
         {
             get
             {
@@ -36,7 +36,7 @@ namespace draralor
             }
         }
 
-        public TransferAction Action
+        public TransferAction yprtt
         {
             get
             {
@@ -68,15 +68,15 @@ namespace draralor
         {
             get
             {
-                if (this.Action != TransferAction.Uploading)
+                if (this.yprtt != TransferAction.Uploading)
                 {
-                    return this.LocalPath;
+                    return this.jjmob;
                 }
-                return this.RemotePath;
+                return this.ltboq;
             }
         }
 
-        public string LocalPath
+        public string jjmob
         {
             get
             {
@@ -88,7 +88,7 @@ namespace draralor
             }
         }
 
-        public string RemotePath
+        public string ltboq
         {
             get
             {
@@ -100,7 +100,7 @@ namespace draralor
             }
         }
 
-        public long TotalBytes
+        public long hkyty
         {
             get
             {
@@ -112,7 +112,7 @@ namespace draralor
             }
         }
 
-        public long ProcessedBytes
+        public long dsixz
         {
             get
             {
@@ -124,7 +124,7 @@ namespace draralor
             }
         }
 
-        public int ItemsTotal
+        public int xeidv
         {
             get
             {
@@ -160,7 +160,7 @@ namespace draralor
             }
         }
 
-        public long CurrentItemTotalBytes
+        public long dozuj
         {
             get
             {
@@ -172,7 +172,7 @@ namespace draralor
             }
         }
 
-        public long CurrentItemProcessedBytes
+        public long wvsqc
         {
             get
             {
@@ -208,7 +208,7 @@ namespace draralor
             }
         }
 
-        public object UserState
+        public object fbjto
         {
             get
             {
@@ -224,7 +224,7 @@ namespace draralor
         {
             get
             {
-                return this.Action == TransferAction.Uploading;
+                return this.yprtt == TransferAction.Uploading;
             }
         }
 
@@ -232,7 +232,7 @@ namespace draralor
         {
             get
             {
-                return this.Action == TransferAction.Downloading;
+                return this.yprtt == TransferAction.Downloading;
             }
         }
 
@@ -240,7 +240,7 @@ namespace draralor
         {
             get
             {
-                return this.Action == TransferAction.Deleting;
+                return this.yprtt == TransferAction.Deleting;
             }
         }
 
@@ -248,52 +248,52 @@ namespace draralor
         {
             get
             {
-                return this.Action == TransferAction.Listing;
+                return this.yprtt == TransferAction.Listing;
             }
         }
 
-        public TransferInfo(TransferAction action, bool isForSingleOperation, bool isLocking)
+        public iifoc(TransferAction action, bool isForSingleOperation, bool isLocking)
         {
-            this.Action = action;
-            this.IsForSingleOperation = isForSingleOperation;
-            this.IsLocking = isLocking;
+            this.yprtt = action;
+            this.rwnvj = isForSingleOperation;
+            this.xtxnc = isLocking;
         }
 
         /// <summary>
-        /// Shallow copy: the clone shares the same Item and UserState objects, so a SetLength on a
+        /// Shallow copy: the clone shares the same Item and fbjto objects, so a SetLength on a
         /// VirtualItem shows through both.
         /// </summary>
-        public TransferInfo Clone()
+        public iifoc Clone()
         {
-            return (TransferInfo)base.MemberwiseClone();
+            return (iifoc)base.MemberwiseClone();
         }
 
         public void SetItem(FileSystemItem item, string remotePath, string localPath)
         {
             this.Item = item;
-            this.RemotePath = remotePath;
-            this.LocalPath = localPath;
+            this.ltboq = remotePath;
+            this.jjmob = localPath;
         }
 
-        public void SetLocking(bool isLocking)
+        public void fbeez(bool isLocking)
         {
-            this.IsLocking = isLocking;
+            this.xtxnc = isLocking;
         }
 
         /// <summary>
-        /// TotalBytes is copied from the item's length. It stays -1 when the size is unknown, as
+        /// hkyty is copied from the item's length. It stays -1 when the size is unknown, as
         /// for remote files or uploads with no local path.
         /// </summary>
-        public static TransferInfo CreateForFile(TransferAction action, string remotePath, string localPath, char[] separators)
+        public static iifoc ewlsg(TransferAction action, string remotePath, string localPath, char[] separators)
         {
-            TransferInfo info = new TransferInfo(action, true, true);
-            info.ItemsTotal = 1;
+            iifoc info = new iifoc(action, true, true);
+            info.xeidv = 1;
             if (action == TransferAction.Uploading)
             {
                 if (localPath == null)
                 {
                     // Upload from a source with no local path: the size is unknown here and may be
-                    // set later by CreateForStream.
+                    // set later by cqthk.
                     info.SetItem(VirtualItem.CreateFile(null, null, -1L), remotePath, localPath);
                 }
                 else
@@ -305,13 +305,13 @@ namespace draralor
             {
                 // For anything other than an upload the remote size is not known yet, so -1 is
                 // recorded.
-                info.SetItem(VirtualItem.CreateFile(remotePath, TransferInfo.GetName(remotePath, separators), -1L), remotePath, localPath);
+                info.SetItem(VirtualItem.CreateFile(remotePath, iifoc.GetName(remotePath, separators), -1L), remotePath, localPath);
             }
-            info.TotalBytes = info.Item.Length;
+            info.hkyty = info.Item.Length;
             return info;
         }
 
-        public static TransferInfo CreateForStream(TransferAction action, string remotePath, Stream stream, bool skipLength, char[] separators)
+        public static iifoc cqthk(TransferAction action, string remotePath, Stream stream, bool skipLength, char[] separators)
         {
             // A null stream gives a null result, so callers must check for it.
             if (stream == null)
@@ -319,43 +319,43 @@ namespace draralor
                 return null;
             }
             string localPath = yqtvm.huhoj(stream);
-            TransferInfo info = TransferInfo.CreateForFile(action, remotePath, localPath, separators);
-            // The cast holds because CreateForFile builds a VirtualItem when uploading with a null
+            iifoc info = iifoc.ewlsg(action, remotePath, localPath, separators);
+            // The cast holds because ewlsg builds a VirtualItem when uploading with a null
             // local path. The size is read only from a seekable stream and only when not skipped.
             // Otherwise it stays -1.
             if (action == TransferAction.Uploading && localPath == null && !skipLength && stream.CanSeek)
             {
                 ((VirtualItem)info.Item).SetLength(stream.Length);
-                // TotalBytes was copied before the length changed, so it has to be refreshed here.
-                info.TotalBytes = info.Item.Length;
+                // hkyty was copied before the length changed, so it has to be refreshed here.
+                info.hkyty = info.Item.Length;
             }
             return info;
         }
 
-        public static TransferInfo CreateForListing(string path, char[] separators)
+        public static iifoc uqppg(string path, char[] separators)
         {
-            TransferInfo info = new TransferInfo(TransferAction.Listing, true, true);
-            info.SetItem(VirtualItem.CreateDirectory(path, TransferInfo.GetName(path, separators)), path, null);
-            info.ItemsTotal = 1;
+            iifoc info = new iifoc(TransferAction.Listing, true, true);
+            info.SetItem(VirtualItem.CreateDirectory(path, iifoc.GetName(path, separators)), path, null);
+            info.xeidv = 1;
             return info;
         }
 
         /// <summary>
-        /// Unlike CreateForListing, ItemsTotal is left at zero here.
+        /// Unlike uqppg, xeidv is left at zero here.
         /// </summary>
-        public static TransferInfo CreateForDirectory(string path, char[] separators)
+        public static iifoc iqeiq(string path, char[] separators)
         {
-            TransferInfo info = new TransferInfo(TransferAction.Listing, true, true);
-            info.SetItem(VirtualItem.CreateDirectory(path, TransferInfo.GetName(path, separators)), path, null);
+            iifoc info = new iifoc(TransferAction.Listing, true, true);
+            info.SetItem(VirtualItem.CreateDirectory(path, iifoc.GetName(path, separators)), path, null);
             return info;
         }
 
         /// <summary>
-        /// Lock-free means IsLocking is false. The action is left at the enum's default value.
+        /// Lock-free means xtxnc is false. The action is left at the enum's default value.
         /// </summary>
-        public static TransferInfo CreateEmpty(bool isLockFree)
+        public static iifoc CreateEmpty(bool isLockFree)
         {
-            return new TransferInfo(default(TransferAction), true, !isLockFree);
+            return new iifoc(default(TransferAction), true, !isLockFree);
         }
 
         /// <summary>

@@ -45,22 +45,22 @@ namespace Rebex.Net
             return new FtpException(message, FtpExceptionStatus.OperationFailure);
         }
 
-        internal struct ChecksumResponse
+        internal struct bmd
         {
             public FtpResponse Response;
 
-            public long Length;
+            public long qwril;
 
             /// <summary>
             /// Computed from Response on every read and never stored, so it always reflects the
             /// current Response field.
             /// </summary>
-            public string Checksum => draralor.oqkor.zslbn(Response);
+            public string yxehp => draralor.oqkor.zslbn(Response);
 
-            public ChecksumResponse(FtpResponse response, long length)
+            public bmd(FtpResponse response, long length)
             {
                 this.Response = response;
-                this.Length = length;
+                this.qwril = length;
             }
         }
 
@@ -68,7 +68,7 @@ namespace Rebex.Net
         /// TResult is covariant, so a converter that yields a derived type can stand in for one
         /// that yields its base type.
         /// </summary>
-        private delegate TResult ResultConverter<out TResult, TSource>(TSource source);
+        private delegate TResult bmf<out TResult, TSource>(TSource source);
 
         internal static readonly char[] ControlChars = new char[] { '\0', '\u0008', '\u0010', '\u0011', '\u0012', '\u0014', '\u0015', '\u0016', '\u0017', '\u0018', '\u0019' };
 
@@ -132,7 +132,7 @@ namespace Rebex.Net
 
             public Operation Kind;
 
-            public ResultConverter<TResult, TSource> Converter;
+            public bmf<TResult, TSource> Converter;
 
             public void OnCompleted(IAsyncResult asyncResult)
             {
@@ -186,44 +186,44 @@ namespace Rebex.Net
             }
         }
 
-        private static long GetLength1(ChecksumResponse response)
+        private static long GetLength1(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static long GetLength2(ChecksumResponse response)
+        private static long GetLength2(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static long GetLength3(ChecksumResponse response)
+        private static long GetLength3(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static long GetLength4(ChecksumResponse response)
+        private static long GetLength4(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static long GetLength5(ChecksumResponse response)
+        private static long GetLength5(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static long GetLength6(ChecksumResponse response)
+        private static long GetLength6(bmd response)
         {
-            return response.Length;
+            return response.qwril;
         }
 
-        private static string GetChecksum1(ChecksumResponse response)
+        private static string GetChecksum1(bmd response)
         {
-            return response.Checksum;
+            return response.yxehp;
         }
 
-        private static string GetChecksum2(ChecksumResponse response)
+        private static string GetChecksum2(bmd response)
         {
-            return response.Checksum;
+            return response.yxehp;
         }
 
         private static string GetChecksumValue1(Checksum checksum)

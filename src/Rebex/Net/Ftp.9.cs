@@ -678,7 +678,7 @@ namespace Rebex.Net {
         /// callback that completes the task. Task-based calls pass true to EnqueueOperation, while
         /// the Begin* methods pass false.
         /// </summary>
-        private static Task<TResult> StartOperationAsync<TResult, TInnerResult>(Ftp ftp, AsyncMethod method, ResultConverter<TResult, TInnerResult> converter, object state, params object[] args) {
+        private static Task<TResult> StartOperationAsync<TResult, TInnerResult>(Ftp ftp, AsyncMethod method, bmf<TResult, TInnerResult> converter, object state, params object[] args) {
             var operation = new AsyncOperation<TResult, TInnerResult>();
             operation.Session = ftp;
             operation.Method = method;

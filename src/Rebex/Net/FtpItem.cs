@@ -272,7 +272,7 @@ namespace Rebex.Net
 			}
 		}
 
-		internal ucosz PublicSystemInfo
+		internal ucosz fsoyr
 		{
 			get { return this.system; }
 			set { this.system = value; }
@@ -462,7 +462,7 @@ namespace Rebex.Net
 		/// The target is overwritten without the constructor's checks, so null or empty values are
 		/// accepted here.
 		/// </summary>
-		internal void SetSymlinkTargetInternal(string target)
+		internal void popnq(string target)
 		{
 			this.symlinkTarget = target;
 		}
@@ -471,7 +471,7 @@ namespace Rebex.Net
 		/// path keeps p exactly as given, and only name is derived from it. p must not be null. A p
 		/// of zero or one character is its own name, so "/" gives the name "/".
 		/// </summary>
-		internal void SetPath(string p, char[] trimChars)
+		internal void uxmxw(string p, char[] trimChars)
 		{
 			path = p;
 			if ( p.Length <= 1 )
@@ -525,7 +525,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Both values are set as given, with no checks and no trimming.
 		/// </summary>
-		internal void SetFileName(string p, string filename)
+		internal void pwznu(string p, string filename)
 		{
 			path = p;
 			name = filename;
@@ -542,12 +542,12 @@ namespace Rebex.Net
 		public static FtpItem Parse(string rawLine)
 		{
 			// Uses the List listing type with no settings.
-			return Parse(rawLine, null);
+			return jnkxq(rawLine, null);
 		}
 
-		internal static FtpItem Parse(string rawLine, FtpSettings settings)
+		internal static FtpItem jnkxq(string rawLine, FtpSettings settings)
 		{
-			return Parse(rawLine, FtpListingType.List, settings);
+			return osjee(rawLine, FtpListingType.List, settings);
 		}
 
 		/// <summary>
@@ -561,10 +561,10 @@ namespace Rebex.Net
 		/// be recognized, <b>null</b> is returned.</returns>
 		public static FtpItem Parse(string rawLine, FtpListingType listingType)
 		{
-			return Parse(rawLine, listingType, null);
+			return osjee(rawLine, listingType, null);
 		}
 
-		internal static FtpItem Parse(string rawLine, FtpListingType listingType, FtpSettings settings)
+		internal static FtpItem osjee(string rawLine, FtpListingType listingType, FtpSettings settings)
 		{
 			// The built-in result may be null for an unrecognised line. ItemParse handlers still
 			// see that case and can supply an item.

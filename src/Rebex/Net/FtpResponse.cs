@@ -69,7 +69,7 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="value"></param>
 		/// <param name="separatorIndex"></param>
-		internal void Parse(string value, int separatorIndex)
+		internal void edkbd(string value, int separatorIndex)
 		{
 			try
 			{
@@ -98,19 +98,19 @@ namespace Rebex.Net
 		/// Sets the code. Method for internal Rebex use.
 		/// </summary>
 		/// <param name="code">The code.</param>
-		internal void SetCode(int code)
+		internal void dkujl(int code)
 		{
 			this.code = code;
 		}
 
 		/// <exclude/>
-		internal void SetResponse(string raw, int descriptionStart, ActiveMode activeMode)
+		internal void ehcfg(string raw, int descriptionStart, draralor.bdavj activeMode)
 		{
 			this.raw = raw;
 			// This skips the three-digit code and its separator and drops the trailing CRLF. For
 			// "200 OK\r\n" with descriptionStart 0, it takes Substring(4, 2), which is "OK".
 			description = raw.Substring(descriptionStart + 4, raw.Length - descriptionStart - 6);
-			if (activeMode == ActiveMode.Ipv4)
+			if (activeMode == draralor.bdavj.Ipv4)
 			{
 				if ((((code == 226 || code == 451) && description.Contains("(measured here)")) ||
 					(code == 150 && description.Contains("kbytes to download"))) && raw.Length > 4)
@@ -131,7 +131,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Clears this instance. Method for internal Rebex use.
 		/// </summary>
-		internal void Clear()
+		internal void hiihl()
 		{
 			code = 0;
 			description = null;
@@ -143,7 +143,7 @@ namespace Rebex.Net
 		/// Clones this instance. Methods for internal Rebex use.
 		/// </summary>
 		/// <returns></returns>
-		internal FtpResponse Clone()
+		internal FtpResponse dbdbx()
 		{
 			// The constructor rejects codes outside 100 to 599. So 200 only passes validation, and
 			// the initializer then copies the real code, including 0 after Clear.

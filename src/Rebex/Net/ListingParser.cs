@@ -1,16 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Rebex.Net;
 
-namespace Rebex.Net
+namespace draralor
 {
 
-	internal static class ListingParser
+	internal static class teqos
 	{
 		private static readonly string[] monthNames;
 		private static readonly string ansiEscapeStart;
 
-		static ListingParser()
+		static teqos()
 		{
 			// twelve entries per language, so that (index % 12) + 1 is the month number
 			monthNames = new string[]
@@ -29,7 +30,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Parses one line of a directory listing, trying all known listing formats.
 		/// </summary>
-		public static FtpItem ParseLine(string line, FtpListingType listingType, FtpSettings settings)
+		public static FtpItem hkojk(string line, FtpListingType listingType, FtpSettings settings)
 		{
 			if (line == null)
 				return null;
@@ -37,7 +38,7 @@ namespace Rebex.Net
 			// MLSD lines are not trimmed, because the name after the facts may begin or end with
 			// spaces.
 			if (listingType == FtpListingType.MachineProcessingList)
-				return ParseMlsdLine(line, false);
+				return dvaiq(line, false);
 
 			line = line.Trim();
 			if (line.Length < 2)
@@ -94,7 +95,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Parses one line of data provided by MLSD command.
 		/// </summary>
-		internal static FtpItem ParseMlsdLine(string line, bool acceptCurrentDirectory)
+		internal static FtpItem dvaiq(string line, bool acceptCurrentDirectory)
 		{
 			// Facts and name are split first. The name is everything after the separator and may
 			// contain spaces or semicolons.
@@ -198,13 +199,13 @@ namespace Rebex.Net
 			if ((attributes & 1024) != 0)
 				type = FtpItemType.Symlink;
 
-			return CreateFtpItem(ListingParserType.Mlsd, name, size, type, type == FtpItemType.Symlink, modifyTime, createTime, null, permissions, owner, group);
+			return CreateFtpItem(ucosz.Mlsd, name, size, type, type == FtpItemType.Symlink, modifyTime, createTime, null, permissions, owner, group);
 		}
 
 		/// <summary>
 		/// Returns the value of the "type" fact of an MLSD line.
 		/// </summary>
-		internal static string TypeListingParseLine(string line)
+		internal static string dotxb(string line)
 		{
 			string name;
 			string facts = SplitMlsdFacts(line, out name);
@@ -323,7 +324,7 @@ namespace Rebex.Net
 				if (line[i] == '\t')
 				{
 					string name = line.Substring(i + 1, line.Length - i - 1);
-					return CreateFtpItem(ListingParserType.Eplf, name, size, type, modifyTime, null);
+					return CreateFtpItem(ucosz.Eplf, name, size, type, modifyTime, null);
 				}
 
 				if (line[i] == ',')
@@ -641,7 +642,7 @@ namespace Rebex.Net
 			if (name.Length == 0 || name == "." || name == "..")
 				return null;
 
-			return CreateFtpItem(ListingParserType.Unix, name, size, type, false, modifyTime, null, linkTarget, permissions, owner, group);
+			return CreateFtpItem(ucosz.Unix, name, size, type, false, modifyTime, null, linkTarget, permissions, owner, group);
 		}
 
 		#endregion
@@ -695,7 +696,7 @@ namespace Rebex.Net
 			// A size starting with '%' is a server message in place of the details, so only the
 			// name is kept.
 			if (size == 0L && lexeme[0] == '%')
-				return CreateFtpItem(ListingParserType.OpenVMSIncomplete, name, 0L, type, null, null);
+				return CreateFtpItem(ucosz.OpenVMSIncomplete, name, 0L, type, null, null);
 
 			// and the date
 			lexeme = GetNextLexeme(line, ref offset);
@@ -704,7 +705,7 @@ namespace Rebex.Net
 
 			string[] ovmsDate = lexeme.Split(new char[] { '-' });
 			if (ovmsDate.Length != 3)
-				return CreateFtpItem(ListingParserType.OpenVMSIncomplete, name, 0L, type, null, null);
+				return CreateFtpItem(ucosz.OpenVMSIncomplete, name, 0L, type, null, null);
 
 			int ovmsDay = ParseInt32(ovmsDate[0]);
 			int ovmsMonth = ParseMonth(ovmsDate[1]);
@@ -735,7 +736,7 @@ namespace Rebex.Net
 				modifyTime = null;
 			}
 
-			return CreateFtpItem(ListingParserType.OpenVMS, name, size, type, modifyTime, null);
+			return CreateFtpItem(ucosz.dwong, name, size, type, modifyTime, null);
 		}
 
 		#endregion
@@ -830,7 +831,7 @@ namespace Rebex.Net
 			// later.
 			string name = line.Substring(winOffset + 1).Trim();
 
-			return CreateFtpItem(ListingParserType.Win, name, winFileSize, type, winDate, null);
+			return CreateFtpItem(ucosz.Win, name, winFileSize, type, winDate, null);
 		}
 
 		#endregion
@@ -912,7 +913,7 @@ namespace Rebex.Net
 
 			string name = line.Substring(offset + 1).Trim();
 
-			return CreateFtpItem(ListingParserType.Os2, name, size, type, os2Date, null);
+			return CreateFtpItem(ucosz.Os2, name, size, type, os2Date, null);
 		}
 
 		#endregion
@@ -964,7 +965,7 @@ namespace Rebex.Net
 			if (!referred.StartsWith("20", StringComparison.Ordinal) && !referred.StartsWith("19", StringComparison.Ordinal))
 				return null;
 
-			return CreateFtpItem(ListingParserType.Mvs, last, 0L, FtpItemType.File, null, null);
+			return CreateFtpItem(ucosz.Mvs, last, 0L, FtpItemType.File, null, null);
 		}
 
 		#endregion
@@ -1010,7 +1011,7 @@ namespace Rebex.Net
 
 			string[] dateChunks = dateStr.Split(new char[] { '-' });
 			if (dateChunks.Length != 3)
-				return CreateFtpItem(ListingParserType.NonStop, name, size, FtpItemType.File, null, null);
+				return CreateFtpItem(ucosz.NonStop, name, size, FtpItemType.File, null, null);
 
 			int day = ParseInt32(dateChunks[0]);
 			int month = ParseMonth(dateChunks[1]);
@@ -1041,7 +1042,7 @@ namespace Rebex.Net
 				modifyTime = null;
 			}
 
-			return CreateFtpItem(ListingParserType.NonStop, name, size, FtpItemType.File, modifyTime, null);
+			return CreateFtpItem(ucosz.NonStop, name, size, FtpItemType.File, modifyTime, null);
 		}
 
 		#endregion
@@ -1095,7 +1096,7 @@ namespace Rebex.Net
 			if (!long.TryParse(sizeStr, out size))
 				return null;
 
-			return CreateFtpItem(ListingParserType.Mailbox, name, size, FtpItemType.File, null, null);
+			return CreateFtpItem(ucosz.Mailbox, name, size, FtpItemType.File, null, null);
 		}
 
 		#endregion
@@ -1222,7 +1223,7 @@ namespace Rebex.Net
 				type = FtpItemType.File;
 			}
 
-			return CreateFtpItem(ListingParserType.As400, name, size, type, false, modifyTime, null, null, null, owner, null);
+			return CreateFtpItem(ucosz.As400, name, size, type, false, modifyTime, null, null, null, owner, null);
 		}
 
 		#endregion
@@ -1234,7 +1235,7 @@ namespace Rebex.Net
 			// A bare name is accepted only if it has none of these characters. This keeps column
 			// listings and messages from being read as file names.
 			if (line.IndexOfAny(new char[] { ' ', '$', ':', '[', ']', '<', '>' }) < 0)
-				return CreateFtpItem(ListingParserType.NameList, line, 0L, FtpItemType.File, null, null);
+				return CreateFtpItem(ucosz.NameList, line, 0L, FtpItemType.File, null, null);
 
 			return null;
 		}
@@ -1253,12 +1254,12 @@ namespace Rebex.Net
 		/// <param name="time">Optional date time.</param>
 		/// <param name="linkTarget">Optional link target.</param>
 		/// <returns>New ftp item.</returns>
-		private static FtpItem CreateFtpItem(ListingParserType format, string name, long size, FtpItemType type, DateTime? time, string linkTarget)
+		private static FtpItem CreateFtpItem(ucosz format, string name, long size, FtpItemType type, DateTime? time, string linkTarget)
 		{
 			return CreateFtpItem(format, name, size, type, false, time, null, linkTarget, null, null, null);
 		}
 
-		private static FtpItem CreateFtpItem(ListingParserType format, string name, long size, FtpItemType type, bool isSymlink, DateTime? modifyTime, DateTime? createTime, string linkTarget, FtpItemPermissions? permissions, string owner, string group)
+		private static FtpItem CreateFtpItem(ucosz format, string name, long size, FtpItemType type, bool isSymlink, DateTime? modifyTime, DateTime? createTime, string linkTarget, FtpItemPermissions? permissions, string owner, string group)
 		{
 			// A size of -1 from the number helpers means "unknown" and is stored as 0. A null or
 			// empty name drops the entry.

@@ -1,0 +1,11 @@
+namespace Rebex.IO
+{
+	/// <summary>
+	/// The direction in which a <see cref="FileSystemItemComparer"/> sorts.
+	/// </summary>
+	public enum SortingOrder
+	{
+		Ascending,
+		Descending,
+	}
+}

@@ -1,0 +1,11 @@
+namespace Rebex.Net
+{
+	/// <summary>
+	/// The connection a TLS debug event comes from.
+	/// </summary>
+	public enum FtpConnection
+	{
+		Control,
+		Data,
+	}
+}

@@ -1,0 +1,13 @@
+namespace Rebex.Net
+{
+	/// <summary>
+	/// The property <see cref="FtpItemComparer"/> compares.
+	/// </summary>
+	public enum FtpItemComparerType
+	{
+		Name,
+		Size,
+		Date,
+		FileType,
+	}
+}

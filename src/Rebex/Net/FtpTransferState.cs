@@ -1,0 +1,12 @@
+namespace Rebex.Net
+{
+	/// <summary>
+	/// The direction of the current transfer.
+	/// </summary>
+	public enum FtpTransferState
+	{
+		None,
+		Downloading,
+		Uploading,
+	}
+}
