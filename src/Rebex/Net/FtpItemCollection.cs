@@ -48,10 +48,10 @@ namespace Rebex.Net
 
 			// The parser is bound to this instance. Each raw line is handed to it in array order,
 			// one call per line.
-			var parser = new Parsers.BasicParser(this, listingType);
+			var parser = new draralor.FtpItemCollector(this, listingType);
 			for (int i = 0; i < rawList.Length; i++)
 			{
-				parser.ParseLine(rawList[i]);
+				parser.ProcessLine(rawList[i]);
 			}
 		}
 		#endregion FtpItemCollection(string[] rawList, FtpListingType listingType)

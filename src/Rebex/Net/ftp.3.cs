@@ -94,7 +94,7 @@ namespace Rebex.Net
 				{
 					// For XfbGateway, TLS on a passive data connection is negotiated before the
 					// command is sent, so connecting after the command is turned off for it.
-					bool deferredOpeningPassive = (dcpld == FtpServerVendor.XfbGateway);
+					bool deferredOpeningPassive = (dcpld == draralor.bdavj.XfbGateway);
 
 					bool connectPassiveLater = szaru.ConnectPassiveLater && !deferredOpeningPassive;
 
@@ -299,7 +299,7 @@ namespace Rebex.Net
 					// Pure-FTPd is re-checked with SIZE. If the remote size equals transferSize,
 					// the error is ignored and the transfer counts as successful.
 					if (reply.Code == 426 ||
-						(reply.Code == 451 && dcpld == FtpServerVendor.PureFtpd))
+						(reply.Code == 451 && dcpld == draralor.bdavj.PureFtpd))
 					{
 						/* 426 Connection closed; transfer aborted. */
 						/* 451 Requested action aborted. Local error in processing. (Pure-FTPd) */
@@ -311,8 +311,8 @@ namespace Rebex.Net
 								if (!szaru.KeepAliveDuringTransfer && !cmd.StartsWith("APPE ", StringComparison.Ordinal))
 								{
 									bool workaround = false;
-									if ((dcpld == FtpServerVendor.CerberusFtp ||
-										dcpld == FtpServerVendor.PureFtpd) &&
+									if ((dcpld == draralor.bdavj.CerberusFtp ||
+										dcpld == draralor.bdavj.PureFtpd) &&
 										uzkea == SecurityLayer.Tls)
 									{
 										workaround = true;
@@ -878,7 +878,7 @@ namespace Rebex.Net
 						default:
 							if (welcome != null && welcome.IndexOf("Microsoft FTP Service (Version 5.0)", StringComparison.Ordinal) >= 0)
 							{
-								dcpld = FtpServerVendor.MicrosoftIis5;
+								dcpld = draralor.bdavj.MicrosoftIis5;
 							}
 							vvxrk = (FtpProxy)vvxrk.Clone();
 							break;
@@ -890,11 +890,11 @@ namespace Rebex.Net
 					{
 						if (welcome.IndexOf("Microsoft FTP Service (Version 5.0)", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.MicrosoftIis5;
+							dcpld = draralor.bdavj.MicrosoftIis5;
 						}
 						else if (welcome.IndexOf("EFT Server", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.GlobalScapeEft;
+							dcpld = draralor.bdavj.rmtvv;
 							// Only EFT versions 6 and 7 are recognised, as adorf 60 and 70. Other
 							// versions leave adorf unchanged.
 							if (welcome.IndexOf(" 7.", StringComparison.Ordinal) > 0)
@@ -908,43 +908,43 @@ namespace Rebex.Net
 						}
 						else if (welcome.IndexOf("GlobalSCAPE", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.GlobalScapeEft;
+							dcpld = draralor.bdavj.rmtvv;
 						}
 						else if (welcome.IndexOf("WS_FTP", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.WsFtp;
+							dcpld = draralor.bdavj.WsFtp;
 						}
 						else if (welcome.IndexOf("XFB Gateway", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.XfbGateway;
+							dcpld = draralor.bdavj.XfbGateway;
 						}
 						else if (welcome.IndexOf("zFTPServer", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.ZFtpServer;
+							dcpld = draralor.bdavj.ZFtpServer;
 						}
 						else if (welcome.IndexOf("Serv-U", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.ServU;
+							dcpld = draralor.bdavj.ServU;
 						}
 						else if (welcome.IndexOf("SecureTransport", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.SecureTransport;
+							dcpld = draralor.bdavj.SecureTransport;
 						}
 						else if (welcome.IndexOf("VShell", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.VShell;
+							dcpld = draralor.bdavj.VShell;
 						}
 						else if (welcome.IndexOf("BulletProof FTP Server", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.BulletProof;
+							dcpld = draralor.bdavj.BulletProof;
 						}
 						else if (welcome.IndexOf("Titan FTP Server", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.Titan;
+							dcpld = draralor.bdavj.Titan;
 						}
 						else if (welcome.IndexOf("ProFTPD", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.ProFtpd;
+							dcpld = draralor.bdavj.ccexd;
 							// ProFTPD defaults to 133 and is lowered to 132 only for the 1.3.2
 							// check below.
 							adorf = 133;
@@ -958,7 +958,7 @@ namespace Rebex.Net
 						}
 						else if (welcome.IndexOf("Gene6", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.Gene6;
+							dcpld = draralor.bdavj.nqqyx;
 							Match match = Regex.Match(welcome, ".*v(\\d+)\\.(\\d+)\\..*");
 							if (match != null && match.Success)
 							{
@@ -969,7 +969,7 @@ namespace Rebex.Net
 						}
 						else if (welcome.IndexOf("vsFTPd", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.VsFtpd;
+							dcpld = draralor.bdavj.walqh;
 							if (welcome.IndexOf("vsFTPd 1.", StringComparison.Ordinal) >= 0)
 							{
 								// vsFTPd 1.x gives 10, 2.0 gives 20, and any other version gives
@@ -987,7 +987,7 @@ namespace Rebex.Net
 						}
 						else if (welcome.IndexOf("Pure-FTPd", StringComparison.Ordinal) >= 0)
 						{
-							dcpld = FtpServerVendor.PureFtpd;
+							dcpld = draralor.bdavj.PureFtpd;
 						}
 					}
 
