@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 namespace draralor
 {
-    internal class PackageInfo
+    internal class tdkyh
     {
         private Assembly callingAssembly;
         public Assembly CallingAssembly { get => callingAssembly; private set => callingAssembly = value; }
@@ -46,7 +46,7 @@ namespace draralor
             private set => edition = value;
         }
 
-        public PackageInfo(kuoxf id, string name, int build, string version, string platform, xcqkq edition)
+        public tdkyh(kuoxf id, string name, int build, string version, string platform, xcqkq edition)
         {
             // Assembly.GetCallingAssembly is skipped when vcxwq.drptj is true, so CallingAssembly
             // stays null then; callers must handle null.

@@ -14,6 +14,9 @@ namespace draralor
         /// <summary>The drive letter separator (C:).</summary>
         public const char yvvna = ':';
 
+        /// <summary>Platform lacks: Assembly.GetCallingAssembly (drptj); socket buffer sizes and file enumeration (ebuir). Neither on .NET.</summary>
+        public static readonly bool drptj = false, ebuir = false;
+
         /// <summary>Remote path separators.</summary>
         public static readonly char[] pkwfg = new char[] { '/' };
 

@@ -1,0 +1,138 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Rebex.Net;
+using Xunit;
+
+namespace Networking.Tests
+{
+	public class ProxyTests
+	{
+		static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		// A one-connection echo server on 127.0.0.1; returns its port.
+		static int StartEchoServer()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Task.Run(() =>
+			{
+				using (Socket s = listener.AcceptSocket())
+				{
+					var buffer = new byte[256];
+					int n;
+					while ((n = s.Receive(buffer)) > 0)
+						s.Send(buffer, 0, n, SocketFlags.None);
+				}
+				listener.Stop();
+			});
+			return ((IPEndPoint)listener.LocalEndpoint).Port;
+		}
+
+		// Starts a proxy server with its config in a temp folder and waits until it accepts connections.
+		static Process StartServer(string file, string arguments, string configName, string config, int port)
+		{
+			string dir = Directory.CreateTempSubdirectory("proxy").FullName;
+			string path = Path.Combine(dir, configName);
+			File.WriteAllText(path, config.Replace("DIR", dir));
+			var process = Process.Start(new ProcessStartInfo(file, string.Format(arguments, path)) { RedirectStandardError = true, RedirectStandardOutput = true });
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (var probe = new TcpClient("127.0.0.1", port))
+						return process;
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+				}
+			}
+			process.Kill(true);
+			throw new Exception(file + " did not start: " + process.StandardError.ReadToEnd());
+		}
+
+		// Connects through the proxy to an echo server and checks the data comes back; then stops the proxy.
+		static void AssertEchoThrough(Process server, ProxyType type, int port, string targetHost)
+		{
+			try
+			{
+				int target = StartEchoServer();
+				ISocket socket = ((ISocketFactory)new Proxy(type, "127.0.0.1", port)).CreateSocket();
+				socket.Timeout = 10000;
+				socket.Connect(targetHost, target);
+				byte[] ping = Encoding.ASCII.GetBytes("ping through proxy");
+				socket.Send(ping, 0, ping.Length, SocketFlags.None);
+				var buffer = new byte[ping.Length];
+				int received = 0;
+				while (received < buffer.Length)
+					received += socket.Receive(buffer, received, buffer.Length - received, SocketFlags.None);
+				Assert.Equal(ping, buffer);
+				socket.Close();
+			}
+			finally
+			{
+				server.Kill(true);
+			}
+		}
+
+		static Process StartDante(int port)
+		{
+			return StartServer("/usr/sbin/danted", "-f {0}", "danted.conf",
+				"logoutput: DIR/danted.log\ninternal: 127.0.0.1 port = " + port + "\nexternal: 127.0.0.1\n" +
+				"socksmethod: none\nclientmethod: none\nuser.privileged: root\nuser.unprivileged: nobody\n" +
+				"client pass { from: 127.0.0.0/8 to: 0.0.0.0/0 }\nsocks pass { from: 127.0.0.0/8 to: 0.0.0.0/0 }\n", port);
+		}
+
+		[Theory]
+		[InlineData(ProxyType.Socks4)]
+		[InlineData(ProxyType.Socks5)]
+		public void SocksProxyConnectsToTarget(ProxyType type)
+		{
+			int port = FreePort();
+			AssertEchoThrough(StartDante(port), type, port, "localhost");
+		}
+
+		[Fact]
+		public void HttpConnectProxyConnectsToTarget()
+		{
+			int port = FreePort();
+			Process tinyproxy = StartServer("/usr/bin/tinyproxy", "-d -c {0}", "tinyproxy.conf",
+				"Port " + port + "\nListen 127.0.0.1\nTimeout 30\nAllow 127.0.0.1\nUser nobody\nGroup nogroup\n", port);
+			AssertEchoThrough(tinyproxy, ProxyType.HttpConnect, port, "127.0.0.1");
+		}
+
+		[Fact]
+		public void RefusedConnectionFailsDirectlyAndThroughSocks5()
+		{
+			int closed = FreePort();
+			var direct = Assert.Throws<ProxySocketException>(() => new ProxySocket().Connect("127.0.0.1", closed));
+			Assert.Equal(ProxySocketExceptionStatus.ConnectFailure, direct.Status);
+
+			int port = FreePort();
+			Process dante = StartDante(port);
+			try
+			{
+				var socket = new ProxySocket(new Proxy(ProxyType.Socks5, "127.0.0.1", port));
+				var refused = Assert.Throws<ProxySocketException>(() => socket.Connect("127.0.0.1", closed));
+				Assert.Equal("Connection refused.", refused.Message);
+			}
+			finally
+			{
+				dante.Kill(true);
+			}
+		}
+	}
+}
