@@ -8,9 +8,9 @@ using draralor;
 
 namespace draralor
 {
-	internal static class NetworkUtil
+	internal static class exyfo
 	{
-		public static ISocketFactory CreateProxy(ISocketFactory isocketfactory, ILogWriter ilogwriter)
+		public static ISocketFactory ssekw(ISocketFactory isocketfactory, ILogWriter ilogwriter)
 		{
 			if (isocketfactory == null)
 			{
@@ -30,7 +30,7 @@ namespace draralor
 			// Other factories are returned unchanged, with no log writer set.
 			return isocketfactory;
 		}
-		public static SocketState GetConnectionState(ISocket isocket)
+		public static SocketState qclyf(ISocket isocket)
 		{
 			ISocketExt isocketExt = isocket as ISocketExt;
 			if (isocketExt!=null)
@@ -112,7 +112,7 @@ namespace draralor
 			}
 			return null;
 		}
-		public static bool IsTimeout(Exception e)
+		public static bool zzaxd(Exception e)
 		{
 			// Walks the whole inner-exception chain; a null exception gives false.
 			while (e != null)
