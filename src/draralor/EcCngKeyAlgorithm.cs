@@ -533,10 +533,10 @@ namespace draralor
          }
 
          /// <param name="disposing">Whether we are invoking Dispose() method manually or from the garbage collector.</param>
-         internal override void Dispose(bool disposing)
+         internal override void xltsb(bool disposing)
          {
             // The finalizer path passes false, so the managed CNG objects are left alone there.
-            base.Dispose(disposing);
+            base.xltsb(disposing);
 
             if (disposing)
             {

@@ -9,11 +9,11 @@ namespace Rebex.Security.Cryptography
 		/// No public property exposes the salt, derivation data or iteration count; being internal,
 		/// they are reachable only within this assembly.
 		/// </summary>
-		internal byte[] derivationSalt;
+		internal byte[] pfbrq;
 
-		internal byte[] derivationData;
+		internal byte[] vbglk;
 
-		internal int iterationCount;
+		internal int pjfgi;
 
 		private string keyDerivationFunction;
 

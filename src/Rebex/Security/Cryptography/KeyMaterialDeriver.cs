@@ -16,19 +16,19 @@ namespace Rebex.Security.Cryptography
       {
       }
 
-      internal virtual void Dispose(bool disposing)
+      internal virtual void xltsb(bool disposing)
       {
       }
 
       ~KeyMaterialDeriver()
       {
          // False because managed objects may already be finalized.
-         Dispose(false);
+         xltsb(false);
       }
 
       public void Dispose()
       {
-         Dispose(true);
+         xltsb(true);
          // Explicit disposal has already done the work, so the finalizer is skipped.
          GC.SuppressFinalize(this);
       }
