@@ -1,16 +1,17 @@
+using draralor;
 namespace Rebex.Security.Cryptography.Pkcs
 {
     /// <summary>
     /// Records the tags of the top-level elements of an ASN.1 sequence in order to detect the format of a key blob.
     /// </summary>
-    internal class KeyFormatProbe : IAsnElement
+    internal class KeyFormatProbe : yxqtu
     {
         private int _count;
         /// <summary>
         /// Only the first four top-level tags are kept, because detection never looks past the
         /// third; _count still counts every element, so longer sequences can be told apart by size.
         /// </summary>
-        private AsnTag[] _tags = new AsnTag[4];
+        private qliey[] _tags = new qliey[4];
 
         /// <summary>
         /// Initializes a new instance of the KeyFormatProbe class.
@@ -39,18 +40,18 @@ namespace Rebex.Security.Cryptography.Pkcs
             // A first element that is not an INTEGER means it is an AlgorithmIdentifier. What
             // follows it tells the format: an OCTET STRING means an encrypted PKCS#8 key, and a
             // BIT STRING means a public key. Both forms have exactly two elements.
-            if (probe._tags[0] != AsnTag.Integer)
+            if (probe._tags[0] != qliey.ynxqy)
             {
                 if (probe._count != 2)
                     return false;
 
-                if (probe._tags[1] == AsnTag.OctetString)
+                if (probe._tags[1] == qliey.vyujs)
                 {
                     format = PrivateKeyInfo.KeyFormat.EncryptedPkcs8;
                     return true;
                 }
 
-                if (probe._tags[1] != AsnTag.BitString)
+                if (probe._tags[1] != qliey.rraip)
                     return false;
 
                 format = PrivateKeyInfo.KeyFormat.PublicKeyInfo;
@@ -65,9 +66,9 @@ namespace Rebex.Security.Cryptography.Pkcs
             // INTEGERs in the first three slots mean a raw key. The type is then told only by the
             // element count: six for DSA, nine or more for RSA (nine fields plus optional
             // otherPrimeInfos). Counts of three to five, seven and eight are rejected.
-            if (probe._tags[1] == AsnTag.Integer)
+            if (probe._tags[1] == qliey.ynxqy)
             {
-                if (probe._tags[2] != AsnTag.Integer)
+                if (probe._tags[2] != qliey.ynxqy)
                     return false;
 
                 // Only raw keys get a non-null label.
@@ -89,20 +90,20 @@ namespace Rebex.Security.Cryptography.Pkcs
 
             // PKCS#8 is version, AlgorithmIdentifier, then the private key as an OCTET STRING. The
             // second tag is only known not to be an INTEGER.
-            if (probe._tags[2] != AsnTag.OctetString)
+            if (probe._tags[2] != qliey.vyujs)
                 return false;
 
             format = PrivateKeyInfo.KeyFormat.Pkcs8;
             return true;
         }
 
-        void IAsnElement.ReadTag(AsnTag tag, bool constructed, int level)
+        void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
             // The blob's top level must be a constructed SEQUENCE.
-            AsnSerializer.CheckTag(AsnTag.Sequence, tag, constructed);
+            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
         }
 
-        IAsnElement IAsnElement.ReadElement(AsnTag tag, bool constructed, int index)
+        yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
         {
             // The index is zero-based, so element index 3 makes the count 4. Returning null
             // requests no reader for the child, since only its tag matters.
@@ -112,15 +113,15 @@ namespace Rebex.Security.Cryptography.Pkcs
             return null;
         }
 
-        void IAsnElement.ReadContent(byte[] buffer, int offset, int count)
+        void yxqtu.dgiwg(byte[] buffer, int offset, int count)
         {
         }
 
-        void IAsnElement.EndRead()
+        void yxqtu.bzrvn()
         {
         }
 
-        public void Write(AsnWriter writer)
+        public void tofpd(gxcsx writer)
         {
         }
     }

@@ -1,3 +1,4 @@
+using draralor;
 using System.Security.Cryptography;
 using OctetString = Rebex.Security.Cryptography.Pkcs.OctetString;
 
@@ -11,7 +12,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	///	 salt OCTET STRING (SIZE(8)),
 	///	 iterationCount INTEGER }</code>
 	/// </remarks>
-	internal class PbeParameter : IAsnElement
+	internal class PbeParameter : yxqtu
     {
         /// <summary>
         /// These start empty for the parameterless constructor, which is used for decoding. The
@@ -58,9 +59,9 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// </value>
         public int IterationCount => _iterationCount.ToInt32();
 
-        void IAsnElement.ReadTag(AsnTag tag, bool constructed, int level)
+        void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
-            AsnSerializer.CheckTag(AsnTag.Sequence, tag, constructed);
+            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
         }
 
         /// <summary>
@@ -70,7 +71,7 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// <param name="constructed">Whether the child element is constructed.</param>
         /// <param name="index">Position of the child element.</param>
         /// <returns>The element that reads the child, or <b>null</b> if there is none.</returns>
-        IAsnElement IAsnElement.ReadElement(AsnTag tag, bool constructed, int index)
+        yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
         {
 	        switch (index) {
 		        case 0:
@@ -86,14 +87,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 	        }
 		}
 
-        void IAsnElement.ReadContent(byte[] buffer, int offset, int count)
+        void yxqtu.dgiwg(byte[] buffer, int offset, int count)
         {
         }
 
         /// <summary>
         /// Validates that the PBEParameter structure is consistent.
         /// </summary>
-		void IAsnElement.EndRead() {
+		void yxqtu.bzrvn() {
 			if (!_readElements) {
 				throw new CryptographicException("Invalid PBEParameter.");
 			}
@@ -102,10 +103,10 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// <summary>
         /// Writes all top-level elements (in correct order) this structure is made of.
         /// </summary>
-        void IAsnElement.Write(AsnWriter writer)
+        void yxqtu.tofpd(gxcsx writer)
         {
             // The order must match the ASN.1 definition: salt first, then iteration count.
-            writer.WriteElements(new IAsnElement[] { _salt, _iterationCount });
+            writer.gftyv(qliey.xhsvy, new yxqtu[] { _salt, _iterationCount });
         }
     }
 }

@@ -1,3 +1,4 @@
+using draralor;
 namespace Rebex.Security.Cryptography.Pkcs
 {
     /// <summary>
@@ -9,7 +10,7 @@ namespace Rebex.Security.Cryptography.Pkcs
     ///   encryptionScheme AlgorithmIdentifier {{PBES2-Encs}}
     ///   }</code>
     /// </remarks>
-	internal class Pbes2Parameters : IAsnElement
+	internal class Pbes2Parameters : yxqtu
     {
         /// <summary>
         /// Both stay null until they are decoded or passed to the constructor, which is why the
@@ -54,15 +55,15 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// </value>
         public AlgorithmIdentifier EncryptionAlgorithm => _encryptionAlgorithm;
 
-        void IAsnElement.ReadTag(AsnTag tag, bool constructed, int level)
+        void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
-            AsnSerializer.CheckTag(AsnTag.Sequence, tag, constructed);
+            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
         }
 
         /// <summary>
         /// Returns the element that reads the child at the given position.
         /// </summary>
-		IAsnElement IAsnElement.ReadElement(AsnTag tag, bool constructed, int index) {
+		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index) {
 			switch (index) {
 				case 0:
 					// Each decode creates fresh identifiers, so nothing from earlier contents
@@ -77,14 +78,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 			}
 		}
 
-        void IAsnElement.ReadContent(byte[] buffer, int offset, int count)
+        void yxqtu.dgiwg(byte[] buffer, int offset, int count)
         {
         }
 
         /// <summary>
         /// Validates that the PBES2 structure is consistent.
         /// </summary>
-		void IAsnElement.EndRead() {
+		void yxqtu.bzrvn() {
 			// Both identifiers are required. A sequence with only the key derivation function is
 			// rejected here. Extra elements were already ignored by ReadElement.
 			if (_keyDerivationAlgorithm == null) {
@@ -98,11 +99,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
         /// Writes the top-level elements this structure is composed of.
         /// </summary>
-        void IAsnElement.Write(AsnWriter writer)
+        void yxqtu.tofpd(gxcsx writer)
         {
             // The key derivation function is written before the encryption scheme, as PBES2-params
             // requires.
-            writer.WriteElements(new IAsnElement[] { _keyDerivationAlgorithm, _encryptionAlgorithm });
+            writer.gftyv(qliey.xhsvy, new yxqtu[] { _keyDerivationAlgorithm, _encryptionAlgorithm });
         }
     }
 }

@@ -1,3 +1,4 @@
+using draralor;
 using System.IO;
 using System.Security.Cryptography;
 
@@ -6,7 +7,7 @@ namespace Rebex.Security.Cryptography.Pkcs
     /// <summary>
     /// Represents the RSAPrivateKey structure.
     /// </summary>
-    internal class RsaPrivateKey : IAsnElement
+    internal class RsaPrivateKey : yxqtu
     {
         /// <summary>
         /// The field order follows RSAPrivateKey: version, n, e, d, p, q, dP, dQ, qInv, then
@@ -140,9 +141,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 	        return rp;
         }
 
-        void IAsnElement.ReadTag(AsnTag tag, bool constructed, int level)
+        void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
-            AsnSerializer.CheckTag(AsnTag.Sequence, tag, constructed);
+            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
         }
 
         /// <summary>
@@ -152,7 +153,7 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// <param name="constructed">Whether the child element is constructed.</param>
         /// <param name="index">Position of the child element.</param>
         /// <returns>The element that reads the child, or <b>null</b> if there is none.</returns>
-        IAsnElement IAsnElement.ReadElement(AsnTag tag, bool constructed, int index)
+        yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
         {
 	        switch (index) {
 		        case 0:
@@ -185,14 +186,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 	        }
 		}
 
-        void IAsnElement.ReadContent(byte[] buffer, int offset, int count)
+        void yxqtu.dgiwg(byte[] buffer, int offset, int count)
         {
         }
 
         /// <summary>
         /// Validates that the RSAPrivateKey structure is consistent.
         /// </summary>
-		void IAsnElement.EndRead() {
+		void yxqtu.bzrvn() {
 			if (!_readElements) {
 				throw new CryptographicException("Invalid RsaPrivateKey.");
 			}
@@ -201,17 +202,17 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
         /// Writes the top-level elements this structure is composed of.
         /// </summary>
-        public void Write(AsnWriter writer)
+        public void tofpd(gxcsx writer)
         {
 	        // otherPrimeInfos is written only if one was read. Keys built from RSAParameters or
 	        // SSH blobs never have it.
 	        if (_otherPrimeInfos == null)
 	        {
-		        writer.WriteElements(new IAsnElement[] { _version, _modulus, _publicExponent, _privateExponent, _primeP, _primeQ, _exponentP, _exponentQ, _coefficient });
+		        writer.gftyv(qliey.xhsvy, new yxqtu[] { _version, _modulus, _publicExponent, _privateExponent, _primeP, _primeQ, _exponentP, _exponentQ, _coefficient });
 	        }
 	        else
 	        {
-		        writer.WriteElements(new IAsnElement[] { _version, _modulus, _publicExponent, _privateExponent, _primeP, _primeQ, _exponentP, _exponentQ, _coefficient, _otherPrimeInfos });
+		        writer.gftyv(qliey.xhsvy, new yxqtu[] { _version, _modulus, _publicExponent, _privateExponent, _primeP, _primeQ, _exponentP, _exponentQ, _coefficient, _otherPrimeInfos });
 	        }
         }
 

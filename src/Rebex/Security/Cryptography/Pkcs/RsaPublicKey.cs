@@ -1,3 +1,4 @@
+using draralor;
 using System.Security.Cryptography;
 
 namespace Rebex.Security.Cryptography.Pkcs
@@ -10,7 +11,7 @@ namespace Rebex.Security.Cryptography.Pkcs
     ///	 modulus INTEGER, -- n
     ///	 publicExponent INTEGER }  -- e </code>
     /// </remarks>
-    internal class RsaPublicKey : IAsnElement
+    internal class RsaPublicKey : yxqtu
     {
         private bool _readElements;
         /// <summary>
@@ -51,9 +52,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 	        return rp;
         }
 
-        void IAsnElement.ReadTag(AsnTag tag, bool constructed, int level)
+        void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
-            AsnSerializer.CheckTag(AsnTag.Sequence, tag, constructed);
+            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
         }
 
         /// <summary>
@@ -63,7 +64,7 @@ namespace Rebex.Security.Cryptography.Pkcs
         /// <param name="constructed">Whether the child element is constructed.</param>
         /// <param name="index">Position of the child element.</param>
         /// <returns>The element that reads the child, or <b>null</b> if there is none.</returns>
-		IAsnElement IAsnElement.ReadElement(AsnTag tag, bool constructed, int index) {
+		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index) {
 			switch (index) {
 				case 0:
 					return _modulus;
@@ -77,14 +78,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 			}
 		}
 
-        void IAsnElement.ReadContent(byte[] buffer, int offset, int count)
+        void yxqtu.dgiwg(byte[] buffer, int offset, int count)
         {
         }
 
         /// <summary>
         /// Validates that the RSAPublicKey structure is consistent.
         /// </summary>
-		void IAsnElement.EndRead() {
+		void yxqtu.bzrvn() {
 			if (!_readElements) {
 				throw new CryptographicException("Invalid RsaPublicKey.");
 			}
@@ -93,10 +94,10 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
         /// Writes the top-level elements this structure is composed of.
         /// </summary>
-        public void Write(AsnWriter writer)
+        public void tofpd(gxcsx writer)
         {
             // The modulus must precede the exponent to match RSAPublicKey.
-            writer.WriteElements(new IAsnElement[] { _modulus, _publicExponent });
+            writer.gftyv(qliey.xhsvy, new yxqtu[] { _modulus, _publicExponent });
         }
     }
 }
