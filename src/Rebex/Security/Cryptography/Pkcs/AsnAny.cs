@@ -34,9 +34,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			Buffer.BlockCopy(buffer, offset, _content, 0, count);
 		}
 
-		void yxqtu.bzrvn()
-		{
-		}
+		void yxqtu.bzrvn() { }
 
 		void yxqtu.tofpd(gxcsx writer)
 		{

@@ -1,5 +1,6 @@
 using System;
 using System.Numerics;
+using System.Security.Cryptography;
 using draralor;
 
 namespace Rebex.Security.Cryptography.Pkcs
@@ -7,17 +8,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// <summary>
 	/// ASN.1 INTEGER. <see cref="Value"/> holds the big-endian two's complement content.
 	/// </summary>
-	internal class Integer : yxqtu
+	internal class Integer : iwnlf
 	{
-		private byte[] _value;
-
-		public Integer()
+		public Integer() : base(qliey.ynxqy, null)
 		{
 		}
 
-		public Integer(int value)
+		public Integer(int value) : base(qliey.ynxqy, new BigInteger(value).ToByteArray(false, true))
 		{
-			_value = new BigInteger(value).ToByteArray(false, true);
 		}
 
 		public Integer(byte[] value) : this(value, false)
@@ -26,21 +24,18 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		/// <param name="value">Big-endian value.</param>
 		/// <param name="signed">True if the value is two's complement, false if it is unsigned.</param>
-		public Integer(byte[] value, bool signed)
+		public Integer(byte[] value, bool signed) : base(qliey.ynxqy, new BigInteger(value, !signed, true).ToByteArray(false, true))
 		{
-			if (value == null)
-				throw new ArgumentNullException("value");
-			_value = new BigInteger(value, !signed, true).ToByteArray(false, true);
 		}
 
 		public byte[] Value
 		{
-			get { return _value; }
+			get { return pjqyl; }
 		}
 
 		public int ToInt32()
 		{
-			return (int)new BigInteger(_value, false, true);
+			return (int)new BigInteger(pjqyl, false, true);
 		}
 
 		/// <summary>
@@ -59,37 +54,22 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			byte[] unsigned = ToUnsigned(value);
 			if (value.Length > maxLength || unsigned.Length > length)
-				throw new System.Security.Cryptography.CryptographicException("Integer value is too long.");
+				throw new CryptographicException("Integer value is too long.");
 			var result = new byte[length];
 			unsigned.CopyTo(result, length - unsigned.Length);
 			return result;
 		}
 
-		void yxqtu.qprjn(qliey tag, bool constructed, int length)
+		public override void qprjn(qliey tag, bool constructed, int length)
 		{
 			AsnSerializer.CheckTag(qliey.ynxqy, tag, constructed);
+			base.qprjn(tag, constructed, length);
 		}
 
-		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
+		public override void bzrvn()
 		{
-			return null;
-		}
-
-		void yxqtu.dgiwg(byte[] buffer, int offset, int count)
-		{
-			_value = new byte[count];
-			Buffer.BlockCopy(buffer, offset, _value, 0, count);
-		}
-
-		void yxqtu.bzrvn()
-		{
-			if (_value == null || _value.Length == 0)
-				throw new System.Security.Cryptography.CryptographicException("Invalid INTEGER.");
-		}
-
-		void yxqtu.tofpd(gxcsx writer)
-		{
-			writer.vxdwq(qliey.ynxqy, _value);
+			if (pjqyl == null || pjqyl.Length == 0)
+				throw new CryptographicException("Invalid INTEGER.");
 		}
 	}
 

@@ -1,4 +1,3 @@
-using System;
 using draralor;
 
 namespace Rebex.Security.Cryptography.Pkcs
@@ -6,47 +5,25 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// <summary>
 	/// ASN.1 OCTET STRING.
 	/// </summary>
-	internal class OctetString : yxqtu
+	internal class OctetString : iwnlf
 	{
-		private byte[] _value;
-
-		public OctetString()
+		public OctetString() : base(qliey.vyujs, null)
 		{
 		}
 
-		public OctetString(byte[] value)
+		public OctetString(byte[] value) : base(qliey.vyujs, value)
 		{
-			_value = value;
 		}
 
 		public byte[] Value
 		{
-			get { return _value; }
+			get { return pjqyl; }
 		}
 
-		void yxqtu.qprjn(qliey tag, bool constructed, int length)
+		public override void qprjn(qliey tag, bool constructed, int length)
 		{
 			AsnSerializer.CheckTag(qliey.vyujs, tag, constructed);
-		}
-
-		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
-		{
-			return null;
-		}
-
-		void yxqtu.dgiwg(byte[] buffer, int offset, int count)
-		{
-			_value = new byte[count];
-			Buffer.BlockCopy(buffer, offset, _value, 0, count);
-		}
-
-		void yxqtu.bzrvn()
-		{
-		}
-
-		void yxqtu.tofpd(gxcsx writer)
-		{
-			writer.vxdwq(qliey.vyujs, _value);
+			base.qprjn(tag, constructed, length);
 		}
 	}
 }
