@@ -5,6 +5,8 @@ using draralor;
 
 namespace Org.BouncyCastle.Utilities
 {
+	using Math = System.Math;
+
 	internal static class Arrays
 	{
 		private static Func<string, Exception> fail;

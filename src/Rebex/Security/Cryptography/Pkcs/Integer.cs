@@ -2,6 +2,7 @@ using System;
 using System.Numerics;
 using System.Security.Cryptography;
 using draralor;
+using Org.BouncyCastle.Utilities;
 
 namespace Rebex.Security.Cryptography.Pkcs
 {
@@ -43,21 +44,15 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public static byte[] ToUnsigned(byte[] value)
 		{
-			return new BigInteger(value, false, true).ToByteArray(true, true);
+			return Arrays.StripLeadingZeroes(value);
 		}
 
 		/// <summary>
-		/// Returns the unsigned big-endian value padded with leading zeros to <paramref name="length"/> bytes;
-		/// the encoded value may take up to <paramref name="maxLength"/> bytes.
+		/// Returns the unsigned big-endian value fitted to <paramref name="length"/> bytes (at most <paramref name="maxLength"/>).
 		/// </summary>
 		public static byte[] ToUnsigned(byte[] value, int length, int maxLength)
 		{
-			byte[] unsigned = ToUnsigned(value);
-			if (value.Length > maxLength || unsigned.Length > length)
-				throw new CryptographicException("Integer value is too long.");
-			var result = new byte[length];
-			unsigned.CopyTo(result, length - unsigned.Length);
-			return result;
+			return Arrays.FitToLength(value, length, maxLength, message => new CryptographicException(message));
 		}
 
 		public override void qprjn(qliey tag, bool constructed, int length)
