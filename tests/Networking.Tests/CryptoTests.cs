@@ -23,6 +23,16 @@ namespace Networking.Tests
 			Assert.Equal(expected, Hex(new HmacMd5(key).ComputeHash(Encoding.ASCII.GetBytes(data))));
 		}
 	
+		[Fact] // RFC 8439 section 2.5.2
+		public void Poly1305MatchesRfc8439()
+		{
+			byte[] message = Encoding.ASCII.GetBytes("Cryptographic Forum Research Group");
+			using Poly1305Base poly = Poly1305Base.Create(Bytes("85d6be7857556d337f4452fe42d506a80103808afb0db2fd4abff6af4149f51b"));
+			poly.Process(message, 0, 5); // partial blocks are carried over
+			poly.Process(message, 5, message.Length - 5);
+			Assert.Equal("a8061dc1305136c6c22b8baf0c0127a9", Hex(poly.GetHash()));
+		}
+
 		[Theory] // known-answer vectors from the Twofish paper (plaintext all zeros)
 		[InlineData("00000000000000000000000000000000", "9f589f5cf6122c32b6bfec2f2ae8c35a")]
 		[InlineData("0123456789abcdeffedcba98765432100011223344556677", "cfd1d2e5a9be9cdf501f13b892bd2248")]
