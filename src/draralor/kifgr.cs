@@ -22,6 +22,23 @@ namespace draralor
             return result;
         }
 
+        /// <summary>A copy of the array in reverse byte order (little-endian to big-endian).</summary>
+        public static byte[] gvxvn(byte[] data)
+        {
+            byte[] result = zpzfg(data);
+            Array.Reverse(result);
+            return result;
+        }
+
+        /// <summary>The big-endian number without its leading zero bytes.</summary>
+        public static byte[] yzzmm(byte[] data)
+        {
+            int start = 0;
+            while (start < data.Length - 1 && data[start] == 0)
+                start++;
+            return hfywh(data, start, data.Length - start);
+        }
+
         /// <summary>Whether both arrays hold the same bytes.</summary>
         public static bool aucbp(byte[] a, byte[] b)
         {

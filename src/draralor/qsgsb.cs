@@ -93,5 +93,59 @@ namespace draralor
             ConcurrentDictionary<T, TResult> results = new ConcurrentDictionary<T, TResult>();
             return argument => results.GetOrAdd(argument, function);
         }
+
+        /// <summary>A handler whose synchronous exceptions become faulted tasks.</summary>
+        public static Func<T1, T2, Task> andqx<T1, T2>(Func<T1, T2, Task> handler)
+        {
+            return (a, b) => ngdnh(() => handler(a, b));
+        }
+
+        /// <summary>Applies the function to the argument.</summary>
+        public static TResult aqnxm<T, TResult>(Func<T, TResult> function, T argument)
+        {
+            return function(argument);
+        }
+
+        /// <summary>Binds the first argument.</summary>
+        public static Func<T2, TResult> utkse<T1, T2, TResult>(Func<T1, T2, TResult> function, T1 first)
+        {
+            return b => function(first, b);
+        }
+
+        /// <summary>Binds the first argument.</summary>
+        public static Func<T2, T3, TResult> bijvh<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> function, T1 first)
+        {
+            return (b, c) => function(first, b, c);
+        }
+
+        /// <summary>Binds the first argument.</summary>
+        public static Func<T2, T3, T4, TResult> kjdrp<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> function, T1 first)
+        {
+            return (b, c, d) => function(first, b, c, d);
+        }
+
+        /// <summary>Composition: the second function applied to the result of the first.</summary>
+        public static Func<T1, TResult> xngaa<T1, T2, TResult>(Func<T1, T2> first, Func<T2, TResult> second)
+        {
+            return a => second(first(a));
+        }
+
+        /// <summary>A predicate that holds when both hold (the second is not asked when the first fails).</summary>
+        public static Func<T, bool> vllyw<T>(Func<T, bool> first, Func<T, bool> second)
+        {
+            return a => first(a) && second(a);
+        }
+
+        /// <summary>The first non-null result of the function and then of each fallback.</summary>
+        public static Func<T, TResult> jslyx<T, TResult>(Func<T, TResult> function, Func<T, TResult>[] fallbacks) where TResult : class
+        {
+            return a =>
+            {
+                TResult result = function(a);
+                for (int i = 0; result == null && i < fallbacks.Length; i++)
+                    result = fallbacks[i](a);
+                return result;
+            };
+        }
     }
 }

@@ -17,6 +17,12 @@ namespace draralor
         /// <summary>Platform lacks: Assembly.GetCallingAssembly (drptj); socket buffer sizes and file enumeration (ebuir). Neither on .NET.</summary>
         public static readonly bool drptj = false, ebuir = false;
 
+        /// <summary>CNG (Windows) key algorithms are available.</summary>
+        public static readonly bool qnkoy = OperatingSystem.IsWindows(), vcsht = OperatingSystem.IsWindows();
+
+        /// <summary>An old CNG without brainpool curves; never on .NET.</summary>
+        public static readonly bool hfvru = false;
+
         /// <summary>Remote path separators.</summary>
         public static readonly char[] pkwfg = new char[] { '/' };
 
@@ -90,6 +96,42 @@ namespace draralor
         {
             string rx = "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
             return new Regex(rx, win32 ? RegexOptions.IgnoreCase | RegexOptions.CultureInvariant : RegexOptions.CultureInvariant);
+        }
+
+        /// <summary>
+        /// Normalizes a path: splits it at the separators, drops empty and "." parts, and (with
+        /// resolveDots) lets ".." remove the part before it. The result uses the first separator;
+        /// it is absolute when the path starts with a separator or keepRelative is false.
+        /// </summary>
+        public static string qbdsy(string path, char[] separators, bool resolveDots, bool keepRelative)
+        {
+            bool absolute = path.Length > 0 && Array.IndexOf(separators, path[0]) >= 0 || !keepRelative;
+            var parts = new System.Collections.Generic.List<string>();
+            foreach (string part in path.Split(separators, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (part == ".")
+                    continue;
+                if (resolveDots && part == "..")
+                {
+                    if (parts.Count > 0 && parts[parts.Count - 1] != "..")
+                    {
+                        parts.RemoveAt(parts.Count - 1);
+                        continue;
+                    }
+                    if (absolute)
+                        continue;
+                }
+                parts.Add(part);
+            }
+            string separator = separators[0].ToString();
+            string joined = string.Join(separator, parts);
+            return absolute ? separator + joined : joined.Length == 0 ? "." : joined;
+        }
+
+        /// <summary>Joins a relative path to the base directory and normalizes the result.</summary>
+        public static string nfbyb(string path, string baseDirectory, char[] separators, bool resolveDots, bool keepRelative)
+        {
+            return qbdsy(baseDirectory + separators[0] + path, separators, resolveDots, keepRelative);
         }
 
         /// <summary>The version of the assembly that holds the type.</summary>
