@@ -21,7 +21,7 @@ namespace draralor
         public void oivwv()
         {
             if (Volatile.Read(ref closed) != 0)
-                ywjvt.yavjm<TOwner>();
+                throw new ObjectDisposedException(typeof(TOwner).FullName);
         }
 
         /// <summary>Throws when the send side has been shut down.</summary>

@@ -126,45 +126,6 @@ namespace draralor
                 return "<Null>";
         }
     }
-    internal class TlsThrowHelper
-    {
-        public static void ThrowObjectDisposed(System.Type type)
-        {
-            // type must not be null, because FullName is read while the message is built, before
-            // the throw.
-            throw new System.ObjectDisposedException(null, licmh.cubxy("TLS 1.3: Cannot access a disposed instance ({0}).", new object[] { type.FullName }));
-        }
-
-        public static void ThrowInvalidObject<TObject>()
-        {
-            throw new System.InvalidOperationException(licmh.cubxy("TLS 1.3: Object is not valid ({0}).", new object[] { typeof(TObject).FullName }));
-        }
-
-        public static void HandleException(System.Exception exception)
-        {
-            HandleException(null, exception);
-        }
-
-        public static void HandleException(string errorMessage, System.Exception exception)
-        {
-            // Only the first inner exception of an AggregateException is inspected; the others are
-            // ignored.
-            if (exception is System.AggregateException)
-                exception = exception.InnerException;
-            if (exception == null || exception is fngsc)
-                return;
-            // A TaskCanceledException with no inner exception is treated as a plain cancellation
-            // and ignored.
-            if (exception is System.Threading.Tasks.TaskCanceledException && exception.InnerException == null)
-                return;
-            // Only imftc and vzywm go on to be unwrapped; every other type ends the method here.
-            if (!(exception is imftc) && !(exception is vzywm))
-                return;
-            // The unwrapped inner exception is assigned to the local only, and the method then
-            // returns without throwing.
-            exception = exception.InnerException;
-        }
-    }
     internal static class TlsExtensions
     {
         public static int GetSerializedLength(this System.Collections.Generic.IEnumerable<lskat> certificateEntries)

@@ -1,31 +1,42 @@
-using System;
-using System.Diagnostics;
-
 namespace draralor
 {
-    /// <summary>
-    /// Throws ObjectDisposedException, and reports exceptions that have no caller to go to.
-    /// </summary>
-    internal static class ywjvt
+    internal class ywjvt
     {
-        public static void yavjm<T>()
+        public static void uycel(System.Type type)
         {
-            uycel(typeof(T));
+            // type must not be null, because FullName is read while the message is built, before
+            // the throw.
+            throw new System.ObjectDisposedException(null, licmh.cubxy("TLS 1.3: Cannot access a disposed instance ({0}).", new object[] { type.FullName }));
         }
 
-        public static void uycel(Type type)
+        public static void yavjm<TObject>()
         {
-            throw new ObjectDisposedException(type.FullName);
+            throw new System.InvalidOperationException(licmh.cubxy("TLS 1.3: Object is not valid ({0}).", new object[] { typeof(TObject).FullName }));
         }
 
-        public static void xcuxk(string message, Exception exception)
+        public static void wtkda(System.Exception exception)
         {
-            Trace.WriteLine(message + " " + exception);
+            xcuxk(null, exception);
         }
 
-        public static void wtkda(Exception exception)
+        public static void xcuxk(string errorMessage, System.Exception exception)
         {
-            Trace.WriteLine(exception);
+            // Only the first inner exception of an AggregateException is inspected; the others are
+            // ignored.
+            if (exception is System.AggregateException)
+                exception = exception.InnerException;
+            if (exception == null || exception is fngsc)
+                return;
+            // A TaskCanceledException with no inner exception is treated as a plain cancellation
+            // and ignored.
+            if (exception is System.Threading.Tasks.TaskCanceledException && exception.InnerException == null)
+                return;
+            // Only imftc and vzywm go on to be unwrapped; every other type ends the method here.
+            if (!(exception is imftc) && !(exception is vzywm))
+                return;
+            // The unwrapped inner exception is assigned to the local only, and the method then
+            // returns without throwing.
+            exception = exception.InnerException;
         }
     }
 }
