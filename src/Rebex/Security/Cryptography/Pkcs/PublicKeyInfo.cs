@@ -1,0 +1,152 @@
+using System;
+using System.Security.Cryptography;
+using draralor;
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// Represents a public key (the SubjectPublicKeyInfo structure).
+	/// </summary>
+	/// <remarks>
+	/// <code>SubjectPublicKeyInfo ::= SEQUENCE {
+	///   algorithm AlgorithmIdentifier,
+	///   subjectPublicKey BIT STRING }</code>
+	/// </remarks>
+	public class PublicKeyInfo : yxqtu
+	{
+		private AlgorithmIdentifier _algorithm;
+		private BitString _key;
+
+		public PublicKeyInfo()
+		{
+		}
+
+		public PublicKeyInfo(RSAParameters parameters)
+			: this(AlgorithmIdentifier.WithNullParameters(KeyOids.Rsa), gxcsx.jbwia(new RsaPublicKey(parameters)))
+		{
+		}
+
+		public PublicKeyInfo(DSAParameters parameters)
+		{
+			using (DSA dsa = DSA.Create(parameters))
+				AsnSerializer.Decode(this, dsa.ExportSubjectPublicKeyInfo());
+		}
+
+		internal PublicKeyInfo(AlgorithmIdentifier algorithm, byte[] key)
+		{
+			_algorithm = algorithm;
+			_key = new BitString(key);
+		}
+
+		internal AlgorithmIdentifier Algorithm
+		{
+			get { return _algorithm; }
+		}
+
+		/// <summary>
+		/// Gets the algorithm of the key.
+		/// </summary>
+		public Rebex.Security.Certificates.KeyAlgorithm KeyAlgorithm
+		{
+			get { return KeyOids.GetKeyAlgorithm(_algorithm.Oid.Value); }
+		}
+
+		/// <summary>
+		/// Gets the public key bits (the content of subjectPublicKey): an RSAPublicKey, an elliptic curve point, or a raw Edwards/Montgomery key.
+		/// </summary>
+		public byte[] ToBytes()
+		{
+			return (byte[])_key.Value.Clone();
+		}
+
+		/// <summary>
+		/// Gets the DER encoding of the SubjectPublicKeyInfo.
+		/// </summary>
+		public byte[] Encode()
+		{
+			return gxcsx.jbwia(this);
+		}
+
+		public RSAParameters GetRSAParameters()
+		{
+			if (KeyAlgorithm != Rebex.Security.Certificates.KeyAlgorithm.RSA)
+				throw new CryptographicException("Not an RSA key.");
+			var key = new RsaPublicKey();
+			AsnSerializer.Decode(key, _key.Value);
+			return key.ToParameters();
+		}
+
+		void yxqtu.qprjn(qliey tag, bool constructed, int length)
+		{
+			AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+		}
+
+		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0:
+					_algorithm = new AlgorithmIdentifier();
+					return _algorithm;
+				case 1:
+					_key = new BitString();
+					return _key;
+				default:
+					return null;
+			}
+		}
+
+		void yxqtu.dgiwg(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void yxqtu.bzrvn()
+		{
+			if (_key == null)
+				throw new CryptographicException("Invalid SubjectPublicKeyInfo.");
+		}
+
+		void yxqtu.tofpd(gxcsx writer)
+		{
+			writer.gftyv(qliey.xhsvy, new yxqtu[] { _algorithm, _key });
+		}
+
+		/// <summary>
+		/// A BIT STRING whose bit count is a multiple of eight.
+		/// </summary>
+		private sealed class BitString : iwnlf
+		{
+			public BitString() : base(qliey.rraip, null)
+			{
+			}
+
+			public BitString(byte[] value) : base(qliey.rraip, Prepend(value))
+			{
+			}
+
+			private static byte[] Prepend(byte[] value)
+			{
+				var content = new byte[value.Length + 1];
+				value.CopyTo(content, 1);
+				return content;
+			}
+
+			public byte[] Value
+			{
+				get { return pjqyl.AsSpan(1).ToArray(); }
+			}
+
+			public override void qprjn(qliey tag, bool isConstructed, int length)
+			{
+				AsnSerializer.CheckTag(qliey.rraip, tag, isConstructed);
+				base.qprjn(tag, isConstructed, length);
+			}
+
+			public override void bzrvn()
+			{
+				if (pjqyl == null || pjqyl.Length == 0 || pjqyl[0] != 0)
+					throw new CryptographicException("Invalid public key bit string.");
+			}
+		}
+	}
+}
