@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Text;
 using draralor;
 using Rebex.Security.Cryptography;
+using Rebex.Security.Cryptography.Pkcs;
 using Xunit;
 
 namespace Networking.Tests
@@ -81,6 +82,112 @@ namespace Networking.Tests
 				stream.Write(cipher, 32, cipher.Length - 32);
 			}
 			Assert.Equal(plain, decrypted.ToArray());
+		}
+	
+		static string Openssl(string dir, string arguments)
+		{
+			var start = new ProcessStartInfo("/usr/bin/openssl", arguments) { WorkingDirectory = dir, RedirectStandardError = true, RedirectStandardOutput = true };
+			using var process = Process.Start(start);
+			string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, "openssl " + arguments + ": " + output);
+			return output;
+		}
+
+		static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "crypto-" + Guid.NewGuid().ToString("n"))).FullName;
+
+		static PrivateKeyInfo LoadKey(string path, string password = null)
+		{
+			var key = new PrivateKeyInfo();
+			key.ldnyr(File.ReadAllBytes(path), password);
+			return key;
+		}
+
+		[Theory]
+		[InlineData("-algorithm RSA -pkeyopt rsa_keygen_bits:2048")]
+		[InlineData("-algorithm EC -pkeyopt ec_paramgen_curve:P-256")]
+		[InlineData("-algorithm EC -pkeyopt ec_paramgen_curve:P-384")]
+		[InlineData("-algorithm EC -pkeyopt ec_paramgen_curve:P-521")]
+		[InlineData("-algorithm ED25519")]
+		public void OpensslKeysAreDetectedLoadedAndSign(string generate)
+		{
+			string dir = TempDir();
+			Openssl(dir, "genpkey " + generate + " -out key.pem");
+			Openssl(dir, "pkcs8 -topk8 -nocrypt -in key.pem -outform DER -out key.der");
+			Openssl(dir, "pkey -in key.pem -pubout -outform DER -out pub.der");
+			Openssl(dir, "pkcs8 -topk8 -v2 aes-256-cbc -passout pass:secret -in key.pem -out enc.pem");
+			Openssl(dir, "pkcs8 -topk8 -v2 aes-128-cbc -v2prf hmacWithSHA512 -passout pass:secret -in key.pem -outform DER -out enc.der");
+			var files = new (string File, PrivateKeyInfo.KeyFormat Format)[]
+			{
+				("key.pem", PrivateKeyInfo.KeyFormat.Pkcs8), ("key.der", PrivateKeyInfo.KeyFormat.Pkcs8),
+				("enc.pem", PrivateKeyInfo.KeyFormat.EncryptedPkcs8), ("enc.der", PrivateKeyInfo.KeyFormat.EncryptedPkcs8),
+			}.ToList();
+			if (generate.Contains("RSA"))
+			{
+				Openssl(dir, "rsa -traditional -in key.pem -out raw.pem");
+				Openssl(dir, "rsa -traditional -in key.pem -outform DER -out raw.der");
+				files.Add(("raw.pem", PrivateKeyInfo.KeyFormat.Raw));
+				files.Add(("raw.der", PrivateKeyInfo.KeyFormat.Raw));
+			}
+			byte[] data = Encoding.ASCII.GetBytes("data signed by the loaded key");
+			File.WriteAllBytes(Path.Combine(dir, "data"), data);
+			byte[] publicKey = File.ReadAllBytes(Path.Combine(dir, "pub.der"));
+
+			foreach (var (file, format) in files)
+			{
+				byte[] der = File.ReadAllBytes(Path.Combine(dir, file));
+				if (file.EndsWith(".pem"))
+					der = Convert.FromBase64String(string.Concat(Encoding.ASCII.GetString(der).Split('\n').Where(l => !l.StartsWith("-----"))));
+				Assert.True(KeyFormatProbe.TryDetectFormat(der, der.Length, out var detected, out _, out _), file);
+				Assert.Equal(format, detected);
+
+				PrivateKeyInfo key = LoadKey(Path.Combine(dir, file), "secret");
+				Assert.Equal(publicKey, key.GetPublicKey().Encode());
+				using var algorithm = new AsymmetricKeyAlgorithm();
+				algorithm.ImportKey(key);
+				byte[] signature = algorithm.SignMessage(data, new SignatureParameters { HashAlgorithm = HashingAlgorithmId.SHA256 });
+
+				if (key.KeyAlgorithm == Rebex.Security.Certificates.KeyAlgorithm.RSA)
+				{
+					using var rsa = RSA.Create();
+					rsa.ImportSubjectPublicKeyInfo(publicKey, out _);
+					Assert.True(rsa.VerifyData(data, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1), file);
+				}
+				else if (key.KeyAlgorithm == Rebex.Security.Certificates.KeyAlgorithm.ECDsa)
+				{
+					using var ecdsa = ECDsa.Create();
+					ecdsa.ImportSubjectPublicKeyInfo(publicKey, out _);
+					Assert.True(ecdsa.VerifyData(data, signature, HashAlgorithmName.SHA256, DSASignatureFormat.Rfc3279DerSequence), file);
+				}
+				else
+				{
+					// .NET has no Ed25519, so openssl verifies
+					File.WriteAllBytes(Path.Combine(dir, "sig"), signature);
+					Assert.Contains("Signature Verified Successfully", Openssl(dir, "pkeyutl -verify -pubin -inkey pub.der -keyform DER -rawin -in data -sigfile sig"));
+				}
+			}
+
+			Assert.Throws<CryptographicException>(() => LoadKey(Path.Combine(dir, "enc.der"), "wrong"));
+		}
+
+		[Theory]
+		[InlineData("-algorithm X25519", AsymmetricKeyAlgorithmId.ECDH)]
+		[InlineData("-algorithm EC -pkeyopt ec_paramgen_curve:P-256", AsymmetricKeyAlgorithmId.ECDH)]
+		public void LoadedKeysAgreeTheSecretOpensslDerives(string generate, AsymmetricKeyAlgorithmId id)
+		{
+			string dir = TempDir();
+			Openssl(dir, "genpkey " + generate + " -out a.pem");
+			Openssl(dir, "genpkey " + generate + " -out b.pem");
+			Openssl(dir, "pkey -in b.pem -pubout -out b.pub");
+			Openssl(dir, "pkeyutl -derive -inkey a.pem -peerkey b.pub -out secret");
+
+			PrivateKeyInfo own = LoadKey(Path.Combine(dir, "a.pem"));
+			own.eykki(id);
+			using var algorithm = new AsymmetricKeyAlgorithm();
+			algorithm.ImportKey(own);
+			var peer = new AsymmetricKeyAlgorithm();
+			peer.ImportKey(LoadKey(Path.Combine(dir, "b.pem")));
+			Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "secret")), algorithm.zkwhf(peer.pupwm()));
 		}
 	}
 }
