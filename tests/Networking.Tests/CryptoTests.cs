@@ -25,6 +25,23 @@ namespace Networking.Tests
 			Assert.Equal(expected, Hex(new HmacMd5(key).ComputeHash(Encoding.ASCII.GetBytes(data))));
 		}
 	
+		[Fact] // RFC 4253 section 7.2: K1 = HASH(K || H || "A" || session_id), Kn = HASH(K || H || K1 || ... || Kn-1)
+		public void SessionKeysMatchRfc4253Derivation()
+		{
+			byte[] secret = Enumerable.Range(1, 33).Select(i => (byte)(i * 7)).ToArray();
+			byte[] exchangeHash = Enumerable.Range(0, 20).Select(i => (byte)(255 - i)).ToArray();
+			byte[] sessionId = Enumerable.Range(0, 20).Select(i => (byte)(i * 3)).ToArray();
+			byte[] k = new byte[] { 0, 0, 0, 33 }.Concat(secret).ToArray();
+
+			byte[] k1 = SHA1.HashData(k.Concat(exchangeHash).Concat(new[] { (byte)'A' }).Concat(sessionId).ToArray());
+			byte[] k2 = SHA1.HashData(k.Concat(exchangeHash).Concat(k1).ToArray());
+			byte[] k3 = SHA1.HashData(k.Concat(exchangeHash).Concat(k1).Concat(k2).ToArray());
+
+			var hasher = new HashSecretHasher(HashingAlgorithmId.SHA1, secret);
+			byte[] key = hasher.CreateKeyGenerator(exchangeHash, sessionId).DeriveKey('A', 48);
+			Assert.Equal(k1.Concat(k2).Concat(k3).Take(48).ToArray(), key);
+		}
+
 		[Fact] // RFC 8439 section 2.5.2
 		public void Poly1305MatchesRfc8439()
 		{
