@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Rebex.Security.Certificates;
 using System.Text;
 using draralor;
 using Rebex.Security.Cryptography;
@@ -205,6 +207,55 @@ namespace Networking.Tests
 			var peer = new AsymmetricKeyAlgorithm();
 			peer.ImportKey(LoadKey(Path.Combine(dir, "b.pem")));
 			Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "secret")), algorithm.zkwhf(peer.pupwm()));
+		}
+	
+		static Certificate LoadCertificate(string dir, string file) =>
+			new Certificate(X509CertificateLoader.LoadCertificateFromFile(Path.Combine(dir, file)).RawData);
+
+		[Fact]
+		public void CertificateChainsAreValidatedAgainstTrustedRoots()
+		{
+			string dir = TempDir();
+			File.WriteAllText(Path.Combine(dir, "leaf.ext"), "subjectAltName=DNS:localhost\nbasicConstraints=CA:FALSE\n");
+			File.WriteAllText(Path.Combine(dir, "ca.cnf"), "[ca]\ndefault_ca=d\n[d]\ndatabase=index.txt\nnew_certs_dir=.\nserial=serial\ndefault_md=sha256\npolicy=p\n[p]\ncommonName=supplied\n");
+			File.WriteAllText(Path.Combine(dir, "index.txt"), "");
+			File.WriteAllText(Path.Combine(dir, "serial"), "01\n");
+			foreach (string ca in new[] { "ca", "other" })
+				Openssl(dir, "req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -keyout " + ca + ".key -subj /CN=" + ca + " -days 30"
+					+ " -addext basicConstraints=critical,CA:TRUE -addext keyUsage=critical,keyCertSign,cRLSign -out " + ca + ".pem");
+			Openssl(dir, "req -newkey rsa:2048 -nodes -keyout leaf.key -subj /CN=localhost -out leaf.csr");
+			Openssl(dir, "x509 -req -in leaf.csr -CA ca.pem -CAkey ca.key -CAcreateserial -days 30 -extfile leaf.ext -out leaf.pem");
+			Openssl(dir, "x509 -req -in leaf.csr -CA other.pem -CAkey other.key -CAcreateserial -days 30 -extfile leaf.ext -out stranger.pem");
+			Openssl(dir, "ca -batch -config ca.cnf -cert ca.pem -keyfile ca.key -in leaf.csr -startdate 20200101000000Z -enddate 20200201000000Z -notext -out expired.pem");
+
+			Certificate root = LoadCertificate(dir, "ca.pem");
+			using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+			store.Open(OpenFlags.ReadWrite);
+			store.Add(root.X509);
+			try
+			{
+				var options = ValidationOptions.SkipRevocationCheck;
+				var chain = new CertificateChain(LoadCertificate(dir, "leaf.pem"), root);
+				Assert.Equal(ValidationStatus.Ok, chain.Validate("localhost", options).Status);
+				Assert.True(chain.Validate("localhost", options).Valid);
+				Assert.Same(root, chain.RootCertificate);
+
+				ValidationResult wrongName = chain.Validate("example.org", options);
+				Assert.False(wrongName.Valid);
+				Assert.Equal(ValidationStatus.NameMismatch, wrongName.Status);
+
+				ValidationResult expired = new CertificateChain(LoadCertificate(dir, "expired.pem"), root).Validate("localhost", options);
+				Assert.False(expired.Valid);
+				Assert.Equal(ValidationStatus.TimeNotValid, expired.Status);
+
+				ValidationResult stranger = new CertificateChain(LoadCertificate(dir, "stranger.pem"), LoadCertificate(dir, "other.pem")).Validate("localhost", options);
+				Assert.False(stranger.Valid);
+				Assert.Equal(ValidationStatus.RootNotTrusted, stranger.Status);
+			}
+			finally
+			{
+				store.Remove(root.X509);
+			}
 		}
 	}
 }

@@ -89,6 +89,16 @@ namespace Rebex.Security.Cryptography
 		}
 
 		/// <summary>
+		/// Uses a .NET private key (RSA, DSA or ECDSA); the key stays owned by the caller's certificate only until disposed here.
+		/// </summary>
+		internal void ImportKey(AsymmetricAlgorithm key)
+		{
+			Clear();
+			_key = key;
+			_algorithm = key is RSA ? AsymmetricKeyAlgorithmId.RSA : key is DSA ? AsymmetricKeyAlgorithmId.DSA : AsymmetricKeyAlgorithmId.ECDsa;
+		}
+
+		/// <summary>
 		/// Generates a new key: an RSA key of the given size, or a key on the named curve
 		/// (nistp256/384/521, curve25519 for ECDH, ed25519 for EdDSA).
 		/// </summary>
