@@ -8,7 +8,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// <summary>
 	/// Reads BER/DER data into <see cref="yxqtu"/> elements, on System.Formats.Asn1.
 	/// A child with a context-specific tag [n] is passed as <see cref="qliey.vruzx"/> with index 0x10000 + n;
-	/// other children are numbered in order from 0.
+	/// other children are numbered in order from 0. An element marked <see cref="ridun"/> gets its whole encoding.
 	/// </summary>
 	internal static class AsnSerializer
 	{
@@ -54,7 +54,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 			AsnDecoder.ReadEncodedValue(encoded.Span, AsnEncodingRules.BER, out int contentOffset, out int contentLength, out _);
 			element.qprjn(ToTag(tag), tag.IsConstructed, contentLength);
 
-			if (tag.IsConstructed)
+			if (element is ridun)
+			{
+				element.dgiwg(data, start, encoded.Length);
+			}
+			else if (tag.IsConstructed)
 			{
 				var reader = new AsnReader(encoded.Slice(contentOffset, contentLength), AsnEncodingRules.BER);
 				int childStart = start + contentOffset;
