@@ -192,6 +192,7 @@ namespace Networking.Tests
 		[Theory]
 		[InlineData("-algorithm X25519", AsymmetricKeyAlgorithmId.ECDH)]
 		[InlineData("-algorithm EC -pkeyopt ec_paramgen_curve:P-256", AsymmetricKeyAlgorithmId.ECDH)]
+		[InlineData("-algorithm DH -pkeyopt group:ffdhe2048", AsymmetricKeyAlgorithmId.DiffieHellman)]
 		public void LoadedKeysAgreeTheSecretOpensslDerives(string generate, AsymmetricKeyAlgorithmId id)
 		{
 			string dir = TempDir();

@@ -1,7 +1,11 @@
 using System;
+using System.Formats.Asn1;
 using System.Security.Cryptography;
+using draralor;
+using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Agreement;
+using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Signers;
 using Org.BouncyCastle.Security;
@@ -10,8 +14,8 @@ using Rebex.Security.Cryptography.Pkcs;
 namespace Rebex.Security.Cryptography
 {
 	/// <summary>
-	/// An asymmetric key (RSA, DSA, ECDSA, ECDH, Ed25519 or X25519) that signs, verifies and agrees secrets.
-	/// RSA, DSA and the NIST curves run on .NET; Ed25519 and X25519 on BouncyCastle.
+	/// An asymmetric key (RSA, DSA, ECDSA, ECDH, Diffie-Hellman, Ed25519 or X25519) that signs, verifies and agrees secrets.
+	/// RSA, DSA and the NIST curves run on .NET; Diffie-Hellman, Ed25519 and X25519 on BouncyCastle.
 	/// </summary>
 	public class AsymmetricKeyAlgorithm : IDisposable
 	{
@@ -33,7 +37,13 @@ namespace Rebex.Security.Cryptography
 
 		public int KeySize
 		{
-			get { return _key != null ? _key.KeySize : 256; }
+			get
+			{
+				if (_key != null)
+					return _key.KeySize;
+				var dh = _publicKey as DHPublicKeyParameters;
+				return dh != null ? dh.Parameters.P.BitLength : 256;
+			}
 		}
 
 		public void ImportKey(PrivateKeyInfo privateKey)
@@ -64,9 +74,78 @@ namespace Rebex.Security.Cryptography
 					_privateKey = x;
 					_publicKey = x.GeneratePublicKey();
 					break;
+				case KeyOids.DH:
+				case KeyOids.X942DH:
+					// PKCS #3 DHParameter and X9.42 DomainParameters both begin with p and g;
+					// the private key is an INTEGER
+					AsnReader group = new AsnReader(privateKey.Algorithm.ParameterBytes, AsnEncodingRules.BER).ReadSequence();
+					var value = new Integer();
+					Pkcs.AsnSerializer.Decode(value, privateKey.PrivateKeyBytes);
+					ImportKey(new DiffieHellmanParameters
+					{
+						P = group.ReadIntegerBytes().ToArray(),
+						G = group.ReadIntegerBytes().ToArray(),
+						X = value.Value,
+					});
+					_algorithm = AsymmetricKeyAlgorithmId.DiffieHellman;
+					break;
 				default:
 					throw new CryptographicException("Unsupported key algorithm.");
 			}
+		}
+
+		/// <summary>
+		/// Gets the parameters of a well-known Diffie-Hellman group: 1 (RFC 2409 Oakley group 2) or 14 to 18 (RFC 3526).
+		/// </summary>
+		internal static DiffieHellmanParameters wenuu(int group)
+		{
+			DHParameters parameters;
+			switch (group)
+			{
+				case 1: parameters = DHStandardGroups.rfc2409_1024; break;
+				case 14: parameters = DHStandardGroups.rfc3526_2048; break;
+				case 15: parameters = DHStandardGroups.rfc3526_3072; break;
+				case 16: parameters = DHStandardGroups.rfc3526_4096; break;
+				case 17: parameters = DHStandardGroups.rfc3526_6144; break;
+				case 18: parameters = DHStandardGroups.rfc3526_8192; break;
+				default: throw new CryptographicException("Unsupported Diffie-Hellman group.");
+			}
+			return new DiffieHellmanParameters { P = parameters.P.ToByteArrayUnsigned(), G = parameters.G.ToByteArrayUnsigned() };
+		}
+
+		/// <summary>
+		/// Uses the Diffie-Hellman group and key; a new key pair is generated when X is not given.
+		/// </summary>
+		internal void ImportKey(DiffieHellmanParameters parameters)
+		{
+			Clear();
+			_algorithm = AsymmetricKeyAlgorithmId.DiffieHellman;
+			var group = new DHParameters(new BigInteger(1, parameters.P), new BigInteger(1, parameters.G));
+			if (parameters.X == null || parameters.X.Length == 0)
+			{
+				var generator = new DHKeyPairGenerator();
+				generator.Init(new DHKeyGenerationParameters(new SecureRandom(), group));
+				AsymmetricCipherKeyPair pair = generator.GenerateKeyPair();
+				_privateKey = pair.Private;
+				_publicKey = pair.Public;
+				return;
+			}
+			var privateKey = new DHPrivateKeyParameters(new BigInteger(1, parameters.X), group);
+			_privateKey = privateKey;
+			_publicKey = new DHPublicKeyParameters(group.G.ModPow(privateKey.X, group.P), group);
+		}
+
+		/// <summary>
+		/// Agrees a Diffie-Hellman secret with the peer's public value (unsigned big-endian).
+		/// </summary>
+		internal byte[] zssij(byte[] remotePublicKey)
+		{
+			var own = _privateKey as DHPrivateKeyParameters;
+			if (own == null)
+				throw new CryptographicException("The key does not support Diffie-Hellman agreement.");
+			var agreement = new DHBasicAgreement();
+			agreement.Init(own);
+			return agreement.CalculateAgreement(new DHPublicKeyParameters(new BigInteger(1, remotePublicKey), own.Parameters)).ToByteArrayUnsigned();
 		}
 
 		public void ImportKey(PublicKeyInfo publicKey)
@@ -156,7 +235,7 @@ namespace Rebex.Security.Cryptography
 		}
 
 		/// <summary>
-		/// Gets the public key as sent in a key exchange: the uncompressed point of an elliptic curve key,
+		/// Gets the public key as sent in a key exchange: the uncompressed point of an elliptic curve key, the public value of a Diffie-Hellman key,
 		/// the 32 bytes of a Curve25519/Ed25519 key, or the SubjectPublicKeyInfo of other keys.
 		/// </summary>
 		internal byte[] pupwm()
@@ -165,6 +244,8 @@ namespace Rebex.Security.Cryptography
 				return ((X25519PublicKeyParameters)_publicKey).GetEncoded();
 			if (_publicKey is Ed25519PublicKeyParameters)
 				return ((Ed25519PublicKeyParameters)_publicKey).GetEncoded();
+			if (_publicKey is DHPublicKeyParameters)
+				return ((DHPublicKeyParameters)_publicKey).Y.ToByteArrayUnsigned();
 			if (_key is ECAlgorithm)
 			{
 				ECParameters parameters = ((ECAlgorithm)_key).ExportParameters(false);
@@ -182,6 +263,8 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		internal byte[] zkwhf(byte[] remotePublicKey)
 		{
+			if (_privateKey is DHPrivateKeyParameters)
+				return zssij(remotePublicKey);
 			if (_privateKey is X25519PrivateKeyParameters)
 			{
 				var agreement = new X25519Agreement();

@@ -79,6 +79,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// Gets the content of the privateKey field.
+		/// </summary>
+		internal byte[] PrivateKeyBytes
+		{
+			get { return _privateKey.Value; }
+		}
+
+		/// <summary>
 		/// Gets the algorithm the key is used with: the one set by eykki, or the one its identifier names.
 		/// </summary>
 		internal AsymmetricKeyAlgorithmId AlgorithmId
