@@ -23,12 +23,12 @@ namespace draralor
 
 		public void qprjn(qliey type, bool isConstructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.vruzx, type, isConstructed);
+			mmqvf.sbzcg(qliey.vruzx, type, isConstructed);
 		}
 
 		public yxqtu rxaer(qliey type, bool isConstructed, int index)
 		{
-			switch (index - AsnSerializer.ContextSpecificIndex)
+			switch (index - mmqvf.ContextSpecificIndex)
 			{
 				case UriTag:
 					uri = new OctetString();

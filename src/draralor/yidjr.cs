@@ -23,7 +23,7 @@ namespace draralor
 
 		public void qprjn(qliey type, bool isConstructed, int length)
 		{
-			Rebex.Security.Cryptography.Pkcs.AsnSerializer.CheckTag(qliey.vruzx, type, isConstructed);
+			mmqvf.sbzcg(qliey.vruzx, type, isConstructed);
 			constructed = isConstructed;
 			if (!isConstructed)
 				wrapped.qprjn(type, false, length);

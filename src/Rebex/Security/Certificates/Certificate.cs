@@ -68,7 +68,7 @@ namespace Rebex.Security.Certificates
 		internal PublicKeyInfo GetPublicKeyInfo()
 		{
 			var info = new PublicKeyInfo();
-			AsnSerializer.Decode(info, certificate.PublicKey.ExportSubjectPublicKeyInfo());
+			draralor.mmqvf.dqtyf(info, certificate.PublicKey.ExportSubjectPublicKeyInfo());
 			return info;
 		}
 

@@ -80,7 +80,7 @@ namespace Rebex.Security.Cryptography
 					// the private key is an INTEGER
 					AsnReader group = new AsnReader(privateKey.Algorithm.ParameterBytes, AsnEncodingRules.BER).ReadSequence();
 					var value = new Integer();
-					Pkcs.AsnSerializer.Decode(value, privateKey.PrivateKeyBytes);
+					draralor.mmqvf.dqtyf(value, privateKey.PrivateKeyBytes);
 					ImportKey(new DiffieHellmanParameters
 					{
 						P = group.ReadIntegerBytes().ToArray(),

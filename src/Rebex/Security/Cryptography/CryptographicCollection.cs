@@ -45,7 +45,7 @@ namespace Rebex.Security.Cryptography
 
 		void yxqtu.qprjn(qliey tag, bool isConstructed, int length)
 		{
-			Pkcs.AsnSerializer.CheckTag(this.tag, tag, isConstructed);
+			draralor.mmqvf.sbzcg(this.tag, tag, isConstructed);
 			plotf.Clear();
 		}
 

@@ -63,7 +63,7 @@ namespace Rebex.Security.Cryptography
 
 		void yxqtu.qprjn(qliey tag, bool constructed, int length)
 		{
-			Rebex.Security.Cryptography.Pkcs.AsnSerializer.CheckTag(Tag, tag, constructed);
+			draralor.mmqvf.sbzcg(Tag, tag, constructed);
 		}
 
 		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)

@@ -67,13 +67,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 			byte[] data = ParameterBytes;
 			if (data == null)
 				throw new CryptographicException("Algorithm parameters are missing.");
-			AsnSerializer.Decode(element, data);
+			draralor.mmqvf.dqtyf(element, data);
 			return element;
 		}
 
 		void yxqtu.qprjn(qliey tag, bool constructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+			draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
 		}
 
 		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)

@@ -23,8 +23,8 @@ namespace Rebex.Security.Cryptography.Pkcs
 			var child = new AsnAny();
 			_children.Add(child);
 			// the context-specific tag number travels in the index
-			if (index >= AsnSerializer.ContextSpecificIndex)
-				child._identifier = index - AsnSerializer.ContextSpecificIndex;
+			if (index >= draralor.mmqvf.ContextSpecificIndex)
+				child._identifier = index - draralor.mmqvf.ContextSpecificIndex;
 			return child;
 		}
 

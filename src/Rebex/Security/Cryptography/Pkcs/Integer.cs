@@ -57,7 +57,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		public override void qprjn(qliey tag, bool constructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.ynxqy, tag, constructed);
+			draralor.mmqvf.sbzcg(qliey.ynxqy, tag, constructed);
 			base.qprjn(tag, constructed, length);
 		}
 

@@ -29,7 +29,7 @@ namespace Rebex.Security.Cryptography.Pkcs
             KeyFormatProbe probe = new KeyFormatProbe();
             // This fills _tags and _count from the outer sequence; the children themselves are
             // never parsed.
-            AsnSerializer.Decode(probe, data, 0, length);
+            draralor.mmqvf.iixot(probe, data, 0, length);
 
             label = null;
             algorithm = Rebex.Security.Certificates.KeyAlgorithm.Unsupported;
@@ -100,7 +100,7 @@ namespace Rebex.Security.Cryptography.Pkcs
         void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
             // The blob's top level must be a constructed SEQUENCE.
-            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+            draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
         }
 
         yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)

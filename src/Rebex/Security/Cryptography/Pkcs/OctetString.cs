@@ -22,7 +22,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		public override void qprjn(qliey tag, bool constructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.vyujs, tag, constructed);
+			draralor.mmqvf.sbzcg(qliey.vyujs, tag, constructed);
 			base.qprjn(tag, constructed, length);
 		}
 	}

@@ -119,7 +119,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		internal byte[] mwlrn()
 		{
 			var inner = new OctetString();
-			AsnSerializer.Decode(inner, _privateKey.Value);
+			draralor.mmqvf.dqtyf(inner, _privateKey.Value);
 			return inner.Value;
 		}
 
@@ -139,15 +139,15 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (format)
 			{
 				case KeyFormat.EncryptedPkcs8:
-					AsnSerializer.Decode(this, Decrypt(data, password));
+					draralor.mmqvf.dqtyf(this, Decrypt(data, password));
 					break;
 				case KeyFormat.Pkcs8:
-					AsnSerializer.Decode(this, data);
+					draralor.mmqvf.dqtyf(this, data);
 					break;
 				case KeyFormat.Raw:
 					if (algorithm != Rebex.Security.Certificates.KeyAlgorithm.RSA)
 						throw new CryptographicException("Unsupported key algorithm.");
-					AsnSerializer.Decode(new RsaPrivateKey(), data);
+					draralor.mmqvf.dqtyf(new RsaPrivateKey(), data);
 					_algorithm = AlgorithmIdentifier.WithNullParameters(KeyOids.Rsa);
 					_privateKey = new OctetString(data);
 					break;
@@ -174,7 +174,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("The key is encrypted and no password was given.");
 
 			var encrypted = new EncryptedPrivateKeyInfo();
-			AsnSerializer.Decode(encrypted, data);
+			draralor.mmqvf.dqtyf(encrypted, data);
 			if (encrypted.Algorithm.Oid.Value != Pbes2Oid)
 				throw new CryptographicException("Unsupported key encryption algorithm.");
 
@@ -244,7 +244,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyAlgorithm != Rebex.Security.Certificates.KeyAlgorithm.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			var key = new RsaPrivateKey();
-			AsnSerializer.Decode(key, _privateKey.Value);
+			draralor.mmqvf.dqtyf(key, _privateKey.Value);
 			return key.ToParameters();
 		}
 
@@ -275,7 +275,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					using (ECDsa ecdsa = ECDsa.Create())
 					{
 						ecdsa.ImportPkcs8PrivateKey(Encode(), out _);
-						AsnSerializer.Decode(publicKey, ecdsa.ExportSubjectPublicKeyInfo());
+						draralor.mmqvf.dqtyf(publicKey, ecdsa.ExportSubjectPublicKeyInfo());
 					}
 					return publicKey;
 				case KeyOids.Dsa:
@@ -287,7 +287,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void yxqtu.qprjn(qliey tag, bool constructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+			draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
 			_algorithm = null;
 			_privateKey = null;
 		}
@@ -341,7 +341,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			void yxqtu.qprjn(qliey tag, bool constructed, int length)
 			{
-				AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+				draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
 			}
 
 			yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)

@@ -29,7 +29,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		public PublicKeyInfo(DSAParameters parameters)
 		{
 			using (DSA dsa = DSA.Create(parameters))
-				AsnSerializer.Decode(this, dsa.ExportSubjectPublicKeyInfo());
+				draralor.mmqvf.dqtyf(this, dsa.ExportSubjectPublicKeyInfo());
 		}
 
 		internal PublicKeyInfo(AlgorithmIdentifier algorithm, byte[] key)
@@ -72,13 +72,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyAlgorithm != Rebex.Security.Certificates.KeyAlgorithm.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			var key = new RsaPublicKey();
-			AsnSerializer.Decode(key, _key.Value);
+			draralor.mmqvf.dqtyf(key, _key.Value);
 			return key.ToParameters();
 		}
 
 		void yxqtu.qprjn(qliey tag, bool constructed, int length)
 		{
-			AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+			draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
 		}
 
 		yxqtu yxqtu.rxaer(qliey tag, bool constructed, int index)
@@ -138,7 +138,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			public override void qprjn(qliey tag, bool isConstructed, int length)
 			{
-				AsnSerializer.CheckTag(qliey.rraip, tag, isConstructed);
+				draralor.mmqvf.sbzcg(qliey.rraip, tag, isConstructed);
 				base.qprjn(tag, isConstructed, length);
 			}
 

@@ -143,7 +143,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
         void yxqtu.qprjn(qliey tag, bool constructed, int level)
         {
-            AsnSerializer.CheckTag(qliey.xhsvy, tag, constructed);
+            draralor.mmqvf.sbzcg(qliey.xhsvy, tag, constructed);
         }
 
         /// <summary>

@@ -1,20 +1,19 @@
 using System;
 using System.Formats.Asn1;
 using System.Security.Cryptography;
-using draralor;
 
-namespace Rebex.Security.Cryptography.Pkcs
+namespace draralor
 {
 	/// <summary>
 	/// Reads BER/DER data into <see cref="yxqtu"/> elements, on System.Formats.Asn1.
 	/// A child with a context-specific tag [n] is passed as <see cref="qliey.vruzx"/> with index 0x10000 + n;
 	/// other children are numbered in order from 0. An element marked <see cref="ridun"/> gets its whole encoding.
 	/// </summary>
-	internal static class AsnSerializer
+	internal static class mmqvf
 	{
 		public const int ContextSpecificIndex = 0x10000;
 
-		public static void CheckTag(qliey expected, qliey tag, bool constructed)
+		public static void sbzcg(qliey expected, qliey tag, bool constructed)
 		{
 			if ((int)expected != -1 && tag != expected)
 				throw new CryptographicException("Unexpected ASN.1 tag.");
@@ -22,12 +21,12 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Unexpected ASN.1 tag.");
 		}
 
-		public static void Decode(yxqtu element, byte[] data)
+		public static void dqtyf(yxqtu element, byte[] data)
 		{
-			Decode(element, data, 0, data.Length);
+			iixot(element, data, 0, data.Length);
 		}
 
-		public static void Decode(yxqtu element, byte[] data, int offset, int count)
+		public static void iixot(yxqtu element, byte[] data, int offset, int count)
 		{
 			try
 			{
