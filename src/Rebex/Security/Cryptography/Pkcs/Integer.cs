@@ -44,7 +44,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public static byte[] ToUnsigned(byte[] value)
 		{
-			return Arrays.StripLeadingZeroes(value);
+			return draralor.kifgr.yzzmm(value);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public static byte[] ToUnsigned(byte[] value, int length, int maxLength)
 		{
-			return Arrays.FitToLength(value, length, maxLength, message => new CryptographicException(message));
+			return draralor.kifgr.FitToLength(value, length, maxLength, message => new CryptographicException(message));
 		}
 
 		public override void qprjn(qliey tag, bool constructed, int length)
