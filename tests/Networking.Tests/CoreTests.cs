@@ -124,6 +124,47 @@ namespace Networking.Tests
 			Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 6, 7, 8, 5 }, chain.pblcs(dzieq<byte>.pklaw).nfwub(new byte[] { 5 }).tqjbi());
 		}
 
+		[Fact]
+		public async System.Threading.Tasks.Task AsyncSocketChannelCarriesDataAndShutdown()
+		{
+			using var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			var client = new System.Net.Sockets.Socket(System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
+			await client.ConnectAsync((System.Net.IPEndPoint)listener.LocalEndpoint);
+			var server = await listener.AcceptSocketAsync();
+			var sender = new AsyncSocketChannel(client);
+			var receiver = new AsyncSocketChannel(server);
+
+			byte[] data = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
+			var write = sender.WriteAllAsync(new dzieq<byte>(data));
+			var received = new dzieq<byte>(new byte[data.Length]);
+			await receiver.ReadExactAsync(received);
+			await write;
+			Assert.Equal(data, received.tqjbi());
+
+			await sender.vuqgd(); // shutdown of the send side: the peer reads the end of the stream
+			Assert.Equal(0, await receiver.cfpiw(new ArraySegment<byte>(new byte[10])));
+			await Assert.ThrowsAnyAsync<InvalidOperationException>(() => sender.yvkux(new ArraySegment<byte>(data, 0, 1)));
+
+			sender.Dispose();
+			receiver.Dispose();
+			Exception closed = Record.Exception(() => { receiver.cfpiw(new ArraySegment<byte>(new byte[10])); }); // thrown at the call
+			Assert.IsType<ObjectDisposedException>(closed);
+		}
+
+		[Fact]
+		public void RateLimitedStreamKeepsTheWriteLimit()
+		{
+			var inner = new MemoryStream();
+			byte[] data = Enumerable.Range(0, 48 * 1024).Select(i => (byte)(i * 3)).ToArray();
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			using (var limited = new RateLimitedStream(inner) { WriteLimit = 64 }) // 64 KB/s, 16 KB blocks
+				limited.Write(data, 0, data.Length);
+			watch.Stop();
+			Assert.Equal(data, inner.ToArray());
+			Assert.InRange(watch.ElapsedMilliseconds, 400, 5000); // three blocks: the 2nd and 3rd wait 250 ms each
+		}
+
 		static BigInteger ToBig(uint[] words) =>
 			new BigInteger(words.SelectMany(BitConverter.GetBytes).Concat(new byte[] { 0 }).ToArray());
 
