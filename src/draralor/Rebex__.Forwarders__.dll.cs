@@ -515,7 +515,6 @@ namespace draralor
         /// peers offering either one can agree.
         /// </summary>
         public const string Curve25519Libssh = "curve25519-sha256@libssh.org";
-        public const string Curve25519Sha256 = "curve25519-sha256";
         public const string Aes256Gcm = "aes256-gcm@openssh.com";
         public const string Aes128Gcm = "aes128-gcm@openssh.com";
         public const string ChaCha20Poly1305 = "chacha20-poly1305@openssh.com";
