@@ -373,8 +373,9 @@ namespace draralor
             if (local == null)
                 return (string)null;
             // Removes leading spaces, the reply code prefix with its "-" or space, and trailing
-            // whitespace from every line.
-            string format = "(?:^\\x20*|(?:^{0}(?:-{1}| )|[ \t\r]*$))";
+            // whitespace from every line. The code prefix is tried first, because the empty match
+            // of the leading spaces would otherwise win at every line start.
+            string format = "(?:(?:^{0}(?:-{1}| ))|^\\x20*|[ \t\r]*$)";
             string pattern = licmh.cubxy(format, (object)response.Code, (object)"");
             return new System.Text.RegularExpressions.Regex(pattern, System.Text.RegularExpressions.RegexOptions.Multiline).Replace(response.Raw, "");
         }
