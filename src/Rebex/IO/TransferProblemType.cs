@@ -1,0 +1,11 @@
+namespace Rebex.IO
+{
+	/// <summary>
+	/// The kind of problem a batch operation met; None when there is none.
+	/// </summary>
+	public enum TransferProblemType
+	{
+		None,
+		OperationCanceled,
+	}
+}
