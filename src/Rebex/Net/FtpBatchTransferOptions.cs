@@ -1,15 +1,16 @@
 namespace Rebex.Net
 {
 	/// <summary>
-	/// Options of the legacy GetFiles/PutFiles batch transfers.
+	/// Options of the legacy GetFiles/PutFiles batch transfers, numbered as
+	/// SftpBatchTransferOptions; XCopy includes Recursive.
 	/// </summary>
 	[System.Flags]
 	public enum FtpBatchTransferOptions
 	{
 		Default = 0,
-		Recursive = 0x1,
-		XCopy = 0x2,
-		SkipLinks = 0x4,
-		ThrowExceptionOnLinks = 0x8,
+		Recursive = 1,
+		SkipLinks = 2,
+		ThrowExceptionOnLinks = 4,
+		XCopy = 9,
 	}
 }

@@ -1,0 +1,10 @@
+namespace Rebex
+{
+	/// <summary>
+	/// The precision with which batch transfers compare file timestamps.
+	/// </summary>
+	public enum TimeComparisonGranularity
+	{
+		Seconds,
+	}
+}
