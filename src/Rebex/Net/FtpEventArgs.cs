@@ -417,7 +417,7 @@ namespace Rebex.Net
         /// Every property reads from this object when called, and the setters write into it. The
         /// handler's choices therefore reach whoever holds the same BatchProblemArgs.
         /// </summary>
-        private Rebex.Internal.BatchProblemArgs _args;
+        private draralor.ykhma _args;
 
         /// <summary>
         /// State in which the operation is, that caused this event.
@@ -428,7 +428,7 @@ namespace Rebex.Net
             {
                 // Only uploading and downloading have an FTP state. Any other transfer action is
                 // reported as None.
-                switch ( _args.TransferAction )
+                switch ( _args.axkpt )
                 {
                     case Rebex.IO.TransferAction.Uploading: return FtpTransferState.Uploading;
                     case Rebex.IO.TransferAction.Downloading: return FtpTransferState.Downloading;
@@ -449,7 +449,7 @@ namespace Rebex.Net
         {
             // Builds a new wrapper on every read, so two reads are never the same instance. The
             // cast throws InvalidCastException if the stored error is not an FtpException.
-            get { return new FtpBatchTransferException( (FtpException)_args.Error ); }
+            get { return new FtpBatchTransferException( (FtpException)_args.bupra ); }
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace Rebex.Net
         /// </summary>
         public string RemotePath
         {
-            get { return _args.RemotePath; }
+            get { return _args.ulnnr; }
         }
 
         /// <summary>
@@ -469,8 +469,8 @@ namespace Rebex.Net
             get
             {
                 // -1 marks an unknown length. It is used when no remote item is attached.
-                if ( _args.RemoteItem != null )
-                    return _args.RemoteItem.Length;
+                if ( _args.lcjar != null )
+                    return _args.lcjar.Length;
                 return -1;
             }
         }
@@ -485,8 +485,8 @@ namespace Rebex.Net
             {
                 // Both the item and its write time must be present. Otherwise DateTime.MinValue
                 // marks an unknown time.
-                if ( _args.RemoteItem != null && _args.RemoteItem.LastWriteTime != null )
-                    return _args.RemoteItem.LastWriteTime.Value;
+                if ( _args.lcjar != null && _args.lcjar.LastWriteTime != null )
+                    return _args.lcjar.LastWriteTime.Value;
                 return DateTime.MinValue;
             }
         }
@@ -497,7 +497,7 @@ namespace Rebex.Net
         /// <returns>Returns <c>null</c> if the path is not known.</returns>
         public string LocalPath
         {
-            get { return _args.LocalPath; }
+            get { return _args.swevr; }
         }
 
         /// <summary>
@@ -509,8 +509,8 @@ namespace Rebex.Net
             get
             {
                 // -1 marks an unknown length. It is used when no local item is attached.
-                if ( _args.LocalItem != null )
-                    return _args.LocalItem.Length;
+                if ( _args.kzbmh != null )
+                    return _args.kzbmh.Length;
                 return -1;
             }
         }
@@ -525,8 +525,8 @@ namespace Rebex.Net
             {
                 // Both the item and its write time must be present. Otherwise DateTime.MinValue
                 // marks an unknown time.
-                if ( _args.LocalItem != null && _args.LocalItem.LastWriteTime != null )
-                    return _args.LocalItem.LastWriteTime.Value;
+                if ( _args.kzbmh != null && _args.kzbmh.LastWriteTime != null )
+                    return _args.kzbmh.LastWriteTime.Value;
                 return DateTime.MinValue;
             }
         }
@@ -548,7 +548,7 @@ namespace Rebex.Net
         {
             // Clears bit 0x100 before converting, so that bit never shows up among the reported
             // possible actions. All other bits pass through unchanged.
-            get { return (FtpBatchTransferAction)( (int)_args.PossibleActions & ~0x100 ); }
+            get { return (FtpBatchTransferAction)( (int)_args.uvixe & ~0x100 ); }
         }
 
         /// <summary>
@@ -557,14 +557,14 @@ namespace Rebex.Net
         public FtpBatchTransferAction Action
         {
             // The cast keeps the numeric value, the reverse of the setter's cast.
-            get { return (FtpBatchTransferAction)_args.SelectedAction; }
+            get { return (FtpBatchTransferAction)_args.btckf; }
             set
             {
                 // Validation runs before the store. If ValidateAction throws, the previously
                 // selected action stays in place. The cast keeps the numeric value, so
-                // FtpBatchTransferAction values must match Rebex.Internal.BatchAction values.
-                _args.ValidateAction( (Rebex.Internal.BatchAction)value, value.ToString() );
-                _args.SelectedAction = (Rebex.Internal.BatchAction)value;
+                // FtpBatchTransferAction values must match draralor.dwyhi values.
+                _args.ppbdh( (draralor.dwyhi)value, value.ToString() );
+                _args.btckf = (draralor.dwyhi)value;
             }
         }
 
@@ -574,17 +574,17 @@ namespace Rebex.Net
         /// </summary>
         public string NewName
         {
-            get { return _args.NewName; }
+            get { return _args.pjwyh; }
             set
             {
                 // Same order as Action: validate first, then store. A rejected name therefore
                 // never replaces the current one.
-                _args.ValidateNewName( value );
-                _args.NewName = value;
+                _args.wngro( value );
+                _args.pjwyh = value;
             }
         }
 
-        internal FtpBatchTransferProblemDetectedEventArgs( Rebex.Internal.BatchProblemArgs args )
+        internal FtpBatchTransferProblemDetectedEventArgs( draralor.ykhma args )
         {
             _args = args;
         }
@@ -599,7 +599,7 @@ namespace Rebex.Net
         {
             // The action is converted by numeric value, so both enums must keep the same
             // numbering.
-            return _args.IsActionPossible( (Rebex.Internal.BatchAction)action );
+            return _args.udddx( (draralor.dwyhi)action );
         }
     }
 
@@ -722,9 +722,9 @@ namespace Rebex.Net
 		public int ProcessedPercentage
 		{
 			// The step is cast by numeric value. FtpBatchTransferOperation values must line up
-			// with Rebex.Internal.BatchOperation for the percentage to be computed for the right
+			// with draralor.jabzs for the percentage to be computed for the right
 			// phase.
-			get { return Rebex.Internal.BatchHelper.GetBatchPercentage( _args.Action, (Rebex.Internal.BatchOperation)_step, _args.ProgressPercentage ); }
+			get { return draralor.vphmh.tckxu( _args.Action, (draralor.jabzs)_step, _args.ProgressPercentage ); }
 		}
 
 		/// <summary>
