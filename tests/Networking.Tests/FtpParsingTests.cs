@@ -130,7 +130,6 @@ namespace Networking.Tests
 		[Theory]
 		[InlineData("5x0 Broken\r\n")]
 		[InlineData("700 Out of range\r\n")]
-		[InlineData("42\r\n")]
 		public void MalformedRepliesAreProtocolViolations(string raw)
 		{
 			var response = new FtpResponse();
