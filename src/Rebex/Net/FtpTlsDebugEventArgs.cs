@@ -1,10 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.Serialization;
-using System.Security.Permissions;
-using draralor;
 
 namespace Rebex.Net
 {
