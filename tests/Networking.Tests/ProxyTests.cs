@@ -114,6 +114,41 @@ namespace Networking.Tests
 			AssertEchoThrough(tinyproxy, ProxyType.HttpConnect, port, "127.0.0.1");
 		}
 
+		// An FTP active-mode data connection: listen beside the control connection, the server connects in.
+		static void AssertListenAccept(ProxySocket control, ProxySocket data)
+		{
+			control.Connect("127.0.0.1", StartEchoServer());
+			var endPoint = (IPEndPoint)data.Listen(control);
+			using (var server = new TcpClient())
+			{
+				server.Connect(endPoint);
+				ISocket accepted = data.Accept();
+				byte[] hello = Encoding.ASCII.GetBytes("hello");
+				accepted.Send(hello, 0, hello.Length, SocketFlags.None);
+				var buffer = new byte[5];
+				Assert.Equal(5, server.GetStream().ReadAtLeast(buffer, 5));
+				Assert.Equal(hello, buffer);
+			}
+		}
+
+		[Fact]
+		public void ListeningSocketAcceptsIncomingConnection()
+		{
+			AssertListenAccept(new ProxySocket(), new ProxySocket());
+
+			int port = FreePort();
+			Process dante = StartDante(port);
+			try
+			{
+				var proxy = new Proxy(ProxyType.Socks5, "127.0.0.1", port);
+				AssertListenAccept(new ProxySocket(proxy), new ProxySocket(proxy));
+			}
+			finally
+			{
+				dante.Kill(true);
+			}
+		}
+
 		[Fact]
 		public void RefusedConnectionFailsDirectlyAndThroughSocks5()
 		{
