@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 
-namespace Rebex.IO
+namespace draralor
 {
     /// <summary>
     /// Values are distinct bits so that several reactions can be offered at once. The convenience
     /// members below are plain unions of them, and Fail sits at 0x8000, clear of the other bits.
     /// </summary>
     [Flags]
-    internal enum BatchProblemReactions
+    internal enum dwyhi
     {
         /// <summary>
         /// Ignore error and skip the operation. (File is not processed.)

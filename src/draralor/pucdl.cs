@@ -5,9 +5,9 @@ namespace draralor
 	/// <summary>
 	/// Plain list whose second constructor starts it with one element.
 	/// </summary>
-	class ItemSetList : List<umxrb>
+	class pucdl : List<umxrb>
 	{
-		public ItemSetList()		{		}
-		public ItemSetList(umxrb initialSet)		{			Add(initialSet);		}
+		public pucdl()		{		}
+		public pucdl(umxrb initialSet)		{			Add(initialSet);		}
 	}
 }
