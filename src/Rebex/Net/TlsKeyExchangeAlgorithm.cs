@@ -1,0 +1,13 @@
+namespace Rebex.Net
+{
+	/// <summary>
+	/// The key exchange algorithm of a cipher.
+	/// </summary>
+	public enum TlsKeyExchangeAlgorithm
+	{
+		/// <summary>Not specified.</summary>
+		None = 0,
+		/// <summary>Ephemeral elliptic curve Diffie-Hellman.</summary>
+		ECDHE = 7,
+	}
+}
