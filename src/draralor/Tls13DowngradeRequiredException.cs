@@ -7,7 +7,7 @@ namespace draralor
     /// Thrown when the handshake has to continue with an older TLS version; it holds the raw client
     /// hello and the received bytes needed to replay it.
     /// </summary>
-    internal class Tls13DowngradeRequiredException : Tls13Exception
+    internal class Tls13DowngradeRequiredException : vzywm
     {
         public Tls13DowngradeRequiredException(exokn endPointRole, fwocq requestedTlsVersion, dzieq<byte> clientHelloRawData, dzieq<byte> replayReceivedData) : base("TLS 1.3 - downgrade required.")
         {

@@ -1,0 +1,10 @@
+namespace draralor
+{
+	/// <summary>
+	/// A value checked by TlsEnumHelper.IsTargetValue.
+	/// </summary>
+	internal enum ueqvj
+	{
+		xzgag = 0,
+	}
+}

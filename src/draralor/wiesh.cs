@@ -1,0 +1,51 @@
+namespace draralor
+{
+	/// <summary>
+	/// TLS handshake message type (RFC 8446 4), with the pseudo messages the engine passes between its states. Client and Server name the messages an extension is sent in.
+	/// </summary>
+	internal enum wiesh : byte
+	{
+		eprpw = 1,
+		jcxyg = 2,
+		ngkor = 4,
+		evklq = 5,
+		twhue = 6,
+		xmasa = 8,
+		cfhun = 11,
+		rihhd = 12,
+		ggjzr = 13,
+		plyrc = 14,
+		fpklu = 15,
+		oxofz = 16,
+		ndpty = 20,
+		vkwzm = 24,
+		kriut = 254,
+		soypu = 200,
+		evckz = 201,
+		hxlwm = 202,
+		tlspl = 203,
+		fbulr = 204,
+		ClientHello = eprpw,
+		ServerHello = jcxyg,
+		NewSessionTicket = ngkor,
+		EndOfEarlyData = evklq,
+		EncryptedExtensions = xmasa,
+		Certificate = cfhun,
+		CertificateRequest = ggjzr,
+		CertificateVerify = fpklu,
+		Finished = ndpty,
+		KeyUpdate = vkwzm,
+		Client = eprpw,
+		Server = xmasa,
+		xvoev = cfhun,
+		drpoj = ggjzr,
+		nusbx = fpklu,
+		avgvl = eprpw,
+		jaqqx = jcxyg,
+		bgxlc = xmasa,
+		kbnlm = evklq,
+		peppy = ndpty,
+		vdupg = vkwzm,
+		pstxe = ngkor,
+	}
+}
