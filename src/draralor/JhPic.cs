@@ -38,7 +38,7 @@ namespace draralor
 			}
 		}
 
-		public static Secret DeriveSecret(Secret secret, HkdfLabel label, MessagesHash messagesHash, HashingAlgorithm algorithm)
+		public static vidak DeriveSecret(vidak secret, ogvxn label, MessagesHash messagesHash, HashingAlgorithm algorithm)
 		{
 			// The context is the transcript hash. The length passed is the same hash-size value
 			// ExpandLabel passes as the block size, so the derived secret is exactly one hash
@@ -46,7 +46,7 @@ namespace draralor
 			return ExpandLabel(secret, label, (nkjey)messagesHash, (int)ofjvg.ofcnk(algorithm), algorithm);
 		}
 
-		public static Secret ExpandLabel(Secret secret, HkdfLabel label, nkjey context, int length, HashingAlgorithm algorithm)
+		public static vidak ExpandLabel(vidak secret, ogvxn label, nkjey context, int length, HashingAlgorithm algorithm)
 		{
 			HmacState state = new HmacState();
 			state.Algorithm = algorithm;
@@ -54,17 +54,17 @@ namespace draralor
 			// Set only after the label is built and right before expansion, so the first HMAC call
 			// installs the secret as the key.
 			state.KeyPending = true;
-			OutputKeyingMaterial output = aqpix.yoort((PseudoRandomKey)secret, hkdfLabel, (int)ofjvg.ofcnk(state.Algorithm), length, state.ComputeHmac);
+			unkdp output = aqpix.yoort((mstdn)secret, hkdfLabel, (int)ofjvg.ofcnk(state.Algorithm), length, state.ComputeHmac);
 			itnrq.kbqgk(hkdfLabel);
 			return output;
 		}
 
 		/// <summary>
-		/// Lays out the HkdfLabel structure as a two-byte output length, a one-byte label length,
+		/// Lays out the ogvxn structure as a two-byte output length, a one-byte label length,
 		/// the label, a one-byte context length, then the context. For example, a 10-byte label
 		/// with a 32-byte context gives 4 + 10 + 32 = 46 bytes.
 		/// </summary>
-		private static dzieq<byte> BuildHkdfLabel(HkdfLabel label, nkjey context, int length)
+		private static dzieq<byte> BuildHkdfLabel(ogvxn label, nkjey context, int length)
 		{
 			dzieq<byte> contextBytes = context.iaies;
 			int contextLength = contextBytes.pgxxk;
@@ -90,7 +90,7 @@ namespace draralor
 	/// ASCII-encoded HKDF label. A default instance has IsValid false, and converting it to bytes
 	/// fails through EnsureValid.
 	/// </summary>
-	internal struct HkdfLabel : IEquatable<HkdfLabel>
+	internal struct ogvxn : IEquatable<ogvxn>
 	{
 		private static readonly Func<string, dzieq<byte>> labelEncoder = EncodeAscii;
 
@@ -122,12 +122,12 @@ namespace draralor
 			}
 		}
 
-		static HkdfLabel()
+		static ogvxn()
 		{
 			labelEncoder = qsgsb.dfnof(labelEncoder);
 		}
 
-		public HkdfLabel(string rawLabel)
+		public ogvxn(string rawLabel)
 		{
 			if (rawLabel == null)
 			{
@@ -140,13 +140,13 @@ namespace draralor
 			isValid = true;
 		}
 
-		public static implicit operator dzieq<byte>(HkdfLabel label)
+		public static implicit operator dzieq<byte>(ogvxn label)
 		{
 			label.EnsureValid();
 			return label.Value;
 		}
 
-		public bool Equals(HkdfLabel other)
+		public bool Equals(ogvxn other)
 		{
 			// Equality compares the label text, while the hash code comes from the encoded bytes.
 			// Equal text always yields equal bytes, so the two stay consistent.
@@ -159,11 +159,11 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is HkdfLabel))
+			if (!(obj is ogvxn))
 			{
 				return false;
 			}
-			return Equals((HkdfLabel)obj);
+			return Equals((ogvxn)obj);
 		}
 
 		public override int GetHashCode()
@@ -175,7 +175,7 @@ namespace draralor
 		{
 			if (!IsValid)
 			{
-				ywjvt.yavjm<HkdfLabel>();
+				ywjvt.yavjm<ogvxn>();
 			}
 		}
 
@@ -270,7 +270,7 @@ namespace draralor
 		}
 	}
 
-	internal struct OutputKeyingMaterial : IEquatable<OutputKeyingMaterial>
+	internal struct unkdp : IEquatable<unkdp>
 	{
 		[ReadOnlyField]
 		private dzieq<byte> key;
@@ -280,7 +280,7 @@ namespace draralor
 		/// <summary>
 		/// No IsValid flag exists here, so a default instance converts to bytes without any check.
 		/// </summary>
-		public OutputKeyingMaterial(dzieq<byte> key)
+		public unkdp(dzieq<byte> key)
 		{
 			if (key.hgfpu)
 			{
@@ -289,7 +289,7 @@ namespace draralor
 			this.key = key;
 		}
 
-		public bool Equals(OutputKeyingMaterial other)
+		public bool Equals(unkdp other)
 		{
 			return Key.Equals(other.Key);
 		}
@@ -300,11 +300,11 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is OutputKeyingMaterial))
+			if (!(obj is unkdp))
 			{
 				return false;
 			}
-			return Equals((OutputKeyingMaterial)obj);
+			return Equals((unkdp)obj);
 		}
 
 		public override int GetHashCode()
@@ -312,7 +312,7 @@ namespace draralor
 			return Key.GetHashCode();
 		}
 
-		public static implicit operator dzieq<byte>(OutputKeyingMaterial ikm)
+		public static implicit operator dzieq<byte>(unkdp ikm)
 		{
 			return ikm.Key;
 		}
@@ -320,12 +320,12 @@ namespace draralor
 
 	/// <summary>
 	/// A secret whose byte length is pinned to the hash size. The same rule applies to
-	/// ResumptionSecret and ServerSecret.
+	/// zigah and tvrum.
 	/// </summary>
-	internal struct PreBaseSecret : IEquatable<PreBaseSecret>
+	internal struct dmopn : IEquatable<dmopn>
 	{
 		[ReadOnlyField]
-		private Secret secret;
+		private vidak secret;
 
 		[ReadOnlyField]
 		private ykcia hashSize;
@@ -335,19 +335,19 @@ namespace draralor
 
 		public bool IsValid => isValid;
 
-		public dzieq<byte> Value => secret.Value;
+		public dzieq<byte> xrwmf => secret.aeiyr;
 
 		public ykcia HashSize => hashSize;
 
-		public PreBaseSecret(Secret secret, ykcia hashSizeInBytes)
+		public dmopn(vidak secret, ykcia hashSizeInBytes)
 		{
 			// The inner secret and the size are checked before the length comparison, so that
 			// comparison never reads an invalid default value.
-			secret.EnsureValid();
+			secret.aculq();
 			hashSizeInBytes.wxgvn();
 			this.secret = secret;
 			hashSize = hashSizeInBytes;
-			if (secret.Value.pgxxk != (int)hashSizeInBytes)
+			if (secret.aeiyr.pgxxk != (int)hashSizeInBytes)
 			{
 				throw new ArgumentException("secret");
 			}
@@ -358,11 +358,11 @@ namespace draralor
 		{
 			if (!IsValid)
 			{
-				ywjvt.yavjm<PreBaseSecret>();
+				ywjvt.yavjm<dmopn>();
 			}
 		}
 
-		public bool Equals(PreBaseSecret other)
+		public bool Equals(dmopn other)
 		{
 			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
 			{
@@ -377,11 +377,11 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is PreBaseSecret))
+			if (!(obj is dmopn))
 			{
 				return false;
 			}
-			return Equals((PreBaseSecret)obj);
+			return Equals((dmopn)obj);
 		}
 
 		public override int GetHashCode()
@@ -392,31 +392,31 @@ namespace draralor
 
 		public override string ToString()
 		{
-			return licmh.cubxy("PreBaseSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+			return licmh.cubxy("dmopn: HashHashSizeInBytes: {0}, vidak: {1}", hashSize, secret);
 		}
 
-		public static implicit operator Secret(PreBaseSecret preBaseSecret)
+		public static implicit operator vidak(dmopn preBaseSecret)
 		{
 			preBaseSecret.EnsureValid();
 			return preBaseSecret.secret;
 		}
 
-		public static implicit operator dzieq<byte>(PreBaseSecret preBaseSecret)
+		public static implicit operator dzieq<byte>(dmopn preBaseSecret)
 		{
 			preBaseSecret.EnsureValid();
-			return preBaseSecret.Value;
+			return preBaseSecret.xrwmf;
 		}
 
-		public static PreBaseSecret CreateZeroFilled(ykcia hashSizeInBytes)
+		public static dmopn bibbr(ykcia hashSizeInBytes)
 		{
 			// The byte array length equals the hash size, so the constructor's length check always
 			// passes.
-			Secret secret = new Secret(new byte[(int)hashSizeInBytes]);
-			return new PreBaseSecret(secret, hashSizeInBytes);
+			vidak secret = new vidak(new byte[(int)hashSizeInBytes]);
+			return new dmopn(secret, hashSizeInBytes);
 		}
 	}
 
-	internal struct PseudoRandomKey : IEquatable<PseudoRandomKey>
+	internal struct mstdn : IEquatable<mstdn>
 	{
 		[ReadOnlyField]
 		private dzieq<byte> key;
@@ -424,14 +424,14 @@ namespace draralor
 		[ReadOnlyField]
 		private bool isValid;
 
-		public dzieq<byte> Key => key;
+		public dzieq<byte> nhlds => key;
 
 		public bool IsValid => isValid;
 
 		/// <summary>
 		/// An empty key is rejected here. A default instance still has IsValid false.
 		/// </summary>
-		public PseudoRandomKey(dzieq<byte> key)
+		public mstdn(dzieq<byte> key)
 		{
 			if (key.hgfpu)
 			{
@@ -441,17 +441,17 @@ namespace draralor
 			isValid = true;
 		}
 
-		public void EnsureValid()
+		public void fkktm()
 		{
 			if (!IsValid)
 			{
-				ywjvt.yavjm<PseudoRandomKey>();
+				ywjvt.yavjm<mstdn>();
 			}
 		}
 
-		public bool Equals(PseudoRandomKey other)
+		public bool Equals(mstdn other)
 		{
-			return Key.Equals(other.Key);
+			return nhlds.Equals(other.nhlds);
 		}
 
 		public override bool Equals(object obj)
@@ -460,28 +460,28 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is PseudoRandomKey))
+			if (!(obj is mstdn))
 			{
 				return false;
 			}
-			return Equals((PseudoRandomKey)obj);
+			return Equals((mstdn)obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return Key.GetHashCode();
+			return nhlds.GetHashCode();
 		}
 
-		public static implicit operator dzieq<byte>(PseudoRandomKey prk)
+		public static implicit operator dzieq<byte>(mstdn prk)
 		{
-			return prk.Key;
+			return prk.nhlds;
 		}
 	}
 
-	internal struct ResumptionSecret : IEquatable<ResumptionSecret>
+	internal struct zigah : IEquatable<zigah>
 	{
 		[ReadOnlyField]
-		private Secret secret;
+		private vidak secret;
 
 		[ReadOnlyField]
 		private ykcia hashSize;
@@ -491,17 +491,17 @@ namespace draralor
 
 		public bool IsValid => isValid;
 
-		public dzieq<byte> Value => secret.Value;
+		public dzieq<byte> Value => secret.aeiyr;
 
 		public ykcia HashSize => hashSize;
 
-		public ResumptionSecret(Secret secret, ykcia hasSizeInBytes)
+		public zigah(vidak secret, ykcia hasSizeInBytes)
 		{
-			secret.EnsureValid();
+			secret.aculq();
 			hasSizeInBytes.wxgvn();
 			this.secret = secret;
 			hashSize = hasSizeInBytes;
-			if (secret.Value.pgxxk != (int)hasSizeInBytes)
+			if (secret.aeiyr.pgxxk != (int)hasSizeInBytes)
 			{
 				throw new ArgumentException("secret");
 			}
@@ -512,11 +512,11 @@ namespace draralor
 		{
 			if (!IsValid)
 			{
-				ywjvt.yavjm<ResumptionSecret>();
+				ywjvt.yavjm<zigah>();
 			}
 		}
 
-		public bool Equals(ResumptionSecret other)
+		public bool Equals(zigah other)
 		{
 			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
 			{
@@ -531,11 +531,11 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is ResumptionSecret))
+			if (!(obj is zigah))
 			{
 				return false;
 			}
-			return Equals((ResumptionSecret)obj);
+			return Equals((zigah)obj);
 		}
 
 		public override int GetHashCode()
@@ -545,16 +545,16 @@ namespace draralor
 
 		public override string ToString()
 		{
-			return licmh.cubxy("ResumptionSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+			return licmh.cubxy("zigah: HashHashSizeInBytes: {0}, vidak: {1}", hashSize, secret);
 		}
 
-		public static implicit operator Secret(ResumptionSecret resumptionSecret)
+		public static implicit operator vidak(zigah resumptionSecret)
 		{
 			resumptionSecret.EnsureValid();
 			return resumptionSecret.secret;
 		}
 
-		public static implicit operator dzieq<byte>(ResumptionSecret resumptionSecret)
+		public static implicit operator dzieq<byte>(zigah resumptionSecret)
 		{
 			resumptionSecret.EnsureValid();
 			return resumptionSecret.Value;
@@ -565,7 +565,7 @@ namespace draralor
 	/// Base wrapper for secret bytes. Equality and hashing use the bytes only, not the validity
 	/// flag.
 	/// </summary>
-	internal struct Secret : IEquatable<Secret>
+	internal struct vidak : IEquatable<vidak>
 	{
 		[ReadOnlyField]
 		private dzieq<byte> value;
@@ -573,13 +573,13 @@ namespace draralor
 		[ReadOnlyField]
 		private bool isValid;
 
-		public bool IsValid => isValid;
+		public bool uznir => isValid;
 
-		public dzieq<byte> Value => value;
+		public dzieq<byte> aeiyr => value;
 
-		public Secret(dzieq<byte> secret)
+		public vidak(dzieq<byte> secret)
 		{
-			// An empty value is rejected, so a valid Secret always holds bytes.
+			// An empty value is rejected, so a valid vidak always holds bytes.
 			if (secret.hgfpu)
 			{
 				throw new ArgumentNullException("secret");
@@ -588,17 +588,17 @@ namespace draralor
 			isValid = true;
 		}
 
-		public void EnsureValid()
+		public void aculq()
 		{
-			if (!IsValid)
+			if (!uznir)
 			{
-				ywjvt.yavjm<Secret>();
+				ywjvt.yavjm<vidak>();
 			}
 		}
 
-		public bool Equals(Secret other)
+		public bool Equals(vidak other)
 		{
-			return Value.Equals(other.Value);
+			return aeiyr.Equals(other.aeiyr);
 		}
 
 		public override bool Equals(object obj)
@@ -607,42 +607,42 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is Secret))
+			if (!(obj is vidak))
 			{
 				return false;
 			}
-			return Equals((Secret)obj);
+			return Equals((vidak)obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return Value.GetHashCode();
+			return aeiyr.GetHashCode();
 		}
 
-		public static implicit operator dzieq<byte>(Secret secret)
+		public static implicit operator dzieq<byte>(vidak secret)
 		{
-			secret.EnsureValid();
-			return secret.Value;
+			secret.aculq();
+			return secret.aeiyr;
 		}
 
-		public static implicit operator PseudoRandomKey(Secret secret)
+		public static implicit operator mstdn(vidak secret)
 		{
-			secret.EnsureValid();
-			return new PseudoRandomKey(secret.Value);
+			secret.aculq();
+			return new mstdn(secret.aeiyr);
 		}
 
 		/// <summary>
-		/// Converting a PRK or OKM back into a Secret re-runs the empty check in the Secret
+		/// Converting a PRK or OKM back into a vidak re-runs the empty check in the vidak
 		/// constructor.
 		/// </summary>
-		public static implicit operator Secret(PseudoRandomKey pseudoRandomKey)
+		public static implicit operator vidak(mstdn pseudoRandomKey)
 		{
-			return new Secret(pseudoRandomKey.Key);
+			return new vidak(pseudoRandomKey.nhlds);
 		}
 
-		public static implicit operator Secret(OutputKeyingMaterial outputKeyingMaterial)
+		public static implicit operator vidak(unkdp outputKeyingMaterial)
 		{
-			return new Secret(outputKeyingMaterial.Key);
+			return new vidak(outputKeyingMaterial.Key);
 		}
 
 		public override string ToString()
@@ -652,10 +652,10 @@ namespace draralor
 		}
 	}
 
-	internal struct ServerSecret : IEquatable<ServerSecret>
+	internal struct tvrum : IEquatable<tvrum>
 	{
 		[ReadOnlyField]
-		private Secret secret;
+		private vidak secret;
 
 		[ReadOnlyField]
 		private ykcia hashSize;
@@ -665,17 +665,17 @@ namespace draralor
 
 		public bool IsValid => isValid;
 
-		public dzieq<byte> Value => secret.Value;
+		public dzieq<byte> Value => secret.aeiyr;
 
 		public ykcia HashSize => hashSize;
 
-		public ServerSecret(Secret secret, ykcia hasSizeInBytes)
+		public tvrum(vidak secret, ykcia hasSizeInBytes)
 		{
-			secret.EnsureValid();
+			secret.aculq();
 			hasSizeInBytes.wxgvn();
 			this.secret = secret;
 			hashSize = hasSizeInBytes;
-			if (secret.Value.pgxxk != (int)hasSizeInBytes)
+			if (secret.aeiyr.pgxxk != (int)hasSizeInBytes)
 			{
 				throw new ArgumentException("secret");
 			}
@@ -686,11 +686,11 @@ namespace draralor
 		{
 			if (!IsValid)
 			{
-				ywjvt.yavjm<ServerSecret>();
+				ywjvt.yavjm<tvrum>();
 			}
 		}
 
-		public bool Equals(ServerSecret other)
+		public bool Equals(tvrum other)
 		{
 			if (secret.Equals(other.secret) && hashSize.Equals(other.hashSize))
 			{
@@ -705,11 +705,11 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is ServerSecret))
+			if (!(obj is tvrum))
 			{
 				return false;
 			}
-			return Equals((ServerSecret)obj);
+			return Equals((tvrum)obj);
 		}
 
 		public override int GetHashCode()
@@ -719,16 +719,16 @@ namespace draralor
 
 		public override string ToString()
 		{
-			return licmh.cubxy("ServerSecret: HashHashSizeInBytes: {0}, Secret: {1}", hashSize, secret);
+			return licmh.cubxy("tvrum: HashHashSizeInBytes: {0}, vidak: {1}", hashSize, secret);
 		}
 
-		public static implicit operator Secret(ServerSecret serverSecret)
+		public static implicit operator vidak(tvrum serverSecret)
 		{
 			serverSecret.EnsureValid();
 			return serverSecret.secret;
 		}
 
-		public static implicit operator dzieq<byte>(ServerSecret serverSecret)
+		public static implicit operator dzieq<byte>(tvrum serverSecret)
 		{
 			serverSecret.EnsureValid();
 			return serverSecret.Value;
@@ -765,7 +765,7 @@ namespace draralor
 	/// Outcome of reading one record. A partial read reports how many more bytes a full record
 	/// still needs.
 	/// </summary>
-	internal class DeserializeRecordResult
+	internal class hutcq
 	{
 		private deqwe<emmst> header;
 
@@ -788,9 +788,9 @@ namespace draralor
 
 		private dzieq<byte> fragmentStartBytes;
 
-		private static DeserializeRecordResult empty;
+		private static hutcq empty;
 
-		public deqwe<emmst> RecordHeader
+		public deqwe<emmst> zkxws
 		{
 			get
 			{
@@ -814,7 +814,7 @@ namespace draralor
 			}
 		}
 
-		public System.Nullable<bool> IsProtectedRecord
+		public System.Nullable<bool> hhkkt
 		{
 			get
 			{
@@ -826,7 +826,7 @@ namespace draralor
 			}
 		}
 
-		public bool IsKnownFragmentedHandshakeRecord
+		public bool nswps
 		{
 			get
 			{
@@ -838,7 +838,7 @@ namespace draralor
 			}
 		}
 
-		public drsad Type
+		public drsad jtlyg
 		{
 			get
 			{
@@ -850,7 +850,7 @@ namespace draralor
 			}
 		}
 
-		public dzieq<byte> RawRecord
+		public dzieq<byte> ikklv
 		{
 			get
 			{
@@ -862,7 +862,7 @@ namespace draralor
 			}
 		}
 
-		public wjbac ContentType
+		public wjbac dtqqu
 		{
 			get
 			{
@@ -874,7 +874,7 @@ namespace draralor
 			}
 		}
 
-		public dzieq<byte> RecordContent
+		public dzieq<byte> fyazq
 		{
 			get
 			{
@@ -886,7 +886,7 @@ namespace draralor
 			}
 		}
 
-		public dzieq<byte> FragmentStart
+		public dzieq<byte> oelkm
 		{
 			get
 			{
@@ -898,7 +898,7 @@ namespace draralor
 			}
 		}
 
-		public static DeserializeRecordResult Empty
+		public static hutcq niaff
 		{
 			get
 			{
@@ -910,7 +910,7 @@ namespace draralor
 			}
 		}
 
-		public DeserializeRecordResult(drsad type, dzieq<byte> rawRecord, dzieq<byte> recordContent, dzieq<byte> fragmentStart, wjbac contentType, System.Nullable<bool> isProtectedRecord, deqwe<emmst> recordHeader, int missingBytesForFullRecord = 0)
+		public hutcq(drsad type, dzieq<byte> rawRecord, dzieq<byte> recordContent, dzieq<byte> fragmentStart, wjbac contentType, System.Nullable<bool> isProtectedRecord, deqwe<emmst> recordHeader, int missingBytesForFullRecord = 0)
 		{
 			// The default record type is refused, so every result states what kind of read it
 			// describes.
@@ -918,12 +918,12 @@ namespace draralor
 			{
 				throw new ArgumentNullException("type");
 			}
-			Type = type;
-			RawRecord = rawRecord;
-			RecordContent = recordContent;
-			FragmentStart = fragmentStart;
-			ContentType = contentType;
-			IsProtectedRecord = isProtectedRecord;
+			jtlyg = type;
+			ikklv = rawRecord;
+			fyazq = recordContent;
+			oelkm = fragmentStart;
+			dtqqu = contentType;
+			hhkkt = isProtectedRecord;
 			MissingBytesForFullRecord = missingBytesForFullRecord;
 			deqwe<emmst> recordHeader2 = recordHeader;
 			// A null header is stored as the empty header, so readers never see null.
@@ -931,39 +931,39 @@ namespace draralor
 			{
 				recordHeader2 = deqwe<emmst>.pmvke;
 			}
-			RecordHeader = recordHeader2;
+			zkxws = recordHeader2;
 		}
 
 		/// <summary>
 		/// Changes this instance in place and returns it, which allows chaining. It is allowed only
 		/// for the one content type checked below.
 		/// </summary>
-		public DeserializeRecordResult MarkAsKnownFragmentedHandshake()
+		public hutcq bloov()
 		{
-			if (ContentType != wjbac.kppcl)
+			if (dtqqu != wjbac.kppcl)
 			{
 				throw new InvalidOperationException();
 			}
-			IsKnownFragmentedHandshakeRecord = true;
+			nswps = true;
 			return this;
 		}
 
 		public override string ToString()
 		{
-			return licmh.cubxy("DeserializeRecordResult - ContentType: {0}, FragmentStart: {1}, IsKnownFragmentedHandshakeRecord: {2}, Type: {3}", ContentType, FragmentStart, IsKnownFragmentedHandshakeRecord, Type);
+			return licmh.cubxy("hutcq - dtqqu: {0}, oelkm: {1}, nswps: {2}, jtlyg: {3}", dtqqu, oelkm, nswps, jtlyg);
 		}
 
-		public static DeserializeRecordResult FromFragmentStart(dzieq<byte> fragmentStart)
+		public static hutcq fzzqk(dzieq<byte> fragmentStart)
 		{
 			// Only the fragment start is kept. The content type is 0 and the protection flag is
 			// left unknown.
-			return new DeserializeRecordResult(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, fragmentStart, (wjbac)0, null, deqwe<emmst>.pmvke, 0);
+			return new hutcq(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, fragmentStart, (wjbac)0, null, deqwe<emmst>.pmvke, 0);
 		}
 
-		static DeserializeRecordResult()
+		static hutcq()
 		{
 			// A single shared instance. Callers must not mark or otherwise alter it.
-			Empty = new DeserializeRecordResult(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, dzieq<byte>.pklaw, (wjbac)23, null, deqwe<emmst>.pmvke, 0);
+			niaff = new hutcq(drsad.qhiti, dzieq<byte>.pklaw, dzieq<byte>.pklaw, dzieq<byte>.pklaw, (wjbac)23, null, deqwe<emmst>.pmvke, 0);
 		}
 	}
 }

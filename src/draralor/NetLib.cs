@@ -260,78 +260,9 @@ namespace draralor
         Extension = 13,
     }
 
-    /// <summary>
-    /// Offers awaited, blocking and try forms; the bool from TrySend reports whether the message
-    /// was taken.
-    /// </summary>
-    interface IMessageSender<in T0> : blssm
-    {
-        Task SendAsync(T0 message, eyypu bufferPool);
 
-        void Send(T0 message, eyypu bufferPool);
 
-        bool TrySend(T0 message, eyypu bufferPool);
-    }
 
-    interface IOutgoingPacket : ygpyk
-    {
-        moqzy Connection
-        {
-            get;
-        }
-
-        izqwi<int> StartPosition
-        {
-            get;
-        }
-
-        Task ReleaseAsync();
-
-        void Release();
-
-        eyypu CreateNext();
-    }
-
-    interface IWindowAdjustPacket : ygpyk
-    {
-        rmlmk Channel
-        {
-            get;
-        }
-
-        int BytesToAdd
-        {
-            get;
-        }
-    }
-
-    interface IRecordPacket : ygpyk
-    {
-        akhtb Version
-        {
-            get;
-        }
-
-        TlsContentType ContentType
-        {
-            get;
-        }
-
-        reliu Context
-        {
-            get;
-        }
-
-        bool IsEncrypted
-        {
-            get;
-        }
-
-        dzieq<byte> Payload
-        {
-            get;
-        }
-    }
 
     /// <summary>
     /// Follows the stream convention of filling buffer from offset with at most count bytes and
@@ -577,30 +508,6 @@ namespace draralor
         void Close();
     }
 
-    interface ITransport : eroju, eoyir, zytcq, hmevj, unnqi, IDisposable, dsoxq
-    {
-        Task SendRecordAsync(IRecordPacket packet);
-
-        Task SendAdjustAsync(IWindowAdjustPacket packet);
-
-        Task SendPacketAsync(IOutgoingPacket packet);
-
-
-        Task<int> ProcessAsync(eurab source, deqwe<tterw> input, deqwe<tterw> output);
-
-        Task<int> ProcessAsync(eurab source, deqwe<tterw> input, deqwe<tterw> output, bool flush);
-
-
-        Task<eyypu> ReceiveAsync();
-
-        Task FlushAsync(deqwe<tterw> buffers);
-
-
-        IMessageSender<mmylx<ygpyk>> Sender
-        {
-            get;
-        }
-    }
 
     interface IFileSystemProvider : frrxi, djtzj, IDisposable, INodeResolver
     {

@@ -93,41 +93,6 @@ namespace draralor
         Final = 2,
     }
 
-    internal interface IConnectionContext
-    {
-        int Id { get; }
-        string Name { get; }
-        vujbm Mode { get; }
-        alltz Options { get; }
-        bool IsSecure { get; }
-        ConcurrentDictionary<object, object> Properties { get; }
-        IEnumerable<kbczn> Listeners { get; }
-        void AddListener(kbczn listener);
-        void Notify(blssm kind, object data);
-        string Describe();
-        bool IsOpen { get; }
-        bool IsClosed { get; }
-        void Close();
-        void Initialize(int id, string name, alltz options, bool isSecure, vujbm mode, int capacity, mtwck<qwixo> handler);
-        int NextSequence();
-        int GetCount();
-    }
-
-    /// <summary>
-    /// These values match NamedGroupCode for the curves both enums share, so converting one to the
-    /// other with a cast keeps the same group. The Brainpool entries (26 to 28) have no counterpart
-    /// in NamedGroupCode.
-    /// </summary>
-    internal enum CurveId : int
-    {
-        Secp256r1 = 23,
-        Secp384r1 = 24,
-        Secp521r1 = 25,
-        BrainpoolP256r1 = 26,
-        BrainpoolP384r1 = 27,
-        BrainpoolP512r1 = 28,
-        X25519 = 29,
-    }
 
     internal interface IDataStream : qtqiy
     {
@@ -184,19 +149,6 @@ namespace draralor
     {
         BigEndian = 0,
         LittleEndian = 1,
-    }
-
-    /// <summary>
-    /// Each value is the two version bytes read as one big-endian ushort: 769 is 0x0301 and 772 is
-    /// 0x0304.
-    /// </summary>
-    internal enum ProtocolVersionCode : ushort
-    {
-        None = 0,
-        Tls10 = 769,
-        Tls11 = 770,
-        Tls12 = 771,
-        Tls13 = 772,
     }
 
     internal interface IAttachableMessageChannel : wyjcr, IDisposable
@@ -372,51 +324,6 @@ namespace draralor
         Task CloseAsync();
     }
 
-    internal enum ExtensionCode : ushort
-    {
-        ServerName = 0,
-        MaxFragmentLength = 1,
-        StatusRequest = 5,
-        SupportedGroups = 10,
-        SignatureAlgorithms = 13,
-        UseSrtp = 14,
-        Heartbeat = 15,
-        ApplicationLayerProtocolNegotiation = 16,
-        SignedCertificateTimestamp = 18,
-        ClientCertificateType = 19,
-        ServerCertificateType = 20,
-        Padding = 21,
-        PreSharedKey = 41,
-        EarlyData = 42,
-        SupportedVersions = 43,
-        Cookie = 44,
-        PskKeyExchangeModes = 45,
-        CertificateAuthorities = 47,
-        OidFilters = 48,
-        PostHandshakeAuth = 49,
-        SignatureAlgorithmsCert = 50,
-        KeyShare = 51,
-    }
-
-    internal enum NamedGroupCode : ushort
-    {
-        None = 0,
-        Secp256r1 = 23,
-        Secp384r1 = 24,
-        Secp521r1 = 25,
-        X25519 = 29,
-        X448 = 30,
-        /// <summary>
-        /// Ffdhe groups begin at 256 (0x0100), so they do not overlap with the elliptic-curve range
-        /// below 256.
-        /// </summary>
-        Ffdhe2048 = 256,
-        Ffdhe3072 = 257,
-        Ffdhe4096 = 258,
-        Ffdhe6144 = 259,
-        Ffdhe8192 = 260,
-    }
-
     internal struct BlockRange
     {
         public int Start;
@@ -484,16 +391,6 @@ namespace draralor
     internal interface IAuthenticatedCipher : ICipherTransform, IDisposable
     {
         int GetTag(byte[] buffer, int offset);
-    }
-
-    internal enum SecretKind : int
-    {
-        None = 0,
-        ClientEarly = 1,
-        ClientHandshake = 2,
-        ServerHandshake = 3,
-        ClientApplication = 4,
-        ServerApplication = 5,
     }
 
     internal interface ICipherTransform : IDisposable
@@ -603,41 +500,6 @@ namespace draralor
     {
         Client = 0,
         Server = 1,
-    }
-
-    /// <summary>
-    /// Because the underlying type is byte, a cast from the single alert byte received cannot
-    /// overflow. Values with no name here still cast without error.
-    /// </summary>
-    internal enum AlertCode : byte
-    {
-        CloseNotify = 0,
-        UnexpectedMessage = 10,
-        BadRecordMac = 20,
-        RecordOverflow = 22,
-        HandshakeFailure = 40,
-        BadCertificate = 42,
-        UnsupportedCertificate = 43,
-        CertificateRevoked = 44,
-        CertificateExpired = 45,
-        CertificateUnknown = 46,
-        IllegalParameter = 47,
-        UnknownCA = 48,
-        AccessDenied = 49,
-        DecodeError = 50,
-        DecryptError = 51,
-        ProtocolVersion = 70,
-        InsufficientSecurity = 71,
-        InternalError = 80,
-        InappropriateFallback = 86,
-        UserCanceled = 90,
-        MissingExtension = 109,
-        UnsupportedExtension = 110,
-        UnrecognizedName = 112,
-        BadCertificateStatusResponse = 113,
-        UnknownPskIdentity = 115,
-        CertificateRequired = 116,
-        NoApplicationProtocol = 120,
     }
 
     internal interface ISignatureVerifier : IDisposable
@@ -985,19 +847,6 @@ namespace draralor
         ChannelFailure = 100,
     }
 
-    /// <summary>
-    /// 4865 to 4869 are 0x1301 to 0x1305, the suite identifiers as written on the wire.
-    /// </summary>
-    internal enum CipherSuiteCode : ushort
-    {
-        None = 0,
-        Aes128GcmSha256 = 4865,
-        Aes256GcmSha384 = 4866,
-        ChaCha20Poly1305Sha256 = 4867,
-        Aes128CcmSha256 = 4868,
-        Aes128Ccm8Sha256 = 4869,
-    }
-
     internal enum PendingAction : int
     {
         None = 0,
@@ -1071,15 +920,4 @@ namespace draralor
         void Complete();
     }
 
-    internal enum CompressionMethodId : byte
-    {
-        Null = 0,
-        Deflate = 1,
-    }
-
-    internal enum KeyUpdateRequest : byte
-    {
-        NotRequested = 0,
-        Requested = 1,
-    }
 }

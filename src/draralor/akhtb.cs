@@ -192,14 +192,14 @@ namespace draralor {
     }
 
     public void aclor() {
-      this.RequestSpecificCleanUp();
+      this.ablkc();
     }
 
     public void iwner() {
       // Resets the type to mglyx, as the protected constructor does, before subclasses clear their
-      // own fields in ResetFields.
+      // own fields in zpcpw.
       this.sfgrk = ciaux.mglyx;
-      this.ResetFields();
+      this.zpcpw();
     }
 
     public void akwgv(ciaux requestType, dzieq<byte> requestBuffer,  izqwi<int> taskCompletionSource, int connectionId, long requestId , CancellationToken cancellationToken , CancellationTokenSource dataFlowCts, int timeoutInMs) {
@@ -234,10 +234,10 @@ namespace draralor {
       this.nhnyd = TimeSpan.FromMilliseconds(timeoutInMs);
     }
 
-    protected virtual void ResetFields() {
+    protected virtual void zpcpw() {
     }
 
-    protected virtual void RequestSpecificCleanUp() {
+    protected virtual void ablkc() {
     }
 
     private hbeuc<Exception> ReadExceptions() {

@@ -1,9 +1,11 @@
 namespace draralor
 {
 	/// <summary>
-	/// Named groups of the elliptic curves, including those TLS 1.3 does not use (RFC 7027).
+	/// These values match NamedGroupCode for the curves both enums share, so converting one to the
+	/// other with a cast keeps the same group. The Brainpool entries (26 to 28) have no counterpart
+	/// in NamedGroupCode.
 	/// </summary>
-	internal enum fbxws : ushort
+	internal enum fbxws : int
 	{
 		vljue = 23,
 		tgoke = 24,

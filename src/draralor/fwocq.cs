@@ -1,16 +1,17 @@
 namespace draralor
 {
 	/// <summary>
-	/// TLS protocol version as its wire code. wophb is no version.
+	/// Each value is the two version bytes read as one big-endian ushort: 769 is 0x0301 and 772 is
+	/// 0x0304.
 	/// </summary>
 	internal enum fwocq : ushort
 	{
 		wophb = 0,
+		djduf = 769,
+		ermic = 770,
+		dhuti = 771,
+		ynsxv = 772,
 		brnxj = 0x0300,
-		djduf = 0x0301,
-		ermic = 0x0302,
-		dhuti = 0x0303,
-		ynsxv = 0x0304,
 		TLS10 = djduf,
 		TLS11 = ermic,
 		TLS12 = dhuti,

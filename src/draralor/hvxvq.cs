@@ -1,8 +1,5 @@
 namespace draralor
 {
-	/// <summary>
-	/// TLS extension type (RFC 8446 4.2).
-	/// </summary>
 	internal enum hvxvq : ushort
 	{
 		fwdut = 0,

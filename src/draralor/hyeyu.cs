@@ -1,8 +1,5 @@
 namespace draralor
 {
-	/// <summary>
-	/// TLS named group (RFC 8446 4.2.7). zwjbg is no group.
-	/// </summary>
 	internal enum hyeyu : ushort
 	{
 		zwjbg = 0,
@@ -11,10 +8,14 @@ namespace draralor
 		lkeoh = 25,
 		ceivw = 29,
 		bhzne = 30,
-		dqone = 0x0100,
-		zvjce = 0x0101,
-		axpjo = 0x0102,
-		iugji = 0x0103,
-		vtxvz = 0x0104,
+		/// <summary>
+		/// Ffdhe groups begin at 256 (0x0100), so they do not overlap with the elliptic-curve range
+		/// below 256.
+		/// </summary>
+		dqone = 256,
+		zvjce = 257,
+		axpjo = 258,
+		iugji = 259,
+		vtxvz = 260,
 	}
 }

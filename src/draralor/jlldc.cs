@@ -1,7 +1,8 @@
 namespace draralor
 {
 	/// <summary>
-	/// TLS 1.3 alert description (RFC 8446 6). Some values stand under a second name.
+	/// Because the underlying type is byte, a cast from the single alert byte received cannot
+	/// overflow. Values with no name here still cast without error.
 	/// </summary>
 	internal enum jlldc : byte
 	{

@@ -1,8 +1,5 @@
 namespace draralor
 {
-	/// <summary>
-	/// Compression method.
-	/// </summary>
 	internal enum ntuno : byte
 	{
 		wnvhk = 0,

@@ -1,7 +1,7 @@
 namespace draralor
 {
 	/// <summary>
-	/// A value checked by TlsEnumHelper.IsTargetValue.
+	/// A value checked by lokxk.IsTargetValue.
 	/// </summary>
 	internal enum ueqvj
 	{

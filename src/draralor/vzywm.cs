@@ -50,7 +50,7 @@ namespace draralor
 		{
 		}
 
-		public virtual chlxb ErrorKind
+		public virtual chlxb rmdnx
 		{
 			get
 			{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace draralor {
-  internal static class TlsVersionExtensions {
+  internal static class lmmig {
     private static readonly Dictionary<fwocq, TlsVersion> TlsVersions = new Dictionary<fwocq, TlsVersion>() {
       {
         fwocq.wophb,
@@ -14,15 +14,15 @@ namespace draralor {
         TlsVersion.SSL30
       },
       {
-        fwocq.dhuti,
+        fwocq.djduf,
         TlsVersion.TLS10
       },
       {
-        fwocq.bprfk,
+        fwocq.ermic,
         TlsVersion.TLS11
       },
       {
-        fwocq.fdjxx,
+        fwocq.dhuti,
         TlsVersion.TLS12
       }
     };
@@ -40,30 +40,30 @@ namespace draralor {
         TlsProtocol.SSL30
       },
       {
-        fwocq.dhuti,
+        fwocq.djduf,
         TlsProtocol.TLS10
       },
       {
-        fwocq.bprfk,
+        fwocq.ermic,
         TlsProtocol.TLS11
       },
       {
-        fwocq.fdjxx,
+        fwocq.dhuti,
         TlsProtocol.TLS12
       }
     };
 
-    public static TlsVersion ToTlsVersion(this fwocq version) {
+    public static TlsVersion itxad(this fwocq version) {
       // Throws KeyNotFoundException for any code not in the table, including unmapped codes that
       // NormalizeVersion passes through.
       return TlsVersions[version];
     }
 
-    public static TlsProtocol ToTlsProtocol(this fwocq version) {
+    public static TlsProtocol hstib(this fwocq version) {
       return TlsProtocols[version];
     }
 
-    public static fwocq NormalizeVersion(this fwocq version) {
+    public static fwocq gfzfc(this fwocq version) {
       if (!lokxk.dwvtt(version)) {
         ushort value = (ushort)version;
         // Unrecognised codes become TLS 1.0 only when bits 8 to 14 are all set. For example,
@@ -71,7 +71,7 @@ namespace draralor {
         if ((value & 32512) != 32512) {
           return version;
         }
-        return fwocq.dhuti;
+        return fwocq.djduf;
       }
       return version;
     }

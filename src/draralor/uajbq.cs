@@ -1,30 +1,30 @@
-namespace Infrastructure.DataFlow
+namespace draralor
 {
     /// <summary>
     /// Options shared by nodes: the buffering collection type, how completion is handled, and
     /// whether synchronous input acceptance across all output nodes is allowed.
     /// </summary>
-    internal class DataFlowNodeSettings
+    internal class uajbq
     {
         /// <summary>
         /// The parameterless constructor picks a ConcurrentQueue, whereas Default below uses
-        /// FifoBlockingCollection, so new DataFlowNodeSettings() and Default are not the same.
+        /// FifoBlockingCollection, so new uajbq() and Default are not the same.
         /// </summary>
-        public DataFlowNodeSettings()
+        public uajbq()
         {
-            CompletionStrategy = CompletionStrategy.PropagateCompletion;
-            ProducerConsumerCollectionType = ProducerConsumerCollectionType.ConcurrentQueue;
+            CompletionStrategy = dlbzx.dwmfn;
+            ProducerConsumerCollectionType = ekyon.qlvid;
             // Synchronous acceptance across all output nodes is off unless explicitly enabled.
             SyncAcceptInputOnAllOutputNodesAllowed = false;
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="DataFlowNodeSettings"/> class.
+        /// Initializes a new instance of the <see cref="uajbq"/> class.
         /// </summary>
         /// <param name="producerConsumerCollectionType">Type of producer consumer collection.</param>
         /// <param name="completionStrategy">Completion strategy.</param>
         /// <param name="syncAcceptInputOnAllOutputNodesAllowed">If set to <c>true</c> sync accept input on all output nodes allowed.</param>
-        public DataFlowNodeSettings(ProducerConsumerCollectionType producerConsumerCollectionType, CompletionStrategy completionStrategy, bool syncAcceptInputOnAllOutputNodesAllowed)
+        public uajbq(ekyon producerConsumerCollectionType, dlbzx completionStrategy, bool syncAcceptInputOnAllOutputNodesAllowed)
         {
             ProducerConsumerCollectionType = producerConsumerCollectionType;
             CompletionStrategy = completionStrategy;
@@ -35,13 +35,13 @@ namespace Infrastructure.DataFlow
         /// Gets the type of producer consumer collection.
         /// </summary>
         /// <value>Type of producer consumer collection.</value>
-        public ProducerConsumerCollectionType ProducerConsumerCollectionType { get; private set; }
+        public ekyon ProducerConsumerCollectionType { get; private set; }
 
         /// <summary>
         /// Gets the completion strategy.
         /// </summary>
         /// <value>Completion strategy.</value>
-        public CompletionStrategy CompletionStrategy { get; private set; }
+        public dlbzx CompletionStrategy { get; private set; }
 
         /// <summary>
         /// Gets a value indicating whether sync accept input on all output nodes allowed.
@@ -53,6 +53,6 @@ namespace Infrastructure.DataFlow
         /// Gets the default settings.
         /// </summary>
         /// <value>The default.</value>
-        public static DataFlowNodeSettings Default { get; } = new DataFlowNodeSettings(ProducerConsumerCollectionType.FifoBlockingCollection, CompletionStrategy.PropagateCompletion, false);
+        public static uajbq Default { get; } = new uajbq(ekyon.vaabr, dlbzx.dwmfn, false);
     }
 }

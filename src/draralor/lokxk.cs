@@ -1,6 +1,6 @@
 namespace draralor
 {
-    internal static class TlsEnumHelper
+    internal static class lokxk
     {
         /// <summary>
         /// Rebex's TlsKeyExchangeAlgorithm has no named member for finite-field groups, so this raw
@@ -42,7 +42,7 @@ namespace draralor
         /// The version and group are mapped separately below. A version that is not known gives
         /// TlsProtocol.None, and a group that is not known gives a key exchange of None.
         /// </summary>
-        public static Rebex.Net.TlsCipher CreateCipher(fwocq version, hyeyu group, mnahm cipherSuite)
+        public static Rebex.Net.TlsCipher ozfhf(fwocq version, hyeyu group, mnahm cipherSuite)
         {
             Rebex.Net.TlsBulkCipherAlgorithm algorithm;
             var mode = Rebex.Net.TlsBulkCipherMode.None;
@@ -144,7 +144,7 @@ namespace draralor
         /// and UnsupportedSignatureAlgorithm share one alert. Any verdict not listed here becomes
         /// the generic pypji alert.
         /// </summary>
-        public static jlldc ToAlertDescription(this Rebex.Net.TlsCertificateAcceptance acceptance)
+        public static jlldc tyvdj(this Rebex.Net.TlsCertificateAcceptance acceptance)
         {
             switch (acceptance)
             {
@@ -174,7 +174,7 @@ namespace draralor
         /// members, which stops a value from the wire that is not defined. The enum's numeric value
         /// is formatted with {0:X}.
         /// </summary>
-        public static void CheckGroup(hyeyu group)
+        public static void tjwhw(hyeyu group)
         {
             switch (group)
             {
@@ -194,7 +194,7 @@ namespace draralor
             }
         }
 
-        public static void CheckAlertDescription(jlldc description)
+        public static void aehhp(jlldc description)
         {
             switch (description)
             {
@@ -239,7 +239,7 @@ namespace draralor
             return value == ueqvj.xzgag;
         }
 
-        public static void CheckAlertLevel(tdwbk level)
+        public static void wooha(tdwbk level)
         {
             switch (level)
             {
@@ -281,7 +281,7 @@ namespace draralor
         /// This list and the names in GetExtensionName have to stay in step. xfgef values are not
         /// in this list, so they count as undefined even though they have names.
         /// </summary>
-        public static bool IsExtensionDefined(hvxvq extension)
+        public static bool nzpaw(hvxvq extension)
         {
             switch (extension)
             {
@@ -394,7 +394,7 @@ namespace draralor
             }
         }
 
-        internal static string GetDirectionName(ciaux direction)
+        internal static string wtkst(ciaux direction)
         {
             switch (direction)
             {
@@ -411,7 +411,7 @@ namespace draralor
             }
         }
 
-        internal static string GetKeyUpdateRequestName(nuitc request)
+        internal static string tqfac(nuitc request)
         {
             switch (request)
             {
@@ -428,7 +428,7 @@ namespace draralor
         /// Some members that CheckHandshakeType accepts, such as plyrc, twhue, rihhd and oxofz,
         /// have no name here and come out as "Unknown".
         /// </summary>
-        internal static string GetHandshakeTypeName(wiesh handshakeType)
+        internal static string lxprj(wiesh handshakeType)
         {
             switch (handshakeType)
             {
@@ -465,7 +465,7 @@ namespace draralor
             }
         }
 
-        internal static string GetCompressionName(ntuno compression)
+        internal static string tqdcp(ntuno compression)
         {
             switch (compression)
             {
@@ -478,7 +478,7 @@ namespace draralor
             }
         }
 
-        public static string GetGroupId(hyeyu group)
+        public static string dmkjw(hyeyu group)
         {
             switch (group)
             {
@@ -522,7 +522,7 @@ namespace draralor
             }
         }
 
-        public static string GetCipherSuiteId(mnahm cipherSuite)
+        public static string ptdpc(mnahm cipherSuite)
         {
             switch (cipherSuite)
             {
@@ -541,7 +541,7 @@ namespace draralor
             }
         }
 
-        internal static string GetCipherSuiteDescription(mnahm cipherSuite)
+        internal static string dlmoz(mnahm cipherSuite)
         {
             switch (cipherSuite)
             {
@@ -560,7 +560,7 @@ namespace draralor
             }
         }
 
-        public static string GetProtocolId(fwocq version)
+        public static string lsfsl(fwocq version)
         {
             switch (version)
             {
@@ -579,7 +579,7 @@ namespace draralor
             }
         }
 
-        internal static string GetProtocolName(fwocq version)
+        internal static string upkdr(fwocq version)
         {
             switch (version)
             {
@@ -612,7 +612,7 @@ namespace draralor
             }
         }
 
-        internal static string GetPskModeDescription(uuxsf mode)
+        internal static string ohmnh(uuxsf mode)
         {
             switch (mode)
             {
@@ -625,7 +625,7 @@ namespace draralor
             }
         }
 
-        internal static string GetCertificateTypeName(exmrs certificateType)
+        internal static string kiavd(exmrs certificateType)
         {
             switch (certificateType)
             {
@@ -640,7 +640,7 @@ namespace draralor
             }
         }
 
-        public static string GetSignatureSchemeId(allxv scheme)
+        public static string anqyz(allxv scheme)
         {
             switch (scheme)
             {
@@ -700,7 +700,7 @@ namespace draralor
             }
         }
 
-        internal static string GetExtensionName(hvxvq extension)
+        internal static string bkkqu(hvxvq extension)
         {
             switch (extension)
             {
@@ -762,7 +762,7 @@ namespace draralor
             }
         }
 
-        internal static string GetAlertDescriptionName(jlldc description)
+        internal static string obhrc(jlldc description)
         {
             switch (description)
             {
@@ -827,7 +827,7 @@ namespace draralor
             }
         }
 
-        internal static string GetAlertLevelName(tdwbk level)
+        internal static string qycvn(tdwbk level)
         {
             switch (level)
             {
@@ -840,7 +840,7 @@ namespace draralor
             }
         }
 
-        internal static string GetSideName(oumzd side)
+        internal static string vzyhp(oumzd side)
         {
             switch (side)
             {
@@ -853,7 +853,7 @@ namespace draralor
             }
         }
 
-        internal static string GetContentTypeName(wjbac contentType)
+        internal static string crjol(this wjbac contentType)
         {
             switch (contentType)
             {
@@ -874,7 +874,7 @@ namespace draralor
         /// A null group means the session used no key exchange. A value that is not listed is shown
         /// as a four-digit hex code after "Unknown".
         /// </summary>
-        internal static string GetKeyExchangeDescription(hyeyu? group)
+        internal static string gymds(hyeyu? group)
         {
             // This fallback only gives the switch below something to work on. It is never read
             // when group is null, because that case skips the switch and returns "No key
@@ -924,7 +924,7 @@ namespace draralor
             }
         }
 
-        public static bool IsProtocolDefined(fwocq version)
+        public static bool dwvtt(fwocq version)
         {
             switch (version)
             {

@@ -1,0 +1,220 @@
+namespace draralor
+{
+	using System;
+	using System.Collections.Concurrent;
+	using System.Collections.Generic;
+	using System.Threading;
+	using System.Threading.Tasks;
+
+	/// <summary>
+	/// The base of the dataflow nodes that turn each input item into output items with a state
+	/// carried from item to item. Items are processed one at a time in the order they arrive;
+	/// each output goes to the first linked target that accepts it (hmswv). Sending (ttter) and
+	/// posting (ndgbq) only queue the item, so linked nodes may form cycles.
+	/// </summary>
+	internal abstract class iqsic<TInput, TOutput, TState> : aykff<TInput, TOutput>
+	{
+		private readonly Func<TInput, eyypu, bool> canAcceptInput;
+		private readonly uajbq settings;
+		private readonly List<vbnbz<TOutput>> targets = new List<vbnbz<TOutput>>();
+		private readonly ConcurrentQueue<rhfet<TInput>> queue = new ConcurrentQueue<rhfet<TInput>>();
+		private readonly izqwi<object> completion = new izqwi<object>();
+		private TState state;
+		private int processing;
+		private int completeRequested;
+		private int finished;
+		private string name;
+
+		protected iqsic(Func<TInput, eyypu, bool> canAcceptInput, uajbq settings)
+		{
+			this.canAcceptInput = canAcceptInput ?? ((item, context) => true);
+			this.settings = settings ?? uajbq.Default;
+			this.name = GetType().Name;
+		}
+
+		/// <summary>
+		/// Transforms one item asynchronously.
+		/// </summary>
+		protected abstract Task<idwis<TState, TOutput>> tmyrn(rhfet<TInput> message, TState state);
+
+		/// <summary>
+		/// Transforms one item synchronously.
+		/// </summary>
+		protected abstract idwis<TState, TOutput> xmejm(rhfet<TInput> message, TState state);
+
+		/// <summary>
+		/// True when the node has an asynchronous transform.
+		/// </summary>
+		protected abstract bool dfpgd { get; }
+
+		/// <summary>
+		/// True when the synchronous transform is to be used.
+		/// </summary>
+		protected virtual bool hpvfq
+		{
+			get { return !dfpgd; }
+		}
+
+		public string wgtfx
+		{
+			get { return name; }
+			set { name = value; }
+		}
+
+		public IEnumerable<blssm> xszic
+		{
+			get
+			{
+				lock (targets)
+				{
+					return targets.ToArray();
+				}
+			}
+		}
+
+		public Task fsady
+		{
+			get { return completion.mcwdm; }
+		}
+
+		public void hlgcm(vbnbz<TOutput> target)
+		{
+			if (target == null)
+			{
+				throw new ArgumentNullException("target");
+			}
+			lock (targets)
+			{
+				targets.Add(target);
+			}
+		}
+
+		public bool hmswv(TInput item, eyypu context)
+		{
+			return Volatile.Read(ref finished) == 0 && canAcceptInput(item, context);
+		}
+
+		public Task ttter(TInput item, eyypu context)
+		{
+			ndgbq(item, context);
+			return hympc.gsqfc;
+		}
+
+		public void ndgbq(TInput item, eyypu context)
+		{
+			if (Volatile.Read(ref finished) != 0)
+			{
+				return;
+			}
+			queue.Enqueue(new rhfet<TInput>(context, item));
+			Pump();
+		}
+
+		public void ajzxd()
+		{
+			Interlocked.Exchange(ref completeRequested, 1);
+			Pump();
+		}
+
+		public void qkuhi()
+		{
+			if (Interlocked.Exchange(ref finished, 1) != 0)
+			{
+				return;
+			}
+			completion.bqavg(null);
+			foreach (vbnbz<TOutput> target in Snapshot())
+			{
+				target.ajzxd();
+			}
+		}
+
+		public void hriyw(Exception exception)
+		{
+			if (Interlocked.Exchange(ref finished, 1) != 0)
+			{
+				return;
+			}
+			completion.hfrtz(exception);
+			foreach (vbnbz<TOutput> target in Snapshot())
+			{
+				target.hriyw(exception);
+			}
+		}
+
+		private vbnbz<TOutput>[] Snapshot()
+		{
+			lock (targets)
+			{
+				return targets.ToArray();
+			}
+		}
+
+		private void Pump()
+		{
+			if (Interlocked.CompareExchange(ref processing, 1, 0) != 0)
+			{
+				return;
+			}
+			Task.Run(new Func<Task>(ProcessAsync));
+		}
+
+		private async Task ProcessAsync()
+		{
+			while (true)
+			{
+				rhfet<TInput> message;
+				while (Volatile.Read(ref finished) == 0 && queue.TryDequeue(out message))
+				{
+					try
+					{
+						idwis<TState, TOutput> result = hpvfq ? xmejm(message, state) : await tmyrn(message, state).ConfigureAwait(false);
+						if (!result.ajasl)
+						{
+							continue;
+						}
+						state = result.qpqjx;
+						if (result.lldha)
+						{
+							await ForwardAsync(result.orntm, message.nzznc).ConfigureAwait(false);
+						}
+						else
+						{
+							foreach (TOutput output in result.ktzfx)
+							{
+								await ForwardAsync(output, message.nzznc).ConfigureAwait(false);
+							}
+						}
+					}
+					catch (Exception ex)
+					{
+						hriyw(ex);
+					}
+				}
+
+				Volatile.Write(ref processing, 0);
+				if (Volatile.Read(ref completeRequested) != 0 && queue.IsEmpty)
+				{
+					qkuhi();
+					return;
+				}
+				if (queue.IsEmpty || Volatile.Read(ref finished) != 0 || Interlocked.CompareExchange(ref processing, 1, 0) != 0)
+				{
+					return;
+				}
+			}
+		}
+
+		private Task ForwardAsync(TOutput output, eyypu context)
+		{
+			foreach (vbnbz<TOutput> target in Snapshot())
+			{
+				if (target.hmswv(output, context))
+				{
+					return target.ttter(output, context);
+				}
+			}
+			return hympc.gsqfc;
+		}
+	}
+}

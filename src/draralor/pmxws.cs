@@ -1,0 +1,15 @@
+namespace draralor
+{
+	internal interface pmxws : ygpyk
+	{
+		rmlmk upasq
+		{
+			get;
+		}
+
+		int cwswt
+		{
+			get;
+		}
+	}
+}
