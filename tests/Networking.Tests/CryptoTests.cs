@@ -241,6 +241,14 @@ namespace Networking.Tests
 				Assert.True(chain.Validate("localhost", options).Valid);
 				Assert.Same(root, chain.RootCertificate);
 
+				// a signature made with the leaf's key by openssl verifies with the certificate
+				File.WriteAllText(Path.Combine(dir, "data"), "signed data");
+				Openssl(dir, "dgst -sha256 -sigopt rsa_padding_mode:pss -sigopt rsa_pss_saltlen:-1 -sign leaf.key -out data.sig data");
+				var pss = new SignatureParameters { HashAlgorithm = HashingAlgorithmId.SHA256, PaddingScheme = SignaturePaddingScheme.Pss };
+				byte[] signature = File.ReadAllBytes(Path.Combine(dir, "data.sig"));
+				Assert.True(chain.LeafCertificate.VerifyMessage(Encoding.ASCII.GetBytes("signed data"), signature, pss));
+				Assert.False(chain.LeafCertificate.VerifyMessage(Encoding.ASCII.GetBytes("other data"), signature, pss));
+
 				ValidationResult wrongName = chain.Validate("example.org", options);
 				Assert.False(wrongName.Valid);
 				Assert.Equal(ValidationStatus.NameMismatch, wrongName.Status);
