@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Formats.Asn1;
 using System.Security.Cryptography.X509Certificates;
 using Rebex.Security.Certificates;
 using System.Text;
@@ -265,6 +266,20 @@ namespace Networking.Tests
 			{
 				store.Remove(root.X509);
 			}
+		}
+	
+		[Fact]
+		public void CrlDistributionPointIsReadFromCertificate()
+		{
+			string dir = TempDir();
+			Openssl(dir, "req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -keyout k.pem -subj /CN=x -days 3"
+				+ " -addext crlDistributionPoints=URI:http://crl.example.org/ca.crl -out c.pem");
+			byte[] extension = X509CertificateLoader.LoadCertificateFromFile(Path.Combine(dir, "c.pem")).Extensions["2.5.29.31"].RawData;
+			byte[] first = new AsnReader(extension, AsnEncodingRules.DER).ReadSequence().ReadEncodedValue().ToArray();
+
+			var point = new CrlDistributionPoint();
+			mmqvf.dqtyf(point, first);
+			Assert.Equal("http://crl.example.org/ca.crl", point.Url);
 		}
 	}
 }
