@@ -16,22 +16,6 @@ using Rebex.Security.Cryptography.Pkcs;
 
 namespace draralor
 {
-    /// <summary>
-    /// Every member takes the completion source explicitly, so one handler can serve many sources.
-    /// The Try variants return false instead of throwing when the source has already completed.
-    /// </summary>
-    internal interface ITaskCompletionHandler<T>
-    {
-        bool TrySetResult(T result, TaskCompletionSource<T> source);
-        void SetResult(T result, TaskCompletionSource<T> source);
-        bool TrySetExceptions(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
-        bool TrySetException(Exception exception, TaskCompletionSource<T> source);
-        void SetExceptions(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
-        void SetException(Exception exception, TaskCompletionSource<T> source);
-        bool TrySetCanceled(TaskCompletionSource<T> source);
-        void SetCanceled(TaskCompletionSource<T> source);
-    }
-
     internal enum OperationState : int
     {
         None = 0,

@@ -5,24 +5,18 @@ using System.Threading.Tasks;
 namespace draralor
 {
     /// <summary>
-    /// How an izqwi completes its TaskCompletionSource (directly, or through a helper).
+    /// Every member takes the completion source explicitly, so one handler can serve many sources.
+    /// The Try variants return false instead of throwing when the source has already completed.
     /// </summary>
-    internal interface edvfw<T0>
+    internal interface edvfw<T>
     {
-        bool xuhrs(T0 value, TaskCompletionSource<T0> task);
-
-        void gqqun(T0 value, TaskCompletionSource<T0> task);
-
-        bool ximau(IEnumerable<Exception> exceptions, TaskCompletionSource<T0> task);
-
-        bool dxhuz(Exception exception, TaskCompletionSource<T0> task);
-
-        void nsoxz(IEnumerable<Exception> exceptions, TaskCompletionSource<T0> task);
-
-        void lofqg(Exception exception, TaskCompletionSource<T0> task);
-
-        bool irzip(TaskCompletionSource<T0> task);
-
-        void awdnu(TaskCompletionSource<T0> task);
+        bool xuhrs(T result, TaskCompletionSource<T> source);
+        void gqqun(T result, TaskCompletionSource<T> source);
+        bool ximau(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
+        bool dxhuz(Exception exception, TaskCompletionSource<T> source);
+        void nsoxz(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
+        void lofqg(Exception exception, TaskCompletionSource<T> source);
+        bool irzip(TaskCompletionSource<T> source);
+        void awdnu(TaskCompletionSource<T> source);
     }
 }
