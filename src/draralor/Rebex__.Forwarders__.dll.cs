@@ -50,12 +50,6 @@ namespace draralor
         Failed = 7,
     }
 
-    internal interface IAsyncWritableStream : unnqi, IDisposable, dsoxq
-    {
-        Task<int> SendAsync(ArraySegment<byte> buffer);
-        Task ShutdownAsync();
-    }
-
     internal delegate glznj ConnectHandler(EndPoint remoteEndPoint, CancellationToken ct);
 
     internal interface ISessionProvider
@@ -259,11 +253,6 @@ namespace draralor
         Rename = 13,
         Delete = 14,
         Stat = 15,
-    }
-
-    internal interface IAsyncReadableStream : unnqi, IDisposable, dsoxq
-    {
-        Task<int> ReceiveAsync(ArraySegment<byte> buffer);
     }
 
     /// <summary>
