@@ -367,22 +367,11 @@ namespace draralor
     /// <summary>
     /// The return value lets the handler tell the caller whether the error was dealt with.
     /// </summary>
-    delegate bool SessionErrorHandler(ILogWriter log, int sessionObjectId, Exception error);
-
-    interface ILogWriter
-    {
-        Rebex.LogLevel Level
-        {
-            get;
-        }
-
-        void Write(Rebex.LogLevel level, string source, string message);
-        void Write(Rebex.LogLevel level, string source, string message, byte[] buffer, int index, int count);
-    }
+    delegate bool SessionErrorHandler(vujbm log, int sessionObjectId, Exception error);
 
     interface ISessionFactory : dsoxq
     {
-        zhdiz CreateSession(eroju transport, int sessionId, ILogWriter log, dzgdv settings);
+        zhdiz CreateSession(eroju transport, int sessionId, vujbm log, dzgdv settings);
     }
 
     interface ITlsSettings

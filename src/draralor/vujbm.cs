@@ -1,5 +1,3 @@
-using Rebex;
-
 namespace draralor
 {
     /// <summary>
@@ -7,12 +5,12 @@ namespace draralor
     /// </summary>
     internal interface vujbm
     {
-        LogLevel Level { get; }
+        Rebex.LogLevel Level
+        {
+            get;
+        }
 
-        /// <summary>Writes a message.</summary>
-        void dzmko(LogLevel level, string area, string message);
-
-        /// <summary>Writes a message followed by the given bytes.</summary>
-        void meykt(LogLevel level, string area, string message, byte[] buffer, int offset, int length);
+        void dzmko(Rebex.LogLevel level, string source, string message);
+        void meykt(Rebex.LogLevel level, string source, string message, byte[] buffer, int index, int count);
     }
 }
