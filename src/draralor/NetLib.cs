@@ -168,19 +168,6 @@ namespace draralor
         public byte[] SessionId;
     }
 
-    interface ISocketProvider
-    {
-        deqwe<Rebex.Net.ISocket> Sockets
-        {
-            get;
-        }
-
-        deqwe<Socket> SystemSockets
-        {
-            get;
-        }
-    }
-
     /// <summary>
     /// Each value packs ASCII letters into an int; EcdhShortPrefix holds only three bytes, so it is
     /// 256 times smaller than EcdhPrefix and cannot be compared to it directly.

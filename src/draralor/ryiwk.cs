@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Rebex.Net;
 
 namespace draralor
 {
@@ -8,8 +7,14 @@ namespace draralor
     /// </summary>
     internal interface ryiwk
     {
-        deqwe<ISocket> vjkia { get; }
+        deqwe<Rebex.Net.ISocket> vjkia
+        {
+            get;
+        }
 
-        deqwe<Socket> ldtlf { get; }
+        deqwe<Socket> ldtlf
+        {
+            get;
+        }
     }
 }
