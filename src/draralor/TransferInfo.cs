@@ -261,7 +261,7 @@ namespace draralor
 
         /// <summary>
         /// Shallow copy: the clone shares the same Item and fbjto objects, so a SetLength on a
-        /// VirtualItem shows through both.
+        /// kblkh shows through both.
         /// </summary>
         public iifoc Clone()
         {
@@ -294,7 +294,7 @@ namespace draralor
                 {
                     // Upload from a source with no local path: the size is unknown here and may be
                     // set later by cqthk.
-                    info.SetItem(VirtualItem.CreateFile(null, null, -1L), remotePath, localPath);
+                    info.SetItem(kblkh.CreateFile(null, null, -1L), remotePath, localPath);
                 }
                 else
                 {
@@ -305,7 +305,7 @@ namespace draralor
             {
                 // For anything other than an upload the remote size is not known yet, so -1 is
                 // recorded.
-                info.SetItem(VirtualItem.CreateFile(remotePath, iifoc.GetName(remotePath, separators), -1L), remotePath, localPath);
+                info.SetItem(kblkh.CreateFile(remotePath, iifoc.GetName(remotePath, separators), -1L), remotePath, localPath);
             }
             info.hkyty = info.Item.Length;
             return info;
@@ -320,12 +320,12 @@ namespace draralor
             }
             string localPath = yqtvm.huhoj(stream);
             iifoc info = iifoc.ewlsg(action, remotePath, localPath, separators);
-            // The cast holds because ewlsg builds a VirtualItem when uploading with a null
+            // The cast holds because ewlsg builds a kblkh when uploading with a null
             // local path. The size is read only from a seekable stream and only when not skipped.
             // Otherwise it stays -1.
             if (action == TransferAction.Uploading && localPath == null && !skipLength && stream.CanSeek)
             {
-                ((VirtualItem)info.Item).SetLength(stream.Length);
+                ((kblkh)info.Item).nliwa(stream.Length);
                 // hkyty was copied before the length changed, so it has to be refreshed here.
                 info.hkyty = info.Item.Length;
             }
@@ -335,7 +335,7 @@ namespace draralor
         public static iifoc uqppg(string path, char[] separators)
         {
             iifoc info = new iifoc(TransferAction.Listing, true, true);
-            info.SetItem(VirtualItem.CreateDirectory(path, iifoc.GetName(path, separators)), path, null);
+            info.SetItem(kblkh.ohauj(path, iifoc.GetName(path, separators)), path, null);
             info.xeidv = 1;
             return info;
         }
@@ -346,7 +346,7 @@ namespace draralor
         public static iifoc iqeiq(string path, char[] separators)
         {
             iifoc info = new iifoc(TransferAction.Listing, true, true);
-            info.SetItem(VirtualItem.CreateDirectory(path, iifoc.GetName(path, separators)), path, null);
+            info.SetItem(kblkh.ohauj(path, iifoc.GetName(path, separators)), path, null);
             return info;
         }
 

@@ -7,9 +7,9 @@ namespace draralor
     /// Placeholder entry for a file or folder with no local counterpart. It reports no timestamps
     /// and is never a link.
     /// </summary>
-    internal class VirtualItem : FileSystemItem
+    internal class kblkh : FileSystemItem
     {
-        private VirtualItem(bool isFile, string path, string name, long length)
+        private kblkh(bool isFile, string path, string name, long length)
         {
             this.path = path;
             this.name = name;
@@ -18,20 +18,20 @@ namespace draralor
         }
 
         /// <summary>
-        /// Pass -1 as the length when the size is not yet known. SetLength can fill it in later.
+        /// Pass -1 as the length when the size is not yet known. nliwa can fill it in later.
         /// </summary>
-        public static VirtualItem CreateFile(string path, string name, long length)
+        public static kblkh CreateFile(string path, string name, long length)
         {
-            return new VirtualItem(true, path, name, length);
+            return new kblkh(true, path, name, length);
         }
 
-        public static VirtualItem CreateDirectory(string path, string name)
+        public static kblkh ohauj(string path, string name)
         {
             // Folders always report a length of zero.
-            return new VirtualItem(false, path, name, 0L);
+            return new kblkh(false, path, name, 0L);
         }
 
-        public void SetLength(long length)
+        public void nliwa(long length)
         {
             this.length = length;
         }
