@@ -27,6 +27,9 @@ namespace draralor
 		/// <summary>The directory separator used to build paths on that side.</summary>
 		protected abstract string sysog { get; }
 
+		/// <summary>The full path the base path resolves to on its side, once a batch operation has resolved it.</summary>
+		internal string ResolvedBasePath { get; set; }
+
 		/// <summary>The set (the filter).</summary>
 		public FileSet phhyf
 		{
@@ -52,7 +55,7 @@ namespace draralor
 		/// </summary>
 		public bool xmfmk(string path, char[] separators, FileSetMatchMode mode)
 		{
-			string basePath = set.BasePath.TrimEnd(separators);
+			string basePath = (ResolvedBasePath ?? set.BasePath).TrimEnd(separators);
 			StringComparison comparison = set.IsCaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 			if (!path.StartsWith(basePath, comparison))
 				return false;

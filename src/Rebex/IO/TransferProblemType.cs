@@ -7,5 +7,7 @@ namespace Rebex.IO
 	{
 		None,
 		OperationCanceled,
+		FileExists,
+		OperationFailure,
 	}
 }
