@@ -19,22 +19,6 @@ namespace Networking.Tests
 			Assert.Contains("is not activated: no licence key is installed.", refused.Message);
 		}
 
-		// Walks a local tree the way a batch upload does: enters only the directories the set may hold
-		// items in, and collects the items the set matches (relative paths with '/').
-		static List<string> Walk(FileSet set, string directory, string relative = "")
-		{
-			var found = new List<string>();
-			foreach (string entry in Directory.GetFileSystemEntries(directory).OrderBy(e => e, StringComparer.Ordinal))
-			{
-				string path = relative + "/" + Path.GetFileName(entry);
-				if (set.IsMatch(path, FileSetMatchMode.MatchFile))
-					found.Add(path.Substring(1));
-				if (Directory.Exists(entry) && set.IsMatch(path, FileSetMatchMode.TraverseDirectory))
-					found.AddRange(Walk(set, entry, path));
-			}
-			return found;
-		}
-
 		static string MakeTree()
 		{
 			string root = Directory.CreateTempSubdirectory("fileset").FullName;
@@ -56,7 +40,7 @@ namespace Networking.Tests
 		public void FileSetTraversalModesSelectItemsOfTree(string pattern, TraversalMode mode, string expected)
 		{
 			var set = new FileSet(MakeTree(), pattern, mode);
-			Assert.Equal(expected, string.Join(" ", Walk(set, set.BasePath)));
+			Assert.Equal(expected, string.Join(" ", new FolderSession().List(set)));
 		}
 
 		[Fact]
@@ -67,7 +51,7 @@ namespace Networking.Tests
 			set.Include("b.log", TraversalMode.NonRecursive);
 			set.Exclude("src/obj");
 			set.Exclude("docs/o*");
-			Assert.Equal("a.txt b.log docs/c.txt src/f.txt", string.Join(" ", Walk(set, set.BasePath)));
+			Assert.Equal("a.txt b.log docs/c.txt src/f.txt", string.Join(" ", new FolderSession().List(set)));
 
 			set.IsCaseSensitive = true;
 			Assert.False(set.IsMatch("A.TXT", FileSetMatchMode.MatchFile));
@@ -98,6 +82,16 @@ namespace Networking.Tests
 				sttrz(action, new pucdl(source), target, method, MoveMode.All, LinkProcessingMode.FollowLinks, existing, null);
 			}
 
+			// the items of the set in the order the engine takes them, relative to its base path
+			public IEnumerable<string> List(FileSet set)
+			{
+				listOnly = true;
+				sttrz(TransferAction.Listing, new pucdl(new ygftc(set)), null, TransferMethod.Copy, MoveMode.All, LinkProcessingMode.FollowLinks, ActionOnExistingFiles.ThrowException, null);
+				return Enumerable.Reverse(duoqd).Select(n => Path.GetRelativePath(set.BasePath, n.wdkaq));
+			}
+
+			bool listOnly;
+			protected override bool emgfg => listOnly;
 			static wqgfl Item(string path) => File.Exists(path) || Directory.Exists(path) ? new wqgfl(new LocalItem(path), Path.GetFileName(path), path) : null;
 			protected override char vsymy => '/';
 			protected override char xdhhi => '/';
