@@ -105,13 +105,40 @@ namespace Networking.Tests
 			AssertEchoThrough(StartDante(port), type, port, "localhost");
 		}
 
+		static Process StartTinyproxy(int port, string extra = "")
+		{
+			return StartServer("/usr/bin/tinyproxy", "-d -c {0}", "tinyproxy.conf",
+				"Port " + port + "\nListen 127.0.0.1\nTimeout 30\nAllow 127.0.0.1\nUser nobody\nGroup nogroup\n" + extra, port);
+		}
+
 		[Fact]
 		public void HttpConnectProxyConnectsToTarget()
 		{
 			int port = FreePort();
-			Process tinyproxy = StartServer("/usr/bin/tinyproxy", "-d -c {0}", "tinyproxy.conf",
-				"Port " + port + "\nListen 127.0.0.1\nTimeout 30\nAllow 127.0.0.1\nUser nobody\nGroup nogroup\n", port);
-			AssertEchoThrough(tinyproxy, ProxyType.HttpConnect, port, "127.0.0.1");
+			AssertEchoThrough(StartTinyproxy(port), ProxyType.HttpConnect, port, "127.0.0.1");
+		}
+
+		[Fact]
+		public void HttpConnectProxyRefusesWithoutCredentialsAndAcceptsBasic()
+		{
+			int port = FreePort();
+			Process tinyproxy = StartTinyproxy(port, "BasicAuth tester secret\n");
+			try
+			{
+				int target = StartEchoServer();
+				var refused = Assert.Throws<ProxySocketException>(() => new ProxySocket(new Proxy(ProxyType.HttpConnect, "127.0.0.1", port)).Connect("127.0.0.1", target));
+				Assert.StartsWith("Error 407 returned by a HTTP proxy", refused.Message);
+
+				var proxy = new Proxy(ProxyType.HttpConnect, "127.0.0.1", port) { UserName = "tester", Password = "secret" };
+				var socket = new ProxySocket(proxy);
+				socket.Connect("127.0.0.1", target);
+				Assert.True(socket.Connected);
+				socket.Close();
+			}
+			finally
+			{
+				tinyproxy.Kill(true);
+			}
 		}
 
 		// An FTP active-mode data connection: listen beside the control connection, the server connects in.
