@@ -11,14 +11,15 @@ namespace Networking.Tests
 {
 	public class FtpParsingTests
 	{
-		// A reply as the control connection builds it: the code from the first line, then the
-		// raw text with the description taken from the last line.
+		// A reply as the control connection builds it: code and text from the first line, and
+		// for a multi-line reply the raw text with the description taken from the last line.
 		static FtpResponse Reply(string raw, bdavj server = bdavj.dlumr)
 		{
 			var response = new FtpResponse();
 			response.edkbd(raw, raw.IndexOf('\r'));
-			response.ehcfg(raw, raw.LastIndexOf('\n', raw.Length - 2) + 1, server);
-			return response;
+			if (raw[3] == '-')
+				response.ehcfg(raw, raw.LastIndexOf('\n', raw.Length - 2) + 1, server);
+			return response.dbdbx();
 		}
 
 		[Fact]
