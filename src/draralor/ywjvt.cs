@@ -1,31 +1,17 @@
-using System;
-using System.Diagnostics;
-
 namespace draralor
 {
-    /// <summary>
-    /// Throws ObjectDisposedException, and reports exceptions that have no caller to go to.
-    /// </summary>
-    internal static class ywjvt
+    internal partial class ywjvt
     {
-        public static void yavjm<T>()
+        public static void uycel(System.Type type)
         {
-            uycel(typeof(T));
+            // type must not be null, because FullName is read while the message is built, before
+            // the throw.
+            throw new System.ObjectDisposedException(null, licmh.cubxy("TLS 1.3: Cannot access a disposed instance ({0}).", new object[] { type.FullName }));
         }
 
-        public static void uycel(Type type)
+        public static void yavjm<TObject>()
         {
-            throw new ObjectDisposedException(type.FullName);
-        }
-
-        public static void xcuxk(string message, Exception exception)
-        {
-            Trace.WriteLine(message + " " + exception);
-        }
-
-        public static void wtkda(Exception exception)
-        {
-            Trace.WriteLine(exception);
+            throw new System.InvalidOperationException(licmh.cubxy("TLS 1.3: Object is not valid ({0}).", new object[] { typeof(TObject).FullName }));
         }
     }
 }
