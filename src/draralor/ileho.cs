@@ -14,7 +14,7 @@ namespace draralor
 		private const int UriTag = 6;
 		private const int DirectoryNameTag = 4;
 
-		private OctetString uri;
+		private aqmmx uri;
 		private qraoa directoryName;
 
 		public string xzsfj { get; set; }
@@ -31,7 +31,7 @@ namespace draralor
 			switch (index - mmqvf.ContextSpecificIndex)
 			{
 				case UriTag:
-					uri = new OctetString();
+					uri = new aqmmx();
 					return new rjvwe(uri, UriTag, qliey.vyujs);
 				case DirectoryNameTag:
 					directoryName = new qraoa();

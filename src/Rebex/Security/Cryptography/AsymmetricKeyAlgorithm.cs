@@ -79,7 +79,7 @@ namespace Rebex.Security.Cryptography
 					// PKCS #3 DHParameter and X9.42 DomainParameters both begin with p and g;
 					// the private key is an INTEGER
 					AsnReader group = new AsnReader(privateKey.Algorithm.ParameterBytes, AsnEncodingRules.BER).ReadSequence();
-					var value = new Integer();
+					var value = new dafis();
 					draralor.mmqvf.dqtyf(value, privateKey.PrivateKeyBytes);
 					ImportKey(new DiffieHellmanParameters
 					{

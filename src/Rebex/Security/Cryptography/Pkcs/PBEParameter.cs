@@ -1,6 +1,7 @@
 using draralor;
+using Integer = draralor.dafis;
 using System.Security.Cryptography;
-using OctetString = Rebex.Security.Cryptography.Pkcs.OctetString;
+using OctetString = draralor.aqmmx;
 
 namespace Rebex.Security.Cryptography.Pkcs
 {

@@ -34,9 +34,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private const string Pbes2Oid = "1.2.840.113549.1.5.13";
 		private const string Pbkdf2Oid = "1.2.840.113549.1.5.12";
 
-		private Integer _version = new Integer(0);
+		private dafis _version = new dafis(0);
 		private AlgorithmIdentifier _algorithm;
-		private OctetString _privateKey;
+		private aqmmx _privateKey;
 		private AsymmetricKeyAlgorithmId? _algorithmId;
 
 		public PrivateKeyInfo()
@@ -61,7 +61,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		internal PrivateKeyInfo(AlgorithmIdentifier algorithm, byte[] privateKey, object attributes, AsymmetricKeyAlgorithmId algorithmId)
 		{
 			_algorithm = algorithm;
-			_privateKey = new OctetString(privateKey);
+			_privateKey = new aqmmx(privateKey);
 			_algorithmId = algorithmId;
 		}
 
@@ -118,7 +118,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		internal byte[] mwlrn()
 		{
-			var inner = new OctetString();
+			var inner = new aqmmx();
 			draralor.mmqvf.dqtyf(inner, _privateKey.Value);
 			return inner.Value;
 		}
@@ -149,7 +149,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 						throw new CryptographicException("Unsupported key algorithm.");
 					draralor.mmqvf.dqtyf(new RsaPrivateKey(), data);
 					_algorithm = AlgorithmIdentifier.WithNullParameters(KeyOids.Rsa);
-					_privateKey = new OctetString(data);
+					_privateKey = new aqmmx(data);
 					break;
 				default:
 					throw new CryptographicException("The data contains a public key.");
@@ -195,7 +195,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			using (cipher)
 			{
-				byte[] iv = pbes2.EncryptionAlgorithm.DecodeParameters(new OctetString()).Value;
+				byte[] iv = pbes2.EncryptionAlgorithm.DecodeParameters(new aqmmx()).Value;
 				cipher.Key = Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password), kdf.GetSalt(), kdf.IterationCount,
 					GetPrf(pbes2.KeyDerivationAlgorithm.ParameterBytes), cipher.KeySize / 8);
 				return cipher.DecryptCbc(encrypted.Data, iv);
@@ -297,13 +297,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (index)
 			{
 				case 0:
-					_version = new Integer();
+					_version = new dafis();
 					return _version;
 				case 1:
 					_algorithm = new AlgorithmIdentifier();
 					return _algorithm;
 				case 2:
-					_privateKey = new OctetString();
+					_privateKey = new aqmmx();
 					return _privateKey;
 				default:
 					// attributes and the optional public key are not kept
@@ -332,7 +332,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private sealed class EncryptedPrivateKeyInfo : yxqtu
 		{
 			public readonly AlgorithmIdentifier Algorithm = new AlgorithmIdentifier();
-			private readonly OctetString _data = new OctetString();
+			private readonly aqmmx _data = new aqmmx();
 
 			public byte[] Data
 			{

@@ -1,4 +1,5 @@
 using draralor;
+using Integer = draralor.dafis;
 using System.IO;
 using System.Security.Cryptography;
 

@@ -1,4 +1,5 @@
 using draralor;
+using Integer = draralor.dafis;
 using System.Security.Cryptography;
 
 namespace Rebex.Security.Cryptography.Pkcs
