@@ -6,51 +6,51 @@ using Rebex.Net;
 
 namespace draralor
 {
-	abstract class FtpDataStream : azqtu
+	abstract class podyj : azqtu
 {
 	protected const int MaxBlockSize = 16384;
 
 	
-	protected bool closed;
+	protected bool awmui;
 
 	
-	protected bool locking;
+	protected bool jzcno;
 
 	
-	protected Ftp ftp;
+	protected Ftp tiqtd;
 
 	
-	protected ISocket socket = null;
+	protected ISocket uuqbl = null;
 
 	
-	protected FtpResponse response;
+	protected FtpResponse ioxcc;
 
 	
-	protected long bytesTransferred;
+	protected long cyuuj;
 
 	
-	protected string command;
+	protected string bmwfj;
 
 	
 	protected long serverOffset;
 
 	
-	protected string remotePath;
+	protected string hjoms;
 
 	
-	protected FtpTransferMode transferMode;
+	protected FtpTransferMode xgony;
 
 	
 	protected gfant connectionKind;
 
 	
-	protected int lastUsedTicks;
+	protected int myjsg;
 
 	
 	protected byte[] blockBuffer;
 
 	
-	protected TlsSocket tlsSocket = null;
+	protected TlsSocket gmkjd = null;
 
 	
 	private TlsSession tlsSession;
@@ -135,39 +135,39 @@ namespace draralor
 	public bool PrepareSocket(FtpTransferMode mode, gfant kind)
 	{
 		// Reuse the existing connection only when it is block mode with the same mode and kind, it
-		// was last used less than 300000 ms ago, and the socket is still connected. Stream mode
+		// was last used less than 300000 ms ago, and the uuqbl is still connected. Stream mode
 		// never reuses, because ending a stream-mode transfer closes the connection. Returns true
 		// when the caller can skip connecting.
-		if (transferMode == mode && connectionKind == kind && transferMode == FtpTransferMode.Block && System.Environment.TickCount - lastUsedTicks < 300000 && this.socket.Connected)
+		if (xgony == mode && connectionKind == kind && xgony == FtpTransferMode.Block && System.Environment.TickCount - myjsg < 300000 && this.uuqbl.Connected)
 		{
 			return true;
 		}
-		if (tlsSocket != null)
+		if (gmkjd != null)
 		{
-			// Closing the TLS socket also covers the plain socket under it, so only one of the two
-			// is closed.
-			tlsSocket.Close();
-			socket = null;
+			// Closing the TLS uuqbl also covers the plain uuqbl under it, so only one of the two
+			// is awmui.
+			gmkjd.Close();
+			uuqbl = null;
 		}
-		else if (socket != null)
+		else if (uuqbl != null)
 		{
-			socket.Close();
-			socket = null;
+			uuqbl.Close();
+			uuqbl = null;
 		}
-		transferMode = mode;
+		xgony = mode;
 		connectionKind = kind;
-		socket = ftp.kgspt(ftp.DataPortRange);
-		socket.Timeout = ftp.Timeout;
-		if (ftp.Settings.UseLargeBuffers)
+		uuqbl = tiqtd.kgspt(tiqtd.DataPortRange);
+		uuqbl.Timeout = tiqtd.Timeout;
+		if (tiqtd.Settings.UseLargeBuffers)
 		{
-			ProxySocket proxySocket = this.socket as ProxySocket;
+			ProxySocket proxySocket = this.uuqbl as ProxySocket;
 			if (proxySocket != null)
 			{
 				proxySocket.SendBufferSize = 262144;
 				proxySocket.ReceiveBufferSize = 4194304;
 			}
 		}
-		if (transferMode == FtpTransferMode.Block && blockBuffer == null)
+		if (xgony == FtpTransferMode.Block && blockBuffer == null)
 		{
 			// 16387 bytes is MaxBlockSize plus the 3-byte block header. The buffer is created once
 			// and handed on to later streams that reuse the connection.
@@ -176,44 +176,44 @@ namespace draralor
 		return false;
 	}
 
-	public FtpDataStream(bool locking, Ftp ftp, FtpDataStream data, string command, long serverOffset, string remotePath)
+	public podyj(bool locking, Ftp ftp, podyj data, string command, long serverOffset, string remotePath)
 	{
-		this.ftp = ftp;
-		this.locking = locking;
+		this.tiqtd = ftp;
+		this.jzcno = locking;
 		if (data != null)
 		{
-			if (data.socket != null && data.socket.Connected)
+			if (data.uuqbl != null && data.uuqbl.Connected)
 			{
-				lastUsedTicks = data.lastUsedTicks;
-				transferMode = data.transferMode;
+				myjsg = data.myjsg;
+				xgony = data.xgony;
 				blockBuffer = data.blockBuffer;
 				connectionKind = data.connectionKind;
-				socket = data.socket;
-				// Ownership of the socket and TLS socket moves to this stream. The previous stream
-				// is marked closed, so its own CloseConnection returns early and leaves the shared
+				uuqbl = data.uuqbl;
+				// Ownership of the uuqbl and TLS uuqbl moves to this stream. The previous stream
+				// is marked awmui, so its own gxirs returns early and leaves the shared
 				// connection open.
-				data.socket = null;
-				tlsSocket = data.tlsSocket;
-				data.tlsSocket = null;
-				data.closed = true;
+				data.uuqbl = null;
+				gmkjd = data.gmkjd;
+				data.gmkjd = null;
+				data.awmui = true;
 			}
 			else
 			{
-				// A previous stream whose socket is gone or disconnected cannot be reused, so it
-				// is closed here instead.
-				data.CloseConnection(qptlm.caibh);
+				// A previous stream whose uuqbl is gone or disconnected cannot be reused, so it
+				// is awmui here instead.
+				data.gxirs(qptlm.caibh);
 			}
 		}
-		this.command = command;
+		this.bmwfj = command;
 		this.serverOffset = serverOffset;
-		this.remotePath = remotePath;
+		this.hjoms = remotePath;
 	}
 
 	public void SetTlsDebug(TlsDebugLevel level, EventHandler<FtpTlsDebugEventArgs> handler)
 	{
 		tlsDebugHandler = handler;
 		tlsDebugLevel = level;
-		if (tlsSocket == null)
+		if (gmkjd == null)
 		{
 			return;
 		}
@@ -225,18 +225,18 @@ namespace draralor
 				return;
 			}
 			socketDebugHandler = OnTlsDebug;
-			tlsSocket.DebugLevel = level;
-			tlsSocket.vzgkr += socketDebugHandler;
+			gmkjd.DebugLevel = level;
+			gmkjd.vzgkr += socketDebugHandler;
 		}
 		else if (handler != null)
 		{
-			tlsSocket.DebugLevel = level;
+			gmkjd.DebugLevel = level;
 		}
 		else
 		{
-			tlsSocket.vzgkr -= socketDebugHandler;
+			gmkjd.vzgkr -= socketDebugHandler;
 			socketDebugHandler = null;
-			tlsSocket.DebugLevel = TlsDebugLevel.None;
+			gmkjd.DebugLevel = TlsDebugLevel.None;
 		}
 	}
 
@@ -257,7 +257,7 @@ namespace draralor
 		{
 			args = new FtpTlsDebugEventArgs(FtpConnection.Data, e, rawData);
 		}
-		handler(this.ftp, args);
+		handler(this.tiqtd, args);
 	}
 
 	public TlsSession Session
@@ -270,23 +270,23 @@ namespace draralor
 
 	public virtual void Secure(TlsParameters parameters, TlsSession session, FtpTransferState state, bool waitBeforeClose)
 	{
-		Ftp client = this.ftp;
+		Ftp client = this.tiqtd;
 		client.labne(LogLevel.Info, "Info", "Upgrading data connection to {0}.", new object[1] { parameters.iejim() });
-		tlsSocket = new TlsSocket(socket, parameters.hutfm, meoww.fksmj);
+		gmkjd = new TlsSocket(uuqbl, parameters.hutfm, meoww.fksmj);
 		SetTlsDebug(tlsDebugLevel, tlsDebugHandler);
-		tlsSocket.Parameters = parameters;
-		if ((parameters.Options & TlsOptions.DoNotCacheSessions) == 0 && ftp.Settings.SslReuseSessions)
+		gmkjd.Parameters = parameters;
+		if ((parameters.Options & TlsOptions.DoNotCacheSessions) == 0 && tiqtd.Settings.SslReuseSessions)
 		{
-			tlsSocket.Parameters.Session = session;
+			gmkjd.Parameters.Session = session;
 		}
 		bool keepSession = true;
-		switch (ftp.wpssu)
+		switch (tiqtd.dcpld)
 		{
 		case bdavj.uyiui:
-			tlsSocket.Parameters.Options |= TlsOptions.AllowCloseWhileNegotiating;
+			gmkjd.Parameters.Options |= TlsOptions.AllowCloseWhileNegotiating;
 			break;
 		case bdavj.walqh:
-			if (ftp.wboqt <= 20)
+			if (tiqtd.adorf <= 20)
 			{
 				// keepSession set to false leaves Session null after negotiation, so this TLS
 				// session is not offered for reuse.
@@ -294,29 +294,29 @@ namespace draralor
 			}
 			break;
 		}
-		tlsSocket.Timeout = ftp.Timeout;
-		tlsSocket.LogWriter = ftp.ihjhn.xnpmw("Data connection: ");
+		gmkjd.Timeout = tiqtd.Timeout;
+		gmkjd.LogWriter = tiqtd.ihjhn.xnpmw("Data connection: ");
 		try
 		{
-			tlsSocket.Negotiate();
-			tlsSession = (keepSession ? tlsSocket.Session : null);
+			gmkjd.Negotiate();
+			tlsSession = (keepSession ? gmkjd.Session : null);
 		}
 		catch
 		{
-			// The TLS socket is closed and cleared on a failed handshake, so CloseConnection and
-			// PrepareSocket fall back to the plain socket field.
-			tlsSocket.Close();
-			tlsSocket = null;
+			// The TLS uuqbl is awmui and cleared on a failed handshake, so gxirs and
+			// PrepareSocket fall back to the plain uuqbl field.
+			gmkjd.Close();
+			gmkjd = null;
 			throw;
 		}
-		ftp.labne(LogLevel.Info, "Info", "Data connection upgraded to {0}.", new object[1] { TlsCipher.ulzxg(tlsSocket.Cipher.Protocol) });
+		tiqtd.labne(LogLevel.Info, "Info", "Data connection upgraded to {0}.", new object[1] { TlsCipher.ulzxg(gmkjd.Cipher.Protocol) });
 	}
 
 	protected void WaitForCompletion(IAsyncResult result, int sleepMilliseconds)
 	{
 		while (!result.IsCompleted)
 		{
-			ftp.rywgo();
+			tiqtd.rywgo();
 			Thread.Sleep(sleepMilliseconds);
 		}
 	}
@@ -325,41 +325,41 @@ namespace draralor
 	{
 		// IPAddress.None stands for an address that was not given, so the connection goes to the
 		// control connection's server name on the given port.
-		ftp.labne(LogLevel.Info, "Info", "Establishing data connection to {0}.", new object[1] { (!object.ReferenceEquals(endPoint.Address, IPAddress.None)) ? endPoint.ToString() : ("'" + ftp.ServerName + "'") });
-		ftp.yxgjh();
+		tiqtd.labne(LogLevel.Info, "Info", "Establishing data connection to {0}.", new object[1] { (!object.ReferenceEquals(endPoint.Address, IPAddress.None)) ? endPoint.ToString() : ("'" + tiqtd.ServerName + "'") });
+		tiqtd.yxgjh();
 		try
 		{
-			socket.Timeout = ftp.Timeout;
+			uuqbl.Timeout = tiqtd.Timeout;
 			if (!object.ReferenceEquals(endPoint.Address, IPAddress.None))
 			{
-				socket.Connect(endPoint);
+				uuqbl.Connect(endPoint);
 			}
 			else
 			{
-				socket.Connect(ftp.ServerName, endPoint.Port);
+				uuqbl.Connect(tiqtd.ServerName, endPoint.Port);
 			}
 		}
 		catch (ProxySocketException inner)
 		{
-			socket.Close();
+			uuqbl.Close();
 			throw new FtpException(inner.Message, inner, FtpExceptionStatus.ConnectFailure);
 		}
 		catch
 		{
-			socket.Close();
+			uuqbl.Close();
 			throw;
 		}
-		ftp.labne(LogLevel.Info, "Info", "Established data connection from {0}.", new object[1] { socket.LocalEndPoint });
+		tiqtd.labne(LogLevel.Info, "Info", "Established data connection from {0}.", new object[1] { uuqbl.LocalEndPoint });
 	}
 
 	public EndPoint Listen(ISocket controlSocket)
 	{
-		ISocketExt listener = socket as ISocketExt;
+		ISocketExt listener = uuqbl as ISocketExt;
 		if (listener == null)
 		{
-			throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
+			throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
 		}
-		ftp.yxgjh();
+		tiqtd.yxgjh();
 		IAsyncResult asyncResult = listener.BeginListen(controlSocket, null, null);
 		EndPoint result;
 		try
@@ -379,69 +379,69 @@ namespace draralor
 			listener.Close();
 			throw;
 		}
-		ftp.labne(LogLevel.Info, "Info", "Listening for data connection at {0}.", new object[1] { result });
+		tiqtd.labne(LogLevel.Info, "Info", "Listening for data connection at {0}.", new object[1] { result });
 		return result;
 	}
 
 	public IAsyncResult BeginAccept()
 	{
-		ISocketExt obj = socket as ISocketExt;
+		ISocketExt obj = uuqbl as ISocketExt;
 		if (obj != null)
 		{
 			return obj.BeginAccept(null, null);
 		}
-		throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
+		throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
 	}
 
 	public void EndAccept(IAsyncResult asyncResult, bool cancel)
 	{
-		ISocketExt obj = socket as ISocketExt;
+		ISocketExt obj = uuqbl as ISocketExt;
 		if (obj == null)
 		{
-			throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
+			throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
 		}
 		try
 		{
 			if (cancel)
 			{
-				socket.Close();
-				ftp.betvz(LogLevel.Debug, "Info", "Data connection not accepted.");
+				uuqbl.Close();
+				tiqtd.betvz(LogLevel.Debug, "Info", "Data connection not accepted.");
 			}
 			else
 			{
 				ISocket accepted = obj.EndAccept(asyncResult);
-				socket = accepted;
-				ftp.labne(LogLevel.Info, "Info", "Accepted data connection from {0}.", new object[1] { accepted.RemoteEndPoint });
+				uuqbl = accepted;
+				tiqtd.labne(LogLevel.Info, "Info", "Accepted data connection from {0}.", new object[1] { accepted.RemoteEndPoint });
 			}
 		}
 		catch
 		{
-			socket.Close();
+			uuqbl.Close();
 			throw;
 		}
 	}
 
 	internal bool IsActiveModeUnsupported(ISocket controlSocket)
 	{
-		return !(socket is ISocketExt && controlSocket is ISocketExt);
+		return !(uuqbl is ISocketExt && controlSocket is ISocketExt);
 	}
 
 	public FtpResponse Response
 	{
 		get
 		{
-			return response;
+			return ioxcc;
 		}
 	}
 
 	internal void SetResponse(FtpResponse value)
 	{
-		response = value;
+		ioxcc = value;
 	}
 
-	internal void CloseConnection(qptlm reason)
+	internal void gxirs(qptlm reason)
 	{
-		if (closed)
+		if (awmui)
 		{
 			return;
 		}
@@ -449,7 +449,7 @@ namespace draralor
 		switch (reason)
 		{
 		case qptlm.qtpae:
-			msg = "Control connection was closed, closing current data connection as well.";
+			msg = "Control connection was awmui, closing current data connection as well.";
 			break;
 		case qptlm.njwjy:
 		case qptlm.qqxph:
@@ -465,10 +465,10 @@ namespace draralor
 			msg = "Closing currently open block mode data connection.";
 			break;
 		case qptlm.myssi:
-			msg = "Premature server response while transfering data. Closing data connection.";
+			msg = "Premature server ioxcc while transfering data. Closing data connection.";
 			break;
 		case qptlm.jksqg:
-			msg = "Unexpected server response while transfering data. Closing data connection.";
+			msg = "Unexpected server ioxcc while transfering data. Closing data connection.";
 			break;
 		case qptlm.gtjzx:
 			msg = "Error received from the server while transfering data. Closing data connection.";
@@ -480,21 +480,21 @@ namespace draralor
 			msg = "Closing data connection.";
 			break;
 		}
-		ftp.betvz(LogLevel.Debug, "Info", msg);
+		tiqtd.betvz(LogLevel.Debug, "Info", msg);
 		try
 		{
-			if (tlsSocket != null)
+			if (gmkjd != null)
 			{
-				tlsSocket.Close();
+				gmkjd.Close();
 			}
-			else if (socket != null)
+			else if (uuqbl != null)
 			{
-				socket.Close();
+				uuqbl.Close();
 			}
 		}
 		finally
 		{
-			closed = true;
+			awmui = true;
 		}
 	}
 
@@ -502,16 +502,16 @@ namespace draralor
 	{
 		if (disposing)
 		{
-			// rzymi runs before CloseConnection so that the end-of-data handling happens while the
+			// rzymi runs before gxirs so that the end-of-data handling happens while the
 			// connection is still open.
 			rzymi();
-			CloseConnection(qptlm.juabz);
+			gxirs(qptlm.juabz);
 		}
 	}
 }
 
 
-	internal class FtpUploadStream : FtpDataStream
+	internal class FtpUploadStream : podyj
 {
 	private bool waitBeforeClose;
 
@@ -519,7 +519,7 @@ namespace draralor
 
 	private int lastResponseCheck;
 
-	public FtpUploadStream(bool locking, Ftp ftp, FtpDataStream data, string command, long serverOffset, string remotePath) : base(locking, ftp, data, command, serverOffset, remotePath)
+	public FtpUploadStream(bool locking, Ftp ftp, podyj data, string command, long serverOffset, string remotePath) : base(locking, ftp, data, command, serverOffset, remotePath)
 	{
 	}
 
@@ -535,14 +535,14 @@ namespace draralor
 	{
 		base.Secure(parameters, session, state, waitBeforeClose);
 		// This option is set after negotiation because the protocol version is known only then.
-		if (ftp.wpssu == bdavj.utpil && tlsSocket.Cipher.Protocol == TlsProtocol.TLS11)
+		if (tiqtd.dcpld == bdavj.utpil && gmkjd.Cipher.Protocol == TlsProtocol.TLS11)
 		{
-			tlsSocket.Parameters.Options |= TlsOptions.SilentClose;
+			gmkjd.Parameters.Options |= TlsOptions.SilentClose;
 		}
 		if (state == FtpTransferState.Uploading)
 		{
 			this.waitBeforeClose = waitBeforeClose;
-			bdavj serverType = ftp.wpssu;
+			bdavj serverType = tiqtd.dcpld;
 			if (serverType != bdavj.rmtvv)
 			{
 				if (serverType != bdavj.hihjd)
@@ -553,7 +553,7 @@ namespace draralor
 			}
 			else
 			{
-				tlsSocket.Send(new byte[0]);
+				gmkjd.Send(new byte[0]);
 			}
 		}
 	}
@@ -562,40 +562,40 @@ namespace draralor
 	
 	private void SendData(byte[] buffer, int offset, int count)
 	{
-		if (socket == null)
+		if (uuqbl == null)
 		{
 			throw new ObjectDisposedException("FtpStream");
 		}
 		try
 		{
-			if (tlsSocket != null)
+			if (gmkjd != null)
 			{
-				// The cheap raw-socket poll comes first; the TLS poll is reached only when bytes
+				// The cheap raw-uuqbl poll comes first; the TLS poll is reached only when bytes
 				// are pending. A full 1024-byte read is treated as real incoming data and ends the
 				// upload, while smaller reads are only logged.
-				if (socket.Poll(0, SocketSelectMode.SelectRead) && tlsSocket.Poll(1, SocketSelectMode.SelectRead))
+				if (uuqbl.Poll(0, SocketSelectMode.SelectRead) && gmkjd.Poll(1, SocketSelectMode.SelectRead))
 				{
 					byte[] array = new byte[1024];
-					int num = tlsSocket.Receive(array, 0, array.Length, System.Net.Sockets.SocketFlags.None);
+					int num = gmkjd.Receive(array, 0, array.Length, System.Net.Sockets.SocketFlags.None);
 					if (num > 0)
 					{
-						ftp.xamsr(LogLevel.Debug, "Info", "Received unexpected data from data channel while uploading:", array, 0, num);
+						tiqtd.xamsr(LogLevel.Debug, "Info", "Received unexpected data from data channel while uploading:", array, 0, num);
 						if (num >= 1024)
 						{
 							throw new FtpException("Incoming data detected during upload.", FtpExceptionStatus.SocketError);
 						}
 					}
 				}
-				tlsSocket.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
+				gmkjd.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
 			}
 			else
 			{
-				socket.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
+				uuqbl.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
 			}
-			// bytesTransferred counts bytes handed to the socket, and in block mode that includes
+			// cyuuj counts bytes handed to the uuqbl, and in block mode that includes
 			// the 3-byte headers.
-			bytesTransferred += count;
-			ftp.yxgjh();
+			cyuuj += count;
+			tiqtd.yxgjh();
 		}
 		catch (System.Net.Sockets.SocketException ex)
 		{
@@ -605,18 +605,18 @@ namespace draralor
 			// and finished keeps rzymi from closing a second time.
 			if (num2 == 10054 || num2 == 10053)
 			{
-				ftp.labne(LogLevel.Info, "Info", "Data connection closed: {0}", new object[1] { ex });
-				socket.Close();
-				socket = null;
+				tiqtd.labne(LogLevel.Info, "Info", "Data connection awmui: {0}", new object[1] { ex });
+				uuqbl.Close();
+				uuqbl = null;
 				finished = true;
-				// The position passed on is bytesTransferred plus serverOffset, so an upload that
+				// The position passed on is cyuuj plus serverOffset, so an upload that
 				// resumes at an offset reports its absolute file position.
-				ftp.qvtfq(this, response, command, bytesTransferred + serverOffset, remotePath, true, locking);
+				tiqtd.qvtfq(this, ioxcc, bmwfj, cyuuj + serverOffset, hjoms, true, jzcno);
 			}
 			else
 			{
-				socket.Close();
-				socket = null;
+				uuqbl.Close();
+				uuqbl = null;
 				throw;
 			}
 		}
@@ -639,13 +639,13 @@ namespace draralor
 		// Any reply arriving on the control connection while data is still being sent is
 		// premature. A 2xx reply gets its own message, because the server reported success before
 		// the upload finished.
-		FtpResponse ftpResponse = ftp.uqwhc(true);
+		FtpResponse ftpResponse = tiqtd.uqwhc(true);
 		if (ftpResponse != null)
 		{
-			CloseConnection(qptlm.myssi);
+			gxirs(qptlm.myssi);
 			if (ftpResponse.Group == 2)
 			{
-				throw new FtpException("Premature success response was received from the server even though the upload is still in progress.", FtpExceptionStatus.OperationFailure);
+				throw new FtpException("Premature success ioxcc was received from the server even though the upload is still in progress.", FtpExceptionStatus.OperationFailure);
 			}
 			throw new FtpException(ftpResponse);
 		}
@@ -673,7 +673,7 @@ namespace draralor
 		}
 		try
 		{
-			if (transferMode == FtpTransferMode.Block)
+			if (xgony == FtpTransferMode.Block)
 			{
 				while (count > 0)
 				{
@@ -686,7 +686,7 @@ namespace draralor
 					blockBuffer[2] = (byte)(num & 0xFF);
 					Array.Copy(buffer, offset, blockBuffer, 3, num);
 					SendData(blockBuffer, 0, num + 3);
-					ftp.labne(LogLevel.Debug, "Info", "Sent {0} bytes of data through data connection.", new object[1] { num + 3 });
+					tiqtd.labne(LogLevel.Debug, "Info", "Sent {0} bytes of data through data connection.", new object[1] { num + 3 });
 					count -= num;
 					offset += num;
 					CheckServerResponse();
@@ -695,13 +695,13 @@ namespace draralor
 			else
 			{
 				SendData(buffer, offset, count);
-				ftp.labne(LogLevel.Debug, "Info", "Sent {0} bytes of data through data connection.", new object[1] { count });
+				tiqtd.labne(LogLevel.Debug, "Info", "Sent {0} bytes of data through data connection.", new object[1] { count });
 				CheckServerResponse();
 			}
 		}
 		catch (Exception ex)
 		{
-			ftp.labne(LogLevel.Error, "Info", "Error while writing data: {0}", new object[1] { ex });
+			tiqtd.labne(LogLevel.Error, "Info", "Error while writing data: {0}", new object[1] { ex });
 			throw;
 		}
 	}
@@ -713,46 +713,46 @@ namespace draralor
 		{
 			return;
 		}
-		ftp.betvz(LogLevel.Debug, "Info", "Closing uploading data connection.");
+		tiqtd.betvz(LogLevel.Debug, "Info", "Closing uploading data connection.");
 		try
 		{
 			try
 			{
-				if (transferMode == FtpTransferMode.Block)
+				if (xgony == FtpTransferMode.Block)
 				{
 					// End-of-file block: descriptor 64 with zero length. The connection stays open
-					// for reuse, and lastUsedTicks starts the 300000 ms reuse window checked in
+					// for reuse, and myjsg starts the 300000 ms reuse window checked in
 					// PrepareSocket.
 					blockBuffer[0] = 64;
 					blockBuffer[1] = 0;
 					blockBuffer[2] = 0;
 					SendData(blockBuffer, 0, 3);
-					lastUsedTicks = System.Environment.TickCount;
+					myjsg = System.Environment.TickCount;
 					finished = true;
 					return;
 				}
 				try
 				{
-					if (tlsSocket != null)
+					if (gmkjd != null)
 					{
-						bdavj serverType = ftp.wpssu;
+						bdavj serverType = tiqtd.dcpld;
 						if (serverType == bdavj.rmtvv)
 						{
-							tlsSocket.Send(new byte[0]);
+							gmkjd.Send(new byte[0]);
 						}
-						else if (tlsSocket.Cipher.Protocol > TlsProtocol.TLS12)
+						else if (gmkjd.Cipher.Protocol > TlsProtocol.TLS12)
 						{
 							// Only protocols above TLS12 take this branch, and it sends a TLS
-							// shutdown before the socket is closed. The optional wait lasts up to
+							// shutdown before the uuqbl is awmui. The optional wait lasts up to
 							// 5 seconds (5000000 µs) for the server to acknowledge, and a timeout
 							// is only logged.
-							tlsSocket.Shutdown(System.Net.Sockets.SocketShutdown.Send);
-							if (ftp.Settings.EnableBrokenShutdownWorkaround.GetValueOrDefault(serverType == bdavj.wqfkf))
+							gmkjd.Shutdown(System.Net.Sockets.SocketShutdown.Send);
+							if (tiqtd.Settings.EnableBrokenShutdownWorkaround.GetValueOrDefault(serverType == bdavj.wqfkf))
 							{
-								ftp.betvz(LogLevel.Debug, "Info", "Waiting for shutdown acknowledgment.");
-								if (!tlsSocket.Poll(5000000, SocketSelectMode.SelectRead))
+								tiqtd.betvz(LogLevel.Debug, "Info", "Waiting for shutdown acknowledgment.");
+								if (!gmkjd.Poll(5000000, SocketSelectMode.SelectRead))
 								{
-									ftp.betvz(LogLevel.Debug, "Info", "Data connection shutdown not acknowledged by the server yet.");
+									tiqtd.betvz(LogLevel.Debug, "Info", "Data connection shutdown not acknowledged by the server yet.");
 								}
 							}
 						}
@@ -762,39 +762,39 @@ namespace draralor
 						Thread.Sleep(500);
 					}
 					// A plain connection half-closes the send side so the server sees end-of-data
-					// before the socket is closed.
-					if (tlsSocket == null && socket != null)
+					// before the uuqbl is awmui.
+					if (gmkjd == null && uuqbl != null)
 					{
-						socket.Shutdown(System.Net.Sockets.SocketShutdown.Send);
+						uuqbl.Shutdown(System.Net.Sockets.SocketShutdown.Send);
 					}
 				}
 				catch (Exception ex)
 				{
-					ftp.labne(LogLevel.Debug, "Info", "Error while closing data connection: {0}", new object[1] { ex });
+					tiqtd.labne(LogLevel.Debug, "Info", "Error while closing data connection: {0}", new object[1] { ex });
 				}
-				if (tlsSocket != null)
+				if (gmkjd != null)
 				{
-					tlsSocket.Close();
-					tlsSocket = null;
-					socket = null;
+					gmkjd.Close();
+					gmkjd = null;
+					uuqbl = null;
 				}
-				else if (socket != null)
+				else if (uuqbl != null)
 				{
-					socket.Close();
-					socket = null;
+					uuqbl.Close();
+					uuqbl = null;
 				}
-				closed = true;
+				awmui = true;
 			}
 			finally
 			{
 				finished = true;
-				ftp.qvtfq(this, response, command, bytesTransferred + serverOffset, remotePath, false, locking);
+				tiqtd.qvtfq(this, ioxcc, bmwfj, cyuuj + serverOffset, hjoms, false, jzcno);
 			}
-			ftp.betvz(LogLevel.Debug, "Info", "Data connection closed.");
+			tiqtd.betvz(LogLevel.Debug, "Info", "Data connection awmui.");
 		}
 		catch (Exception ex2)
 		{
-			ftp.labne(LogLevel.Error, "Info", "Error while closing data connection: {0}", new object[1] { ex2 });
+			tiqtd.labne(LogLevel.Error, "Info", "Error while closing data connection: {0}", new object[1] { ex2 });
 			throw;
 		}
 	}

@@ -5,7 +5,7 @@ namespace draralor
     /// <summary>
     /// Represents FTP control connection.
     /// </summary>
-    internal class FtpControlConnection
+    internal class osqpu
     {
         #region Members
 
@@ -143,7 +143,7 @@ namespace draralor
         /// Gets local endpoint.
         /// </summary>
         /// <value>Local endpoint.</value>
-        public System.Net.EndPoint LocalEndPoint {
+        public System.Net.EndPoint xbvuq {
             get { return socket.LocalEndPoint; }
         }
 
@@ -165,7 +165,7 @@ namespace draralor
         /// <summary>
         /// Underlying TLS socket. Internal use only.
         /// </summary>
-        public Rebex.Net.TlsSocket SecureSocket {
+        public Rebex.Net.TlsSocket aebpw {
             get { return tlsSocket; }
         }
 
@@ -173,14 +173,14 @@ namespace draralor
         /// Gets response to last command.
         /// </summary>
         /// <returns>Response to last command.</returns>
-        public Rebex.Net.FtpResponse GetLastResponse() {
+        public Rebex.Net.FtpResponse hqeig() {
             return response.dbdbx();
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="FtpControlConnection"/> class.
+        /// Initializes a new instance of the <see cref="osqpu"/> class.
         /// </summary>
-        public FtpControlConnection(Rebex.Net.Ftp ftp) {
+        public osqpu(Rebex.Net.Ftp ftp) {
             socket = ftp.kgspt(null);
             activeSocket = socket;
             this.ftp = ftp;
@@ -210,7 +210,7 @@ namespace draralor
         /// <summary>
         /// Sets the debug level and target.
         /// </summary>
-        public void SetTlsDebug(Rebex.Net.TlsDebugLevel level, System.EventHandler<Rebex.Net.FtpTlsDebugEventArgs> target) {
+        public void dpulc(Rebex.Net.TlsDebugLevel level, System.EventHandler<Rebex.Net.FtpTlsDebugEventArgs> target) {
             tlsDebugTarget = target;
             tlsDebugLevel = level;
 
@@ -255,7 +255,7 @@ namespace draralor
         /// <summary>
         /// Upgrades control connection to TLS.
         /// </summary>
-        public void Secure(Rebex.Net.TlsParameters parameters) {
+        public void ogayh(Rebex.Net.TlsParameters parameters) {
             ftp.labne(Rebex.LogLevel.Debug, "Info", "Upgrading control connection to {0}.", new object[] { parameters.iejim() });
 
             tlsSocket = Rebex.Net.TlsSocket.ehspf(socket);
@@ -286,7 +286,7 @@ namespace draralor
         /// <summary>
         /// Downgrades control connection to TCP.
         /// </summary>
-        public void Unsecure() {
+        public void jegws() {
             ftp.labne(Rebex.LogLevel.Debug, "Info", "Downgrading control connection from {0}.", new object[] { Rebex.Net.TlsCipher.ulzxg(tlsSocket.Cipher.Protocol) });
 
             secured = false;
@@ -304,9 +304,9 @@ namespace draralor
         /// <param name="host">Remote address.</param>
         /// <param name="port">Remote port.</param>
         public void Connect(string host, int port) {
-            string remoteHost = ftp.xhruk.Host;
-            int remotePort = ftp.xhruk.Port;
-            Rebex.Net.FtpProxyType proxyType = ftp.xhruk.ProxyType;
+            string remoteHost = ftp.vvxrk.Host;
+            int remotePort = ftp.vvxrk.Port;
+            Rebex.Net.FtpProxyType proxyType = ftp.vvxrk.ProxyType;
 
             // For the FTP-level proxy types the connection goes to the proxy host and port; for
             // all other types the given host and port are used.
@@ -353,7 +353,7 @@ namespace draralor
         /// <summary>
         /// Sets the response parsing state to zero.
         /// </summary>
-        public void ResetState() {
+        public void jsxtl() {
             state = 0;
             response.hiihl();
         }
@@ -379,7 +379,7 @@ namespace draralor
         /// Receives the response to one full command.
         /// </summary>
         /// <returns>FTP command response.</returns>
-        public Rebex.Net.FtpResponse ReadResponse() {
+        public Rebex.Net.FtpResponse jiifq() {
             // Waits up to one second (1,000,000 microseconds) for data on each read.
             return ReceiveResponse(1000000);
         }
@@ -460,7 +460,7 @@ namespace draralor
                         state = 0;
                         // end + 2 skips the leading CR LF of the terminator, so the final line is
                         // parsed from its code onward.
-                        response.ehcfg(rawResponse, end + 2, ftp.wpssu);
+                        response.ehcfg(rawResponse, end + 2, ftp.dcpld);
                         return response.dbdbx();
                     }
                 }
@@ -521,7 +521,7 @@ namespace draralor
         /// </summary>
         /// <param name="microSeconds">Maximal time to wait, in microseconds</param>
         /// <returns>True if data is available.</returns>
-        public bool IsDataAvailable(int microSeconds) {
+        public bool cvkly(int microSeconds) {
             try {
                 if (pendingData.Length > 0)
                     return true;
@@ -541,7 +541,7 @@ namespace draralor
         /// Sends raw command data over the control connection, optionally flushing
         /// pending server responses first.
         /// </summary>
-        public void SendCommand(byte[] data) {
+        public void vctsu(byte[] data) {
             if (ftp.Settings.EnableControlConnectionFlushing) {
                 // Gives stale replies up to 50 ms to arrive, so they are consumed before the new
                 // command's reply is expected.
@@ -555,17 +555,17 @@ namespace draralor
         /// <summary>
         /// Sends a NOOP command.
         /// </summary>
-        public void SendNoop() {
+        public void olkpm() {
             // Six bytes are the NOOP command with its CR LF.
             activeSocket.Send(NoopCommand, 0, 6, System.Net.Sockets.SocketFlags.None);
             ftp.xamsr(Rebex.LogLevel.Verbose, "Info", "Sent data over control connection: ", NoopCommand, 0, 6);
         }
 
         /// <summary>
-        /// Sends an ABOR command, preceded by the Telnet sequences unless omitted.
+        /// Sends an ABOR command, preceded by the Telnet sequences when sendSignals is set.
         /// </summary>
-        public void SendAbort(bool omitTelnetSequence) {
-            if (!omitTelnetSequence) {
+        public void joagy(bool sendSignals) {
+            if (sendSignals) {
                 if (!secured) {
                     // The Telnet interrupt and synch bytes (the first four) go out-of-band only on
                     // a plain TCP connection; over TLS only the ABOR line is sent.

@@ -43,13 +43,13 @@ namespace Rebex.Net
 		{
 			// The path is checked before the operation starts, so a bad path throws here rather
 			// than from the End call.
-			this.CheckPath(path);
+			fxdya(path);
 			return this.BeginOperation(false, this, Operation.ChangeDirectory, callback, state, new object[] { path, createDirectoryIfNotExists });
 		}
 
 		internal Task<FtpItem> ChangeDirectoryCoreAsync(string path, bool createDirectoryIfNotExists, object state = null)
 		{
-			this.CheckPath(path);
+			fxdya(path);
 			return this.TaskFactory<FtpItem>(this, Operation.ChangeDirectory, state, new object[] { path, createDirectoryIfNotExists });
 		}
 
@@ -68,8 +68,8 @@ namespace Rebex.Net
 				throw new ArgumentNullException("destinationServer");
 			}
 			// Both paths are checked against the same unkpk characters that Rename uses.
-			this.CheckPath(sourcePath, "sourcePath", unkpk);
-			this.CheckPath(destinationPath, "destinationPath", unkpk);
+			txoqj(sourcePath, "sourcePath", unkpk);
+			txoqj(destinationPath, "destinationPath", unkpk);
 			// The order destination, source, target is the order the CopyToAnotherServer operation
 			// receives its arguments. The Task variant builds the same array.
 			object[] args = new object[] { destinationServer, sourcePath, destinationPath };
@@ -82,8 +82,8 @@ namespace Rebex.Net
 			{
 				throw new ArgumentNullException("destinationServer");
 			}
-			this.CheckPath(sourcePath, "sourcePath", unkpk);
-			this.CheckPath(destinationPath, "destinationPath", unkpk);
+			txoqj(sourcePath, "sourcePath", unkpk);
+			txoqj(destinationPath, "destinationPath", unkpk);
 			object[] args = new object[] { destinationServer, sourcePath, destinationPath };
 			return this.TaskFactory<object>(this, Operation.CopyToAnotherServer, state, args);
 		}
@@ -218,24 +218,24 @@ namespace Rebex.Net
 
 		internal IAsyncResult BeginGetItems(string remotePath, TraversalMode traversalMode, AsyncCallback callback, object state)
 		{
-			this.CheckPath(remotePath);
+			fxdya(remotePath);
 			Utils.CheckTraversalMode(traversalMode, "traversalMode");
-			// The traversal mode is checked first because CheckRemotePath takes it as input.
+			// The traversal mode is checked first because fxdya takes it as input.
 			// GetPathRules is called again below for the search, so both calls must give the same
 			// rules for the check to hold.
 			PathUtils.CheckRemotePath(remotePath, traversalMode, this.GetPathRules(), "remotePath");
 			// The log entry is written only after every check has passed, so a rejected call
 			// leaves no trace in the log.
-			this.WriteLog(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
+			this.labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
 			return this.BeginOperation(false, this, Operation.GetItems, callback, state, new object[] { new FileSetSearch(this.GetPathRules(), remotePath, traversalMode, TransferAction.Listing, false) });
 		}
 
 		public Task<FtpItemCollection> GetItemsAsync(string remotePath, TraversalMode traversalMode, object state = null)
 		{
-			this.CheckPath(remotePath);
+			fxdya(remotePath);
 			Utils.CheckTraversalMode(traversalMode, "traversalMode");
 			PathUtils.CheckRemotePath(remotePath, traversalMode, this.GetPathRules(), "remotePath");
-			this.WriteLog(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
+			this.labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
 			return this.TaskFactory<FtpItemCollection>(this, Operation.GetItems, state, new object[] { new FileSetSearch(this.GetPathRules(), remotePath, traversalMode, TransferAction.Listing, false) });
 		}
 
@@ -246,7 +246,7 @@ namespace Rebex.Net
 			{
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
-			this.WriteLog(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
+			this.labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
 			return this.BeginOperation(false, this, Operation.GetItems, callback, state, new object[] { new FileSetSearch(set) });
 		}
 
@@ -256,7 +256,7 @@ namespace Rebex.Net
 			{
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
-			this.WriteLog(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
+			this.labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
 			return this.TaskFactory<FtpItemCollection>(this, Operation.GetItems, state, new object[] { new FileSetSearch(set) });
 		}
 
@@ -329,7 +329,7 @@ namespace Rebex.Net
 		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true), Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		internal IAsyncResult BeginPutFiles(string localPath, string remotePath, FtpBatchTransferOptions options, FtpActionOnExistingFiles actionOnExistingFiles, AsyncCallback callback, object state)
 		{
-			this.WriteLog(LogLevel.Info, "Batch", "Calling PutFiles(string = '{0}', string = '{1}', FtpBatchTransferOptions = '{2}', FtpActionOnExistingFiles = '{3}').", new object[] { localPath, remotePath, options, actionOnExistingFiles });
+			this.labne(LogLevel.Info, "Batch", "Calling PutFiles(string = '{0}', string = '{1}', FtpBatchTransferOptions = '{2}', FtpActionOnExistingFiles = '{3}').", new object[] { localPath, remotePath, options, actionOnExistingFiles });
 			return this.BeginOperation(false, this, Operation.PutFiles, callback, state, new object[] { localPath, remotePath, options, actionOnExistingFiles });
 		}
 
@@ -344,7 +344,7 @@ namespace Rebex.Net
 			// Here the call is logged before any argument is checked, because validation happens
 			// in UploadInternal. Calls that are then rejected still appear in the log, unlike
 			// GetItems.
-			this.WriteLog(LogLevel.Info, "Batch", "Calling Upload(string = '{0}', string = '{1}', TraversalMode = '{2}', TransferMethod = '{3}', ActionOnExistingFiles = '{4}').", new object[] { localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode });
+			this.labne(LogLevel.Info, "Batch", "Calling Upload(string = '{0}', string = '{1}', TraversalMode = '{2}', TransferMethod = '{3}', ActionOnExistingFiles = '{4}').", new object[] { localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode });
 			// The move mode and link mode are read from Settings when the call is made, not taken
 			// as parameters. preferLongFileList is always false from this entry point.
 			return this.UploadInternal(localPath, remoteDirectoryPath, traversalMode, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode, false, callback, state);
@@ -352,7 +352,7 @@ namespace Rebex.Net
 
 		public Task UploadAsync(string localPath, string remoteDirectoryPath, TraversalMode traversalMode, TransferMethod transferMethod, ActionOnExistingFiles existingFileMode, object state = null)
 		{
-			this.WriteLog(LogLevel.Info, "Batch", "Calling Upload(string = '{0}', string = '{1}', TraversalMode = '{2}', TransferMethod = '{3}', ActionOnExistingFiles = '{4}').", new object[] { localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode });
+			this.labne(LogLevel.Info, "Batch", "Calling Upload(string = '{0}', string = '{1}', TraversalMode = '{2}', TransferMethod = '{3}', ActionOnExistingFiles = '{4}').", new object[] { localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode });
 			return this.UploadInternalAsync(localPath, remoteDirectoryPath, traversalMode, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode, false, state);
 		}
 
@@ -367,7 +367,7 @@ namespace Rebex.Net
 			this.CheckDirectoryPath(remoteDirectoryPath);
 			Utils.CheckTransferMethod(transferMethod, "transferMethod");
 			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
-			this.WriteLog(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
+			this.labne(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
 			// The FileSet overload has no traversal mode. The set passed in is wrapped as it is,
 			// and the argument order matches the one UploadInternal builds for the same Upload
 			// operation.
@@ -383,7 +383,7 @@ namespace Rebex.Net
 			this.CheckDirectoryPath(remoteDirectoryPath);
 			Utils.CheckTransferMethod(transferMethod, "transferMethod");
 			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
-			this.WriteLog(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
+			this.labne(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
 			return this.TaskFactory<object>(this, Operation.Upload, state, new object[] { new FileSetSearch(set), remoteDirectoryPath, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode });
 		}
 

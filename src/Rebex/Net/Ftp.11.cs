@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.IO;
 using Rebex;
 using Rebex.IO;
@@ -88,7 +89,7 @@ namespace Rebex.Net
 			draralor.adwnc.aqgpm(existingFileMode, "existingFileMode");
 			// Runs after the individual enum checks, so an invalid traversal mode is reported on
 			// its own before the path is checked against it.
-			draralor.upqhc.eorwz(remotePath, traversalMode, rrghc(), "remotePath");
+			draralor.PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			object[] array = new object[6];
 			// The array is positional: the wrapped source comes first, then the values in the
 			// order the download operation reads them.
@@ -108,7 +109,7 @@ namespace Rebex.Net
 			draralor.adwnc.dhibo(traversalMode, "traversalMode");
 			draralor.adwnc.gnmwr(transferMethod, "transferMethod");
 			draralor.adwnc.aqgpm(existingFileMode, "existingFileMode");
-			draralor.upqhc.eorwz(remotePath, traversalMode, rrghc(), "remotePath");
+			draralor.PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			// Same six arguments in the same order as BeginDownloadInternal; a change to one must
 			// be made in the other.
 			return pnpve<object>(this, bme.ptjct, state, new object[6] { new draralor.ygftc(rrghc(), remotePath, traversalMode, TransferAction.Downloading, supportsTraversalMode), localDirectoryPath, transferMethod, moveMode, linkProcessingMode, existingFileMode });
@@ -456,7 +457,7 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 			draralor.adwnc.dhibo(traversalMode, "traversalMode");
-			draralor.upqhc.eorwz(remotePath, traversalMode, rrghc(), "remotePath");
+			draralor.PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", new object[2] { remotePath, traversalMode });
 			// Delete reuses the same wrapped-source type as Download, marked with Deleting;
 			// traversal is not supported here, hence false.
@@ -467,7 +468,7 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 			draralor.adwnc.dhibo(traversalMode, "traversalMode");
-			draralor.upqhc.eorwz(remotePath, traversalMode, rrghc(), "remotePath");
+			draralor.PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", new object[2] { remotePath, traversalMode });
 			// Same argument as BeginDelete; keep both in step.
 			return pnpve<object>(this, (bme)37, state, new object[1] { new draralor.ygftc(rrghc(), remotePath, traversalMode, TransferAction.Deleting, false) });

@@ -16,7 +16,7 @@ namespace Rebex.Net
 		private void OnBatchTransferProgress(FtpBatchTransferProgressEventArgs e)
 		{
 			if (_hasBatchTransferProgress)
-				_BatchTransferProgress(this, e);
+				BatchTransferProgress(this, e);
 		}
 
 		#endregion
@@ -26,7 +26,7 @@ namespace Rebex.Net
 			if (!_hasBatchTransferProgress)
 				return;
 
-			OnInvoke<FtpBatchTransferProgressEventArgs>(OnBatchTransferProgress,
+			RaiseEvent<FtpBatchTransferProgressEventArgs>(OnBatchTransferProgress,
 				new FtpBatchTransferProgressEventArgs(operation,
 					new FtpTransferProgressChangedEventArgs(
 						Rebex.IO.TransferProgressState.None,
@@ -42,7 +42,7 @@ namespace Rebex.Net
 
 		private void OnCertificateReceived(SslCertificateValidationEventArgs e)
 		{
-			EventHandler<SslCertificateValidationEventArgs> handler = _CertificateReceived;
+			EventHandler<SslCertificateValidationEventArgs> handler = ValidatingCertificate;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -52,7 +52,7 @@ namespace Rebex.Net
 			if (!((ICertificateEventSource)this).HasCertificateReceivedHandlers)
 				return;
 
-			OnInvokeSynchronously<SslCertificateValidationEventArgs>(OnCertificateReceived, e);
+			RaiseEventAndWait<SslCertificateValidationEventArgs>(OnCertificateReceived, e);
 		}
 
 		#endregion
@@ -64,12 +64,12 @@ namespace Rebex.Net
 		/// </summary>
 		private void OnListItemReceived(FtpListItemReceivedEventArgs e)
 		{
-			EventHandler<FtpListItemReceivedEventArgs> handler = _ListItemReceived;
+			EventHandler<FtpListItemReceivedEventArgs> handler = ListItemReceived;
 			if (handler != null)
 				handler(this, e);
 
-			if (_FileFound != null)
-				_FileFound(this, e);
+			if (genericListItemReceived != null)
+				genericListItemReceived(this, e);
 		}
 
 		internal void TriggerListItemReceived(FtpListItemReceivedEventArgs e)
@@ -77,7 +77,7 @@ namespace Rebex.Net
 			if (!_hasListItemReceived)
 				return;
 
-			OnInvokeSynchronously<FtpListItemReceivedEventArgs>(OnListItemReceived, e);
+			RaiseEventAndWait<FtpListItemReceivedEventArgs>(OnListItemReceived, e);
 		}
 
 		#endregion
@@ -90,12 +90,12 @@ namespace Rebex.Net
 		/// </summary>
 		private void OnProblemDetected(FtpProblemDetectedEventArgs e)
 		{
-			EventHandler<FtpProblemDetectedEventArgs> handler = _ProblemDetected;
+			EventHandler<FtpProblemDetectedEventArgs> handler = ProblemDetected;
 			if (handler != null)
 				handler(this, e);
 
-			if (_ProblemFound != null)
-				_ProblemFound(this, e);
+			if (genericProblemDetected != null)
+				genericProblemDetected(this, e);
 		}
 
 		internal void TriggerProblemDetected(FtpProblemDetectedEventArgs e)
@@ -103,7 +103,7 @@ namespace Rebex.Net
 			if (!_hasProblemDetected)
 				return;
 
-			OnInvokeSynchronously<FtpProblemDetectedEventArgs>(OnProblemDetected, e);
+			RaiseEventAndWait<FtpProblemDetectedEventArgs>(OnProblemDetected, e);
 		}
 
 		#endregion
@@ -112,11 +112,11 @@ namespace Rebex.Net
 
 		private void OnTraversing(FtpTraversingEventArgs args)
 		{
-			if (_Traversing != null)
-				_Traversing(this, args);
+			if (Traversing != null)
+				Traversing(this, args);
 
-			if (_DirectoryTreeTraversing != null)
-				_DirectoryTreeTraversing(this, args);
+			if (genericTraversing != null)
+				genericTraversing(this, args);
 		}
 
 		private void OnTraversing(Rebex.IO.TraversingState state, TransferDirection transferDirection)
@@ -129,7 +129,7 @@ namespace Rebex.Net
 			if (!_hasTraversing)
 				return;
 
-			OnInvoke<FtpTraversingEventArgs>(OnTraversing, args);
+			RaiseEvent<FtpTraversingEventArgs>(OnTraversing, args);
 		}
 
 		#endregion
@@ -190,7 +190,7 @@ namespace Rebex.Net
 
 			// The marker -1 is never passed out, because a speed that is not positive is reported
 			// as 0.
-			OnTransferProgressChanged(_transferState, forceReport, transferDirection.LocalPath, transferDirection.RemotePath,
+			OnTransferProgressChanged(ztipr, forceReport, transferDirection.LocalPath, transferDirection.RemotePath,
 				transferDirection.bytesTotal, position, delta, speed > 0 ? speed : 0);
 
 			// Listings are excluded, so their bytes do not add to the file transfer totals.
@@ -214,12 +214,12 @@ namespace Rebex.Net
 
 		private void OnTransferProgressChanged(FtpTransferProgressChangedEventArgs e)
 		{
-			var handler = _TransferProgressChanged;
+			var handler = TransferProgressChanged;
 			if (handler != null)
 				handler(this, e);
 
-			if (_BytesTransferred != null)
-				_BytesTransferred(this, e);
+			if (genericTransferProgressChanged != null)
+				genericTransferProgressChanged(this, e);
 		}
 
 		internal void TriggerTransferProgressChanged(FtpTransferProgressChangedEventArgs e)
@@ -227,7 +227,7 @@ namespace Rebex.Net
 			if (!_hasTransferProgress)
 				return;
 
-			OnInvoke<FtpTransferProgressChangedEventArgs>(OnTransferProgressChanged, e);
+			RaiseEvent<FtpTransferProgressChangedEventArgs>(OnTransferProgressChanged, e);
 		}
 
 		#endregion
@@ -252,12 +252,12 @@ namespace Rebex.Net
 
 		private void OnDeleteProgressChanged(FtpDeleteProgressChangedEventArgs e)
 		{
-			var handler = _DeleteProgressChanged;
+			var handler = DeleteProgressChanged;
 			if (handler != null)
 				handler(this, e);
 
-			if (_DeletingProgressChanged != null)
-				_DeletingProgressChanged(this, e);
+			if (genericDeleteProgressChanged != null)
+				genericDeleteProgressChanged(this, e);
 		}
 
 		private void OnDeleteProgressChanged(Rebex.IO.DeleteProgressState state, TransferDirection transferDirection)
@@ -270,32 +270,32 @@ namespace Rebex.Net
 			if (!_hasDeleteProgress)
 				return;
 
-			OnInvoke<FtpDeleteProgressChangedEventArgs>(OnDeleteProgressChanged, e);
+			RaiseEvent<FtpDeleteProgressChangedEventArgs>(OnDeleteProgressChanged, e);
 		}
 
 		#endregion
 
 		#region OnCommandSent
 
-		private void TriggerCommandSent(string command)
+		private void fypad(string command)
 		{
 			// Every command is logged, even when no CommandSent handler is attached.
 			var logWriter = LogWriter;
 			if (logWriter != null)
-				WriteToLog(LogLevel.Info, "Command", command);
+				betvz(LogLevel.Info, "Command", command);
 
-			if (_CommandSent != null)
-				OnInvoke<FtpCommandSentEventArgs>(OnCommandSent, new FtpCommandSentEventArgs(command));
+			if (CommandSent != null)
+				RaiseEvent<FtpCommandSentEventArgs>(OnCommandSent, new FtpCommandSentEventArgs(command));
 		}
 
-		internal void TriggerResponseRead(string response)
+		internal void wcxmo(string response)
 		{
 			var logWriter = LogWriter;
 			if (logWriter != null)
-				WriteToLog(LogLevel.Info, "Response", response);
+				betvz(LogLevel.Info, "Response", response);
 
-			if (_ResponseRead != null)
-				OnInvoke<FtpResponseReadEventArgs>(OnResponseRead, new FtpResponseReadEventArgs(response));
+			if (ResponseRead != null)
+				RaiseEvent<FtpResponseReadEventArgs>(OnResponseRead, new FtpResponseReadEventArgs(response));
 		}
 
 		#endregion
@@ -303,31 +303,31 @@ namespace Rebex.Net
 		internal object AsyncState
 		{
 			// Null when no async operation is in progress.
-			get { return _asyncResult == null ? null : ((IAsyncResult)_asyncResult).AsyncState; }
+			get { return ihgvs == null ? null : ((IAsyncResult)ihgvs).AsyncState; }
 		}
 
-		private System.Text.Encoding _encoding = EncodingTools.Default;
+		internal System.Text.Encoding kqsau = EncodingTools.Default;
 
 		#region TlsDebug
 
 		/// <summary>
 		/// Timeouts in milliseconds: 60 s for a command, 3 s for an abort to take effect.
 		/// </summary>
-		private int _commandTimeout = 60 * 1000;
-		private int _abortTimeout = 3 * 1000;
-		private FtpProxy _FTPProxy = new FtpProxy();
+		internal int kwdjg = 60 * 1000;
+		internal int mjktl = 3 * 1000;
+		internal FtpProxy vvxrk = new FtpProxy();
 
-		private object _instanceLock = new object();
-		private FtpExtensions _allowedFTPCommands = (FtpExtensions)1535;
-		private bool _defaultDataChannelEncryption = true;
-		private int _dataChannelBufferSize = 16384;
-		private PortRange _localDataPortRange = PortRange.Any;
-		private IPAddress _localDataAddress = IPAddress.None;
-		private byte[] _localDataChannelCertificateFingerprint = new byte[0x10000];
+		internal object kjqoa = new object();
+		internal FtpExtensions fsfie = (FtpExtensions)1535;
+		internal bool dryin = true;
+		internal int _dataChannelBufferSize = 16384;
+		internal PortRange fgsrg = PortRange.Any;
+		internal IPAddress nwcfk = IPAddress.None;
+		internal byte[] _localDataChannelCertificateFingerprint = new byte[0x10000];
 
-		private bool _isEnabled = true;
+		internal bool _isEnabled = true;
 
-		private TlsDebugLevel _TLSDebugLevel = Rebex.Net.TlsDebugLevel.Important;
+		internal TlsDebugLevel vaqph = Rebex.Net.TlsDebugLevel.Important;
 
 		/// <summary>
 		/// Enables / disables debug output.
@@ -342,14 +342,14 @@ namespace Rebex.Net
 			{
 				lock (this)
 				{
-					_TLSDebugLevel = value;
+					vaqph = value;
 					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(value, _TLSDebug);
+						_dataStreamListener.ApplyTlsDebugLevel(value, stykg);
 					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(value, _TLSDebug);
+						_dataStreamBlocker.ApplyTlsDebugLevel(value, stykg);
 				}
 			}
-			get { return _TLSDebugLevel; }
+			get { return vaqph; }
 		}
 
 		/// <summary>
@@ -366,22 +366,22 @@ namespace Rebex.Net
 			{
 				lock (this)
 				{
-					_TLSDebug += value;
+					stykg += value;
 					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(_TLSDebugLevel, _TLSDebug);
+						_dataStreamListener.ApplyTlsDebugLevel(vaqph, stykg);
 					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(_TLSDebugLevel, _TLSDebug);
+						_dataStreamBlocker.ApplyTlsDebugLevel(vaqph, stykg);
 				}
 			}
 			remove
 			{
 				lock (this)
 				{
-					_TLSDebug -= value;
+					stykg -= value;
 					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(_TLSDebugLevel, _TLSDebug);
+						_dataStreamListener.ApplyTlsDebugLevel(vaqph, stykg);
 					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(_TLSDebugLevel, _TLSDebug);
+						_dataStreamBlocker.ApplyTlsDebugLevel(vaqph, stykg);
 				}
 			}
 		}
@@ -395,7 +395,7 @@ namespace Rebex.Net
 		[Obsolete("TlsDebug event API has been deprecated and will be removed. Use LogWriter instead.", true)]
 		protected virtual void OnTlsDebug(FtpTlsDebugEventArgs e)
 		{
-			EventHandler<FtpTlsDebugEventArgs> handler = _TLSDebug;
+			EventHandler<FtpTlsDebugEventArgs> handler = stykg;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -410,8 +410,8 @@ namespace Rebex.Net
 			// Settings is assigned after the reset, so ResetObjectToInitialState never sees
 			// settings that are half set up.
 			FtpInitializer.Initialize();
-			_transferType = FtpTransferType.Binary;
-			_transferMode = FtpTransferMode.Stream;
+			modup = FtpTransferType.Binary;
+			tezuf = FtpTransferMode.Stream;
 			ResetObjectToInitialState();
 			Settings = new FtpSettings();
 		}
@@ -423,28 +423,28 @@ namespace Rebex.Net
 		/// </summary>
 		private bool CanStartOperation()
 		{
-			if (_asyncResult != null)
+			if (ihgvs != null)
 			{
-				if (_asyncResult.Thread == Thread.CurrentThread.ManagedThreadId)
+				if (ihgvs.Thread == Thread.CurrentThread.ManagedThreadId)
 					return true;
 
 				// Without EnableMultipleBlockingCalls, a second concurrent call fails at once
 				// instead of waiting.
-				if (!CurrentSettings.EnableMultipleBlockingCalls) {
-					WriteToLog(LogLevel.Error, "Info", "Another operation is pending.");
+				if (!szaru.EnableMultipleBlockingCalls) {
+					betvz(LogLevel.Error, "Info", "Another operation is pending.");
 					throw new FtpException("Another operation is pending.", FtpExceptionStatus.Pending);
 				}
 
 				return false;
 			}
 
-			if (!_operationInProgress)
+			if (!dedyd)
 				return true;
 			
-			if (CurrentSettings.EnableMultipleBlockingCalls) {
+			if (szaru.EnableMultipleBlockingCalls) {
 				return false;
 			} else {
-				WriteToLog(LogLevel.Error, "Info", "Another operation is pending.");
+				betvz(LogLevel.Error, "Info", "Another operation is pending.");
 				throw new FtpException("Another operation is pending.", FtpExceptionStatus.Pending);
 			}
 		}
@@ -454,7 +454,7 @@ namespace Rebex.Net
 		/// operation in progress can finish and unlock. Disposal is checked on every try, so
 		/// waiters fail once the object is disposed.
 		/// </summary>
-		private void LockForOperation()
+		private void cchyx()
 		{
 			bool locked;
 			while (true)
@@ -462,13 +462,13 @@ namespace Rebex.Net
 				locked = false;
 				try
 				{
-					Monitor.Enter(_instanceLock, ref locked);
-					if (_state == FtpState.Disposed)
-						throw new ObjectDisposedException(_objectName, "Ftp object was disposed.");
+					Monitor.Enter(kjqoa, ref locked);
+					if (afdft == FtpState.Disposed)
+						throw new ObjectDisposedException(ctkqj, "Ftp object was disposed.");
 
 					if (CanStartOperation())
 					{
-						_operationInProgress = true;
+						dedyd = true;
 						break;
 					}
 				}
@@ -476,7 +476,7 @@ namespace Rebex.Net
 				{
 					if (locked)
 					{
-						Monitor.Exit(_instanceLock);
+						Monitor.Exit(kjqoa);
 					}
 				}
 
@@ -490,85 +490,85 @@ namespace Rebex.Net
 		/// Unlocking an unlocked session is only tolerated once the session is disconnected or
 		/// disposed.
 		/// </summary>
-		private void UnlockOperation()
+		private void lxfrd()
 		{
 			bool locked = false;
 			try
 			{
-				Monitor.Enter(_instanceLock, ref locked);
-				if (_asyncResult != null)
+				Monitor.Enter(kjqoa, ref locked);
+				if (ihgvs != null)
 					return;
 
-				if (!_operationInProgress)
+				if (!dedyd)
 				{
-					if (_state != FtpState.Disconnected && _state != FtpState.Disposed)
+					if (afdft != FtpState.Disconnected && afdft != FtpState.Disposed)
 					{
-						WriteToLog(LogLevel.Error, "Info", "Ftp object is not locked.");
+						betvz(LogLevel.Error, "Info", "Ftp object is not locked.");
 						throw new InvalidOperationException("Ftp object is not locked.");
 					}
 				}
-				_operationInProgress = false;
+				dedyd = false;
 				// Each abort request applies only to the operation it was raised during.
-				_abortPending = false;
+				smrre = false;
 			}
 			finally
 			{
 				if (locked)
 				{
-					Monitor.Exit(_instanceLock);
+					Monitor.Exit(kjqoa);
 				}
 			}
 		}
 
-		private void SetTransferState(FtpTransferState transferState, long length, string localDirectoryPath,
+		private void gvvee(FtpTransferState transferState, long length, string localDirectoryPath,
 			string remoteDirectoryPath)
 		{
 			// Repeated states raise no event. This check reads the field outside the lock.
-			if (_transferState == transferState)
+			if (ztipr == transferState)
 				return;
 
 			bool locked = false;
 			try
 			{
-				Monitor.Enter(_instanceLock, ref locked);
-				_transferState = transferState;
+				Monitor.Enter(kjqoa, ref locked);
+				ztipr = transferState;
 			}
 			finally
 			{
 				if (locked)
 				{
-					Monitor.Exit(_instanceLock);
+					Monitor.Exit(kjqoa);
 				}
 			}
 
-			OnTransferProgressChanged(_transferState, false, localDirectoryPath, remoteDirectoryPath, length, 0, 0, 0);
+			OnTransferProgressChanged(ztipr, false, localDirectoryPath, remoteDirectoryPath, length, 0, 0, 0);
 		}
 
 		/// <summary>
 		/// Allowed transitions: Disconnected can only become Connecting or Disposed, nothing leaves
 		/// Disposed, Connecting is refused once connected, and Sending needs Ready or Processing.
 		/// </summary>
-		private void SetState(FtpState state)
+		private void suxxb(FtpState state)
 		{
-			if (_state == state)
+			if (afdft == state)
 				return;
 
-			FtpState original = _state;
+			FtpState original = afdft;
 			if (original == FtpState.Disconnected)
 			{
 				switch (state)
 				{
 					case FtpState.Connecting:
 					case FtpState.Disposed:
-						_state = state;
-						OnStateChanged(original, state);
+						afdft = state;
+						RaiseStateChanged(original, state);
 						return;
 				}
 				throw new InvalidOperationException("Not connected to the server.");
 			}
 
 			if (original == FtpState.Disposed)
-				throw new ObjectDisposedException(_objectName);
+				throw new ObjectDisposedException(ctkqj);
 
 			switch (state)
 			{
@@ -579,14 +579,14 @@ namespace Rebex.Net
 						throw new InvalidOperationException("Cannot send command to the server because the response for previous one was not received.");
 					break;
 			}
-			_state = state;
+			afdft = state;
 
-			OnStateChanged(original, state);
+			RaiseStateChanged(original, state);
 		}
 
-		private void CheckConnection()
+		private void yebvg()
 		{
-			if (!_connected)
+			if (!oijfg)
 			{
 				throw new InvalidOperationException("Not connected to the server.");
 			}
@@ -616,14 +616,14 @@ namespace Rebex.Net
 		protected virtual void Dispose(bool disposing)
 		{
 			// The state is set to Disposed under the lock first, so operations waiting in
-			// LockForOperation or CreateAsyncOperationInstance fail instead of starting.
-			lock (_instanceLock)
+			// cchyx or CreateAsyncOperationInstance fail instead of starting.
+			lock (kjqoa)
 			{
-				if (_state != FtpState.Disposed)
+				if (afdft != FtpState.Disposed)
 				{
-					FtpState oldState = _state;
+					FtpState oldState = afdft;
 
-					_state = FtpState.Disposed;
+					afdft = FtpState.Disposed;
 					// Events are raised only on an explicit Dispose, never from the finalizer
 					// thread.
 					if (disposing)
@@ -659,13 +659,13 @@ namespace Rebex.Net
 				dataStreamBlocker.Dispose(resourceDisposalMode);
 
 			//set the state
-			SetTransferState(FtpTransferState.None, -1, null, null);
-			// After Dispose the state stays Disposed. Calling SetState from Disposed would throw
+			gvvee(FtpTransferState.None, -1, null, null);
+			// After Dispose the state stays Disposed. Calling suxxb from Disposed would throw
 			// ObjectDisposedException.
-			if (_state == FtpState.Disposed)
+			if (afdft == FtpState.Disposed)
 				return;
 
-			SetState(FtpState.Disconnected);
+			suxxb(FtpState.Disconnected);
 
 			//free resources
 			ResetObjectToInitialState();
@@ -676,27 +676,27 @@ namespace Rebex.Net
 		/// but doesn't dispose them to allow their reuse.
 		/// </summary>
 		void ResetObjectToInitialState() {
-			lock (_instanceLock) {
+			lock (kjqoa) {
 				_dataStreamListener = null;
 
 				// reset async
-				_asyncResult = null;
+				ihgvs = null;
 				_asyncContext = null;
 
 				// reset locks
-				_operationInProgress = false;
-				_abortPending = false;
+				dedyd = false;
+				smrre = false;
 
 				// reset tickcount
-				_lastSyncTickCount = 0;
+				sykgj = 0;
 
-				_connected = false;
-				_isLoggedIn = false;
+				oijfg = false;
+				scyym = false;
 				_serverCertificate = null;
 				_checkingServerCertificate = false;
 
 				// reset features
-				_serverExtensions = (FtpExtensions)0;
+				lwjzz = (FtpExtensions)0;
 				_listItemCount = -1;
 
 				// reset transfer parameters
@@ -712,7 +712,7 @@ namespace Rebex.Net
 				_pendingResponseCount = 0;
 				_passiveModeSupport = SupportState.Unknown;
 				_extendedPassiveModeSupport = SupportState.Unknown;
-				_passive = true;
+				zziqv = true;
 				_timeZoneOffset = null;
 
 				// reset login
@@ -725,7 +725,7 @@ namespace Rebex.Net
 				_baseEncoding = null;
 				_isUtf8Enabled = false;
 				_owner = null;
-				_sslMode = SslMode.None;
+				gpdef = SslMode.None;
 				_lastResponse = null;
 				_dataStreamAsyncResult = null;
 			}
@@ -736,46 +736,46 @@ namespace Rebex.Net
 		/// <exclude/>
 		internal void ThrowIfAborting()
 		{
-			if (_abortPending)
+			if (smrre)
 			{
 				throw new FtpException("The operation was aborted.", FtpExceptionStatus.OperationAborted);
 			}
 		}
 
 		/// <exclude/>
-		internal int ResetTimeout()
+		internal int yxgjh()
 		{
 			// While an abort is pending the timestamp is frozen, so the abort timeout counts from
 			// the last activity before the abort.
-			if (!_abortPending)
-				_lastSyncTickCount = Environment.TickCount;
+			if (!smrre)
+				sykgj = Environment.TickCount;
 
-			return _lastSyncTickCount;
+			return sykgj;
 		}
 
 		/// <exclude/>
-		internal void CheckTimeout()
+		internal void rywgo()
 		{
-			lock (_instanceLock)
+			lock (kjqoa)
 			{
-				int delta = Environment.TickCount - _lastSyncTickCount;
+				int delta = Environment.TickCount - sykgj;
 
 				// Async operations are exempt from the command timeout unless
 				// TimeoutAsynchronousMethods is set. A timeout of 0 or less disables the check.
-				if (_asyncResult == null || CurrentSettings.TimeoutAsynchronousMethods)
+				if (ihgvs == null || szaru.TimeoutAsynchronousMethods)
 				{
-					if (_commandTimeout > 0 && delta > _commandTimeout)
+					if (kwdjg > 0 && delta > kwdjg)
 					{
-						WriteToLog(LogLevel.Info, "Info", "Timing out.");
+						betvz(LogLevel.Info, "Info", "Timing out.");
 						throw new FtpException("Timeout exceeded.", FtpExceptionStatus.Timeout);
 					}
 				}
 
 				// The abort timeout applies even when the command timeout is off, so a stuck abort
 				// still ends.
-				if (_abortPending && _abortTimeout > 0 && delta > _abortTimeout)
+				if (smrre && mjktl > 0 && delta > mjktl)
 				{
-					WriteToLog(LogLevel.Info, "Info", "Timing out because of an abort method.");
+					betvz(LogLevel.Info, "Info", "Timing out because of an abort method.");
 					throw new FtpException("Abort timeout exceeded.", FtpExceptionStatus.OperationAborted) { isAbortOperation = true };
 				}
 			}
@@ -785,16 +785,16 @@ namespace Rebex.Net
 
 		#region Exception
 
-		private void ThrowIfDisposedDuringOperation(Exception exception)
+		private void jbdld(Exception exception)
 		{
 			LogLevel logLevel = logWriteHelper.Level;
 			if (logLevel <= LogLevel.Error)
 			{
-				WriteToLog(LogLevel.Error, "Info", exception.ToString());
+				betvz(LogLevel.Error, "Info", exception.ToString());
 			}
 			// An operation that failed because the session was disposed under it gets its error
 			// wrapped. An ObjectDisposedException passes through unchanged.
-			if (_state == FtpState.Disposed && !(exception is ObjectDisposedException))
+			if (afdft == FtpState.Disposed && !(exception is ObjectDisposedException))
 			{
 				throw new FtpException("Ftp object was disposed while an operation was in progress.", exception, FtpExceptionStatus.OperationFailure);
 			}
@@ -804,7 +804,7 @@ namespace Rebex.Net
 
 		#region BatchTransferProgress
 
-		private Rebex.IO.LinkProcessingMode ThrowIfInvalidLinksOptions(FtpBatchTransferOptions options)
+		private Rebex.IO.LinkProcessingMode yblrm(FtpBatchTransferOptions options)
 		{
 			bool skipLinks = (options & FtpBatchTransferOptions.SkipLinks) == FtpBatchTransferOptions.SkipLinks;
 			bool throwOnLinks = (options & FtpBatchTransferOptions.ThrowExceptionOnLinks) ==
@@ -825,9 +825,9 @@ namespace Rebex.Net
 
 		#endregion
 
-		private char[] ExpectedRemoteDirectoryPathSeparators()
+		private char[] rrghc()
 		{
-			if (CurrentSettings.BackslashIsRemoteDirectorySeparator)
+			if (szaru.BackslashIsRemoteDirectorySeparator)
 			{
 				// The backslash is accepted as a separator only when the setting allows it, since
 				// it is otherwise a legal character in remote names.
@@ -866,9 +866,9 @@ namespace Rebex.Net
 				bool locked = false;
 				try
 				{
-					Monitor.Enter(_instanceLock, ref locked);
-					if (_state == FtpState.Disposed)
-						throw new ObjectDisposedException(_objectName, "Ftp object was disposed.");
+					Monitor.Enter(kjqoa, ref locked);
+					if (afdft == FtpState.Disposed)
+						throw new ObjectDisposedException(ctkqj, "Ftp object was disposed.");
 
 					if (CanStartOperation())
 						break;
@@ -877,7 +877,7 @@ namespace Rebex.Net
 				{
 					if (locked)
 					{
-						Monitor.Exit(_instanceLock);
+						Monitor.Exit(kjqoa);
 					}
 				}
 
@@ -891,23 +891,23 @@ namespace Rebex.Net
 			bool locked2 = false;
 			try
 			{
-				Monitor.Enter(_instanceLock, ref locked2);
+				Monitor.Enter(kjqoa, ref locked2);
 				try
 				{
-					this._asyncResult = new FtpAsyncResult(isNonSessionOperation, new FtpAsyncResult.AsyncFlowHandler(InvokeSyncMethodCore), this, code, null, callback, state, parameters);
+					this.ihgvs = new FtpAsyncResult(isNonSessionOperation, new FtpAsyncResult.AsyncFlowHandler(InvokeSyncMethodCore), this, code, null, callback, state, parameters);
 					_asyncContext = ContextCapture.Capture();
-					_operationInProgress = true;
-					_asyncResult.StartAsyncOperation();
+					dedyd = true;
+					ihgvs.StartAsyncOperation();
 
-					return _asyncResult;
+					return ihgvs;
 				}
 				catch
 				{
 					// If start-up fails, all three fields are cleared so the session is not left
 					// locked by an operation that never ran.
-					_asyncResult = null;
+					ihgvs = null;
 					_asyncContext = null;
-					_operationInProgress = false;
+					dedyd = false;
 					throw;
 				}
 			}
@@ -915,7 +915,7 @@ namespace Rebex.Net
 			{
 				if (locked2)
 				{
-					Monitor.Exit(_instanceLock);
+					Monitor.Exit(kjqoa);
 				}
 			}
 		}

@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.ComponentModel;
 using System.Security.Cryptography;
 using System.IO;
@@ -250,7 +251,7 @@ namespace Rebex.Net
 				}
 
 				// create specialized data connection
-				ISocket securedControlSocket = CreateDataChannelSocket(null);
+				ISocket securedControlSocket = kgspt(null);
 
 				// secure it
 				var channel = Rebex.Net.TlsSocket.ehspf(securedControlSocket);
@@ -309,7 +310,7 @@ namespace Rebex.Net
 			uzkea = draralor.gfant.fetvu;
 		}
 
-		internal ISocket CreateDataChannelSocket(PortRange portRange)
+		internal ISocket kgspt(PortRange portRange)
 		{
 			if (lwtpv != null)
 			{
@@ -318,7 +319,7 @@ namespace Rebex.Net
 			}
 			else
 			{
-				return this.vvxrk.tholt(portRange, ihjhn);
+				return this.vvxrk.CreateSocket(portRange, ihjhn);
 			}
 		}
 
@@ -354,7 +355,7 @@ namespace Rebex.Net
 
 		#region Parameter verification
 
-		private static void VerifyPath(string path, string argumentName, char[] invalidChars)
+		private static void txoqj(string path, string argumentName, char[] invalidChars)
 		{
 			if (path == null)
 				throw new ArgumentNullException(argumentName, "Path cannot be null.");
@@ -366,30 +367,30 @@ namespace Rebex.Net
 				throw new ArgumentException("Illegal characters in path.", argumentName);
 		}
 
-		private static void VerifyRemoteDirectoryPath(string path)
+		private static void latux(string path)
 		{
-			VerifyPath(path, "remoteDirectoryPath", unkpk);
+			txoqj(path, "remoteDirectoryPath", unkpk);
 		}
 
-		private static void VerifyLocalDirectoryPath(string path)
+		private static void zxlan(string path)
 		{
-			VerifyPath(path, "localDirectoryPath", doebv);
+			txoqj(path, "localDirectoryPath", doebv);
 		}
 
-		private static void VerifyRemotePath(string path)
+		private static void fxdya(string path)
 		{
-			VerifyPath(path, "remotePath", unkpk);
+			txoqj(path, "remotePath", unkpk);
 		}
 
-		private static void VerifyRemotePath(string path, long remoteOffset)
+		private static void gkswp(string path, long remoteOffset)
 		{
-			VerifyRemotePath(path);
+			fxdya(path);
 
 			if (remoteOffset < 0)
 				throw draralor.zjdis.cpbwk("remoteOffset", remoteOffset, "Argument is out of range of valid values.");
 		}
 
-		private static void VerifySourceStream(Stream sourceStream, long length)
+		private static void wccep(Stream sourceStream, long length)
 		{
 			if (sourceStream == null)
 				throw new ArgumentNullException("sourceStream", "Stream cannot be null.");
@@ -399,15 +400,15 @@ namespace Rebex.Net
 				throw draralor.zjdis.cpbwk("length", length, "Argument is out of range of valid values.");
 		}
 
-		private static void VerifyLocalPath(string path)
+		private static void wwojb(string path)
 		{
-			VerifyPath(path, "localPath", doebv);
+			txoqj(path, "localPath", doebv);
 		}
 
 
-		private static void VerifyLocalPath(string path, long localOffset, long length)
+		private static void uktdo(string path, long localOffset, long length)
 		{
-			VerifyLocalPath(path);
+			wwojb(path);
 
 			if (localOffset < 0)
 				throw draralor.zjdis.cpbwk("localOffset", localOffset, "Argument is out of range of valid values.");
@@ -459,7 +460,7 @@ namespace Rebex.Net
 			return path;
 		}
 
-		internal string CreateDirectoryInternal(string path)
+		internal string robuk(string path)
 		{
 			string cmd = "MKD " + path;
 
@@ -503,7 +504,7 @@ namespace Rebex.Net
 			return match.Result("$1");
 		}
 
-		private void DetectFeatures()
+		private void ftryl()
 		{
 			if (szaru.DoNotDetectFeatures)
 				return;
@@ -576,7 +577,7 @@ namespace Rebex.Net
 			lwjzz = found;
 		}
 
-		private void DetectServerType()
+		private void vglvg()
 		{
 			if (szaru.DoNotDetectFeatures)
 				return;
@@ -687,7 +688,7 @@ namespace Rebex.Net
 			}
 		}
 
-		private void EnableUtf8()
+		private void ehpxz()
 		{
 			// UTF-8 stays off unless both lwjzz and fsfie carry the flag. wzlmu never uses it.
 			if ((lwjzz & fsfie & FtpExtensions.UTF8) == 0)
@@ -725,7 +726,7 @@ namespace Rebex.Net
 			}
 		}
 
-		private void DetermineFacts()
+		private void cdnca()
 		{
 			// Runs once as a breakable block.
 			while (true)
@@ -813,7 +814,7 @@ namespace Rebex.Net
 		internal FtpItem GetItemInternal(string remotePath, bool option)
 		{
 			// The path is checked before any command is sent.
-			VerifyRemotePath(remotePath);
+			fxdya(remotePath);
 			return cibzs(remotePath, option);
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.Collections;
 using System.IO;
 using Rebex;
@@ -23,9 +24,9 @@ namespace Rebex.Net
 		/// <param name="maxLength">Maximum number of bytes to upload.</param>
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>Server response of the transfer and number of bytes transferred.</returns>
-		internal FtpTransferResponse SendPayload(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, TransferInfo transferInfo)
+		internal FtpTransferResponse SendPayload(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
+			if (transferInfo.xtxnc)
 				CheckEnabled();
 
 			long totalBytes;
@@ -39,7 +40,7 @@ namespace Rebex.Net
 				if (command != "STOU")
 					command = command + " " + remotePath;
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
 					// When the length cannot be read or percentages are off, maxLength is used. It
 					// may be negative, which leaves the total unknown.
@@ -58,12 +59,12 @@ namespace Rebex.Net
 				if (maxLength >= 0)
 					totalBytes = Math.Min(totalBytes, maxLength);
 
-				transferInfo.TotalBytes = totalBytes;
+				transferInfo.hkyty = totalBytes;
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
-					transferInfo.ProposedSize = totalBytes;
-					transferInfo.UserState = mualh;
+					transferInfo.dozuj = totalBytes;
+					transferInfo.fbjto = mualh;
 
 					// batch log
 
@@ -72,18 +73,18 @@ namespace Rebex.Net
 
 				// The previous channel object is passed to the new one. In Block mode it survives
 				// between transfers, see finally.
-				jqafv = new FtpUploadChannel(transferInfo.IsStandalone, this, jqafv, command, remoteOffset, remotePath);
-				zasic = new DataChannelStream(jqafv);
-				zasic.ReceiveBufferSize = uebom;
-				zasic.SendBufferSize = agpib;
+				jqafv = new FtpUploadStream(transferInfo.xtxnc, this, jqafv, command, remoteOffset, remotePath);
+				zasic = new FtpStream(jqafv);
+				zasic.MaxDownloadSpeed = uebom;
+				zasic.MaxUploadSpeed = agpib;
 
-				StartFtpCommandOpenedChannel(command, false, jqafv, transferInfo, remoteOffset, FtpTransferState.Uploading);
+				BeginTransfer(command, false, jqafv, transferInfo, remoteOffset, FtpTransferState.Uploading);
 			}
 			catch (Exception exception)
 			{
 				// Setup failure undoes the opened state only for standalone calls, which are the
 				// only ones checked by CheckEnabled above.
-				if (transferInfo.IsStandalone)
+				if (transferInfo.xtxnc)
 					LeaveOpenedState();
 
 				CreateError(exception);
@@ -240,13 +241,13 @@ namespace Rebex.Net
 					zasic.Close();
 
 				// batch log
-				if (success && transferInfo.RaiseEvents)
+				if (success && transferInfo.rwnvj)
 				{
 					// Batch counters and the FileTransferred event change only after success. A
 					// failed or aborted file leaves them as they were.
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
-					transferInfo.BytesProcessed += totalPayload;
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
+					transferInfo.dsixz += totalPayload;
 
 					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
 				}
@@ -264,7 +265,7 @@ namespace Rebex.Net
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>Number of bytes transferred.</returns>
 		/// <exception cref="Rebex.Net.FtpException">Network error or invalid server response.</exception>
-		long ReceivePayload(string getCommand, bool skipData, Stream outputStream, long remoteOffset, string remotePath, TransferInfo transferInfo)
+		long ReceivePayload(string getCommand, bool skipData, Stream outputStream, long remoteOffset, string remotePath, iifoc transferInfo)
 		{
 			long totalPayload = 0;
 			bool success = false;
@@ -277,11 +278,11 @@ namespace Rebex.Net
 				{
 					long totalBytes = -1;
 
-					if (transferInfo.RaiseEvents)
+					if (transferInfo.rwnvj)
 					{
 						// SIZE is asked only for binary data transfers with a known path, because
 						// a size reported in another type need not match the bytes received.
-						if (transferInfo.IsDataTransfer &&
+						if ((transferInfo.IsUploading || transferInfo.IsDownloading) &&
 							remotePath != null && modup == FtpTransferType.Binary &&
 							IsAllowedSizeCommand(transferInfo) &&
 							!szaru.DisableProgressPercentage)
@@ -291,8 +292,8 @@ namespace Rebex.Net
 							if (xzwxj != (int)modup)
 								SetTransferType(modup);
 
-							SendFtpCommand("SIZE " + remotePath);
-							FtpResponse response = GetFtpResponse(0);
+							ufgfn("SIZE " + remotePath);
+							FtpResponse response = kzkxu(0);
 							// If the reply is not 2xx, no error is raised and the size stays -1,
 							// meaning unknown.
 							if (response.Group == 2)
@@ -316,28 +317,28 @@ namespace Rebex.Net
 						totalBytes = Math.Max(0, totalBytes);
 					}
 
-					transferInfo.TotalBytes = totalBytes;
+					transferInfo.hkyty = totalBytes;
 
-					if (transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+					if (transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 					{
-						transferInfo.ProposedSize = totalBytes;
-						transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+						transferInfo.dozuj = totalBytes;
+						transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 						// batch log
 
 						TransferEvent(TransferProgressState.FileTransferring, transferInfo);
 					}
 
-					jqafv = new FtpDownloadChannel(transferInfo.IsStandalone, this, jqafv, getCommand, remoteOffset);
-					zasic = new DataChannelStream(jqafv);
-					zasic.ReceiveBufferSize = uebom;
-					zasic.SendBufferSize = agpib;
+					jqafv = new wpcrk(transferInfo.xtxnc, this, jqafv, getCommand, remoteOffset);
+					zasic = new FtpStream(jqafv);
+					zasic.MaxDownloadSpeed = uebom;
+					zasic.MaxUploadSpeed = agpib;
 
-					StartFtpCommandOpenedChannel(getCommand, skipData, jqafv, transferInfo, remoteOffset, FtpTransferState.Downloading);
+					BeginTransfer(getCommand, skipData, jqafv, transferInfo, remoteOffset, FtpTransferState.Downloading);
 				}
 				catch (Exception exception)
 				{
-					if (transferInfo.IsStandalone)
+					if (transferInfo.xtxnc)
 						LeaveOpenedState();
 
 					CreateError(exception);
@@ -352,7 +353,7 @@ namespace Rebex.Net
 					// In Zlib mode the data stream is wrapped so that inflated bytes reach the
 					// output and the byte count.
 					if (voshe == FtpTransferMode.Zlib)
-						inputStream = new ZlibInflateStream(inputStream, false);
+						inputStream = new CompressionStream(inputStream, false);
 
 					bool aborted = false;
 					long speed = 0;
@@ -420,11 +421,11 @@ namespace Rebex.Net
 			{
 				// Counters and the FileTransferred event are only for successful data transfers.
 				// Listings do not count as files.
-				if (success && transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+				if (success && transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 				{
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
-					transferInfo.BytesProcessed += totalPayload;
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
+					transferInfo.dsixz += totalPayload;
 					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
@@ -436,9 +437,9 @@ namespace Rebex.Net
 		/// <param name="command">FTP command to be sent.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command)
+		FtpResponse ExecuteCommand(string command)
 		{
-			return SendCommand(command, false);
+			return ExecuteCommand(command, false);
 		}
 
 		/// <summary>
@@ -448,9 +449,9 @@ namespace Rebex.Net
 		/// <param name="isDelete">Indicated whether it is delete command or not.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command, bool isDelete)
+		FtpResponse ExecuteCommand(string command, bool isDelete)
 		{
-			return SendCommand(command, TransferInfo.FromHighLevelDeleteCommand(isDelete));
+			return ExecuteCommand(command, new iifoc(isDelete ? TransferAction.Deleting : default(TransferAction), true, true));
 		}
 
 		/// <summary>
@@ -460,9 +461,9 @@ namespace Rebex.Net
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command, TransferInfo transferInfo)
+		FtpResponse ExecuteCommand(string command, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
+			if (transferInfo.xtxnc)
 				CheckEnabled();
 
 			bool success = false;
@@ -472,9 +473,9 @@ namespace Rebex.Net
 
 				// batch log
 
-				if (transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				if (transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
-					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 					// The two prefixes are checked separately. A command matching neither still
 					// gets DeleteCompleted on success.
@@ -490,10 +491,10 @@ namespace Rebex.Net
 
 				// start: ftp command
 
-				SendFtpCommand(command);
+				ufgfn(command);
 				// A reply outside the 2xx group is expected to surface as an exception, so success
 				// is set only after an accepted reply.
-				FtpResponse result = GetFtpResponse(2);
+				FtpResponse result = kzkxu(2);
 
 				success = true;
 				return result;
@@ -505,15 +506,15 @@ namespace Rebex.Net
 			}
 			finally
 			{
-				if (transferInfo.IsStandalone)
+				if (transferInfo.xtxnc)
 					LeaveOpenedState();
 
 				// batch log
 
-				if (success && transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				if (success && transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
 						ProcessingItem(DeleteProgressState.FileDeleted, transferInfo);
@@ -559,7 +560,7 @@ namespace Rebex.Net
 			{
 				OpenCommandChannel();
 
-				tlsSocket = iqzxq.TlsSocket;
+				tlsSocket = iqzxq.aebpw;
 
 				if (tlsSocket == null)
 					throw new InvalidOperationException("TLS/SSL is not currently in use.");
@@ -567,7 +568,7 @@ namespace Rebex.Net
 				// The control session is stored before the TLS layer is torn down, and only when
 				// reuse is enabled.
 				if (szaru.ReuseControlConnectionSession)
-					qmgzs = iqzxq.TlsSocket.Session;
+					qmgzs = iqzxq.aebpw.Session;
 
 				// The original options are saved so that finally can restore them if CCC or the
 				// teardown fails. After success tlsSocket is null and nothing is restored.
@@ -585,10 +586,10 @@ namespace Rebex.Net
 				if (!szaru.ForceActiveCcc)
 					tlsSocket.Parameters.Options |= TlsOptions.SilentUnprotect;
 
-				SendFtpCommand("CCC");
-				GetFtpResponse(2);
+				ufgfn("CCC");
+				kzkxu(2);
 
-				iqzxq.DisconnectTlsChannel();
+				iqzxq.jegws();
 				tlsSocket = null;
 				// The TLS layer is cleared and noiuv is reset, but only after the server has
 				// accepted CCC with a 2xx reply.
@@ -663,10 +664,10 @@ namespace Rebex.Net
 				OpenCommandChannel();
 				// RNFR must get an intermediate 3xx reply before RNTO is sent, and RNTO must be
 				// accepted with 2xx. The pair is sent back to back on one channel.
-				SendFtpCommand("RNFR " + fromPath);
-				GetFtpResponse(3);
-				SendFtpCommand("RNTO " + toPath);
-				GetFtpResponse(2);
+				ufgfn("RNFR " + fromPath);
+				kzkxu(3);
+				ufgfn("RNTO " + toPath);
+				kzkxu(2);
 			}
 			catch (Exception exception)
 			{
@@ -757,7 +758,7 @@ namespace Rebex.Net
 			}
 
 			// A null remotePath keeps ReceivePayload from sending SIZE for a listing.
-			ReceivePayload(command, true, transferHandler, 0, null, CreateDefaultTransferInfo(null));
+			ReceivePayload(command, true, transferHandler, 0, null, new iifoc(TransferAction.Listing, true, true));
 
 			return (string[])list.ToArray(typeof(string));
 		}
@@ -773,7 +774,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public FtpItemCollection GetList(string arguments)
 		{
-			return GetList(arguments, CreateDefaultTransferInfo(null));
+			return GetList(arguments, new iifoc(TransferAction.Listing, true, true));
 		}
 
 		/// <summary>
@@ -804,9 +805,9 @@ namespace Rebex.Net
 		/// <returns>
 		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
 		/// </returns>
-		internal FtpItemCollection GetList(string arguments, TransferInfo transferInfo)
+		internal FtpItemCollection GetList(string arguments, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
+			if (transferInfo.xtxnc)
 				CheckEnabled();
 
 			var list = new FtpItemCollection();
@@ -845,7 +846,7 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				if (transferInfo.IsStandalone)
+				if (transferInfo.xtxnc)
 					LeaveOpenedState();
 
 				CreateError(exception);
@@ -855,9 +856,9 @@ namespace Rebex.Net
 			bool success = false;
 			try
 			{
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
-					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 					TraversingEvent(TraversingState.HierarchyRetrieving, transferInfo);
 					BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
@@ -867,7 +868,7 @@ namespace Rebex.Net
 				else
 					vnxyq = true;
 
-				var infoSend = new TransferInfo(TransferAction.Listing, true, transferInfo.IsStandalone);
+				var infoSend = new iifoc(TransferAction.Listing, true, transferInfo.xtxnc);
 				// The listing item has length -1, so no size is known for the listing data.
 				infoSend.SetItem(TransferItem.Create(null, null, -1), null, null);
 				ReceivePayload(command, true, handler, 0, null, infoSend);
@@ -881,7 +882,7 @@ namespace Rebex.Net
 
 				// batch log
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
 					if (success)
 					{
@@ -917,7 +918,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public FtpItemCollection GetItems(string remotePath, TraversalMode traversalMode)
 		{
-			CheckPath(remotePath);
+			fxdya(remotePath);
 			TraversalValidator.VerifyTraversalParameters(traversalMode, "traversalMode");
 			PatternPathValidator.VerifyPatternPath(remotePath, traversalMode, GetBatchContext(), "remotePath");
 
@@ -1022,7 +1023,7 @@ namespace Rebex.Net
 				throw;
 			}
 
-			return ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, CreateTransferInfo(TransferAction.Downloading, remotePath, outputStream));
+			return ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, iifoc.cqthk(TransferAction.Downloading, remotePath, outputStream, false, rrghc()));
 		}
 
 		/// <summary>
@@ -1052,18 +1053,17 @@ namespace Rebex.Net
 			CheckRemotePathAndOffset(remotePath, remoteOffset);
 			CheckLocalPathAndOffset(localPath, localOffset, 0);
 
-			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, CreateTransferInfo(TransferAction.Downloading, remotePath, localPath));
+			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, iifoc.ewlsg(TransferAction.Downloading, remotePath, localPath, rrghc()));
 		}
 
 		/// <summary>
 		/// Gets the remote file from the server.
 		/// </summary>
-		internal long GetFileImpl(string remotePath, string localPath, long remoteOffset, long localOffset, TransferInfo transferInfo)
+		internal long GetFileImpl(string remotePath, string localPath, long remoteOffset, long localOffset, iifoc transferInfo)
 		{
-			bool standalone = transferInfo.IsStandalone;
+			bool standalone = transferInfo.xtxnc;
 			if (standalone)
 			{
-				transferInfo.SetFinished(false);
 				CheckEnabled();
 			}
 
@@ -1138,7 +1138,6 @@ namespace Rebex.Net
 				// local file is closed on every path.
 				if (standalone)
 				{
-					transferInfo.SetFinished(true);
 					LeaveOpenedState();
 				}
 			}

@@ -84,7 +84,7 @@ namespace Rebex.Net
 			adwnc.dhibo(traversalMode, "traversalMode");
 			adwnc.gnmwr(transferMethod, "transferMethod");
 			adwnc.aqgpm(existingFileMode, "existingFileMode");
-			upqhc.ltlni(localPath, traversalMode, "localPath");
+			PathValidator.ValidatePath(localPath, traversalMode, "localPath");
 			UploadItems(new ygftc(rrghc(), localPath, traversalMode, TransferAction.Uploading, legacyMode), remoteDirectoryPath, transferMethod, moveMode, linkMode, existingFileMode);
 		}
 
@@ -183,7 +183,7 @@ namespace Rebex.Net
 			adwnc.dhibo(traversalMode, "traversalMode");
 			adwnc.gnmwr(transferMethod, "transferMethod");
 			adwnc.aqgpm(existingFileMode, "existingFileMode");
-			upqhc.eorwz(remotePath, traversalMode, rrghc(), "remotePath");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			DownloadItems(new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Downloading, legacyMode), localDirectoryPath, transferMethod, moveMode, linkMode, existingFileMode);
 		}
 

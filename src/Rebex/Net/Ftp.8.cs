@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.Collections;
 using System.IO;
 using System.Net.Sockets;
@@ -50,16 +51,16 @@ namespace Rebex.Net
 
 				// A connection that can no longer be written is treated as Aborted, not Dead. No
 				// socket exception is involved.
-				if (!iqzxq.CanWrite())
+				if (!iqzxq.IsConnected())
 				{
-					LogMessage(LogLevel.Debug, "Info", "Control connection closed.");
+					betvz(LogLevel.Debug, "Info", "Control connection closed.");
 					enterConnectionState(ControlConnectionState.Aborted);
 					// The code matches the one CheckConnectionState maps to
 					// FtpExceptionStatus.ConnectionClosed.
 					return new SocketException(10054);
 				}
 
-				TlsSocket tls = iqzxq.TlsSocket;
+				TlsSocket tls = iqzxq.aebpw;
 				if (tls != null)
 				{
 					// send an empty TLS fragment at most once per 10 seconds
@@ -120,7 +121,7 @@ namespace Rebex.Net
 			{
 				// Other exceptions do not change the connection state. They are recorded and
 				// rethrown to the caller.
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 			finally
@@ -190,7 +191,7 @@ namespace Rebex.Net
 					case FtpState.Processing:
 						// A command still in progress is switched to Reading, so its pending reply
 						// is consumed by this flush.
-						enterState(FtpState.Reading);
+						suxxb(FtpState.Reading);
 						break;
 
 					case FtpState.Reading:
@@ -212,12 +213,12 @@ namespace Rebex.Net
 					{
 						// On timeout the state returns to Ready even if it was Sending or
 						// Processing before. The result is null, as when nothing was read.
-						enterState(FtpState.Ready);
+						suxxb(FtpState.Ready);
 						return null;
 					}
 				}
 
-				FtpResponse response = readResponse(0);
+				FtpResponse response = kzkxu(0);
 
 				// FTP replies in groups 1 and 3 are preliminary or intermediate, so one more reply
 				// is read for the final answer. Only one more is read: a second 1xx or 3xx reply
@@ -225,11 +226,11 @@ namespace Rebex.Net
 				if (response.Group != 1 && response.Group != 3)
 					return response;
 
-				return readResponse(0);
+				return kzkxu(0);
 			}
 			catch (Exception ex)
 			{
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 			finally
@@ -533,7 +534,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void DeleteFile(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			DeleteFileImpl(remotePath, GetProgressInfo(remotePath));
 		}
@@ -541,7 +542,7 @@ namespace Rebex.Net
 		internal void DeleteFileImpl(string remotePath, ProgressInfo progressInfo)
 		{
 			// The path is placed in the DELE command as given.
-			SendCommand("DELE " + remotePath, progressInfo);
+			ExecuteCommand("DELE " + remotePath, progressInfo);
 		}
 
 		/// <summary>
@@ -552,7 +553,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void Delete(string remotePath, TraversalMode traversalMode)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 			TraversalModeHelper.VerifyDefinedTraversalMode(traversalMode, "traversalMode");
 			// Order matters: null path, then a defined traversal mode, then a path valid for that
 			// mode and for the absolute-path setting.
@@ -601,7 +602,7 @@ namespace Rebex.Net
 			}
 			catch (Exception ex)
 			{
-				this.SetErrorFromException(ex);
+				this.jbdld(ex);
 				throw;
 			}
 			finally
@@ -667,7 +668,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void RemoveDirectory(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			RemoveDirectoryImpl(remotePath, GetProgressInfo(remotePath));
 		}
@@ -675,7 +676,7 @@ namespace Rebex.Net
 		internal void RemoveDirectoryImpl(string remotePath, ProgressInfo progressInfo)
 		{
 			// The path is placed in the RMD command as given.
-			SendCommand("RMD " + remotePath, progressInfo);
+			ExecuteCommand("RMD " + remotePath, progressInfo);
 		}
 
 		/// <summary>Returns the absolute path of the current remote directory.</summary>
@@ -725,7 +726,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public DateTime GetFileDateTime(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 			return GetFileDateTimeImpl(remotePath, false);
 		}
 
@@ -737,7 +738,7 @@ namespace Rebex.Net
 
 			// The path passes through EscapeFileName here, whereas DELE, RMD and CWD in this class
 			// send it as given.
-			FtpResponse response = SendCommand(
+			FtpResponse response = ExecuteCommand(
 				(useModifyListing
 					? "MLST "
 					: "MDTM ")
@@ -755,7 +756,7 @@ namespace Rebex.Net
 			}
 			catch (Exception ex)
 			{
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 		}
@@ -786,7 +787,7 @@ namespace Rebex.Net
 		public long PutFile(Stream sourceStream, string remotePath)
 		{
 			CheckStreamParams(sourceStream, 0);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			TransferResult result = putFile(GetUploadCommand(), remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
 
@@ -805,7 +806,7 @@ namespace Rebex.Net
 		public long PutFile(string localPath, string remotePath)
 		{
 			CheckLocalFileParams(localPath, 0, 0);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			TransferResult result = putFile(GetUploadCommand(), remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
 
@@ -866,7 +867,7 @@ namespace Rebex.Net
 		public long AppendFile(Stream sourceStream, string remotePath)
 		{
 			CheckStreamParams(sourceStream, 0);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
 
@@ -882,7 +883,7 @@ namespace Rebex.Net
 		public long AppendFile(string localPath, string remotePath)
 		{
 			CheckLocalPath(localPath);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			TransferResult result = putFile("APPE", remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
 
@@ -902,7 +903,7 @@ namespace Rebex.Net
 		public long AppendFile(Stream sourceStream, string remotePath, long length)
 		{
 			CheckStreamParams(sourceStream, length);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, length, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
 
@@ -923,7 +924,7 @@ namespace Rebex.Net
 		public long AppendFile(string localPath, string remotePath, long localOffset, long length)
 		{
 			CheckLocalFileParams(localPath, localOffset, length);
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			// The remote offset is always 0 for APPE. Where the data lands is left to the server's
 			// append.
@@ -1040,7 +1041,7 @@ namespace Rebex.Net
 		{
 			ChecksumHelper.CheckChecksumType(type, "type");
 
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, 0, -1, true);
 
@@ -1073,7 +1074,7 @@ namespace Rebex.Net
 			// The type is checked after the ranges, so a bad range is reported before a bad type.
 			ChecksumHelper.CheckChecksumType(type, "type");
 
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, offset, count, true);
 
@@ -1114,7 +1115,7 @@ namespace Rebex.Net
 				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
 
 			// Unlike GetRemoteChecksum, the path is checked before the algorithm.
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
 			ChecksumHelper.CheckChecksumAlgorithm(algorithm, "algorithm");
 

@@ -61,14 +61,14 @@ namespace Rebex.Net {
                 return tezuf;
             }
             set {
-                // The value is checked before CheckState, so an out-of-range mode throws without
+                // The value is checked before yebvg, so an out-of-range mode throws without
                 // touching state. UpdateState below runs only on valid values, because the default
                 // branch throws.
                 switch (value) {
                     case FtpTransferMode.Stream:
                     case FtpTransferMode.Block:
                     case FtpTransferMode.Zlib:
-                        CheckState();
+                        yebvg();
                         tezuf = value;
                         break;
 
@@ -90,7 +90,7 @@ namespace Rebex.Net {
             get {
                 return zziqv;
             }
-            // Unlike TransferMode, this setter has no CheckState/UpdateState pair and no lock.
+            // Unlike TransferMode, this setter has no yebvg/UpdateState pair and no lock.
             // Assigning it is never rejected because of the current state.
             set {
                 zziqv = value;
@@ -187,7 +187,7 @@ namespace Rebex.Net {
             // The flags are stored as given, without being checked against SupportedExtensions.
             // The server's support decides what actually takes effect.
             set {
-                CheckState();
+                yebvg();
                 fsfie = value;
                 UpdateState();
             }
@@ -265,7 +265,7 @@ namespace Rebex.Net {
                     throw Tools.CreateArgOutOfRangeException(nameof(value), value, "Argument is out of range of valid values.");
                 }
 
-                CheckState();
+                yebvg();
                 // The buffer only ever grows; fqajw holds the length in use. For example, setting
                 // 65536 and then 4096 keeps a 65536-byte array with fqajw = 4096.
                 if (value > oqihk.Length) {
@@ -293,7 +293,7 @@ namespace Rebex.Net {
                     value = PortRange.Any;
                 }
 
-                CheckState();
+                yebvg();
                 fgsrg = value;
                 UpdateState();
             }
@@ -307,7 +307,7 @@ namespace Rebex.Net {
                 return nwcfk;
             }
             set {
-                CheckState();
+                yebvg();
                 nwcfk = value;
                 UpdateState();
             }
@@ -358,7 +358,7 @@ namespace Rebex.Net {
                         throw new InvalidOperationException("Not connected to the server.");
                     }
 
-                    return iqzxq.TlsSocket;
+                    return iqzxq.aebpw;
                 }
             }
         }
@@ -389,9 +389,9 @@ namespace Rebex.Net {
                     value = 1000;
                 }
 
-                // CheckState runs after normalisation but before the field changes. A rejected
+                // yebvg runs after normalisation but before the field changes. A rejected
                 // call leaves the old timeout in place.
-                CheckState();
+                yebvg();
                 kwdjg = value;
                 UpdateState();
             }
@@ -415,7 +415,7 @@ namespace Rebex.Net {
                     value = 1000;
                 }
 
-                CheckState();
+                yebvg();
                 mjktl = value;
                 UpdateState();
             }
@@ -511,7 +511,7 @@ namespace Rebex.Net {
                         throw new InvalidOperationException("Not connected to the server.");
                     }
 
-                    return iqzxq.LocalEndPoint;
+                    return iqzxq.xbvuq;
                 }
             }
         }
@@ -703,7 +703,7 @@ namespace Rebex.Net {
         /// instead of surfacing later from EndGetDownloadStream.
         /// </summary>
         internal IAsyncResult BeginGetDownloadStream(string remotePath, SeekOrigin origin, long offset, AsyncCallback callback, object state) {
-            CheckRemotePath(remotePath);
+            fxdya(remotePath);
             CheckOriginAndOffset(origin, offset);
 
             return EnqueueOperation(false, this, AsyncMethod.GetDownloadStream, callback, state, new object[] { remotePath, origin, offset });
@@ -715,7 +715,7 @@ namespace Rebex.Net {
         public Task<Stream> GetDownloadStreamAsync(string remotePath, SeekOrigin origin, long offset, object state = null) {
             // Validation matches BeginGetDownloadStream. It throws synchronously instead of
             // returning a faulted task.
-            CheckRemotePath(remotePath);
+            fxdya(remotePath);
             CheckOriginAndOffset(origin, offset);
 
             return StartOperationAsync<Stream>(this, AsyncMethod.GetDownloadStream, state, remotePath, origin, offset);
@@ -736,14 +736,14 @@ namespace Rebex.Net {
         }
 
         internal IAsyncResult BeginGetUploadStream(string remotePath, SeekOrigin origin, long offset, AsyncCallback callback, object state) {
-            CheckRemotePath(remotePath);
+            fxdya(remotePath);
             CheckOriginAndOffset(origin, offset);
 
             return EnqueueOperation(false, this, AsyncMethod.GetUploadStream, callback, state, new object[] { remotePath, origin, offset });
         }
 
         public Task<Stream> GetUploadStreamAsync(string remotePath, SeekOrigin origin, long offset, object state = null) {
-            CheckRemotePath(remotePath);
+            fxdya(remotePath);
             CheckOriginAndOffset(origin, offset);
 
             return StartOperationAsync<Stream>(this, AsyncMethod.GetUploadStream, state, remotePath, origin, offset);
@@ -885,7 +885,7 @@ namespace Rebex.Net {
                 LicenseCheck(LicenseChecker.GetLicensedProducts());
             }
             catch (LicenseException ex) {
-                WriteLog(LogLevel.Error, "Info", ex.Message);
+                labne(LogLevel.Error, "Info", ex.Message);
                 throw new FtpException(ex.Message);
             }
 
@@ -954,7 +954,7 @@ namespace Rebex.Net {
                 LicenseCheck(LicenseChecker.GetLicensedProducts());
             }
             catch (LicenseException ex) {
-                WriteLog(LogLevel.Error, "Info", ex.Message);
+                labne(LogLevel.Error, "Info", ex.Message);
                 throw new FtpException(ex.Message);
             }
 

@@ -29,68 +29,182 @@ namespace Rebex.Net
         /// 64 KiB (65536 bytes).
         /// </summary>
         private const int DefaultBufferSize = 65536;
-        private FtpSettings settings;
-        private ISocketFactory socketFactory;
-        private int timeout;
-        private int port;
-        private FtpTransferType transferType;
-        private FtpTransferMode transferMode;
-        private osqpu controlConnection;
-        private podyj dataConnection;
-        private ohuea dataListener;
-        private FtpState state;
-        private FtpTransferState transferState;
-        private lvbvn eventDispatcher;
-        private ihbta logWriter;
-        private bool disposed;
-        private bool suppressTransferProgress;
-        private bool aborting;
-        private int lastResponseCode;
-        private bool secured;
-        private bool loggedIn;
-        private string currentDirectory;
-        private bool currentDirectoryValid;
-        private FtpExtensions enabledExtensions;
-        private int keepAliveInterval;
-        private FtpTransferMode supportedTransferModes;
-        private FtpProxy proxy;
-        private bool passive;
-        private string welcomeMessage;
-        private string systemType;
-        private int dataPortRangeStart;
-        private int dataPortRangeEnd;
-        private bdavj featureSet;
-        private int uploadBufferLength;
-        private pcioi uploadBuffer;
-        private pcioi downloadBuffer;
-        private bool compressionEnabled;
-        private int? dataPortOverride;
-        private bool ignorePassiveModeAddress;
-        private EventHandler<FtpTlsDebugEventArgs> tlsDebug;
-        private gfant tlsSocket;
-        private TlsParameters tlsParameters;
-        private bool secureDataConnection;
-        private TlsSession tlsSession;
-        private SslMode sslMode;
-        private System.Security.Cryptography.ICryptoTransform encryptor;
-        private System.Security.Cryptography.ICryptoTransform decryptor;
-        private EventHandler<ListItemReceivedEventArgs> genericListItemReceived;
-        private EventHandler<Rebex.IO.ProblemDetectedEventArgs> genericProblemDetected;
-        private EventHandler<Rebex.IO.TraversingEventArgs> genericTraversing;
-        private EventHandler<Rebex.IO.TransferProgressChangedEventArgs> genericTransferProgressChanged;
-        private EventHandler<Rebex.IO.DeleteProgressChangedEventArgs> genericDeleteProgressChanged;
-        private long restartOffset;
-        private static Func<string, Exception> exceptionFactory;
-        private static Ftp.bmf<string, Ftp.bmd> firstStringHandler;
-        private static Ftp.bmf<string, Ftp.bmd> secondStringHandler;
-        private static Ftp.bmf<long, Ftp.bmd> firstLongHandler;
-        private static Ftp.bmf<long, Ftp.bmd> secondLongHandler;
-        private static Ftp.bmf<long, Ftp.bmd> thirdLongHandler;
-        private static Ftp.bmf<long, Ftp.bmd> fourthLongHandler;
-        private static Ftp.bmf<long, Ftp.bmd> fifthLongHandler;
-        private static Ftp.bmf<long, Ftp.bmd> sixthLongHandler;
-        private static Ftp.bmf<string, Checksum> firstChecksumHandler;
-        private static Ftp.bmf<string, Checksum> secondChecksumHandler;
+        // One field block for the whole class, under the names the obfuscated layer of
+        // Rebex.Net.Ftp.cs, Ftp.4/7/11-13 and ftp.5 uses.
+        internal FtpSettings szaru;
+        internal FtpState afdft;
+        internal FtpTransferState ztipr;
+        internal osqpu iqzxq;
+        internal FtpStream zasic;
+        internal podyj jqafv;
+        internal ISocketFactory lwtpv;
+        internal FtpProxy jeirk;
+        internal draralor.bdavj dcpld;
+        internal int adorf;
+        internal FtpExtensions lwjzz;
+        internal FtpTransferMode voshe;
+        internal FtpTransferMode tezuf;
+        internal FtpTransferType modup;
+        internal int xzwxj = -1;
+        internal draralor.gfant uzkea;
+        internal draralor.pcioi vyyab;
+        internal draralor.pcioi iydpm;
+        internal byte[] oqihk;
+        internal int fqajw = DefaultBufferSize;
+        internal int orldr = DefaultBufferSize;
+        internal int uebom;
+        internal int agpib;
+        internal int sfapr;
+        internal int sykgj;
+        internal int xnsoo;
+        internal int? xkris;
+        internal long chnwf;
+        internal bool oijfg;
+        internal bool scyym;
+        internal bool zziqv = true;
+        internal bool noiuv;
+        internal bool dedyd;
+        internal bool smrre;
+        internal bool ezkzf;
+        internal bool nycel;
+        internal bool vbfcy;
+        internal bool vnxyq;
+        internal bool spyly;
+        internal bool jfran;
+        internal static readonly char[] doebv = System.IO.Path.GetInvalidPathChars();
+        internal string ctkqj = "Ftp";
+        internal string xpbsi = "";
+        internal string whqpc = "";
+        internal string ruwpy = "";
+        internal SslMode gpdef;
+        internal TlsParameters ubldd;
+        internal TlsSession qmgzs;
+        internal EventHandler<FtpTlsDebugEventArgs> stykg;
+        internal System.Security.Cryptography.ICryptoTransform uasyr;
+        internal System.Security.Cryptography.ICryptoTransform hiohu;
+        internal object ihgvs;
+        internal object jqocg;
+        internal object mualh;
+        internal static readonly char[] unkpk = new char[] { '\r', '\n' };
+        internal lvbvn eventDispatcher;
+        internal bool suppressTransferProgress;
+        internal EventHandler<ListItemReceivedEventArgs> genericListItemReceived;
+        internal EventHandler<Rebex.IO.ProblemDetectedEventArgs> genericProblemDetected;
+        internal EventHandler<Rebex.IO.TraversingEventArgs> genericTraversing;
+        internal EventHandler<Rebex.IO.TransferProgressChangedEventArgs> genericTransferProgressChanged;
+        internal EventHandler<Rebex.IO.DeleteProgressChangedEventArgs> genericDeleteProgressChanged;
+        internal static Func<string, Exception> ojboi;
+        private static Ftp.bmf<string, Ftp.bmd> sexnr;
+        private static Ftp.bmf<string, Ftp.bmd> teqbr;
+        private static Ftp.bmf<long, Ftp.bmd> gepun;
+        private static Ftp.bmf<long, Ftp.bmd> gplwg;
+        private static Ftp.bmf<long, Ftp.bmd> kjzmg;
+        private static Ftp.bmf<long, Ftp.bmd> mlbhj;
+        private static Ftp.bmf<long, Ftp.bmd> sdizs;
+        private static Ftp.bmf<long, Ftp.bmd> yqmem;
+        private static Ftp.bmf<string, Checksum> qpwxx;
+        private static Ftp.bmf<string, Checksum> smxro;
+        /// <summary>
+        /// The session's log writer, as handed to sockets and proxies.
+        /// </summary>
+        internal ILogWriter ihjhn
+        {
+            get
+            {
+                return LogWriter;
+            }
+        }
+        internal void betvz(LogLevel level, string area, string message)
+        {
+            ILogWriter writer = LogWriter;
+            if (writer != null && writer.Level <= level)
+            {
+                writer.Write(level, typeof(Ftp), InstanceId, area, message);
+            }
+        }
+        internal void betvz(LogLevel level, string area, string message, Exception error)
+        {
+            betvz(level, area, message + " " + error);
+        }
+        internal void labne(LogLevel level, string area, string format, params object[] args)
+        {
+            ILogWriter writer = LogWriter;
+            if (writer != null && writer.Level <= level)
+            {
+                writer.Write(level, typeof(Ftp), InstanceId, area, licmh.cubxy(format, args));
+            }
+        }
+        internal void xamsr(LogLevel level, string area, string message, byte[] data, int offset, int count)
+        {
+            ILogWriter writer = LogWriter;
+            if (writer != null && writer.Level <= level)
+            {
+                writer.Write(level, typeof(Ftp), InstanceId, area, message, data, offset, count);
+            }
+        }
+        /// <summary>
+        /// The encoding of commands and replies on the control connection.
+        /// </summary>
+        internal System.Text.Encoding gbkvd()
+        {
+            return kqsau ?? EncodingTools.Default;
+        }
+        /// <summary>
+        /// Closes the control and data connections and leaves the session disconnected.
+        /// </summary>
+        internal void ltgyk(qptlm reason)
+        {
+            betvz(LogLevel.Debug, "Info", "Closing session (" + reason + ").");
+            osqpu control = iqzxq;
+            iqzxq = null;
+            if (control != null)
+            {
+                control.Close();
+            }
+            podyj data = jqafv;
+            jqafv = null;
+            zasic = null;
+            if (data != null)
+            {
+                data.gxirs(reason);
+            }
+            dedyd = false;
+            oijfg = false;
+            scyym = false;
+            if (afdft != FtpState.Disposed)
+            {
+                suxxb(FtpState.Disconnected);
+            }
+        }
+        /// <summary>
+        /// The path as the argument of MLST, which takes the rest of the line as it is.
+        /// </summary>
+        internal static string nvrbn(string path)
+        {
+            return path;
+        }
+        /// <summary>
+        /// Sends one command under the session lock and returns its 2xx reply.
+        /// </summary>
+        internal FtpResponse SendCommandFast(string command)
+        {
+            cchyx();
+            try
+            {
+                yebvg();
+                ufgfn(command);
+                return kzkxu(2);
+            }
+            catch (Exception ex)
+            {
+                jbdld(ex);
+                throw;
+            }
+            finally
+            {
+                lxfrd();
+            }
+        }
         /// <summary>
         /// Exposes the base session's InstanceId under the name used by this class.
         /// </summary>
@@ -281,7 +395,7 @@ namespace Rebex.Net
         /// </summary>
         private void RaiseEvent<T>(Action<T> handler, T args)
         {
-            if (eventDispatcher == null || settings.RaiseEventsFromCurrentThread)
+            if (eventDispatcher == null || szaru.RaiseEventsFromCurrentThread)
             {
                 handler.Invoke(args);
                 return;
@@ -294,7 +408,7 @@ namespace Rebex.Net
         /// </summary>
         private void RaiseEventAndWait<T>(Action<T> handler, T args)
         {
-            if (eventDispatcher == null || settings.RaiseEventsFromCurrentThread)
+            if (eventDispatcher == null || szaru.RaiseEventsFromCurrentThread)
             {
                 handler.Invoke(args);
                 return;

@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.ComponentModel;
 using System.Globalization;
 using Rebex.IO;

@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.Collections.Generic;
 using System.Text;
 using System.Net;

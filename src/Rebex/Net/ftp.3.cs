@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.ComponentModel;
 using System.IO;
 using System.Net;
@@ -26,28 +27,28 @@ namespace Rebex.Net
 		/// the first 1xx or 2xx reply.
 		/// </summary>
 		private void BeginTransfer(string cmd, bool lt,
-			SocketProcessor processor, TransferInfo ti,
+			podyj processor, iifoc ti,
 			long startOffset, FtpTransferState transferState)
 		{
-			WriteLog(LogLevel.Debug, "Info", "Starting data transfer.");
+			labne(LogLevel.Debug, "Info", "Starting data transfer.");
 
 			if (noiuv)
 			{
-				WaitForRestart(dryin);
+				ewank(dryin);
 			}
 
-			SetAborted(false);
+			smrre = false;
 
 			// S/FTP - preparation TLS
-			if (uzkea == SecurityLayer.Tls)
+			if (uzkea == draralor.gfant.kvmyv)
 			{
-				processor.SetTlsDebugInfo(vaqph, stykg);
+				processor.SetTlsDebug(vaqph, stykg);
 
 				// save a reference to the existing control connection TLS
 				// session, for later use in data connection's session resuming.
 				if (qmgzs == null && szaru.ReuseControlConnectionSession)
 				{
-					qmgzs = iqzxq.TlsSocket.Session;
+					qmgzs = iqzxq.aebpw.Session;
 				}
 			}
 
@@ -56,17 +57,17 @@ namespace Rebex.Net
 			FtpTransferType type = lt ? FtpTransferType.Ascii : modup;
 			if ((int)type != xzwxj)
 			{
-				SetType(type);
+				gquvu(type);
 			}
 
 			if (tezuf != voshe)
 			{
-				SetMode(tezuf);
+				snfxq(tezuf);
 			}
 
 			// When PreparePassive returns true, the processor handles the data connection itself
 			// and neither PASV nor PORT is sent.
-			bool ok = processor.PreparePassive(voshe, uzkea);
+			bool ok = processor.PrepareSocket(voshe, uzkea);
 
 			try
 			{
@@ -74,15 +75,15 @@ namespace Rebex.Net
 				if (ok)
 				{
 					// resume broken transfer
-					ResumeTransfer(cmd, startOffset);
+					sfwhg(cmd, startOffset);
 
 					// data connection parameters
-					SetTransfer(transferState, ti.TransferSize,
-						ti.CurrentDirectory, ti.RemoteFileName);
+					gvvee(transferState, ti.hkyty,
+						ti.jjmob, ti.ltboq);
 
-					SendMessage(cmd);
+					ufgfn(cmd);
 
-					reply = Read(0);
+					reply = kzkxu(0);
 					// A 1xx reply means the transfer is under way and a 2xx reply means it is
 					// already finished. Any other reply aborts the start.
 					if ((reply.Group != 1) && (reply.Group != 2))
@@ -102,9 +103,9 @@ namespace Rebex.Net
 					if (!usePassive)
 					{
 						// check if the transport layer can handle connections (from server) effectively
-						if (vvxrk.RequiresPassive || processor.RequiresPassive(iqzxq.SocketFactory))
+						if (vvxrk.RequiresPassive || processor.IsActiveModeUnsupported(iqzxq.Socket))
 						{
-							WriteLog(LogLevel.Info, "Info", "Active mode is not supported by the transport layer, using passive mode instead.");
+							labne(LogLevel.Info, "Info", "Active mode is not supported by the transport layer, using passive mode instead.");
 							usePassive = true;
 						}
 					}
@@ -115,39 +116,39 @@ namespace Rebex.Net
 						// STAT is sent only when both lwjzz and fsfie have bit 8 set.
 						if (((long)lwjzz & (long)fsfie & StatBeforeTransferFlag) != 0)
 						{
-							NlstStat(cmd);
+							siwqf(cmd);
 						}
 
-						IPEndPoint epData = EnterPassiveMode();
+						IPEndPoint epData = zyaht();
 
 						// The restart offset is sent after PASV and before the transfer command,
 						// the same order as in the other two paths.
-						ResumeTransfer(cmd, startOffset);
+						sfwhg(cmd, startOffset);
 
 						if (!connectPassiveLater)
 						{
-							processor.ConnectPassive(epData);
+							processor.Connect(epData);
 						}
 
 						// data connection parameters
-						SetTransfer(transferState, ti.TransferSize,
-							ti.CurrentDirectory, ti.RemoteFileName);
+						gvvee(transferState, ti.hkyty,
+							ti.jjmob, ti.ltboq);
 
-						if (uzkea == SecurityLayer.Tls && deferredOpeningPassive)
+						if (uzkea == draralor.gfant.kvmyv && deferredOpeningPassive)
 						{
-							processor.NegotiateTls(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
+							processor.Secure(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
 						}
 
-						SendMessage(cmd);
+						ufgfn(cmd);
 
 						// With ConnectPassiveLater, the data socket is opened only after the
 						// command is sent, not right after PASV.
 						if (connectPassiveLater)
 						{
-							processor.ConnectPassive(epData);
+							processor.Connect(epData);
 						}
 
-						reply = Read(0);
+						reply = kzkxu(0);
 						if ((reply.Group != 1) && (reply.Group != 2))
 						{
 							throw new FtpException(reply);
@@ -156,19 +157,19 @@ namespace Rebex.Net
 					else
 					{
 						// data connection parameters
-						EndPoint epData = processor.PrepareActive(iqzxq.SocketFactory);
+						EndPoint epData = processor.Listen(iqzxq.Socket);
 
 						// The expected endpoint must be recorded before PORT and the command go
 						// out, because the server may connect back at once.
-						SetExpectedEndPoint(epData);
+						quqek(epData);
 
 						// resume
-						ResumeTransfer(cmd, startOffset);
-						SendMessage(cmd);
+						sfwhg(cmd, startOffset);
+						ufgfn(cmd);
 
 						try
 						{
-							reply = Read(0);
+							reply = kzkxu(0);
 						}
 						catch (FtpException ex)
 						{
@@ -186,47 +187,47 @@ namespace Rebex.Net
 						}
 
 						// accept incoming connection from server
-						BackConnectionOpening();
+						yxgjh();
 						// While waiting for the server to connect back, the control connection is
 						// polled. A pending reply after a 1xx that is not 2xx cancels the accept
 						// and is thrown. A 2xx keeps the loop waiting for the connection.
-						IAsyncResult ar = processor.AsyncAccept();
+						IAsyncResult ar = processor.BeginAccept();
 						while (!ar.IsCompleted)
 						{
-							if (reply.Group == 1 && iqzxq.CheckReadAvailability(1))
+							if (reply.Group == 1 && iqzxq.cvkly(1))
 							{
 								// failure -> read rest of message
-								reply = Read(0);
+								reply = kzkxu(0);
 								if (reply.Group != 2)
 								{
 									processor.EndAccept(ar, true);
 									throw new FtpException(reply);
 								}
 							}
-							OnTransferActive();
+							rywgo();
 							// Sleeping 1 ms keeps this polling loop from spinning a CPU core.
 							System.Threading.Thread.Sleep(1);
 						}
 						processor.EndAccept(ar, false);
 
-						SetTransfer(transferState, ti.TransferSize,
-							ti.CurrentDirectory, ti.RemoteFileName);
+						gvvee(transferState, ti.hkyty,
+							ti.jjmob, ti.ltboq);
 					}
 
-					if (uzkea == SecurityLayer.Tls && (!deferredOpeningPassive || !zziqv))
+					if (uzkea == draralor.gfant.kvmyv && (!deferredOpeningPassive || !zziqv))
 					{
 						try
 						{
-							processor.NegotiateTls(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
+							processor.Secure(ubldd, qmgzs, transferState, szaru.PauseBeforeUploadClose);
 						}
 						catch (TlsException ex)
 						{
 							// When the TLS handshake fails, a 4xx or 5xx control reply that
 							// arrives in time is reported instead of the generic "connection
 							// closed" error.
-							if (iqzxq.CheckReadAvailability(1000))
+							if (iqzxq.cvkly(1000))
 							{
-								reply = Read(0);
+								reply = kzkxu(0);
 								if (reply.Group == 4 || reply.Group == 5)
 								{
 									throw new FtpException(reply);
@@ -241,15 +242,15 @@ namespace Rebex.Net
 				// sent during this transfer".
 				sfapr = 0;
 				sykgj = Environment.TickCount;
-				processor.InitiateTransfer(reply);
+				processor.SetResponse(reply);
 
-				WriteLog(LogLevel.Debug, "Info", "Data transfer started.");
+				labne(LogLevel.Debug, "Info", "Data transfer started.");
 			}
 			catch (System.Exception exc)
 			{
-				WriteLogFormat(LogLevel.Debug, "Info", "Error while starting data transfer: {0}", new object[] { exc });
-				SetTransfer(FtpTransferState.None, -1, null, null);
-				processor.Close(CloseReason.Abort);
+				labne(LogLevel.Debug, "Info", "Error while starting data transfer: {0}", new object[] { exc });
+				gvvee(FtpTransferState.None, -1, null, null);
+				processor.gxirs(qptlm.klbht);
 				throw;
 			}
 		}
@@ -267,8 +268,8 @@ namespace Rebex.Net
 		/// <param name="remoteFileName">the remote file of the transfer</param>
 		/// <param name="incomplete">if the upload was ended by the server</param>	
 		/// <param name="releaseLock">If true, the session lock is released.</param>
-		internal void EndTransfer(
-			SocketProcessor processor,
+		internal void qvtfq(
+			podyj processor,
 			FtpResponse reply,
 			string cmd, long transferSize, string remoteFileName, bool incomplete, bool releaseLock)
 		{
@@ -282,18 +283,18 @@ namespace Rebex.Net
 					// we need final 250 message
 					if (afdft != FtpState.Reading)
 					{
-						WriteLog(LogLevel.Debug, "Info", "Final transfer response already arrived.");
+						labne(LogLevel.Debug, "Info", "Final transfer response already arrived.");
 						return;
 					}
-					WriteLog(LogLevel.Debug, "Info", "Waiting for data transfer ending message.");
+					labne(LogLevel.Debug, "Info", "Waiting for data transfer ending message.");
 
-					reply = ReadResponse(0, true);
-					WriteLog(LogLevel.Debug, "Info", "Data transfer ended.");
+					reply = veefv(0, true);
+					labne(LogLevel.Debug, "Info", "Data transfer ended.");
 				}
 				bool sizeCheckBug = false;
 				if (reply.Group != 2)
 				{
-					WriteLogFormat(LogLevel.Debug, "Info", "Transfer ended with error code {0}.", new object[] { reply.Code });
+					labne(LogLevel.Debug, "Info", "Transfer ended with error code {0}.", new object[] { reply.Code });
 
 					// A 426, or a 451 from Pure-FTPd, on a non-APPE upload over TLS to Cerberus or
 					// Pure-FTPd is re-checked with SIZE. If the remote size equals transferSize,
@@ -313,20 +314,20 @@ namespace Rebex.Net
 									bool workaround = false;
 									if ((dcpld == draralor.bdavj.CerberusFtp ||
 										dcpld == draralor.bdavj.PureFtpd) &&
-										uzkea == SecurityLayer.Tls)
+										uzkea == draralor.gfant.kvmyv)
 									{
 										workaround = true;
-										WriteLog(LogLevel.Debug, "Info", "Upload bug detected, applying workaround.");
+										labne(LogLevel.Debug, "Info", "Upload bug detected, applying workaround.");
 									}
 									if (workaround)
 									{
-										SendMessage("SIZE " + remoteFileName);
-										FtpResponse resp = Read(0);
+										ufgfn("SIZE " + remoteFileName);
+										FtpResponse resp = kzkxu(0);
 										// If SIZE fails or the sizes differ, sizeCheckBug stays
 										// false and the original error reply is thrown.
 										if (resp.Group == 2)
 										{
-											long finalSize = FtpParser.ParseInt64(resp.Raw);
+											long finalSize = oqkor.icgho(resp.Raw);
 											// size check OK?
 											if (finalSize == transferSize)
 											{
@@ -349,33 +350,33 @@ namespace Rebex.Net
 				// connection reset.
 				if (incomplete)
 				{
-					WriteLog(LogLevel.Debug, "Info", "Upload was ended by the server.");
+					labne(LogLevel.Debug, "Info", "Upload was ended by the server.");
 					throw new SocketException((int)SocketError.ConnectionReset);
 				}
-				WriteLog(LogLevel.Debug, "Info", "Transfer ended successfully.");
+				labne(LogLevel.Debug, "Info", "Transfer ended successfully.");
 
 				if (szaru.KeepAliveDuringTransfer && sfapr > 0)
 				{
-					WriteLog(LogLevel.Debug, "Info", "Checking for any outstanding NOOP responses.");
+					labne(LogLevel.Debug, "Info", "Checking for any outstanding NOOP responses.");
 					// some keepalives were sent during the transfer, we need to check
 					// for responses just to make sure nothing's left over
-					while (iqzxq.CheckReadAvailability(500000))
+					while (iqzxq.cvkly(500000))
 					{
-						iqzxq.Flush();
+						iqzxq.jiifq();
 					}
 					sfapr = 0;
 				}
-				if (uzkea == SecurityLayer.Tls)
+				if (uzkea == draralor.gfant.kvmyv)
 				{
 					//save the session for next time
-					qmgzs = processor.TlsSession;
+					qmgzs = processor.Session;
 				}
 			}
 			finally
 			{
 				// Runs even when the final reply throws, so the transfer state is always reset and
 				// the lock released when requested.
-				UnlockProcessor(releaseLock);
+				uhowb(releaseLock);
 			}
 		}
 
@@ -385,7 +386,7 @@ namespace Rebex.Net
 		/// the default state.
 		/// </summary>
 		/// <param name="releaseLock">whether the session lock is released</param>
-		internal void UnlockProcessor(bool releaseLock)
+		internal void uhowb(bool releaseLock)
 		{
 			try
 			{
@@ -397,13 +398,13 @@ namespace Rebex.Net
 				}
 				zasic = null;
 
-				SetTransfer(FtpTransferState.None, -1, null, null);
+				gvvee(FtpTransferState.None, -1, null, null);
 			}
 			finally
 			{
 				if (releaseLock)
 				{
-					LeaveSessionLock();
+					lxfrd();
 				}
 			}
 		}
@@ -424,8 +425,8 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public Stream GetDownloadStream(string remotePath, SeekOrigin origin, long offset)
 		{
-			CheckPath(remotePath);
-			CheckSeekOrigin(origin, offset);
+			fxdya(remotePath);
+			VerifySeekOrigin(origin, offset);
 			return GetDownloadStreamImpl(remotePath, origin, offset);
 		}
 
@@ -434,17 +435,17 @@ namespace Rebex.Net
 			// On success the session lock stays held while the returned stream is open; it is
 			// released through UnlockProcessor with releaseLock set. On failure it is released
 			// here.
-			EnterSessionLock();
+			cchyx();
 
 			try
 			{
-				CheckReady();
+				yebvg();
 
 				// command
 				if (origin == SeekOrigin.End)
 				{
 					// we got offset from the end, instead we should retrieve remote size
-					offset += GetSize(remotePath);
+					offset += nortf(remotePath);
 				}
 				if (offset < 0)
 				{
@@ -453,24 +454,24 @@ namespace Rebex.Net
 
 				string cmd = "RETR " + remotePath;
 
-				TransferInfo ti = TransferInfo.Create(TransferAction.Downloading, remotePath, null, GetInitialTransferSize());
+				iifoc ti = iifoc.ewlsg(TransferAction.Downloading, remotePath, null, rrghc());
 
-				jqafv = new DownloadProcessor(true,
+				jqafv = new wpcrk(true,
 					this, jqafv, cmd, offset);
 
 				BeginTransfer(cmd, false, jqafv, ti, offset, FtpTransferState.Downloading);
 
 				// create data stream
 				zasic = new FtpStream(jqafv);
-				zasic.OperationTimeout = uebom;
-				zasic.Timeout = agpib;
+				zasic.MaxDownloadSpeed = uebom;
+				zasic.MaxUploadSpeed = agpib;
 				Stream downloadStream = zasic;
 
 				// With Zlib mode the caller reads decompressed data through the decorator, not the
 				// raw FtpStream.
 				if (voshe == FtpTransferMode.Zlib)
 				{
-					downloadStream = new ZlibDecorator(downloadStream, false);
+					downloadStream = new CompressionStream(downloadStream, false);
 				}
 
 				// return it
@@ -478,8 +479,8 @@ namespace Rebex.Net
 			}
 			catch (System.Exception exc)
 			{
-				LeaveSessionLock();
-				HandleException(exc);
+				lxfrd();
+				jbdld(exc);
 				throw;
 			}
 		}
@@ -496,19 +497,19 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public Stream GetUploadStream(string remotePath, SeekOrigin origin, long offset)
 		{
-			CheckPath(remotePath);
-			CheckSeekOrigin(origin, offset);
+			fxdya(remotePath);
+			VerifySeekOrigin(origin, offset);
 
 			return GetUploadStreamImpl(remotePath, origin, offset);
 		}
 
 		private Stream GetUploadStreamImpl(string remotePath, SeekOrigin origin, long offset)
 		{
-			EnterSessionLock();
+			cchyx();
 
 			try
 			{
-				CheckReady();
+				yebvg();
 
 				// command
 				string cmd = GetUploadCommand() + " " + remotePath;
@@ -524,36 +525,36 @@ namespace Rebex.Net
 				else if (origin == SeekOrigin.End)
 				{
 					// we got offset from the end, instead we should retrieve remote size
-					offset += GetSize(remotePath);
+					offset += nortf(remotePath);
 				}
 				if (offset < 0)
 				{
 					throw new FtpException("Cannot seek before the beginning of the file.", FtpExceptionStatus.OperationFailure);
 				}
 
-				TransferInfo ti = TransferInfo.Create(TransferAction.Uploading, remotePath, null, GetInitialTransferSize());
+				iifoc ti = iifoc.ewlsg(TransferAction.Uploading, remotePath, null, rrghc());
 
-				jqafv = new UploadProcessor(true,
+				jqafv = new FtpUploadStream(true,
 					this, jqafv, cmd, offset, remotePath);
 
 				BeginTransfer(cmd, false, jqafv, ti, offset, FtpTransferState.Uploading);
 
 				zasic = new FtpStream(jqafv);
-				zasic.OperationTimeout = uebom;
-				zasic.Timeout = agpib;
+				zasic.MaxDownloadSpeed = uebom;
+				zasic.MaxUploadSpeed = agpib;
 				Stream uploadStream = zasic;
 
 				if (voshe == FtpTransferMode.Zlib)
 				{
-					uploadStream = new ZlibDecorator(uploadStream, true, szaru.CompressionLevel);
+					uploadStream = new CompressionStream(uploadStream, true, szaru.CompressionLevel);
 				}
 
 				return uploadStream;
 			}
 			catch (System.Exception exc)
 			{
-				LeaveSessionLock();
-				HandleException(exc);
+				lxfrd();
+				jbdld(exc);
 				throw;
 			}
 		}
@@ -688,7 +689,7 @@ namespace Rebex.Net
 			}
 			catch (RegistrationException exc)
 			{
-				WriteLog(LogLevel.Error, "Info", exc.Message);
+				labne(LogLevel.Error, "Info", exc.Message);
 				throw new FtpException(exc.Message);
 			}
 
@@ -699,7 +700,7 @@ namespace Rebex.Net
 		private string DoConnectImpl(string serverName, int serverPort,
 			TlsParameters parameters, SslMode security, FtpSecureUpgradeType upgr)
 		{
-			EnterSessionLock();
+			cchyx();
 
 			try
 			{
@@ -729,32 +730,32 @@ namespace Rebex.Net
 						}
 					}
 
-					SetState(FtpState.Connecting);
-					WriteLogFormat(LogLevel.Info, "Info", "Connecting to {0}:{1} using {2}.", new object[] { serverName, serverPort, ctkqj });
+					suxxb(FtpState.Connecting);
+					labne(LogLevel.Info, "Info", "Connecting to {0}:{1} using {2}.", new object[] { serverName, serverPort, ctkqj });
 					CheckRegistration(RegistrationHelper.GetCaller());
 
 					if (lwtpv != null)
 					{
-						WriteLogFormat(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { lwtpv });
+						labne(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { lwtpv });
 					}
 					else if (jeirk != null)
 					{
-						WriteLogFormat(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { jeirk });
+						labne(LogLevel.Info, "Info", "Using proxy {0}.", new object[] { jeirk });
 					}
 
-					iqzxq = new FtpSocket(this);
+					iqzxq = new osqpu(this);
 					iqzxq.Connect(serverName, serverPort);
 					ServerName = serverName;
 					ServerPort = serverPort;
 
 					if (security == SslMode.Implicit)
 					{
-						iqzxq.SetTlsDebugInfo(vaqph, stykg);
-						parameters = PrepareTlsParameters(parameters);
+						iqzxq.dpulc(vaqph, stykg);
+						parameters = CreateTlsParameters(parameters);
 						try
 						{
-							iqzxq.Secure(parameters);
-							parameters.Version = iqzxq.TlsSocket.Cipher.ToTlsVersion();
+							iqzxq.ogayh(parameters);
+							parameters.Version = iqzxq.aebpw.Cipher.ToTlsVersion();
 						}
 						catch (TlsException ex)
 						{
@@ -783,11 +784,11 @@ namespace Rebex.Net
 						noiuv = true;
 					}
 
-					SetState(FtpState.Reading);
+					suxxb(FtpState.Reading);
 					FtpResponse response;
 					try
 					{
-						response = Read(2);
+						response = kzkxu(2);
 					}
 					catch (FtpException ex)
 					{
@@ -818,12 +819,12 @@ namespace Rebex.Net
 						case FtpProxyType.FtpOpen:
 							if (!string.IsNullOrEmpty(vvxrk.UserName))
 							{
-								SendMessage("USER " + vvxrk.UserName);
-								response = Read(0);
+								ufgfn("USER " + vvxrk.UserName);
+								response = kzkxu(0);
 								if (response.Group == 3)
 								{
-									SendSecretMessage("PASS " + vvxrk.Password, "PASS **********");
-									response = Read(0);
+									fgxhc("PASS " + vvxrk.Password, "PASS **********");
+									response = kzkxu(0);
 								}
 								if (response.Group != 2)
 								{
@@ -832,13 +833,13 @@ namespace Rebex.Net
 							}
 							if (proxyType == FtpProxyType.FtpSite)
 							{
-								SendMessage("SITE " + serverName);
+								ufgfn("SITE " + serverName);
 							}
 							else
 							{
-								SendMessage("OPEN " + serverName);
+								ufgfn("OPEN " + serverName);
 							}
-							response = Read(2);
+							response = kzkxu(2);
 							vvxrk = new FtpProxy();
 							vvxrk.ProxyType = proxyType;
 							break;
@@ -860,12 +861,12 @@ namespace Rebex.Net
 							break;
 
 						case FtpProxyType.FtpDoubleLogin:
-							SendMessage("USER " + vvxrk.UserName + "@" + serverName);
-							response = Read(0);
+							ufgfn("USER " + vvxrk.UserName + "@" + serverName);
+							response = kzkxu(0);
 							if (response.Group == 3)
 							{
-								SendSecretMessage("PASS " + vvxrk.Password, "PASS **********");
-								response = Read(0);
+								fgxhc("PASS " + vvxrk.Password, "PASS **********");
+								response = kzkxu(0);
 							}
 							if (response.Group != 2)
 							{
@@ -996,24 +997,24 @@ namespace Rebex.Net
 					// feature detection, so FEAT is sent over the secured connection.
 					if (security == SslMode.Explicit)
 					{
-						UpgradeToTls(parameters, upgr);
+						SecureInternal(parameters, upgr);
 						gpdef = security;
 					}
 
-					DetectFeatures();
+					ftryl();
 					// On success the lock is released here. Every failure path below closes the
 					// session before the exception leaves.
-					LeaveSessionLock();
+					lxfrd();
 					return welcome;
 				}
 				catch (SocketException ex)
 				{
-					CloseSession(CloseReason.SocketFailure);
+					ltgyk(draralor.qptlm.njwjy);
 					throw new FtpException(ex, FtpExceptionStatus.SocketError);
 				}
 				catch (ProxySocketException ex)
 				{
-					CloseSession(CloseReason.SocketFailure);
+					ltgyk(draralor.qptlm.njwjy);
 					FtpExceptionStatus status;
 					// Proxy socket failures are mapped to the matching FtpExceptionStatus, and
 					// anything unlisted becomes SocketError.
@@ -1042,18 +1043,18 @@ namespace Rebex.Net
 				}
 				catch (TlsException ex)
 				{
-					CloseSession(CloseReason.ProtocolFailure);
+					ltgyk(draralor.qptlm.qqxph);
 					throw new TlsException(ex.Message, ex);
 				}
 				catch
 				{
-					CloseSession(CloseReason.ProtocolFailure);
+					ltgyk(draralor.qptlm.qqxph);
 					throw;
 				}
 			}
 			catch (System.Exception exc)
 			{
-				HandleException(exc);
+				jbdld(exc);
 				throw;
 			}
 		}

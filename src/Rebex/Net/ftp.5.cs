@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -13,7 +14,7 @@ namespace Rebex.Net
         /// when jfran is set, otherwise MDTM, SIZE, CWD and an optional rename probe. Throws when
         /// existence or kind stays undecided.
         /// </summary>
-        internal FtpItem GetItemInfo(string path, bool throwOnNotExists)
+        internal FtpItem cibzs(string path, bool throwOnNotExists)
         {
             FtpResponse resp = null;
 
@@ -424,7 +425,7 @@ namespace Rebex.Net
                 FtpExceptionStatus.ServerProtocolViolation);
         }
 
-        long _getSize(string path)
+        long nortf(string path)
         {
             // force Binary mode
             if (xzwxj != (int)FtpTransferType.Binary)
@@ -478,7 +479,7 @@ namespace Rebex.Net
             return null;
         }
 
-        bool _getItemInfoCheckFileByAttemptingDownload(string path)
+        bool yxzgt(string path)
         {
             var checkedByMlst = GetItemInfoMLST(path, FtpItemType.File);
             if (checkedByMlst != null)
@@ -542,7 +543,7 @@ namespace Rebex.Net
         /// <summary>
         /// ForceSimpleDirectoryExists skips MLST, MDTM and SIZE and goes straight to the CWD check.
         /// </summary>
-        bool GetItemInfoCheckDirectoryExists(string path)
+        bool gocid(string path)
         {
             if (!szaru.ForceSimpleDirectoryExists)
             {
@@ -593,7 +594,7 @@ namespace Rebex.Net
         }
 
 
-        static TraversalMode _checkRecursive(FtpBatchTransferOptions options)
+        static TraversalMode ckkea(FtpBatchTransferOptions options)
         {
             // XCopy is tested first, so it wins when Recursive is also set.
             if ((options & FtpBatchTransferOptions.XCopy) == FtpBatchTransferOptions.XCopy)
