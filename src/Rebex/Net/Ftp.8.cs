@@ -285,8 +285,8 @@ namespace Rebex.Net
 
 		Task<FileSystemItem> IFtp.GetInfoAsync(string p0, bool p1, Object p2)
 		{
-			// TaskHelper.Cast adapts the FtpItem task to the interface's FileSystemItem task type.
-			return TaskHelper.Cast<FtpItem, FileSystemItem>(this.GetInfoAsyncInternal(p0, p1, p2));
+			// hympc.xccza adapts the FtpItem task to the interface's FileSystemItem task type.
+			return draralor.hympc.xccza<FtpItem, FileSystemItem>(this.GetInfoAsyncInternal(p0, p1, p2));
 		}
 
 		FileSystemItemCollection IFtp.GetList()
@@ -296,12 +296,12 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(string p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
+			return draralor.hympc.xccza<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
 		}
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(Object p0)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
+			return draralor.hympc.xccza<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
 		}
 
 		FileSystemItemCollection IFtp.GetList(string p0)
@@ -321,7 +321,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(string p0, TraversalMode p1, Object p2)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
+			return draralor.hympc.xccza<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
 		}
 
 		FileSystemItemCollection IFtp.GetItems(FileSet p0)
@@ -331,7 +331,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(FileSet p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
+			return draralor.hympc.xccza<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
 		}
 
 		#endregion
