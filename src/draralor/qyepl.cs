@@ -17,7 +17,7 @@ namespace draralor
 
 	/// </summary>
 
-	static internal class ArrayViewExtensions
+	static internal class qyepl
 
 	{
 
@@ -61,7 +61,7 @@ namespace draralor
 
 		/// </summary>
 
-		static public dzieq<T> Concat<T>(this dzieq<T> arrayView, dzieq<T> array)
+		static public dzieq<T> eknah<T>(this dzieq<T> arrayView, dzieq<T> array)
 
 		{
 
@@ -156,7 +156,7 @@ namespace draralor
 
 		/// </summary>
 
-		static public dzieq<byte> Clear(this dzieq<byte> array)
+		static public dzieq<byte> njwqo(this dzieq<byte> array)
 
 		{
 
