@@ -1,0 +1,8 @@
+namespace draralor
+{
+	internal enum ntuno : byte
+	{
+		wnvhk = 0,
+		kifwu = 1,
+	}
+}
