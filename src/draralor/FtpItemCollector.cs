@@ -64,7 +64,7 @@ namespace draralor
                     // total.
                     if (this.info != null && this.info.rwnvj && !item.IsDirectory)
                     {
-                        this.info.xeidv += 1L;
+                        this.info.xeidv += 1;
                         if (item.Length > 0L)
                             this.info.hkyty += item.Length;
                     }

@@ -64,14 +64,14 @@ namespace draralor
             // entry.
             if (this.cancelled)
                 return false;
-            if (this.ftp == null || !this.ftp.lirik)
+            if (this.ftp == null || !this.ftp.HasListItemReceivedHandlers)
                 return true;
             Rebex.Net.FtpListItemReceivedEventArgs e = new Rebex.Net.FtpListItemReceivedEventArgs(this.listingType, line, item, this.ftp.mualh);
-            this.ftp.pgeul(e);
+            this.ftp.TriggerListItemReceived(e);
             // Cancellation takes effect for the following items, the current one is still returned
             // as true.
-            this.cancelled = e.mchhn;
-            if (e.hevts)
+            this.cancelled = e.AbortTransfer;
+            if (e.Ignore)
             {
                 line = null;
                 item = null;

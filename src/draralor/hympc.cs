@@ -85,6 +85,10 @@ namespace draralor
 			a.SetResult(result);
 			return a.Task;
 		}
+		public static Task<TBase> Cast<TDerived, TBase>(Task<TDerived> task) where TDerived : TBase
+		{
+			return task.ContinueWith(t => (TBase)t.GetAwaiter().GetResult(), TaskContinuationOptions.ExecuteSynchronously);
+		}
 
         private static int unobservedExceptionCount;
         /// <summary>Gets the number of unobserved task exceptions that have been handled by the time of the call.</summary>

@@ -265,7 +265,7 @@ namespace draralor
 
             // Called after secured is set so the stored debug settings are attached to the new TLS
             // socket before negotiation.
-            SetTlsDebug(tlsDebugLevel, tlsDebugTarget);
+            dpulc(tlsDebugLevel, tlsDebugTarget);
 
             tlsSocket.Parameters = parameters;
             tlsSocket.Timeout = ftp.Timeout;

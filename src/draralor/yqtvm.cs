@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace draralor
@@ -18,6 +19,19 @@ namespace draralor
 		public static string biuoe(string path)
 		{
 			return Path.GetFullPath(path);
+		}
+
+		/// <summary>Opens a local file; a failure is reported through the caller's exception factory.</summary>
+		public static FileStream deesm(string path, FileMode mode, FileAccess access, FileShare share, Func<string, Exception, Exception> onError)
+		{
+			try
+			{
+				return new FileStream(path, mode, access, share);
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+			{
+				throw onError(ex.Message, ex);
+			}
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Networking.Tests
 {
 	public class ProxyTests
 	{
-		static int FreePort()
+		internal static int FreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

@@ -26,6 +26,9 @@ namespace Rebex.IO
 			get { return algorithm; }
 		}
 
+		/// <summary>Gets the value in lowercase hexadecimal.</summary>
+		public string Value { get { return ToString(); } }
+
 		/// <summary>Returns the value in lowercase hexadecimal.</summary>
 		public override string ToString()
 		{

@@ -40,6 +40,8 @@ namespace Rebex.IO
 			get { return info.FullName; }
 		}
 
+		internal void SetLastWriteTime(DateTime time) { info.LastWriteTime = time; }
+
 		/// <summary>Gets the length of a file; 0 for a directory.</summary>
 		public override long Length
 		{

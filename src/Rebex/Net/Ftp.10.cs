@@ -3,6 +3,7 @@ namespace Rebex.Net
 	using Rebex;
 	using Rebex.IO;
 	using System;
+	using draralor;
 	using System.ComponentModel;
 	using System.IO;
 	using System.Threading.Tasks;
@@ -15,28 +16,28 @@ namespace Rebex.Net
 		/// matching Begin method.
 		/// </summary>
 		internal string EndDisconnect(IAsyncResult asyncResult) => 
-			(string) this.EndOperation(asyncResult, this, "Disconnect", new Enum[] { Operation.Disconnect });
+			(string) mxaja(asyncResult, this, "Disconnect", new Enum[] { bme.Disconnect });
 
 		/// <summary>
 		/// Obsolete with error set to true makes any call to this overload a compile error.
 		/// </summary>
 		[Obsolete("This overload of the Secure method has been deprecated and will be removed. Please use another variant and specify parameters using Settings object instead.", true), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		internal IAsyncResult BeginSecure(TlsParameters parameters, FtpSecureUpgradeType upgradeType, AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.Secure, callback, state, new object[] { parameters, upgradeType });
+			rxspb(false, this, bme.Secure, callback, state, new object[] { parameters, upgradeType });
 
 		/// <summary>
 		/// null goes in the place where the obsolete overload passes TlsParameters. The upgrade
 		/// type comes from szaru, the same as in SecureAsync.
 		/// </summary>
 		internal IAsyncResult BeginSecure(AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.Secure, callback, state, new object[] { null, this.szaru.SslUpgradeType });
+			rxspb(false, this, bme.Secure, callback, state, new object[] { null, this.szaru.SslUpgradeType });
 
 		public Task SecureAsync(object state = null) => 
-			this.TaskFactory<object>(this, Operation.Secure, state, new object[] { null, this.szaru.SslUpgradeType });
+			pnpve<object>(this, bme.Secure, state, new object[] { null, this.szaru.SslUpgradeType });
 
 		internal void EndSecure(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "Secure", new Enum[] { Operation.Secure });
+			mxaja(asyncResult, this, "Secure", new Enum[] { bme.Secure });
 		}
 
 		internal IAsyncResult BeginChangeDirectory(string path, bool createDirectoryIfNotExists, AsyncCallback callback, object state)
@@ -44,13 +45,13 @@ namespace Rebex.Net
 			// The path is checked before the operation starts, so a bad path throws here rather
 			// than from the End call.
 			fxdya(path);
-			return this.BeginOperation(false, this, Operation.ChangeDirectory, callback, state, new object[] { path, createDirectoryIfNotExists });
+			return rxspb(false, this, bme.ChangeDirectory, callback, state, new object[] { path, createDirectoryIfNotExists });
 		}
 
 		internal Task<FtpItem> ChangeDirectoryCoreAsync(string path, bool createDirectoryIfNotExists, object state = null)
 		{
 			fxdya(path);
-			return this.TaskFactory<FtpItem>(this, Operation.ChangeDirectory, state, new object[] { path, createDirectoryIfNotExists });
+			return pnpve<FtpItem>(this, bme.ChangeDirectory, state, new object[] { path, createDirectoryIfNotExists });
 		}
 
 		/// <summary>
@@ -59,7 +60,7 @@ namespace Rebex.Net
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		private FtpItem EndChangeDirectoryCore(IAsyncResult asyncResult, string methodName) => 
-			(FtpItem)this.EndOperation(asyncResult, this, methodName, new Enum[] { Operation.ChangeDirectory });
+			(FtpItem)mxaja(asyncResult, this, methodName, new Enum[] { bme.ChangeDirectory });
 
 		internal IAsyncResult BeginCopyToAnotherServer(Ftp destinationServer, string sourcePath, string destinationPath, AsyncCallback callback, object state)
 		{
@@ -73,7 +74,7 @@ namespace Rebex.Net
 			// The order destination, source, target is the order the CopyToAnotherServer operation
 			// receives its arguments. The Task variant builds the same array.
 			object[] args = new object[] { destinationServer, sourcePath, destinationPath };
-			return this.BeginOperation(false, this, Operation.CopyToAnotherServer, callback, state, args);
+			return rxspb(false, this, bme.CopyToAnotherServer, callback, state, args);
 		}
 
 		public Task CopyToAnotherServerAsync(Ftp destinationServer, string sourcePath, string destinationPath, object state = null)
@@ -85,23 +86,23 @@ namespace Rebex.Net
 			txoqj(sourcePath, "sourcePath", unkpk);
 			txoqj(destinationPath, "destinationPath", unkpk);
 			object[] args = new object[] { destinationServer, sourcePath, destinationPath };
-			return this.TaskFactory<object>(this, Operation.CopyToAnotherServer, state, args);
+			return pnpve<object>(this, bme.CopyToAnotherServer, state, args);
 		}
 
 		internal void EndCopyToAnotherServer(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "CopyToAnotherServer", new Enum[] { Operation.CopyToAnotherServer });
+			mxaja(asyncResult, this, "CopyToAnotherServer", new Enum[] { bme.CopyToAnotherServer });
 		}
 
 		internal IAsyncResult BeginClearCommandChannel(AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.ClearCommandChannel, callback, state, new object[0]);
+			rxspb(false, this, bme.ClearCommandChannel, callback, state, new object[0]);
 
 		public Task ClearCommandChannelAsync(object state = null) => 
-			this.TaskFactory<object>(this, Operation.ClearCommandChannel, state, new object[0]);
+			pnpve<object>(this, bme.ClearCommandChannel, state, new object[0]);
 
 		internal void EndClearCommandChannel(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "ClearCommandChannel", new Enum[] { Operation.ClearCommandChannel });
+			mxaja(asyncResult, this, "ClearCommandChannel", new Enum[] { bme.ClearCommandChannel });
 		}
 
 		internal IAsyncResult BeginRename(string fromPath, string toPath, AsyncCallback callback, object state)
@@ -135,7 +136,7 @@ namespace Rebex.Net
 			{
 				throw new ArgumentException("Path cannot be empty.", "toPath");
 			}
-			return this.BeginOperation(false, this, Operation.Rename, callback, state, new object[] { fromPath, toPath });
+			return rxspb(false, this, bme.Rename, callback, state, new object[] { fromPath, toPath });
 		}
 
 		public Task RenameAsync(string fromPath, string toPath, object state = null)
@@ -164,44 +165,44 @@ namespace Rebex.Net
 			{
 				throw new ArgumentException("Path cannot be empty.", "toPath");
 			}
-			return this.TaskFactory<object>(this, Operation.Rename, state, new object[] { fromPath, toPath });
+			return pnpve<object>(this, bme.Rename, state, new object[] { fromPath, toPath });
 		}
 
 		internal void EndRename(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "Rename", new Enum[] { Operation.Rename });
+			mxaja(asyncResult, this, "Rename", new Enum[] { bme.Rename });
 		}
 
 		internal IAsyncResult BeginGetRawList(string arguments, FtpListingType listingType, AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.GetRawList, callback, state, new object[] { arguments, listingType });
+			rxspb(false, this, bme.GetRawList, callback, state, new object[] { arguments, listingType });
 
 		public Task<string[]> GetRawListAsync(string arguments, FtpListingType listingType, object state = null) => 
-			this.TaskFactory<string[]>(this, Operation.GetRawList, state, new object[] { arguments, listingType });
+			pnpve<string[]>(this, bme.GetRawList, state, new object[] { arguments, listingType });
 
 		/// <summary>
 		/// With no arguments given, the raw list defaults to null arguments and
 		/// FtpListingType.List.
 		/// </summary>
 		internal IAsyncResult BeginGetRawList(AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.GetRawList, callback, state, new object[] { null, FtpListingType.List });
+			rxspb(false, this, bme.GetRawList, callback, state, new object[] { null, FtpListingType.List });
 
 		public Task<string[]> GetRawListAsync(object state = null) => 
-			this.TaskFactory<string[]>(this, Operation.GetRawList, state, new object[] { null, FtpListingType.List });
+			pnpve<string[]>(this, bme.GetRawList, state, new object[] { null, FtpListingType.List });
 
 		internal IAsyncResult BeginGetRawList(string arguments, AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.GetRawList, callback, state, new object[] { arguments, FtpListingType.List });
+			rxspb(false, this, bme.GetRawList, callback, state, new object[] { arguments, FtpListingType.List });
 
 		public Task<string[]> GetRawListAsync(string arguments, object state = null) => 
-			this.TaskFactory<string[]>(this, Operation.GetRawList, state, new object[] { arguments, FtpListingType.List });
+			pnpve<string[]>(this, bme.GetRawList, state, new object[] { arguments, FtpListingType.List });
 
 		internal string[] EndGetRawList(IAsyncResult asyncResult) => 
-			(string[])this.EndOperation(asyncResult, this, "GetRawList", new Enum[] { Operation.GetRawList });
+			(string[])mxaja(asyncResult, this, "GetRawList", new Enum[] { bme.GetRawList });
 
 		internal IAsyncResult BeginGetList(string arguments, AsyncCallback callback, object state) => 
-			this.BeginOperation(false, this, Operation.GetList, callback, state, new object[] { arguments, GetIsParseDefault(null) });
+			rxspb(false, this, bme.GetList, callback, state, new object[] { arguments, true });
 
 		public Task<FtpItemCollection> GetListAsync(string arguments, object state = null) => 
-			this.TaskFactory<FtpItemCollection>(this, Operation.GetList, state, new object[] { arguments, GetIsParseDefault(null) });
+			pnpve<FtpItemCollection>(this, bme.GetList, state, new object[] { arguments, true });
 
 		/// <summary>
 		/// This forwards with null arguments, which is the same as calling the string overload with
@@ -214,29 +215,29 @@ namespace Rebex.Net
 			this.GetListAsync((string) null, state);
 
 		internal FtpItemCollection EndGetList(IAsyncResult asyncResult) => 
-			(FtpItemCollection)this.EndOperation(asyncResult, this, "GetList", new Enum[] { Operation.GetList });
+			(FtpItemCollection)mxaja(asyncResult, this, "GetList", new Enum[] { bme.GetList });
 
 		internal IAsyncResult BeginGetItems(string remotePath, TraversalMode traversalMode, AsyncCallback callback, object state)
 		{
 			fxdya(remotePath);
-			Utils.CheckTraversalMode(traversalMode, "traversalMode");
+			adwnc.dhibo(traversalMode, "traversalMode");
 			// The traversal mode is checked first because fxdya takes it as input.
 			// GetPathRules is called again below for the search, so both calls must give the same
 			// rules for the check to hold.
-			PathUtils.CheckRemotePath(remotePath, traversalMode, this.GetPathRules(), "remotePath");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			// The log entry is written only after every check has passed, so a rejected call
 			// leaves no trace in the log.
 			this.labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
-			return this.BeginOperation(false, this, Operation.GetItems, callback, state, new object[] { new FileSetSearch(this.GetPathRules(), remotePath, traversalMode, TransferAction.Listing, false) });
+			return rxspb(false, this, bme.GetItems, callback, state, new object[] { new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Listing, false) });
 		}
 
 		public Task<FtpItemCollection> GetItemsAsync(string remotePath, TraversalMode traversalMode, object state = null)
 		{
 			fxdya(remotePath);
-			Utils.CheckTraversalMode(traversalMode, "traversalMode");
-			PathUtils.CheckRemotePath(remotePath, traversalMode, this.GetPathRules(), "remotePath");
+			adwnc.dhibo(traversalMode, "traversalMode");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 			this.labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
-			return this.TaskFactory<FtpItemCollection>(this, Operation.GetItems, state, new object[] { new FileSetSearch(this.GetPathRules(), remotePath, traversalMode, TransferAction.Listing, false) });
+			return pnpve<FtpItemCollection>(this, bme.GetItems, state, new object[] { new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Listing, false) });
 		}
 
 		internal IAsyncResult BeginGetItems(FileSet set, AsyncCallback callback, object state)
@@ -247,7 +248,7 @@ namespace Rebex.Net
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
 			this.labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
-			return this.BeginOperation(false, this, Operation.GetItems, callback, state, new object[] { new FileSetSearch(set) });
+			return rxspb(false, this, bme.GetItems, callback, state, new object[] { new ygftc(set) });
 		}
 
 		public Task<FtpItemCollection> GetItemsAsync(FileSet set, object state = null)
@@ -257,49 +258,49 @@ namespace Rebex.Net
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
 			this.labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", new object[] { set.BasePath });
-			return this.TaskFactory<FtpItemCollection>(this, Operation.GetItems, state, new object[] { new FileSetSearch(set) });
+			return pnpve<FtpItemCollection>(this, bme.GetItems, state, new object[] { new ygftc(set) });
 		}
 
 		internal FtpItemCollection EndGetItems(IAsyncResult asyncResult) => 
-			(FtpItemCollection)this.EndOperation(asyncResult, this, "GetItems", new Enum[] { Operation.GetItems });
+			(FtpItemCollection)mxaja(asyncResult, this, "GetItems", new Enum[] { bme.GetItems });
 
 		internal IAsyncResult BeginGetFile(string remotePath, Stream outputStream, long remoteOffset, AsyncCallback callback, object state)
 		{
 			// The remote path and offset are checked before the stream. A call with a bad path and
 			// a null stream therefore reports the path.
-			this.CheckRemoteFileArguments(remotePath, remoteOffset);
+			gkswp(remotePath, remoteOffset);
 			if (outputStream == null)
 			{
 				throw new ArgumentNullException("outputStream", "Stream cannot be null.");
 			}
-			return this.BeginOperation(false, this, Operation.GetFileToStream, callback, state, new object[] { remotePath, outputStream, remoteOffset });
+			return rxspb(false, this, bme.GetFileToStream, callback, state, new object[] { remotePath, outputStream, remoteOffset });
 		}
 
 		public Task<long> GetFileAsync(string remotePath, Stream outputStream, long remoteOffset, object state = null)
 		{
-			this.CheckRemoteFileArguments(remotePath, remoteOffset);
+			gkswp(remotePath, remoteOffset);
 			if (outputStream == null)
 			{
 				throw new ArgumentNullException("outputStream", "Stream cannot be null.");
 			}
-			return this.TaskFactory<long>(this, Operation.GetFileToStream, state, new object[] { remotePath, outputStream, remoteOffset });
+			return pnpve<long>(this, bme.GetFileToStream, state, new object[] { remotePath, outputStream, remoteOffset });
 		}
 
 		internal IAsyncResult BeginGetFile(string remotePath, string localPath, long remoteOffset, long localOffset, AsyncCallback callback, object state)
 		{
-			this.CheckRemoteFileArguments(remotePath, remoteOffset);
-			this.CheckLocalOffset(localPath, localOffset, 0L);
+			gkswp(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, 0L);
 			// The fifth argument is built with TransferAction.Downloading from both paths. The
 			// Task variant builds the same five-element array, and the two must stay in the same
 			// order.
-			return this.BeginOperation(false, this, Operation.GetFileToPath, callback, state, new object[] { remotePath, localPath, remoteOffset, localOffset, this.GetOperationInfo(TransferAction.Downloading, remotePath, localPath) });
+			return rxspb(false, this, bme.GetFileToPath, callback, state, new object[] { remotePath, localPath, remoteOffset, localOffset, rqalx(TransferAction.Downloading, remotePath, localPath) });
 		}
 
 		public Task<long> GetFileAsync(string remotePath, string localPath, long remoteOffset, long localOffset, object state = null)
 		{
-			this.CheckRemoteFileArguments(remotePath, remoteOffset);
-			this.CheckLocalOffset(localPath, localOffset, 0L);
-			return this.TaskFactory<long>(this, Operation.GetFileToPath, state, new object[] { remotePath, localPath, remoteOffset, localOffset, this.GetOperationInfo(TransferAction.Downloading, remotePath, localPath) });
+			gkswp(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, 0L);
+			return pnpve<long>(this, bme.GetFileToPath, state, new object[] { remotePath, localPath, remoteOffset, localOffset, rqalx(TransferAction.Downloading, remotePath, localPath) });
 		}
 
 		/// <summary>
@@ -324,19 +325,19 @@ namespace Rebex.Net
 		/// operation must produce a long.
 		/// </summary>
 		internal long EndGetFile(IAsyncResult asyncResult) => 
-			(long)this.EndOperation(asyncResult, this, "GetFile", new Enum[] { Operation.GetFileToStream, Operation.GetFileToPath });
+			(long)mxaja(asyncResult, this, "GetFile", new Enum[] { bme.GetFileToStream, bme.GetFileToPath });
 
 		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true), Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		internal IAsyncResult BeginPutFiles(string localPath, string remotePath, FtpBatchTransferOptions options, FtpActionOnExistingFiles actionOnExistingFiles, AsyncCallback callback, object state)
 		{
 			this.labne(LogLevel.Info, "Batch", "Calling PutFiles(string = '{0}', string = '{1}', FtpBatchTransferOptions = '{2}', FtpActionOnExistingFiles = '{3}').", new object[] { localPath, remotePath, options, actionOnExistingFiles });
-			return this.BeginOperation(false, this, Operation.PutFiles, callback, state, new object[] { localPath, remotePath, options, actionOnExistingFiles });
+			return rxspb(false, this, bme.PutFiles, callback, state, new object[] { localPath, remotePath, options, actionOnExistingFiles });
 		}
 
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never), Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true)]
 		internal void EndPutFiles(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "PutFiles", new Enum[] { Operation.PutFiles });
+			mxaja(asyncResult, this, "PutFiles", new Enum[] { bme.PutFiles });
 		}
 
 		internal IAsyncResult BeginUpload(string localPath, string remoteDirectoryPath, TraversalMode traversalMode, TransferMethod transferMethod, ActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
@@ -364,14 +365,14 @@ namespace Rebex.Net
 			{
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
-			this.CheckDirectoryPath(remoteDirectoryPath);
-			Utils.CheckTransferMethod(transferMethod, "transferMethod");
-			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
+			latux(remoteDirectoryPath);
+			adwnc.gnmwr(transferMethod, "transferMethod");
+			adwnc.aqgpm(existingFileMode, "existingFileMode");
 			this.labne(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
 			// The FileSet overload has no traversal mode. The set passed in is wrapped as it is,
 			// and the argument order matches the one UploadInternal builds for the same Upload
 			// operation.
-			return this.BeginOperation(false, this, Operation.Upload, callback, state, new object[] { new FileSetSearch(set), remoteDirectoryPath, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode });
+			return rxspb(false, this, bme.Upload, callback, state, new object[] { new ygftc(set), remoteDirectoryPath, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode });
 		}
 
 		public Task UploadAsync(FileSet set, string remoteDirectoryPath, TransferMethod transferMethod, ActionOnExistingFiles existingFileMode, object state = null)
@@ -380,11 +381,11 @@ namespace Rebex.Net
 			{
 				throw new ArgumentNullException("set", "Set cannot be null.");
 			}
-			this.CheckDirectoryPath(remoteDirectoryPath);
-			Utils.CheckTransferMethod(transferMethod, "transferMethod");
-			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
+			latux(remoteDirectoryPath);
+			adwnc.gnmwr(transferMethod, "transferMethod");
+			adwnc.aqgpm(existingFileMode, "existingFileMode");
 			this.labne(LogLevel.Info, "Batch", "Calling Upload(FileSet = '{0}', string = '{1}', TransferMethod = '{2}', ActionOnExistingFiles = '{3}').", new object[] { set.BasePath, remoteDirectoryPath, transferMethod, existingFileMode });
-			return this.TaskFactory<object>(this, Operation.Upload, state, new object[] { new FileSetSearch(set), remoteDirectoryPath, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode });
+			return pnpve<object>(this, bme.Upload, state, new object[] { new ygftc(set), remoteDirectoryPath, transferMethod, this.Settings.MultiFileMoveMode, this.Settings.MultiFileLinkMode, existingFileMode });
 		}
 
 		/// <summary>
@@ -394,31 +395,31 @@ namespace Rebex.Net
 		/// </summary>
 		private IAsyncResult UploadInternal(string localPath, string remoteDirectoryPath, TraversalMode traversalMode, TransferMethod transferMethod, MoveMode directoryMoveAction, LinkProcessingMode linkProcessingMode, ActionOnExistingFiles existingFileMode, bool preferLongFileList, AsyncCallback callback, object state)
 		{
-			this.CheckLocalPathArgument(localPath);
-			this.CheckDirectoryPath(remoteDirectoryPath);
-			Utils.CheckTraversalMode(traversalMode, "traversalMode");
-			Utils.CheckTransferMethod(transferMethod, "transferMethod");
-			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
-			PathUtils.CheckLocalPath(localPath, traversalMode, "localPath");
+			wwojb(localPath);
+			latux(remoteDirectoryPath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			adwnc.gnmwr(transferMethod, "transferMethod");
+			adwnc.aqgpm(existingFileMode, "existingFileMode");
+			PathValidator.ValidatePath(localPath, traversalMode, "localPath");
 			// This six-element array must keep the same order as the one in UploadInternalAsync
 			// and the FileSet overloads, because all of them start the same Upload operation.
-			return this.BeginOperation(false, this, Operation.Upload, callback, state, new object[] { new FileSetSearch(this.GetPathRules(), localPath, traversalMode, TransferAction.Uploading, preferLongFileList), remoteDirectoryPath, transferMethod, directoryMoveAction, linkProcessingMode, existingFileMode });
+			return rxspb(false, this, bme.Upload, callback, state, new object[] { new ygftc(rrghc(), localPath, traversalMode, TransferAction.Uploading, preferLongFileList), remoteDirectoryPath, transferMethod, directoryMoveAction, linkProcessingMode, existingFileMode });
 		}
 
 		private Task UploadInternalAsync(string localPath, string remoteDirectoryPath, TraversalMode traversalMode, TransferMethod transferMethod, MoveMode directoryMoveAction, LinkProcessingMode linkProcessingMode, ActionOnExistingFiles existingFileMode, bool preferLongFileList, object state = null)
 		{
-			this.CheckLocalPathArgument(localPath);
-			this.CheckDirectoryPath(remoteDirectoryPath);
-			Utils.CheckTraversalMode(traversalMode, "traversalMode");
-			Utils.CheckTransferMethod(transferMethod, "transferMethod");
-			Utils.CheckActionOnExistingFiles(existingFileMode, "existingFileMode");
-			PathUtils.CheckLocalPath(localPath, traversalMode, "localPath");
-			return this.TaskFactory<object>(this, Operation.Upload, state, new object[] { new FileSetSearch(this.GetPathRules(), localPath, traversalMode, TransferAction.Uploading, preferLongFileList), remoteDirectoryPath, transferMethod, directoryMoveAction, linkProcessingMode, existingFileMode });
+			wwojb(localPath);
+			latux(remoteDirectoryPath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			adwnc.gnmwr(transferMethod, "transferMethod");
+			adwnc.aqgpm(existingFileMode, "existingFileMode");
+			PathValidator.ValidatePath(localPath, traversalMode, "localPath");
+			return pnpve<object>(this, bme.Upload, state, new object[] { new ygftc(rrghc(), localPath, traversalMode, TransferAction.Uploading, preferLongFileList), remoteDirectoryPath, transferMethod, directoryMoveAction, linkProcessingMode, existingFileMode });
 		}
 
 		internal void EndUpload(IAsyncResult asyncResult)
 		{
-			this.EndOperation(asyncResult, this, "Upload", new Enum[] { Operation.Upload });
+			mxaja(asyncResult, this, "Upload", new Enum[] { bme.Upload });
 		}
 	}
 }

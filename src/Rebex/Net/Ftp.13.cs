@@ -1,6 +1,7 @@
 namespace Rebex.Net
 {
     using System;
+    using draralor;
     using System.IO;
     using System.Threading.Tasks;
     using Rebex.IO;
@@ -12,14 +13,14 @@ namespace Rebex.Net
             wccep(sourceStream, 0L);
             draralor.leokt.nnnfx(type, "type");
             // This overload passes -1 as the length, while validation above receives 0.
-            return pnpve<string>(null, Operation.CalculateLocalChecksum, state, new object[3] { type, sourceStream, -1L });
+            return pnpve<string>(null, bme.CalculateLocalChecksum, state, new object[3] { type, sourceStream, -1L });
         }
 
         internal static IAsyncResult BeginCalculateLocalChecksumCore(FtpChecksumType type, Stream sourceStream, long length, AsyncCallback callback, object state)
         {
             wccep(sourceStream, length);
             draralor.leokt.nnnfx(type, "type");
-            return rxspb(false, null, Operation.CalculateLocalChecksum, callback, state, new object[3] { type, sourceStream, length });
+            return rxspb(false, null, bme.CalculateLocalChecksum, callback, state, new object[3] { type, sourceStream, length });
         }
 
         public static Task<string> CalculateLocalChecksumAsync(FtpChecksumType type, Stream sourceStream, long length, object state = null)
@@ -28,7 +29,7 @@ namespace Rebex.Net
             draralor.leokt.nnnfx(type, "type");
             // The stream is checked before the checksum type, so stream or length errors are
             // reported first.
-            return pnpve<string>(null, Operation.CalculateLocalChecksum, state, new object[3] { type, sourceStream, length });
+            return pnpve<string>(null, bme.CalculateLocalChecksum, state, new object[3] { type, sourceStream, length });
         }
 
         [System.ComponentModel.Browsable(false)]
@@ -37,7 +38,7 @@ namespace Rebex.Net
         {
             // Both operation kinds are accepted, so this method can end operations started under
             // either one.
-            return (string)mxaja(asyncResult, null, "CalculateLocalChecksum", new Enum[2] { Operation.LocalChecksum, Operation.CalculateLocalChecksum });
+            return (string)mxaja(asyncResult, null, "CalculateLocalChecksum", new Enum[2] { bme.LocalChecksum, bme.CalculateLocalChecksum });
         }
 
         private static Exception CreateOperationFailure(string message)
@@ -74,52 +75,85 @@ namespace Rebex.Net
 
         private static readonly char[] ReservedChars = draralor.vcxwq.ytoun();
 
-        private enum Operation
+        /// <summary>
+        /// The operations an asynchronous call runs; the order is the order of the cases in
+        /// InvokeOperation, and the second group gives the same operations the names the
+        /// obfuscated callers use.
+        /// </summary>
+        internal enum bme
         {
-            Operation00,
-            Operation01,
-            Operation02,
-            Operation03,
-            Operation04,
-            Operation05,
-            Operation06,
-            Operation07,
-            Operation08,
-            Operation09,
-            Operation10,
-            Operation11,
-            Operation12,
-            Operation13,
-            Operation14,
-            Operation15,
-            Operation16,
-            Operation17,
-            Operation18,
-            Operation19,
-            Operation20,
-            Operation21,
-            Operation22,
-            Operation23,
-            Operation24,
-            Operation25,
-            Operation26,
-            Operation27,
-            Operation28,
-            Operation29,
-            Operation30,
-            Operation31,
-            Operation32,
-            Operation33,
-            Operation34,
-            Operation35,
-            Operation36,
-            Operation37,
-            Operation38,
-            Operation39,
-            Operation40,
-            Operation41,
+            GetDownloadStream,
+            GetUploadStream,
+            Connect,
+            Disconnect,
+            Secure,
+            Site,
+            CopyToAnotherServer,
+            TransferFile,
+            TransferStream,
+            CreateDirectory,
+            GetNameList,
+            DeleteFile,
+            KeepAlive,
+            Rename,
+            GetList,
+            GetItems,
+            QueryItems,
+            GetFileToStream,
+            PutFile,
+            GetFiles,
+            Download,
+            PutFiles,
+            Upload,
+            GetFileLength,
+            Login,
+            ClearCommandChannel,
+            SetFileDateTime,
+            GetFileDateTime,
+            FileExists,
+            DirectoryExists,
+            GetChecksum,
+            ChangeDirectory,
+            GetCurrentDirectory,
+            ChangeDirectoryUp,
+            GetSystemName,
+            GetRawList,
+            RemoveDirectory,
+            DeleteItems,
+            SendCommand,
+            DeleteDirectory,
+            ReadResponse,
+            GetFileInfo,
             LocalChecksum,
-            CalculateLocalChecksum
+            CalculateLocalChecksum,
+            ryvyz,
+            GetFileToPath,
+            LocalFileChecksum = LocalChecksum,
+            LocalStreamChecksum = CalculateLocalChecksum,
+            qdhjp = GetUploadStream,
+            bbxng = Login,
+            cwfcr = GetSystemName,
+            eixim = Site,
+            fkact = ChangeDirectory,
+            fntro = DeleteItems,
+            gemvc = CreateDirectory,
+            gxwgy = TransferStream,
+            uqusn = TransferFile,
+            heawq = RemoveDirectory,
+            lxszf = FileExists,
+            oyxsu = KeepAlive,
+            ptjct = Download,
+            qpncu = GetChecksum,
+            tjkkq = GetFileDateTime,
+            tvjcb = DirectoryExists,
+            uavmk = SetFileDateTime,
+            votwj = DeleteFile,
+            vyrhy = GetCurrentDirectory,
+            wkrgu = GetNameList,
+            wttgd = SendCommand,
+            xzrrx = GetFiles,
+            zdhgs = GetFileLength,
+            zesrc = ReadResponse,
         }
 
         private sealed class AsyncCompletion<TResult, TSource>
@@ -130,7 +164,7 @@ namespace Rebex.Net
 
             public Ftp Session;
 
-            public Operation Kind;
+            public bme Kind;
 
             public bmf<TResult, TSource> Converter;
 
@@ -186,52 +220,52 @@ namespace Rebex.Net
             }
         }
 
-        private static long GetLength1(bmd response)
+        private static long eednd(bmd response)
         {
             return response.qwril;
         }
 
-        private static long GetLength2(bmd response)
+        private static long htoyx(bmd response)
         {
             return response.qwril;
         }
 
-        private static long GetLength3(bmd response)
+        private static long iybrv(bmd response)
         {
             return response.qwril;
         }
 
-        private static long GetLength4(bmd response)
+        private static long pzeaf(bmd response)
         {
             return response.qwril;
         }
 
-        private static long GetLength5(bmd response)
+        private static long sdfsh(bmd response)
         {
             return response.qwril;
         }
 
-        private static long GetLength6(bmd response)
+        private static long wbrgl(bmd response)
         {
             return response.qwril;
         }
 
-        private static string GetChecksum1(bmd response)
+        private static string fyhks(bmd response)
         {
             return response.yxehp;
         }
 
-        private static string GetChecksum2(bmd response)
+        private static string gurjd(bmd response)
         {
             return response.yxehp;
         }
 
-        private static string GetChecksumValue1(Checksum checksum)
+        private static string fqkuc(Checksum checksum)
         {
             return checksum.Value;
         }
 
-        private static string GetChecksumValue2(Checksum checksum)
+        private static string ypnrj(Checksum checksum)
         {
             return checksum.Value;
         }

@@ -15,15 +15,15 @@ namespace Rebex.Net
 
 		private void OnBatchTransferProgress(FtpBatchTransferProgressEventArgs e)
 		{
-			if (_hasBatchTransferProgress)
+			if (HasBatchTransferProgressHandlers)
 				BatchTransferProgress(this, e);
 		}
 
 		#endregion
 
-		internal void OnBatchTransferProgress(FtpBatchTransferOperation operation, TransferDirection transferDirection)
+		internal void OnBatchTransferProgress(FtpBatchTransferOperation operation, iifoc transferDirection)
 		{
-			if (!_hasBatchTransferProgress)
+			if (!HasBatchTransferProgressHandlers)
 				return;
 
 			RaiseEvent<FtpBatchTransferProgressEventArgs>(OnBatchTransferProgress,
@@ -49,7 +49,7 @@ namespace Rebex.Net
 
 		void ICertificateEventSource.RaiseCertificateReceived(SslCertificateValidationEventArgs e)
 		{
-			if (!((ICertificateEventSource)this).HasCertificateReceivedHandlers)
+			if (!((djfhz)this).bfsjl)
 				return;
 
 			RaiseEventAndWait<SslCertificateValidationEventArgs>(OnCertificateReceived, e);
@@ -74,7 +74,7 @@ namespace Rebex.Net
 
 		internal void TriggerListItemReceived(FtpListItemReceivedEventArgs e)
 		{
-			if (!_hasListItemReceived)
+			if (!HasListItemReceivedHandlers)
 				return;
 
 			RaiseEventAndWait<FtpListItemReceivedEventArgs>(OnListItemReceived, e);
@@ -100,7 +100,7 @@ namespace Rebex.Net
 
 		internal void TriggerProblemDetected(FtpProblemDetectedEventArgs e)
 		{
-			if (!_hasProblemDetected)
+			if (!HasProblemDetectedHandlers)
 				return;
 
 			RaiseEventAndWait<FtpProblemDetectedEventArgs>(OnProblemDetected, e);
@@ -119,14 +119,14 @@ namespace Rebex.Net
 				genericTraversing(this, args);
 		}
 
-		private void OnTraversing(Rebex.IO.TraversingState state, TransferDirection transferDirection)
+		private void OnTraversing(Rebex.IO.TraversingState state, iifoc transferDirection)
 		{
 			TriggerTraversing(new FtpTraversingEventArgs(state, transferDirection));
 		}
 
 		internal void TriggerTraversing(FtpTraversingEventArgs args)
 		{
-			if (!_hasTraversing)
+			if (!HasTraversingHandlers)
 				return;
 
 			RaiseEvent<FtpTraversingEventArgs>(OnTraversing, args);
@@ -136,7 +136,7 @@ namespace Rebex.Net
 
 		#region OnBytesTransferred
 
-		private void OnTransferProgressChanged(bool forceReport, long position, TransferDirection transferDirection, ref long numReported,
+		private void UpdateTransferProgress(bool forceReport, long position, iifoc transferDirection, ref long numReported,
 			ref long speed, ref int syncTickCount)
 		{
 			if (!ShouldReportProgress(transferDirection))
@@ -190,23 +190,21 @@ namespace Rebex.Net
 
 			// The marker -1 is never passed out, because a speed that is not positive is reported
 			// as 0.
-			OnTransferProgressChanged(ztipr, forceReport, transferDirection.LocalPath, transferDirection.RemotePath,
-				transferDirection.bytesTotal, position, delta, speed > 0 ? speed : 0);
+			RaiseTransferProgress(ztipr, forceReport, transferDirection.jjmob, transferDirection.ltboq,
+				transferDirection.hkyty, position, delta, speed > 0 ? speed : 0);
 
 			// Listings are excluded, so their bytes do not add to the file transfer totals.
-			if (_hasTransferProgress &&
-				transferDirection.TransferAction != TransferAction.Listing && delta > 0)
+			if (HasTransferProgressChangedHandlers &&
+				transferDirection.yprtt != TransferAction.Listing && delta > 0)
 			{
-				if (speed > 0)
-					transferDirection.transferSpeed = speed;
-				transferDirection.bytesTransferredRaw = position;
-				transferDirection.bytesTransferredTotal += delta;
+				transferDirection.wvsqc = position;
+				transferDirection.dsixz += delta;
 
 				// The reported position is capped at bytesTotal, so a transfer that writes more
 				// than announced never reports over 100 %.
 				long bytesTransferred = position;
-				if (transferDirection.bytesTransferredRaw > transferDirection.bytesTotal)
-					bytesTransferred = transferDirection.bytesTotal;
+				if (transferDirection.wvsqc > transferDirection.hkyty)
+					bytesTransferred = transferDirection.hkyty;
 
 				OnTransferProgressChanged(Rebex.IO.TransferProgressState.DataBlockProcessed, transferDirection, bytesTransferred, delta);
 			}
@@ -224,7 +222,7 @@ namespace Rebex.Net
 
 		internal void TriggerTransferProgressChanged(FtpTransferProgressChangedEventArgs e)
 		{
-			if (!_hasTransferProgress)
+			if (!HasTransferProgressChangedHandlers)
 				return;
 
 			RaiseEvent<FtpTransferProgressChangedEventArgs>(OnTransferProgressChanged, e);
@@ -234,12 +232,12 @@ namespace Rebex.Net
 
 		#region OnTransferProgressChanged
 
-		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, TransferDirection transferDirection)
+		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection)
 		{
 			OnTransferProgressChanged(state, transferDirection, 0, 0);
 		}
 
-		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, TransferDirection transferDirection,
+		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection,
 			long numOperationBytes, int lastBlockSize)
 		{
 			TriggerTransferProgressChanged(new FtpTransferProgressChangedEventArgs(state, transferDirection,
@@ -260,14 +258,14 @@ namespace Rebex.Net
 				genericDeleteProgressChanged(this, e);
 		}
 
-		private void OnDeleteProgressChanged(Rebex.IO.DeleteProgressState state, TransferDirection transferDirection)
+		private void OnDeleteProgressChanged(Rebex.IO.DeleteProgressState state, iifoc transferDirection)
 		{
 			TriggerDeleteProgressChanged(new FtpDeleteProgressChangedEventArgs(state, transferDirection));
 		}
 
 		internal void TriggerDeleteProgressChanged(FtpDeleteProgressChangedEventArgs e)
 		{
-			if (!_hasDeleteProgress)
+			if (!HasDeleteProgressChangedHandlers)
 				return;
 
 			RaiseEvent<FtpDeleteProgressChangedEventArgs>(OnDeleteProgressChanged, e);
@@ -343,10 +341,10 @@ namespace Rebex.Net
 				lock (this)
 				{
 					vaqph = value;
-					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(value, stykg);
-					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(value, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(value, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(value, stykg);
 				}
 			}
 			get { return vaqph; }
@@ -367,10 +365,10 @@ namespace Rebex.Net
 				lock (this)
 				{
 					stykg += value;
-					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(vaqph, stykg);
-					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(vaqph, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(vaqph, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(vaqph, stykg);
 				}
 			}
 			remove
@@ -378,10 +376,10 @@ namespace Rebex.Net
 				lock (this)
 				{
 					stykg -= value;
-					if (_dataStreamListener != null)
-						_dataStreamListener.ApplyTlsDebugLevel(vaqph, stykg);
-					if (_dataStreamBlocker != null)
-						_dataStreamBlocker.ApplyTlsDebugLevel(vaqph, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(vaqph, stykg);
+					if (jqafv != null)
+						jqafv.SetTlsDebug(vaqph, stykg);
 				}
 			}
 		}
@@ -409,7 +407,6 @@ namespace Rebex.Net
 		{
 			// Settings is assigned after the reset, so ResetObjectToInitialState never sees
 			// settings that are half set up.
-			FtpInitializer.Initialize();
 			modup = FtpTransferType.Binary;
 			tezuf = FtpTransferMode.Stream;
 			ResetObjectToInitialState();
@@ -541,7 +538,7 @@ namespace Rebex.Net
 				}
 			}
 
-			OnTransferProgressChanged(ztipr, false, localDirectoryPath, remoteDirectoryPath, length, 0, 0, 0);
+			RaiseTransferProgress(ztipr, false, localDirectoryPath, remoteDirectoryPath, length, 0, 0, 0);
 		}
 
 		/// <summary>
@@ -628,7 +625,7 @@ namespace Rebex.Net
 					// thread.
 					if (disposing)
 					{
-						OnStateChanged(oldState, FtpState.Disposed);
+						RaiseStateChanged(oldState, FtpState.Disposed);
 					}
 				}
 			}
@@ -651,12 +648,12 @@ namespace Rebex.Net
 		/// <param name="resourceDisposalMode">The mode of resource disposal.</param>
 		private void DisposeResources(ResourceDisposalMode resourceDisposalMode) {
 
-			var dataStreamListener = _dataStreamListener;
+			var dataStreamListener = jqafv;
 			if (dataStreamListener != null)
 				dataStreamListener.Dispose();
-			var dataStreamBlocker = _dataStreamBlocker;
+			var dataStreamBlocker = jqafv;
 			if (dataStreamBlocker != null)
-				dataStreamBlocker.Dispose(resourceDisposalMode);
+				dataStreamBlocker.gxirs(qptlm.ecazt);
 
 			//set the state
 			gvvee(FtpTransferState.None, -1, null, null);
@@ -677,11 +674,11 @@ namespace Rebex.Net
 		/// </summary>
 		void ResetObjectToInitialState() {
 			lock (kjqoa) {
-				_dataStreamListener = null;
+				jqafv = null;
 
 				// reset async
 				ihgvs = null;
-				_asyncContext = null;
+				jqocg = null;
 
 				// reset locks
 				dedyd = false;
@@ -692,42 +689,22 @@ namespace Rebex.Net
 
 				oijfg = false;
 				scyym = false;
-				_serverCertificate = null;
-				_checkingServerCertificate = false;
 
 				// reset features
 				lwjzz = (FtpExtensions)0;
-				_listItemCount = -1;
 
 				// reset transfer parameters
-				_serverTransferMode = FtpTransferMode.Stream;
+				voshe = FtpTransferMode.Stream;
 
-				_preserveDataChannelState = false;
-				_SSLConnectionInfo = null;
-				_directoryListingParser = null;
-				_baseDirectory = null;
-				_sendingFTPCommandIndex = 0;
-				_lastResponseCode = 0;
-				_sendingFTPCommandKind = SendingFTPCommandKind.NoCommand;
-				_pendingResponseCount = 0;
-				_passiveModeSupport = SupportState.Unknown;
-				_extendedPassiveModeSupport = SupportState.Unknown;
+				sfapr = 0;
 				zziqv = true;
-				_timeZoneOffset = null;
 
 				// reset login
 				ServerName = null;
 				ServerPort = 0;
 				UserName = null;
 
-				_keepAliveActive = false;
-				_loginState = LoginState.None;
-				_baseEncoding = null;
-				_isUtf8Enabled = false;
-				_owner = null;
 				gpdef = SslMode.None;
-				_lastResponse = null;
-				_dataStreamAsyncResult = null;
 			}
 		}
 
@@ -776,7 +753,7 @@ namespace Rebex.Net
 				if (smrre && mjktl > 0 && delta > mjktl)
 				{
 					betvz(LogLevel.Info, "Info", "Timing out because of an abort method.");
-					throw new FtpException("Abort timeout exceeded.", FtpExceptionStatus.OperationAborted) { isAbortOperation = true };
+					throw new FtpException("Abort timeout exceeded.", FtpExceptionStatus.OperationAborted) { zhmsf = true };
 				}
 			}
 		}
@@ -787,7 +764,7 @@ namespace Rebex.Net
 
 		private void jbdld(Exception exception)
 		{
-			LogLevel logLevel = logWriteHelper.Level;
+			LogLevel logLevel = ihjhn == null ? LogLevel.Off : ihjhn.Level;
 			if (logLevel <= LogLevel.Error)
 			{
 				betvz(LogLevel.Error, "Info", exception.ToString());
@@ -842,7 +819,7 @@ namespace Rebex.Net
 		//
 		// Async methods support
 		//
-		private static IAsyncResult CreateAsyncOperation(bool isNonSessionOperation, Ftp network, FtpAsyncCode code, AsyncCallback callback, object state, params object[] parameters)
+		private static IAsyncResult rxspb(bool isNonSessionOperation, Ftp network, bme code, AsyncCallback callback, object state, params object[] parameters)
 		{
 			// Without a session, the operation runs on its own result with no session lock to
 			// take.
@@ -852,14 +829,14 @@ namespace Rebex.Net
 			}
 			else
 			{
-				FtpAsyncResult rslt = new FtpAsyncResult
-					(isNonSessionOperation, new FtpAsyncResult.AsyncFlowHandler(InvokeSyncMethodCore), null, code, null, callback, state, parameters);
+				ihbta rslt = new ihbta
+					(isNonSessionOperation, new ihbta.AsyncFlowHandler(InvokeOperation), null, code, null, callback, state, parameters);
 				rslt.StartAsyncOperation();
 				return rslt;
 			}
 		}
 
-		private IAsyncResult CreateAsyncOperationInstance(bool isNonSessionOperation, FtpAsyncCode code, AsyncCallback callback, object state, params object[] parameters)
+		private IAsyncResult CreateAsyncOperationInstance(bool isNonSessionOperation, bme code, AsyncCallback callback, object state, params object[] parameters)
 		{
 			while (true)
 			{
@@ -894,8 +871,8 @@ namespace Rebex.Net
 				Monitor.Enter(kjqoa, ref locked2);
 				try
 				{
-					this.ihgvs = new FtpAsyncResult(isNonSessionOperation, new FtpAsyncResult.AsyncFlowHandler(InvokeSyncMethodCore), this, code, null, callback, state, parameters);
-					_asyncContext = ContextCapture.Capture();
+					this.ihgvs = new ihbta(isNonSessionOperation, new ihbta.AsyncFlowHandler(InvokeOperation), this, code, null, callback, state, parameters);
+					jqocg = SynchronizationContext.Current;
 					dedyd = true;
 					ihgvs.StartAsyncOperation();
 
@@ -906,7 +883,7 @@ namespace Rebex.Net
 					// If start-up fails, all three fields are cleared so the session is not left
 					// locked by an operation that never ran.
 					ihgvs = null;
-					_asyncContext = null;
+					jqocg = null;
 					dedyd = false;
 					throw;
 				}

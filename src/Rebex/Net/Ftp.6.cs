@@ -24,16 +24,16 @@ namespace Rebex.Net
 		/// <param name="maxLength">Maximum number of bytes to upload.</param>
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>Server response of the transfer and number of bytes transferred.</returns>
-		internal FtpTransferResponse SendPayload(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, iifoc transferInfo)
+		internal bmd putFile(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, iifoc transferInfo)
 		{
 			if (transferInfo.xtxnc)
-				CheckEnabled();
+				cchyx();
 
 			long totalBytes;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				// append path to the command unless it is 'STOU' command
 
@@ -68,7 +68,7 @@ namespace Rebex.Net
 
 					// batch log
 
-					TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+					OnTransferProgressChanged(TransferProgressState.FileTransferring, transferInfo);
 				}
 
 				// The previous channel object is passed to the new one. In Block mode it survives
@@ -85,9 +85,9 @@ namespace Rebex.Net
 				// Setup failure undoes the opened state only for standalone calls, which are the
 				// only ones checked by CheckEnabled above.
 				if (transferInfo.xtxnc)
-					LeaveOpenedState();
+					lxfrd();
 
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 
@@ -102,15 +102,15 @@ namespace Rebex.Net
 
 				if (voshe == FtpTransferMode.Zlib)
 				{
-					ZlibStream compressor = new ZlibStream(szaru.CompressionLevel);
+					gbwnn compressor = new utsrn(szaru.CompressionLevel);
 					byte[] buffer = new byte[49152];
 					int length = 0;
 					int timeBase = Environment.TickCount;
 					while (true)
 					{
-						switch (compressor.CodingState)
+						switch (compressor.sdnkk)
 						{
-							case ZlibStreamCodingState.ReadingProvider:
+							case elast.gnblk:
 								// Progress counts uncompressed bytes read from the input, not the
 								// bytes sent. It is reported only when new input was read since
 								// the last report.
@@ -132,22 +132,22 @@ namespace Rebex.Net
 								// A zero-length block with End tells the compressor that input is
 								// over, so it can emit its final data and reach Finished.
 								if (count == 0)
-									compressor.AddProviderData(buffer, 0, 0, ZlibStreamCodingOptions.End);
+									compressor.otcgv(buffer, 0, 0, gkzuu.benes);
 								else
-									compressor.AddProviderData(buffer, 0, count, ZlibStreamCodingOptions.None);
+									compressor.otcgv(buffer, 0, count, gkzuu.vdkbc);
 								continue;
 
 							// Compressed output collects in oqihk until fqajw bytes are ready.
 							// Only a full buffer or the Finished state falls through to the write
 							// below, so small chunks from the compressor are never sent one by
 							// one.
-							case ZlibStreamCodingState.WritingOutput:
-								length += compressor.GetOutputData(oqihk, length, fqajw - length);
+							case elast.ampam:
+								length += compressor.cadnh(oqihk, length, fqajw - length);
 								if (length < fqajw)
 									continue;
 								break;
 
-							case ZlibStreamCodingState.Finished:
+							case elast.njmll:
 								break;
 						}
 
@@ -159,7 +159,7 @@ namespace Rebex.Net
 						zasic.Write(oqihk, 0, length);
 						length = 0;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// The abort flag is read under kjqoa after every written buffer, so an
 						// abort takes effect at most one buffer late.
@@ -199,7 +199,7 @@ namespace Rebex.Net
 						zasic.Write(oqihk, 0, count);
 						totalPayload += count;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// batch events
 
@@ -223,11 +223,11 @@ namespace Rebex.Net
 					throw new FtpException("The operation was aborted.", null, FtpExceptionStatus.OperationAborted, totalPayload);
 
 				success = true;
-				return new FtpTransferResponse(jqafv.TransferResponse, totalPayload);
+				return new bmd(jqafv.Response, totalPayload);
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
@@ -249,7 +249,7 @@ namespace Rebex.Net
 					transferInfo.xeidv += 1;
 					transferInfo.dsixz += totalPayload;
 
-					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
 		}
@@ -272,7 +272,7 @@ namespace Rebex.Net
 
 			try
 			{
-				ListTransferStream listStream = outputStream as ListTransferStream;
+				FtpListCollector listStream = outputStream as FtpListCollector;
 
 				try
 				{
@@ -284,13 +284,13 @@ namespace Rebex.Net
 						// a size reported in another type need not match the bytes received.
 						if ((transferInfo.IsUploading || transferInfo.IsDownloading) &&
 							remotePath != null && modup == FtpTransferType.Binary &&
-							IsAllowedSizeCommand(transferInfo) &&
+							vyyab != draralor.pcioi.itygr &&
 							!szaru.DisableProgressPercentage)
 						{
 							// SIZE depends on the transfer type, so the type is switched to modup
 							// first whenever xzwxj differs.
 							if (xzwxj != (int)modup)
-								SetTransferType(modup);
+								gquvu(modup);
 
 							ufgfn("SIZE " + remotePath);
 							FtpResponse response = kzkxu(0);
@@ -298,8 +298,8 @@ namespace Rebex.Net
 							// meaning unknown.
 							if (response.Group == 2)
 							{
-								totalBytes = HelperMethods.ParseInt64(response.Raw);
-								((TransferItem)transferInfo.Item).SetLength(totalBytes);
+								totalBytes = oqkor.icgho(response.Raw);
+								((VirtualItem)transferInfo.Item).SetLength(totalBytes);
 							}
 						}
 					}
@@ -326,7 +326,7 @@ namespace Rebex.Net
 
 						// batch log
 
-						TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+						OnTransferProgressChanged(TransferProgressState.FileTransferring, transferInfo);
 					}
 
 					jqafv = new wpcrk(transferInfo.xtxnc, this, jqafv, getCommand, remoteOffset);
@@ -339,9 +339,9 @@ namespace Rebex.Net
 				catch (Exception exception)
 				{
 					if (transferInfo.xtxnc)
-						LeaveOpenedState();
+						lxfrd();
 
-					CreateError(exception);
+					jbdld(exception);
 					throw;
 				}
 
@@ -373,7 +373,7 @@ namespace Rebex.Net
 						outputStream.Write(oqihk, 0, bytes);
 						totalPayload += bytes;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// batch events
 
@@ -381,7 +381,7 @@ namespace Rebex.Net
 
 						// A listing consumer can stop early. This is not an abort: the method
 						// still succeeds and returns the bytes read so far.
-						if (listStream != null && listStream.StopRequested)
+						if (listStream != null && listStream.IsCancelled)
 							break;
 
 						lock (kjqoa)
@@ -414,7 +414,7 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
@@ -426,7 +426,7 @@ namespace Rebex.Net
 					transferInfo.ItemsProcessed += 1;
 					transferInfo.xeidv += 1;
 					transferInfo.dsixz += totalPayload;
-					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
 		}
@@ -464,12 +464,12 @@ namespace Rebex.Net
 		FtpResponse ExecuteCommand(string command, iifoc transferInfo)
 		{
 			if (transferInfo.xtxnc)
-				CheckEnabled();
+				cchyx();
 
 			bool success = false;
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				// batch log
 
@@ -481,11 +481,11 @@ namespace Rebex.Net
 					// gets DeleteCompleted on success.
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.FileDeleting, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.FileDeleting, transferInfo);
 					}
 					if (command.StartsWith("RMD", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.DirectoryProcessing, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.DirectoryProcessing, transferInfo);
 					}
 				}
 
@@ -501,13 +501,13 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
 				if (transferInfo.xtxnc)
-					LeaveOpenedState();
+					lxfrd();
 
 				// batch log
 
@@ -517,13 +517,13 @@ namespace Rebex.Net
 					transferInfo.xeidv += 1;
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.FileDeleted, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.FileDeleted, transferInfo);
 					}
 					if (command.StartsWith("RMD", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.DirectoryDeleted, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.DirectoryDeleted, transferInfo);
 					}
-					ProcessingItem(DeleteProgressState.DeleteCompleted, transferInfo);
+					OnDeleteProgressChanged(DeleteProgressState.DeleteCompleted, transferInfo);
 				}
 			}
 		}
@@ -555,10 +555,10 @@ namespace Rebex.Net
 		{
 			TlsSocket tlsSocket = null;
 			var options = TlsOptions.None;
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				tlsSocket = iqzxq.aebpw;
 
@@ -575,9 +575,7 @@ namespace Rebex.Net
 				options = tlsSocket.Parameters.Options;
 
 				// Data channel protection is turned off before CCC is sent.
-				ProtectDataChannel(false);
-
-				ProtectDataChannelSetupChanged(dryin);
+				ewank(false);
 
 				// StayConnected keeps the underlying connection open when the TLS layer is
 				// discarded after CCC, so the command channel goes on in plain form.
@@ -597,7 +595,7 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
@@ -605,7 +603,7 @@ namespace Rebex.Net
 				if (tlsSocket != null)
 					tlsSocket.Parameters.Options = options;
 
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -658,10 +656,10 @@ namespace Rebex.Net
 		/// </summary>
 		void RenameImpl(string fromPath, string toPath)
 		{
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 				// RNFR must get an intermediate 3xx reply before RNTO is sent, and RNTO must be
 				// accepted with 2xx. The pair is sent back to back on one channel.
 				ufgfn("RNFR " + fromPath);
@@ -671,12 +669,12 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -708,15 +706,15 @@ namespace Rebex.Net
 		/// <returns>List of the files as a string array.</returns>
 		string[] GetRawListImpl(string arguments, FtpListingType listingType)
 		{
-			CheckEnabled();
+			cchyx();
 
 			ArrayList list = new ArrayList();
-			ListTransferStream transferHandler;
+			FtpListCollector transferHandler;
 			string command;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				switch (listingType)
 				{
@@ -746,14 +744,14 @@ namespace Rebex.Net
 				{
 					command += " " + arguments;
 				}
-				transferHandler = new ListTransferStream(this, listingType, list);
+				transferHandler = new FtpListCollector(this, listingType, list);
 			}
 			catch (Exception exception)
 			{
 				// Setup failure leaves the opened state here in every case, since this method
 				// always ran CheckEnabled.
-				LeaveOpenedState();
-				CreateError(exception);
+				lxfrd();
+				jbdld(exception);
 				throw;
 			}
 
@@ -808,19 +806,19 @@ namespace Rebex.Net
 		internal FtpItemCollection GetList(string arguments, iifoc transferInfo)
 		{
 			if (transferInfo.xtxnc)
-				CheckEnabled();
+				cchyx();
 
 			var list = new FtpItemCollection();
 
 			string command;
 			FtpListingType listingType;
-			ParsingTransferStream handler;
+			FtpItemCollector handler;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
-				bool canMlsd = dcpld != FtpListingTypeSupported.NotSupported;
+				bool canMlsd = SupportsMachineProcessingList;
 				// MLSD is used only when dcpld does not rule it out and MachineProcessingList is
 				// set in both lwjzz and fsfie. Otherwise LIST is used.
 				if (canMlsd && (lwjzz & fsfie & FtpExtensions.MachineProcessingList) != 0)
@@ -842,14 +840,14 @@ namespace Rebex.Net
 					command += " " + arguments;
 				}
 
-				handler = new ParsingTransferStream(list, listingType, this, transferInfo);
+				handler = new FtpItemCollector(list, listingType, this, transferInfo);
 			}
 			catch (Exception exception)
 			{
 				if (transferInfo.xtxnc)
-					LeaveOpenedState();
+					lxfrd();
 
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 
@@ -860,17 +858,17 @@ namespace Rebex.Net
 				{
 					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
-					TraversingEvent(TraversingState.HierarchyRetrieving, transferInfo);
-					BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
-					TraversingEvent(TraversingState.DirectoryRetrieving, transferInfo);
-					BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
+					OnTraversing(TraversingState.HierarchyRetrieving, transferInfo);
+					OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
+					OnTraversing(TraversingState.DirectoryRetrieving, transferInfo);
+					OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
 				}
 				else
 					vnxyq = true;
 
 				var infoSend = new iifoc(TransferAction.Listing, true, transferInfo.xtxnc);
 				// The listing item has length -1, so no size is known for the listing data.
-				infoSend.SetItem(TransferItem.Create(null, null, -1), null, null);
+				infoSend.SetItem(VirtualItem.CreateFile(null, null, -1), null, null);
 				ReceivePayload(command, true, handler, 0, null, infoSend);
 				success = true;
 
@@ -886,15 +884,15 @@ namespace Rebex.Net
 				{
 					if (success)
 					{
-						TraversingEvent(TraversingState.DirectoryRetrieved, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
-						TraversingEvent(TraversingState.HierarchyRetrieved, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
+						OnTraversing(TraversingState.DirectoryRetrieved, transferInfo);
+						OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
+						OnTraversing(TraversingState.HierarchyRetrieved, transferInfo);
+						OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
 					}
 					else
 					{
-						BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
+						OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
+						OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
 					}
 				}
 			}
@@ -919,11 +917,11 @@ namespace Rebex.Net
 		public FtpItemCollection GetItems(string remotePath, TraversalMode traversalMode)
 		{
 			fxdya(remotePath);
-			TraversalValidator.VerifyTraversalParameters(traversalMode, "traversalMode");
-			PatternPathValidator.VerifyPatternPath(remotePath, traversalMode, GetBatchContext(), "remotePath");
+			adwnc.dhibo(traversalMode, "traversalMode");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 
-			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
-			return GetItemsImpl(new BatchTransferOptions(GetBatchContext(), remotePath, traversalMode, TransferAction.Listing, false));
+			labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			return GetItemsImpl(new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Listing, false));
 		}
 
 		/// <summary>
@@ -942,8 +940,8 @@ namespace Rebex.Net
 			if (set == null)
 				throw new ArgumentNullException("set", "Set cannot be null.");
 
-			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", set.BasePath);
-			return GetItemsImpl(new BatchTransferOptions(set));
+			labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", set.BasePath);
+			return GetItemsImpl(new ygftc(set));
 		}
 
 		/// <summary>
@@ -951,25 +949,25 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="options">Batch transfer options.</param>
 		/// <returns>The listed items.</returns>
-		FtpItemCollection GetItemsImpl(BatchTransferOptions options)
+		FtpItemCollection GetItemsImpl(umxrb options)
 		{
-			CheckEnabled();
+			cchyx();
 
 			try
 			{
-				OpenCommandChannel();
-				var recursiveLister = new RecursiveLister(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				yebvg();
+				var recursiveLister = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
 
-				return recursiveLister.GetItems(options, Settings.MultiFileLinkMode);
+				return recursiveLister.xgaap(options, Settings.MultiFileLinkMode);
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -996,7 +994,7 @@ namespace Rebex.Net
 		{
 			// The remote path and offset are checked before the stream, so a bad path is reported
 			// first even when the stream is null.
-			CheckRemotePathAndOffset(remotePath, remoteOffset);
+			gkswp(remotePath, remoteOffset);
 
 			if (outputStream == null)
 				throw new ArgumentNullException("outputStream", "Stream cannot be null.");
@@ -1009,17 +1007,17 @@ namespace Rebex.Net
 		/// </summary>
 		long GetFileImpl(string remotePath, Stream outputStream, long remoteOffset)
 		{
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 			}
 			catch (Exception exception)
 			{
 				// Setup failure leaves the opened state before the error is reported, because this
 				// path always ran CheckEnabled.
-				LeaveOpenedState();
-				CreateError(exception);
+				lxfrd();
+				jbdld(exception);
 				throw;
 			}
 
@@ -1050,8 +1048,8 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long GetFile(string remotePath, string localPath, long remoteOffset, long localOffset)
 		{
-			CheckRemotePathAndOffset(remotePath, remoteOffset);
-			CheckLocalPathAndOffset(localPath, localOffset, 0);
+			gkswp(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, 0);
 
 			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, iifoc.ewlsg(TransferAction.Downloading, remotePath, localPath, rrghc()));
 		}
@@ -1064,7 +1062,8 @@ namespace Rebex.Net
 			bool standalone = transferInfo.xtxnc;
 			if (standalone)
 			{
-				CheckEnabled();
+				transferInfo.fbeez(false);
+				cchyx();
 			}
 
 			FileStream outputStream = null;
@@ -1072,13 +1071,13 @@ namespace Rebex.Net
 			{
 				try
 				{
-					OpenCommandChannel();
+					yebvg();
 
 					if (localOffset > 0)
 					{
 						// opens the file either for writing, or if it does not exist for creating.
 						// the file is NOT TRUNCATED, it is used to resume the previous transfer.
-						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read, TransformException);
+						outputStream = yqtvm.deesm(localPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read, TransformException);
 						// establish file pointer to specified position
 
 						outputStream.Seek(localOffset, SeekOrigin.Current);
@@ -1086,12 +1085,12 @@ namespace Rebex.Net
 					else
 					{
 						// opens the file for writing, truncates it if it exists.
-						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, TransformException);
+						outputStream = yqtvm.deesm(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, TransformException);
 					}
 				}
 				catch (Exception exception)
 				{
-					CreateError(exception);
+					jbdld(exception);
 					throw;
 				}
 
@@ -1112,7 +1111,7 @@ namespace Rebex.Net
 					}
 					else
 					{
-						time = GetLastWriteTime(remotePath, true);
+						time = GetFileDateTimeImpl(remotePath, true);
 					}
 
 					try
@@ -1122,7 +1121,7 @@ namespace Rebex.Net
 					}
 					catch (Exception exception)
 					{
-						CreateError(exception);
+						jbdld(exception);
 						throw;
 					}
 				}
@@ -1138,7 +1137,8 @@ namespace Rebex.Net
 				// local file is closed on every path.
 				if (standalone)
 				{
-					LeaveOpenedState();
+					transferInfo.fbeez(true);
+					lxfrd();
 				}
 			}
 		}

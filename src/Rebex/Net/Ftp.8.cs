@@ -37,24 +37,24 @@ namespace Rebex.Net
 
 			// A null exception means the health check found no problem.
 			return socketError == null
-				? FtpConnectionState.Connected
+				? new FtpConnectionState(true, 0)
 				: new FtpConnectionState(false, SocketErrorHelper.GetErrorCode(socketError));
 		}
 
 		private SocketException _connectionHealthCheck()
 		{
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				// A connection that can no longer be written is treated as Aborted, not Dead. No
 				// socket exception is involved.
 				if (!iqzxq.IsConnected())
 				{
 					betvz(LogLevel.Debug, "Info", "Control connection closed.");
-					enterConnectionState(ControlConnectionState.Aborted);
+					ltgyk(draralor.qptlm.qtpae);
 					// The code matches the one CheckConnectionState maps to
 					// FtpExceptionStatus.ConnectionClosed.
 					return new SocketException(10054);
@@ -94,13 +94,13 @@ namespace Rebex.Net
 				// Dead.
 				if (ex.Status == NetworkSessionExceptionStatus.ConnectionClosed)
 				{
-					Log(LogLevel.Debug, "Info", "TLS/SSL connection closed: ", ex);
-					enterConnectionState(ControlConnectionState.Aborted);
+					betvz(LogLevel.Debug, "Info", "TLS/SSL connection closed: ", ex);
+					ltgyk(draralor.qptlm.qtpae);
 				}
 				else
 				{
-					Log(LogLevel.Debug, "Info", "Error on TLS/SSL layer:", ex);
-					enterConnectionState(ControlConnectionState.Dead);
+					betvz(LogLevel.Debug, "Info", "Error on TLS/SSL layer:", ex);
+					ltgyk(draralor.qptlm.njwjy);
 				}
 
 				// Every TLS failure returns the same code, whether the state became Aborted or
@@ -112,8 +112,8 @@ namespace Rebex.Net
 			{
 				// The socket exception is returned as is, so GetConnectionState reports its own
 				// error code.
-				Log(LogLevel.Debug, "Info", "Socket error:", ex);
-				enterConnectionState(ControlConnectionState.Dead);
+				betvz(LogLevel.Debug, "Info", "Socket error:", ex);
+				ltgyk(draralor.qptlm.njwjy);
 
 				return ex;
 			}
@@ -128,7 +128,7 @@ namespace Rebex.Net
 			{
 				// Running in finally pairs ExecuteCompletedCallback with the CheckAsyncState above
 				// on every exit path: return, rethrow and early return alike.
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -167,15 +167,15 @@ namespace Rebex.Net
 			// Zero is accepted and means no waiting beyond a single poll.
 			if (timeLimit < 0)
 			{
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("timeLimit", timeLimit,
+				throw zjdis.cpbwk("timeLimit", timeLimit,
 					"Timeout is out of range of valid values.");
 			}
 
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				ISocket socket = iqzxq.Socket;
 
@@ -235,7 +235,7 @@ namespace Rebex.Net
 			}
 			finally
 			{
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -280,13 +280,13 @@ namespace Rebex.Net
 
 		FileSystemItem IFtp.GetInfo(string p0, bool p1)
 		{
-			return this.GetInfoInternal(p0, p1);
+			return this.GetItemInternal(p0, p1);
 		}
 
 		Task<FileSystemItem> IFtp.GetInfoAsync(string p0, bool p1, Object p2)
 		{
-			// TaskHelper.Cast adapts the FtpItem task to the interface's FileSystemItem task type.
-			return TaskHelper.Cast<FtpItem, FileSystemItem>(this.GetInfoAsyncInternal(p0, p1, p2));
+			// hympc.Cast adapts the FtpItem task to the interface's FileSystemItem task type.
+			return hympc.Cast<FtpItem, FileSystemItem>(pnpve<FtpItem>(this, bme.GetFileInfo, p2, p0, p1));
 		}
 
 		FileSystemItemCollection IFtp.GetList()
@@ -296,12 +296,12 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(string p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
 		}
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(Object p0)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
 		}
 
 		FileSystemItemCollection IFtp.GetList(string p0)
@@ -321,7 +321,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(string p0, TraversalMode p1, Object p2)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
 		}
 
 		FileSystemItemCollection IFtp.GetItems(FileSet p0)
@@ -331,7 +331,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(FileSet p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
 		}
 
 		#endregion
@@ -360,12 +360,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string PutUniqueFile(Stream sourceStream)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 
 			// STOU takes no remote path, and the server picks the name returned in UniqueName.
-			TransferResult result = putFile("STOU", null, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, null, sourceStream));
+			bmd result = putFile("STOU", null, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, null, sourceStream));
 
-			return result.UniqueName;
+			return result.yxehp;
 		}
 
 		/// <summary>
@@ -376,12 +376,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string PutUniqueFile(string localPath)
 		{
-			CheckLocalFileParams(localPath, 0, 0);
+			uktdo(localPath, 0, 0);
 
 			// For the path overload, both remote and local offsets are 0 here.
-			TransferResult result = putFile("STOU", null, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, null, localPath));
+			bmd result = putFile("STOU", null, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, null, localPath));
 
-			return result.UniqueName;
+			return result.yxehp;
 		}
 
 		#endregion
@@ -443,7 +443,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetRawList()
 		{
-			return GetAdvancedList(null, FtpListingType.List);
+			return GetRawList(null, FtpListingType.List);
 		}
 
 		/// <summary>
@@ -454,7 +454,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetRawList(string arguments)
 		{
-			return GetAdvancedList(arguments, FtpListingType.List);
+			return GetRawList(arguments, FtpListingType.List);
 		}
 
 		/// <summary>
@@ -465,7 +465,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetNameList(string arguments)
 		{
-			return GetAdvancedList(arguments, FtpListingType.NameList);
+			return GetRawList(arguments, FtpListingType.NameList);
 		}
 
 		/// <summary>
@@ -475,7 +475,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetNameList()
 		{
-			return GetAdvancedList(null, FtpListingType.NameList);
+			return GetRawList(null, FtpListingType.NameList);
 		}
 
 		/// <summary>
@@ -496,7 +496,7 @@ namespace Rebex.Net
 			// The full raw reply is parsed, not just the message text.
 			string result = SendCommandFast("SYST").Raw;
 
-			return SyntaxUtils.GetSystemNameFromResponse(result);
+			return oqkor.GetResponseDescription(result);
 		}
 
 		/// <summary>
@@ -536,10 +536,10 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 
-			DeleteFileImpl(remotePath, GetProgressInfo(remotePath));
+			DeleteFileImpl(remotePath, ueats(remotePath));
 		}
 
-		internal void DeleteFileImpl(string remotePath, ProgressInfo progressInfo)
+		internal void DeleteFileImpl(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the DELE command as given.
 			ExecuteCommand("DELE " + remotePath, progressInfo);
@@ -554,16 +554,16 @@ namespace Rebex.Net
 		public void Delete(string remotePath, TraversalMode traversalMode)
 		{
 			fxdya(remotePath);
-			TraversalModeHelper.VerifyDefinedTraversalMode(traversalMode, "traversalMode");
+			adwnc.dhibo(traversalMode, "traversalMode");
 			// Order matters: null path, then a defined traversal mode, then a path valid for that
 			// mode and for the absolute-path setting.
-			PathHelper.VerifyValidFileSystemItemPath(remotePath, traversalMode, AllowsAbsolutePaths(), "remotePath");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 
-			Log(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
 
 			// The last argument is false for this wrapper. The FileSet overload builds its wrapper
 			// from the set instead.
-			runBatchCommand(new FileSetWrapper(AllowsAbsolutePaths(), remotePath, traversalMode, TransferAction.Deleting, false));
+			runBatchCommand(new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Deleting, false));
 		}
 
 		/// <summary>
@@ -577,28 +577,28 @@ namespace Rebex.Net
 			if (set == null)
 				throw new ArgumentNullException("set", "Set cannot be null.");
 
-			Log(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
+			labne(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
 
-			runBatchCommand(new FileSetWrapper(set));
+			runBatchCommand(new ygftc(set));
 		}
 
 		/// <summary>
 		/// Runs the batch delete command on the connection.
 		/// </summary>
 		/// <param name="wrapper">Set of items to process.</param>
-		private void runBatchCommand(FileSetWrapper wrapper)
+		private void runBatchCommand(umxrb wrapper)
 		{
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				// The runner receives the async state of ihgvs when one exists, otherwise null.
-				var task = new BatchRunner(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				var task = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
 				// Only deletion runs here. The transfer method, move mode and existing-file action
 				// are fixed, and link handling follows Settings.MultiFileLinkMode.
-				task.Run(TransferAction.Deleting, wrapper, null, TransferMethod.Copy, MoveMode.All, Settings.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
+				task.qrmtg(TransferAction.Deleting, wrapper, null, TransferMethod.Copy, MoveMode.All, Settings.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
 			}
 			catch (Exception ex)
 			{
@@ -607,7 +607,7 @@ namespace Rebex.Net
 			}
 			finally
 			{
-				this.ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -642,7 +642,7 @@ namespace Rebex.Net
 			// An empty path sends a bare CWD with no argument.
 			if (length == 0)
 			{
-				SendCommand("CWD", canProvokeRootException);
+				ExecuteCommand("CWD", false);
 				return;
 			}
 
@@ -654,12 +654,12 @@ namespace Rebex.Net
 			else if (remotePath == "..")
 			{
 				// ".." uses CDUP rather than "CWD ..".
-				SendCommand("CDUP", canProvokeRootException);
+				ExecuteCommand("CDUP", false);
 				return;
 			}
 
 			// Any other path is sent verbatim after CWD, without escaping.
-			SendCommand("CWD " + remotePath, canProvokeRootException);
+			ExecuteCommand("CWD " + remotePath, false);
 		}
 
 		/// <summary>Removes an existing directory on the remote host.</summary>
@@ -670,10 +670,10 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 
-			RemoveDirectoryImpl(remotePath, GetProgressInfo(remotePath));
+			RemoveDirectoryImpl(remotePath, ueats(remotePath));
 		}
 
-		internal void RemoveDirectoryImpl(string remotePath, ProgressInfo progressInfo)
+		internal void RemoveDirectoryImpl(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the RMD command as given.
 			ExecuteCommand("RMD " + remotePath, progressInfo);
@@ -700,7 +700,7 @@ namespace Rebex.Net
 				return String.Empty;
 			}
 
-			string result = SyntaxUtils.GetMessagePath(response.Raw);
+			string result = oqkor.jriec(response.Raw);
 
 			if (result == null)
 			{
@@ -742,8 +742,8 @@ namespace Rebex.Net
 				(useModifyListing
 					? "MLST "
 					: "MDTM ")
-				+ EscapeFileName(remotePath),
-				canProvokeRootException);
+				+ nvrbn(remotePath),
+				false);
 
 			// Only parsing is wrapped here. Failures of SendCommand itself propagate without
 			// passing through this handler.
@@ -752,7 +752,7 @@ namespace Rebex.Net
 				if (useModifyListing)
 					return ParseMlstDateTime(response);
 
-				return SyntaxUtils.ParseMdtmResponse(response.Raw);
+				return oqkor.jwncm(response.Raw);
 			}
 			catch (Exception ex)
 			{
@@ -765,7 +765,7 @@ namespace Rebex.Net
 
 		#region UPLOAD
 
-		internal string GetUploadCommand()
+		internal string ryedk()
 		{
 			// A null UploadCommand falls back to STOR. Any other value is used as the command
 			// verbatim.
@@ -786,12 +786,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(Stream sourceStream, string remotePath)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 			fxdya(remotePath);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile(ryedk(), remotePath, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -805,12 +805,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(string localPath, string remotePath)
 		{
-			CheckLocalFileParams(localPath, 0, 0);
+			uktdo(localPath, 0, 0);
 			fxdya(remotePath);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = putFile(ryedk(), remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -826,12 +826,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(Stream sourceStream, string remotePath, long remoteOffset, long length)
 		{
-			CheckStreamParams(sourceStream, length);
-			CheckFileUploadParams(remotePath, remoteOffset);
+			wccep(sourceStream, length);
+			gkswp(remotePath, remoteOffset);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, sourceStream, remoteOffset, length, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile(ryedk(), remotePath, sourceStream, remoteOffset, length, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -848,14 +848,14 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(string localPath, string remotePath, long localOffset, long remoteOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
-			CheckFileUploadParams(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, length);
+			gkswp(remotePath, remoteOffset);
 
 			// putFile takes the remote offset before the local offset, the reverse of this
 			// method's parameter order. Swapping them silently transfers the wrong range.
-			TransferResult result = putFile(GetUploadCommand(), remotePath, localPath, remoteOffset, localOffset, length, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = putFile(ryedk(), remotePath, localPath, remoteOffset, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>Uploads a stream and appends it to a remote file.</summary>
@@ -866,12 +866,12 @@ namespace Rebex.Net
 		/// <exception cref="ObjectDisposedException">Object was disposed.</exception>
 		public long AppendFile(Stream sourceStream, string remotePath)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile("APPE", remotePath, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>Uploads a local file and appends it to a remote file.</summary>
@@ -882,12 +882,12 @@ namespace Rebex.Net
 		/// <exception cref="ObjectDisposedException">Object was disposed.</exception>
 		public long AppendFile(string localPath, string remotePath)
 		{
-			CheckLocalPath(localPath);
+			wwojb(localPath);
 			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = putFile("APPE", remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -902,12 +902,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long AppendFile(Stream sourceStream, string remotePath, long length)
 		{
-			CheckStreamParams(sourceStream, length);
+			wccep(sourceStream, length);
 			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, length, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile("APPE", remotePath, sourceStream, 0, length, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -923,14 +923,14 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long AppendFile(string localPath, string remotePath, long localOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
+			uktdo(localPath, localOffset, length);
 			fxdya(remotePath);
 
 			// The remote offset is always 0 for APPE. Where the data lands is left to the server's
 			// append.
-			TransferResult result = putFile("APPE", remotePath, localPath, 0, localOffset, length, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = putFile("APPE", remotePath, localPath, 0, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		#endregion
@@ -982,7 +982,7 @@ namespace Rebex.Net
 
 			// The order of the algorithm list is kept one to one.
 			for (int i = 0; i < algs.Length; i++)
-				types[i] = ChecksumHelper.ToFtpChecksumType(algs[i]);
+				types[i] = leokt.ConvertFromChecksumAlgorithmToFtpChecksumType(algs[i]);
 
 			return types;
 		}
@@ -1039,11 +1039,11 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string GetRemoteChecksum(FtpChecksumType type, string remotePath)
 		{
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			fxdya(remotePath);
 
-			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, 0, -1, true);
+			Checksum res = this.wnpzr(leokt.wvcqz(type), remotePath, 0, -1, true);
 
 			return res.Value;
 		}
@@ -1063,20 +1063,20 @@ namespace Rebex.Net
 			// allowed only with offset 0. For example, (0, -1) covers the whole file, (100, 50)
 			// covers bytes 100 to 149, and (100, -1) is rejected.
 			if (offset < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("offset", offset, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
 
 			if (count < -1)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			if (offset > 0 && count < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			// The type is checked after the ranges, so a bad range is reported before a bad type.
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			fxdya(remotePath);
 
-			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, offset, count, true);
+			Checksum res = this.wnpzr(leokt.wvcqz(type), remotePath, offset, count, true);
 
 			return res.Value;
 		}
@@ -1106,20 +1106,20 @@ namespace Rebex.Net
 		{
 			// Same range rules as the FtpChecksumType overload, but offset is a long here.
 			if (offset < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("offset", offset, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
 
 			if (count < -1)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			if (offset > 0 && count < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			// Unlike GetRemoteChecksum, the path is checked before the algorithm.
 			fxdya(remotePath);
 
-			ChecksumHelper.CheckChecksumAlgorithm(algorithm, "algorithm");
+			leokt.djbfm(algorithm, "algorithm");
 
-			return this.GetRemoteChecksumImpl(algorithm, remotePath, offset, count, true);
+			return this.wnpzr(algorithm, remotePath, offset, count, true);
 		}
 
 		#endregion
@@ -1128,14 +1128,18 @@ namespace Rebex.Net
 
 		private static string calcLocalChk(FtpChecksumType type, string localPath, int localOffset, long length)
 		{
-			// Only the path overload supplies computeLocalChecksum as a callback. The stream
-			// overload calls LocalItem without one.
-			return (string)LocalItem.CalculateChecksum(localPath, ChecksumHelper.ToChecksumAlgorithm(type), localOffset, length, new LocalChecksumCallback(computeLocalChecksum));
+			// The path overload reads the file from localOffset; the stream overload reads the
+			// stream from where it stands.
+			using (FileStream file = File.OpenRead(localPath))
+			{
+				file.Seek(localOffset, SeekOrigin.Begin);
+				return (string)LocalItem.CalculateChecksum(file, leokt.wvcqz(type), length);
+			}
 		}
 
 		private static string calcLocalChk(FtpChecksumType type, Stream stream, long length)
 		{
-			return (string)LocalItem.CalculateChecksum(stream, ChecksumHelper.ToChecksumAlgorithm(type), length);
+			return (string)LocalItem.CalculateChecksum(stream, leokt.wvcqz(type), length);
 		}
 
 		/// <summary>
@@ -1152,9 +1156,9 @@ namespace Rebex.Net
 		public static string CalculateLocalChecksum(FtpChecksumType type, string localPath)
 		{
 			// The path is validated before the type, so a missing path is reported first.
-			CheckLocalFileParams(localPath, 0, 0);
+			uktdo(localPath, 0, 0);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, localPath, 0, -1);
 		}
@@ -1171,9 +1175,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, string localPath, int localOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
+			uktdo(localPath, localOffset, length);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, localPath, localOffset, length);
 		}
@@ -1187,9 +1191,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, Stream sourceStream)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			// -1 means checksum the stream to its end.
 			return calcLocalChk(type, sourceStream, -1);
@@ -1205,9 +1209,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, Stream sourceStream, long length)
 		{
-			CheckStreamParams(sourceStream, length);
+			wccep(sourceStream, length);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, sourceStream, length);
 		}
@@ -1235,12 +1239,12 @@ namespace Rebex.Net
 				if (value == null)
 					throw new ArgumentNullException("value", "Cannot set null proxy.");
 
-				CheckAsyncState();
+				cchyx();
 				jeirk = value;
 				// Setting a proxy always drops the custom socket factory. The two are never active
 				// together after this setter.
 				lwtpv = null;
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -1250,10 +1254,10 @@ namespace Rebex.Net
 		/// <param name="factory">Object that provides sockets.</param>
 		public void SetSocketFactory(ISocketFactory factory)
 		{
-			CheckAsyncState();
+			cchyx();
 			// The stored proxy is left untouched. Null is accepted here and removes the factory.
 			lwtpv = factory;
-			ExecuteCompletedCallback();
+			lxfrd();
 		}
 
 		internal FtpProxy CurrentProxy
@@ -1311,18 +1315,18 @@ namespace Rebex.Net
 					// Only Ascii and Binary are accepted. An invalid value throws before
 					// CheckAsyncState, so no completion callback runs for it.
 					default:
-						throw RebexToolsWrapper.CreateArgumentOutOfRangeException("value", value, "Argument is out of range of valid values.");
+						throw zjdis.cpbwk("value", value, "Argument is out of range of valid values.");
 
 					case FtpTransferType.Ascii:
 					case FtpTransferType.Binary:
-						CheckAsyncState();
+						cchyx();
 						this.modup = value;
 						break;
 				}
 
 				// This is reached only after a valid value was stored, and it is not in a finally
 				// block.
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 

@@ -8,6 +8,7 @@ namespace Rebex.Net {
     using System.Text;
     using System.Threading;
     using System.Threading.Tasks;
+using draralor;
     using System.Xml.Serialization;
     using System.Security;
     using System.Security.Cryptography;
@@ -68,15 +69,13 @@ namespace Rebex.Net {
                     case FtpTransferMode.Stream:
                     case FtpTransferMode.Block:
                     case FtpTransferMode.Zlib:
-                        yebvg();
+                        CheckState();
                         tezuf = value;
                         break;
 
                     default:
                         throw Tools.CreateArgOutOfRangeException(nameof(value), value, "Argument is out of range of valid values.");
                 }
-
-                UpdateState();
             }
         }
 
@@ -105,7 +104,7 @@ namespace Rebex.Net {
         [Browsable(false)]
         public FtpOptions Options {
             get {
-                return szaru.GetFtpOptions();
+                return szaru.GetOptions();
             }
             set {
                 // Each assignment through the Settings setter increments ManualVersion. Once it
@@ -116,7 +115,7 @@ namespace Rebex.Net {
                 }
 
                 lock (kjqoa) {
-                    szaru.SetFtpOptions(value);
+                    szaru.SetOptions(value);
                 }
             }
         }
@@ -187,9 +186,8 @@ namespace Rebex.Net {
             // The flags are stored as given, without being checked against SupportedExtensions.
             // The server's support decides what actually takes effect.
             set {
-                yebvg();
+                CheckState();
                 fsfie = value;
-                UpdateState();
             }
         }
 
@@ -265,7 +263,7 @@ namespace Rebex.Net {
                     throw Tools.CreateArgOutOfRangeException(nameof(value), value, "Argument is out of range of valid values.");
                 }
 
-                yebvg();
+                CheckState();
                 // The buffer only ever grows; fqajw holds the length in use. For example, setting
                 // 65536 and then 4096 keeps a 65536-byte array with fqajw = 4096.
                 if (value > oqihk.Length) {
@@ -273,7 +271,6 @@ namespace Rebex.Net {
                 }
 
                 fqajw = value;
-                UpdateState();
             }
         }
 
@@ -293,9 +290,8 @@ namespace Rebex.Net {
                     value = PortRange.Any;
                 }
 
-                yebvg();
+                CheckState();
                 fgsrg = value;
-                UpdateState();
             }
         }
 
@@ -307,9 +303,8 @@ namespace Rebex.Net {
                 return nwcfk;
             }
             set {
-                yebvg();
+                CheckState();
                 nwcfk = value;
-                UpdateState();
             }
         }
 
@@ -391,9 +386,8 @@ namespace Rebex.Net {
 
                 // yebvg runs after normalisation but before the field changes. A rejected
                 // call leaves the old timeout in place.
-                yebvg();
+                CheckState();
                 kwdjg = value;
-                UpdateState();
             }
         }
 
@@ -415,9 +409,8 @@ namespace Rebex.Net {
                     value = 1000;
                 }
 
-                yebvg();
+                CheckState();
                 mjktl = value;
-                UpdateState();
             }
         }
 
@@ -552,7 +545,7 @@ namespace Rebex.Net {
             }
         }
 
-        internal FtpSessionInfo SessionInfo {
+        internal bdavj SessionInfo {
             get {
                 return dcpld;
             }
@@ -562,111 +555,114 @@ namespace Rebex.Net {
 
         private static object InvokeOperation(object session, Enum method, object[] args) {
             var ftp = (Ftp)session;
-            switch ((AsyncMethod)method) {
-                case AsyncMethod.GetDownloadStream:
-                    return ftp.GetDownloadStreamCore((string)args[0], (SeekOrigin)args[1], (long)args[2]);
-                case AsyncMethod.GetUploadStream:
-                    return ftp.GetUploadStreamCore((string)args[0], (SeekOrigin)args[1], (long)args[2]);
-                case AsyncMethod.Connect:
-                    return ftp.ConnectCore((string)args[0], (int)args[1], (TlsParameters)args[2], (SslMode)args[3], (FtpSecureUpgradeType)args[4]);
-                case AsyncMethod.Disconnect:
-                    return ftp.DisconnectCore();
-                case AsyncMethod.Secure:
-                    ftp.SecureCore((TlsParameters)args[0], (FtpSecureUpgradeType)args[1]);
+            switch ((bme)method) {
+                case bme.GetDownloadStream:
+                    return ftp.GetDownloadStreamImpl((string)args[0], (SeekOrigin)args[1], (long)args[2]);
+                case bme.GetUploadStream:
+                    return ftp.GetUploadStreamImpl((string)args[0], (SeekOrigin)args[1], (long)args[2]);
+                case bme.Connect:
+                    return ftp.DoConnectImpl((string)args[0], (int)args[1], (TlsParameters)args[2], (SslMode)args[3], (FtpSecureUpgradeType)args[4]);
+                case bme.Disconnect:
+                    return ftp.Disconnect();
+                case bme.Secure:
+                    ftp.SecureConnection((TlsParameters)args[0], (FtpSecureUpgradeType)args[1]);
                     return null;
-                case AsyncMethod.Site:
-                    return ftp.SiteCore((string)args[0], (bool)args[1]);
-                case AsyncMethod.CopyToAnotherServer:
-                    ftp.CopyToAnotherServerCore((Ftp)args[0], (string)args[1], (string)args[2]);
+                case bme.Site:
+                    return ftp.SiteImpl((string)args[0]);
+                case bme.CopyToAnotherServer:
+                    ftp.CopyToAnotherServer((Ftp)args[0], (string)args[1], (string)args[2]);
                     return null;
-                case AsyncMethod.TransferFile:
-                    return ftp.TransferFileCore((string)args[0], (string)args[1], (string)args[2], (long)args[3], (long)args[4], (long)args[5], (TransferProgressTracker)args[6]);
-                case AsyncMethod.TransferStream:
-                    return ftp.TransferStreamCore((string)args[0], (string)args[1], (Stream)args[2], (long)args[3], (long)args[4], (TransferProgressTracker)args[5]);
-                case AsyncMethod.CreateDirectory:
+                case bme.TransferFile:
+                    return ftp.putFile((string)args[0], (string)args[1], (string)args[2], (long)args[3], (long)args[4], (long)args[5], (iifoc)args[6]);
+                case bme.TransferStream:
+                    return ftp.putFile((string)args[0], (string)args[1], (Stream)args[2], (long)args[3], (long)args[4], (iifoc)args[5]);
+                case bme.CreateDirectory:
                     return ftp.CreateDirectoryCore((string)args[0]);
-                case AsyncMethod.GetNameList:
-                    return ftp.GetNameListCore((string)args[0], (bool)args[1]);
-                case AsyncMethod.DeleteFile:
-                    return ftp.DeleteFileCore((string)args[0], (TransferProgressTracker)args[1]);
-                case AsyncMethod.KeepAlive:
-                    ftp.KeepAliveCore();
+                case bme.GetNameList:
+                    return ftp.GetRawListImpl((string)args[0], FtpListingType.NameList);
+                case bme.DeleteFile:
+                    ftp.DeleteFileImpl((string)args[0], (iifoc)args[1]);
                     return null;
-                case AsyncMethod.Rename:
-                    ftp.RenameCore((string)args[0], (string)args[1]);
+                case bme.KeepAlive:
+                    ftp.KeepAliveImpl();
                     return null;
-                case AsyncMethod.GetList:
-                    return ftp.GetListCore((string)args[0], (FtpListingType)args[1]);
-                case AsyncMethod.GetItems:
-                    return ftp.GetItemsCore((string)args[0], (TransferProgressTracker)args[1]);
-                case AsyncMethod.QueryItems:
-                    return ftp.QueryItemsCore((ItemSelection)args[0]);
-                case AsyncMethod.GetFileToStream:
-                    return ftp.GetFileToStreamCore((string)args[0], (Stream)args[1], (long)args[2]);
-                case AsyncMethod.PutFile:
-                    return ftp.PutFileCore((string)args[0], (string)args[1], (long)args[2], (long)args[3], (TransferProgressTracker)args[4]);
-                case AsyncMethod.GetFiles:
-                    ftp.GetFilesCore((string)args[0], (string)args[1], (FtpBatchTransferOptions)args[2], (FtpActionOnExistingFiles)args[3]);
+                case bme.Rename:
+                    ftp.RenameImpl((string)args[0], (string)args[1]);
                     return null;
-                case AsyncMethod.Download:
-                    ftp.DownloadCore((ItemSource)args[0], (string)args[1], (Rebex.IO.TransferMethod)args[2], (Rebex.IO.MoveMode)args[3], (Rebex.IO.LinkProcessingMode)args[4], (Rebex.IO.ActionOnExistingFiles)args[5]);
+                case bme.GetList:
+                    return ftp.GetList((string)args[0]);
+                case bme.GetItems:
+                    return ftp.GetItemsImpl((umxrb)args[0]);
+                case bme.QueryItems:
+                    return ftp.GetItemsImpl((umxrb)args[0]);
+                case bme.GetFileToStream:
+                    return ftp.GetFile((string)args[0], (Stream)args[1], (long)args[2]);
+                case bme.PutFile:
+                    return ftp.putFile(ftp.ryedk(), (string)args[0], (string)args[1], 0, (long)args[2], (long)args[3], (iifoc)args[4]).qwril;
+                case bme.GetFiles:
+                    ftp.DownloadLegacy((string)args[0], (string)args[1], (FtpBatchTransferOptions)args[2], (FtpActionOnExistingFiles)args[3]);
                     return null;
-                case AsyncMethod.PutFiles:
-                    ftp.PutFilesCore((string)args[0], (string)args[1], (FtpBatchTransferOptions)args[2], (FtpActionOnExistingFiles)args[3]);
+                case bme.Download:
+                    ftp.DownloadItems((umxrb)args[0], (string)args[1], (Rebex.IO.TransferMethod)args[2], (Rebex.IO.MoveMode)args[3], (Rebex.IO.LinkProcessingMode)args[4], (Rebex.IO.ActionOnExistingFiles)args[5]);
                     return null;
-                case AsyncMethod.Upload:
-                    ftp.UploadCore((ItemSource)args[0], (string)args[1], (Rebex.IO.TransferMethod)args[2], (Rebex.IO.MoveMode)args[3], (Rebex.IO.LinkProcessingMode)args[4], (Rebex.IO.ActionOnExistingFiles)args[5]);
+                case bme.PutFiles:
+                    ftp.UploadLegacy((string)args[0], (string)args[1], (FtpBatchTransferOptions)args[2], (FtpActionOnExistingFiles)args[3]);
                     return null;
-                case AsyncMethod.GetFileLength:
+                case bme.Upload:
+                    ftp.UploadItems((umxrb)args[0], (string)args[1], (Rebex.IO.TransferMethod)args[2], (Rebex.IO.MoveMode)args[3], (Rebex.IO.LinkProcessingMode)args[4], (Rebex.IO.ActionOnExistingFiles)args[5]);
+                    return null;
+                case bme.GetFileLength:
                     return ftp.GetFileLengthCore((string)args[0]);
-                case AsyncMethod.Login:
+                case bme.Login:
                     return ftp.LoginCore((string)args[0], (string)args[1], (string)args[2]);
-                case AsyncMethod.ClearCommandChannel:
-                    ftp.ClearCommandChannelCore();
+                case bme.ClearCommandChannel:
+                    ftp.ClearCommandChannelImpl();
                     return null;
-                case AsyncMethod.SetFileDateTime:
-                    ftp.SetFileDateTimeCore((string)args[0], (DateTime)args[1], (bool)args[2]);
+                case bme.SetFileDateTime:
+                    ftp.juhzq((string)args[0], (DateTime)args[1], (bool)args[2]);
                     return null;
-                case AsyncMethod.GetFileDateTime:
-                    return ftp.GetFileDateTimeCore((string)args[0]);
-                case AsyncMethod.FileExists:
+                case bme.GetFileDateTime:
+                    return ftp.GetFileDateTimeImpl((string)args[0], false);
+                case bme.FileExists:
                     return ftp.FileExistsCore((string)args[0]);
-                case AsyncMethod.DirectoryExists:
+                case bme.DirectoryExists:
                     return ftp.DirectoryExistsCore((string)args[0]);
-                case AsyncMethod.GetChecksum:
-                    return ftp.GetChecksumCore((Rebex.IO.ChecksumAlgorithm)args[0], (string)args[1], (long)args[2], (long)args[3], (bool)args[4]);
-                case AsyncMethod.ChangeDirectory:
-                    ftp.ChangeDirectoryCore((string)args[0]);
+                case bme.GetChecksum:
+                    return ftp.wnpzr((Rebex.IO.ChecksumAlgorithm)args[0], (string)args[1], (long)args[2], (long)args[3], (bool)args[4]);
+                case bme.ChangeDirectory:
+                    ftp.ChangeDirectoryImpl((string)args[0], false);
                     return null;
-                case AsyncMethod.GetCurrentDirectory:
-                    return ftp.GetCurrentDirectoryCore();
-                case AsyncMethod.ChangeDirectoryUp:
-                    ftp.ChangeDirectoryUpCore();
+                case bme.GetCurrentDirectory:
+                    return ftp.GetCurrentDirectoryImpl();
+                case bme.ChangeDirectoryUp:
+                    ftp.ChangeDirectoryImpl("..", false);
                     return null;
-                case AsyncMethod.GetSystemName:
-                    return ftp.GetSystemNameCore();
-                case AsyncMethod.GetRawList:
-                    return ftp.GetRawListCore((string)args[0]);
-                case AsyncMethod.RemoveDirectory:
-                    ftp.RemoveDirectoryCore((string)args[0], (TransferProgressTracker)args[1]);
+                case bme.GetSystemName:
+                    return ftp.GetSystemNameImpl();
+                case bme.GetRawList:
+                    return ftp.GetRawListImpl((string)args[0], (FtpListingType)args[1]);
+                case bme.RemoveDirectory:
+                    ftp.RemoveDirectoryImpl((string)args[0], (iifoc)args[1]);
                     return null;
-                case AsyncMethod.DeleteItems:
-                    ftp.DeleteItemsCore((ItemSelection)args[0]);
+                case bme.DeleteItems:
+                    ftp.runBatchCommand((umxrb)args[0]);
                     return null;
-                case AsyncMethod.SendCommand:
-                    ftp.SendCommandCore((string)args[0], (bool)args[1]);
+                case bme.SendCommand:
+                    ftp.SendCommandCore((string)args[0]);
                     return null;
-                case AsyncMethod.DeleteDirectory:
-                    ftp.DeleteDirectoryCore((string)args[0], (TransferProgressTracker)args[1]);
+                case bme.DeleteDirectory:
+                    ftp.RemoveDirectoryImpl((string)args[0], (iifoc)args[1]);
                     return null;
-                case AsyncMethod.ReadResponse:
+                case bme.ReadResponse:
                     return ftp.ReadResponseCore();
-                case AsyncMethod.GetFileInfo:
-                    return ftp.GetFileInfoCore((string)args[0], (bool)args[1]);
-                case AsyncMethod.CalculateLocalChecksum:
-                    return CalculateLocalChecksumCore((FtpChecksumType)args[0], (string)args[1], (int)args[2], (long)args[3]);
-                case AsyncMethod.CalculateLocalStreamChecksum:
-                    return CalculateLocalStreamChecksumCore((FtpChecksumType)args[0], (Stream)args[1], (long)args[2]);
+                case bme.GetFileToPath:
+                    return ftp.GetFileImpl((string)args[0], (string)args[1], (long)args[2], (long)args[3], (iifoc)args[4]);
+                case bme.GetFileInfo:
+                    return ftp.GetItemInternal((string)args[0], (bool)args[1]);
+                case bme.LocalChecksum:
+                    return calcLocalChk((FtpChecksumType)args[0], (string)args[1], (int)args[2], (long)args[3]);
+                case bme.CalculateLocalChecksum:
+                    return calcLocalChk((FtpChecksumType)args[0], (Stream)args[1], (long)args[2]);
                 default:
                     throw new InvalidOperationException("Invalid asynchronous method.");
             }
@@ -678,15 +674,14 @@ namespace Rebex.Net {
         /// callback that completes the task. Task-based calls pass true to EnqueueOperation, while
         /// the Begin* methods pass false.
         /// </summary>
-        private static Task<TResult> StartOperationAsync<TResult, TInnerResult>(Ftp ftp, AsyncMethod method, bmf<TResult, TInnerResult> converter, object state, params object[] args) {
-            var operation = new AsyncOperation<TResult, TInnerResult>();
+        private static Task<TResult> yrqjk<TResult, TInnerResult>(Ftp ftp, bme method, bmf<TResult, TInnerResult> converter, object state, params object[] args) {
+            var operation = new AsyncCompletion<TResult, TInnerResult>();
             operation.Session = ftp;
-            operation.Method = method;
+            operation.Kind = method;
             operation.Converter = converter;
             operation.Completion = new TaskCompletionSource<TResult>(state);
-            operation.Context = CreateOperationContext(operation.Session, operation.Method);
             AsyncCallback callback = new AsyncCallback(operation.OnCompleted);
-            EnqueueOperation(true, operation.Session, operation.Method, callback, state, args);
+            rxspb(true, operation.Session, operation.Kind, callback, state, args);
             return operation.Completion.Task;
         }
 
@@ -694,8 +689,8 @@ namespace Rebex.Net {
         /// A null converter is used when the task result type is the same as the operation result
         /// type.
         /// </summary>
-        private static Task<TResult> StartOperationAsync<TResult>(Ftp ftp, AsyncMethod method, object state, params object[] args) {
-            return StartOperationAsync<TResult, TResult>(ftp, method, null, state, args);
+        private static Task<TResult> pnpve<TResult>(Ftp ftp, bme method, object state, params object[] args) {
+            return yrqjk<TResult, TResult>(ftp, method, null, state, args);
         }
 
         /// <summary>
@@ -704,9 +699,9 @@ namespace Rebex.Net {
         /// </summary>
         internal IAsyncResult BeginGetDownloadStream(string remotePath, SeekOrigin origin, long offset, AsyncCallback callback, object state) {
             fxdya(remotePath);
-            CheckOriginAndOffset(origin, offset);
+            VerifySeekOrigin(origin, offset);
 
-            return EnqueueOperation(false, this, AsyncMethod.GetDownloadStream, callback, state, new object[] { remotePath, origin, offset });
+            return rxspb(false, this, bme.GetDownloadStream, callback, state, new object[] { remotePath, origin, offset });
         }
 
         /// <devdoc>
@@ -716,9 +711,9 @@ namespace Rebex.Net {
             // Validation matches BeginGetDownloadStream. It throws synchronously instead of
             // returning a faulted task.
             fxdya(remotePath);
-            CheckOriginAndOffset(origin, offset);
+            VerifySeekOrigin(origin, offset);
 
-            return StartOperationAsync<Stream>(this, AsyncMethod.GetDownloadStream, state, remotePath, origin, offset);
+            return pnpve<Stream>(this, bme.GetDownloadStream, state, remotePath, origin, offset);
         }
 
         /// <summary>
@@ -732,25 +727,25 @@ namespace Rebex.Net {
         internal Stream EndGetDownloadStream(IAsyncResult asyncResult) {
             // The name and method list let EndOperation reject an IAsyncResult that came from a
             // different Begin call.
-            return (Stream)EndOperation(asyncResult, this, "GetDownloadStream", new Enum[] { AsyncMethod.GetDownloadStream });
+            return (Stream)mxaja(asyncResult, this, "GetDownloadStream", new Enum[] { bme.GetDownloadStream });
         }
 
         internal IAsyncResult BeginGetUploadStream(string remotePath, SeekOrigin origin, long offset, AsyncCallback callback, object state) {
             fxdya(remotePath);
-            CheckOriginAndOffset(origin, offset);
+            VerifySeekOrigin(origin, offset);
 
-            return EnqueueOperation(false, this, AsyncMethod.GetUploadStream, callback, state, new object[] { remotePath, origin, offset });
+            return rxspb(false, this, bme.GetUploadStream, callback, state, new object[] { remotePath, origin, offset });
         }
 
         public Task<Stream> GetUploadStreamAsync(string remotePath, SeekOrigin origin, long offset, object state = null) {
             fxdya(remotePath);
-            CheckOriginAndOffset(origin, offset);
+            VerifySeekOrigin(origin, offset);
 
-            return StartOperationAsync<Stream>(this, AsyncMethod.GetUploadStream, state, remotePath, origin, offset);
+            return pnpve<Stream>(this, bme.GetUploadStream, state, remotePath, origin, offset);
         }
 
         internal Stream EndGetUploadStream(IAsyncResult asyncResult) {
-            return (Stream)EndOperation(asyncResult, this, "GetUploadStream", new Enum[] { AsyncMethod.GetUploadStream });
+            return (Stream)mxaja(asyncResult, this, "GetUploadStream", new Enum[] { bme.GetUploadStream });
         }
 
         /// <devdoc>
@@ -889,7 +884,7 @@ namespace Rebex.Net {
                 throw new FtpException(ex.Message);
             }
 
-            return EnqueueOperation(false, this, AsyncMethod.Connect, callback, state, new object[] { serverName, serverPort, parameters, security, upgradeType });
+            return rxspb(false, this, bme.Connect, callback, state, new object[] { serverName, serverPort, parameters, security, upgradeType });
         }
 
         /// <summary>
@@ -958,7 +953,7 @@ namespace Rebex.Net {
                 throw new FtpException(ex.Message);
             }
 
-            return StartOperationAsync<string>(this, AsyncMethod.Connect, state, serverName, serverPort, tlsParameters, security, upgradeType);
+            return pnpve<string>(this, bme.Connect, state, serverName, serverPort, tlsParameters, security, upgradeType);
         }
 
         /// <summary>
@@ -967,7 +962,7 @@ namespace Rebex.Net {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [Browsable(false)]
         string GetString(IAsyncResult asyncResult, string name) {
-            return (string)EndOperation(asyncResult, this, name, new Enum[] { AsyncMethod.Connect });
+            return (string)mxaja(asyncResult, this, name, new Enum[] { bme.Connect });
         }
 
         /// <summary>
@@ -976,14 +971,14 @@ namespace Rebex.Net {
         internal IAsyncResult BeginDisconnect(AsyncCallback callback, object state) {
             // Disconnect takes no arguments, but the args array must still be non-null for the
             // dispatcher.
-            return EnqueueOperation(false, this, AsyncMethod.Disconnect, callback, state, new object[0]);
+            return rxspb(false, this, bme.Disconnect, callback, state, new object[0]);
         }
 
         /// <summary>
         /// Closes active connection asynchronously.
         /// </summary>
         public Task<string> DisconnectAsync(object state = null) {
-            return StartOperationAsync<string>(this, AsyncMethod.Disconnect, state, new object[0]);
+            return pnpve<string>(this, bme.Disconnect, state, new object[0]);
         }
 
         #endregion

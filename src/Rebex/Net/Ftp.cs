@@ -49,7 +49,7 @@ namespace Rebex.Net
         internal draralor.gfant uzkea;
         internal draralor.pcioi vyyab;
         internal draralor.pcioi iydpm;
-        internal byte[] oqihk;
+        internal byte[] oqihk = new byte[DefaultBufferSize];
         internal int fqajw = DefaultBufferSize;
         internal int orldr = DefaultBufferSize;
         internal int uebom;
@@ -82,7 +82,7 @@ namespace Rebex.Net
         internal EventHandler<FtpTlsDebugEventArgs> stykg;
         internal System.Security.Cryptography.ICryptoTransform uasyr;
         internal System.Security.Cryptography.ICryptoTransform hiohu;
-        internal object ihgvs;
+        internal ihbta ihgvs;
         internal object jqocg;
         internal object mualh;
         internal static readonly char[] unkpk = new char[] { '\r', '\n' };
@@ -137,7 +137,7 @@ namespace Rebex.Net
         internal void xamsr(LogLevel level, string area, string message, byte[] data, int offset, int count)
         {
             ILogWriter writer = LogWriter;
-            if (writer != null && writer.Level <= level)
+            if (writer != null && writer.Level <= level && tjnvt.hiddenData == 0)
             {
                 writer.Write(level, typeof(Ftp), InstanceId, area, message, data, offset, count);
             }
@@ -182,6 +182,51 @@ namespace Rebex.Net
         internal static string nvrbn(string path)
         {
             return path;
+        }
+        /// <summary>
+        /// The argument of MLSD, which names a directory and takes no mask, as it is given.
+        /// </summary>
+        private static string FixWildcardsInMlsdFsh(string arguments)
+        {
+            return arguments;
+        }
+        /// <summary>
+        /// Transfer info of an upload or download from or to a stream.
+        /// </summary>
+        internal iifoc hsrxj(TransferAction action, string remotePath, System.IO.Stream stream)
+        {
+            return iifoc.cqthk(action, remotePath, stream, false, rrghc());
+        }
+        /// <summary>
+        /// Transfer info of an upload or download from or to a local file.
+        /// </summary>
+        internal iifoc rqalx(TransferAction action, string remotePath, string localPath)
+        {
+            return iifoc.ewlsg(action, remotePath, localPath, rrghc());
+        }
+        /// <summary>
+        /// Transfer info of a delete or a directory removal.
+        /// </summary>
+        internal iifoc ueats(string remotePath)
+        {
+            return iifoc.ewlsg(TransferAction.Deleting, remotePath, null, rrghc());
+        }
+        /// <summary>
+        /// A setting may change only on a live object with no operation running.
+        /// </summary>
+        private void CheckState()
+        {
+            if (afdft == FtpState.Disposed)
+                throw new ObjectDisposedException(ctkqj);
+            if (dedyd)
+                throw new InvalidOperationException("Another operation is pending.");
+        }
+        /// <summary>
+        /// The error a failed TLS negotiation of this session reports.
+        /// </summary>
+        private static Exception nnjhq(string message)
+        {
+            return new FtpException(message, FtpExceptionStatus.OperationFailure);
         }
         /// <summary>
         /// Sends one command under the session lock and returns its 2xx reply.

@@ -1,5 +1,4 @@
 using System;
-using draralor;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 

@@ -461,7 +461,7 @@ namespace Rebex.Net
         /// Every property reads from this object when called, and the setters write into it. The
         /// handler's choices therefore reach whoever holds the same BatchProblemArgs.
         /// </summary>
-        private Rebex.Internal.BatchProblemArgs _args;
+        private draralor.ykhma _args;
 
         /// <summary>
         /// State in which the operation is, that caused this event.
@@ -601,14 +601,14 @@ namespace Rebex.Net
         public FtpBatchTransferAction Action
         {
             // The cast keeps the numeric value, the reverse of the setter's cast.
-            get { return (FtpBatchTransferAction)_args.SelectedAction; }
+            get { return (FtpBatchTransferAction)_args.btckf; }
             set
             {
                 // Validation runs before the store. If ValidateAction throws, the previously
                 // selected action stays in place. The cast keeps the numeric value, so
                 // FtpBatchTransferAction values must match Rebex.Internal.BatchAction values.
-                _args.ValidateAction( (Rebex.Internal.BatchAction)value, value.ToString() );
-                _args.SelectedAction = (Rebex.Internal.BatchAction)value;
+                _args.ValidateAction( (draralor.dwyhi)value, value.ToString() );
+                _args.btckf = (draralor.dwyhi)value;
             }
         }
 
@@ -618,17 +618,17 @@ namespace Rebex.Net
         /// </summary>
         public string NewName
         {
-            get { return _args.NewName; }
+            get { return _args.pjwyh; }
             set
             {
                 // Same order as Action: validate first, then store. A rejected name therefore
                 // never replaces the current one.
                 _args.ValidateNewName( value );
-                _args.NewName = value;
+                _args.pjwyh = value;
             }
         }
 
-        internal FtpBatchTransferProblemDetectedEventArgs( Rebex.Internal.BatchProblemArgs args )
+        internal FtpBatchTransferProblemDetectedEventArgs( draralor.ykhma args )
         {
             _args = args;
         }
@@ -643,7 +643,7 @@ namespace Rebex.Net
         {
             // The action is converted by numeric value, so both enums must keep the same
             // numbering.
-            return _args.IsActionPossible( (Rebex.Internal.BatchAction)action );
+            return _args.IsActionPossible( (draralor.dwyhi)action );
         }
     }
 
@@ -768,7 +768,7 @@ namespace Rebex.Net
 			// The step is cast by numeric value. FtpBatchTransferOperation values must line up
 			// with Rebex.Internal.BatchOperation for the percentage to be computed for the right
 			// phase.
-			get { return Rebex.Internal.BatchHelper.GetBatchPercentage( _args.Action, (Rebex.Internal.BatchOperation)_step, _args.ProgressPercentage ); }
+			get { return GetBatchPercentage( _args.Action, _step, _args.ProgressPercentage ); }
 		}
 
 		/// <summary>
@@ -776,6 +776,23 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="step">Current batch operation.</param>
 		/// <param name="args">Arguments from inner progress reports.</param>
+		/// <summary>
+		/// Hierarchy retrieval counts as the first tenth of a batch; the transfer itself fills the
+		/// rest in step with its own percentage.
+		/// </summary>
+		private static int GetBatchPercentage( Rebex.IO.TransferAction action, FtpBatchTransferOperation step, decimal percentage )
+		{
+			switch ( step )
+			{
+				case FtpBatchTransferOperation.HierarchyRetrievalStarted:
+				case FtpBatchTransferOperation.DirectoryRetrievalStarted:
+					return 0;
+				case FtpBatchTransferOperation.HierarchyRetrieved:
+					return 10;
+			}
+			return 10 + (int)( percentage * 90 / 100 );
+		}
+
 		internal FtpBatchTransferProgressEventArgs( FtpBatchTransferOperation step, Rebex.IO.TransferProgressChangedEventArgs args )
         {
             _args = args;

@@ -1,5 +1,4 @@
 using System;
-using draralor;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using System;
-using draralor;
 using System.ComponentModel;
 using System.Net;
 
@@ -192,6 +191,8 @@ namespace Rebex.Net
 
 
 		#region internal members
+
+		internal bool RequiresPassive { get { return ProxyType == FtpProxyType.HttpConnect; } }
 
 		internal bool RequiresOpeningCommand
 		{

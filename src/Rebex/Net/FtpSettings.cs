@@ -1,5 +1,4 @@
 using System;
-using draralor;
 using System.ComponentModel;
 using System.Globalization;
 using Rebex.IO;
@@ -32,8 +31,19 @@ namespace Rebex.Net
 		/// Stored in milliseconds while the public property works in seconds; the default 30000 ms
 		/// is 30 s.
 		/// </summary>
-		internal int _keepAliveDuringTransferInterval = 30000;
-		internal bool _sendNoopAsKeepAliveIfSupported;
+		internal int gbbss = 30000;
+		internal bool wgyua;
+		internal int ManualVersion;
+		internal bool SslDoNotInsertEmptyFragment;
+
+		/// <summary>The TLS parameters of a session: the caller's copy, or new ones for the server's name.</summary>
+		internal TlsParameters dqvuv(TlsParameters parameters, NetworkSession ftp, string serverName, Func<string, Exception> exceptionFactory)
+		{
+			TlsParameters result = parameters != null ? parameters.Clone() : new TlsParameters();
+			if (result.CommonName == null)
+				result.CommonName = serverName;
+			return result;
+		}
 
 		/// <summary>
 		/// Holds milliseconds despite the name: KeepAliveDuringIdleInterval stores value * 1000 and
@@ -117,7 +127,7 @@ namespace Rebex.Net
 			switch (key)
 			{
 				case CustomOption_KeepAliveUsingEmptyData:
-					return this._sendNoopAsKeepAliveIfSupported;
+					return this.wgyua;
 			}
 
 			// Unknown keys throw InvalidOperationException, not an argument exception.
@@ -130,7 +140,7 @@ namespace Rebex.Net
 			{
 				case CustomOption_KeepAliveUsingEmptyData:
 					// A null or non-bool value turns the option off instead of throwing.
-					this._sendNoopAsKeepAliveIfSupported = value is bool && (bool)value; // default: false
+					this.wgyua = value is bool && (bool)value; // default: false
 					return;
 			}
 
@@ -409,7 +419,7 @@ namespace Rebex.Net
 		{
 			// Integer division is exact because the setter only ever stores whole seconds times
 			// 1000.
-			get { return _keepAliveDuringTransferInterval / 1000; }
+			get { return gbbss / 1000; }
 			set
 			{
 				// Values below 30, including zero and negatives, are raised to 30 without error.
@@ -420,7 +430,7 @@ namespace Rebex.Net
 					value = 30;
 				else if (value > 2147483)
 					throw ExceptionFactory.CreateArgumentOutOfRangeException("value", value, "Argument is out of range of valid values.");
-				_keepAliveDuringTransferInterval = value * 1000;
+				gbbss = value * 1000;
 			}
 		}
 

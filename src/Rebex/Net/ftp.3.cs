@@ -512,7 +512,7 @@ namespace Rebex.Net
 				yebvg();
 
 				// command
-				string cmd = GetUploadCommand() + " " + remotePath;
+				string cmd = ryedk() + " " + remotePath;
 
 				// SeekOrigin.End with offset 0 becomes APPE and skips the SIZE request. Any other
 				// end offset is turned into an absolute one. For example, a size of 500 and an
@@ -686,6 +686,7 @@ namespace Rebex.Net
 			try
 			{
 				PreCheckRegistration(RegistrationHelper.GetCaller());
+				CheckRegistration(RegistrationHelper.GetCaller());
 			}
 			catch (RegistrationException exc)
 			{
@@ -697,7 +698,7 @@ namespace Rebex.Net
 			return DoConnectImpl(serverName, serverPort, parameters, security, upgr);
 		}
 
-		private string DoConnectImpl(string serverName, int serverPort,
+		internal string DoConnectImpl(string serverName, int serverPort,
 			TlsParameters parameters, SslMode security, FtpSecureUpgradeType upgr)
 		{
 			cchyx();
@@ -732,7 +733,6 @@ namespace Rebex.Net
 
 					suxxb(FtpState.Connecting);
 					labne(LogLevel.Info, "Info", "Connecting to {0}:{1} using {2}.", new object[] { serverName, serverPort, ctkqj });
-					CheckRegistration(RegistrationHelper.GetCaller());
 
 					if (lwtpv != null)
 					{

@@ -906,7 +906,7 @@ namespace Rebex.Net
                 throw new FtpException(resp1);
         }
 
-        internal Ftp.bmd _copyFileAnonymous(
+        internal Ftp.bmd putFile(
             string command,
             string remotePath,
             string localPath,
@@ -931,7 +931,7 @@ namespace Rebex.Net
                 try
                 {
                     fs = draralor.yqtvm.deesm(localPath, FileMode.Open, FileAccess.Read, FileShare.Read,
-                        qrhfk);
+                        TransformException);
 
                     // seek to desired file beginning
                     if (localOffset > 0)
@@ -946,7 +946,7 @@ namespace Rebex.Net
                 }
 
                 // start copying
-                Ftp.bmd state = gfbwz(command, remotePath, fs, remoteOffset, length, info);
+                Ftp.bmd state = putFile(command, remotePath, fs, remoteOffset, length, info);
 
                 // close the file before changing its timestamp
                 fs.Close();

@@ -1,0 +1,306 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Rebex.IO;
+using Rebex.Net;
+using Xunit;
+
+namespace Networking.Tests
+{
+	// A vsftpd from Debian's packages on 127.0.0.1, with its config and files in a temp folder;
+	// .ci/run makes the local user ftptest.
+	public sealed class VsftpdServer : IDisposable
+	{
+		public const string User = "ftptest";
+		public const string Password = "ftptest-pw1";
+		public readonly int Port;
+		public readonly string Root;
+		readonly Process process;
+
+		public VsftpdServer()
+		{
+			string dir = Directory.CreateTempSubdirectory("vsftpd").FullName;
+			Root = Path.Combine(dir, "root");
+			Directory.CreateDirectory(Root);
+			Directory.CreateDirectory(Path.Combine(dir, "empty"));
+			Process.Start("chmod", "755 " + dir).WaitForExit();
+			Process.Start("chown", User + " " + Root).WaitForExit();
+			Port = ProxyTests.FreePort();
+			int pasv = 40000 + Port % 20000;
+			string config = Path.Combine(dir, "vsftpd.conf");
+			File.WriteAllText(config, string.Join("\n",
+				"listen=YES", "listen_ipv6=NO", "listen_address=127.0.0.1", "listen_port=" + Port,
+				"anonymous_enable=NO", "local_enable=YES", "write_enable=YES", "local_umask=022",
+				"pasv_enable=YES", "pasv_address=127.0.0.1", "pasv_min_port=" + pasv, "pasv_max_port=" + (pasv + 50),
+				"port_enable=YES", "connect_from_port_20=NO", "seccomp_sandbox=NO", "background=NO",
+				"secure_chroot_dir=" + Path.Combine(dir, "empty"), "pam_service_name=vsftpd", "local_root=" + Root, ""));
+			process = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", config) { RedirectStandardError = true, RedirectStandardOutput = true });
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (new TcpClient("127.0.0.1", Port))
+						return;
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+				}
+			}
+			throw new InvalidOperationException("vsftpd did not start.");
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+
+	public class FtpClientTests : IClassFixture<VsftpdServer>
+	{
+		readonly VsftpdServer server;
+
+		public FtpClientTests(VsftpdServer server)
+		{
+			this.server = server;
+		}
+
+		// Connect's public overloads refuse at the licence check; the session starts at the
+		// connect code behind it.
+		Ftp Open(bool login = true)
+		{
+			var ftp = new Ftp();
+			ftp.DoConnectImpl("127.0.0.1", server.Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+			if (login)
+				ftp.Login(VsftpdServer.User, VsftpdServer.Password);
+			return ftp;
+		}
+
+		// A fresh directory of the server's root for one test, as the session's current directory.
+		string Folder(Ftp ftp, string name)
+		{
+			string path = Path.Combine(server.Root, name);
+			Directory.CreateDirectory(path);
+			Process.Start("chown", "-R " + VsftpdServer.User + " " + path).WaitForExit();
+			ftp.ChangeDirectory(path);
+			return path;
+		}
+
+		[Fact]
+		public void ConnectReadsWelcomeAndLoginChecksPassword()
+		{
+			var ftp = new Ftp();
+			string welcome = ftp.DoConnectImpl("127.0.0.1", server.Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+			Assert.Contains("vsFTPd", welcome);
+			Assert.True(ftp.IsConnected);
+			var error = Assert.Throws<FtpException>(() => ftp.Login(VsftpdServer.User, "wrong"));
+			Assert.Equal(530, error.Response.Code);
+			ftp.Disconnect();
+
+			ftp = Open();
+			Assert.True(ftp.IsAuthenticated);
+			Assert.Equal(server.Root, ftp.GetCurrentDirectory());
+			ftp.Disconnect();
+			Assert.False(ftp.IsConnected);
+		}
+
+		[Fact]
+		public void ListingsShowTheDirectory()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "list");
+			File.WriteAllText(Path.Combine(dir, "a.txt"), "hello");
+			Directory.CreateDirectory(Path.Combine(dir, "sub"));
+
+			FtpItemCollection list = ftp.GetList();
+			Assert.Equal(2, list.Count);
+			Assert.True(Named(list, "a.txt").IsFile, Named(list, "a.txt").Path);
+			Assert.Equal(5, Named(list, "a.txt").Length);
+			Assert.True(Named(list, "sub").IsDirectory);
+			Assert.Contains(ftp.GetRawList(), line => line.EndsWith(" a.txt"));
+			Assert.Equal(new[] { "a.txt", "sub" }, Sorted(ftp.GetNameList()));
+			ftp.Disconnect();
+		}
+
+		// GetItems and Delete of a tree run through the batch engine.
+		[Fact]
+		public void TreesAreListedAndDeleted()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "tree");
+			Directory.CreateDirectory(Path.Combine(dir, "t/u"));
+			File.WriteAllText(Path.Combine(dir, "t/u/f.txt"), "x");
+			Process.Start("chown", "-R " + VsftpdServer.User + " " + dir).WaitForExit();
+
+			Assert.Equal(3, ftp.GetItems(dir + "/t", TraversalMode.Recursive).Count);
+			ftp.Delete(dir + "/t", TraversalMode.Recursive);
+			Assert.False(Directory.Exists(Path.Combine(dir, "t")));
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void FilesAndDirectoriesAreManaged()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "manage");
+			File.WriteAllText(Path.Combine(dir, "old.txt"), "12345");
+			Process.Start("chown", VsftpdServer.User + " " + Path.Combine(dir, "old.txt")).WaitForExit();
+
+			ftp.Rename("old.txt", "new.txt");
+			Assert.True(File.Exists(Path.Combine(dir, "new.txt")));
+			Assert.True(ftp.FileExists("new.txt"));
+			Assert.False(ftp.FileExists("old.txt"));
+			Assert.Equal(5, ftp.GetFileLength("new.txt"));
+
+			var time = new DateTime(2020, 5, 17, 10, 30, 0, DateTimeKind.Utc);
+			ftp.SetFileDateTime("new.txt", time);
+			Assert.Equal(time, File.GetLastWriteTimeUtc(Path.Combine(dir, "new.txt")));
+			Assert.Equal(time, ftp.GetFileDateTime("new.txt").ToUniversalTime());
+
+			ftp.DeleteFile("new.txt");
+			Assert.False(File.Exists(Path.Combine(dir, "new.txt")));
+
+			ftp.CreateDirectory("made");
+			Assert.True(Directory.Exists(Path.Combine(dir, "made")));
+			Assert.True(ftp.DirectoryExists("made"));
+			ftp.ChangeDirectory("made");
+			Assert.Equal(dir + "/made", ftp.GetCurrentDirectory());
+			ftp.ChangeDirectory("..");
+			ftp.RemoveDirectory("made");
+			Assert.False(ftp.DirectoryExists("made"));
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void ServerRepliesAreReported()
+		{
+			var ftp = Open();
+			Folder(ftp, "errors");
+			var error = Assert.Throws<FtpException>(() => ftp.GetFile("missing.txt", new MemoryStream()));
+			Assert.Equal(550, error.Response.Code);
+			error = Assert.Throws<FtpException>(() => ftp.ChangeDirectory("no/such/dir"));
+			Assert.Equal(550, error.Response.Code);
+			error = Assert.Throws<FtpException>(() => ftp.DeleteFile("missing.txt"));
+			Assert.Equal(550, error.Response.Code);
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void CommandsAndSessionState()
+		{
+			var ftp = Open();
+			Assert.StartsWith("UNIX", ftp.GetSystemName());
+			ftp.KeepAlive();
+			Assert.Contains("CHMOD", ftp.Site("HELP"));
+			ftp.SendCommand("NOOP");
+			Assert.Equal(200, ftp.ReadResponse().Code);
+			Assert.True(ftp.GetConnectionState().Connected);
+			ftp.Disconnect();
+			Assert.False(ftp.GetConnectionState().Connected);
+		}
+
+		[Fact]
+		public void ActiveModeTransfers()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "active");
+			ftp.Passive = false;
+			ftp.PutFile(new MemoryStream(Encoding.ASCII.GetBytes("active")), "a.txt");
+			var output = new MemoryStream();
+			ftp.GetFile("a.txt", output);
+			Assert.Equal("active", Encoding.ASCII.GetString(output.ToArray()));
+			Assert.Single(ftp.GetList());
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void EventsReportCommandsRepliesAndProgress()
+		{
+			var ftp = Open();
+			Folder(ftp, "events");
+			var commands = new StringBuilder();
+			var replies = new StringBuilder();
+			long transferred = 0;
+			ftp.CommandSent += (s, e) => commands.AppendLine(e.Command);
+			ftp.ResponseRead += (s, e) => replies.AppendLine(e.Response);
+			ftp.TransferProgressChanged += (s, e) => transferred = Math.Max(transferred, e.BytesTransferred);
+			ftp.PutFile(new MemoryStream(new byte[100000]), "big.bin");
+			Assert.Contains("STOR big.bin", commands.ToString());
+			Assert.Contains("226 ", replies.ToString());
+			Assert.Equal(100000, transferred);
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void AbortStopsARunningTransfer()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "abort");
+			File.WriteAllBytes(Path.Combine(dir, "big.bin"), new byte[50000000]);
+			ftp.TransferProgressChanged += (s, e) => { if (e.BytesTransferred > 0) ftp.Abort(); };
+			var error = Assert.Throws<FtpException>(() => ftp.GetFile("big.bin", new MemoryStream()));
+			Assert.Equal(FtpExceptionStatus.OperationAborted, error.Status);
+			Assert.Equal("UNIX", ftp.GetSystemName().Substring(0, 4));
+			ftp.Disconnect();
+		}
+
+		static FtpItem Named(FtpItemCollection list, string name)
+		{
+			foreach (FtpItem item in list)
+				if (item.Name == name)
+					return item;
+			return null;
+		}
+
+		static string[] Sorted(string[] names)
+		{
+			Array.Sort(names, StringComparer.Ordinal);
+			return names;
+		}
+
+		[Fact]
+		public void FilesGoUpAndDown()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "files");
+			string local = Path.Combine(Directory.CreateTempSubdirectory("local").FullName, "up.txt");
+			File.WriteAllText(local, "0123456789");
+
+			Assert.Equal(10, ftp.PutFile(local, "up.txt"));
+			Assert.Equal("0123456789", File.ReadAllText(Path.Combine(dir, "up.txt")));
+			Assert.Equal(3, ftp.PutFile(new MemoryStream(Encoding.ASCII.GetBytes("abc")), "stream.txt"));
+			Assert.Equal(3, ftp.AppendFile(new MemoryStream(Encoding.ASCII.GetBytes("def")), "stream.txt"));
+			Assert.Equal("abcdef", File.ReadAllText(Path.Combine(dir, "stream.txt")));
+			string unique = ftp.PutUniqueFile(new MemoryStream(Encoding.ASCII.GetBytes("u")));
+			Assert.True(File.Exists(Path.Combine(dir, unique)));
+
+			var output = new MemoryStream();
+			Assert.Equal(10, ftp.GetFile("up.txt", output));
+			Assert.Equal("0123456789", Encoding.ASCII.GetString(output.ToArray()));
+			output = new MemoryStream();
+			Assert.Equal(4, ftp.GetFile("up.txt", output, 6));
+			Assert.Equal("6789", Encoding.ASCII.GetString(output.ToArray()));
+			string down = local + ".down";
+			Assert.Equal(10, ftp.GetFile("up.txt", down));
+			Assert.Equal("0123456789", File.ReadAllText(down));
+
+			using (Stream upload = ftp.GetUploadStream("viastream.txt"))
+				upload.Write(Encoding.ASCII.GetBytes("xyz"), 0, 3);
+			using (var reader = new StreamReader(ftp.GetDownloadStream("viastream.txt")))
+				Assert.Equal("xyz", reader.ReadToEnd());
+			Assert.Equal(3, ftp.GetFileLength("viastream.txt"));
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void LicenceCheckRefusesConnect()
+		{
+			Assert.Throws<FtpException>(() => new Ftp().Connect("127.0.0.1", server.Port));
+		}
+	}
+}
