@@ -4,43 +4,38 @@ using Rebex.IO;
 namespace draralor
 {
 	/// <summary>
-	/// A problem met by a batch transfer: the item concerned, the error, the reactions allowed and
-	/// the one chosen (btckf), with a new name (pjwyh) where the reaction renames.
+	/// A problem a batch operation met with an item: what happened, to which local and remote item, the
+	/// reactions possible, and the one chosen (a handler may change it, and give a new name for Rename).
 	/// </summary>
 	internal class ykhma
 	{
-		public TransferAction TransferAction;
-
-		public Exception Error;
-
-		public string RemotePath;
-
-		public FileSystemItem RemoteItem;
-
-		public string LocalPath;
-
-		public FileSystemItem LocalItem;
-
-		public dwyhi PossibleActions;
-
+		public TransferProblemType axkpt;
+		public Exception bupra;
+		public string ulnnr;
+		public FileSystemItem lcjar;
+		public string swevr;
+		public FileSystemItem kzbmh;
+		public dwyhi uvixe;
 		public dwyhi btckf;
-
 		public string pjwyh;
 
-		public bool IsActionPossible(dwyhi action)
+		/// <summary>Whether the reaction is one of the possible ones.</summary>
+		public bool udddx(dwyhi reaction)
 		{
-			return action != 0 && (PossibleActions & action) == action;
+			return reaction != 0 && (uvixe & reaction) == reaction;
 		}
 
-		public void ValidateAction(dwyhi action, string name)
+		/// <summary>Refuses a reaction that is not possible.</summary>
+		public void ppbdh(dwyhi reaction, string name)
 		{
-			if (!IsActionPossible(action))
-				throw new ArgumentException("Action '" + name + "' is not possible for this problem.", "value");
+			if (!udddx(reaction))
+				throw new ArgumentException(licmh.cubxy("Reaction '{0}' is not possible for this problem.", name), "value");
 		}
 
-		public void ValidateNewName(string name)
+		/// <summary>Refuses a new name that is empty or holds a path.</summary>
+		public void wngro(string newName)
 		{
-			if (string.IsNullOrEmpty(name) || name.IndexOfAny(new char[] { '/', '\\' }) >= 0)
+			if (string.IsNullOrEmpty(newName) || newName.IndexOfAny(new[] { '/', '\\' }) >= 0)
 				throw new ArgumentException("Invalid file name.", "value");
 		}
 	}

@@ -299,7 +299,7 @@ namespace Rebex.Net
 							if (response.Group == 2)
 							{
 								totalBytes = oqkor.icgho(response.Raw);
-								((VirtualItem)transferInfo.Item).SetLength(totalBytes);
+								((kblkh)transferInfo.Item).nliwa(totalBytes);
 							}
 						}
 					}
@@ -868,7 +868,7 @@ namespace Rebex.Net
 
 				var infoSend = new iifoc(TransferAction.Listing, true, transferInfo.xtxnc);
 				// The listing item has length -1, so no size is known for the listing data.
-				infoSend.SetItem(VirtualItem.CreateFile(null, null, -1), null, null);
+				infoSend.SetItem(kblkh.CreateFile(null, null, -1), null, null);
 				ReceivePayload(command, true, handler, 0, null, infoSend);
 				success = true;
 
