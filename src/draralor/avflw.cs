@@ -220,7 +220,7 @@ namespace draralor
 			this.linkMode = linkMode;
 			oevni = vsymy == xdhhi ? new[] { vsymy } : new[] { vsymy, xdhhi };
 			ltxsw = action == TransferAction.Uploading ? LocalSeparators : oevni;
-			qlmxy = new iifoc(action, false, true);
+			qlmxy = new iifoc(action, false, false);
 			duoqd = new List<giivp>();
 
 			alcat(jabzs.gwanv);

@@ -15,15 +15,15 @@ namespace Rebex.Net
 
 		private void OnBatchTransferProgress(FtpBatchTransferProgressEventArgs e)
 		{
-			if (HasBatchTransferProgressHandlers)
+			if (hhgts)
 				BatchTransferProgress(this, e);
 		}
 
 		#endregion
 
-		internal void OnBatchTransferProgress(FtpBatchTransferOperation operation, iifoc transferDirection)
+		internal void lvlcc(FtpBatchTransferOperation operation, iifoc transferDirection)
 		{
-			if (!HasBatchTransferProgressHandlers)
+			if (!hhgts)
 				return;
 
 			RaiseEvent<FtpBatchTransferProgressEventArgs>(OnBatchTransferProgress,
@@ -98,9 +98,9 @@ namespace Rebex.Net
 				genericProblemDetected(this, e);
 		}
 
-		internal void TriggerProblemDetected(FtpProblemDetectedEventArgs e)
+		internal void yswhw(FtpProblemDetectedEventArgs e)
 		{
-			if (!HasProblemDetectedHandlers)
+			if (!pipao)
 				return;
 
 			RaiseEventAndWait<FtpProblemDetectedEventArgs>(OnProblemDetected, e);
@@ -121,12 +121,12 @@ namespace Rebex.Net
 
 		private void OnTraversing(Rebex.IO.TraversingState state, iifoc transferDirection)
 		{
-			TriggerTraversing(new FtpTraversingEventArgs(state, transferDirection));
+			stxvy(new FtpTraversingEventArgs(state, transferDirection));
 		}
 
-		internal void TriggerTraversing(FtpTraversingEventArgs args)
+		internal void stxvy(FtpTraversingEventArgs args)
 		{
-			if (!HasTraversingHandlers)
+			if (!djavn)
 				return;
 
 			RaiseEvent<FtpTraversingEventArgs>(OnTraversing, args);
@@ -194,7 +194,7 @@ namespace Rebex.Net
 				transferDirection.hkyty, position, delta, speed > 0 ? speed : 0);
 
 			// Listings are excluded, so their bytes do not add to the file transfer totals.
-			if (HasTransferProgressChangedHandlers &&
+			if (ftgic &&
 				transferDirection.yprtt != TransferAction.Listing && delta > 0)
 			{
 				transferDirection.wvsqc = position;
@@ -220,9 +220,9 @@ namespace Rebex.Net
 				genericTransferProgressChanged(this, e);
 		}
 
-		internal void TriggerTransferProgressChanged(FtpTransferProgressChangedEventArgs e)
+		internal void fplgd(FtpTransferProgressChangedEventArgs e)
 		{
-			if (!HasTransferProgressChangedHandlers)
+			if (!ftgic)
 				return;
 
 			RaiseEvent<FtpTransferProgressChangedEventArgs>(OnTransferProgressChanged, e);
@@ -240,7 +240,7 @@ namespace Rebex.Net
 		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection,
 			long numOperationBytes, int lastBlockSize)
 		{
-			TriggerTransferProgressChanged(new FtpTransferProgressChangedEventArgs(state, transferDirection,
+			fplgd(new FtpTransferProgressChangedEventArgs(state, transferDirection,
 				numOperationBytes, lastBlockSize));
 		}
 
@@ -260,12 +260,12 @@ namespace Rebex.Net
 
 		private void OnDeleteProgressChanged(Rebex.IO.DeleteProgressState state, iifoc transferDirection)
 		{
-			TriggerDeleteProgressChanged(new FtpDeleteProgressChangedEventArgs(state, transferDirection));
+			aqker(new FtpDeleteProgressChangedEventArgs(state, transferDirection));
 		}
 
-		internal void TriggerDeleteProgressChanged(FtpDeleteProgressChangedEventArgs e)
+		internal void aqker(FtpDeleteProgressChangedEventArgs e)
 		{
-			if (!HasDeleteProgressChangedHandlers)
+			if (!ercsa)
 				return;
 
 			RaiseEvent<FtpDeleteProgressChangedEventArgs>(OnDeleteProgressChanged, e);
@@ -711,7 +711,7 @@ namespace Rebex.Net
 		#region aborting
 
 		/// <exclude/>
-		internal void ThrowIfAborting()
+		internal void drqcr()
 		{
 			if (smrre)
 			{

@@ -772,7 +772,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public FtpItemCollection GetList(string arguments)
 		{
-			return GetList(arguments, new iifoc(TransferAction.Listing, true, true));
+			return nvpvj(arguments, new iifoc(TransferAction.Listing, true, true));
 		}
 
 		/// <summary>
@@ -803,7 +803,7 @@ namespace Rebex.Net
 		/// <returns>
 		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
 		/// </returns>
-		internal FtpItemCollection GetList(string arguments, iifoc transferInfo)
+		internal FtpItemCollection nvpvj(string arguments, iifoc transferInfo)
 		{
 			if (transferInfo.xtxnc)
 				cchyx();
@@ -859,9 +859,9 @@ namespace Rebex.Net
 					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 					OnTraversing(TraversingState.HierarchyRetrieving, transferInfo);
-					OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
+					lvlcc(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
 					OnTraversing(TraversingState.DirectoryRetrieving, transferInfo);
-					OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
+					lvlcc(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
 				}
 				else
 					vnxyq = true;
@@ -885,14 +885,14 @@ namespace Rebex.Net
 					if (success)
 					{
 						OnTraversing(TraversingState.DirectoryRetrieved, transferInfo);
-						OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
+						lvlcc(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
 						OnTraversing(TraversingState.HierarchyRetrieved, transferInfo);
-						OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
+						lvlcc(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
 					}
 					else
 					{
-						OnBatchTransferProgress(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
-						OnBatchTransferProgress(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
+						lvlcc(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
+						lvlcc(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
 					}
 				}
 			}
@@ -1051,13 +1051,13 @@ namespace Rebex.Net
 			gkswp(remotePath, remoteOffset);
 			uktdo(localPath, localOffset, 0);
 
-			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, iifoc.ewlsg(TransferAction.Downloading, remotePath, localPath, rrghc()));
+			return lgdeb(remotePath, localPath, remoteOffset, localOffset, iifoc.ewlsg(TransferAction.Downloading, remotePath, localPath, rrghc()));
 		}
 
 		/// <summary>
 		/// Gets the remote file from the server.
 		/// </summary>
-		internal long GetFileImpl(string remotePath, string localPath, long remoteOffset, long localOffset, iifoc transferInfo)
+		internal long lgdeb(string remotePath, string localPath, long remoteOffset, long localOffset, iifoc transferInfo)
 		{
 			bool standalone = transferInfo.xtxnc;
 			if (standalone)

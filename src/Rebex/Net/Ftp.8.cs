@@ -379,7 +379,7 @@ namespace Rebex.Net
 			uktdo(localPath, 0, 0);
 
 			// For the path overload, both remote and local offsets are 0 here.
-			bmd result = putFile("STOU", null, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, null, localPath));
+			bmd result = ijqaf("STOU", null, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, null, localPath));
 
 			return result.yxehp;
 		}
@@ -536,10 +536,10 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 
-			DeleteFileImpl(remotePath, ueats(remotePath));
+			xyzsw(remotePath, ueats(remotePath));
 		}
 
-		internal void DeleteFileImpl(string remotePath, iifoc progressInfo)
+		internal void xyzsw(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the DELE command as given.
 			ExecuteCommand("DELE " + remotePath, progressInfo);
@@ -628,21 +628,22 @@ namespace Rebex.Net
 			if (remotePath.IndexOfAny(unkpk) >= 0)
 				throw new ArgumentException("Illegal characters in path.", "remotePath");
 
-			ChangeDirectoryImpl(remotePath, false);
+			emvpn(remotePath, false);
 		}
 
 		/// <summary>
 		/// Callers of this internal method bypass the null and illegal-character checks of
-		/// ChangeDirectory. They must ensure both.
+		/// ChangeDirectory. They must ensure both. canProvokeRootException is set by callers that
+		/// already hold the session lock (the batch engine), so the command then runs without it.
 		/// </summary>
-		internal void ChangeDirectoryImpl(string remotePath, bool canProvokeRootException)
+		internal void emvpn(string remotePath, bool canProvokeRootException)
 		{
 			int length = remotePath.Length;
 
 			// An empty path sends a bare CWD with no argument.
 			if (length == 0)
 			{
-				ExecuteCommand("CWD", false);
+				ExecuteCommand("CWD", new iifoc(default(TransferAction), true, !canProvokeRootException));
 				return;
 			}
 
@@ -654,12 +655,12 @@ namespace Rebex.Net
 			else if (remotePath == "..")
 			{
 				// ".." uses CDUP rather than "CWD ..".
-				ExecuteCommand("CDUP", false);
+				ExecuteCommand("CDUP", new iifoc(default(TransferAction), true, !canProvokeRootException));
 				return;
 			}
 
 			// Any other path is sent verbatim after CWD, without escaping.
-			ExecuteCommand("CWD " + remotePath, false);
+			ExecuteCommand("CWD " + remotePath, new iifoc(default(TransferAction), true, !canProvokeRootException));
 		}
 
 		/// <summary>Removes an existing directory on the remote host.</summary>
@@ -670,10 +671,10 @@ namespace Rebex.Net
 		{
 			fxdya(remotePath);
 
-			RemoveDirectoryImpl(remotePath, ueats(remotePath));
+			ctsij(remotePath, ueats(remotePath));
 		}
 
-		internal void RemoveDirectoryImpl(string remotePath, iifoc progressInfo)
+		internal void ctsij(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the RMD command as given.
 			ExecuteCommand("RMD " + remotePath, progressInfo);
@@ -687,12 +688,30 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string GetCurrentDirectory()
 		{
-			return GetCurrentDirectoryImpl();
+			cchyx();
+			try
+			{
+				yebvg();
+				return amuve();
+			}
+			catch (Exception ex)
+			{
+				jbdld(ex);
+				throw;
+			}
+			finally
+			{
+				lxfrd();
+			}
 		}
 
-		private string GetCurrentDirectoryImpl()
+		/// <summary>
+		/// PWD inside an operation that already holds the session lock (the batch engine's too).
+		/// </summary>
+		internal string amuve()
 		{
-			FtpResponse response = SendCommandFast("PWD");
+			ufgfn("PWD");
+			FtpResponse response = kzkxu(2);
 
 			// A reply with code 230 is not parsed. An empty string is returned for it.
 			if (response.Code == 230)
@@ -743,7 +762,7 @@ namespace Rebex.Net
 					? "MLST "
 					: "MDTM ")
 				+ nvrbn(remotePath),
-				false);
+				new iifoc(default(TransferAction), true, !canProvokeRootException));
 
 			// Only parsing is wrapped here. Failures of SendCommand itself propagate without
 			// passing through this handler.
@@ -808,7 +827,7 @@ namespace Rebex.Net
 			uktdo(localPath, 0, 0);
 			fxdya(remotePath);
 
-			bmd result = putFile(ryedk(), remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf(ryedk(), remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
 			return result.qwril;
 		}
@@ -853,7 +872,7 @@ namespace Rebex.Net
 
 			// putFile takes the remote offset before the local offset, the reverse of this
 			// method's parameter order. Swapping them silently transfers the wrong range.
-			bmd result = putFile(ryedk(), remotePath, localPath, remoteOffset, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf(ryedk(), remotePath, localPath, remoteOffset, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
 			return result.qwril;
 		}
@@ -885,7 +904,7 @@ namespace Rebex.Net
 			wwojb(localPath);
 			fxdya(remotePath);
 
-			bmd result = putFile("APPE", remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf("APPE", remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
 			return result.qwril;
 		}
@@ -928,7 +947,7 @@ namespace Rebex.Net
 
 			// The remote offset is always 0 for APPE. Where the data lands is left to the server's
 			// append.
-			bmd result = putFile("APPE", remotePath, localPath, 0, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf("APPE", remotePath, localPath, 0, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
 			return result.qwril;
 		}

@@ -573,7 +573,7 @@ using draralor;
                     ftp.CopyToAnotherServer((Ftp)args[0], (string)args[1], (string)args[2]);
                     return null;
                 case bme.TransferFile:
-                    return ftp.putFile((string)args[0], (string)args[1], (string)args[2], (long)args[3], (long)args[4], (long)args[5], (iifoc)args[6]);
+                    return ftp.ijqaf((string)args[0], (string)args[1], (string)args[2], (long)args[3], (long)args[4], (long)args[5], (iifoc)args[6]);
                 case bme.TransferStream:
                     return ftp.putFile((string)args[0], (string)args[1], (Stream)args[2], (long)args[3], (long)args[4], (iifoc)args[5]);
                 case bme.CreateDirectory:
@@ -581,7 +581,7 @@ using draralor;
                 case bme.GetNameList:
                     return ftp.GetRawListImpl((string)args[0], FtpListingType.NameList);
                 case bme.DeleteFile:
-                    ftp.DeleteFileImpl((string)args[0], (iifoc)args[1]);
+                    ftp.xyzsw((string)args[0], (iifoc)args[1]);
                     return null;
                 case bme.KeepAlive:
                     ftp.KeepAliveImpl();
@@ -598,7 +598,7 @@ using draralor;
                 case bme.GetFileToStream:
                     return ftp.GetFile((string)args[0], (Stream)args[1], (long)args[2]);
                 case bme.PutFile:
-                    return ftp.putFile(ftp.ryedk(), (string)args[0], (string)args[1], 0, (long)args[2], (long)args[3], (iifoc)args[4]).qwril;
+                    return ftp.ijqaf(ftp.ryedk(), (string)args[0], (string)args[1], 0, (long)args[2], (long)args[3], (iifoc)args[4]).qwril;
                 case bme.GetFiles:
                     ftp.DownloadLegacy((string)args[0], (string)args[1], (FtpBatchTransferOptions)args[2], (FtpActionOnExistingFiles)args[3]);
                     return null;
@@ -630,19 +630,19 @@ using draralor;
                 case bme.GetChecksum:
                     return ftp.wnpzr((Rebex.IO.ChecksumAlgorithm)args[0], (string)args[1], (long)args[2], (long)args[3], (bool)args[4]);
                 case bme.ChangeDirectory:
-                    ftp.ChangeDirectoryImpl((string)args[0], false);
+                    ftp.emvpn((string)args[0], false);
                     return null;
                 case bme.GetCurrentDirectory:
-                    return ftp.GetCurrentDirectoryImpl();
+                    return ftp.amuve();
                 case bme.ChangeDirectoryUp:
-                    ftp.ChangeDirectoryImpl("..", false);
+                    ftp.emvpn("..", false);
                     return null;
                 case bme.GetSystemName:
                     return ftp.GetSystemNameImpl();
                 case bme.GetRawList:
                     return ftp.GetRawListImpl((string)args[0], (FtpListingType)args[1]);
                 case bme.RemoveDirectory:
-                    ftp.RemoveDirectoryImpl((string)args[0], (iifoc)args[1]);
+                    ftp.ctsij((string)args[0], (iifoc)args[1]);
                     return null;
                 case bme.DeleteItems:
                     ftp.runBatchCommand((umxrb)args[0]);
@@ -651,12 +651,12 @@ using draralor;
                     ftp.SendCommandCore((string)args[0]);
                     return null;
                 case bme.DeleteDirectory:
-                    ftp.RemoveDirectoryImpl((string)args[0], (iifoc)args[1]);
+                    ftp.ctsij((string)args[0], (iifoc)args[1]);
                     return null;
                 case bme.ReadResponse:
                     return ftp.ReadResponseCore();
                 case bme.GetFileToPath:
-                    return ftp.GetFileImpl((string)args[0], (string)args[1], (long)args[2], (long)args[3], (iifoc)args[4]);
+                    return ftp.lgdeb((string)args[0], (string)args[1], (long)args[2], (long)args[3], (iifoc)args[4]);
                 case bme.GetFileInfo:
                     return ftp.GetItemInternal((string)args[0], (bool)args[1]);
                 case bme.LocalChecksum:

@@ -229,6 +229,16 @@ namespace Rebex.Net
             return new FtpException(message, FtpExceptionStatus.OperationFailure);
         }
         /// <summary>
+        /// Whether the session is still ready for the next item of a batch after a problem.
+        /// </summary>
+        internal bool mbpag
+        {
+            get
+            {
+                return afdft == FtpState.Ready;
+            }
+        }
+        /// <summary>
         /// Sends one command under the session lock and returns its 2xx reply.
         /// </summary>
         internal FtpResponse SendCommandFast(string command)
@@ -367,7 +377,7 @@ namespace Rebex.Net
                 return ListItemReceived != null || genericListItemReceived != null;
             }
         }
-        internal bool HasBatchTransferProgressHandlers
+        internal bool hhgts
         {
             get
             {
@@ -378,28 +388,28 @@ namespace Rebex.Net
         /// The obsolete BatchTransferProblemDetected event still counts, so its subscribers keep
         /// problem detection switched on.
         /// </summary>
-        internal bool HasProblemDetectedHandlers
+        internal bool pipao
         {
             get
             {
                 return BatchTransferProblemDetected != null || ProblemDetected != null || genericProblemDetected != null;
             }
         }
-        internal bool HasTraversingHandlers
+        internal bool djavn
         {
             get
             {
                 return Traversing != null || genericTraversing != null;
             }
         }
-        internal bool HasTransferProgressChangedHandlers
+        internal bool ftgic
         {
             get
             {
                 return TransferProgressChanged != null || genericTransferProgressChanged != null;
             }
         }
-        internal bool HasDeleteProgressChangedHandlers
+        internal bool ercsa
         {
             get
             {
@@ -428,7 +438,7 @@ namespace Rebex.Net
             {
                 return true;
             }
-            if (HasTransferProgressChangedHandlers)
+            if (ftgic)
             {
                 return transfer.yprtt != TransferAction.Listing;
             }
@@ -521,7 +531,7 @@ namespace Rebex.Net
         /// Raised with RaiseEventAndWait, unlike the progress and state events, which use
         /// RaiseEvent.
         /// </summary>
-        internal void RaiseBatchTransferProblemDetected(ykhma problem)
+        internal void ubpbg(ykhma problem)
         {
             if (BatchTransferProblemDetected != null)
             {

@@ -906,7 +906,7 @@ namespace Rebex.Net
                 throw new FtpException(resp1);
         }
 
-        internal Ftp.bmd putFile(
+        internal Ftp.bmd ijqaf(
             string command,
             string remotePath,
             string localPath,
