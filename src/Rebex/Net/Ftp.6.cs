@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.Collections;
 using System.IO;
 using Rebex;
@@ -23,23 +24,23 @@ namespace Rebex.Net
 		/// <param name="maxLength">Maximum number of bytes to upload.</param>
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>Server response of the transfer and number of bytes transferred.</returns>
-		internal FtpTransferResponse SendPayload(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, TransferInfo transferInfo)
+		internal bmd putFile(string command, string remotePath, Stream inputStream, long remoteOffset, long maxLength, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
-				CheckEnabled();
+			if (transferInfo.xtxnc)
+				cchyx();
 
 			long totalBytes;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				// append path to the command unless it is 'STOU' command
 
 				if (command != "STOU")
 					command = command + " " + remotePath;
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
 					// When the length cannot be read or percentages are off, maxLength is used. It
 					// may be negative, which leaves the total unknown.
@@ -58,35 +59,35 @@ namespace Rebex.Net
 				if (maxLength >= 0)
 					totalBytes = Math.Min(totalBytes, maxLength);
 
-				transferInfo.TotalBytes = totalBytes;
+				transferInfo.hkyty = totalBytes;
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
-					transferInfo.ProposedSize = totalBytes;
-					transferInfo.UserState = mualh;
+					transferInfo.dozuj = totalBytes;
+					transferInfo.fbjto = mualh;
 
 					// batch log
 
-					TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+					OnTransferProgressChanged(TransferProgressState.FileTransferring, transferInfo);
 				}
 
 				// The previous channel object is passed to the new one. In Block mode it survives
 				// between transfers, see finally.
-				jqafv = new FtpUploadChannel(transferInfo.IsStandalone, this, jqafv, command, remoteOffset, remotePath);
-				zasic = new DataChannelStream(jqafv);
-				zasic.ReceiveBufferSize = uebom;
-				zasic.SendBufferSize = agpib;
+				jqafv = new FtpUploadStream(transferInfo.xtxnc, this, jqafv, command, remoteOffset, remotePath);
+				zasic = new FtpStream(jqafv);
+				zasic.MaxDownloadSpeed = uebom;
+				zasic.MaxUploadSpeed = agpib;
 
-				StartFtpCommandOpenedChannel(command, false, jqafv, transferInfo, remoteOffset, FtpTransferState.Uploading);
+				BeginTransfer(command, false, jqafv, transferInfo, remoteOffset, FtpTransferState.Uploading);
 			}
 			catch (Exception exception)
 			{
 				// Setup failure undoes the opened state only for standalone calls, which are the
 				// only ones checked by CheckEnabled above.
-				if (transferInfo.IsStandalone)
-					LeaveOpenedState();
+				if (transferInfo.xtxnc)
+					lxfrd();
 
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 
@@ -101,15 +102,15 @@ namespace Rebex.Net
 
 				if (voshe == FtpTransferMode.Zlib)
 				{
-					ZlibStream compressor = new ZlibStream(szaru.CompressionLevel);
+					gbwnn compressor = new utsrn(szaru.CompressionLevel);
 					byte[] buffer = new byte[49152];
 					int length = 0;
 					int timeBase = Environment.TickCount;
 					while (true)
 					{
-						switch (compressor.CodingState)
+						switch (compressor.sdnkk)
 						{
-							case ZlibStreamCodingState.ReadingProvider:
+							case elast.gnblk:
 								// Progress counts uncompressed bytes read from the input, not the
 								// bytes sent. It is reported only when new input was read since
 								// the last report.
@@ -131,22 +132,22 @@ namespace Rebex.Net
 								// A zero-length block with End tells the compressor that input is
 								// over, so it can emit its final data and reach Finished.
 								if (count == 0)
-									compressor.AddProviderData(buffer, 0, 0, ZlibStreamCodingOptions.End);
+									compressor.otcgv(buffer, 0, 0, gkzuu.benes);
 								else
-									compressor.AddProviderData(buffer, 0, count, ZlibStreamCodingOptions.None);
+									compressor.otcgv(buffer, 0, count, gkzuu.vdkbc);
 								continue;
 
 							// Compressed output collects in oqihk until fqajw bytes are ready.
 							// Only a full buffer or the Finished state falls through to the write
 							// below, so small chunks from the compressor are never sent one by
 							// one.
-							case ZlibStreamCodingState.WritingOutput:
-								length += compressor.GetOutputData(oqihk, length, fqajw - length);
+							case elast.ampam:
+								length += compressor.cadnh(oqihk, length, fqajw - length);
 								if (length < fqajw)
 									continue;
 								break;
 
-							case ZlibStreamCodingState.Finished:
+							case elast.njmll:
 								break;
 						}
 
@@ -158,7 +159,7 @@ namespace Rebex.Net
 						zasic.Write(oqihk, 0, length);
 						length = 0;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// The abort flag is read under kjqoa after every written buffer, so an
 						// abort takes effect at most one buffer late.
@@ -198,7 +199,7 @@ namespace Rebex.Net
 						zasic.Write(oqihk, 0, count);
 						totalPayload += count;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// batch events
 
@@ -222,11 +223,11 @@ namespace Rebex.Net
 					throw new FtpException("The operation was aborted.", null, FtpExceptionStatus.OperationAborted, totalPayload);
 
 				success = true;
-				return new FtpTransferResponse(jqafv.TransferResponse, totalPayload);
+				return new bmd(jqafv.Response, totalPayload);
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
@@ -240,15 +241,15 @@ namespace Rebex.Net
 					zasic.Close();
 
 				// batch log
-				if (success && transferInfo.RaiseEvents)
+				if (success && transferInfo.rwnvj)
 				{
 					// Batch counters and the FileTransferred event change only after success. A
 					// failed or aborted file leaves them as they were.
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
-					transferInfo.BytesProcessed += totalPayload;
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
+					transferInfo.dsixz += totalPayload;
 
-					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
 		}
@@ -264,41 +265,41 @@ namespace Rebex.Net
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>Number of bytes transferred.</returns>
 		/// <exception cref="Rebex.Net.FtpException">Network error or invalid server response.</exception>
-		long ReceivePayload(string getCommand, bool skipData, Stream outputStream, long remoteOffset, string remotePath, TransferInfo transferInfo)
+		long ReceivePayload(string getCommand, bool skipData, Stream outputStream, long remoteOffset, string remotePath, iifoc transferInfo)
 		{
 			long totalPayload = 0;
 			bool success = false;
 
 			try
 			{
-				ListTransferStream listStream = outputStream as ListTransferStream;
+				FtpListCollector listStream = outputStream as FtpListCollector;
 
 				try
 				{
 					long totalBytes = -1;
 
-					if (transferInfo.RaiseEvents)
+					if (transferInfo.rwnvj)
 					{
 						// SIZE is asked only for binary data transfers with a known path, because
 						// a size reported in another type need not match the bytes received.
-						if (transferInfo.IsDataTransfer &&
+						if ((transferInfo.IsUploading || transferInfo.IsDownloading) &&
 							remotePath != null && modup == FtpTransferType.Binary &&
-							IsAllowedSizeCommand(transferInfo) &&
+							vyyab != draralor.pcioi.itygr &&
 							!szaru.DisableProgressPercentage)
 						{
 							// SIZE depends on the transfer type, so the type is switched to modup
 							// first whenever xzwxj differs.
 							if (xzwxj != (int)modup)
-								SetTransferType(modup);
+								gquvu(modup);
 
-							SendFtpCommand("SIZE " + remotePath);
-							FtpResponse response = GetFtpResponse(0);
+							ufgfn("SIZE " + remotePath);
+							FtpResponse response = kzkxu(0);
 							// If the reply is not 2xx, no error is raised and the size stays -1,
 							// meaning unknown.
 							if (response.Group == 2)
 							{
-								totalBytes = HelperMethods.ParseInt64(response.Raw);
-								((TransferItem)transferInfo.Item).SetLength(totalBytes);
+								totalBytes = oqkor.icgho(response.Raw);
+								((kblkh)transferInfo.Item).nliwa(totalBytes);
 							}
 						}
 					}
@@ -316,31 +317,31 @@ namespace Rebex.Net
 						totalBytes = Math.Max(0, totalBytes);
 					}
 
-					transferInfo.TotalBytes = totalBytes;
+					transferInfo.hkyty = totalBytes;
 
-					if (transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+					if (transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 					{
-						transferInfo.ProposedSize = totalBytes;
-						transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+						transferInfo.dozuj = totalBytes;
+						transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 						// batch log
 
-						TransferEvent(TransferProgressState.FileTransferring, transferInfo);
+						OnTransferProgressChanged(TransferProgressState.FileTransferring, transferInfo);
 					}
 
-					jqafv = new FtpDownloadChannel(transferInfo.IsStandalone, this, jqafv, getCommand, remoteOffset);
-					zasic = new DataChannelStream(jqafv);
-					zasic.ReceiveBufferSize = uebom;
-					zasic.SendBufferSize = agpib;
+					jqafv = new wpcrk(transferInfo.xtxnc, this, jqafv, getCommand, remoteOffset);
+					zasic = new FtpStream(jqafv);
+					zasic.MaxDownloadSpeed = uebom;
+					zasic.MaxUploadSpeed = agpib;
 
-					StartFtpCommandOpenedChannel(getCommand, skipData, jqafv, transferInfo, remoteOffset, FtpTransferState.Downloading);
+					BeginTransfer(getCommand, skipData, jqafv, transferInfo, remoteOffset, FtpTransferState.Downloading);
 				}
 				catch (Exception exception)
 				{
-					if (transferInfo.IsStandalone)
-						LeaveOpenedState();
+					if (transferInfo.xtxnc)
+						lxfrd();
 
-					CreateError(exception);
+					jbdld(exception);
 					throw;
 				}
 
@@ -352,7 +353,7 @@ namespace Rebex.Net
 					// In Zlib mode the data stream is wrapped so that inflated bytes reach the
 					// output and the byte count.
 					if (voshe == FtpTransferMode.Zlib)
-						inputStream = new ZlibInflateStream(inputStream, false);
+						inputStream = new CompressionStream(inputStream, false);
 
 					bool aborted = false;
 					long speed = 0;
@@ -372,7 +373,7 @@ namespace Rebex.Net
 						outputStream.Write(oqihk, 0, bytes);
 						totalPayload += bytes;
 
-						TimeoutWrapper();
+						rywgo();
 
 						// batch events
 
@@ -380,7 +381,7 @@ namespace Rebex.Net
 
 						// A listing consumer can stop early. This is not an abort: the method
 						// still succeeds and returns the bytes read so far.
-						if (listStream != null && listStream.StopRequested)
+						if (listStream != null && listStream.IsCancelled)
 							break;
 
 						lock (kjqoa)
@@ -413,19 +414,19 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
 				// Counters and the FileTransferred event are only for successful data transfers.
 				// Listings do not count as files.
-				if (success && transferInfo.RaiseEvents && transferInfo.IsDataTransfer)
+				if (success && transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 				{
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
-					transferInfo.BytesProcessed += totalPayload;
-					TransferEvent(TransferProgressState.FileTransferred, transferInfo);
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
+					transferInfo.dsixz += totalPayload;
+					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
 		}
@@ -436,9 +437,9 @@ namespace Rebex.Net
 		/// <param name="command">FTP command to be sent.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command)
+		FtpResponse ExecuteCommand(string command)
 		{
-			return SendCommand(command, false);
+			return ExecuteCommand(command, false);
 		}
 
 		/// <summary>
@@ -448,9 +449,9 @@ namespace Rebex.Net
 		/// <param name="isDelete">Indicated whether it is delete command or not.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command, bool isDelete)
+		FtpResponse ExecuteCommand(string command, bool isDelete)
 		{
-			return SendCommand(command, TransferInfo.FromHighLevelDeleteCommand(isDelete));
+			return ExecuteCommand(command, new iifoc(isDelete ? TransferAction.Deleting : default(TransferAction), true, true));
 		}
 
 		/// <summary>
@@ -460,69 +461,69 @@ namespace Rebex.Net
 		/// <param name="transferInfo">Transfer information structure.</param>
 		/// <returns>FTP server response.</returns>
 		/// <exception cref="FtpException">Network error or invalid server response.</exception>
-		FtpResponse SendCommand(string command, TransferInfo transferInfo)
+		FtpResponse ExecuteCommand(string command, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
-				CheckEnabled();
+			if (transferInfo.xtxnc)
+				cchyx();
 
 			bool success = false;
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				// batch log
 
-				if (transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				if (transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
-					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
 					// The two prefixes are checked separately. A command matching neither still
 					// gets DeleteCompleted on success.
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.FileDeleting, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.FileDeleting, transferInfo);
 					}
 					if (command.StartsWith("RMD", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.DirectoryProcessing, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.DirectoryProcessing, transferInfo);
 					}
 				}
 
 				// start: ftp command
 
-				SendFtpCommand(command);
+				ufgfn(command);
 				// A reply outside the 2xx group is expected to surface as an exception, so success
 				// is set only after an accepted reply.
-				FtpResponse result = GetFtpResponse(2);
+				FtpResponse result = kzkxu(2);
 
 				success = true;
 				return result;
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
-				if (transferInfo.IsStandalone)
-					LeaveOpenedState();
+				if (transferInfo.xtxnc)
+					lxfrd();
 
 				// batch log
 
-				if (success && transferInfo.RaiseEvents && transferInfo.IsDeleteCommand)
+				if (success && transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
-					transferInfo.ProcessedCount += 1;
-					transferInfo.TotalCount += 1;
+					transferInfo.ItemsProcessed += 1;
+					transferInfo.xeidv += 1;
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.FileDeleted, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.FileDeleted, transferInfo);
 					}
 					if (command.StartsWith("RMD", StringComparison.Ordinal))
 					{
-						ProcessingItem(DeleteProgressState.DirectoryDeleted, transferInfo);
+						OnDeleteProgressChanged(DeleteProgressState.DirectoryDeleted, transferInfo);
 					}
-					ProcessingItem(DeleteProgressState.DeleteCompleted, transferInfo);
+					OnDeleteProgressChanged(DeleteProgressState.DeleteCompleted, transferInfo);
 				}
 			}
 		}
@@ -554,12 +555,12 @@ namespace Rebex.Net
 		{
 			TlsSocket tlsSocket = null;
 			var options = TlsOptions.None;
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
-				tlsSocket = iqzxq.TlsSocket;
+				tlsSocket = iqzxq.aebpw;
 
 				if (tlsSocket == null)
 					throw new InvalidOperationException("TLS/SSL is not currently in use.");
@@ -567,16 +568,14 @@ namespace Rebex.Net
 				// The control session is stored before the TLS layer is torn down, and only when
 				// reuse is enabled.
 				if (szaru.ReuseControlConnectionSession)
-					qmgzs = iqzxq.TlsSocket.Session;
+					qmgzs = iqzxq.aebpw.Session;
 
 				// The original options are saved so that finally can restore them if CCC or the
 				// teardown fails. After success tlsSocket is null and nothing is restored.
 				options = tlsSocket.Parameters.Options;
 
 				// Data channel protection is turned off before CCC is sent.
-				ProtectDataChannel(false);
-
-				ProtectDataChannelSetupChanged(dryin);
+				ewank(false);
 
 				// StayConnected keeps the underlying connection open when the TLS layer is
 				// discarded after CCC, so the command channel goes on in plain form.
@@ -585,10 +584,10 @@ namespace Rebex.Net
 				if (!szaru.ForceActiveCcc)
 					tlsSocket.Parameters.Options |= TlsOptions.SilentUnprotect;
 
-				SendFtpCommand("CCC");
-				GetFtpResponse(2);
+				ufgfn("CCC");
+				kzkxu(2);
 
-				iqzxq.DisconnectTlsChannel();
+				iqzxq.jegws();
 				tlsSocket = null;
 				// The TLS layer is cleared and noiuv is reset, but only after the server has
 				// accepted CCC with a 2xx reply.
@@ -596,7 +595,7 @@ namespace Rebex.Net
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
@@ -604,7 +603,7 @@ namespace Rebex.Net
 				if (tlsSocket != null)
 					tlsSocket.Parameters.Options = options;
 
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -657,25 +656,25 @@ namespace Rebex.Net
 		/// </summary>
 		void RenameImpl(string fromPath, string toPath)
 		{
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 				// RNFR must get an intermediate 3xx reply before RNTO is sent, and RNTO must be
 				// accepted with 2xx. The pair is sent back to back on one channel.
-				SendFtpCommand("RNFR " + fromPath);
-				GetFtpResponse(3);
-				SendFtpCommand("RNTO " + toPath);
-				GetFtpResponse(2);
+				ufgfn("RNFR " + fromPath);
+				kzkxu(3);
+				ufgfn("RNTO " + toPath);
+				kzkxu(2);
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -707,15 +706,15 @@ namespace Rebex.Net
 		/// <returns>List of the files as a string array.</returns>
 		string[] GetRawListImpl(string arguments, FtpListingType listingType)
 		{
-			CheckEnabled();
+			cchyx();
 
 			ArrayList list = new ArrayList();
-			ListTransferStream transferHandler;
+			FtpListCollector transferHandler;
 			string command;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
 				switch (listingType)
 				{
@@ -745,19 +744,19 @@ namespace Rebex.Net
 				{
 					command += " " + arguments;
 				}
-				transferHandler = new ListTransferStream(this, listingType, list);
+				transferHandler = new FtpListCollector(this, listingType, list);
 			}
 			catch (Exception exception)
 			{
 				// Setup failure leaves the opened state here in every case, since this method
 				// always ran CheckEnabled.
-				LeaveOpenedState();
-				CreateError(exception);
+				lxfrd();
+				jbdld(exception);
 				throw;
 			}
 
 			// A null remotePath keeps ReceivePayload from sending SIZE for a listing.
-			ReceivePayload(command, true, transferHandler, 0, null, CreateDefaultTransferInfo(null));
+			ReceivePayload(command, true, transferHandler, 0, null, new iifoc(TransferAction.Listing, true, true));
 
 			return (string[])list.ToArray(typeof(string));
 		}
@@ -773,7 +772,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public FtpItemCollection GetList(string arguments)
 		{
-			return GetList(arguments, CreateDefaultTransferInfo(null));
+			return nvpvj(arguments, new iifoc(TransferAction.Listing, true, true));
 		}
 
 		/// <summary>
@@ -804,22 +803,22 @@ namespace Rebex.Net
 		/// <returns>
 		/// The <see cref="FtpItemCollection"/> instance containing files and subdirectories.
 		/// </returns>
-		internal FtpItemCollection GetList(string arguments, TransferInfo transferInfo)
+		internal FtpItemCollection nvpvj(string arguments, iifoc transferInfo)
 		{
-			if (transferInfo.IsStandalone)
-				CheckEnabled();
+			if (transferInfo.xtxnc)
+				cchyx();
 
 			var list = new FtpItemCollection();
 
 			string command;
 			FtpListingType listingType;
-			ParsingTransferStream handler;
+			FtpItemCollector handler;
 
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 
-				bool canMlsd = dcpld != FtpListingTypeSupported.NotSupported;
+				bool canMlsd = SupportsMachineProcessingList;
 				// MLSD is used only when dcpld does not rule it out and MachineProcessingList is
 				// set in both lwjzz and fsfie. Otherwise LIST is used.
 				if (canMlsd && (lwjzz & fsfie & FtpExtensions.MachineProcessingList) != 0)
@@ -841,35 +840,35 @@ namespace Rebex.Net
 					command += " " + arguments;
 				}
 
-				handler = new ParsingTransferStream(list, listingType, this, transferInfo);
+				handler = new FtpItemCollector(list, listingType, this, transferInfo);
 			}
 			catch (Exception exception)
 			{
-				if (transferInfo.IsStandalone)
-					LeaveOpenedState();
+				if (transferInfo.xtxnc)
+					lxfrd();
 
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 
 			bool success = false;
 			try
 			{
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
-					transferInfo.UserState = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
 
-					TraversingEvent(TraversingState.HierarchyRetrieving, transferInfo);
-					BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
-					TraversingEvent(TraversingState.DirectoryRetrieving, transferInfo);
-					BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
+					OnTraversing(TraversingState.HierarchyRetrieving, transferInfo);
+					lvlcc(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
+					OnTraversing(TraversingState.DirectoryRetrieving, transferInfo);
+					lvlcc(FtpBatchTransferOperation.DirectoryRetrievalStarted, transferInfo);
 				}
 				else
 					vnxyq = true;
 
-				var infoSend = new TransferInfo(TransferAction.Listing, true, transferInfo.IsStandalone);
+				var infoSend = new iifoc(TransferAction.Listing, true, transferInfo.xtxnc);
 				// The listing item has length -1, so no size is known for the listing data.
-				infoSend.SetItem(TransferItem.Create(null, null, -1), null, null);
+				infoSend.SetItem(kblkh.CreateFile(null, null, -1), null, null);
 				ReceivePayload(command, true, handler, 0, null, infoSend);
 				success = true;
 
@@ -881,19 +880,19 @@ namespace Rebex.Net
 
 				// batch log
 
-				if (transferInfo.RaiseEvents)
+				if (transferInfo.rwnvj)
 				{
 					if (success)
 					{
-						TraversingEvent(TraversingState.DirectoryRetrieved, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
-						TraversingEvent(TraversingState.HierarchyRetrieved, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
+						OnTraversing(TraversingState.DirectoryRetrieved, transferInfo);
+						lvlcc(FtpBatchTransferOperation.DirectoryRetrieved, transferInfo);
+						OnTraversing(TraversingState.HierarchyRetrieved, transferInfo);
+						lvlcc(FtpBatchTransferOperation.HierarchyRetrieved, transferInfo);
 					}
 					else
 					{
-						BatchEvent(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
-						BatchEvent(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
+						lvlcc(FtpBatchTransferOperation.DirectoryRetrievalFailed, transferInfo);
+						lvlcc(FtpBatchTransferOperation.HierarchyRetrievalFailed, transferInfo);
 					}
 				}
 			}
@@ -917,12 +916,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public FtpItemCollection GetItems(string remotePath, TraversalMode traversalMode)
 		{
-			CheckPath(remotePath);
-			TraversalValidator.VerifyTraversalParameters(traversalMode, "traversalMode");
-			PatternPathValidator.VerifyPatternPath(remotePath, traversalMode, GetBatchContext(), "remotePath");
+			fxdya(remotePath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 
-			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
-			return GetItemsImpl(new BatchTransferOptions(GetBatchContext(), remotePath, traversalMode, TransferAction.Listing, false));
+			labne(LogLevel.Info, "Batch", "Calling GetItems(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			return GetItemsImpl(new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Listing, false));
 		}
 
 		/// <summary>
@@ -941,8 +940,8 @@ namespace Rebex.Net
 			if (set == null)
 				throw new ArgumentNullException("set", "Set cannot be null.");
 
-			this.LogInternal(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", set.BasePath);
-			return GetItemsImpl(new BatchTransferOptions(set));
+			labne(LogLevel.Info, "Batch", "Calling GetItems(FileSet = '{0}').", set.BasePath);
+			return GetItemsImpl(new ygftc(set));
 		}
 
 		/// <summary>
@@ -950,25 +949,25 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="options">Batch transfer options.</param>
 		/// <returns>The listed items.</returns>
-		FtpItemCollection GetItemsImpl(BatchTransferOptions options)
+		FtpItemCollection GetItemsImpl(umxrb options)
 		{
-			CheckEnabled();
+			cchyx();
 
 			try
 			{
-				OpenCommandChannel();
-				var recursiveLister = new RecursiveLister(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				yebvg();
+				var recursiveLister = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
 
-				return recursiveLister.GetItems(options, Settings.MultiFileLinkMode);
+				return recursiveLister.xgaap(options, Settings.MultiFileLinkMode);
 			}
 			catch (Exception exception)
 			{
-				CreateError(exception);
+				jbdld(exception);
 				throw;
 			}
 			finally
 			{
-				LeaveOpenedState();
+				lxfrd();
 			}
 		}
 
@@ -995,7 +994,7 @@ namespace Rebex.Net
 		{
 			// The remote path and offset are checked before the stream, so a bad path is reported
 			// first even when the stream is null.
-			CheckRemotePathAndOffset(remotePath, remoteOffset);
+			gkswp(remotePath, remoteOffset);
 
 			if (outputStream == null)
 				throw new ArgumentNullException("outputStream", "Stream cannot be null.");
@@ -1008,21 +1007,21 @@ namespace Rebex.Net
 		/// </summary>
 		long GetFileImpl(string remotePath, Stream outputStream, long remoteOffset)
 		{
-			CheckEnabled();
+			cchyx();
 			try
 			{
-				OpenCommandChannel();
+				yebvg();
 			}
 			catch (Exception exception)
 			{
 				// Setup failure leaves the opened state before the error is reported, because this
 				// path always ran CheckEnabled.
-				LeaveOpenedState();
-				CreateError(exception);
+				lxfrd();
+				jbdld(exception);
 				throw;
 			}
 
-			return ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, CreateTransferInfo(TransferAction.Downloading, remotePath, outputStream));
+			return ReceivePayload("RETR " + remotePath, false, outputStream, remoteOffset, remotePath, iifoc.cqthk(TransferAction.Downloading, remotePath, outputStream, false, rrghc()));
 		}
 
 		/// <summary>
@@ -1049,22 +1048,22 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long GetFile(string remotePath, string localPath, long remoteOffset, long localOffset)
 		{
-			CheckRemotePathAndOffset(remotePath, remoteOffset);
-			CheckLocalPathAndOffset(localPath, localOffset, 0);
+			gkswp(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, 0);
 
-			return GetFileImpl(remotePath, localPath, remoteOffset, localOffset, CreateTransferInfo(TransferAction.Downloading, remotePath, localPath));
+			return lgdeb(remotePath, localPath, remoteOffset, localOffset, iifoc.ewlsg(TransferAction.Downloading, remotePath, localPath, rrghc()));
 		}
 
 		/// <summary>
 		/// Gets the remote file from the server.
 		/// </summary>
-		internal long GetFileImpl(string remotePath, string localPath, long remoteOffset, long localOffset, TransferInfo transferInfo)
+		internal long lgdeb(string remotePath, string localPath, long remoteOffset, long localOffset, iifoc transferInfo)
 		{
-			bool standalone = transferInfo.IsStandalone;
+			bool standalone = transferInfo.xtxnc;
 			if (standalone)
 			{
-				transferInfo.SetFinished(false);
-				CheckEnabled();
+				transferInfo.fbeez(false);
+				cchyx();
 			}
 
 			FileStream outputStream = null;
@@ -1072,13 +1071,13 @@ namespace Rebex.Net
 			{
 				try
 				{
-					OpenCommandChannel();
+					yebvg();
 
 					if (localOffset > 0)
 					{
 						// opens the file either for writing, or if it does not exist for creating.
 						// the file is NOT TRUNCATED, it is used to resume the previous transfer.
-						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read, TransformException);
+						outputStream = yqtvm.deesm(localPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read, TransformException);
 						// establish file pointer to specified position
 
 						outputStream.Seek(localOffset, SeekOrigin.Current);
@@ -1086,12 +1085,12 @@ namespace Rebex.Net
 					else
 					{
 						// opens the file for writing, truncates it if it exists.
-						outputStream = IOTranslator.CreateFileStream(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, TransformException);
+						outputStream = yqtvm.deesm(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, TransformException);
 					}
 				}
 				catch (Exception exception)
 				{
-					CreateError(exception);
+					jbdld(exception);
 					throw;
 				}
 
@@ -1112,7 +1111,7 @@ namespace Rebex.Net
 					}
 					else
 					{
-						time = GetLastWriteTime(remotePath, true);
+						time = GetFileDateTimeImpl(remotePath, true);
 					}
 
 					try
@@ -1122,7 +1121,7 @@ namespace Rebex.Net
 					}
 					catch (Exception exception)
 					{
-						CreateError(exception);
+						jbdld(exception);
 						throw;
 					}
 				}
@@ -1138,8 +1137,8 @@ namespace Rebex.Net
 				// local file is closed on every path.
 				if (standalone)
 				{
-					transferInfo.SetFinished(true);
-					LeaveOpenedState();
+					transferInfo.fbeez(true);
+					lxfrd();
 				}
 			}
 		}

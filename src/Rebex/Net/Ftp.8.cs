@@ -1,4 +1,5 @@
 using System;
+using draralor;
 using System.Collections;
 using System.IO;
 using System.Net.Sockets;
@@ -36,30 +37,30 @@ namespace Rebex.Net
 
 			// A null exception means the health check found no problem.
 			return socketError == null
-				? FtpConnectionState.Connected
+				? new FtpConnectionState(true, 0)
 				: new FtpConnectionState(false, SocketErrorHelper.GetErrorCode(socketError));
 		}
 
 		private SocketException _connectionHealthCheck()
 		{
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				// A connection that can no longer be written is treated as Aborted, not Dead. No
 				// socket exception is involved.
-				if (!iqzxq.CanWrite())
+				if (!iqzxq.IsConnected())
 				{
-					LogMessage(LogLevel.Debug, "Info", "Control connection closed.");
-					enterConnectionState(ControlConnectionState.Aborted);
+					betvz(LogLevel.Debug, "Info", "Control connection closed.");
+					ltgyk(draralor.qptlm.qtpae);
 					// The code matches the one CheckConnectionState maps to
 					// FtpExceptionStatus.ConnectionClosed.
 					return new SocketException(10054);
 				}
 
-				TlsSocket tls = iqzxq.TlsSocket;
+				TlsSocket tls = iqzxq.aebpw;
 				if (tls != null)
 				{
 					// send an empty TLS fragment at most once per 10 seconds
@@ -93,13 +94,13 @@ namespace Rebex.Net
 				// Dead.
 				if (ex.Status == NetworkSessionExceptionStatus.ConnectionClosed)
 				{
-					Log(LogLevel.Debug, "Info", "TLS/SSL connection closed: ", ex);
-					enterConnectionState(ControlConnectionState.Aborted);
+					betvz(LogLevel.Debug, "Info", "TLS/SSL connection closed: ", ex);
+					ltgyk(draralor.qptlm.qtpae);
 				}
 				else
 				{
-					Log(LogLevel.Debug, "Info", "Error on TLS/SSL layer:", ex);
-					enterConnectionState(ControlConnectionState.Dead);
+					betvz(LogLevel.Debug, "Info", "Error on TLS/SSL layer:", ex);
+					ltgyk(draralor.qptlm.njwjy);
 				}
 
 				// Every TLS failure returns the same code, whether the state became Aborted or
@@ -111,8 +112,8 @@ namespace Rebex.Net
 			{
 				// The socket exception is returned as is, so GetConnectionState reports its own
 				// error code.
-				Log(LogLevel.Debug, "Info", "Socket error:", ex);
-				enterConnectionState(ControlConnectionState.Dead);
+				betvz(LogLevel.Debug, "Info", "Socket error:", ex);
+				ltgyk(draralor.qptlm.njwjy);
 
 				return ex;
 			}
@@ -120,14 +121,14 @@ namespace Rebex.Net
 			{
 				// Other exceptions do not change the connection state. They are recorded and
 				// rethrown to the caller.
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 			finally
 			{
 				// Running in finally pairs ExecuteCompletedCallback with the CheckAsyncState above
 				// on every exit path: return, rethrow and early return alike.
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -166,15 +167,15 @@ namespace Rebex.Net
 			// Zero is accepted and means no waiting beyond a single poll.
 			if (timeLimit < 0)
 			{
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("timeLimit", timeLimit,
+				throw zjdis.cpbwk("timeLimit", timeLimit,
 					"Timeout is out of range of valid values.");
 			}
 
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				ISocket socket = iqzxq.Socket;
 
@@ -190,7 +191,7 @@ namespace Rebex.Net
 					case FtpState.Processing:
 						// A command still in progress is switched to Reading, so its pending reply
 						// is consumed by this flush.
-						enterState(FtpState.Reading);
+						suxxb(FtpState.Reading);
 						break;
 
 					case FtpState.Reading:
@@ -212,12 +213,12 @@ namespace Rebex.Net
 					{
 						// On timeout the state returns to Ready even if it was Sending or
 						// Processing before. The result is null, as when nothing was read.
-						enterState(FtpState.Ready);
+						suxxb(FtpState.Ready);
 						return null;
 					}
 				}
 
-				FtpResponse response = readResponse(0);
+				FtpResponse response = kzkxu(0);
 
 				// FTP replies in groups 1 and 3 are preliminary or intermediate, so one more reply
 				// is read for the final answer. Only one more is read: a second 1xx or 3xx reply
@@ -225,16 +226,16 @@ namespace Rebex.Net
 				if (response.Group != 1 && response.Group != 3)
 					return response;
 
-				return readResponse(0);
+				return kzkxu(0);
 			}
 			catch (Exception ex)
 			{
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 			finally
 			{
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -279,13 +280,13 @@ namespace Rebex.Net
 
 		FileSystemItem IFtp.GetInfo(string p0, bool p1)
 		{
-			return this.GetInfoInternal(p0, p1);
+			return this.GetItemInternal(p0, p1);
 		}
 
 		Task<FileSystemItem> IFtp.GetInfoAsync(string p0, bool p1, Object p2)
 		{
-			// TaskHelper.Cast adapts the FtpItem task to the interface's FileSystemItem task type.
-			return TaskHelper.Cast<FtpItem, FileSystemItem>(this.GetInfoAsyncInternal(p0, p1, p2));
+			// hympc.Cast adapts the FtpItem task to the interface's FileSystemItem task type.
+			return hympc.Cast<FtpItem, FileSystemItem>(pnpve<FtpItem>(this, bme.GetFileInfo, p2, p0, p1));
 		}
 
 		FileSystemItemCollection IFtp.GetList()
@@ -295,12 +296,12 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(string p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0, p1));
 		}
 
 		Task<FileSystemItemCollection> IFtp.GetListAsync(Object p0)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetListAsync(p0));
 		}
 
 		FileSystemItemCollection IFtp.GetList(string p0)
@@ -320,7 +321,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(string p0, TraversalMode p1, Object p2)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1, p2));
 		}
 
 		FileSystemItemCollection IFtp.GetItems(FileSet p0)
@@ -330,7 +331,7 @@ namespace Rebex.Net
 
 		Task<FileSystemItemCollection> IFtp.GetItemsAsync(FileSet p0, Object p1)
 		{
-			return TaskHelper.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
+			return hympc.Cast<FtpItemCollection, FileSystemItemCollection>(this.GetItemsAsync(p0, p1));
 		}
 
 		#endregion
@@ -359,12 +360,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string PutUniqueFile(Stream sourceStream)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 
 			// STOU takes no remote path, and the server picks the name returned in UniqueName.
-			TransferResult result = putFile("STOU", null, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, null, sourceStream));
+			bmd result = putFile("STOU", null, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, null, sourceStream));
 
-			return result.UniqueName;
+			return result.yxehp;
 		}
 
 		/// <summary>
@@ -375,12 +376,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string PutUniqueFile(string localPath)
 		{
-			CheckLocalFileParams(localPath, 0, 0);
+			uktdo(localPath, 0, 0);
 
 			// For the path overload, both remote and local offsets are 0 here.
-			TransferResult result = putFile("STOU", null, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, null, localPath));
+			bmd result = ijqaf("STOU", null, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, null, localPath));
 
-			return result.UniqueName;
+			return result.yxehp;
 		}
 
 		#endregion
@@ -442,7 +443,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetRawList()
 		{
-			return GetAdvancedList(null, FtpListingType.List);
+			return GetRawList(null, FtpListingType.List);
 		}
 
 		/// <summary>
@@ -453,7 +454,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetRawList(string arguments)
 		{
-			return GetAdvancedList(arguments, FtpListingType.List);
+			return GetRawList(arguments, FtpListingType.List);
 		}
 
 		/// <summary>
@@ -464,7 +465,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetNameList(string arguments)
 		{
-			return GetAdvancedList(arguments, FtpListingType.NameList);
+			return GetRawList(arguments, FtpListingType.NameList);
 		}
 
 		/// <summary>
@@ -474,7 +475,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string[] GetNameList()
 		{
-			return GetAdvancedList(null, FtpListingType.NameList);
+			return GetRawList(null, FtpListingType.NameList);
 		}
 
 		/// <summary>
@@ -495,7 +496,7 @@ namespace Rebex.Net
 			// The full raw reply is parsed, not just the message text.
 			string result = SendCommandFast("SYST").Raw;
 
-			return SyntaxUtils.GetSystemNameFromResponse(result);
+			return oqkor.GetResponseDescription(result);
 		}
 
 		/// <summary>
@@ -533,15 +534,15 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void DeleteFile(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
-			DeleteFileImpl(remotePath, GetProgressInfo(remotePath));
+			xyzsw(remotePath, ueats(remotePath));
 		}
 
-		internal void DeleteFileImpl(string remotePath, ProgressInfo progressInfo)
+		internal void xyzsw(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the DELE command as given.
-			SendCommand("DELE " + remotePath, progressInfo);
+			ExecuteCommand("DELE " + remotePath, progressInfo);
 		}
 
 		/// <summary>
@@ -552,17 +553,17 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void Delete(string remotePath, TraversalMode traversalMode)
 		{
-			CheckRemotePath(remotePath);
-			TraversalModeHelper.VerifyDefinedTraversalMode(traversalMode, "traversalMode");
+			fxdya(remotePath);
+			adwnc.dhibo(traversalMode, "traversalMode");
 			// Order matters: null path, then a defined traversal mode, then a path valid for that
 			// mode and for the absolute-path setting.
-			PathHelper.VerifyValidFileSystemItemPath(remotePath, traversalMode, AllowsAbsolutePaths(), "remotePath");
+			PathValidator.ValidatePath(remotePath, traversalMode, rrghc(), "remotePath");
 
-			Log(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
 
 			// The last argument is false for this wrapper. The FileSet overload builds its wrapper
 			// from the set instead.
-			runBatchCommand(new FileSetWrapper(AllowsAbsolutePaths(), remotePath, traversalMode, TransferAction.Deleting, false));
+			runBatchCommand(new ygftc(rrghc(), remotePath, traversalMode, TransferAction.Deleting, false));
 		}
 
 		/// <summary>
@@ -576,37 +577,37 @@ namespace Rebex.Net
 			if (set == null)
 				throw new ArgumentNullException("set", "Set cannot be null.");
 
-			Log(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
+			labne(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
 
-			runBatchCommand(new FileSetWrapper(set));
+			runBatchCommand(new ygftc(set));
 		}
 
 		/// <summary>
 		/// Runs the batch delete command on the connection.
 		/// </summary>
 		/// <param name="wrapper">Set of items to process.</param>
-		private void runBatchCommand(FileSetWrapper wrapper)
+		private void runBatchCommand(umxrb wrapper)
 		{
-			CheckAsyncState();
+			cchyx();
 
 			try
 			{
-				HandleNetworkTimeout();
+				yebvg();
 
 				// The runner receives the async state of ihgvs when one exists, otherwise null.
-				var task = new BatchRunner(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				var task = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
 				// Only deletion runs here. The transfer method, move mode and existing-file action
 				// are fixed, and link handling follows Settings.MultiFileLinkMode.
-				task.Run(TransferAction.Deleting, wrapper, null, TransferMethod.Copy, MoveMode.All, Settings.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
+				task.qrmtg(TransferAction.Deleting, wrapper, null, TransferMethod.Copy, MoveMode.All, Settings.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
 			}
 			catch (Exception ex)
 			{
-				this.SetErrorFromException(ex);
+				this.jbdld(ex);
 				throw;
 			}
 			finally
 			{
-				this.ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -627,21 +628,22 @@ namespace Rebex.Net
 			if (remotePath.IndexOfAny(unkpk) >= 0)
 				throw new ArgumentException("Illegal characters in path.", "remotePath");
 
-			ChangeDirectoryImpl(remotePath, false);
+			emvpn(remotePath, false);
 		}
 
 		/// <summary>
 		/// Callers of this internal method bypass the null and illegal-character checks of
-		/// ChangeDirectory. They must ensure both.
+		/// ChangeDirectory. They must ensure both. canProvokeRootException is set by callers that
+		/// already hold the session lock (the batch engine), so the command then runs without it.
 		/// </summary>
-		internal void ChangeDirectoryImpl(string remotePath, bool canProvokeRootException)
+		internal void emvpn(string remotePath, bool canProvokeRootException)
 		{
 			int length = remotePath.Length;
 
 			// An empty path sends a bare CWD with no argument.
 			if (length == 0)
 			{
-				SendCommand("CWD", canProvokeRootException);
+				ExecuteCommand("CWD", new iifoc(default(TransferAction), true, !canProvokeRootException));
 				return;
 			}
 
@@ -653,12 +655,12 @@ namespace Rebex.Net
 			else if (remotePath == "..")
 			{
 				// ".." uses CDUP rather than "CWD ..".
-				SendCommand("CDUP", canProvokeRootException);
+				ExecuteCommand("CDUP", new iifoc(default(TransferAction), true, !canProvokeRootException));
 				return;
 			}
 
 			// Any other path is sent verbatim after CWD, without escaping.
-			SendCommand("CWD " + remotePath, canProvokeRootException);
+			ExecuteCommand("CWD " + remotePath, new iifoc(default(TransferAction), true, !canProvokeRootException));
 		}
 
 		/// <summary>Removes an existing directory on the remote host.</summary>
@@ -667,15 +669,15 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public void RemoveDirectory(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
-			RemoveDirectoryImpl(remotePath, GetProgressInfo(remotePath));
+			ctsij(remotePath, ueats(remotePath));
 		}
 
-		internal void RemoveDirectoryImpl(string remotePath, ProgressInfo progressInfo)
+		internal void ctsij(string remotePath, iifoc progressInfo)
 		{
 			// The path is placed in the RMD command as given.
-			SendCommand("RMD " + remotePath, progressInfo);
+			ExecuteCommand("RMD " + remotePath, progressInfo);
 		}
 
 		/// <summary>Returns the absolute path of the current remote directory.</summary>
@@ -686,12 +688,30 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string GetCurrentDirectory()
 		{
-			return GetCurrentDirectoryImpl();
+			cchyx();
+			try
+			{
+				yebvg();
+				return amuve();
+			}
+			catch (Exception ex)
+			{
+				jbdld(ex);
+				throw;
+			}
+			finally
+			{
+				lxfrd();
+			}
 		}
 
-		private string GetCurrentDirectoryImpl()
+		/// <summary>
+		/// PWD inside an operation that already holds the session lock (the batch engine's too).
+		/// </summary>
+		internal string amuve()
 		{
-			FtpResponse response = SendCommandFast("PWD");
+			ufgfn("PWD");
+			FtpResponse response = kzkxu(2);
 
 			// A reply with code 230 is not parsed. An empty string is returned for it.
 			if (response.Code == 230)
@@ -699,7 +719,7 @@ namespace Rebex.Net
 				return String.Empty;
 			}
 
-			string result = SyntaxUtils.GetMessagePath(response.Raw);
+			string result = oqkor.jriec(response.Raw);
 
 			if (result == null)
 			{
@@ -725,7 +745,7 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public DateTime GetFileDateTime(string remotePath)
 		{
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 			return GetFileDateTimeImpl(remotePath, false);
 		}
 
@@ -737,12 +757,12 @@ namespace Rebex.Net
 
 			// The path passes through EscapeFileName here, whereas DELE, RMD and CWD in this class
 			// send it as given.
-			FtpResponse response = SendCommand(
+			FtpResponse response = ExecuteCommand(
 				(useModifyListing
 					? "MLST "
 					: "MDTM ")
-				+ EscapeFileName(remotePath),
-				canProvokeRootException);
+				+ nvrbn(remotePath),
+				new iifoc(default(TransferAction), true, !canProvokeRootException));
 
 			// Only parsing is wrapped here. Failures of SendCommand itself propagate without
 			// passing through this handler.
@@ -751,11 +771,11 @@ namespace Rebex.Net
 				if (useModifyListing)
 					return ParseMlstDateTime(response);
 
-				return SyntaxUtils.ParseMdtmResponse(response.Raw);
+				return oqkor.jwncm(response.Raw);
 			}
 			catch (Exception ex)
 			{
-				SetErrorFromException(ex);
+				jbdld(ex);
 				throw;
 			}
 		}
@@ -764,7 +784,7 @@ namespace Rebex.Net
 
 		#region UPLOAD
 
-		internal string GetUploadCommand()
+		internal string ryedk()
 		{
 			// A null UploadCommand falls back to STOR. Any other value is used as the command
 			// verbatim.
@@ -785,12 +805,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(Stream sourceStream, string remotePath)
 		{
-			CheckStreamParams(sourceStream, 0);
-			CheckRemotePath(remotePath);
+			wccep(sourceStream, 0);
+			fxdya(remotePath);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile(ryedk(), remotePath, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -804,12 +824,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(string localPath, string remotePath)
 		{
-			CheckLocalFileParams(localPath, 0, 0);
-			CheckRemotePath(remotePath);
+			uktdo(localPath, 0, 0);
+			fxdya(remotePath);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf(ryedk(), remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -825,12 +845,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(Stream sourceStream, string remotePath, long remoteOffset, long length)
 		{
-			CheckStreamParams(sourceStream, length);
-			CheckFileUploadParams(remotePath, remoteOffset);
+			wccep(sourceStream, length);
+			gkswp(remotePath, remoteOffset);
 
-			TransferResult result = putFile(GetUploadCommand(), remotePath, sourceStream, remoteOffset, length, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile(ryedk(), remotePath, sourceStream, remoteOffset, length, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -847,14 +867,14 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long PutFile(string localPath, string remotePath, long localOffset, long remoteOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
-			CheckFileUploadParams(remotePath, remoteOffset);
+			uktdo(localPath, localOffset, length);
+			gkswp(remotePath, remoteOffset);
 
 			// putFile takes the remote offset before the local offset, the reverse of this
 			// method's parameter order. Swapping them silently transfers the wrong range.
-			TransferResult result = putFile(GetUploadCommand(), remotePath, localPath, remoteOffset, localOffset, length, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf(ryedk(), remotePath, localPath, remoteOffset, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>Uploads a stream and appends it to a remote file.</summary>
@@ -865,12 +885,12 @@ namespace Rebex.Net
 		/// <exception cref="ObjectDisposedException">Object was disposed.</exception>
 		public long AppendFile(Stream sourceStream, string remotePath)
 		{
-			CheckStreamParams(sourceStream, 0);
-			CheckRemotePath(remotePath);
+			wccep(sourceStream, 0);
+			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, -1, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile("APPE", remotePath, sourceStream, 0, -1, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>Uploads a local file and appends it to a remote file.</summary>
@@ -881,12 +901,12 @@ namespace Rebex.Net
 		/// <exception cref="ObjectDisposedException">Object was disposed.</exception>
 		public long AppendFile(string localPath, string remotePath)
 		{
-			CheckLocalPath(localPath);
-			CheckRemotePath(remotePath);
+			wwojb(localPath);
+			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, localPath, 0, 0, -1, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf("APPE", remotePath, localPath, 0, 0, -1, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -901,12 +921,12 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long AppendFile(Stream sourceStream, string remotePath, long length)
 		{
-			CheckStreamParams(sourceStream, length);
-			CheckRemotePath(remotePath);
+			wccep(sourceStream, length);
+			fxdya(remotePath);
 
-			TransferResult result = putFile("APPE", remotePath, sourceStream, 0, length, getProgressInfo(TransferAction.Uploading, remotePath, sourceStream));
+			bmd result = putFile("APPE", remotePath, sourceStream, 0, length, hsrxj(TransferAction.Uploading, remotePath, sourceStream));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		/// <summary>
@@ -922,14 +942,14 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public long AppendFile(string localPath, string remotePath, long localOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
-			CheckRemotePath(remotePath);
+			uktdo(localPath, localOffset, length);
+			fxdya(remotePath);
 
 			// The remote offset is always 0 for APPE. Where the data lands is left to the server's
 			// append.
-			TransferResult result = putFile("APPE", remotePath, localPath, 0, localOffset, length, getProgressInfoSafe(TransferAction.Uploading, remotePath, localPath));
+			bmd result = ijqaf("APPE", remotePath, localPath, 0, localOffset, length, rqalx(TransferAction.Uploading, remotePath, localPath));
 
-			return result.BytesTransferred;
+			return result.qwril;
 		}
 
 		#endregion
@@ -981,7 +1001,7 @@ namespace Rebex.Net
 
 			// The order of the algorithm list is kept one to one.
 			for (int i = 0; i < algs.Length; i++)
-				types[i] = ChecksumHelper.ToFtpChecksumType(algs[i]);
+				types[i] = leokt.ConvertFromChecksumAlgorithmToFtpChecksumType(algs[i]);
 
 			return types;
 		}
@@ -1038,11 +1058,11 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public string GetRemoteChecksum(FtpChecksumType type, string remotePath)
 		{
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
-			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, 0, -1, true);
+			Checksum res = this.wnpzr(leokt.wvcqz(type), remotePath, 0, -1, true);
 
 			return res.Value;
 		}
@@ -1062,20 +1082,20 @@ namespace Rebex.Net
 			// allowed only with offset 0. For example, (0, -1) covers the whole file, (100, 50)
 			// covers bytes 100 to 149, and (100, -1) is rejected.
 			if (offset < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("offset", offset, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
 
 			if (count < -1)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			if (offset > 0 && count < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			// The type is checked after the ranges, so a bad range is reported before a bad type.
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
-			Checksum res = this.GetRemoteChecksumImpl(ChecksumHelper.ToChecksumAlgorithm(type), remotePath, offset, count, true);
+			Checksum res = this.wnpzr(leokt.wvcqz(type), remotePath, offset, count, true);
 
 			return res.Value;
 		}
@@ -1105,20 +1125,20 @@ namespace Rebex.Net
 		{
 			// Same range rules as the FtpChecksumType overload, but offset is a long here.
 			if (offset < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("offset", offset, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
 
 			if (count < -1)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			if (offset > 0 && count < 0)
-				throw RebexToolsWrapper.CreateArgumentOutOfRangeException("count", count, "Argument is out of range of valid values.");
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
 
 			// Unlike GetRemoteChecksum, the path is checked before the algorithm.
-			CheckRemotePath(remotePath);
+			fxdya(remotePath);
 
-			ChecksumHelper.CheckChecksumAlgorithm(algorithm, "algorithm");
+			leokt.djbfm(algorithm, "algorithm");
 
-			return this.GetRemoteChecksumImpl(algorithm, remotePath, offset, count, true);
+			return this.wnpzr(algorithm, remotePath, offset, count, true);
 		}
 
 		#endregion
@@ -1127,14 +1147,18 @@ namespace Rebex.Net
 
 		private static string calcLocalChk(FtpChecksumType type, string localPath, int localOffset, long length)
 		{
-			// Only the path overload supplies computeLocalChecksum as a callback. The stream
-			// overload calls LocalItem without one.
-			return (string)LocalItem.CalculateChecksum(localPath, ChecksumHelper.ToChecksumAlgorithm(type), localOffset, length, new LocalChecksumCallback(computeLocalChecksum));
+			// The path overload reads the file from localOffset; the stream overload reads the
+			// stream from where it stands.
+			using (FileStream file = File.OpenRead(localPath))
+			{
+				file.Seek(localOffset, SeekOrigin.Begin);
+				return (string)LocalItem.CalculateChecksum(file, leokt.wvcqz(type), length);
+			}
 		}
 
 		private static string calcLocalChk(FtpChecksumType type, Stream stream, long length)
 		{
-			return (string)LocalItem.CalculateChecksum(stream, ChecksumHelper.ToChecksumAlgorithm(type), length);
+			return (string)LocalItem.CalculateChecksum(stream, leokt.wvcqz(type), length);
 		}
 
 		/// <summary>
@@ -1151,9 +1175,9 @@ namespace Rebex.Net
 		public static string CalculateLocalChecksum(FtpChecksumType type, string localPath)
 		{
 			// The path is validated before the type, so a missing path is reported first.
-			CheckLocalFileParams(localPath, 0, 0);
+			uktdo(localPath, 0, 0);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, localPath, 0, -1);
 		}
@@ -1170,9 +1194,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, string localPath, int localOffset, long length)
 		{
-			CheckLocalFileParams(localPath, localOffset, length);
+			uktdo(localPath, localOffset, length);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, localPath, localOffset, length);
 		}
@@ -1186,9 +1210,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, Stream sourceStream)
 		{
-			CheckStreamParams(sourceStream, 0);
+			wccep(sourceStream, 0);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			// -1 means checksum the stream to its end.
 			return calcLocalChk(type, sourceStream, -1);
@@ -1204,9 +1228,9 @@ namespace Rebex.Net
 		[AsyncMethod]
 		public static string CalculateLocalChecksum(FtpChecksumType type, Stream sourceStream, long length)
 		{
-			CheckStreamParams(sourceStream, length);
+			wccep(sourceStream, length);
 
-			ChecksumHelper.CheckChecksumType(type, "type");
+			leokt.nnnfx(type, "type");
 
 			return calcLocalChk(type, sourceStream, length);
 		}
@@ -1234,12 +1258,12 @@ namespace Rebex.Net
 				if (value == null)
 					throw new ArgumentNullException("value", "Cannot set null proxy.");
 
-				CheckAsyncState();
+				cchyx();
 				jeirk = value;
 				// Setting a proxy always drops the custom socket factory. The two are never active
 				// together after this setter.
 				lwtpv = null;
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 
@@ -1249,10 +1273,10 @@ namespace Rebex.Net
 		/// <param name="factory">Object that provides sockets.</param>
 		public void SetSocketFactory(ISocketFactory factory)
 		{
-			CheckAsyncState();
+			cchyx();
 			// The stored proxy is left untouched. Null is accepted here and removes the factory.
 			lwtpv = factory;
-			ExecuteCompletedCallback();
+			lxfrd();
 		}
 
 		internal FtpProxy CurrentProxy
@@ -1310,18 +1334,18 @@ namespace Rebex.Net
 					// Only Ascii and Binary are accepted. An invalid value throws before
 					// CheckAsyncState, so no completion callback runs for it.
 					default:
-						throw RebexToolsWrapper.CreateArgumentOutOfRangeException("value", value, "Argument is out of range of valid values.");
+						throw zjdis.cpbwk("value", value, "Argument is out of range of valid values.");
 
 					case FtpTransferType.Ascii:
 					case FtpTransferType.Binary:
-						CheckAsyncState();
+						cchyx();
 						this.modup = value;
 						break;
 				}
 
 				// This is reached only after a valid value was stored, and it is not in a finally
 				// block.
-				ExecuteCompletedCallback();
+				lxfrd();
 			}
 		}
 

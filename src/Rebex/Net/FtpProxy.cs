@@ -192,6 +192,8 @@ namespace Rebex.Net
 
 		#region internal members
 
+		internal bool RequiresPassive { get { return ProxyType == FtpProxyType.HttpConnect; } }
+
 		internal bool RequiresOpeningCommand
 		{
 			// True only for HTTP CONNECT proxies.
