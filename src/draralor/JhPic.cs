@@ -38,7 +38,7 @@ namespace draralor
 			}
 		}
 
-		public static vidak DeriveSecret(vidak secret, ogvxn label, MessagesHash messagesHash, HashingAlgorithm algorithm)
+		public static vidak DeriveSecret(vidak secret, ogvxn label, kgypu messagesHash, HashingAlgorithm algorithm)
 		{
 			// The context is the transcript hash. The length passed is the same hash-size value
 			// ExpandLabel passes as the block size, so the derived secret is exactly one hash
@@ -193,7 +193,7 @@ namespace draralor
 	/// <summary>
 	/// Transcript hash tied to its algorithm. Its length must equal that algorithm's output size.
 	/// </summary>
-	internal struct MessagesHash : IEquatable<MessagesHash>
+	internal struct kgypu : IEquatable<kgypu>
 	{
 		[ReadOnlyField]
 		private dzieq<byte> hash;
@@ -204,15 +204,15 @@ namespace draralor
 		[ReadOnlyField]
 		private bool isValid;
 
-		public dzieq<byte> Hash => hash;
+		public dzieq<byte> qnuwc => hash;
 
-		public int HashSize => Hash.pgxxk;
+		public int HashSize => qnuwc.pgxxk;
 
 		public bool IsValid => isValid;
 
 		public HashingAlgorithmId AlgorithmId => algorithmId;
 
-		public MessagesHash(dzieq<byte> hash, HashingAlgorithmId hashingAlgorithmId)
+		public kgypu(dzieq<byte> hash, HashingAlgorithmId hashingAlgorithmId)
 		{
 			// Rejects a hash of the wrong length here, so key derivation never mixes sizes.
 			if (hash.pgxxk != (int)npjjf.zlbsm(hashingAlgorithmId))
@@ -232,11 +232,11 @@ namespace draralor
 			}
 		}
 
-		public bool Equals(MessagesHash other)
+		public bool Equals(kgypu other)
 		{
 			// Only the hash bytes are compared. Two hashes with the same bytes under different
 			// algorithm ids are equal.
-			return Hash.Equals(other.Hash);
+			return qnuwc.Equals(other.qnuwc);
 		}
 
 		public override bool Equals(object obj)
@@ -245,28 +245,28 @@ namespace draralor
 			{
 				return false;
 			}
-			if (!(obj is MessagesHash))
+			if (!(obj is kgypu))
 			{
 				return false;
 			}
-			return Equals((MessagesHash)obj);
+			return Equals((kgypu)obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return Hash.GetHashCode();
+			return qnuwc.GetHashCode();
 		}
 
-		public static implicit operator dzieq<byte>(MessagesHash messagesHash)
+		public static implicit operator dzieq<byte>(kgypu messagesHash)
 		{
 			messagesHash.EnsureValid();
-			return messagesHash.Hash;
+			return messagesHash.qnuwc;
 		}
 
-		public static implicit operator nkjey(MessagesHash messagesHash)
+		public static implicit operator nkjey(kgypu messagesHash)
 		{
 			messagesHash.EnsureValid();
-			return new nkjey(messagesHash.Hash);
+			return new nkjey(messagesHash.qnuwc);
 		}
 	}
 

@@ -724,20 +724,8 @@ namespace draralor
 
     enum Direction : byte { Inbound = 0, Outbound = 1 }
 
-    interface IServerHandshake : fzxeg, IHandshake, IDisposable
-    {
-        void Configure(weyou settings);
-    }
 
-    interface IClientHandshake : fzxeg, IHandshake, IDisposable
-    {
-        void Start(tcied parameters);
-    }
 
-    interface IServerListener : glagu, IHandshake, IDisposable
-    {
-        void Configure(weyou settings);
-    }
 
     interface IKeyFactory
     { 
@@ -746,38 +734,6 @@ namespace draralor
         blxyy CreatePrivateKey(byte[] data, gfzld parameters);
     }
 
-    /// <summary>
-    /// Every operation returns a new tterw rather than changing its argument in place, so callers
-    /// must keep the returned value.
-    /// </summary>
-    interface ISecretOperations : IDisposable
-    {
-        tterw Derive(exokn source, ciqvx schedule, fgycu label, euqhz context = null);
-
-        tterw Encrypt(tterw secret, fgycu label);
-
-        tterw Decrypt(tterw secret, fgycu label);
-
-        /// <summary>
-        /// Seal and Open take the same parameters, so a value sealed with a label and parts can be
-        /// opened only with matching ones.
-        /// </summary>
-        tterw Seal(tterw secret, fgycu label, deqwe<dacrg> parts, hyeyu? timeout, mnahm options);
-
-        tterw Open(tterw secret, fgycu label, deqwe<dacrg> parts, hyeyu? timeout, mnahm options);
-
-        tterw Combine(tterw first, tterw second);
-
-        tterw Clone(tterw secret);
-
-        tterw Freeze(tterw secret);
-
-        tterw Export(tterw secret);
-
-        tterw Import(tterw secret);
-
-        tterw Reset(tterw secret);
-    }
 
     interface IKeyDeriverFactory
     { 

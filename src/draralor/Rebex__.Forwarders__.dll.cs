@@ -686,10 +686,6 @@ namespace draralor
         Bit25 = 33554432,
     }
 
-    internal interface IKeyAgreement : IDisposable
-    {
-        vidak DeriveKey(dzieq<byte> otherPartyKey, KeyDerivationParameters parameters);
-    }
 
     internal interface IDispatcher
     {
@@ -870,11 +866,6 @@ namespace draralor
         Supported = 111,
     }
 
-    internal interface IKeyAgreementFactory : IDisposable
-    {
-        IKeyAgreement Create(NamedGroupCode group, AsymmetricKeyAlgorithm algorithm);
-        bool IsSupported(NamedGroupCode group);
-    }
 
     internal enum VerificationState : int
     {
@@ -883,40 +874,6 @@ namespace draralor
         Failed = 2,
     }
 
-    internal interface ICipherSuiteFactory : aimfs, IDisposable
-    {
-        aauhy CreateCipher(CipherSuiteCode suite, jxzta keys, tnvli parameters);
-        aauhy CreateCipher(CipherSuiteCode suite, jxzta keys);
-    }
 
-    internal interface IHandshakeState : IDisposable
-    {
-        HandshakeStateKind Kind { get; }
-        bgtxa Context { get; }
-        long Position { get; }
-        IEnumerable<IHandshakeState> Children { get; }
-        deqwe<IHandshakeState> Successors { get; }
-        IEnumerable<sbnsj> Messages { get; }
-        deqwe<tterw> Records { get; }
-        mmylx<mptrx> Handle(sdver message);
-        mmylx<mptrx> Handle(webej message);
-        mmylx<mptrx> Handle(osdku message);
-        mmylx<mptrx> Handle(iwhee message);
-        mmylx<mptrx> Handle(kjhkt message);
-        mmylx<mptrx> Handle(laqfu message);
-        mmylx<mptrx> Handle(pkkpy message);
-        mmylx<mptrx> Handle(dlknq message);
-        mmylx<mptrx> Handle(cjvmb message);
-        mmylx<mptrx> Handle(usjzs message);
-        mmylx<mptrx> Handle(ufjml message);
-        mmylx<mptrx> Handle(gpqce message);
-        mmylx<mptrx> Handle(ohxfb message);
-        mmylx<mptrx> Handle(oculp message);
-        mmylx<mptrx> Handle(ohypl message);
-        mmylx<mptrx> Handle(qaedd message);
-        deqwe<tterw> GetEncryptionKeys(SecretKind kind);
-        deqwe<tterw> GetDecryptionKeys(SecretKind kind);
-        void Complete();
-    }
 
 }

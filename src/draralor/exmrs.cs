@@ -6,6 +6,7 @@ namespace draralor
 	internal enum exmrs : byte
 	{
 		zarvh = 0,
+		ivcvh = 1,
 		faqqw = 2,
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using Rebex.Security.Certificates;
+using Rebex.Security.Cryptography;
 
 namespace Rebex.Net
 {
@@ -14,11 +16,29 @@ namespace Rebex.Net
 		private TlsOptions _options = TlsOptions.None;
 		private string _commonName;
 		private string[] _applicationLayerProtocols;
+		private TlsCertificatePolicy _certificatePolicy = TlsCertificatePolicy.NoClientCertificate;
 
 		/// <summary>
 		/// True when the task-based cores (with the TLS 1.3 engine) are preferred to the classic one.
 		/// </summary>
 		internal bool hutfm = true;
+
+		/// <summary>
+		/// The key exchange groups that may be used (all by default).
+		/// </summary>
+		internal draralor.umqmw xkxmh = (draralor.umqmw)(-1L);
+
+		/// <summary>
+		/// The signature schemes that may be used (all by default).
+		/// </summary>
+		internal draralor.betkn qqhjk = (draralor.betkn)(-1L);
+
+		/// <summary>
+		/// Which part of the local certificate chain is sent.
+		/// </summary>
+		internal draralor.gbdld qqffq = draralor.gbdld.fjajx;
+
+		private DistinguishedName[] _acceptableAuthorities;
 
 		/// <summary>
 		/// Creates parameters with the default settings.
@@ -73,6 +93,24 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
+		/// Gets or sets the certificate authorities a server tells the client it accepts.
+		/// </summary>
+		public DistinguishedName[] AcceptableAuthorities
+		{
+			get { return _acceptableAuthorities; }
+			set { _acceptableAuthorities = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether a server asks the client for a certificate.
+		/// </summary>
+		public TlsCertificatePolicy CertificatePolicy
+		{
+			get { return _certificatePolicy; }
+			set { _certificatePolicy = value; }
+		}
+
+		/// <summary>
 		/// Sets the application layer protocols (ALPN) offered to the peer.
 		/// </summary>
 		public void SetApplicationLayerProtocols(params string[] protocols)
@@ -94,6 +132,47 @@ namespace Rebex.Net
 		internal TlsVersion jyvig()
 		{
 			return _version;
+		}
+
+		/// <summary>
+		/// True when the elliptic curve can be used with the protocol on this platform (all the
+		/// curves TLS 1.3 offers are available here).
+		/// </summary>
+		internal bool fyfrs(draralor.fbxws curve, TlsProtocol protocol)
+		{
+			switch (curve)
+			{
+				case draralor.fbxws.vljue:
+				case draralor.fbxws.tgoke:
+				case draralor.fbxws.mnxop:
+				case draralor.fbxws.vyngf:
+					return protocol >= TlsProtocol.TLS10;
+				default:
+					return false;
+			}
+		}
+
+		/// <summary>
+		/// True when signatures of the key algorithm (on the given curve) can be made and checked.
+		/// </summary>
+		internal bool hwrbp(AsymmetricKeyAlgorithmId algorithm, string curveOid)
+		{
+			switch (algorithm)
+			{
+				case AsymmetricKeyAlgorithmId.ECDsa:
+					return curveOid == "1.2.840.10045.3.1.7" || curveOid == "1.3.132.0.34" || curveOid == "1.3.132.0.35";
+				case AsymmetricKeyAlgorithmId.EdDsa:
+					return curveOid == "1.3.101.112";
+				default:
+					return true;
+			}
+		}
+
+		/// <summary>
+		/// Receives the local certificate chains considered for the peer.
+		/// </summary>
+		internal void tgqyu(CertificateChain[] chains)
+		{
 		}
 
 		/// <summary>

@@ -2,13 +2,13 @@ using System;
 
 namespace draralor
 {
-	internal static class PacketStreamExtensions
+	internal static class fmuzo
 	{
 		/// <summary>
 		/// The three header fields are written one after another in this order, and the order fixes
 		/// how they are laid out in the stream.
 		/// </summary>
-		public static void WriteHeader(this estfw packetStream, plwlb header)
+		public static void jdgcf(this estfw packetStream, plwlb header)
 		{
 			if (packetStream == null)
 				throw new ArgumentNullException("packetStream");
@@ -18,7 +18,7 @@ namespace draralor
 			packetStream.inwhm(header.cjrqk);
 		}
 
-		public static void WriteData(this estfw packetStream, dzieq<byte> data)
+		public static void nuitk(this estfw packetStream, dzieq<byte> data)
 		{
 			if (packetStream == null)
 				throw new ArgumentNullException("packetStream");
@@ -37,7 +37,7 @@ namespace draralor
 
 			foreach (dzieq<byte> part in data.eevpt)
 			{
-				WriteData(packetStream, part);
+				nuitk(packetStream, part);
 			}
 		}
 	}

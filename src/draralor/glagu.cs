@@ -1,0 +1,10 @@
+namespace draralor
+{
+	/// <summary>
+	/// The record decryptor of a key schedule result (IHandshake: Attach the record header as
+	/// additional data, Process the record, Complete it).
+	/// </summary>
+	internal interface glagu : IHandshake
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace draralor
+{
+	using System;
+
+	internal interface swyqk : fzxeg, IHandshake, IDisposable
+	{
+		void meyzs(tcied parameters);
+	}
+}

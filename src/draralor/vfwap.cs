@@ -1,0 +1,9 @@
+namespace draralor
+{
+	using System;
+
+	internal interface vfwap : glagu, IHandshake, IDisposable
+	{
+		void ilxyj(weyou settings);
+	}
+}

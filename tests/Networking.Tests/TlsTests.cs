@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using draralor;
+using Rebex.Security.Cryptography;
+using Rebex.Security.Cryptography.Pkcs;
+using Xunit;
+
+namespace Networking.Tests
+{
+	public class TlsTests
+	{
+		static byte[] Bytes(string hex) => Convert.FromHexString(hex);
+
+		// RFC 8448 section 3 (simple 1-RTT handshake): the client's X25519 key and the server's key share.
+		const string ClientPrivateKey = "49af42ba7f7994852d713ef2784bcbcaa7911de26adc5642cb634540e7ea5005";
+		const string ServerPublicKey = "c9828876112095fe66762bdbf7c672e156d6cc253b833df1dd69b1b04e751f0f";
+
+		static byte[] ExpandLabel(byte[] secret, string label, byte[] context, int length)
+		{
+			byte[] full = Encoding.ASCII.GetBytes("tls13 " + label);
+			byte[] info = new byte[] { (byte)(length >> 8), (byte)length, (byte)full.Length }.Concat(full).Concat(new[] { (byte)context.Length }).Concat(context).ToArray();
+			return HKDF.Expand(HashAlgorithmName.SHA256, secret, length, info);
+		}
+
+		[Fact]
+		public void KeyScheduleDerivesTheRfc8448HandshakeSecretsAndRecordKeys()
+		{
+			var key = new PrivateKeyInfo();
+			key.ldnyr(Bytes("302e020100300506032b656e04220420" + ClientPrivateKey), null);
+			var algorithm = new AsymmetricKeyAlgorithm();
+			algorithm.ImportKey(key);
+			var keyShare = new dacrg(AsymmetricKeyAlgorithmId.ECDH, jjgzg.fxdua(algorithm), Bytes(ServerPublicKey));
+
+			var hashes = new iyldm();
+			var schedule = new sqlri(new jcckl(), new rbinn(), hashes, new hqtgm());
+			fgycu transcript = hashes.svgwp(mnahm.fjxxm);
+			tterw early = schedule.gymzl(exokn.aixxt, new ciqvx(new byte[32]), transcript);
+			Assert.Equal("33ad0a1c607ec03b09e6cd9893680ce210adf300aa1f2660e1b22e10f170f92a", Convert.ToHexString(early.imypp.hwfvw.rosxo.dxivr()).ToLowerInvariant());
+
+			byte[] messages = Encoding.ASCII.GetBytes("ClientHello and ServerHello");
+			transcript.krdwf(messages);
+			tterw handshake = schedule.jgvpy(early, transcript, jjgzg.fxdua(keyShare), hyeyu.ceivw, mnahm.fjxxm);
+			byte[] handshakeSecret = handshake.imypp.hwfvw.rosxo.dxivr();
+			Assert.Equal("1dc826e93606aa6fdc0aadc12f741b01046aa6b99f691ed221a9f0ca043fbeac", Convert.ToHexString(handshakeSecret).ToLowerInvariant());
+
+			// The server's handshake record, protected as RFC 8446 5.2 prescribes, opens with the
+			// client's decryptor.
+			byte[] serverSecret = ExpandLabel(handshakeSecret, "s hs traffic", SHA256.HashData(messages), 32);
+			byte[] serverKey = ExpandLabel(serverSecret, "key", new byte[0], 16);
+			byte[] serverIv = ExpandLabel(serverSecret, "iv", new byte[0], 12);
+			byte[] header = { 23, 3, 3, 0, 22 };
+			byte[] inner = Encoding.ASCII.GetBytes("encrypted\u0016");
+			byte[] sealedRecord = new byte[inner.Length + 16];
+			using (var aes = new AesGcm(serverKey, 16))
+				aes.Encrypt(serverIv, inner, sealedRecord.AsSpan(0, inner.Length), sealedRecord.AsSpan(inner.Length), header);
+
+			glagu decryptor = handshake.bqzwd.rfcmq();
+			decryptor.Attach(new irmfi(header));
+			byte[] output = new byte[inner.Length];
+			Assert.Equal(inner.Length, decryptor.Process(sealedRecord, output));
+			Assert.Equal(inner, output);
+
+			// The next record uses the next sequence number, so a replayed record is refused.
+			decryptor.Attach(new irmfi(header));
+			Assert.ThrowsAny<CryptographicException>(() => decryptor.Process(sealedRecord, output));
+		}
+	}
+}
