@@ -168,19 +168,6 @@ namespace draralor
         public byte[] SessionId;
     }
 
-    interface ISocketProvider
-    {
-        deqwe<Rebex.Net.ISocket> Sockets
-        {
-            get;
-        }
-
-        deqwe<Socket> SystemSockets
-        {
-            get;
-        }
-    }
-
     /// <summary>
     /// Each value packs ASCII letters into an int; EcdhShortPrefix holds only three bytes, so it is
     /// 256 times smaller than EcdhPrefix and cannot be compared to it directly.
@@ -367,22 +354,11 @@ namespace draralor
     /// <summary>
     /// The return value lets the handler tell the caller whether the error was dealt with.
     /// </summary>
-    delegate bool SessionErrorHandler(ILogWriter log, int sessionObjectId, Exception error);
-
-    interface ILogWriter
-    {
-        Rebex.LogLevel Level
-        {
-            get;
-        }
-
-        void Write(Rebex.LogLevel level, string source, string message);
-        void Write(Rebex.LogLevel level, string source, string message, byte[] buffer, int index, int count);
-    }
+    delegate bool SessionErrorHandler(vujbm log, int sessionObjectId, Exception error);
 
     interface ISessionFactory : dsoxq
     {
-        zhdiz CreateSession(eroju transport, int sessionId, ILogWriter log, dzgdv settings);
+        zhdiz CreateSession(eroju transport, int sessionId, vujbm log, dzgdv settings);
     }
 
     interface ITlsSettings

@@ -16,22 +16,6 @@ using Rebex.Security.Cryptography.Pkcs;
 
 namespace draralor
 {
-    /// <summary>
-    /// Every member takes the completion source explicitly, so one handler can serve many sources.
-    /// The Try variants return false instead of throwing when the source has already completed.
-    /// </summary>
-    internal interface ITaskCompletionHandler<T>
-    {
-        bool TrySetResult(T result, TaskCompletionSource<T> source);
-        void SetResult(T result, TaskCompletionSource<T> source);
-        bool TrySetExceptions(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
-        bool TrySetException(Exception exception, TaskCompletionSource<T> source);
-        void SetExceptions(IEnumerable<Exception> exceptions, TaskCompletionSource<T> source);
-        void SetException(Exception exception, TaskCompletionSource<T> source);
-        bool TrySetCanceled(TaskCompletionSource<T> source);
-        void SetCanceled(TaskCompletionSource<T> source);
-    }
-
     internal enum OperationState : int
     {
         None = 0,
@@ -64,12 +48,6 @@ namespace draralor
         Closing = 4,
         Closed = 6,
         Failed = 7,
-    }
-
-    internal interface IAsyncWritableStream : unnqi, IDisposable, dsoxq
-    {
-        Task<int> SendAsync(ArraySegment<byte> buffer);
-        Task ShutdownAsync();
     }
 
     internal delegate glznj ConnectHandler(EndPoint remoteEndPoint, CancellationToken ct);
@@ -275,11 +253,6 @@ namespace draralor
         Rename = 13,
         Delete = 14,
         Stat = 15,
-    }
-
-    internal interface IAsyncReadableStream : unnqi, IDisposable, dsoxq
-    {
-        Task<int> ReceiveAsync(ArraySegment<byte> buffer);
     }
 
     /// <summary>
