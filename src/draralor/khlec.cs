@@ -1,12 +1,9 @@
 using System;
-<<<<<<< HEAD
-=======
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
->>>>>>> h-core
 
 namespace draralor
 {
