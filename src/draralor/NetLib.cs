@@ -378,13 +378,6 @@ namespace draralor
         bool IsResumable();
     }
 
-    interface ISessionRegistry : imbqi, zmrlm, IDisposable
-    {
-        System.Collections.Concurrent.ConcurrentDictionary<Guid, hfpoe> Sessions
-        {
-            get;
-        }
-    }
 
     interface IAlertPolicy
     {

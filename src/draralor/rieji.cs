@@ -1,17 +1,17 @@
 using System;
 using Rebex.Utils;
 
-namespace Rebex.Net
+namespace draralor
 {
 	/// <summary>
 	/// A hostname and its type.
 	/// </summary>
-	internal struct ServerName : IEquatable<ServerName>
+	internal struct rieji : IEquatable<rieji>
 	{
 		/// <summary>
 		/// Hostname of the server to contact.
 		/// </summary>
-		public string Name
+		public string ydyig
 		{
 			get
 			{
@@ -32,9 +32,9 @@ namespace Rebex.Net
 		{
 			get
 			{
-				// This is the character count. It throws on a default instance because Name is
+				// This is the character count. It throws on a default instance because ydyig is
 				// null.
-				return this.Name.Length;
+				return this.ydyig.Length;
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets a value indicating whether the current instance is initialized and can be used without error.
 		/// </summary>
-		public bool IsValid
+		public bool mcunu
 		{
 			get
 			{
@@ -70,29 +70,29 @@ namespace Rebex.Net
 		private bool isValid;
 
 		/// <summary>
-		/// Converts the specified <see cref="ServerName"/> structure to a <see cref="String"/> object.
+		/// Converts the specified <see cref="rieji"/> structure to a <see cref="String"/> object.
 		/// </summary>
-		/// <param name="serverName">The <see cref="ServerName"/> to convert.</param>
+		/// <param name="serverName">The <see cref="rieji"/> to convert.</param>
 		/// <returns>The hostname of the server.</returns>
-		public static implicit operator string(ServerName serverName)
+		public static implicit operator string(rieji serverName)
 		{
 			// Converting an invalid (default) instance to string throws instead of yielding null.
-			if (!serverName.IsValid)
+			if (!serverName.mcunu)
 				throw new ArgumentException("serverName");
 
-			return serverName.Name;
+			return serverName.ydyig;
 		}
 
-		public static implicit operator ServerName(string serverName)
+		public static implicit operator rieji(string serverName)
 		{
-			return new ServerName(serverName);
+			return new rieji(serverName);
 		}
 
 		/// <summary>
 		/// Initializes the structure with the given hostname.
 		/// </summary>
 		/// <param name="serverName">The hostname of the server to contact.</param>
-		public ServerName(string serverName)
+		public rieji(string serverName)
 			: this(serverName, ServerNameType.HostName)
 		{
 		}
@@ -102,29 +102,29 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="serverName">The hostname of the server to contact.</param>
 		/// <param name="type">The type of the name.</param>
-		public ServerName(string serverName, ServerNameType type)
+		public rieji(string serverName, ServerNameType type)
 			: this()
 		{
-			// A null or empty name is rejected. A valid instance always has a non-empty Name,
-			// while default(ServerName) has IsValid false and Name null.
+			// A null or empty name is rejected. A valid instance always has a non-empty ydyig,
+			// while default(rieji) has mcunu false and ydyig null.
 			if (string.IsNullOrEmpty(serverName))
 				throw new ArgumentException("name");
 
 			this.type = type;
-			this.Name = serverName;
+			this.ydyig = serverName;
 
-			this.IsValid = true;
+			this.mcunu = true;
 		}
 
 		/// <summary>
 		/// Checks whether the current object is equal to another object of the same type.
 		/// </summary>
-		/// <param name="other"><see cref="ServerName"/> object to compare with this instance.</param>
+		/// <param name="other"><see cref="rieji"/> object to compare with this instance.</param>
 		/// <returns>true if the current object is equal to the other parameter, false otherwise.</returns>
-		public bool Equals(ServerName other)
+		public bool Equals(rieji other)
 		{
 			// Equality ignores Type, so the same name with different types compares equal.
-			return IsValid == other.IsValid && string.Equals(Name, other.Name);
+			return mcunu == other.mcunu && string.Equals(ydyig, other.ydyig);
 		}
 
 		/// <inheritdoc />
@@ -133,7 +133,7 @@ namespace Rebex.Net
 			if (ReferenceEquals(null, obj))
 				return false;
 
-			return obj is ServerName && Equals((ServerName)obj);
+			return obj is rieji && Equals((rieji)obj);
 		}
 
 		/// <summary>
@@ -142,14 +142,14 @@ namespace Rebex.Net
 		/// <returns>A hash code for the current object.</returns>
 		public override int GetHashCode()
 		{
-			return (IsValid.GetHashCode() * 397 ^ ((Name != null) ? Name.GetHashCode() : 0));
+			return (mcunu.GetHashCode() * 397 ^ ((ydyig != null) ? ydyig.GetHashCode() : 0));
 		}
 
 		/// <inheritdoc />
 		public override string ToString()
 		{
 			// This returns null for a default instance, unlike the string conversion.
-			return Name;
+			return ydyig;
 		}
 	}
 }
