@@ -8,13 +8,13 @@ namespace draralor
     /// constructed instance always holds one. The default value stays uninitialized and is rejected
     /// by ToExtension.
     /// </summary>
-    internal struct KeyShareServerHelloExtension : IEquatable<KeyShareServerHelloExtension>
+    internal struct gynnq : IEquatable<gynnq>
     {
         [ReadOnlyField]
         bool isInitialized;
         [ReadOnlyField]
         lbqgu serverShare;
-        public KeyShareServerHelloExtension(lbqgu serverShare)
+        public gynnq(lbqgu serverShare)
             : this()
         {
             if (!serverShare.pregu)
@@ -31,23 +31,23 @@ namespace draralor
                 return this.isInitialized;
             }
         }
-        public lbqgu ServerShare
+        public lbqgu tpjkb
         {
             get
             {
                 return this.serverShare;
             }
         }
-        public static Func<vdxbb, KeyShareServerHelloExtension> Converter
+        public static Func<vdxbb, gynnq> gyevf
         {
             get
             {
-                return KeyShareServerHelloExtension.converter;
+                return gynnq.converter;
             }
         }
-        public static implicit operator KeyShareServerHelloExtension(vdxbb extension)
+        public static implicit operator gynnq(vdxbb extension)
         {
-            return KeyShareServerHelloExtension.Parse(extension);
+            return gynnq.Parse(extension);
         }
         /// <summary>
         /// Accepts only extensions whose type is hvxvq.mnadf; any other type throws
@@ -55,7 +55,7 @@ namespace draralor
         /// leading 16-bit value of zero is rejected before the share is read. Parsing also fails
         /// unless xawuw.lbnql accepts the reader afterwards.
         /// </summary>
-        static KeyShareServerHelloExtension Parse(vdxbb extension)
+        static gynnq Parse(vdxbb extension)
         {
             if (extension.fhyzd != hvxvq.mnadf)
             {
@@ -73,10 +73,10 @@ namespace draralor
                 {
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
-                return new KeyShareServerHelloExtension(share);
+                return new gynnq(share);
             }
         }
-        public static implicit operator vdxbb(KeyShareServerHelloExtension keyShareServerHelloExtension)
+        public static implicit operator vdxbb(gynnq keyShareServerHelloExtension)
         {
             return keyShareServerHelloExtension.ToExtension();
         }
@@ -87,23 +87,23 @@ namespace draralor
         /// </summary>
         public vdxbb ToExtension()
         {
-            if (!this.IsInitialized || !this.ServerShare.pregu)
+            if (!this.IsInitialized || !this.tpjkb.pregu)
             {
                 throw new InvalidOperationException("Invalid (uninitialized) extension.");
             }
-            lbqgu share = this.ServerShare;
+            lbqgu share = this.tpjkb;
             ushort length = share.fkgxk();
             // The share and length are copied into locals so the delegate captures values rather
             // than this struct.
-            return new hntcv<KeyShareServerHelloExtension>(hvxvq.mnadf, this, (estfw stream) =>
+            return new hntcv<gynnq>(hvxvq.mnadf, this, (estfw stream) =>
             {
                 stream.wmfah(length);
                 share.wpdmk(stream);
             }, wiesh.tlspl, length);
         }
-        public bool Equals(KeyShareServerHelloExtension other)
+        public bool Equals(gynnq other)
         {
-            return this.ServerShare.Equals(other.ServerShare);
+            return this.tpjkb.Equals(other.tpjkb);
         }
         public override bool Equals(object obj)
         {
@@ -111,20 +111,20 @@ namespace draralor
             {
                 return false;
             }
-            return obj is KeyShareServerHelloExtension && this.Equals((KeyShareServerHelloExtension)obj);
+            return obj is gynnq && this.Equals((gynnq)obj);
         }
         public override int GetHashCode()
         {
-            return this.ServerShare.GetHashCode();
+            return this.tpjkb.GetHashCode();
         }
         [ReadOnlyField]
-        static Func<vdxbb, KeyShareServerHelloExtension> converter = new Func<vdxbb, KeyShareServerHelloExtension>(KeyShareServerHelloExtension.Parse);
+        static Func<vdxbb, gynnq> converter = new Func<vdxbb, gynnq>(gynnq.Parse);
     }
     /// <summary>
     /// Supported groups list. Each group is stored and written as one 16-bit value, so byte lengths
     /// are always twice the item count.
     /// </summary>
-    internal struct NamedGroupExtension : IEquatable<NamedGroupExtension>
+    internal struct xcyjm : IEquatable<xcyjm>
     {
         public const int MinListLength = 2;
         public const int MaxListLength = 65535;
@@ -132,7 +132,7 @@ namespace draralor
         dzieq<hyeyu> namedGroups;
         [ReadOnlyField]
         bool isInitialized;
-        public NamedGroupExtension(dzieq<hyeyu> list)
+        public xcyjm(dzieq<hyeyu> list)
             : this()
         {
             if (list.hgfpu)
@@ -149,34 +149,34 @@ namespace draralor
                 return this.isInitialized;
             }
         }
-        public dzieq<hyeyu> NamedGroups
+        public dzieq<hyeyu> hwovw
         {
             get
             {
                 return this.namedGroups;
             }
         }
-        public static Func<vdxbb, NamedGroupExtension> Converter
+        public static Func<vdxbb, xcyjm> nsclk
         {
             get
             {
-                return NamedGroupExtension.converter;
+                return xcyjm.converter;
             }
         }
-        public static implicit operator vdxbb(NamedGroupExtension namedGroupExtension)
+        public static implicit operator vdxbb(xcyjm namedGroupExtension)
         {
             return namedGroupExtension.ToExtension();
         }
-        public static explicit operator NamedGroupExtension(vdxbb extension)
+        public static explicit operator xcyjm(vdxbb extension)
         {
-            return NamedGroupExtension.Parse(extension);
+            return xcyjm.Parse(extension);
         }
         /// <summary>
         /// Body layout is a 16-bit extension length, then a 16-bit list length in bytes, then the
         /// groups. A list length below 2 or an odd length is rejected, so an empty list or a half
         /// group never parses. For example, a list length of 6 reads 3 groups.
         /// </summary>
-        static NamedGroupExtension Parse(vdxbb extension)
+        static xcyjm Parse(vdxbb extension)
         {
             if (extension.fhyzd != hvxvq.utfij)
             {
@@ -192,17 +192,17 @@ namespace draralor
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
                 ushort listLengthInBytes = reader.wiroe();
-                if (listLengthInBytes < 2 || listLengthInBytes > MaxListLength || NamedGroupExtension.IsOdd(listLengthInBytes))
+                if (listLengthInBytes < 2 || listLengthInBytes > MaxListLength || xcyjm.IsOdd(listLengthInBytes))
                 {
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
                 int listLengthInItems = (int)(listLengthInBytes / 2);
-                hyeyu[] list = xawuw.yyunw(reader, new Func<hywmj, hyeyu>(NamedGroupExtension.ReadNamedGroup), listLengthInItems);
+                hyeyu[] list = xawuw.yyunw(reader, new Func<hywmj, hyeyu>(xcyjm.ReadNamedGroup), listLengthInItems);
                 if (!xawuw.lbnql(reader))
                 {
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
-                return new NamedGroupExtension((dzieq<hyeyu>)list);
+                return new xcyjm((dzieq<hyeyu>)list);
             }
         }
         static hyeyu ReadNamedGroup(hywmj reader)
@@ -224,12 +224,12 @@ namespace draralor
             {
                 // An uninitialized default instance is handed to ywjvt.yavjm instead of being
                 // written.
-                ywjvt.yavjm<NamedGroupExtension>();
+                ywjvt.yavjm<xcyjm>();
             }
-            dzieq<hyeyu> groups = this.NamedGroups;
+            dzieq<hyeyu> groups = this.hwovw;
             int listFieldLength = (ushort)groups.pgxxk * 2;
             ushort extensionLength = (ushort)(listFieldLength + 2);
-            return new hntcv<NamedGroupExtension>(hvxvq.utfij, this, delegate(estfw stream)
+            return new hntcv<xcyjm>(hvxvq.utfij, this, delegate(estfw stream)
             {
                 stream.wmfah(extensionLength);
                 stream.wmfah((ushort)listFieldLength);
@@ -239,9 +239,9 @@ namespace draralor
                 });
             }, extensionLength);
         }
-        public bool Equals(NamedGroupExtension other)
+        public bool Equals(xcyjm other)
         {
-            return this.NamedGroups.Equals(other.NamedGroups);
+            return this.hwovw.Equals(other.hwovw);
         }
         public override bool Equals(object obj)
         {
@@ -249,21 +249,21 @@ namespace draralor
             {
                 return false;
             }
-            return obj is NamedGroupExtension && this.Equals((NamedGroupExtension)obj);
+            return obj is xcyjm && this.Equals((xcyjm)obj);
         }
         public override int GetHashCode()
         {
-            return this.NamedGroups.GetHashCode();
+            return this.hwovw.GetHashCode();
         }
         [ReadOnlyField]
-        static Func<vdxbb, NamedGroupExtension> converter = new Func<vdxbb, NamedGroupExtension>(NamedGroupExtension.Parse);
+        static Func<vdxbb, xcyjm> converter = new Func<vdxbb, xcyjm>(xcyjm.Parse);
     }
     /// <summary>
     /// Identities and binders offered for pre-shared keys. The constructor requires both lists to
     /// be present, every element to report itself as valid, and both lists to have the same count,
     /// so each identity has exactly one binder at the same index.
     /// </summary>
-    internal struct OfferedPskList : IEquatable<OfferedPskList>
+    internal struct drfxw : IEquatable<drfxw>
     {
         /// <summary>
         /// These bounds apply only when reading. Read rejects an identities field shorter than 7
@@ -273,14 +273,14 @@ namespace draralor
         public const int MaxIdentitiesLength = 65535;
         public const int MinBindersLength = 33;
         public const int MaxBindersLength = 65535;
-        public const string LengthMismatchMessage = "Identities and binders should have same length.";
+        public const string LengthMismatchMessage = "qdsai and binders should have same length.";
         [ReadOnlyField]
         dzieq<ibwxs> identities;
         [ReadOnlyField]
         dzieq<gzcdq> binders;
         [ReadOnlyField]
         bool isInitialized;
-        public OfferedPskList(dzieq<ibwxs> identities, dzieq<gzcdq> binders)
+        public drfxw(dzieq<ibwxs> identities, dzieq<gzcdq> binders)
             : this()
         {
             if (identities.hgfpu || identities.yrjuo((ibwxs identity) => !identity.zxsug))
@@ -293,20 +293,20 @@ namespace draralor
             }
             if (identities.pgxxk != binders.pgxxk)
             {
-                throw new ArgumentException("Identities and binders should have same length.");
+                throw new ArgumentException("qdsai and binders should have same length.");
             }
             this.identities = identities;
             this.binders = binders;
             this.isInitialized = true;
         }
-        public dzieq<ibwxs> Identities
+        public dzieq<ibwxs> qdsai
         {
             get
             {
                 return this.identities;
             }
         }
-        public dzieq<gzcdq> Binders
+        public dzieq<gzcdq> yobmx
         {
             get
             {
@@ -320,9 +320,9 @@ namespace draralor
                 return this.isInitialized;
             }
         }
-        public bool Equals(OfferedPskList other)
+        public bool Equals(drfxw other)
         {
-            return this.Identities.Equals(other.Identities) && this.Binders.Equals(other.Binders);
+            return this.qdsai.Equals(other.qdsai) && this.yobmx.Equals(other.yobmx);
         }
         public override bool Equals(object obj)
         {
@@ -330,11 +330,11 @@ namespace draralor
             {
                 return false;
             }
-            return obj is OfferedPskList && this.Equals((OfferedPskList)obj);
+            return obj is drfxw && this.Equals((drfxw)obj);
         }
         public override int GetHashCode()
         {
-            return (this.Identities.GetHashCode() * 397) ^ this.Binders.GetHashCode();
+            return (this.qdsai.GetHashCode() * 397) ^ this.yobmx.GetHashCode();
         }
         /// <summary>
         /// Total byte size is a 2-byte identities length, the identities, a 2-byte binders length,
@@ -369,7 +369,7 @@ namespace draralor
         /// length, not by count, and the count check in the constructor then rejects lists whose
         /// sizes differ.
         /// </summary>
-        public static OfferedPskList Read(hywmj bigEndianDataReader)
+        public static drfxw Read(hywmj bigEndianDataReader)
         {
             if (bigEndianDataReader == null)
             {
@@ -387,7 +387,7 @@ namespace draralor
                 throw new iqeyd("Invalid raw (byte[]) data for extension.");
             }
             dzieq<gzcdq> binders = xawuw.xrbcd(bigEndianDataReader, new Func<hywmj, gzcdq>(gzcdq.inkio), bindersLength);
-            return new OfferedPskList(identities, binders);
+            return new drfxw(identities, binders);
         }
         /// <summary>
         /// The binders block size, including its 2-byte length, is exposed separately from the
@@ -409,7 +409,7 @@ namespace draralor
         {
             if (!this.IsInitialized)
             {
-                ywjvt.yavjm<OfferedPskList>();
+                ywjvt.yavjm<drfxw>();
             }
         }
         /// <summary>
@@ -544,16 +544,16 @@ namespace draralor
     /// Post-handshake authentication carries no data. Any two instances are equal, and the hash
     /// depends only on the type.
     /// </summary>
-    internal struct PostHandshakeAuthExtension : IEquatable<PostHandshakeAuthExtension>
+    internal struct rlhzq : IEquatable<rlhzq>
     {
-        public static Func<vdxbb, PostHandshakeAuthExtension> Converter
+        public static Func<vdxbb, rlhzq> iivoa
         {
             get
             {
-                return PostHandshakeAuthExtension.converter;
+                return rlhzq.converter;
             }
         }
-        public bool Equals(PostHandshakeAuthExtension other)
+        public bool Equals(rlhzq other)
         {
             return true;
         }
@@ -563,25 +563,25 @@ namespace draralor
             {
                 return false;
             }
-            return obj is PostHandshakeAuthExtension && this.Equals((PostHandshakeAuthExtension)obj);
+            return obj is rlhzq && this.Equals((rlhzq)obj);
         }
         public override int GetHashCode()
         {
             return this.GetType().GetHashCode();
         }
-        public static implicit operator vdxbb(PostHandshakeAuthExtension postHandshakeAuthExtension)
+        public static implicit operator vdxbb(rlhzq postHandshakeAuthExtension)
         {
             return postHandshakeAuthExtension.ToExtension();
         }
-        public static implicit operator PostHandshakeAuthExtension(vdxbb extension)
+        public static implicit operator rlhzq(vdxbb extension)
         {
-            return PostHandshakeAuthExtension.Parse(extension);
+            return rlhzq.Parse(extension);
         }
         /// <summary>
         /// Only an extension whose leading length is zero is accepted, and xawuw.lbnql must also
         /// accept the reader.
         /// </summary>
-        static PostHandshakeAuthExtension Parse(vdxbb extension)
+        static rlhzq Parse(vdxbb extension)
         {
             if (extension.fhyzd != hvxvq.hxknf)
             {
@@ -594,7 +594,7 @@ namespace draralor
                 {
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
-                return default(PostHandshakeAuthExtension);
+                return default(rlhzq);
             }
         }
         /// <summary>
@@ -602,13 +602,13 @@ namespace draralor
         /// </summary>
         public vdxbb ToExtension()
         {
-            return new hntcv<PostHandshakeAuthExtension>(hvxvq.hxknf, this, delegate(estfw x)
+            return new hntcv<rlhzq>(hvxvq.hxknf, this, delegate(estfw x)
             {
                 x.wmfah(0);
             }, (ushort)0);
         }
         [ReadOnlyField]
-        static Func<vdxbb, PostHandshakeAuthExtension> converter = new Func<vdxbb, PostHandshakeAuthExtension>(PostHandshakeAuthExtension.Parse);
+        static Func<vdxbb, rlhzq> converter = new Func<vdxbb, rlhzq>(rlhzq.Parse);
     }
     /// <summary>
     /// Pre-shared key extension in one of two forms. The client form carries offered identities and
@@ -616,13 +616,13 @@ namespace draralor
     /// HasOfferedPsks and HasSelectedIdentity is set on an initialized instance, and ToExtension
     /// picks the form from HasOfferedPsks.
     /// </summary>
-    internal struct PresharedKeyExtension : IEquatable<PresharedKeyExtension>
+    internal struct ciipq : IEquatable<ciipq>
     {
         const int EmptyValue = 0;
         [ReadOnlyField]
         bool isInitialized;
         [ReadOnlyField]
-        OfferedPskList offeredPsks;
+        drfxw offeredPsks;
         [ReadOnlyField]
         bool isTruncated;
         [ReadOnlyField]
@@ -634,7 +634,7 @@ namespace draralor
         /// <summary>
         /// The offered list must already be initialized. The isTruncated flag is stored as given.
         /// </summary>
-        internal PresharedKeyExtension(OfferedPskList offeredPsks, bool isTruncated)
+        internal ciipq(drfxw offeredPsks, bool isTruncated)
             : this()
         {
             if (!offeredPsks.IsInitialized)
@@ -647,14 +647,14 @@ namespace draralor
             this.hasOfferedPsks = true;
             this.hasSelectedIdentity = false;
         }
-        internal PresharedKeyExtension(OfferedPskList offeredPsks)
+        internal ciipq(drfxw offeredPsks)
             : this(offeredPsks, false)
         {
         }
         /// <summary>
         /// Any 16-bit index is accepted here; nothing checks it against a list of offers.
         /// </summary>
-        public PresharedKeyExtension(ushort selectedIdentity)
+        public ciipq(ushort selectedIdentity)
             : this()
         {
             this.selectedIdentity = selectedIdentity;
@@ -662,14 +662,14 @@ namespace draralor
             this.hasSelectedIdentity = true;
             this.hasOfferedPsks = false;
         }
-        public OfferedPskList OfferedPsks
+        public drfxw lxpvl
         {
             get
             {
                 return this.offeredPsks;
             }
         }
-        public ushort SelectedIdentity
+        public ushort oyuxg
         {
             get
             {
@@ -683,14 +683,14 @@ namespace draralor
                 return this.isInitialized;
             }
         }
-        public bool HasOfferedPsks
+        public bool pzwrj
         {
             get
             {
                 return this.hasOfferedPsks;
             }
         }
-        public bool HasSelectedIdentity
+        public bool wstrj
         {
             get
             {
@@ -704,11 +704,11 @@ namespace draralor
                 return this.isTruncated;
             }
         }
-        public static Func<vdxbb, PresharedKeyExtension> Converter
+        public static Func<vdxbb, ciipq> nsler
         {
             get
             {
-                return PresharedKeyExtension.converter;
+                return ciipq.converter;
             }
         }
         /// <summary>
@@ -717,26 +717,26 @@ namespace draralor
         /// </summary>
         public int GetLength()
         {
-            return 2 + 2 + (this.HasOfferedPsks ? this.OfferedPsks.GetLength() : 2);
+            return 2 + 2 + (this.pzwrj ? this.lxpvl.GetLength() : 2);
         }
         /// <summary>
         /// Zero for the server form, which has no binders.
         /// </summary>
         public int GetBindersLength()
         {
-            if (!this.HasOfferedPsks)
+            if (!this.pzwrj)
             {
                 return 0;
             }
-            return this.OfferedPsks.GetBindersFieldLength();
+            return this.lxpvl.GetBindersFieldLength();
         }
         /// <summary>
         /// Equality compares both the selected index and the offered list regardless of which form
         /// is set. The flags are not compared.
         /// </summary>
-        public bool Equals(PresharedKeyExtension other)
+        public bool Equals(ciipq other)
         {
-            return this.SelectedIdentity == other.SelectedIdentity && this.OfferedPsks.Equals(other.OfferedPsks);
+            return this.oyuxg == other.oyuxg && this.lxpvl.Equals(other.lxpvl);
         }
         public override bool Equals(object obj)
         {
@@ -744,27 +744,27 @@ namespace draralor
             {
                 return false;
             }
-            return obj is PresharedKeyExtension && this.Equals((PresharedKeyExtension)obj);
+            return obj is ciipq && this.Equals((ciipq)obj);
         }
         public override int GetHashCode()
         {
-            return (this.OfferedPsks.GetHashCode() * 397) ^ this.SelectedIdentity.GetHashCode();
+            return (this.lxpvl.GetHashCode() * 397) ^ this.oyuxg.GetHashCode();
         }
-        public static implicit operator vdxbb(PresharedKeyExtension presharedKeyExtension)
+        public static implicit operator vdxbb(ciipq presharedKeyExtension)
         {
             return presharedKeyExtension.ToExtension();
         }
-        public static explicit operator PresharedKeyExtension(vdxbb extension)
+        public static explicit operator ciipq(vdxbb extension)
         {
-            return PresharedKeyExtension.Parse(extension);
+            return ciipq.Parse(extension);
         }
         public vdxbb ToExtension()
         {
             if (!this.IsInitialized)
             {
-                ywjvt.yavjm<PresharedKeyExtension>();
+                ywjvt.yavjm<ciipq>();
             }
-            if (this.HasOfferedPsks)
+            if (this.pzwrj)
             {
                 return this.CreateClientExtension();
             }
@@ -775,7 +775,7 @@ namespace draralor
         /// equals wiesh.eprpw; everything else is read as a selected index. A data length below 2
         /// fails before either branch.
         /// </summary>
-        static PresharedKeyExtension Parse(vdxbb extension)
+        static ciipq Parse(vdxbb extension)
         {
             if (extension.fhyzd != hvxvq.cnyjs)
             {
@@ -788,14 +788,14 @@ namespace draralor
                 {
                     throw new iqeyd("Invalid raw (byte[]) data for extension.");
                 }
-                return extension.flena == wiesh.eprpw ? PresharedKeyExtension.ParseOfferedPsks(reader) : PresharedKeyExtension.ParseSelectedIdentity(reader);
+                return extension.flena == wiesh.eprpw ? ciipq.ParseOfferedPsks(reader) : ciipq.ParseSelectedIdentity(reader);
             }
         }
         vdxbb CreateServerExtension()
         {
             ushort identity = this.selectedIdentity;
             // Fixed length 2 followed by the 16-bit index, tagged wiesh.tlspl.
-            return new hntcv<PresharedKeyExtension>(hvxvq.cnyjs, this, delegate(estfw stream)
+            return new hntcv<ciipq>(hvxvq.cnyjs, this, delegate(estfw stream)
             {
                 stream.wmfah(2);
                 stream.wmfah(identity);
@@ -803,35 +803,35 @@ namespace draralor
         }
         vdxbb CreateClientExtension()
         {
-            OfferedPskList psks = this.offeredPsks;
+            drfxw psks = this.offeredPsks;
             ushort length = (ushort)psks.GetLength();
             // The length is taken from GetLength of the offered list before writing, and the
             // result is tagged wiesh.eprpw so Parse reads it back through the offered-list branch.
-            return new hntcv<PresharedKeyExtension>(hvxvq.cnyjs, this, delegate(estfw stream)
+            return new hntcv<ciipq>(hvxvq.cnyjs, this, delegate(estfw stream)
             {
                 stream.wmfah(length);
                 psks.Write(stream);
             }, wiesh.eprpw, length);
         }
-        static PresharedKeyExtension ParseSelectedIdentity(hywmj reader)
+        static ciipq ParseSelectedIdentity(hywmj reader)
         {
             ushort identity = reader.wiroe();
             if (!xawuw.lbnql(reader))
             {
                 throw new iqeyd("Invalid raw (byte[]) data for extension.");
             }
-            return new PresharedKeyExtension(identity);
+            return new ciipq(identity);
         }
-        static PresharedKeyExtension ParseOfferedPsks(hywmj reader)
+        static ciipq ParseOfferedPsks(hywmj reader)
         {
-            OfferedPskList psks = OfferedPskList.Read(reader);
+            drfxw psks = drfxw.Read(reader);
             if (!xawuw.lbnql(reader))
             {
                 throw new iqeyd("Invalid raw (byte[]) data for extension.");
             }
-            return new PresharedKeyExtension(psks);
+            return new ciipq(psks);
         }
         [ReadOnlyField]
-        static Func<vdxbb, PresharedKeyExtension> converter = new Func<vdxbb, PresharedKeyExtension>(PresharedKeyExtension.Parse);
+        static Func<vdxbb, ciipq> converter = new Func<vdxbb, ciipq>(ciipq.Parse);
     }
 }

@@ -11,7 +11,7 @@ namespace draralor
         zfcui,
         /// <summary>The peer requires a lower TLS version.</summary>
         rrjlt,
-        /// <summary>A message that cannot be decoded (Tls13DecodeException).</summary>
+        /// <summary>A message that cannot be decoded (iqeyd).</summary>
         mqgzh,
         /// <summary>The channel is closed (Tls13ChannelClosedException).</summary>
         iqwer,

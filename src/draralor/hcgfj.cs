@@ -463,34 +463,34 @@ namespace draralor
 
     }
 
-    internal class Tls13ProtocolException : vzywm
+    internal class imftc : vzywm
     {
         #region ctor...
 
-        public Tls13ProtocolException()
+        public imftc()
         {
         }
 
-        public Tls13ProtocolException(deqwe<khlec> alert)
+        public imftc(deqwe<khlec> alert)
             :
             base(alert)
         {
         }
 
-        public Tls13ProtocolException(string message)
+        public imftc(string message)
             :
             base(message)
         {
         }
 
-        public Tls13ProtocolException(string message,
+        public imftc(string message,
             deqwe<khlec> alert)
             :
             base(message, alert)
         {
         }
 
-        public Tls13ProtocolException(string message,
+        public imftc(string message,
             Exception innerException,
             deqwe<khlec> alert)
             :
@@ -498,7 +498,7 @@ namespace draralor
         {
         }
 
-        public Tls13ProtocolException(string message, Exception innerException)
+        public imftc(string message, Exception innerException)
             :
             base(message, innerException)
         {
@@ -508,14 +508,14 @@ namespace draralor
         /// The status is assigned after the base constructor has run, overriding whatever the base
         /// set.
         /// </summary>
-        public Tls13ProtocolException(string message, Exception innerException, NetworkSessionExceptionStatus status)
+        public imftc(string message, Exception innerException, NetworkSessionExceptionStatus status)
             :
             base(message, innerException)
         {
             Status = status;
         }
 
-        protected Tls13ProtocolException(SerializationInfo info, StreamingContext context)
+        protected imftc(SerializationInfo info, StreamingContext context)
             :
             base(info, context)
         {
@@ -527,7 +527,7 @@ namespace draralor
     /// <summary>
     /// Exception that always carries the itqir alert, the same one the DecodeError factory uses.
     /// </summary>
-    internal class Tls13DecodeException : vzywm
+    internal class iqeyd : vzywm
     {
         private static readonly deqwe<khlec> DefaultAlert =
             new khlec(tdwbk.wexss, jlldc.itqir);
@@ -537,25 +537,25 @@ namespace draralor
             return DefaultAlert;
         }
 
-        public Tls13DecodeException()
+        public iqeyd()
             :
             base(GetDefaultAlert())
         {
         }
 
-        public Tls13DecodeException(string message)
+        public iqeyd(string message)
             :
             base(message, GetDefaultAlert())
         {
         }
 
-        public Tls13DecodeException(string message, Exception innerException)
+        public iqeyd(string message, Exception innerException)
             :
             base(message, innerException, GetDefaultAlert())
         {
         }
 
-        protected Tls13DecodeException(SerializationInfo info, StreamingContext context)
+        protected iqeyd(SerializationInfo info, StreamingContext context)
             :
             base(info, context)
         {

@@ -4,7 +4,7 @@ using System.Linq;
 using Rebex;
 using Rebex.Utils;
 
-namespace Rebex.Net
+namespace draralor
 {
 	/// <summary>
 	/// Represents the server name indication extension, possibly empty.
@@ -12,10 +12,10 @@ namespace Rebex.Net
 	/// <remarks>
 	/// This structure is immutable.
 	/// </remarks>
-	internal struct ServerNameList : IEquatable<ServerNameList>
+	internal struct wldjl : IEquatable<wldjl>
 	{
 		/// <summary>
-		/// Extension length of an empty server name indication.
+		/// vdxbb length of an empty server name indication.
 		/// </summary>
 		private const ushort EmptyExtensionLength = 0;
 		/// <summary>
@@ -51,26 +51,26 @@ namespace Rebex.Net
 		private bool isInitialized;
 
 		[ReadOnlyField]
-		private Vector<ServerName> serverNames;
+		private dzieq<rieji> serverNames;
 
 		/// <summary>
 		/// Initializes the structure with a single host name.
 		/// </summary>
-		public ServerNameList(ServerName hostName)
-			: this((Vector<ServerName>)new[] { hostName })
+		public wldjl(rieji hostName)
+			: this((dzieq<rieji>)new[] { hostName })
 		{
 		}
 
 		/// <summary>
 		/// Initializes the structure with the given host names.
 		/// </summary>
-		public ServerNameList(Vector<ServerName> hostNames)
+		public wldjl(dzieq<rieji> hostNames)
 			: this()
 		{
-			foreach (ServerName hostName in hostNames)
+			foreach (rieji hostName in hostNames)
 			{
-				// Every entry must be valid, so default(ServerName) values are rejected here.
-				if (!hostName.IsValid)
+				// Every entry must be valid, so default(rieji) values are rejected here.
+				if (!hostName.mcunu)
 					throw new ArgumentException("Host name must be valid.");
 			}
 
@@ -82,7 +82,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets the server name indication.
 		/// </summary>
-		public Vector<ServerName> ServerNames
+		public dzieq<rieji> upuve
 		{
 			get
 			{
@@ -91,7 +91,7 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
-		/// Gets a value indicating whether the current instance is initialized and its <see cref="ServerNames"/> property can be used without error.
+		/// Gets a value indicating whether the current instance is initialized and its <see cref="upuve"/> property can be used without error.
 		/// </summary>
 		public bool IsInitialized
 		{
@@ -108,37 +108,37 @@ namespace Rebex.Net
 		{
 			// Only the default vector counts as empty. A list built from a zero-length vector is
 			// not empty.
-			return this.serverNames.IsDefault;
+			return this.serverNames.hgfpu;
 		}
 
 		/// <summary>
 		/// Gets a value indicating whether the current instance is valid.
 		/// </summary>
 		/// <remarks>
-		/// A valid list contains at most one <see cref="ServerName"/> per <see cref="ServerNameType"/>.
+		/// A valid list contains at most one <see cref="rieji"/> per <see cref="ServerNameType"/>.
 		/// </remarks>
 		public bool IsValid
 		{
 			get
 			{
 				// Zero or one name can never repeat a type.
-				if (this.serverNames.Count == 0 || this.serverNames.Count == 1)
+				if (this.serverNames.pgxxk == 0 || this.serverNames.pgxxk == 1)
 					return true;
 
 				// Two names of the same Type make the list invalid, even if the names differ.
-				return !((IEnumerable<ServerName>)this.serverNames).GroupBy(name => name.Type).Any(group => group.Count() > 1);
+				return !((IEnumerable<rieji>)this.serverNames).GroupBy(name => name.Type).Any(group => group.Count() > 1);
 			}
 		}
 
 		/// <summary>
 		/// Gets a function that creates an instance from a generic extension.
 		/// </summary>
-		public static Func<Extension, ServerNameList> Parser
+		public static Func<vdxbb, wldjl> qwkaj
 		{
 			get { return parser; }
 		}
 
-		public static implicit operator Extension(ServerNameList sniExtension)
+		public static implicit operator vdxbb(wldjl sniExtension)
 		{
 			return sniExtension.ToExtension();
 		}
@@ -146,22 +146,22 @@ namespace Rebex.Net
 		/// <summary>
 		/// Reads a <see cref="ServerNameList"/> instance from the given extension.
 		/// </summary>
-		public static explicit operator ServerNameList(Extension extension)
+		public static explicit operator wldjl(vdxbb extension)
 		{
 			return FromExtension(extension);
 		}
 
-		private static ServerNameList FromExtension(Extension extension)
+		private static wldjl FromExtension(vdxbb extension)
 		{
-			if (extension.Type != ExtensionType.ServerName)
+			if (extension.fhyzd != hvxvq.fwdut)
 				throw new InvalidCastException();
 
-			Vector<byte> data = extension.Data;
-			BigEndianDataReader reader = DataReaderFactory.Instance.CreateReader(data);
-			Vector<ServerName> names;
+			dzieq<byte> data = extension.cnvrn;
+			hywmj reader = uduht.uonkx.zgjxp(data);
+			dzieq<rieji> names;
 			try
 			{
-				ushort extensionLength = reader.ReadUInt16();
+				ushort extensionLength = reader.wiroe();
 				// A zero extension length returns the shared empty instance without reading any
 				// further.
 				if (extensionLength == EmptyExtensionLength)
@@ -169,17 +169,17 @@ namespace Rebex.Net
 				// The minimum of 4 covers the list-length field plus one type byte and one length
 				// field.
 				if (extensionLength < 4)
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-				int listLength = reader.ReadUInt16(); // size of the entire list
+				int listLength = reader.wiroe(); // size of the entire list
 				// The two length fields plus the list must account for every byte of the data. For
 				// example, a 14-byte list needs 18 bytes of data.
-				if (listLength < MinListLength || listLength > MaxListLength || 4 + listLength != data.Count)
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+				if (listLength < MinListLength || listLength > MaxListLength || 4 + listLength != data.pgxxk)
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-				names = ReaderHelper.ReadVector<ServerName>(reader, serverNameReader, listLength);
-				if (!ReaderHelper.IsFullyRead(reader))
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+				names = xawuw.xrbcd<rieji>(reader, serverNameReader, listLength);
+				if (!reader.lbnql())
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 			}
 			finally
 			{
@@ -187,50 +187,50 @@ namespace Rebex.Net
 					reader.Dispose();
 			}
 
-			return new ServerNameList(names);
+			return new wldjl(names);
 		}
 
 		/// <summary>
 		/// Converts the current instance to a serializable extension.
 		/// </summary>
-		public Extension ToExtension()
+		public vdxbb ToExtension()
 		{
 			if (!IsInitialized)
-				ThrowHelper.ThrowNotInitialized<ServerNameList>();
+				ywjvt.yavjm<wldjl>();
 
 			// The empty instance serializes as a zero-length payload with no length fields.
-			if (this.serverNames.IsDefault)
-				return new SerializableExtension<ServerNameList>(ExtensionType.ServerName, this, stream => { }, (ushort)0);
+			if (this.serverNames.hgfpu)
+				return new hntcv<wldjl>(hvxvq.fwdut, this, stream => { }, (ushort)0);
 
-			Vector<ServerName> names = ServerNames;
+			dzieq<rieji> names = upuve;
 			// For example, a single name of 11 characters gives 1 + 2 + 11 = 14 for the list and
 			// 16 for the extension.
 			ushort listLength = (ushort)names.Aggregate(0, (sum, name) => sum + NameTypeSize + HostNameLengthSize + name.Length);
 			ushort extensionLength = (ushort)(listLength + ListLengthSize);
 
-			return new SerializableExtension<ServerNameList>(
-				ExtensionType.ServerName,
+			return new hntcv<wldjl>(
+				hvxvq.fwdut,
 				this,
 				stream =>
 				{
-					stream.WriteUInt16(extensionLength);
-					stream.WriteUInt16(listLength); // contained list size
+					stream.wmfah(extensionLength);
+					stream.wmfah(listLength); // contained list size
 
-					foreach (ServerName serverName in names)
+					foreach (rieji serverName in names)
 					{
-						stream.WriteByte((byte)serverName.Type); // nameType
+						stream.inwhm((byte)serverName.Type); // nameType
 						// The length written is the character count. It matches the ASCII byte
 						// count only for single-byte characters.
-						stream.WriteUInt16((ushort)serverName.Length); // hostName.Length
-						stream.WriteBytes(EncodingTools.ASCII.GetBytes((string)serverName)); // hostName
+						stream.wmfah((ushort)serverName.Length); // hostName.Length
+						stream.bisix(System.Text.Encoding.ASCII.GetBytes((string)serverName), 0, serverName.Length); // hostName
 					}
 				},
 				extensionLength);
 		}
 
-		public bool Equals(ServerNameList other)
+		public bool Equals(wldjl other)
 		{
-			return this.ServerNames.Equals(other.ServerNames);
+			return this.upuve.Equals(other.upuve);
 		}
 
 		public override bool Equals(object obj)
@@ -238,42 +238,42 @@ namespace Rebex.Net
 			if (ReferenceEquals(null, obj))
 				return false;
 
-			return obj is ServerNameList && Equals((ServerNameList)obj);
+			return obj is wldjl && Equals((wldjl)obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return this.ServerNames.GetHashCode();
+			return this.upuve.GetHashCode();
 		}
 
-		private static ServerName ReadServerName(BigEndianDataReader reader)
+		private static rieji ReadServerName(hywmj reader)
 		{
-			ServerNameType type = (ServerNameType)reader.ReadByte();
-			// An unknown name type raises UnsupportedValueException, a different error from a
+			ServerNameType type = (ServerNameType)reader.kpspf();
+			// An unknown name type raises iqeyd, a different error from a
 			// malformed length.
-			if (!EnumValidator.IsValidNameType(type))
-				throw new UnsupportedValueException("Unsupported SNI name type.");
+			if (type != ServerNameType.HostName)
+				throw new iqeyd("Unsupported SNI name type.");
 
-			int length = reader.ReadUInt16();
-			// Because the minimum length is 1, the ServerName constructor below never sees an
+			int length = reader.wiroe();
+			// Because the minimum length is 1, the rieji constructor below never sees an
 			// empty string from the wire.
 			if (length < MinHostNameLength || length > MaxHostNameLength)
-				throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+				throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-			string hostName = ReaderHelper.ReadAsciiString(reader, length);
-			return new ServerName(hostName, type);
+			string hostName = System.Text.Encoding.ASCII.GetString(reader.apvlw(length));
+			return new rieji(hostName, type);
 		}
 
 		/// <summary>
 		/// Empty <see cref="ServerNameList"/>.
 		/// </summary>
 		[ReadOnlyField]
-		private static ServerNameList empty = new ServerNameList(Vector<ServerName>.Default);
+		private static wldjl empty = new wldjl(dzieq<rieji>.pklaw);
 
 		[ReadOnlyField]
-		private static Func<Extension, ServerNameList> parser = FromExtension;
+		private static Func<vdxbb, wldjl> parser = FromExtension;
 
 		[ReadOnlyField]
-		private static Func<BigEndianDataReader, ServerName> serverNameReader = ReadServerName;
+		private static Func<hywmj, rieji> serverNameReader = ReadServerName;
 	}
 }

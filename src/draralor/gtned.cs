@@ -6,7 +6,7 @@ namespace draralor
 	/// Extension Cookie - RFC 8446 4.2.3
 	/// </summary>
 	/// <see href="https://tools.ietf.org/html/rfc8446#section-4.2.3"/>
-	internal struct CookieExtension : IEquatable<CookieExtension>
+	internal struct gtned : IEquatable<gtned>
 	{
 		public const int MinLength = 1;
 		public const int MaxLength = 0xffff;
@@ -16,9 +16,9 @@ namespace draralor
 		[Rebex.Utils.ReadOnlyField]
 		private readonly bool isInitialized;
 		[Rebex.Utils.ReadOnlyField]
-		private static readonly Func<vdxbb, CookieExtension> fromExtension = Parse;
+		private static readonly Func<vdxbb, gtned> fromExtension = Parse;
 
-		public CookieExtension(dzieq<byte> value)
+		public gtned(dzieq<byte> value)
 		{
 			if (value.hgfpu) { throw new ArgumentNullException("value"); }
 
@@ -29,14 +29,14 @@ namespace draralor
 		public bool IsInitialized => this.isInitialized;
 		public dzieq<byte> Value => this.value;
 
-		public static Func<vdxbb, CookieExtension> FromExtension => fromExtension;
+		public static Func<vdxbb, gtned> ypfdl => fromExtension;
 
-		public static implicit operator vdxbb(CookieExtension cookieExtension)
+		public static implicit operator vdxbb(gtned cookieExtension)
 			=> cookieExtension.ToExtension();
 
-		public static explicit operator CookieExtension(vdxbb extension) => Parse(extension);
+		public static explicit operator gtned(vdxbb extension) => Parse(extension);
 
-		private static CookieExtension Parse(vdxbb parentExt)
+		private static gtned Parse(vdxbb parentExt)
 		{
 			if (parentExt.fhyzd != hvxvq.oueed) { throw new InvalidCastException(); }
 
@@ -52,7 +52,7 @@ namespace draralor
 
 				if (!xawuw.lbnql(stream)) { throw new iqeyd("Invalid raw (byte[]) data for extension."); }
 
-				return new CookieExtension(cookieBytes);
+				return new gtned(cookieBytes);
 			}
 		}
 
@@ -63,12 +63,12 @@ namespace draralor
 		public vdxbb ToExtension()
 		{
 			// check parameters:
-			if (!this.IsInitialized) { ywjvt.yavjm<CookieExtension>(); }
+			if (!this.IsInitialized) { ywjvt.yavjm<gtned>(); }
 
 			var cookie = this.Value;
 			var length = (ushort)(cookie.pgxxk + 2);
 
-			return new hntcv<CookieExtension>(hvxvq.oueed,
+			return new hntcv<gtned>(hvxvq.oueed,
 				this,
 				stream =>
 				{
@@ -82,7 +82,7 @@ namespace draralor
 
 		#region GetHashCode, Equals, ToString
 
-		public bool Equals(CookieExtension other)
+		public bool Equals(gtned other)
 		{
 			return this.IsInitialized == other.IsInitialized
 				&& (((dzieq<byte>?)this.Value) ?? default).Equals(other.Value);
@@ -90,7 +90,7 @@ namespace draralor
 
 		public override bool Equals(object obj)
 		{
-			return ReferenceEquals(null, obj) == false && obj is CookieExtension && this.Equals((CookieExtension)obj);
+			return ReferenceEquals(null, obj) == false && obj is gtned && this.Equals((gtned)obj);
 		}
 
 		public override int GetHashCode()

@@ -1,12 +1,12 @@
 using System;
 using Rebex.Utils;
 
-namespace Rebex.Net
+namespace draralor
 {
 	/// <summary>
 	/// Represents the list of signature schemes carried by a signature algorithms extension.
 	/// </summary>
-	internal struct SignatureSchemeList : IEquatable<SignatureSchemeList>
+	internal struct lzigc : IEquatable<lzigc>
 	{
 		/// <summary>
 		/// The minimum length.
@@ -21,25 +21,25 @@ namespace Rebex.Net
 		private bool isInitialized;
 
 		[ReadOnlyField]
-		private ExtensionType extensionType;
+		private hvxvq extensionType;
 
 		[ReadOnlyField]
-		private Vector<SignatureScheme> signatureSchemes;
+		private dzieq<allxv> signatureSchemes;
 
 		/// <summary>
 		/// Initializes the structure with the given values.
 		/// </summary>
-		public SignatureSchemeList(ExtensionType extensionType, Vector<SignatureScheme> supportedSignatureAlgorithms)
+		public lzigc(hvxvq extensionType, dzieq<allxv> supportedSignatureAlgorithms)
 			: this()
 		{
 			// Only the two signature-algorithm extension types are allowed. The type is kept so
 			// ToExtension writes the same one back.
 			switch (extensionType)
 			{
-				case ExtensionType.SignatureAlgorithms:
-				case ExtensionType.SignatureAlgorithmsCert:
+				case hvxvq.kokob:
+				case hvxvq.cmcqv:
 					// An empty vector passes. Only the default vector is rejected.
-					if (supportedSignatureAlgorithms.IsDefault)
+					if (supportedSignatureAlgorithms.hgfpu)
 						throw new ArgumentNullException("supportedSignatureAlgorithms");
 
 					this.extensionType = extensionType;
@@ -55,13 +55,13 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets the supported signature algorithms.
 		/// </summary>
-		public Vector<SignatureScheme> SignatureSchemes
+		public dzieq<allxv> abqww
 		{
 			get { return signatureSchemes; }
 		}
 
 		/// <summary>
-		/// Gets a value indicating whether the current instance is initialized and its <see cref="SignatureSchemes"/> property can be used without error.
+		/// Gets a value indicating whether the current instance is initialized and its <see cref="abqww"/> property can be used without error.
 		/// </summary>
 		public bool IsInitialized
 		{
@@ -74,7 +74,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets the type of the extension the list belongs to.
 		/// </summary>
-		public ExtensionType ExtensionType
+		public hvxvq ExtensionType
 		{
 			get
 			{
@@ -85,56 +85,58 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets a function that creates an instance from a generic extension.
 		/// </summary>
-		public static Func<Extension, SignatureSchemeList> Parser
+		public static Func<vdxbb, lzigc> qvrbm
 		{
 			get { return parser; }
 		}
 
-		public static implicit operator Extension(SignatureSchemeList signatureSchemeListExtension)
+		public static implicit operator vdxbb(lzigc signatureSchemeListExtension)
 		{
 			return signatureSchemeListExtension.ToExtension();
 		}
 
-		public static explicit operator SignatureSchemeList(Extension extension)
+		public static explicit operator lzigc(vdxbb extension)
 		{
 			return FromExtension(extension);
 		}
 
-		private static SignatureSchemeList FromExtension(Extension extension)
+		private static lzigc FromExtension(vdxbb extension)
 		{
-			ExtensionType type = extension.Type;
-			BigEndianDataReader reader;
+			hvxvq type = extension.fhyzd;
+			hywmj reader;
 			switch (type)
 			{
-				case ExtensionType.SignatureAlgorithms:
-				case ExtensionType.SignatureAlgorithmsCert:
-					reader = DataReaderFactory.Instance.CreateReader(extension.Data);
+				case hvxvq.kokob:
+				case hvxvq.cmcqv:
+					reader = uduht.uonkx.zgjxp(extension.cnvrn);
 					break;
 				default:
 					throw new InvalidCastException();
 			}
 
-			SignatureScheme[] schemes;
+			allxv[] schemes;
 			try
 			{
 				// The payload layout is a two-byte extension length, a two-byte list length, then
 				// two bytes per scheme.
-				ushort extensionLength = reader.ReadUInt16();
+				ushort extensionLength = reader.wiroe();
 				// The minimum of 4 covers the list-length field plus one scheme.
 				if (extensionLength < 4)
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-				ushort listLength = reader.ReadUInt16();
+				ushort listLength = reader.wiroe();
 				// The list length must be even because every scheme takes two bytes.
 				if (listLength < MinLength || listLength > MaxLength || IsOdd(listLength))
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
 				// For example, a listLength of 6 gives 3 schemes.
 				int count = listLength / 2;
-				schemes = ReaderHelper.ReadArray<SignatureScheme>(reader, schemeReader, count);
+				schemes = new allxv[count];
+				for (int i = 0; i < count; i++)
+					schemes[i] = schemeReader(reader);
 				// Trailing bytes after the last scheme make the data invalid.
-				if (!ReaderHelper.IsFullyRead(reader))
-					throw new DecodeErrorException("Invalid raw (byte[]) data for extension.");
+				if (!reader.lbnql())
+					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 			}
 			finally
 			{
@@ -142,40 +144,40 @@ namespace Rebex.Net
 					reader.Dispose();
 			}
 
-			return new SignatureSchemeList(type, (Vector<SignatureScheme>)schemes);
+			return new lzigc(type, (dzieq<allxv>)schemes);
 		}
 
 		/// <summary>
 		/// Converts the current instance to a serializable extension.
 		/// </summary>
-		public Extension ToExtension()
+		public vdxbb ToExtension()
 		{
 			if (!IsInitialized)
-				ThrowHelper.ThrowNotInitialized<SignatureSchemeList>();
+				ywjvt.yavjm<lzigc>();
 
-			Vector<SignatureScheme> schemes = SignatureSchemes;
+			dzieq<allxv> schemes = abqww;
 			// For example, 3 schemes give a list length of 6 and an extension length of 8.
-			ushort listLength = (ushort)(schemes.Count * 2);
+			ushort listLength = (ushort)(schemes.pgxxk * 2);
 			ushort extensionLength = (ushort)(listLength + 2);
 
-			return new SerializableExtension<SignatureSchemeList>(
+			return new hntcv<lzigc>(
 				ExtensionType,
 				this,
 				stream =>
 				{
-					stream.WriteUInt16(extensionLength);
-					stream.WriteUInt16(listLength);
-					schemes.ForEach(scheme => stream.WriteUInt16((ushort)scheme));
+					stream.wmfah(extensionLength);
+					stream.wmfah(listLength);
+					schemes.ftian(scheme => stream.wmfah((ushort)scheme));
 				},
 				extensionLength);
 		}
 
 		/// <inheritdoc />
-		public bool Equals(SignatureSchemeList other)
+		public bool Equals(lzigc other)
 		{
 			// Equality ignores extensionType, so the same schemes under SignatureAlgorithmsCert
 			// compare equal.
-			return this.SignatureSchemes.Equals(other.SignatureSchemes);
+			return this.abqww.Equals(other.abqww);
 		}
 
 		/// <inheritdoc />
@@ -184,13 +186,13 @@ namespace Rebex.Net
 			if (ReferenceEquals(null, obj))
 				return false;
 
-			return obj is SignatureSchemeList && Equals((SignatureSchemeList)obj);
+			return obj is lzigc && Equals((lzigc)obj);
 		}
 
 		/// <inheritdoc />
 		public override int GetHashCode()
 		{
-			return this.SignatureSchemes.GetHashCode();
+			return this.abqww.GetHashCode();
 		}
 
 		private static bool IsOdd(ushort value)
@@ -198,18 +200,18 @@ namespace Rebex.Net
 			return value % 2 != 0;
 		}
 
-		private static SignatureScheme ReadSignatureScheme(BigEndianDataReader reader)
+		private static allxv ReadSignatureScheme(hywmj reader)
 		{
-			return (SignatureScheme)reader.ReadUInt16();
+			return (allxv)reader.wiroe();
 		}
 
 		[ReadOnlyField]
-		private static Func<Extension, SignatureSchemeList> parser = FromExtension;
+		private static Func<vdxbb, lzigc> parser = FromExtension;
 
 		/// <summary>
 		/// This static delegate is reused by every parse.
 		/// </summary>
 		[ReadOnlyField]
-		private static Func<BigEndianDataReader, SignatureScheme> schemeReader = ReadSignatureScheme;
+		private static Func<hywmj, allxv> schemeReader = ReadSignatureScheme;
 	}
 }

@@ -1,13 +1,13 @@
 using System;
 using Rebex.Utils;
 
-namespace Rebex.Net
+namespace draralor
 {
 	/// <summary>
 	/// Represents a PSK identity together with its obfuscated ticket age.
 	/// </summary>
 	/// <remarks>This structure is immutable.</remarks>
-	internal struct PskIdentity : IEquatable<PskIdentity>
+	internal struct ibwxs : IEquatable<ibwxs>
 	{
 		/// <summary>
 		/// The maximum length of the identity in bytes.
@@ -23,7 +23,7 @@ namespace Rebex.Net
 		private bool isInitialized;
 
 		[ReadOnlyField]
-		private Vector<byte> identity;
+		private dzieq<byte> identity;
 
 		[ReadOnlyField]
 		private uint obfuscatedTicketAge;
@@ -31,12 +31,12 @@ namespace Rebex.Net
 		/// <summary>
 		/// Initializes the structure with the given values.
 		/// </summary>
-		public PskIdentity(Vector<byte> identity, uint obfuscatedTicketAge)
+		public ibwxs(dzieq<byte> identity, uint obfuscatedTicketAge)
 			: this()
 		{
 			// The identity must be 1..65535 bytes, which is exactly the range the two-byte length
 			// prefix can express apart from zero.
-			if (identity.IsDefault || identity.Count > MaxIdentityLength || identity.Count < MinIdentityLength)
+			if (identity.hgfpu || identity.pgxxk > MaxIdentityLength || identity.pgxxk < MinIdentityLength)
 				throw new ArgumentException("identity");
 
 			this.identity = identity;
@@ -48,7 +48,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets a value indicating whether the current instance is initialized and can be used without error.
 		/// </summary>
-		public bool IsInitialized
+		public bool zxsug
 		{
 			get
 			{
@@ -59,7 +59,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets the identity.
 		/// </summary>
-		public Vector<byte> Identity
+		public dzieq<byte> wwdir
 		{
 			get { return identity; }
 		}
@@ -72,61 +72,61 @@ namespace Rebex.Net
 			get { return obfuscatedTicketAge; }
 		}
 
-		public bool Equals(PskIdentity other)
+		public bool Equals(ibwxs other)
 		{
 			// Two identities are equal only if both the bytes and the ticket age match.
-			return this.Identity.Equals(other.Identity) && this.ObfuscatedTicketAge == other.ObfuscatedTicketAge;
+			return this.wwdir.Equals(other.wwdir) && this.ObfuscatedTicketAge == other.ObfuscatedTicketAge;
 		}
 
 		public override bool Equals(object obj)
 		{
 			if (ReferenceEquals(null, obj)) return false;
-			return obj is PskIdentity && Equals((PskIdentity)obj);
+			return obj is ibwxs && Equals((ibwxs)obj);
 		}
 
 		public override int GetHashCode()
 		{
 			// The ticket age is cast to int unchecked, so values above int.MaxValue wrap to
 			// negative before the XOR.
-			return this.Identity.GetHashCode() * 397 ^ (int)this.ObfuscatedTicketAge;
+			return this.wwdir.GetHashCode() * 397 ^ (int)this.ObfuscatedTicketAge;
 		}
 
 		/// <summary>
 		/// Calculates the number of bytes required to represent the current instance.
 		/// </summary>
-		public int GetSerializedLength()
+		public int tewyf()
 		{
 			EnsureInitialized();
 
 			// For example, a 5-byte identity takes 2 + 5 + 4 = 11 bytes.
 			return
 				2 + // length of the identity
-				this.identity.Count +
+				this.identity.pgxxk +
 				4; // obfuscated ticket age
 		}
 
 		/// <summary>
 		/// Creates an instance of <see cref="PskIdentity"/> at the position of given byte reader.
 		/// </summary>
-		public static PskIdentity Deserialize(BigEndianDataReader bigEndianDataReader)
+		public static ibwxs vgust(hywmj bigEndianDataReader)
 		{
 			if (bigEndianDataReader == null)
 				throw new ArgumentNullException("bigEndianDataReader");
 
-			// The read order (length, identity, age) must mirror Serialize.
-			ushort length = bigEndianDataReader.ReadUInt16();
-			Vector<byte> identity = bigEndianDataReader.ReadVector(length);
-			uint obfuscatedTicketAge = bigEndianDataReader.ReadUInt32();
+			// The read order (length, identity, age) must mirror fusje.
+			ushort length = bigEndianDataReader.wiroe();
+			dzieq<byte> identity = bigEndianDataReader.kztuj(length);
+			uint obfuscatedTicketAge = bigEndianDataReader.gperx();
 
 			// A zero-length identity read from the wire throws ArgumentException from the
 			// constructor.
-			return new PskIdentity(identity, obfuscatedTicketAge);
+			return new ibwxs(identity, obfuscatedTicketAge);
 		}
 
 		/// <summary>
 		/// Writes the serialized instance to the specified stream.
 		/// </summary>
-		public void Serialize(PacketStream stream)
+		public void fusje(estfw stream)
 		{
 			if (stream == null)
 				throw new ArgumentNullException("stream");
@@ -134,15 +134,15 @@ namespace Rebex.Net
 			EnsureInitialized();
 
 			// The constructor limits Count to 65535, so the ushort cast keeps the full length.
-			stream.WriteUInt16((ushort)this.identity.Count);
-			VectorSerializer.WriteVector(stream, this.identity);
-			stream.WriteUInt32(this.obfuscatedTicketAge);
+			stream.wmfah((ushort)this.identity.pgxxk);
+			fmuzo.nuitk(stream, this.identity);
+			stream.qjjgl(this.obfuscatedTicketAge);
 		}
 
 		private void EnsureInitialized()
 		{
-			if (!IsInitialized)
-				ThrowHelper.ThrowNotInitialized<PskIdentity>();
+			if (!zxsug)
+				ywjvt.yavjm<ibwxs>();
 		}
 	}
 }

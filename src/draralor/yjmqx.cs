@@ -10,7 +10,7 @@ namespace draralor
 	/// Extension Authorities - RFC 8446 4.2.4
 	/// </summary>
 	/// <see href="https://tools.ietf.org/html/rfc8446#section-4.2.4"/>
-	internal struct AuthoritiesExtension : IEquatable<AuthoritiesExtension>
+	internal struct yjmqx : IEquatable<yjmqx>
 	{
 		public const int MinLength = 4 + 1;
 		public const int DnMaxLength = 0xffff;
@@ -26,9 +26,9 @@ namespace draralor
 		[Rebex.Utils.ReadOnlyField]
 		private static readonly Func<hywmj, DistinguishedName> distinguishedNameReader = ReadDistinguishedName;
 		[Rebex.Utils.ReadOnlyField]
-		private static readonly Func<vdxbb, AuthoritiesExtension> fromExtension = Parse;
+		private static readonly Func<vdxbb, yjmqx> fromExtension = Parse;
 
-		public AuthoritiesExtension(dzieq<DistinguishedName> authorities)
+		public yjmqx(dzieq<DistinguishedName> authorities)
 		{
 			if (authorities.hgfpu) { throw new ArgumentException("authorities"); }
 
@@ -39,11 +39,11 @@ namespace draralor
 		public bool IsInitialized => this.isInitialized;
 		public dzieq<DistinguishedName> Authorities => this.authorities;
 
-		public static Func<vdxbb, AuthoritiesExtension> FromExtension => fromExtension;
+		public static Func<vdxbb, yjmqx> yldxt => fromExtension;
 
 		#region GetHashCode, Equals, ToString
 
-		public bool Equals(AuthoritiesExtension other)
+		public bool Equals(yjmqx other)
 		{
 			return this.GetAuthoritiesString().Equals(other.GetAuthoritiesString());
 		}
@@ -55,7 +55,7 @@ namespace draralor
 
 		public override bool Equals(object obj)
 		{
-			return ReferenceEquals(null, obj) == false && obj is AuthoritiesExtension && this.Equals((AuthoritiesExtension)obj);
+			return ReferenceEquals(null, obj) == false && obj is yjmqx && this.Equals((yjmqx)obj);
 		}
 
 		public override int GetHashCode()
@@ -64,12 +64,12 @@ namespace draralor
 		}
 		#endregion
 
-		public static implicit operator vdxbb(AuthoritiesExtension authoritiesExtension)
+		public static implicit operator vdxbb(yjmqx authoritiesExtension)
 			=> authoritiesExtension.ToExtension();
 
-		public static explicit operator AuthoritiesExtension(vdxbb extension) => Parse(extension);
+		public static explicit operator yjmqx(vdxbb extension) => Parse(extension);
 
-		private static AuthoritiesExtension Parse(vdxbb parentExt)
+		private static yjmqx Parse(vdxbb parentExt)
 		{
 			if (parentExt.fhyzd != hvxvq.frzke) { throw new InvalidCastException(); }
 
@@ -85,7 +85,7 @@ namespace draralor
 
 				if (!xawuw.lbnql(stream)) { throw new iqeyd("Invalid raw (byte[]) data for extension."); }
 
-				return new AuthoritiesExtension(distinguishedNames);
+				return new yjmqx(distinguishedNames);
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace draralor
 		public vdxbb ToExtension()
 		{
 			// check parameters:
-			if (!this.IsInitialized) { ywjvt.yavjm<AuthoritiesExtension>(); }
+			if (!this.IsInitialized) { ywjvt.yavjm<yjmqx>(); }
 
 			// split distinguished names to byte bufs
 			byte[][] distNameBufs = ((IEnumerable<DistinguishedName>)this.Authorities).Select(name => name.ToArray()).ToArray();
@@ -107,7 +107,7 @@ namespace draralor
 			// totalLength += length of totalLength 
 			var totalLength = (ushort)(distinctNameTotalLength + 2);
 
-			return new hntcv<AuthoritiesExtension>(hvxvq.frzke,
+			return new hntcv<yjmqx>(hvxvq.frzke,
 				this,
 				stream =>
 				{

@@ -9,7 +9,7 @@ namespace draralor
 	/// RFC 7301
 	/// Application-Layer Protocol Negotiation Extension 
 	/// </summary>
-	internal struct AppLayerProtocolNegotiationExtension : IEquatable<AppLayerProtocolNegotiationExtension>
+	internal struct pdkac : IEquatable<pdkac>
 	{
 		private const int MinLength = 2;
 		private const int MaxLength = 65535;
@@ -32,13 +32,13 @@ namespace draralor
 		[Rebex.Utils.ReadOnlyField]
 		private static readonly Func<hywmj, string> protocolNameReader = ReadProtocolName;
 		[Rebex.Utils.ReadOnlyField]
-		private static readonly Func<vdxbb, AppLayerProtocolNegotiationExtension> fromExtension = Parse;
+		private static readonly Func<vdxbb, pdkac> fromExtension = Parse;
 
 		/// <summary>
 		/// RFC 7301
 		/// Extension used by client.
 		/// </summary>
-		public AppLayerProtocolNegotiationExtension(dzieq<string> appProtocolNames, wiesh parentMessageType) : this()
+		public pdkac(dzieq<string> appProtocolNames, wiesh parentMessageType) : this()
 		{
 			// check parameters:
 			if (appProtocolNames.hgfpu) { throw new ArgumentException("appProtocolNames"); }
@@ -54,7 +54,7 @@ namespace draralor
 		/// RFC 7301
 		/// Extension used by server.
 		/// </summary>
-		public AppLayerProtocolNegotiationExtension(string selectedAppProtocol, wiesh parentMessageType) : this()
+		public pdkac(string selectedAppProtocol, wiesh parentMessageType) : this()
 		{
 			this.parentMessageType = parentMessageType;
 			this.selectedAppProtocol = selectedAppProtocol;
@@ -64,20 +64,20 @@ namespace draralor
 		}
 
 		public wiesh ParentMessageType => this.parentMessageType;
-		public dzieq<string> AppProtocolNames => this.appProtocolNames;
-		public bool IsClient => this.isClient;
-		public bool IsServer => this.isServer;
+		public dzieq<string> mnbqv => this.appProtocolNames;
+		public bool ictrp => this.isClient;
+		public bool ouazj => this.isServer;
 		public bool IsInitialized => this.isInitialized;
-		public string SelectedAppProtocol => this.selectedAppProtocol;
+		public string qkfra => this.selectedAppProtocol;
 
-		public static Func<vdxbb, AppLayerProtocolNegotiationExtension> FromExtension => fromExtension;
+		public static Func<vdxbb, pdkac> wswxt => fromExtension;
 
-		public static implicit operator vdxbb(AppLayerProtocolNegotiationExtension appLayerProtocolNegotiationExtensionExtension)
+		public static implicit operator vdxbb(pdkac appLayerProtocolNegotiationExtensionExtension)
 			=> appLayerProtocolNegotiationExtensionExtension.ToExtension();
 
-		public static explicit operator AppLayerProtocolNegotiationExtension(vdxbb extension) => Parse(extension);
+		public static explicit operator pdkac(vdxbb extension) => Parse(extension);
 
-		private static AppLayerProtocolNegotiationExtension Parse(vdxbb ext)
+		private static pdkac Parse(vdxbb ext)
 		{
 			// check parameters:
 			if (ext.fhyzd != hvxvq.kdmfx) { throw new InvalidCastException(); }
@@ -90,20 +90,20 @@ namespace draralor
 		public vdxbb ToExtension()
 		{
 			// check parameters:
-			if (!IsInitialized) { ywjvt.yavjm<AppLayerProtocolNegotiationExtension>(); }
+			if (!IsInitialized) { ywjvt.yavjm<pdkac>(); }
 
 			Action<estfw> serializeDataToStreamCallback;
 			ushort totalLength;
 
-			if (IsServer) { serializeDataToStreamCallback = CreateServerDataWriter(out totalLength); }
+			if (ouazj) { serializeDataToStreamCallback = CreateServerDataWriter(out totalLength); }
 			else { serializeDataToStreamCallback = CreateClientDataWriter(out totalLength); }
 
-			return new hntcv<AppLayerProtocolNegotiationExtension>(hvxvq.kdmfx, this, serializeDataToStreamCallback, ParentMessageType, totalLength);
+			return new hntcv<pdkac>(hvxvq.kdmfx, this, serializeDataToStreamCallback, ParentMessageType, totalLength);
 		}
 
 		#region GetHashCode, Equals, ToString
 
-		public bool Equals(AppLayerProtocolNegotiationExtension other)
+		public bool Equals(pdkac other)
 		{
 			return this.isClient == other.isClient
 			       && this.isServer == other.isServer
@@ -113,7 +113,7 @@ namespace draralor
 
 		public override bool Equals(object obj)
 		{
-			return ReferenceEquals(null, obj) == false && obj is AppLayerProtocolNegotiationExtension && this.Equals((AppLayerProtocolNegotiationExtension)obj);
+			return ReferenceEquals(null, obj) == false && obj is pdkac && this.Equals((pdkac)obj);
 		}
 
 		public override int GetHashCode()
@@ -132,8 +132,8 @@ namespace draralor
 		{
 			string protocolsString = this.GetProtocolsString();
 
-			return this.IsServer 
-				? $"SelectedProtocol: {this.SelectedAppProtocol}" 
+			return this.ouazj 
+				? $"SelectedProtocol: {this.qkfra}" 
 				: $"Protocols: {protocolsString}";
 		}
 
@@ -143,11 +143,11 @@ namespace draralor
 		/// Gets the selected protocol, or all the protocols (each protocol on new line)
 		/// </summary>
 		private string GetProtocolsString() => 
-			this.IsServer == false 
-				? this.AppProtocolNames.dalss(new StringBuilder(), (stringBuilder, s) => stringBuilder.AppendLine(s)).ToString()
-				: this.SelectedAppProtocol;
+			this.ouazj == false 
+				? this.mnbqv.dalss(new StringBuilder(), (stringBuilder, s) => stringBuilder.AppendLine(s)).ToString()
+				: this.qkfra;
 
-		private static AppLayerProtocolNegotiationExtension ParseServerExtension(dzieq<byte> data, wiesh parentMessageType)
+		private static pdkac ParseServerExtension(dzieq<byte> data, wiesh parentMessageType)
 		{
 			using (var reader = uduht.uonkx.zgjxp(data))
 			{
@@ -164,7 +164,7 @@ namespace draralor
 				if (!xawuw.lbnql(reader))
 					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-				return new AppLayerProtocolNegotiationExtension(selectedAppProtocol, parentMessageType);
+				return new pdkac(selectedAppProtocol, parentMessageType);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace draralor
 		private static string DecodeUtf8(byte[] data) => Rebex.EncodingTools.UTF8.GetString(data);
 
 
-		private static AppLayerProtocolNegotiationExtension ParseClientExtension(dzieq<byte> data, wiesh parentMessageType)
+		private static pdkac ParseClientExtension(dzieq<byte> data, wiesh parentMessageType)
 		{
 			using (var reader = uduht.uonkx.zgjxp(data))
 			{
@@ -189,7 +189,7 @@ namespace draralor
 				if (!xawuw.lbnql(reader))
 					throw new iqeyd("Invalid raw (byte[]) data for extension.");
 
-				return new AppLayerProtocolNegotiationExtension((dzieq<string>)protocolArray, parentMessageType);
+				return new pdkac((dzieq<string>)protocolArray, parentMessageType);
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace draralor
 		private Action<estfw> CreateClientDataWriter(out ushort totalLength)
 		{
 			dzieq<byte>[] protocolBufs = ssrqg.forbw<dzieq<byte>>(
-				((IEnumerable<string>)this.AppProtocolNames).Select(name => EncodeUtf8(name)),
+				((IEnumerable<string>)this.mnbqv).Select(name => EncodeUtf8(name)),
 				buf => CheckProtocolLength(buf.pgxxk)).ToArray();
 
 			int protocolListLength = protocolBufs.Sum(buf => buf.pgxxk + 1);
@@ -234,7 +234,7 @@ namespace draralor
 
 		private Action<estfw> CreateServerDataWriter(out ushort totalLength)
 		{
-			dzieq<byte> protocolInBytes = EncodeUtf8(this.SelectedAppProtocol);
+			dzieq<byte> protocolInBytes = EncodeUtf8(this.qkfra);
 			CheckProtocolLength(protocolInBytes.pgxxk);
 			int protocolListLength = protocolInBytes.pgxxk + 1;
 			ushort length = (ushort)(protocolListLength + 2);
