@@ -722,7 +722,7 @@ namespace draralor
         /// <summary>
         /// Zero for the server form, which has no binders.
         /// </summary>
-        public int GetBindersLength()
+        public int kkkcl()
         {
             if (!this.pzwrj)
             {

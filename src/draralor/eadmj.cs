@@ -32,7 +32,7 @@ namespace draralor
 		/// <summary>
 		/// Holds the original buffer if used while reconstructing message from serialized buffer.
 		/// </summary>
-		public dzieq<byte> OriginalBuffer {
+		public dzieq<byte> ybafc {
 			get { return originalBuffer; }
 			set {
 				// A non-empty buffer must be exactly the 4 header bytes; empty means the header

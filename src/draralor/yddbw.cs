@@ -9,7 +9,7 @@ namespace draralor
 	/// Builds indented text in memory. Indentation is a string of spaces that grows by two per
 	/// level and never shrinks below the starting level.
 	/// </summary>
-	internal class DumpWriter
+	internal class yddbw
 	{
 		private const string NullText = "{NULL}";
 		private const string EmptyText = "{EMPTY}";
@@ -24,14 +24,14 @@ namespace draralor
 
 		private string currentIndent;
 
-		public DumpWriter()
+		public yddbw()
 			: this(1)
 		{}
 
 		/// <summary>
 		/// Level 1 starts every line two spaces in; level 0 starts at column zero.
 		/// </summary>
-		public DumpWriter(int initialIdent)
+		public yddbw(int initialIdent)
 		{
 			if (initialIdent < 0)
 				throw new ArgumentOutOfRangeException("initialIdent", initialIdent,
@@ -270,7 +270,7 @@ namespace draralor
 		/// </summary>
 		/// 
 		/// <remarks>Use only after <see cref="BeginInline"/> (internal).</remarks>
-		public DumpWriter EndInline()
+		public yddbw EndInline()
 		{
 			builder.Append(">\n");
 
@@ -285,7 +285,7 @@ namespace draralor
 			Indent();
 		}
 
-		public DumpWriter EndSection()
+		public yddbw EndSection()
 		{
 			Unindent();
 

@@ -8,20 +8,20 @@ namespace draralor
     /// EndSection so calls can be chained, and every BeginSection must be closed by exactly one
     /// EndSection or later lines come out with the wrong indentation.
     /// </summary>
-    internal static class HandshakeDumpExtensions
+    internal static class qdbpj
     {
         /// <summary>
         /// Fields are written in the order they appear in the message, so the dump reads in wire
         /// order.
         /// </summary>
-        public static DumpWriter DumpClientHello(this usjzs message, DumpWriter writer)
+        public static yddbw DumpClientHello(this usjzs message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteFieldLine("legacy_version", lokxk.lsfsl(message.uyerw));
             // Byte fields are shown only by length, as in "random=byte[32]", so key material and
             // identifiers never reach the text.
-            writer.WriteDataLine("random", message.buxes, DumpWriter.DataMode.Length);
-            writer.WriteDataLine("legacy_session_id", message.qhexq, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("random", message.buxes, yddbw.DataMode.Length);
+            writer.WriteDataLine("legacy_session_id", message.qhexq, yddbw.DataMode.Length);
             IEnumerable<ushort> cipherSuites = message.ftaqt;
             // Each suite code is cast to the enum only to pick a display name; a code the enum
             // does not define is still passed through the cast unchanged.
@@ -34,81 +34,81 @@ namespace draralor
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpServerHello(this laqfu message, DumpWriter writer)
+        public static yddbw oqaoy(this laqfu message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteFieldLine("legacy_version", lokxk.lsfsl(message.tgner));
-            writer.WriteDataLine("random", message.efrsv, DumpWriter.DataMode.Length);
-            writer.WriteDataLine("legacy_session_id_echo", message.utoom, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("random", message.efrsv, yddbw.DataMode.Length);
+            writer.WriteDataLine("legacy_session_id_echo", message.utoom, yddbw.DataMode.Length);
             writer.WriteFieldLine("cipher_suite", lokxk.ptdpc((mnahm)message.hstqo));
             writer.WriteFieldLine("legacy_compression_method", lokxk.tqdcp((ntuno)message.dbggc));
             writer.WriteBlock<vdxbb>("extensions", message.pypko, ext => DumpExtension(ext, writer));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpCertificate(this iwhee message, DumpWriter writer)
+        public static yddbw tuvuq(this iwhee message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
-            writer.WriteDataLine("certificate_request_context", message.lymad, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("certificate_request_context", message.lymad, yddbw.DataMode.Length);
             // Each entry is written as its own nested section inside the certificate_list block.
-            writer.WriteBlock<lskat>("certificate_list", message.hzvfx, entry => DumpCertificateEntry(entry, writer));
+            writer.WriteBlock<lskat>("certificate_list", message.hzvfx, entry => szvdz(entry, writer));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpCertificateEntry(this lskat entry, DumpWriter writer)
+        public static yddbw szvdz(this lskat entry, yddbw writer)
         {
             writer.BeginSection("CertificateEntry");
             writer.WriteFieldLine("certificate_type", lokxk.kiavd(entry.ddjzu));
-            writer.WriteDataLine("ASN1_subjectPublicKeyInfo", entry.eguxh, DumpWriter.DataMode.Length);
-            writer.WriteDataLine("cert_data", entry.aelgi, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("ASN1_subjectPublicKeyInfo", entry.eguxh, yddbw.DataMode.Length);
+            writer.WriteDataLine("cert_data", entry.aelgi, yddbw.DataMode.Length);
             writer.WriteBlock<vdxbb>("extensions", entry.pypko, ext => DumpExtension(ext, writer));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpEncryptedExtensions(this pkkpy message, DumpWriter writer)
+        public static yddbw DumpEncryptedExtensions(this pkkpy message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteBlock<vdxbb>("extensions", message.pypko, ext => DumpExtension(ext, writer));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpCertificateRequest(this osdku message, DumpWriter writer)
+        public static yddbw orolo(this osdku message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
-            writer.WriteDataLine("certificate_request_context", message.hnnpq, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("certificate_request_context", message.hnnpq, yddbw.DataMode.Length);
             writer.WriteBlock<vdxbb>("extensions", message.pypko, ext => DumpExtension(ext, writer));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpCertificateVerify(this kjhkt message, DumpWriter writer)
+        public static yddbw DumpCertificateVerify(this kjhkt message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteFieldLine("algorithm", lokxk.anqyz(message.ajxyv));
-            writer.WriteDataLine("signature", message.tmgpi, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("signature", message.tmgpi, yddbw.DataMode.Length);
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpFinished(this dlknq message, DumpWriter writer)
+        public static yddbw DumpFinished(this dlknq message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
-            writer.WriteDataLine("verify_data", message.aujrq, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("verify_data", message.aujrq, yddbw.DataMode.Length);
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpKeyUpdate(this webej message, DumpWriter writer)
+        public static yddbw DumpKeyUpdate(this webej message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteFieldLine("request_update", lokxk.tqfac(message.rrvqp));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpNewSessionTicket(this cjvmb message, DumpWriter writer)
+        public static yddbw DumpNewSessionTicket(this cjvmb message, yddbw writer)
         {
             writer.BeginSection(message.tarnj());
             writer.WriteFieldLine("ticket_lifetime", message.xqhbk);
             writer.WriteFieldLine("ticket_age_add", message.srocf);
-            writer.WriteDataLine("ticket_nonce", message.siuje, DumpWriter.DataMode.Length);
-            writer.WriteDataLine("ticket", message.vfwfe, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("ticket_nonce", message.siuje, yddbw.DataMode.Length);
+            writer.WriteDataLine("ticket", message.vfwfe, yddbw.DataMode.Length);
             writer.WriteBlock<vdxbb>("extensions", message.pypko, ext => DumpExtension(ext, writer));
             return writer.EndSection();
         }
@@ -117,7 +117,7 @@ namespace draralor
         /// Known extension types get a structured section; anything unmatched, or anything that
         /// throws while being read, falls through to a one-line inline dump of its raw length.
         /// </summary>
-        public static DumpWriter DumpExtension(this vdxbb extension, DumpWriter writer)
+        public static yddbw DumpExtension(this vdxbb extension, yddbw writer)
         {
             try
             {
@@ -164,11 +164,11 @@ namespace draralor
             writer.BeginInline(lokxk.bkkqu(extension.fhyzd));
             // The indent flag is false because the label already sits on the line after the
             // extension name.
-            writer.WriteData("data", extension.cnvrn, DumpWriter.DataMode.Length, false);
+            writer.WriteData("data", extension.cnvrn, yddbw.DataMode.Length, false);
             return writer.EndInline();
         }
 
-        public static DumpWriter DumpClientKeyShare(this vkurk keyShare, DumpWriter writer)
+        public static yddbw DumpClientKeyShare(this vkurk keyShare, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.mnadf));
 
@@ -182,7 +182,7 @@ namespace draralor
                     writer.WriteIndent();
                     writer.BeginSection("client_share");
                     writer.WriteFieldLine("group", lokxk.dmkjw(share.dwwza));
-                    writer.WriteDataLine("key_exchange", share.wkzdz, DumpWriter.DataMode.Length);
+                    writer.WriteDataLine("key_exchange", share.wkzdz, yddbw.DataMode.Length);
                     // The return value is ignored here; only the outer EndSection result goes back
                     // to the caller.
                     writer.EndSection();
@@ -192,25 +192,25 @@ namespace draralor
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpServerKeyShare(this gynnq keyShare, DumpWriter writer)
+        public static yddbw DumpServerKeyShare(this gynnq keyShare, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.mnadf));
             writer.WriteIndent();
             writer.BeginSection("server_share");
             writer.WriteFieldLine("group", lokxk.dmkjw(keyShare.tpjkb.dwwza));
-            writer.WriteDataLine("key_exchange", keyShare.tpjkb.wkzdz, DumpWriter.DataMode.Length);
+            writer.WriteDataLine("key_exchange", keyShare.tpjkb.wkzdz, yddbw.DataMode.Length);
             writer.EndSection();
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpRetryKeyShare(this lkegs keyShare, DumpWriter writer)
+        public static yddbw DumpRetryKeyShare(this lkegs keyShare, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.mnadf));
             writer.WriteFieldLine("group", lokxk.dmkjw(keyShare.pfcvn));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpPreSharedKey(this ciipq preSharedKey, DumpWriter writer)
+        public static yddbw DumpPreSharedKey(this ciipq preSharedKey, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.cnyjs));
 
@@ -235,35 +235,35 @@ namespace draralor
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpPskKeyExchangeModes(this ynfek modes, DumpWriter writer)
+        public static yddbw DumpPskKeyExchangeModes(this ynfek modes, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.aocdu));
             writer.WriteListLine<uuxsf>("ke_modes", modes.nebuh);
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpServerName(this wldjl serverName, DumpWriter writer)
+        public static yddbw DumpServerName(this wldjl serverName, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.fwdut));
             writer.WriteListLine<rieji>("host_names", serverName.upuve);
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpSupportedGroups(this xcyjm supportedGroups, DumpWriter writer)
+        public static yddbw DumpSupportedGroups(this xcyjm supportedGroups, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.utfij));
             writer.WriteListLine<hyeyu>("named_groups", supportedGroups.hwovw, (hyeyu group) => lokxk.dmkjw(group));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpSignatureAlgorithms(this lzigc signatureAlgorithms, DumpWriter writer)
+        public static yddbw DumpSignatureAlgorithms(this lzigc signatureAlgorithms, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.kokob));
             writer.WriteListLine<allxv>("signature_algorithms", signatureAlgorithms.abqww, (allxv alg) => lokxk.anqyz(alg));
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpSupportedVersions(this pjvwk supportedVersions, DumpWriter writer)
+        public static yddbw DumpSupportedVersions(this pjvwk supportedVersions, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.qgalo));
 
@@ -291,7 +291,7 @@ namespace draralor
             return writer.EndSection();
         }
 
-        public static DumpWriter DumpProtocolNames(this pdkac protocols, DumpWriter writer)
+        public static yddbw DumpProtocolNames(this pdkac protocols, yddbw writer)
         {
             writer.BeginSection(lokxk.bkkqu(hvxvq.kdmfx));
 

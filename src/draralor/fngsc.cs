@@ -7,9 +7,9 @@ namespace draralor
     /// Thrown when the handshake has to continue with an older TLS version; it holds the raw client
     /// hello and the received bytes needed to replay it.
     /// </summary>
-    internal class Tls13DowngradeRequiredException : vzywm
+    internal class fngsc : vzywm
     {
-        public Tls13DowngradeRequiredException(exokn endPointRole, fwocq requestedTlsVersion, dzieq<byte> clientHelloRawData, dzieq<byte> replayReceivedData) : base("TLS 1.3 - downgrade required.")
+        public fngsc(exokn endPointRole, fwocq requestedTlsVersion, dzieq<byte> clientHelloRawData, dzieq<byte> replayReceivedData) : base("TLS 1.3 - downgrade required.")
         {
             // The role must not be the default value, and both byte buffers must be non-empty, or
             // the replay could not go ahead.
@@ -31,19 +31,19 @@ namespace draralor
                 throw new ArgumentException("replayReceivedData");
             }
 
-            this.EndPointRole = endPointRole;
-            this.RequestedTlsVersion = requestedTlsVersion;
+            this.ochul = endPointRole;
+            this.vsmdb = requestedTlsVersion;
             // Received data is meant to be fed back in before new reads, such as through a channel
             // that replays prepended data.
-            this.ReplayReceivedData = replayReceivedData;
-            this.ClientHelloRawData = clientHelloRawData;
+            this.ukrgs = replayReceivedData;
+            this.cdota = clientHelloRawData;
         }
 
-        protected Tls13DowngradeRequiredException(SerializationInfo info, StreamingContext context) : base(info, context)
+        protected fngsc(SerializationInfo info, StreamingContext context) : base(info, context)
         {
         }
 
-        public dzieq<byte> ClientHelloRawData
+        public dzieq<byte> cdota
         {
             get
             {
@@ -59,7 +59,7 @@ namespace draralor
         /// Separates this case from a general TLS 1.3 failure, so callers can check for it and
         /// retry instead of failing.
         /// </summary>
-        public override chlxb ErrorKind
+        public override chlxb rmdnx
         {
             get
             {
@@ -67,7 +67,7 @@ namespace draralor
             }
         }
 
-        public exokn EndPointRole
+        public exokn ochul
         {
             get
             {
@@ -79,7 +79,7 @@ namespace draralor
             }
         }
 
-        public fwocq RequestedTlsVersion
+        public fwocq vsmdb
         {
             get
             {
@@ -91,7 +91,7 @@ namespace draralor
             }
         }
 
-        public dzieq<byte> ReplayReceivedData
+        public dzieq<byte> ukrgs
         {
             get
             {
