@@ -39,6 +39,7 @@ namespace Rebex.Net
 		internal draralor.gbdld qqffq = draralor.gbdld.fjajx;
 
 		private DistinguishedName[] _acceptableAuthorities;
+		private TlsSession _session;
 
 		/// <summary>
 		/// Creates parameters with the default settings.
@@ -90,6 +91,15 @@ namespace Rebex.Net
 		{
 			get { return _commonName; }
 			set { _commonName = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the session to resume.
+		/// </summary>
+		public TlsSession Session
+		{
+			get { return _session; }
+			set { _session = value; }
 		}
 
 		/// <summary>
