@@ -333,10 +333,6 @@ namespace draralor
 
     }
 
-    interface IRecordProcessorFactory
-    {
-        mmylx<hutcq> Process(dzieq<byte> data, deqwe<emmst> records, deqwe<glagu> handlers, idnrr context);
-    }
 
     interface IStateStore
     {

@@ -184,9 +184,9 @@ namespace draralor
 		public const string SendInProgress = "Another Send operation is in progress.";
 	}
 
-	internal class TlsAlertReader
+	internal class uemvv
 	{
-		public virtual khlec ReadAlert(hywmj bigEndianReader)
+		public virtual khlec fpmee(hywmj bigEndianReader)
 		{
 			if (bigEndianReader == null)
 			{
@@ -204,12 +204,12 @@ namespace draralor
 			return new khlec(level, description, oumzd.pomin);
 		}
 
-		public TlsAlertReader()
+		public uemvv()
 		{
 		}
 	}
 
-	internal class TlsAlertWriter
+	internal class vtfit
 	{
 		public virtual void WriteAlert(khlec alert, estfw rawPacket)
 		{
@@ -221,12 +221,12 @@ namespace draralor
 			{
 				throw new ArgumentNullException("rawPacket");
 			}
-			// The write order, level first and then description, mirrors what ReadAlert expects.
+			// The write order, level first and then description, mirrors what fpmee expects.
 			rawPacket.inwhm((byte)alert.gjtxx);
 			rawPacket.inwhm((byte)alert.xlloi);
 		}
 
-		public TlsAlertWriter()
+		public vtfit()
 		{
 		}
 	}
