@@ -410,7 +410,8 @@ namespace draralor
 		{
 			bool upload = action == TransferAction.Uploading;
 			ykhma problem = new ykhma();
-			problem.axkpt = type;
+			problem.axkpt = action;
+			problem.ProblemType = type;
 			problem.bupra = error;
 			problem.ulnnr = upload ? target : node.wdkaq;
 			problem.swevr = upload ? node.wdkaq : target;

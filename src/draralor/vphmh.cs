@@ -31,6 +31,26 @@ namespace draralor
 			return new Snapshot { State = state, Batch = batchInfo.Clone() };
 		}
 	
+		/// <summary>
+		/// The batch's percentage for the phase the step belongs to: nothing is processed while the
+		/// hierarchy is being retrieved, all once the operation is completed.
+		/// </summary>
+		public static int tckxu(TransferAction action, jabzs step, int percentage)
+		{
+			switch (step)
+			{
+				case jabzs.gwanv:
+				case jabzs.wqpbz:
+				case jabzs.jnxwv:
+				case jabzs.rmvva:
+					return 0;
+				case jabzs.rephl:
+					return 100;
+				default:
+					return percentage;
+			}
+		}
+
 		/// <summary>The info of the problem event.</summary>
 		public static object kdbtp(ykhma problem)
 		{

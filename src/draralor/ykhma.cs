@@ -9,7 +9,8 @@ namespace draralor
 	/// </summary>
 	internal class ykhma
 	{
-		public TransferProblemType axkpt;
+		public TransferAction axkpt;
+		public TransferProblemType ProblemType;
 		public Exception bupra;
 		public string ulnnr;
 		public FileSystemItem lcjar;

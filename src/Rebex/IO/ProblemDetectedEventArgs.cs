@@ -25,7 +25,7 @@ namespace Rebex.IO
 		/// <summary>Gets the kind of problem.</summary>
 		public TransferProblemType ProblemType
 		{
-			get { return problem.axkpt; }
+			get { return problem.ProblemType; }
 		}
 
 		/// <summary>Gets the error, if the problem is one.</summary>
