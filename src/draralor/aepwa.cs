@@ -1,4 +1,5 @@
 using System;
+using Rebex.Net;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 
