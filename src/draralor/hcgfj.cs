@@ -75,7 +75,7 @@ namespace draralor
             yjdpv = exception;
             // A null message becomes an empty string, so Message is never null.
             phrpf = message ?? string.Empty;
-            CustomData = customData;
+            vwock = customData;
         }
 
         public hcgfj(deqwe<khlec> alert, deqwe<Exception> exception, bool isErrorPropagated)
@@ -109,7 +109,7 @@ namespace draralor
 
             private set { _message = value; }
         }
-        public object CustomData
+        public object vwock
         {
             get { return _customData; }
 
@@ -138,7 +138,7 @@ namespace draralor
                 &&
                 Equals(phrpf, other.phrpf)
                 &&
-                Equals(CustomData, other.CustomData);
+                Equals(vwock, other.vwock);
         }
 
         /// <summary>
@@ -157,9 +157,9 @@ namespace draralor
         /// </summary>
         public hcgfj WithCustomData(object data)
         {
-            var combined = CustomData == null
+            var combined = vwock == null
                 ? data
-                : new[] { CustomData, data };
+                : new[] { vwock, data };
 
             // The copy is built from the current mkzrw, so a flag already set stays
             // set.
@@ -183,7 +183,7 @@ namespace draralor
         }
 
         /// <summary>
-        /// CustomData is left out of the hash; that is allowed because equal errors still get equal
+        /// vwock is left out of the hash; that is allowed because equal errors still get equal
         /// hashes.
         /// </summary>
         public override int GetHashCode()
