@@ -14,6 +14,15 @@ namespace draralor
 
 		Task<int> perih { get; }
 
+		/// <summary>The request's id within its connection.</summary>
+		long rhkam { get; }
+
+		/// <summary>The highest count of data-flow nodes the request was in at once.</summary>
+		int efnmz { get; }
+
+		/// <summary>Adds count to the data-flow nodes the request is in; returns the new count.</summary>
+		int xlqnm(int count);
+
 		/// <summary>
 		/// Cancels the request.
 		/// </summary>

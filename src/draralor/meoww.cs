@@ -1,4 +1,5 @@
 using System;
+using Rebex.Net;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1292,6 +1292,17 @@ namespace Rebex.Net
 			return new khlec(tdwbk.Warning, jlldc.CloseNotify);
 		}
 
+		/// <summary>
+		/// The record data for an alert: level and description (RFC 8446 6), with the alert kept as
+		/// the content so the log can show it. No alert gives an empty alert record.
+		/// </summary>
+		protected static eurab zgnyt(deqwe<khlec> p0)
+		{
+			return p0.odmne<eurab>(
+				alert => new eurab(new dzieq<byte>(new byte[] { (byte)alert.gjtxx, (byte)alert.xlloi }), wjbac.feeei, new deqwe<object>(alert)),
+				() => new eurab(dzieq<byte>.pklaw, wjbac.feeei, deqwe<object>.pmvke));
+		}
+
 		private bool IsForeignSource(CancellationTokenSource p0)
 		{
 			return !object.ReferenceEquals(p0, this.receiveCancellation) && !object.ReferenceEquals(p0, this.sendCancellation);
