@@ -34,7 +34,12 @@ namespace draralor
 				byte[] fragment = new byte[length];
 				Array.Copy(bytes, offset, fragment, 0, length);
 				offset += length;
-				if (encryptor.xtkrj)
+				if (contentType == wjbac.cslcp)
+				{
+					// The compatibility change_cipher_spec always goes in clear (RFC 8446 5, D.4).
+					WriteRecord(output, wjbac.qmlmg, version, fragment, fragment.Length);
+				}
+				else if (encryptor.xtkrj)
 				{
 					WriteProtected(output, fragment, contentType, encryptor.rfcmq(), counters);
 				}
