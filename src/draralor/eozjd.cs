@@ -13,5 +13,10 @@ namespace draralor
 			this.first = first;
 			this.second = second;
 		}
+
+		public T1 mfeii
+		{
+			get { return first; }
+		}
 	}
 }

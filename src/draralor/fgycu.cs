@@ -68,6 +68,20 @@ namespace draralor
 			}
 		}
 
+		/// <summary>
+		/// A copy of the transcript as it is now, which later messages do not change (for
+		/// checking a CertificateVerify or Finished against the messages before it).
+		/// </summary>
+		public fgycu wmfoc()
+		{
+			fgycu copy = new fgycu(algorithm);
+			lock (messages)
+			{
+				messages.WriteTo(copy.messages);
+			}
+			return copy;
+		}
+
 		private kgypu Hash(byte[] data)
 		{
 			return new kgypu(HashingAlgorithm.ComputeHash(algorithm, data), algorithm);

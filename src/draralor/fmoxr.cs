@@ -13,5 +13,15 @@ namespace draralor
 			this.first = first;
 			this.second = second;
 		}
+
+		public T2 xzlwh
+		{
+			get { return second; }
+		}
+
+		public T1 fxtro
+		{
+			get { return first; }
+		}
 	}
 }

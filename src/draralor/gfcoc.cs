@@ -13,5 +13,15 @@ namespace draralor
 			this.first = first;
 			this.second = second;
 		}
+
+		public T1 frcdc
+		{
+			get { return first; }
+		}
+
+		public T2 mxwol
+		{
+			get { return second; }
+		}
 	}
 }

@@ -13,5 +13,15 @@ namespace draralor
 			this.first = first;
 			this.second = second;
 		}
+
+		public T1 drjwt
+		{
+			get { return first; }
+		}
+
+		public T2 ozhuu
+		{
+			get { return second; }
+		}
 	}
 }

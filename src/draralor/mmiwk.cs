@@ -13,5 +13,15 @@ namespace draralor
 			this.first = first;
 			this.second = second;
 		}
+
+		public T2 svdcg
+		{
+			get { return second; }
+		}
+
+		public T1 rauxs
+		{
+			get { return first; }
+		}
 	}
 }

@@ -851,7 +851,7 @@ namespace draralor
 		{
 			// Shared data is copied by reference rather than cloned, so changes made through
 			// either state are seen by both.
-			predecessor = (nntla)prev;
+			predecessor = jjgzg.fxdua<nntla>(prev);
 			messages = prev.messages;
 			stateStack = prev.stateStack;
 			currentItem = prev.jgzll;

@@ -1,0 +1,22 @@
+namespace draralor
+{
+	/// <summary>
+	/// A pair of the results of two steps of a handshake computation.
+	/// </summary>
+	internal sealed class iyoct<T1, T2>
+	{
+		private readonly T1 first;
+		private readonly T2 second;
+
+		public iyoct(T1 first, T2 second)
+		{
+			this.first = first;
+			this.second = second;
+		}
+
+		public T2 rotxh
+		{
+			get { return second; }
+		}
+	}
+}
