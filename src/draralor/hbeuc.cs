@@ -19,6 +19,29 @@ namespace draralor
 		}
 
 		/// <summary>
+		/// The item at the index, counted in insertion order.
+		/// </summary>
+		public T this[int index]
+		{
+			get
+			{
+				lock (items)
+				{
+					if (index < 0 || index >= items.Count)
+					{
+						throw new System.ArgumentOutOfRangeException("index");
+					}
+					LinkedListNode<T> node = items.First;
+					for (int i = 0; i < index; i++)
+					{
+						node = node.Next;
+					}
+					return node.Value;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Adds an item.
 		/// </summary>
 		public void kkaoc(T item)

@@ -59,6 +59,23 @@ namespace draralor
             return asyncResult.lzsxw(selector);
         }
 
+        /// <summary>
+        /// The query-syntax names for dcwxw (select, let) and gfcao (a second from), so C#
+        /// queries over mmylx values compile (tlfvk).
+        /// </summary>
+        public static mmylx<TRR> Select<TR, TRR>(this mmylx<TR> asyncResult, System.Func<TR, TRR> selector)
+        {
+            return asyncResult.dcwxw(selector);
+        }
+
+        public static mmylx<TRRR> SelectMany<TR, TRR, TRRR>(
+          this mmylx<TR> asyncResult,
+          System.Func<TR, mmylx<TRR>> selector,
+          System.Func<TR, TRR, TRRR> resultSelector)
+        {
+            return asyncResult.gfcao(selector, resultSelector);
+        }
+
         public static mmylx<TRRR> gfcao<TR, TRR, TRRR>(
           this mmylx<TR> asyncResult,
           System.Func<TR, mmylx<TRR>> selector,
