@@ -6,7 +6,7 @@ namespace draralor
     internal static class jjgzg
     {
         /// <summary>An optional holding the value (none for null).</summary>
-        public static deqwe<T> fxdua<T>(T value)
+        public static deqwe<T> fxdua<T>(this T value)
         {
             return (deqwe<T>)value;
         }

@@ -268,7 +268,7 @@ namespace draralor
 		/// <param name="format">The format string.</param>
 		/// <param name="args">The values to format.</param>
 		/// <returns>The formatted string.</returns>
-		public static string cubxy( string format, params object[] args )
+		public static string cubxy( this string format, params object[] args )
 		{
 			return String.Format( CultureInfo.InvariantCulture, format, args );
 		}
