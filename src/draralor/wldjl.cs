@@ -91,6 +91,31 @@ namespace draralor
 		}
 
 		/// <summary>
+		/// Whether the extension names no server (empty extension data, which RFC 6066 3 does not allow).
+		/// </summary>
+		public bool mbdhd()
+		{
+			return !isInitialized || serverNames.pgxxk == 0;
+		}
+
+		/// <summary>
+		/// Whether no name type appears twice (RFC 6066 3: one name of each type).
+		/// </summary>
+		public bool qopuk
+		{
+			get
+			{
+				System.Collections.Generic.HashSet<ServerNameType> types = new System.Collections.Generic.HashSet<ServerNameType>();
+				foreach (rieji name in serverNames)
+				{
+					if (!types.Add(name.Type))
+						return false;
+				}
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// Gets a value indicating whether the current instance is initialized and its <see cref="upuve"/> property can be used without error.
 		/// </summary>
 		public bool IsInitialized
