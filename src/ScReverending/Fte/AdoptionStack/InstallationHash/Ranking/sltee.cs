@@ -155,18 +155,4 @@ namespace ScReverending.Fte.AdoptionStack.InstallationHash.Ranking
             return secret.GetValue();
         }
     }
-
-    /// <summary>
-    /// Represents a server connection state that follows on from a previous state.
-    /// </summary>
-    internal class ServerClosedState : ConnectionState
-    {
-        public ServerClosedState(
-            HandshakeConnectionStateFactory handshakeConnectionStateFactory,
-            ConnectionState previousState,
-            MessageSerializer handshakeSerializer)
-            : base(handshakeConnectionStateFactory, handshakeSerializer, previousState, ConnectionStateKind.Closed)
-        {
-        }
-    }
 }
