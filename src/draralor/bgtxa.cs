@@ -1,7 +1,10 @@
 namespace draralor
 {
 	/// <summary>
-	/// Handshake state id. vyemq is no state; fzsvw and qimql are the client and the server error states.
+	/// Handshake state id; the values 1 to 19 are the keys of the state factory (qzgrl). vyemq is no state,
+	/// qjpho the data flow before any state. The names after kbnln are the same states under the names the
+	/// states use for themselves and for their successors (for example lthxi = fiikj, the client connected;
+	/// fzsvw = kbnlo and qimql = kbnln, the client and the server error states).
 	/// </summary>
 	internal enum bgtxa
 	{
@@ -15,7 +18,6 @@ namespace draralor
 		vixap = 7,
 		fiikj = 8,
 		kbnlo = 9,
-		fzsvw = 10,
 		deiqi = 11,
 		pevbp = 12,
 		rirft = 13,
@@ -25,20 +27,21 @@ namespace draralor
 		nlsjb = 17,
 		vixas = 18,
 		kbnln = 19,
-		qimql = 20,
-		lthxi = 21,
-		gcivp = 22,
-		yugis = 23,
-		uufdw = 24,
-		qvlvh = 25,
-		muknk = 26,
-		hlqoe = 27,
-		fsyso = 28,
-		ztffs = 29,
-		rsduj = 30,
 		qjpho = 31,
-		obtrw = 32,
-		nnxei = 33,
-		mdrdg = 34,
+		uufdw = ktdui,
+		yugis = urmlb,
+		rsduj = ybwer,
+		nnxei = ybwer,
+		ztffs = vixap,
+		hlqoe = onget,
+		gcivp = vixap,
+		lthxi = fiikj,
+		fzsvw = kbnlo,
+		obtrw = pevbp,
+		qvlvh = rirft,
+		mdrdg = xltah,
+		muknk = nlsjb,
+		fsyso = vixas,
+		qimql = kbnln,
 	}
 }
