@@ -156,6 +156,12 @@ namespace draralor
 
 		/// </summary>
 
+		/// <summary>The first item (jrpqs: the first server name); the view must not be empty.</summary>
+		static public T yzigo<T>(this dzieq<T> array) { return array[0]; }
+
+		/// <summary>Whether the view holds any item (jrpqs: a key share was sent).</summary>
+		static public bool lkglb<T>(this dzieq<T> array) { return array.pgxxk != 0; }
+
 		static public dzieq<byte> njwqo(this dzieq<byte> array)
 
 		{
