@@ -91,7 +91,7 @@ namespace draralor
     /// <summary>
     /// Logs to the provided instance of ILogWriter.
     /// </summary>
-    class ForwardingLogWriter : zmbqu, Rebex.ILogWriter, vujbm
+    class xzccw : zmbqu, Rebex.ILogWriter, vujbm
     {
         private readonly Type ownerType;
         private readonly int ownerId;
@@ -102,7 +102,7 @@ namespace draralor
         /// <summary>
         /// Gets or sets log destination.
         /// </summary>
-        public Rebex.ILogWriter Destination
+        public Rebex.ILogWriter dqren
         {
             get { return this.destination; }
             set { this.destination = value; }
@@ -129,7 +129,7 @@ namespace draralor
         /// </summary>
         public static vujbm Common
         {
-            get { return ForwardingLogWriter.commonInstance; }
+            get { return xzccw.commonInstance; }
         }
 
         /// <summary>
@@ -149,16 +149,16 @@ namespace draralor
             set { this.cryptoLogging = value; }
         }
 
-        private ForwardingLogWriter()
+        private xzccw()
         {
         }
 
         /// <summary>
         /// Type of the writer owner.
         /// </summary>
-        public ForwardingLogWriter(Type objectType, int? objectId, Rebex.ILogWriter logger = null)
+        public xzccw(Type objectType, int? objectId, Rebex.ILogWriter logger = null)
         {
-            this.Destination = logger;
+            this.dqren = logger;
 
             this.ownerType = objectType;
             // A missing id is stored as 0.
@@ -190,7 +190,7 @@ namespace draralor
         {
             get
             {
-                Rebex.ILogWriter writer = this.Destination;
+                Rebex.ILogWriter writer = this.dqren;
                 if (writer != null)
                     return writer.Level;
                 // With no destination, the level is Off, so level checks fail for every level
@@ -238,14 +238,14 @@ namespace draralor
         {
             // Destination is read once into a local. A concurrent set to null between the check
             // and the write then cannot cause a null call.
-            Rebex.ILogWriter writer = this.Destination;
+            Rebex.ILogWriter writer = this.dqren;
             if (writer != null && (int)writer.Level <= (int)level)
                 writer.Write(level, type ?? this.ownerType, id ?? this.ownerId, area, message);
         }
 
         private void WriteDataCore(Rebex.LogLevel level, Type type, int? id, string area, string message, byte[] buffer, int offset, int length)
         {
-            Rebex.ILogWriter writer = this.Destination;
+            Rebex.ILogWriter writer = this.dqren;
             if (writer != null && (int)writer.Level <= (int)level)
             {
                 // While hiding is on, only messages whose level value is 10 or lower have their
@@ -271,7 +271,7 @@ namespace draralor
             // No scope is started when the data is not confidential or crypto logging is on. The
             // returned value is then only default(ipnuz).
             if (confidential && !this.CryptoLoggingEnabled)
-                return new ForwardingLogWriter.DataHidingScope(this);
+                return new xzccw.DataHidingScope(this);
             return default(ipnuz);
         }
 
@@ -280,7 +280,7 @@ namespace draralor
         /// </summary>
         public Rebex.ILogWriter CreateChildWriter()
         {
-            return new ForwardingLogWriter.SubWriter(this, this.ownerType, this.ownerId, null, false);
+            return new xzccw.SubWriter(this, this.ownerType, this.ownerId, null, false);
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace draralor
         public Rebex.ILogWriter CreateSubWriter(Type type, int? id)
         {
             // A null type or id takes the owner's value.
-            return new ForwardingLogWriter.SubWriter(this, type ?? this.ownerType, id ?? this.ownerId, null, false);
+            return new xzccw.SubWriter(this, type ?? this.ownerType, id ?? this.ownerId, null, false);
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace draralor
         /// </summary>
         public Rebex.ILogWriter CreatePrefixedWriter(string prefix)
         {
-            return new ForwardingLogWriter.SubWriter(this, this.ownerType, this.ownerId, prefix, false);
+            return new xzccw.SubWriter(this, this.ownerType, this.ownerId, prefix, false);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace draralor
         /// </summary>
         public Rebex.ILogWriter CreateInfoAsDebugWriter()
         {
-            return new ForwardingLogWriter.SubWriter(this, this.ownerType, this.ownerId, null, true);
+            return new xzccw.SubWriter(this, this.ownerType, this.ownerId, null, true);
         }
 
         /// <summary>
@@ -313,26 +313,26 @@ namespace draralor
         /// </summary>
         public zmbqu CreateSubLogger(Type type, int? id)
         {
-            return new ForwardingLogWriter.SubWriter(this, type ?? this.ownerType, id ?? this.ownerId, null, false);
+            return new xzccw.SubWriter(this, type ?? this.ownerType, id ?? this.ownerId, null, false);
         }
 
         /// <summary>
         /// This instance has no destination, so its level is Off and it drops every message while
         /// Destination stays null.
         /// </summary>
-        private static readonly ForwardingLogWriter commonInstance = new ForwardingLogWriter();
+        private static readonly xzccw commonInstance = new xzccw();
 
         /// <summary>
         /// Scope during which confidential data is hidden from the produced log.
         /// </summary>
         private class DataHidingScope : IDisposable
         {
-            private readonly ForwardingLogWriter owner;
+            private readonly xzccw owner;
 
             /// <summary>
             /// Starts hiding data.
             /// </summary>
-            public DataHidingScope(ForwardingLogWriter owner)
+            public DataHidingScope(xzccw owner)
             {
                 // The flag is a single bool on the owner, so scopes cannot nest. Any Dispose
                 // clears it, so overlapping scopes would end hiding early.
@@ -356,13 +356,13 @@ namespace draralor
 
         private class SubWriter : zmbqu, Rebex.ILogWriter, vujbm
         {
-            private readonly ForwardingLogWriter holder;
+            private readonly xzccw holder;
             private readonly Type type;
             private readonly int id;
             private readonly string prefix;
             private readonly bool infoToDebug;
 
-            public SubWriter(ForwardingLogWriter holder, Type type, int id, string prefix, bool infoToDebug)
+            public SubWriter(xzccw holder, Type type, int id, string prefix, bool infoToDebug)
             {
                 this.holder = holder;
                 this.type = type;

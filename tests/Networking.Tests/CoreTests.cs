@@ -132,8 +132,8 @@ namespace Networking.Tests
 			var client = new System.Net.Sockets.Socket(System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
 			await client.ConnectAsync((System.Net.IPEndPoint)listener.LocalEndpoint);
 			var server = await listener.AcceptSocketAsync();
-			var sender = new AsyncSocketChannel(client);
-			var receiver = new AsyncSocketChannel(server);
+			var sender = new nypdx(client);
+			var receiver = new nypdx(server);
 
 			byte[] data = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
 			var write = sender.WriteAllAsync(new dzieq<byte>(data));

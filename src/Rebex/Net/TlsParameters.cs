@@ -24,6 +24,11 @@ namespace Rebex.Net
 		internal bool hutfm = true;
 
 		/// <summary>
+		/// Set by TlsSocket when the peer asks for an older version: what the older-version core replays.
+		/// </summary>
+		internal draralor.szllv rtdjf;
+
+		/// <summary>
 		/// The key exchange groups that may be used (all by default).
 		/// </summary>
 		internal draralor.umqmw xkxmh = (draralor.umqmw)(-1L);

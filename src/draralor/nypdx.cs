@@ -5,16 +5,16 @@ using Rebex.Net;
 
 namespace draralor
 {
-	internal class AsyncSocketChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq, ryiwk
+	internal class nypdx : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq, ryiwk
 	{
-		public AsyncSocketChannel(Socket socket)
+		public nypdx(Socket socket)
 		{
 			if (socket == null)
 			{
 				throw new ArgumentNullException("socket");
 			}
 			this.socket = socket;
-			this.channelState = new mdjdd<AsyncSocketChannel>();
+			this.channelState = new mdjdd<nypdx>();
 			this.receiveArgs = this.CreateEventArgs();
 			this.sendArgs = this.CreateEventArgs();
 			this.disposed = false;
@@ -27,7 +27,7 @@ namespace draralor
 			this.channelState.oivwv();
 			TaskCompletionSource<int> completion = new TaskCompletionSource<int>();
 			this.pendingReceive = completion;
-			this.StartOperation(completion, buffer, AsyncSocketChannel.receiveOperation, this.receiveArgs);
+			this.StartOperation(completion, buffer, nypdx.receiveOperation, this.receiveArgs);
 			return completion.Task;
 		}
 
@@ -38,7 +38,7 @@ namespace draralor
 			this.channelState.khiyy();
 			TaskCompletionSource<int> completion = new TaskCompletionSource<int>();
 			this.pendingSend = completion;
-			this.StartOperation(this.pendingSend, buffer, AsyncSocketChannel.sendOperation, this.sendArgs);
+			this.StartOperation(this.pendingSend, buffer, nypdx.sendOperation, this.sendArgs);
 			return completion.Task;
 		}
 
@@ -103,7 +103,7 @@ namespace draralor
 		{
 			SocketAsyncEventArgs args = new SocketAsyncEventArgs();
 			args.UserToken = null;
-			args.Completed += new EventHandler<SocketAsyncEventArgs>(AsyncSocketChannel.OnOperationCompleted);
+			args.Completed += new EventHandler<SocketAsyncEventArgs>(nypdx.OnOperationCompleted);
 			return args;
 		}
 
@@ -133,7 +133,7 @@ namespace draralor
 					bool pending = operation(current, args);
 					if (!pending)
 					{
-						AsyncSocketChannel.OnOperationCompleted(args, args);
+						nypdx.OnOperationCompleted(args, args);
 					}
 				}
 				catch (ObjectDisposedException)
@@ -347,11 +347,11 @@ namespace draralor
 			return hympc.gsqfc;
 		}
 
-		private static readonly Func<Socket, SocketAsyncEventArgs, bool> receiveOperation = new Func<Socket, SocketAsyncEventArgs, bool>(AsyncSocketChannel.StartReceive);
+		private static readonly Func<Socket, SocketAsyncEventArgs, bool> receiveOperation = new Func<Socket, SocketAsyncEventArgs, bool>(nypdx.StartReceive);
 
-		private static readonly Func<Socket, SocketAsyncEventArgs, bool> sendOperation = new Func<Socket, SocketAsyncEventArgs, bool>(AsyncSocketChannel.StartSend);
+		private static readonly Func<Socket, SocketAsyncEventArgs, bool> sendOperation = new Func<Socket, SocketAsyncEventArgs, bool>(nypdx.StartSend);
 
-		private readonly mdjdd<AsyncSocketChannel> channelState;
+		private readonly mdjdd<nypdx> channelState;
 
 		private bool disposed;
 

@@ -6,9 +6,9 @@ using Rebex.Net;
 
 namespace draralor
 {
-	internal sealed class BlockingSocketChannel : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq, ryiwk
+	internal sealed class tdnrv : eroju, eoyir, hmevj, unnqi, IDisposable, dsoxq, ryiwk
 	{
-		public BlockingSocketChannel(ISocket socket)
+		public tdnrv(ISocket socket)
 		{
 			if (socket == null)
 			{
@@ -18,7 +18,7 @@ namespace draralor
 			// A timeout of -1 makes Receive and Send block without limit; they only return when
 			// data moves, the socket closes or an error occurs.
 			this.socket.Timeout = -1;
-			this.channelState = new mdjdd<BlockingSocketChannel>();
+			this.channelState = new mdjdd<tdnrv>();
 		}
 
 		public void Dispose()
@@ -136,7 +136,7 @@ namespace draralor
 				int errorCode = pdnzi.xrzfi(ex);
 				// Interrupted, aborted or would-block errors, and a disposed socket, are reported
 				// as 0 bytes, which is the same result as the peer closing the connection.
-				if (errorCode == BlockingSocketChannel.InterruptedCallError || errorCode == BlockingSocketChannel.OperationAbortedError || errorCode == BlockingSocketChannel.WouldBlockError)
+				if (errorCode == tdnrv.InterruptedCallError || errorCode == tdnrv.OperationAbortedError || errorCode == tdnrv.WouldBlockError)
 				{
 					return 0;
 				}
@@ -170,7 +170,7 @@ namespace draralor
 
 		private const int WouldBlockError = 10035;
 
-		private readonly mdjdd<BlockingSocketChannel> channelState;
+		private readonly mdjdd<tdnrv> channelState;
 
 		private ISocket socket;
 	}
