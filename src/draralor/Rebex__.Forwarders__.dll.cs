@@ -289,7 +289,7 @@ namespace draralor
         All = 2147483647,
     }
 
-    internal interface IAsyncTlsSocket : ITlsSocket, IDisposable, dsoxq
+    internal interface IAsyncTlsSocket : khnwc, IDisposable, dsoxq
     {
         Task NegotiateAsync();
         Task<int> SendAsync(ArraySegment<byte> buffer);
@@ -532,65 +532,6 @@ namespace draralor
     {
         void Release();
         void Link(IChainable next);
-    }
-
-    internal interface ITlsSocket : IDisposable, dsoxq
-    {
-        event EventHandler<TlsDebugEventArgs> DebugEventReceived;
-        Socket Socket { get; }
-        int Timeout { get; set; }
-        int SendTimeout { get; set; }
-        int ReceiveTimeout { get; set; }
-        EndPoint RemoteEndPoint { get; }
-        EndPoint LocalEndPoint { get; }
-        SocketInformation Information { get; }
-        bool Connected { get; }
-        int Available { get; }
-        string ProtocolName { get; }
-        TlsSession Session { get; }
-        TlsCipher Cipher { get; }
-        string ApplicationProtocol { get; }
-        CertificateChain ServerCertificate { get; }
-        CertificateChain ClientCertificate { get; }
-        bool IsSecure { get; }
-        TlsConnectionEnd Entity { get; }
-        TlsCompressionMethod Compression { get; }
-        TlsParameters Parameters { get; set; }
-        TlsDebugLevel DebugLevel { get; set; }
-        ILogWriter LogWriter { get; set; }
-        ISocketFactory Factory { get; }
-        SocketState GetConnectionState();
-        bool Poll(int microSeconds, SocketSelectMode mode);
-        int Send(byte[] buffer);
-        int Send(byte[] buffer, SocketFlags socketFlags);
-        int Send(byte[] buffer, int size, SocketFlags socketFlags);
-        int Send(byte[] buffer, int offset, int size);
-        int Send(ArraySegment<byte> buffer);
-        int Receive(byte[] buffer);
-        int Receive(byte[] buffer, SocketFlags socketFlags);
-        int Receive(byte[] buffer, int size, SocketFlags socketFlags);
-        int Receive(byte[] buffer, int offset, int size);
-        int Receive(ArraySegment<byte> buffer);
-        void StartTls();
-        void Renegotiate();
-        void EndTls();
-        void Connect(EndPoint remoteEP);
-        void Connect(string serverName, int serverPort);
-        IAsyncResult BeginConnect(EndPoint remoteEP, AsyncCallback callback, object state);
-        IAsyncResult BeginConnect(string serverName, int serverPort, AsyncCallback callback, object state);
-        void EndConnect(IAsyncResult asyncResult);
-        int Send(byte[] buffer, int offset, int size, SocketFlags socketFlags);
-        IAsyncResult BeginSend(byte[] buffer, int offset, int size, SocketFlags socketFlags, AsyncCallback callback, object state);
-        int EndSend(IAsyncResult asyncResult);
-        int Receive(byte[] buffer, int offset, int size, SocketFlags socketFlags);
-        IAsyncResult BeginReceive(byte[] buffer, int offset, int size, SocketFlags socketFlags, AsyncCallback callback, object state);
-        int EndReceive(IAsyncResult asyncResult);
-        IAsyncResult BeginNegotiate(AsyncCallback callback, object state);
-        void EndNegotiate(IAsyncResult asyncResult);
-        object Query(object request);
-        void Shutdown(SocketShutdown how);
-        void Close();
-        string TargetHost { get; set; }
     }
 
     internal interface ISequenced

@@ -2,23 +2,150 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Rebex;
 using Rebex.Net;
 using Rebex.Security.Certificates;
 
 namespace draralor
 {
     /// <summary>
-    /// A TLS core of TlsSocket: what TlsSocket forwards to the core it has chosen. The protocol
-    /// steps (negotiation, renegotiation, unprotecting) and what the connection reports before a
-    /// core has secured it (no session, no cipher, the plain socket's state) are virtual, for the
-    /// TLS 1.3 core to override.
+    /// A TLS core of TlsSocket: what TlsSocket forwards to the core it has chosen. It holds the
+    /// plain socket underneath, the transport channel built on it, the time limits, the TLS
+    /// settings TlsSocket copies from one core to the next, the logger and the debug event. Until
+    /// a core has secured the connection, data passes through the transport as it is. The protocol
+    /// steps (negotiation, renegotiation, unprotecting), the data path (<see cref="hewyh"/>,
+    /// <see cref="qupvo"/>) and what the connection reports before it is secured (no session, no
+    /// cipher) are virtual, for the TLS 1.3 core to override.
     /// </summary>
-    internal abstract class hrrfj : khnwc, IDisposable
+    internal abstract class hrrfj : khnwc
     {
+        private readonly ISocket socket;
+        private eroju transport;
+        private int timeout;
+        private int? sendTimeout;
+        private int? receiveTimeout;
+        private TlsParameters parameters;
+        private TlsDebugLevel debugLevel;
+        private ILogWriter logger;
+        private string targetHost;
+
         protected hrrfj(ISocket socket)
-            : base(socket)
         {
+            vcxwq.gptxd(socket, "socket");
+            this.socket = socket;
+            this.timeout = socket.Timeout;
+            this.parameters = new TlsParameters();
         }
+
+        #region Settings
+
+        /// <summary>
+        /// Occurs when a core reports debugging information.
+        /// </summary>
+        public event EventHandler<TlsDebugEventArgs> pgsya;
+
+        /// <summary>
+        /// Raises <see cref="pgsya"/>.
+        /// </summary>
+        protected void OnDebug(object sender, TlsDebugEventArgs e)
+        {
+            EventHandler<TlsDebugEventArgs> handler = pgsya;
+            if (handler != null)
+            {
+                handler(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// The socket the connection runs on.
+        /// </summary>
+        protected ISocket PlainSocket
+        {
+            get { return socket; }
+        }
+
+        /// <summary>
+        /// The duplex channel over <see cref="PlainSocket"/> that the data goes through. TlsSocket
+        /// hands the same one to every core; disposing it closes the socket only once TlsSocket
+        /// itself is being disposed.
+        /// </summary>
+        protected eroju Transport
+        {
+            get { return transport; }
+            set { transport = value; }
+        }
+
+        /// <summary>
+        /// Time limit in milliseconds; 0 or -1 waits forever. Kept here because the transport
+        /// takes over the socket's own time limit.
+        /// </summary>
+        public int Timeout
+        {
+            get { return timeout; }
+            set { timeout = value; }
+        }
+
+        /// <summary>
+        /// Time limit of sends; <see cref="Timeout"/> unless set.
+        /// </summary>
+        public int gbepr
+        {
+            get { return sendTimeout ?? timeout; }
+            set { sendTimeout = value; }
+        }
+
+        /// <summary>
+        /// Time limit of receives; <see cref="Timeout"/> unless set.
+        /// </summary>
+        public int augnb
+        {
+            get { return receiveTimeout ?? timeout; }
+            set { receiveTimeout = value; }
+        }
+
+        /// <summary>
+        /// TLS parameters the negotiation uses.
+        /// </summary>
+        public TlsParameters cymqm
+        {
+            get { return parameters; }
+            set
+            {
+                vcxwq.gptxd(value, "value");
+                parameters = value;
+            }
+        }
+
+        /// <summary>
+        /// Detail of the debug event.
+        /// </summary>
+        public TlsDebugLevel xcyib
+        {
+            get { return debugLevel; }
+            set { debugLevel = value; }
+        }
+
+        /// <summary>
+        /// The owning socket's logger.
+        /// </summary>
+        public ILogWriter hwwxm
+        {
+            get { return logger; }
+            set { logger = value; }
+        }
+
+        /// <summary>
+        /// The name of the server the negotiation is for.
+        /// </summary>
+        public string zckgt
+        {
+            get { return targetHost; }
+            set { targetHost = value; }
+        }
+
+        #endregion
+
+        #region Protocol steps
 
         /// <summary>
         /// Negotiates TLS. The classic and task-based cores keep this and the other protocol
@@ -57,6 +184,35 @@ namespace draralor
         {
             return new TlsException("TLS 1.2 and older are not supported by this build.");
         }
+
+        void khnwc.StartTls()
+        {
+            wefdm();
+        }
+
+        void khnwc.Renegotiate()
+        {
+            pjvam();
+        }
+
+        void khnwc.EndTls()
+        {
+            pxohr();
+        }
+
+        IAsyncResult khnwc.BeginNegotiate(AsyncCallback callback, object state)
+        {
+            return fvrlk.iwkzl(callback, state, knnvp());
+        }
+
+        void khnwc.EndNegotiate(IAsyncResult asyncResult)
+        {
+            fvrlk.fdkvv(asyncResult);
+        }
+
+        #endregion
+
+        #region State of the connection
 
         /// <summary>
         /// The negotiated session; null until negotiated.
@@ -123,7 +279,7 @@ namespace draralor
         /// </summary>
         public TlsConnectionEnd letze
         {
-            get { return cymqm.Entity; }
+            get { return parameters.Entity; }
         }
 
         /// <summary>
@@ -157,34 +313,34 @@ namespace draralor
         {
             get
             {
-                gktxy systemSocket = PlainSocket as gktxy;
+                gktxy systemSocket = socket as gktxy;
                 return systemSocket != null ? systemSocket.Socket : null;
             }
         }
 
         public EndPoint RemoteEndPoint
         {
-            get { return PlainSocket.RemoteEndPoint; }
+            get { return socket.RemoteEndPoint; }
         }
 
         public EndPoint LocalEndPoint
         {
-            get { return PlainSocket.LocalEndPoint; }
+            get { return socket.LocalEndPoint; }
         }
 
         public Rebex.Net.SocketInformation Information
         {
-            get { return new Rebex.Net.SocketInformation(PlainSocket); }
+            get { return new Rebex.Net.SocketInformation(socket); }
         }
 
         public bool Connected
         {
-            get { return PlainSocket.Connected; }
+            get { return socket.Connected; }
         }
 
         public SocketState GetConnectionState()
         {
-            ProxySocket proxySocket = PlainSocket as ProxySocket;
+            ProxySocket proxySocket = socket as ProxySocket;
             if (proxySocket != null)
             {
                 return proxySocket.GetConnectionState();
@@ -195,7 +351,174 @@ namespace draralor
 
         public virtual bool Poll(int microSeconds, SocketSelectMode mode)
         {
-            return PlainSocket.Poll(microSeconds, mode);
+            return socket.Poll(microSeconds, mode);
+        }
+
+        Socket khnwc.Socket
+        {
+            get { return dfsfp; }
+        }
+
+        string khnwc.ProtocolName
+        {
+            get
+            {
+                TlsCipher cipher = kdcsy;
+                return cipher != null ? TlsCipher.ulzxg(cipher.Protocol) : null;
+            }
+        }
+
+        TlsSession khnwc.Session
+        {
+            get { return mgtvg; }
+        }
+
+        TlsCipher khnwc.Cipher
+        {
+            get { return kdcsy; }
+        }
+
+        string khnwc.ApplicationProtocol
+        {
+            get { return ecshf; }
+        }
+
+        CertificateChain khnwc.ServerCertificate
+        {
+            get { return aoymt; }
+        }
+
+        CertificateChain khnwc.ClientCertificate
+        {
+            get { return sxnxn; }
+        }
+
+        bool khnwc.IsSecure
+        {
+            get { return whwil; }
+        }
+
+        TlsConnectionEnd khnwc.Entity
+        {
+            get { return letze; }
+        }
+
+        TlsCompressionMethod khnwc.Compression
+        {
+            get { return xlxze; }
+        }
+
+        /// <summary>
+        /// A core creates no sockets; TlsSocket has the factory.
+        /// </summary>
+        ISocketFactory khnwc.Factory
+        {
+            get { return null; }
+        }
+
+        object khnwc.Query(object request)
+        {
+            return smgmd(request);
+        }
+
+        #endregion
+
+        #region Connect
+
+        public void Connect(EndPoint remoteEP)
+        {
+            WithTimeout(() => socket.Connect(remoteEP));
+        }
+
+        public void Connect(string serverName, int serverPort)
+        {
+            WithTimeout(() => socket.Connect(serverName, serverPort));
+        }
+
+        public IAsyncResult BeginConnect(EndPoint remoteEP, AsyncCallback callback, object state)
+        {
+            return hympc.Begin<bool>(() => { Connect(remoteEP); return true; }, callback, state);
+        }
+
+        public IAsyncResult BeginConnect(string serverName, int serverPort, AsyncCallback callback, object state)
+        {
+            return hympc.Begin<bool>(() => { Connect(serverName, serverPort); return true; }, callback, state);
+        }
+
+        public void EndConnect(IAsyncResult asyncResult)
+        {
+            hympc.End<bool>(asyncResult);
+        }
+
+        /// <summary>
+        /// Runs a connect with the socket's time limit set to <see cref="Timeout"/> meanwhile.
+        /// </summary>
+        private void WithTimeout(Action connect)
+        {
+            int socketTimeout = socket.Timeout;
+            socket.Timeout = timeout;
+            try
+            {
+                connect();
+            }
+            finally
+            {
+                socket.Timeout = socketTimeout;
+            }
+        }
+
+        #endregion
+
+        #region Send and receive
+
+        /// <summary>
+        /// Sends the data; the plain transport until a core secures the connection.
+        /// </summary>
+        public virtual Task<int> hewyh(ArraySegment<byte> buffer)
+        {
+            return transport.yvkux(buffer);
+        }
+
+        /// <summary>
+        /// Receives data; the plain transport until a core secures the connection. 0 at the end of
+        /// the stream.
+        /// </summary>
+        public virtual Task<int> qupvo(ArraySegment<byte> buffer)
+        {
+            return transport.cfpiw(buffer);
+        }
+
+        /// <summary>
+        /// Waits for a send or receive within the time limit given (0 or -1: no limit).
+        /// </summary>
+        private static int Wait(Task<int> task, int limit)
+        {
+            if (limit > 0)
+            {
+                task = izmys.ihyjk(task, limit);
+            }
+
+            return izmys.rsvfq(task);
+        }
+
+        public int Send(byte[] buffer, int offset, int size)
+        {
+            return Send(buffer, offset, size, SocketFlags.None);
+        }
+
+        public int Send(byte[] buffer, int offset, int size, SocketFlags socketFlags)
+        {
+            return Wait(hewyh(new ArraySegment<byte>(buffer, offset, size)), gbepr);
+        }
+
+        public int Receive(byte[] buffer, int offset, int size)
+        {
+            return Receive(buffer, offset, size, SocketFlags.None);
+        }
+
+        public int Receive(byte[] buffer, int offset, int size, SocketFlags socketFlags)
+        {
+            return Wait(qupvo(new ArraySegment<byte>(buffer, offset, size)), augnb);
         }
 
         public int osvik(byte[] buffer)
@@ -215,7 +538,7 @@ namespace draralor
 
         public int orziq(ArraySegment<byte> buffer)
         {
-            return Wait(hewyh(buffer));
+            return Wait(hewyh(buffer), gbepr);
         }
 
         public int ulwlp(byte[] buffer)
@@ -235,7 +558,47 @@ namespace draralor
 
         public int epoob(ArraySegment<byte> buffer)
         {
-            return Wait(qupvo(buffer));
+            return Wait(qupvo(buffer), augnb);
+        }
+
+        int khnwc.Send(byte[] buffer)
+        {
+            return osvik(buffer);
+        }
+
+        int khnwc.Send(byte[] buffer, SocketFlags socketFlags)
+        {
+            return dgugn(buffer, socketFlags);
+        }
+
+        int khnwc.Send(byte[] buffer, int size, SocketFlags socketFlags)
+        {
+            return aitci(buffer, size, socketFlags);
+        }
+
+        int khnwc.Send(ArraySegment<byte> buffer)
+        {
+            return orziq(buffer);
+        }
+
+        int khnwc.Receive(byte[] buffer)
+        {
+            return ulwlp(buffer);
+        }
+
+        int khnwc.Receive(byte[] buffer, SocketFlags socketFlags)
+        {
+            return tjohe(buffer, socketFlags);
+        }
+
+        int khnwc.Receive(byte[] buffer, int size, SocketFlags socketFlags)
+        {
+            return oiwmq(buffer, size, socketFlags);
+        }
+
+        int khnwc.Receive(ArraySegment<byte> buffer)
+        {
+            return epoob(buffer);
         }
 
         public IAsyncResult BeginSend(byte[] buffer, int offset, int size, SocketFlags socketFlags, AsyncCallback callback, object state)
@@ -258,9 +621,13 @@ namespace draralor
             return hympc.End<int>(asyncResult);
         }
 
+        #endregion
+
+        #region Shutdown and close
+
         public virtual void Shutdown(SocketShutdown how)
         {
-            PlainSocket.Shutdown(how);
+            socket.Shutdown(how);
         }
 
         /// <summary>
@@ -277,9 +644,9 @@ namespace draralor
         /// </summary>
         public virtual void Close()
         {
-            if (Transport != null)
+            if (transport != null)
             {
-                Transport.Dispose();
+                transport.Dispose();
             }
         }
 
@@ -288,12 +655,14 @@ namespace draralor
         /// </summary>
         public virtual Task yviyf()
         {
-            return Transport != null ? Transport.yviyf() : hympc.gsqfc;
+            return transport != null ? transport.yviyf() : hympc.gsqfc;
         }
 
         public void Dispose()
         {
             Close();
         }
+
+        #endregion
     }
 }
