@@ -452,28 +452,6 @@ namespace draralor
         All = 31
     }
 
-    /// <summary>
-    /// Poll takes microseconds while Timeout is a plain int with no unit stated here; convert
-    /// before passing one to the other.
-    /// </summary>
-    interface ISocketStream
-    {
-        int Timeout
-        {
-            get;
-            set;
-        }
-
-        bool Poll(int microseconds);
-
-        int Receive(byte[] buffer, int offset, int count);
-
-        int Send(byte[] buffer, int offset, int count);
-
-        void Close();
-    }
-
-
     interface IFileSystemProvider : frrxi, djtzj, IDisposable, INodeResolver
     {
         string Name

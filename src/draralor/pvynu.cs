@@ -1,13 +1,23 @@
 namespace draralor
 {
     /// <summary>
-    /// Read readiness of a socket, asked without a select mode.
+    /// eobju (a poll) takes microseconds while Timeout is a plain int with no unit stated here; convert
+    /// before passing one to the other.
     /// </summary>
-    internal interface pvynu
+    interface pvynu
     {
-        /// <summary>
-        /// True when data can be read within the microseconds given (-1 waits without limit).
-        /// </summary>
-        bool eobju(int microSeconds);
+        int Timeout
+        {
+            get;
+            set;
+        }
+
+        bool eobju(int microseconds);
+
+        int Receive(byte[] buffer, int offset, int count);
+
+        int Send(byte[] buffer, int offset, int count);
+
+        void Close();
     }
 }
