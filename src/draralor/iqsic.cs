@@ -110,25 +110,27 @@ namespace draralor
 			Pump();
 		}
 
+		/// <summary>
+		/// Starts the node. Nodes run whenever items arrive, so there is nothing to start; the
+		/// channel (honbd.gighl) starts its nodes before any item is sent.
+		/// </summary>
 		public void ajzxd()
+		{
+		}
+
+		/// <summary>
+		/// Completes the node: items already queued are still processed, then the node finishes
+		/// (fsady completes). Completion is not passed to the linked nodes, as the graph has cycles.
+		/// </summary>
+		public void qkuhi()
 		{
 			Interlocked.Exchange(ref completeRequested, 1);
 			Pump();
 		}
 
-		public void qkuhi()
-		{
-			if (Interlocked.Exchange(ref finished, 1) != 0)
-			{
-				return;
-			}
-			completion.bqavg(null);
-			foreach (vbnbz<TOutput> target in Snapshot())
-			{
-				target.ajzxd();
-			}
-		}
-
+		/// <summary>
+		/// Faults the node: it finishes at once with the exception, and takes no more items.
+		/// </summary>
 		public void hriyw(Exception exception)
 		{
 			if (Interlocked.Exchange(ref finished, 1) != 0)
@@ -136,10 +138,15 @@ namespace draralor
 				return;
 			}
 			completion.hfrtz(exception);
-			foreach (vbnbz<TOutput> target in Snapshot())
+		}
+
+		private void Finish()
+		{
+			if (Interlocked.Exchange(ref finished, 1) != 0)
 			{
-				target.hriyw(exception);
+				return;
 			}
+			completion.bqavg(null);
 		}
 
 		private vbnbz<TOutput>[] Snapshot()
@@ -195,7 +202,7 @@ namespace draralor
 				Volatile.Write(ref processing, 0);
 				if (Volatile.Read(ref completeRequested) != 0 && queue.IsEmpty)
 				{
-					qkuhi();
+					Finish();
 					return;
 				}
 				if (queue.IsEmpty || Volatile.Read(ref finished) != 0 || Interlocked.CompareExchange(ref processing, 1, 0) != 0)

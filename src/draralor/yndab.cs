@@ -1,0 +1,195 @@
+using System;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Rebex;
+using Rebex.Net;
+using Rebex.Security.Certificates;
+
+namespace draralor
+{
+	/// <summary>
+	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the data
+	/// flow graph (the entry-node factory in shxkd, meoww) over the transport and starts the
+	/// client handshake with the settings taken from TlsParameters (the three TLS 1.3 suites, the
+	/// enabled groups and signature schemes, the server name, ALPN); data then goes through the
+	/// graph's writer and reader, and Cipher, Session and the chains come from what the handshake
+	/// learned (wopvz).
+	/// </summary>
+	internal class yndab : hrrfj
+	{
+		private static readonly mnahm[] Suites = new mnahm[]
+		{
+			mnahm.TLS_AES_128_GCM_SHA256,
+			mnahm.TLS_AES_256_GCM_SHA384,
+			mnahm.TLS_CHACHA20_POLY1305_SHA256,
+		};
+
+		/// <summary>The groups the key pair generator (qokde) makes key shares for: P-256, P-384, P-521, X25519.</summary>
+		private static readonly hyeyu[] KeyShareGroups = new hyeyu[] { hyeyu.owcaa, hyeyu.dhpqj, hyeyu.lkeoh, hyeyu.ceivw };
+
+		private static int lastChannelId;
+
+		private readonly shxkd transport;
+
+		private readonly vujbm log;
+
+		private readonly wopvz connectionInfo = new kgvxj();
+
+		private zhdiz graph;
+
+		public yndab(shxkd transport, vujbm log)
+			: base(transport == null ? null : transport.lnpqj)
+		{
+			this.transport = transport;
+			this.log = log;
+		}
+
+		/// <summary>
+		/// Checks the server's chain for the engine (nvvkm.gzhvf). Unset, no chain is accepted:
+		/// the certificate verifier of TlsParameters is not in this build yet.
+		/// </summary>
+		public Func<CertificateChain, string, TlsCertificateAcceptance> tlvrf { get; set; }
+
+		public override void wefdm()
+		{
+			knnvp().GetAwaiter().GetResult();
+		}
+
+		public override async Task knnvp()
+		{
+			TlsParameters parameters = cymqm ?? new TlsParameters();
+			hyeyu[] groups = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parameters.mnvrv(), group => System.Array.IndexOf(KeyShareGroups, group) >= 0));
+			njuhw handshakeSettings = new njuhw((dzieq<mnahm>)Suites, (dzieq<hyeyu>)groups, (dzieq<allxv>)parameters.naiee());
+			handshakeSettings.tjqvr = (dzieq<fwocq>)new fwocq[] { fwocq.ynsxv };
+			handshakeSettings.hpani = jjgzg.fxdua(parameters);
+			// Key shares for the groups go in the first ClientHello (no HelloRetryRequest needed for them).
+			handshakeSettings.jsqnm = false;
+			string serverName = zckgt ?? parameters.CommonName;
+			if (!string.IsNullOrEmpty(serverName))
+			{
+				handshakeSettings.lommf = new rieji(serverName);
+			}
+
+			mskqc services = new mskqc();
+			services.btavt = jjgzg.fxdua(connectionInfo);
+			services.fjfig = jjgzg.fxdua<amrjj>(new ServerCertificates(this));
+			dzgdv channelSettings = new dzgdv(exokn.aixxt, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
+
+			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
+			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
+			log.dzmko(LogLevel.Debug, "TLS", "TLS 1.3: starting the client handshake.");
+			Task handshake = graph.imqta.ogxou(handshakeSettings);
+			// The handshake reads only when asked: empty receives (purpose cyjxm, the end of the
+			// handshake) drive the records in until it has ended.
+			while (!handshake.IsCompleted)
+			{
+				Task<int> receive = graph.mvnil.tvsof(pgztk.cyjxm);
+				await Task.WhenAny(handshake, receive).ConfigureAwait(false);
+				if (receive.IsCompleted && receive.Result <= 0 && !handshake.IsCompleted)
+				{
+					throw new TlsException("TLS 1.3: The connection was closed during the handshake.");
+				}
+			}
+			await handshake.ConfigureAwait(false);
+			await graph.imqta.egwis.ConfigureAwait(false);
+			log.zrwmq(LogLevel.Info, "TLS", "TLS 1.3: connection secured with {0}.", kdcsy);
+		}
+
+		public override Task<int> hewyh(ArraySegment<byte> buffer)
+		{
+			return graph == null ? base.hewyh(buffer) : graph.tshpe.yvkux(buffer);
+		}
+
+		public override Task<int> qupvo(ArraySegment<byte> buffer)
+		{
+			return graph == null ? base.qupvo(buffer) : graph.mvnil.cfpiw(buffer);
+		}
+
+		public override TlsCipher kdcsy
+		{
+			get { return connectionInfo.cpwbp.guwmf(null); }
+		}
+
+		public override string ecshf
+		{
+			get { return connectionInfo.xcggw; }
+		}
+
+		public override CertificateChain aoymt
+		{
+			get { return connectionInfo.hhtlh.odmne(chains => chains.wvlrq.guwmf(null), () => null); }
+		}
+
+		public override CertificateChain sxnxn
+		{
+			get { return connectionInfo.hhtlh.odmne(chains => chains.jgcvp.guwmf(null), () => null); }
+		}
+
+		public override TlsSession mgtvg
+		{
+			get
+			{
+				hfpoe[] tickets = connectionInfo.ecjck.ifqbu();
+				return tickets.Length == 0 ? null : new TlsSession(tickets[tickets.Length - 1]);
+			}
+		}
+
+		public override bool whwil
+		{
+			get { return graph != null && connectionInfo.wbhqt; }
+		}
+
+		public override void Shutdown(SocketShutdown how)
+		{
+			esdfu().GetAwaiter().GetResult();
+		}
+
+		public override Task esdfu()
+		{
+			return graph == null ? base.esdfu() : graph.tshpe.vuqgd();
+		}
+
+		public override void Close()
+		{
+			yviyf().GetAwaiter().GetResult();
+		}
+
+		public override async Task yviyf()
+		{
+			zhdiz current = graph;
+			graph = null;
+			if (current != null)
+			{
+				await current.yviyf().ConfigureAwait(false);
+			}
+			await base.yviyf().ConfigureAwait(false);
+		}
+
+		/// <summary>The engine's certificate service for the client: the server's chain is checked by tlvrf.</summary>
+		private sealed class ServerCertificates : nvvkm
+		{
+			private readonly yndab core;
+
+			public ServerCertificates(yndab core)
+			{
+				this.core = core;
+			}
+
+			public override TlsCertificateAcceptance gzhvf(CertificateChain chain, rieji serverName)
+			{
+				Func<CertificateChain, string, TlsCertificateAcceptance> check = core.tlvrf;
+				if (check == null)
+				{
+					return TlsCertificateAcceptance.UnknownAuthority;
+				}
+				return check(chain, serverName.mcunu ? serverName.ydyig : core.zckgt);
+			}
+
+			public override deqwe<CertificateChain> jvubl(dzieq<DistinguishedName> authorities)
+			{
+				// No client certificate: the Certificate goes out empty.
+				return deqwe<CertificateChain>.pmvke;
+			}
+		}
+	}
+}
