@@ -27,6 +27,11 @@ namespace draralor
 		{
 			var output = new MemoryStream();
 			byte[] bytes = data.dxivr();
+			if (bytes.Length == 0)
+			{
+				// Nothing to send (a send that only switches keys): no record, not even an empty one.
+				return new nklao(new byte[0]);
+			}
 			int offset = 0;
 			do
 			{

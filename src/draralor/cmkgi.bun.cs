@@ -39,6 +39,14 @@ namespace draralor
 					izmys.oqyyh(send, dbbmk);
 					state.xwmng = schedule;
 				}
+				if (count == 0 && transition.jmlqm.xtkrj && upohv(state.xwmng, transition.jmlqm))
+				{
+					// No message, but new keys (for example after the ServerHello): an empty send
+					// hands the channel the next key schedule, so the records that follow are read
+					// with it.
+					Task<int> switchKeys = mifal.hjdft(new eurab(dzieq<byte>.pklaw, wjbac.ucqsb, deqwe<object>.pmvke), deqwe<tterw>.pmvke, transition.jmlqm);
+					izmys.oqyyh(switchKeys, dbbmk);
+				}
 				return ltdpr.ixvpb<mmylx<mptrx>, bum>(state, new mmylx<mptrx>(transition));
 			}
 		}

@@ -70,9 +70,10 @@ namespace draralor
 				handshakeSettings.lommf = new rieji(serverName);
 			}
 
-			mskqc services = new mskqc();
+			mskqc services = handshakeSettings.hgfja;
 			services.btavt = jjgzg.fxdua(connectionInfo);
 			services.fjfig = jjgzg.fxdua<amrjj>(new ServerCertificates(this));
+			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
 			dzgdv channelSettings = new dzgdv(exokn.aixxt, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
 
 			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
@@ -85,10 +86,6 @@ namespace draralor
 			{
 				Task<int> receive = graph.mvnil.tvsof(pgztk.cyjxm);
 				await Task.WhenAny(handshake, receive).ConfigureAwait(false);
-				if (receive.IsCompleted && receive.Result <= 0 && !handshake.IsCompleted)
-				{
-					throw new TlsException("TLS 1.3: The connection was closed during the handshake.");
-				}
 			}
 			await handshake.ConfigureAwait(false);
 			await graph.imqta.egwis.ConfigureAwait(false);
