@@ -17,7 +17,14 @@ namespace Rebex.Security.Certificates
 		{
 			if (data == null)
 				throw new ArgumentNullException("data");
-			certificate = X509CertificateLoader.LoadCertificate(data);
+			try
+			{
+				certificate = X509CertificateLoader.LoadCertificate(data);
+			}
+			catch (CryptographicException error)
+			{
+				throw new CertificateException("Invalid certificate data.", error);
+			}
 		}
 
 		internal Certificate(X509Certificate2 certificate)
@@ -48,6 +55,11 @@ namespace Rebex.Security.Certificates
 		public byte[] GetRawCertData()
 		{
 			return certificate.GetRawCertData();
+		}
+
+		public string GetSubjectName()
+		{
+			return GetSubject().ToString();
 		}
 
 		public DistinguishedName GetSubject()

@@ -8,7 +8,7 @@ namespace Rebex.Security.Certificates
 	/// <summary>
 	/// A certificate chain: the leaf certificate first, then the certificates that issued it.
 	/// </summary>
-	public class CertificateChain : IEnumerable<Certificate>
+	public class CertificateChain : IEnumerable<Certificate>, IDisposable
 	{
 		private readonly List<Certificate> certificates = new List<Certificate>();
 
@@ -57,9 +57,17 @@ namespace Rebex.Security.Certificates
 			certificates.Add(certificate);
 		}
 
-		public CertificateChain Duplicate()
+		internal CertificateChain cauwj()
 		{
 			return new CertificateChain(certificates.ToArray());
+		}
+
+		/// <summary>
+		/// Releases the chain's list; the certificates may be shared with copies of the chain and stay usable.
+		/// </summary>
+		public void Dispose()
+		{
+			certificates.Clear();
 		}
 
 		/// <summary>
