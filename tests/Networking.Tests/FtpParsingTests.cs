@@ -162,15 +162,16 @@ namespace Networking.Tests
 		}
 
 		[Fact]
-		public void ItemsSortWithFtpItemComparer()
+		public void RawListParsesIntoAnFtpItemCollectionThatSortsWithFtpItemComparer()
 		{
-			FtpItem[] items =
+			FtpItem[] items = new FtpItemCollection(new[]
 			{
-				FtpItem.Parse("-rw-r--r-- 1 ftp ftp 300 Jan 10  2020 b.txt"),
-				FtpItem.Parse("drwxr-xr-x 2 ftp ftp 4096 Mar 01  2019 zdir"),
-				FtpItem.Parse("-rw-r--r-- 1 ftp ftp 100 Feb 01  2021 a.txt"),
-				FtpItem.Parse("lrwxrwxrwx 1 ftp ftp 5 Jan 01  2018 c -> b.txt"),
-			};
+				"-rw-r--r-- 1 ftp ftp 300 Jan 10  2020 b.txt",
+				"drwxr-xr-x 2 ftp ftp 4096 Mar 01  2019 zdir",
+				"-rw-r--r-- 1 ftp ftp 100 Feb 01  2021 a.txt",
+				"lrwxrwxrwx 1 ftp ftp 5 Jan 01  2018 c -> b.txt",
+			}).Cast<FtpItem>().ToArray();
+			Assert.Equal(4, items.Length);
 			string Sorted(FtpItemComparerType type, SortingOrder order)
 			{
 				FtpItem[] copy = (FtpItem[])items.Clone();
