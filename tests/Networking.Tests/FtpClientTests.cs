@@ -144,6 +144,27 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void BatchUploadAndDownloadCopyAFolderTree()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "batch");
+			string local = Directory.CreateTempSubdirectory("batch").FullName;
+			Directory.CreateDirectory(Path.Combine(local, "src/sub"));
+			File.WriteAllText(Path.Combine(local, "src/a.txt"), "a");
+			File.WriteAllText(Path.Combine(local, "src/sub/b.txt"), "bb");
+
+			ftp.Upload(Path.Combine(local, "src"), dir, TraversalMode.Recursive);
+			Assert.Equal("bb", File.ReadAllText(Path.Combine(dir, "src/sub/b.txt")));
+
+			string back = Path.Combine(local, "back");
+			Directory.CreateDirectory(back);
+			ftp.Download(dir + "/src", back, TraversalMode.Recursive);
+			Assert.Equal("a", File.ReadAllText(Path.Combine(back, "src/a.txt")));
+			Assert.Equal("bb", File.ReadAllText(Path.Combine(back, "src/sub/b.txt")));
+			ftp.Disconnect();
+		}
+
+		[Fact]
 		public void FilesAndDirectoriesAreManaged()
 		{
 			var ftp = Open();
