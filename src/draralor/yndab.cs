@@ -45,8 +45,8 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// Checks the server's chain for the engine (nvvkm.gzhvf). Unset, no chain is accepted:
-		/// the certificate verifier of TlsParameters is not in this build yet.
+		/// Checks the server's chain for the engine (nvvkm.gzhvf): TlsSocket points it at the
+		/// certificate verifier of its TlsParameters. Unset, no chain is accepted.
 		/// </summary>
 		public Func<CertificateChain, string, TlsCertificateAcceptance> tlvrf { get; set; }
 

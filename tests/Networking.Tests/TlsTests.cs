@@ -1,16 +1,98 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Rebex.Net;
 using System.Security.Cryptography;
 using System.Text;
 using draralor;
 using Rebex.Security.Cryptography;
 using Rebex.Security.Cryptography.Pkcs;
 using Xunit;
+using Xunit.Abstractions;
 
 namespace Networking.Tests
 {
+	// openssl s_server -tls1_3 -rev on 127.0.0.1 with a self-signed certificate made here; it sends
+	// back each line reversed.
+	public sealed class OpensslServer : IDisposable
+	{
+		public readonly int Port;
+		readonly Process process;
+
+		public OpensslServer(string options)
+		{
+			string dir = Directory.CreateTempSubdirectory("tls").FullName;
+			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
+			Port = ProxyTests.FreePort();
+			process = Process.Start(new ProcessStartInfo("openssl", "s_server -tls1_3 -rev -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (new TcpClient("127.0.0.1", Port))
+						return;
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+				}
+			}
+			throw new InvalidOperationException("openssl s_server did not start.");
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+
+	// Negotiate's own path after the licence check vsbqj, which stays in force for every other socket.
+	class TestTlsSocket : TlsSocket
+	{
+		public TestTlsSocket(Socket socket) : base(socket) { }
+
+		internal override void vsbqj() { }
+	}
+
+	// Accepts the chain whose leaf is the server's test certificate.
+	class TestCertificateVerifier : ICertificateVerifier
+	{
+		public TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, Rebex.Security.Certificates.CertificateChain certificateChain)
+		{
+			return certificateChain.LeafCertificate.GetSubjectName() == "CN=localhost" && commonName == "localhost" ? TlsCertificateAcceptance.Accept : TlsCertificateAcceptance.Bad;
+		}
+	}
+
 	public class TlsTests
 	{
+		readonly ITestOutputHelper output;
+
+		public TlsTests(ITestOutputHelper output)
+		{
+			this.output = output;
+		}
+
+		[Fact]
+		public void UntrustedServerCertificateIsRefused()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				tcp.Connect(IPAddress.Loopback, server.Port);
+				var socket = new TestTlsSocket(tcp);
+				socket.Parameters.CommonName = "localhost";
+				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
+				Assert.Contains("UnknownAuthority", error.Message);
+			}
+		}
+
 		static byte[] Bytes(string hex) => Convert.FromHexString(hex);
 
 		// RFC 8448 section 3 (simple 1-RTT handshake): the client's X25519 key and the server's key share.

@@ -45,6 +45,7 @@ namespace Rebex.Net
 
 		private DistinguishedName[] _acceptableAuthorities;
 		private TlsSession _session;
+		private ICertificateVerifier _certificateVerifier = Rebex.Net.CertificateVerifier.Default;
 
 		/// <summary>
 		/// Creates parameters with the default settings.
@@ -114,6 +115,15 @@ namespace Rebex.Net
 		{
 			get { return _acceptableAuthorities; }
 			set { _acceptableAuthorities = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the verifier that decides whether the peer's certificate chain is accepted.
+		/// </summary>
+		public ICertificateVerifier CertificateVerifier
+		{
+			get { return _certificateVerifier; }
+			set { _certificateVerifier = value; }
 		}
 
 		/// <summary>
