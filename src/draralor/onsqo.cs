@@ -27,6 +27,8 @@ namespace draralor
             // current one, even when the check fails.
             return (res, state, tag) =>
             {
+                if (res.nzijp)
+                    return ltdpr.ixvpb(state, res);
                 var newRes =
                     rlphg.jannr(rlphg.jannr(AppDataAllowedCheck(res.otyfh, handshakeTaskFunc), ChangeCipherSpecAllowedCheck, handshakeTaskFunc),
                         InterleavingCheck, state);

@@ -80,11 +80,11 @@ namespace draralor
 			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
 			log.dzmko(LogLevel.Debug, "TLS", "TLS 1.3: starting the client handshake.");
 			Task handshake = graph.imqta.ogxou(handshakeSettings);
-			// The handshake reads only when asked: empty receives (purpose cyjxm, the end of the
-			// handshake) drive the records in until it has ended.
+			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
+			// next record in until the handshake has ended.
 			while (!handshake.IsCompleted)
 			{
-				Task<int> receive = graph.mvnil.tvsof(pgztk.cyjxm);
+				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
 				await Task.WhenAny(handshake, receive).ConfigureAwait(false);
 			}
 			await handshake.ConfigureAwait(false);
