@@ -6,8 +6,9 @@ namespace draralor
 {
 	/// <summary>
 	/// The node that drops the change_cipher_spec records a TLS 1.3 peer sends for middlebox
-	/// compatibility (RFC 8446 5): a record of the single byte 1 is skipped and the bytes after it
-	/// go back to the record reader; any other content is an unexpected_message.
+	/// compatibility (RFC 8446 5): a record of the single byte 1 is skipped and the record reader
+	/// goes on with the bytes after it, which it keeps itself (hbbii); any other content is an
+	/// unexpected_message.
 	/// </summary>
 	internal static class jamjc
 	{
@@ -30,7 +31,7 @@ namespace draralor
 					return Task.FromResult(new mmylx<dzieq<byte>>(hcgfj.FromAlert("Invalid change_cipher_spec record.", jlldc.UnexpectedMessage)));
 				}
 				log.dzmko(LogLevel.Debug, "TLS", "CipherSpec:ChangeCipherSpec was received.");
-				return Task.FromResult(new mmylx<dzieq<byte>>(record.oelkm));
+				return Task.FromResult(new mmylx<dzieq<byte>>(dzieq<byte>.pklaw));
 			};
 		}
 

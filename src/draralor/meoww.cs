@@ -230,7 +230,18 @@ namespace draralor
             handshakeFragment.hlgcm(receiveChannel);
             processHandshake.hlgcm(downgradeSend);
             downgradeSend.hlgcm(sendHandshake);
-            handshakeErrorHandler.hlgcm(handshakeToChannel);
+            // Each output goes to one target only, so the states are handed to the handshake chain
+            // on the way to the channel (errors reach it through errorHandler).
+            aykff<mmylx<mptrx>, mmylx<mptrx>> stateToHandshakeChain = ntgql.osvhl<mptrx, mptrx, zhqce>((message, state, context) =>
+            {
+                if (message.qmtpb)
+                {
+                    handshakeChain.ndgbq(message, context);
+                }
+                return ltdpr.ixvpb(state, message);
+            }, efixg.bns<mmylx<mptrx>>.gmoyl);
+            handshakeErrorHandler.hlgcm(stateToHandshakeChain);
+            stateToHandshakeChain.hlgcm(handshakeToChannel);
             handshakeErrorHandler.hlgcm(handshakeChain);
             sendHandshake.hlgcm(handshakeErrorHandler);
             alertDeserializer.hlgcm(alertErrorHandler);

@@ -214,7 +214,6 @@ namespace draralor
 
             finally
             {
-                this.aclor();
                 while (!mruul.fhvvn)
                 {
                     if (this.ownerPool is (null))

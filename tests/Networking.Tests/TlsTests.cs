@@ -79,17 +79,49 @@ namespace Networking.Tests
 			this.output = output;
 		}
 
+		static TestTlsSocket Connect(OpensslServer server)
+		{
+			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			tcp.Connect(IPAddress.Loopback, server.Port);
+			var socket = new TestTlsSocket(tcp);
+			socket.Parameters.CommonName = "localhost";
+			return socket;
+		}
+
 		[Fact]
 		public void UntrustedServerCertificateIsRefused()
 		{
 			using (var server = new OpensslServer(""))
 			{
-				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-				tcp.Connect(IPAddress.Loopback, server.Port);
-				var socket = new TestTlsSocket(tcp);
-				socket.Parameters.CommonName = "localhost";
+				var socket = Connect(server);
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
 				Assert.Contains("UnknownAuthority", error.Message);
+			}
+		}
+
+		[Fact]
+		public void ConnectsToOpensslAndExchangesDataBothWays()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var socket = Connect(server);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				var watch = Stopwatch.StartNew();
+				socket.Negotiate();
+				output.WriteLine("Negotiated in {0} ms, cipher {1}", watch.ElapsedMilliseconds, socket.Cipher);
+				string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
+				string sent = line + "\n";
+				Assert.Equal(sent.Length, socket.Send(Encoding.ASCII.GetBytes(sent)));
+				string expected = new string(line.Reverse().ToArray()) + "\n";
+				var received = new StringBuilder();
+				byte[] buffer = new byte[65536];
+				while (received.Length < expected.Length)
+				{
+					int n = socket.Receive(buffer);
+					Assert.True(n > 0);
+					received.Append(Encoding.ASCII.GetString(buffer, 0, n));
+				}
+				Assert.Equal(expected, received.ToString());
 			}
 		}
 
