@@ -264,10 +264,20 @@ namespace Networking.Tests
 			string dir = Folder(ftp, "abort");
 			File.WriteAllBytes(Path.Combine(dir, "big.bin"), new byte[50000000]);
 			ftp.TransferProgressChanged += (s, e) => { if (e.BytesTransferred > 0) ftp.Abort(); };
-			var error = Assert.Throws<FtpException>(() => ftp.GetFile("big.bin", new MemoryStream()));
+			// progress is sampled every 100 ms: a slow target keeps the transfer running that long
+			var error = Assert.Throws<FtpException>(() => ftp.GetFile("big.bin", new SlowStream()));
 			Assert.Equal(FtpExceptionStatus.OperationAborted, error.Status);
 			Assert.Equal("UNIX", ftp.GetSystemName().Substring(0, 4));
 			ftp.Disconnect();
+		}
+
+		class SlowStream : MemoryStream
+		{
+			public override void Write(byte[] buffer, int offset, int count)
+			{
+				Thread.Sleep(1);
+				base.Write(buffer, offset, count);
+			}
 		}
 
 		static FtpItem Named(FtpItemCollection list, string name)
