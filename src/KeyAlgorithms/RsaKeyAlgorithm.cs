@@ -3,6 +3,7 @@ using Rebex.Security.Cryptography.Pkcs;
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using draralor;
 
 namespace KeyAlgorithms
 {
@@ -10,13 +11,13 @@ namespace KeyAlgorithms
     /// Key algorithm implementation for RSA.
     /// </summary>
     [System.Runtime.Versioning.SupportedOSPlatform("windows")]
-    internal partial class RsaKeyAlgorithm : IKeyAlgorithm
+    internal partial class RsaKeyAlgorithm : zkdmy
     {
         /// <summary>
         /// Returns null instead of throwing for an unparsable, non-RSA or wrongly sized name, so
         /// callers must check the result.
         /// </summary>
-        public static IKeyAlgorithm Create(string algorithmName)
+        public static zkdmy Create(string algorithmName)
         {
             AsymmetricKeyAlgorithmId algorithmId;
             int keySize;
@@ -48,7 +49,7 @@ namespace KeyAlgorithms
         {
         }
 
-        public IKeyPair FromPublicKey(PublicKeyInfo publicKey)
+        public gliiv FromPublicKey(PublicKeyInfo publicKey)
         {
             if (publicKey == null)
                 throw new ArgumentNullException("publicKey");
