@@ -139,18 +139,6 @@ namespace draralor
 		}
 		internal SymmetricKeyAlgorithm CreateSymmetricAlgorithm()	{ return encryptionAlgorithm.bsloj(); }
 	}
-	class DistinguishedNameData : qraoa
-	{
-		DistinguishedName distinguishedName;
-		public DistinguishedNameData() {}
-		public DistinguishedNameData(DistinguishedName dn) : base(dn.ToArray()) { distinguishedName = dn; }
-		public DistinguishedName Name						{ get { return distinguishedName; } }
-		/// <summary>
-		/// After the base check, the name is rebuilt from the raw bytes, so Name reflects what was
-		/// read rather than any earlier value.
-		/// </summary>
-		public override void bzrvn()						{ base.bzrvn(); distinguishedName = new DistinguishedName(nyaba); }
-	}
 	class RdnSequence : CryptographicCollection<RelativeDistinguishedNameSet>, yxqtu
 	{
 		internal RdnSequence() : base(qliey.xhsvy) {}

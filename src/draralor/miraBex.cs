@@ -12,59 +12,6 @@ using Rebex.Security.Authentication;
 
 namespace draralor
 {
-	internal class AsnBoolean : iwnlf
-	{
-		public AsnBoolean()
-		{
-		}
-
-		public AsnBoolean(bool value) : base(qliey.fxrte, EncodeValue(value))
-		{
-		}
-
-		private static byte[] EncodeValue(bool value)
-		{
-			// True is encoded as the single byte 0xFF, false as 0x00.
-			byte[] result = new byte[1];
-			if (value)
-			{
-				result[0] = 255;
-			}
-			else
-			{
-				result[0] = 0;
-			}
-			return result;
-		}
-
-		public override void qprjn(qliey tag, bool isConstructed, int length)
-		{
-			// The tag is checked before the base class processes it.
-			mmqvf.sbzcg(qliey.fxrte, tag, isConstructed);
-			base.qprjn(tag, isConstructed, length);
-		}
-
-		public bool GetValue()
-		{
-			byte[] array = this.pjqyl;
-			// Content that is missing or not exactly one byte reads as false.
-			if (array == null || array.Length != 1)
-			{
-				return false;
-			}
-			// Only 0xFF reads as true; any other byte value reads as false.
-			return array[0] == 255;
-		}
-
-		public static AsnBoolean Decode(byte[] data)
-		{
-			AsnBoolean value = new AsnBoolean();
-			// A null array throws before any decoding starts.
-			mmqvf.iixot(value, data, 0, data.Length);
-			return value;
-		}
-	}
-
 	internal class AsnBinaryValue : iwnlf
 	{
 		internal AsnBinaryValue()

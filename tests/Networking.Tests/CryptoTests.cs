@@ -104,7 +104,7 @@ namespace Networking.Tests
 			Assert.Equal(plain, decrypted.ToArray());
 		}
 	
-		static string Openssl(string dir, string arguments)
+		internal static string Openssl(string dir, string arguments)
 		{
 			var start = new ProcessStartInfo("/usr/bin/openssl", arguments) { WorkingDirectory = dir, RedirectStandardError = true, RedirectStandardOutput = true };
 			using var process = Process.Start(start);

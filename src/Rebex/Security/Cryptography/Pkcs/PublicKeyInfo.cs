@@ -15,7 +15,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	public class PublicKeyInfo : yxqtu
 	{
 		private AlgorithmIdentifier _algorithm;
-		private BitString _key;
+		private lumge _key;
 
 		public PublicKeyInfo()
 		{
@@ -35,7 +35,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		internal PublicKeyInfo(AlgorithmIdentifier algorithm, byte[] key)
 		{
 			_algorithm = algorithm;
-			_key = new BitString(key);
+			_key = new lumge(key);
 		}
 
 		internal AlgorithmIdentifier Algorithm
@@ -89,7 +89,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					_algorithm = new AlgorithmIdentifier();
 					return _algorithm;
 				case 1:
-					_key = new BitString();
+					_key = new lumge();
 					return _key;
 				default:
 					return null;
@@ -109,44 +109,6 @@ namespace Rebex.Security.Cryptography.Pkcs
 		void yxqtu.tofpd(gxcsx writer)
 		{
 			writer.gftyv(qliey.xhsvy, new yxqtu[] { _algorithm, _key });
-		}
-
-		/// <summary>
-		/// A BIT STRING whose bit count is a multiple of eight.
-		/// </summary>
-		private sealed class BitString : iwnlf
-		{
-			public BitString() : base(qliey.rraip, null)
-			{
-			}
-
-			public BitString(byte[] value) : base(qliey.rraip, Prepend(value))
-			{
-			}
-
-			private static byte[] Prepend(byte[] value)
-			{
-				var content = new byte[value.Length + 1];
-				value.CopyTo(content, 1);
-				return content;
-			}
-
-			public byte[] Value
-			{
-				get { return pjqyl.AsSpan(1).ToArray(); }
-			}
-
-			public override void qprjn(qliey tag, bool isConstructed, int length)
-			{
-				draralor.mmqvf.sbzcg(qliey.rraip, tag, isConstructed);
-				base.qprjn(tag, isConstructed, length);
-			}
-
-			public override void bzrvn()
-			{
-				if (pjqyl == null || pjqyl.Length == 0 || pjqyl[0] != 0)
-					throw new CryptographicException("Invalid public key bit string.");
-			}
 		}
 	}
 }
