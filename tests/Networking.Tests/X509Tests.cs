@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using draralor;
+using Rebex.Net;
 using Rebex.Security.Certificates;
 using Rebex.Security.Cryptography.Pkcs;
 using Xunit;
@@ -61,6 +62,46 @@ namespace Networking.Tests
 			using (writer.PushSequence())
 				writer.WriteEncodedValue(body);
 			Assert.Throws<System.Security.Cryptography.CryptographicException>(() => mmqvf.dqtyf(new CertificateRevocationListCollection(), writer.Encode()));
+		}
+
+		static Certificate Load(string dir, string file) =>
+			new Certificate(X509CertificateLoader.LoadCertificateFromFile(Path.Combine(dir, file)).RawData);
+
+		[Fact]
+		public void FtpSessionVerifierCachesTheAcceptedServerCertificate()
+		{
+			string dir = TempDir();
+			MakeCa(dir);
+			CryptoTests.Openssl(dir, "req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -keyout other.key -subj /CN=Other -days 30 -out other.pem");
+			CryptoTests.Openssl(dir, "x509 -req -in leaf.csr -CA other.pem -CAkey other.key -CAcreateserial -days 30 -extfile leaf.ext -out stranger.pem");
+			Certificate root = Load(dir, "ca.pem");
+			var trusted = new CertificateChain(Load(dir, "leaf.pem"), root);
+			var untrusted = new CertificateChain(Load(dir, "stranger.pem"), Load(dir, "other.pem"));
+
+			var ftp = new Ftp();
+			ftp.Settings.SslServerCertificateValidationOptions = ValidationOptions.SkipRevocationCheck;
+			ICertificateVerifier verifier = ftp.Settings.dqvuv(null, ftp, "localhost", null).CertificateVerifier;
+			using var socket = new TlsSocket();
+			using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+			{
+				store.Open(OpenFlags.ReadWrite);
+				store.Add(root.X509);
+				try
+				{
+					Assert.Equal(TlsCertificateAcceptance.Accept, verifier.Verify(socket, "localhost", trusted));
+				}
+				finally
+				{
+					store.Remove(root.X509);
+				}
+			}
+			// the root is no longer trusted: the data connection's check is answered from the cache
+			Assert.Equal(TlsCertificateAcceptance.Accept, verifier.Verify(socket, "localhost", trusted));
+			Assert.Equal(TlsCertificateAcceptance.UnknownAuthority, verifier.Verify(socket, "localhost", untrusted));
+
+			// the session's ValidatingCertificate event decides before the verifier
+			ftp.ValidatingCertificate += (sender, e) => e.Accept();
+			Assert.Equal(TlsCertificateAcceptance.Accept, verifier.Verify(socket, "localhost", untrusted));
 		}
 	}
 }

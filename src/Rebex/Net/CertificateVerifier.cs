@@ -1,4 +1,6 @@
 using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using draralor;
 using Rebex.Security.Certificates;
 
@@ -13,10 +15,23 @@ namespace Rebex.Net
 
 		public virtual TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, CertificateChain certificateChain)
 		{
+			return tufjm(socket, commonName, certificateChain, ValidationOptions.SkipRevocationCheck, teqcj.bgipm);
+		}
+
+		/// <summary>
+		/// Validates the chain with the given options; the leaf's key usage must allow the peer's TLS role as strictly as asked.
+		/// </summary>
+		internal static TlsCertificateAcceptance tufjm(TlsSocket socket, string commonName, CertificateChain certificateChain, ValidationOptions options, teqcj requiredKeyUsage)
+		{
 			if (certificateChain == null || certificateChain.LeafCertificate == null)
 				return TlsCertificateAcceptance.Bad;
 
-			ValidationStatus status = certificateChain.Validate(commonName, ValidationOptions.SkipRevocationCheck).Status;
+			ValidationStatus status = certificateChain.Validate(commonName, options).Status;
+			// the peer of a client is a server
+			bool server = socket == null || socket.Entity == TlsConnectionEnd.Client;
+			if ((options & ValidationOptions.IgnoreWrongUsage) == 0 && !AllowsUsage(certificateChain.LeafCertificate.X509, server, requiredKeyUsage))
+				status |= ValidationStatus.UsageNotValid;
+
 			if (status == ValidationStatus.Ok)
 				return TlsCertificateAcceptance.Accept;
 			if ((status & ValidationStatus.Revoked) != 0)
@@ -28,6 +43,31 @@ namespace Rebex.Net
 			if ((status & ValidationStatus.NameMismatch) != 0)
 				return commonName == null ? TlsCertificateAcceptance.UnknownServerName : TlsCertificateAcceptance.CommonNameMismatch;
 			return TlsCertificateAcceptance.Bad;
+		}
+
+		/// <summary>
+		/// An extended key usage, where present, must name TLS server (or client) authentication; strictly, a key usage,
+		/// where present, must also allow signing or key exchange.
+		/// </summary>
+		private static bool AllowsUsage(X509Certificate2 leaf, bool server, teqcj requiredKeyUsage)
+		{
+			foreach (X509Extension extension in leaf.Extensions)
+			{
+				var extended = extension as X509EnhancedKeyUsageExtension;
+				if (extended != null)
+				{
+					bool found = false;
+					foreach (Oid usage in extended.EnhancedKeyUsages)
+						found |= usage.Value == (server ? "1.3.6.1.5.5.7.3.1" : "1.3.6.1.5.5.7.3.2") || usage.Value == "2.5.29.37.0";
+					if (!found)
+						return false;
+				}
+				var basic = extension as X509KeyUsageExtension;
+				if (basic != null && requiredKeyUsage == teqcj.jwij
+					&& (basic.KeyUsages & (X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.KeyAgreement)) == 0)
+					return false;
+			}
+			return true;
 		}
 
 		/// <summary>

@@ -367,6 +367,8 @@ namespace Rebex.Net
                 return ValidatingCertificate != null;
             }
         }
+        SslSettings djfhz.lwfpc { get { return Settings; } }
+        void djfhz.hhhdg(SslCertificateValidationEventArgs e) { ((ICertificateEventSource)this).RaiseCertificateReceived(e); }
         /// <summary>
         /// True if a handler is attached through either the class event or the IFtp event.
         /// </summary>

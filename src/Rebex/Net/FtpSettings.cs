@@ -36,12 +36,14 @@ namespace Rebex.Net
 		internal int ManualVersion;
 		internal bool SslDoNotInsertEmptyFragment;
 
-		/// <summary>The TLS parameters of a session: the caller's copy, or new ones for the server's name.</summary>
+		/// <summary>The TLS parameters of a session: the caller's copy, or new ones for the server's name, checking the server's certificate as the settings say.</summary>
 		internal TlsParameters dqvuv(TlsParameters parameters, NetworkSession ftp, string serverName, Func<string, Exception> exceptionFactory)
 		{
 			TlsParameters result = parameters != null ? parameters.Clone() : new TlsParameters();
 			if (result.CommonName == null)
 				result.CommonName = serverName;
+			// the session's verifier remembers the accepted server certificate for the data connections
+			result.CertificateVerifier = new draralor.CachingCertificateVerifier((draralor.djfhz)ftp, parameters != null ? parameters.CertificateVerifier : null);
 			return result;
 		}
 
