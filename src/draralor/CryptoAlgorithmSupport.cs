@@ -56,6 +56,7 @@ namespace draralor
 				{
 					diffieHellman.udnjm(true);
 				}
+				return true;
 			}
 			catch (Exception)
 			{

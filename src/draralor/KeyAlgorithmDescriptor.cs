@@ -1,8 +1,8 @@
 using System;
 
 namespace draralor {
-    internal class KeyAlgorithmDescriptor {
-        public KeyAlgorithmDescriptor(string name, xevvb algorithmTag, BCryptAlgorithmName bCryptAlgorithmName, Rebex.Security.Cryptography.AsymmetricKeyAlgorithmId asymmetricKeyAlgorithmId)
+    internal class maaeu {
+        public maaeu(string name, xevvb algorithmTag, rfucv bCryptAlgorithmName, Rebex.Security.Cryptography.AsymmetricKeyAlgorithmId asymmetricKeyAlgorithmId)
         {
             if (bCryptAlgorithmName == null)
             {
@@ -27,28 +27,28 @@ namespace draralor {
                 throw new ArgumentException("asymmetricKeyAlgorithmId");
             }
 
-            this.Name = name;
-            this.AlgorithmTag = algorithmTag;
-            this.BCryptAlgorithm = bCryptAlgorithmName;
-            this.AsymmetricKeyAlgorithmId = asymmetricKeyAlgorithmId;
+            this.voxqv = name;
+            this.ravxi = algorithmTag;
+            this.tfrhw = bCryptAlgorithmName;
+            this.jbwrk = asymmetricKeyAlgorithmId;
             // The mapped tag is computed once here, from the tag as passed in. It is not updated
             // later, because the setter is private.
             this.MappedAlgorithmTag = aqahe.ghaty(algorithmTag);
         }
 
-        static private bool IsRsaOrDsa(BCryptAlgorithmName algorithmName)
+        static private bool IsRsaOrDsa(rfucv algorithmName)
         {
             // The check uses value equality, so any instance named "RSA" or "DSA" matches, not
             // only the static properties.
-            return algorithmName.Equals(BCryptAlgorithmName.Rsa) || algorithmName.Equals(BCryptAlgorithmName.Dsa);
+            return algorithmName.Equals(rfucv.fxbdn) || algorithmName.Equals(rfucv.aqqew);
         }
 
-        public string Name
+        public string voxqv
         {
             get; private set;
         }
         
-        public xevvb AlgorithmTag
+        public xevvb ravxi
         {
             get; private set;
         }
@@ -58,19 +58,19 @@ namespace draralor {
             get; private set;
         }
         
-        public BCryptAlgorithmName BCryptAlgorithm
+        public rfucv tfrhw
         {
             get; private set;
         }
         
-        public Rebex.Security.Cryptography.AsymmetricKeyAlgorithmId AsymmetricKeyAlgorithmId
+        public Rebex.Security.Cryptography.AsymmetricKeyAlgorithmId jbwrk
         {
             get; private set;
         }
 
         public override string ToString()
         {
-            return licmh.cubxy("Name: {0}", new object[] { Name });
+            return licmh.cubxy("Name: {0}", new object[] { voxqv });
         }
     }
 }

@@ -2,8 +2,8 @@ using Rebex.Security.Certificates;
 
 namespace draralor {
 [System.Security.SecuritySafeCritical]
-internal class PssServerAlgorithm : kwqjb, fiuvg {
-	public PssServerAlgorithm(kwwqv algorithmDescriptor)
+internal class ndtuo : kwqjb, fiuvg {
+	public ndtuo(kwwqv algorithmDescriptor)
 		: base(algorithmDescriptor)
 	{
 	}

@@ -114,6 +114,17 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// Writes the private key to the stream in the given format; the raw PKCS #8 format is not encrypted, so it takes no password.
+		/// </summary>
+		public void Save(Stream output, string password, PrivateKeyFormat format)
+		{
+			if (output == null)
+				throw new ArgumentNullException("output");
+			byte[] data = Encode();
+			output.Write(data, 0, data.Length);
+		}
+
+		/// <summary>
 		/// Gets the raw private key of an Edwards or Montgomery curve key (the inner OCTET STRING).
 		/// </summary>
 		internal byte[] mwlrn()
