@@ -12,7 +12,7 @@ namespace draralor {
 /// after which a struct already handed out holds a stale handle.
 /// </summary>
 [SecuritySafeCritical]
-internal class ManagedInfo :
+internal class ktzch :
 	IDisposable
 {
 	#region Fields
@@ -32,7 +32,7 @@ internal class ManagedInfo :
 
 	#region Constructors
 
-	public ManagedInfo(SignatureHashAlgorithm hashingAlgorithm, int saltSize) {
+	public ktzch(SignatureHashAlgorithm hashingAlgorithm, int saltSize) {
 		this.hashingAlgorithm = hashingAlgorithm;
 		this.saltSize = saltSize;
 
@@ -96,32 +96,32 @@ internal class ManagedInfo :
 		return nativeInfoFactoryStruct();
 	}
 
-	public static implicit operator NativeInfo(ManagedInfo managedInfo) {
+	public static implicit operator NativeInfo(ktzch managedInfo) {
 		if (managedInfo == null)
 			throw new ArgumentNullException("managedInfo");
 		return managedInfo.GetNativeInfoStruct();
 	}
 
 	#region Native Factory Methods
-	public IntPtr GetNativeInfoPointer()
+	public IntPtr tbwpa()
 	{
 		ThrowIfDisposed();
 		return nativeInfoFactoryPointer();
 	}
 
-	public static implicit operator IntPtr(ManagedInfo managedInfo)
+	public static implicit operator IntPtr(ktzch managedInfo)
 	{
 		if (managedInfo == null)
 			throw new ArgumentNullException("managedInfo");
-		return managedInfo.GetNativeInfoPointer();
+		return managedInfo.tbwpa();
 	}
 
-	public static implicit operator NativeHandle(ManagedInfo managedInfo)
+	public static implicit operator NativeHandle(ktzch managedInfo)
 	{
 		if (managedInfo == null)
 			throw new ArgumentNullException("managedInfo");
 		// This call fills nativeInfo first. Without it the field may still be null.
-		managedInfo.GetNativeInfoPointer();
+		managedInfo.tbwpa();
 		return managedInfo.nativeInfo;
 	}
 

@@ -9,7 +9,7 @@ namespace draralor
     /// Holds reserved pointers to unmanaged memory
     /// </summary>
     [SecuritySafeCritical]
-    internal sealed class ManagedAuthenticatedCipherModeInfo : IDisposable
+    internal sealed class lgwmd : IDisposable
     {
         private jnrsv.bgc nonceHandle;
 
@@ -94,18 +94,18 @@ namespace draralor
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ManagedAuthenticatedCipherModeInfo" /> class.
+        /// Initializes a new instance of the <see cref="lgwmd" /> class.
         /// </summary>
-        public ManagedAuthenticatedCipherModeInfo()
+        public lgwmd()
             : this(null)
         {
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ManagedAuthenticatedCipherModeInfo" /> class.
+        /// Initializes a new instance of the <see cref="lgwmd" /> class.
         /// </summary>
         /// <param name="nonce">Initialization vector.</param>
-        public ManagedAuthenticatedCipherModeInfo(byte[] nonce)
+        public lgwmd(byte[] nonce)
             : this(nonce, dzieq<byte>.pklaw, 0)
         {
         }
@@ -128,24 +128,24 @@ namespace draralor
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ManagedAuthenticatedCipherModeInfo" /> class.
+        /// Initializes a new instance of the <see cref="lgwmd" /> class.
         /// </summary>
         /// <param name="nonce">Initialization vector.</param>
         /// <param name="authTag">The authenticated data tag.</param>
         /// <param name="maxAuthTagSize">Maximum size of the authenticated tag.</param>
-        public ManagedAuthenticatedCipherModeInfo(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize)
+        public lgwmd(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize)
             : this(nonce, authTag, maxAuthTagSize, null)
         {
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ManagedAuthenticatedCipherModeInfo" /> class.
+        /// Initializes a new instance of the <see cref="lgwmd" /> class.
         /// </summary>
         /// <param name="nonce">Initialization vector.</param>
         /// <param name="authTag">The authenticated data tag.</param>
         /// <param name="maxAuthTagSize">Maximum size of the authentication tag.</param>
         /// <param name="associatedData">Additional authentication data.</param>
-        public ManagedAuthenticatedCipherModeInfo(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize, byte[] associatedData)
+        public lgwmd(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize, byte[] associatedData)
         {
             infoHandle = new jnrsv.bgc(System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf((object)info)));
             // All four data handles start as the shared skbaf.bqnmn value so ReleaseHandle and
@@ -277,13 +277,13 @@ namespace draralor
         }
 
         /// <summary>
-        /// Performs an implicit conversion from <see cref="ManagedAuthenticatedCipherModeInfo" /> to <see cref="T:System.IntPtr" />.
+        /// Performs an implicit conversion from <see cref="lgwmd" /> to <see cref="T:System.IntPtr" />.
         /// </summary>
         /// <param name="managedInfo">The managed information.</param>
         /// <returns>
         /// The result of the conversion.
         /// </returns>
-        public static implicit operator IntPtr(ManagedAuthenticatedCipherModeInfo managedInfo)
+        public static implicit operator IntPtr(lgwmd managedInfo)
         {
             if (managedInfo == null)
             {
@@ -293,13 +293,13 @@ namespace draralor
         }
 
         /// <summary>
-        /// Performs an implicit conversion from <see cref="ManagedAuthenticatedCipherModeInfo" /> to <see cref="jnrsv.bgc" />.
+        /// Performs an implicit conversion from <see cref="lgwmd" /> to <see cref="jnrsv.bgc" />.
         /// </summary>
         /// <param name="managedInfo">The managed information.</param>
         /// <returns>
         /// The result of the conversion.
         /// </returns>
-        public static implicit operator jnrsv.bgc(ManagedAuthenticatedCipherModeInfo managedInfo)
+        public static implicit operator jnrsv.bgc(lgwmd managedInfo)
         {
             if (managedInfo == null)
             {
@@ -482,7 +482,7 @@ namespace draralor
     /// Wraps one native buffer descriptor entry and owns the unmanaged copy of its value.
     /// </summary>
     [SecuritySafeCritical]
-    internal sealed class ManagedBuffer : IDisposable
+    internal sealed class jinkr : IDisposable
     {
         private jnrsv.bfo buffer;
 
@@ -516,7 +516,7 @@ namespace draralor
             }
         }
 
-        public ManagedBuffer(jnrsv.bfe bufferType, object value)
+        public jinkr(jnrsv.bfe bufferType, object value)
         {
             this.bufferType = bufferType;
             this.value = value;
@@ -571,7 +571,7 @@ namespace draralor
         {
             if (disposed)
             {
-                throw new ObjectDisposedException(typeof(ManagedBuffer).FullName);
+                throw new ObjectDisposedException(typeof(jinkr).FullName);
             }
         }
 
@@ -598,13 +598,13 @@ namespace draralor
         }
 
         /// <summary>
-        /// Performs an implicit conversion from <see cref="ManagedBuffer" /> to <see cref="jnrsv.bfo" />.
+        /// Performs an implicit conversion from <see cref="jinkr" /> to <see cref="jnrsv.bfo" />.
         /// </summary>
         /// <param name="managedBuffer">The managed buffer.</param>
         /// <returns>
         /// The result of the conversion.
         /// </returns>
-        public static implicit operator jnrsv.bfo(ManagedBuffer managedBuffer)
+        public static implicit operator jnrsv.bfo(jinkr managedBuffer)
         {
             return managedBuffer.ToNative();
         }
@@ -626,10 +626,10 @@ namespace draralor
     }
 
     /// <summary>
-    /// Owns the array of native buffers passed to CNG and the ManagedBuffer instances inside it.
+    /// Owns the array of native buffers passed to CNG and the jinkr instances inside it.
     /// </summary>
     [SecuritySafeCritical]
-    internal sealed class ManagedBufferDesc : IDisposable
+    internal sealed class qfwjv : IDisposable
     {
         private static jnrsv.bfn emptyDesc;
 
@@ -637,13 +637,13 @@ namespace draralor
 
         private jnrsv.bfn desc;
 
-        private readonly System.Collections.Generic.List<ManagedBuffer> buffers;
+        private readonly System.Collections.Generic.List<jinkr> buffers;
 
         private jnrsv.bgc buffersHandle;
 
         private bool disposed;
 
-        public static jnrsv.bfn Empty
+        public static jnrsv.bfn uchpj
         {
             get
             {
@@ -651,7 +651,7 @@ namespace draralor
             }
         }
 
-        static ManagedBufferDesc()
+        static qfwjv()
         {
             jnrsv.bfn empty = default(jnrsv.bfn);
             empty.irjxk = 0;
@@ -659,25 +659,25 @@ namespace draralor
             emptyDesc = empty;
         }
 
-        public ManagedBufferDesc(System.Collections.Generic.IEnumerable<ManagedBuffer> buffers)
+        public qfwjv(System.Collections.Generic.IEnumerable<jinkr> buffers)
         {
             if (buffers == null)
             {
                 throw new ArgumentNullException("buffers");
             }
-            this.buffers = new System.Collections.Generic.List<ManagedBuffer>(buffers);
+            this.buffers = new System.Collections.Generic.List<jinkr>(buffers);
             disposed = false;
         }
 
-        public ManagedBufferDesc() : this(new ManagedBuffer[0])
+        public qfwjv() : this(new jinkr[0])
         {
         }
 
-        public jnrsv.bfn ToNative()
+        public jnrsv.bfn uneot()
         {
             if (disposed)
             {
-                throw new ObjectDisposedException(typeof(ManagedBuffer).FullName);
+                throw new ObjectDisposedException(typeof(jinkr).FullName);
             }
             if (isBuilt)
             {
@@ -699,7 +699,7 @@ namespace draralor
             IntPtr start = buffersHandle.DangerousGetHandle();
             desc.fudik = start;
             IntPtr position = start;
-            foreach (ManagedBuffer current in buffers)
+            foreach (jinkr current in buffers)
             {
                 jnrsv.bfo nativeBuffer = current.ToNative();
                 System.Runtime.InteropServices.Marshal.StructureToPtr((object)nativeBuffer, position, false);
@@ -720,7 +720,7 @@ namespace draralor
             // leaves them to their owner.
             if (isBuilt)
             {
-                foreach (ManagedBuffer current in buffers)
+                foreach (jinkr current in buffers)
                 {
                     current.Dispose();
                 }
@@ -738,7 +738,7 @@ namespace draralor
     /// unmanaged memory.
     /// </summary>
     [SecuritySafeCritical]
-    internal sealed class ManagedOaepPaddingInfo : IDisposable
+    internal sealed class slksf : IDisposable
     {
         private readonly Rebex.Security.Cryptography.HashingAlgorithmId hashAlgorithm;
 
@@ -774,7 +774,7 @@ namespace draralor
             }
         }
 
-        public ManagedOaepPaddingInfo(Rebex.Security.Cryptography.HashingAlgorithmId hashingAlgorithm, byte[] label)
+        public slksf(Rebex.Security.Cryptography.HashingAlgorithmId hashingAlgorithm, byte[] label)
         {
             hashAlgorithm = hashingAlgorithm;
             byte[] array = label;
@@ -800,7 +800,7 @@ namespace draralor
             return infoHandle.DangerousGetHandle();
         }
 
-        public ManagedOaepPaddingInfo(Rebex.Security.Cryptography.HashingAlgorithmId hashingAlgorithm) : this(hashingAlgorithm, new byte[0])
+        public slksf(Rebex.Security.Cryptography.HashingAlgorithmId hashingAlgorithm) : this(hashingAlgorithm, new byte[0])
         {
         }
 
@@ -834,7 +834,7 @@ namespace draralor
             return infoFactory.Invoke();
         }
 
-        public static implicit operator jnrsv.bfp(ManagedOaepPaddingInfo managedInfo)
+        public static implicit operator jnrsv.bfp(slksf managedInfo)
         {
             if (managedInfo == null)
             {
@@ -843,7 +843,7 @@ namespace draralor
             return managedInfo.GetInfo();
         }
 
-        public static implicit operator System.IntPtr(ManagedOaepPaddingInfo managedInfo)
+        public static implicit operator System.IntPtr(slksf managedInfo)
         {
             if (managedInfo == null)
             {
@@ -852,7 +852,7 @@ namespace draralor
             return managedInfo.GetPointer();
         }
 
-        public static implicit operator jnrsv.bgc(ManagedOaepPaddingInfo managedInfo)
+        public static implicit operator jnrsv.bgc(slksf managedInfo)
         {
             if (managedInfo == null)
             {
@@ -913,7 +913,7 @@ namespace draralor
     /// memory.
     /// </summary>
     [SecuritySafeCritical]
-    internal class ManagedPkcs1PaddingInfo : IDisposable
+    internal class abjsd : IDisposable
     {
         private readonly Rebex.Security.Certificates.SignatureHashAlgorithm hashAlgorithm;
 
@@ -936,7 +936,7 @@ namespace draralor
             }
         }
 
-        public ManagedPkcs1PaddingInfo(Rebex.Security.Certificates.SignatureHashAlgorithm hashingAlgorithm)
+        public abjsd(Rebex.Security.Certificates.SignatureHashAlgorithm hashingAlgorithm)
         {
             hashAlgorithm = hashingAlgorithm;
             infoFactory = new Func<jnrsv.bfq>(CreateInfo);
@@ -972,7 +972,7 @@ namespace draralor
             return infoFactory.Invoke();
         }
 
-        public static implicit operator jnrsv.bfq(ManagedPkcs1PaddingInfo managedInfo)
+        public static implicit operator jnrsv.bfq(abjsd managedInfo)
         {
             if (managedInfo == null)
             {
@@ -981,27 +981,27 @@ namespace draralor
             return managedInfo.GetInfo();
         }
 
-        public static implicit operator System.IntPtr(ManagedPkcs1PaddingInfo managedInfo)
+        public static implicit operator System.IntPtr(abjsd managedInfo)
         {
             if (managedInfo == null)
             {
                 throw new ArgumentNullException("managedInfo");
             }
-            return managedInfo.GetPointer();
+            return managedInfo.dasga();
         }
 
-        public static implicit operator jnrsv.bgc(ManagedPkcs1PaddingInfo managedInfo)
+        public static implicit operator jnrsv.bgc(abjsd managedInfo)
         {
             if (managedInfo == null)
             {
                 throw new ArgumentNullException("managedInfo");
             }
-            // GetPointer runs first so infoHandle exists before it is returned.
-            managedInfo.GetPointer();
+            // dasga runs first so infoHandle exists before it is returned.
+            managedInfo.dasga();
             return managedInfo.infoHandle;
         }
 
-        public System.IntPtr GetPointer()
+        public System.IntPtr dasga()
         {
             ThrowIfDisposed();
             return pointerFactory.Invoke();
