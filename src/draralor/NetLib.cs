@@ -168,30 +168,6 @@ namespace draralor
         public byte[] SessionId;
     }
 
-    /// <summary>
-    /// Each value packs ASCII letters into an int; EcdhShortPrefix holds only three bytes, so it is
-    /// 256 times smaller than EcdhPrefix and cannot be compared to it directly.
-    /// </summary>
-    enum EccBlobMagic : int
-    {
-        None = 0,
-
-        EcdsaPrefix = 0x45435300,
-
-        EcdhPrefix = 0x45434B00,
-
-        EcdsaGenericPublic = 0x45434450,
-
-        EcdsaGenericPrivate = 0x45434456,
-
-        EcdhGenericPublic = 0x45434B50,
-
-        EcdhGenericPrivate = 0x45434B56,
-
-        EcdsaGenericPrefix = 0x45434400,
-
-        EcdhShortPrefix = 0x45434B
-    }
 
     /// <summary>
     /// Declared out of numeric order; RenegotiationInfo is 65281 and ServerName is 0, so do not
