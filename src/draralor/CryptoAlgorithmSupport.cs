@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 
 namespace draralor
 {
-	internal static class CryptoAlgorithmSupport
+	internal static class sanag
 	{
 		private const string NotFoundStatusCode = "C0000225";
 
@@ -13,7 +13,7 @@ namespace draralor
 
 		private static readonly Func<bool> diffieHellmanSupported;
 
-		static CryptoAlgorithmSupport()
+		static sanag()
 		{
 			brainpoolSupported = qsgsb.uuhsg(new Func<bool>(TestBrainpool));
 			providerSupported = qsgsb.uuhsg(new Func<bool>(TestProvider));
@@ -80,7 +80,7 @@ namespace draralor
 			}
 		}
 
-		public static bool AreBothEmpty(byte[] p0, byte[] p1)
+		public static bool mztii(byte[] p0, byte[] p1)
 		{
 			if (!vcxwq.qnkoy)
 			{
@@ -102,7 +102,7 @@ namespace draralor
 			return providerSupported();
 		}
 
-		public static bool IsBrainpoolSupported()
+		public static bool xmytn()
 		{
 			return brainpoolSupported();
 		}

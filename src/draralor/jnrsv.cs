@@ -162,6 +162,11 @@ internal static class jnrsv
 	public delegate uint bfg(bga hKey, byte[] pbInput, int cbInput, bgc pPaddingInfo, byte[] pbIV, int cbIV, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
 
 	/// <summary>
+	/// BCryptEncrypt or BCryptDecrypt over pinned memory.
+	/// </summary>
+	public delegate uint bfh(bga hKey, IntPtr pbInput, int cbInput, bgc pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+	/// <summary>
 	/// An algorithm provider handle.
 	/// </summary>
 	public sealed class bfz : SafeHandleZeroOrMinusOneIsInvalid
@@ -181,13 +186,26 @@ internal static class jnrsv
 	/// </summary>
 	public sealed class bga : SafeHandleZeroOrMinusOneIsInvalid
 	{
+		private bgc keyObject;
+
 		public bga() : base(true)
 		{
 		}
 
+		/// <summary>
+		/// Keeps the key object memory of a symmetric key until the key is destroyed.
+		/// </summary>
+		public void odtqp(bgc keyObject)
+		{
+			this.keyObject = keyObject;
+		}
+
 		protected override bool ReleaseHandle()
 		{
-			return BCryptDestroyKey(handle) == 0;
+			bool destroyed = BCryptDestroyKey(handle) == 0;
+			if (keyObject != null)
+				keyObject.Dispose();
+			return destroyed;
 		}
 	}
 
@@ -273,6 +291,15 @@ internal static class jnrsv
 
 	[DllImport(BCrypt)]
 	public static extern uint BCryptDecrypt(bga hKey, byte[] pbInput, int cbInput, bgc pPaddingInfo, byte[] pbIV, int cbIV, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+	[DllImport(BCrypt)]
+	public static extern uint BCryptEncrypt(bga hKey, IntPtr pbInput, int cbInput, bgc pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+	[DllImport(BCrypt)]
+	public static extern uint BCryptDecrypt(bga hKey, IntPtr pbInput, int cbInput, bgc pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+	[DllImport(BCrypt)]
+	public static extern uint BCryptGenerateSymmetricKey(bfz hAlgorithm, out bga phKey, bgc pbKeyObject, int cbKeyObject, byte[] pbSecret, int cbSecret, uint dwFlags);
 
 	[DllImport(BCrypt)]
 	public static extern uint BCryptSecretAgreement(bga hPrivKey, bga hPubKey, out bgb phSecret, uint dwFlags);

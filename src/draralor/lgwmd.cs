@@ -113,11 +113,11 @@ namespace draralor
         /// <summary>
         /// Copies the authentication tag from unmanaged memory to <paramref name="destination" />.
         /// </summary>
-        public void GetAuthTag(ref dzieq<byte> destination)
+        public void cpbjb(ref dzieq<byte> destination)
         {
             ThrowIfDisposed();
             // The native structure is only read back when it reflects the current parameters;
-            // after SetParameters and before GetPointer the unmanaged copy is stale, so no tag can
+            // after kpmjc and before GetPointer the unmanaged copy is stale, so no tag can
             // be returned.
             if (!IsNativeInfoCurrent())
             {
@@ -151,13 +151,13 @@ namespace draralor
             // All four data handles start as the shared skbaf.bqnmn value so ReleaseHandle and
             // IsInvalid checks see them as unallocated until BuildInfo copies data.
             nonceHandle = (authDataHandle = (macContextHandle = (tagHandle = skbaf.bqnmn)));
-            SetParameters(nonce, authTag, maxAuthTagSize, associatedData);
+            kpmjc(nonce, authTag, maxAuthTagSize, associatedData);
         }
 
         /// <summary>
         /// Clears the chain-calls flag so that the next operation completes the authentication tag.
         /// </summary>
-        public void FinishChaining()
+        public void kynyn()
         {
             if (chainingFinished)
             {
@@ -232,7 +232,7 @@ namespace draralor
         /// Sets <paramref name="nonce" /> (<see cref="Nonce" />), <paramref name="authTag" /> (<see cref="AuthTag" />),
         ///             <paramref name="maxAuthTagSize" /> (<see cref="MaxAuthTagSize" />) and <paramref name="associatedData" /> (<see cref="AssociatedData" />).
         /// </summary>
-        public void SetParameters(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize, byte[] associatedData)
+        public void kpmjc(byte[] nonce, dzieq<byte> authTag, int maxAuthTagSize, byte[] associatedData)
         {
             ThrowIfDisposed();
             // A null nonce is accepted and replaced by twelve zero bytes below; any supplied nonce
@@ -272,7 +272,7 @@ namespace draralor
             MaxAuthTagSize = maxAuthTagSize;
             chainingFinished = false;
             // Marks the native structure as stale so the next GetPointer rebuilds it and
-            // GetAuthTag refuses to read it until then.
+            // cpbjb refuses to read it until then.
             infoChanged = true;
         }
 

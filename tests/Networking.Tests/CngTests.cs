@@ -45,9 +45,10 @@ namespace Networking.Tests
 			Assert.Null(kwwqv.jdhzy("ecdsa-sha2-nistp256"));
 			Assert.Null(qheve.axcbj("rsa2048"));
 			Assert.Null(EcCngKeyAlgorithmFactory.Create("ecdsa-sha2-nistp256"));
+			Assert.Null(pubjo.ctpsb(rfucv.xlhkf, CipherMode.CBC));
 			Assert.Equal(gfant.cmnvg, hchpu.mknxu("ecdh-sha2-nistp256"));
-			Assert.Null(CryptoAlgorithmSupport.CreateDiffieHellman(2048));
-			Assert.False(CryptoAlgorithmSupport.IsDiffieHellmanSupported(2048));
+			Assert.Null(sanag.CreateDiffieHellman(2048));
+			Assert.False(sanag.IsDiffieHellmanSupported(2048));
 		}
 
 		[Fact] // the registry's key descriptions: names parse to key sizes and blob kinds; EC and DH keys convert to BCrypt blobs and back

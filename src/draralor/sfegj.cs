@@ -1,18 +1,18 @@
-namespace Rebex.Security.Cryptography
+namespace draralor
 {
 	/// <summary>
 	/// Authenticated Encryption with Associated Data and corresponding Message Authentication Tag
 	/// </summary>
-	internal interface IGcmTransformProvider
+	internal interface sfegj
 	{
 		/// <summary>
 		/// Creates the encryptor.
 		/// </summary>
-		IGcmEncryptor CreateEncryptor(byte[] rgbKey, kqtk parameters);
+		ioimn vzpth(byte[] rgbKey, gfzld parameters);
 
 		/// <summary>
 		/// Creates the decryptor.
 		/// </summary>
-		IGcmDecryptor CreateDecryptor(byte[] rgbKey, kqtk parameters);
+		blxyy xxunz(byte[] rgbKey, gfzld parameters);
 	}
 }

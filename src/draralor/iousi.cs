@@ -1,0 +1,9 @@
+namespace draralor
+{
+	/// <summary>
+	/// A CNG authenticated (GCM) transform.
+	/// </summary>
+	internal interface iousi
+	{
+	}
+}
