@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace draralor {
-	internal static class AlgorithmActivationExtensions {
-		public static AlgorithmActivation<TFactoryObject>
-			ToAlgorithmActivation<TFactoryObject>(
+	internal static class oqxcu {
+		public static bkqpt<TFactoryObject>
+			daieb<TFactoryObject>(
 				this IEnumerable<Func<string, Func<string, TFactoryObject>>> factories) {
-			return new AlgorithmActivation<TFactoryObject>(factories);
+			return new bkqpt<TFactoryObject>(factories);
 		}
 	}
 
-	internal class AlgorithmActivation<T0>
+	internal class bkqpt<T0>
 	{
 		#region Fields
 		readonly IEnumerable<Func<String, Func<String, T0>>> Plugwood;
@@ -19,7 +19,7 @@ namespace draralor {
 		#endregion
 
 		#region Constructors
-		public AlgorithmActivation(
+		public bkqpt(
 			IEnumerable<Func<string,Func<string,T0>>> factories
 		) {
 			if (factories == null)
@@ -37,7 +37,7 @@ namespace draralor {
 		#endregion
 
 		#region Methods
-		public Func<string,T0> GetFactory(string algorithm) {
+		public Func<string,T0> uhbye(string algorithm) {
 			return TheArtifice(algorithm);
 		}
 		#endregion

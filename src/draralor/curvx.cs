@@ -1,11 +1,14 @@
 namespace draralor
 {
-	/// <summary>
-	/// The direction of a CNG cipher transform.
-	/// </summary>
-	internal enum curvx
-	{
-		racbv,  // encrypt
-		wqshs,  // decrypt
-	}
+    /// <summary>
+    /// Unknown is -1 so that zero is not a valid direction.
+    /// </summary>
+    enum curvx : int
+    {
+            Unknown = -1,
+
+            racbv = 1,
+
+            wqshs = 2,
+    }
 }
