@@ -9,6 +9,8 @@ using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Signers;
 using Org.BouncyCastle.Security;
+using KeyAlgorithms;
+using Rebex.Security.Certificates;
 using Rebex.Security.Cryptography.Pkcs;
 
 namespace Rebex.Security.Cryptography
@@ -24,6 +26,7 @@ namespace Rebex.Security.Cryptography
 		private AsymmetricKeyParameter _privateKey;
 		private AsymmetricKeyParameter _publicKey;
 		private bool _publicOnly;
+		private gliiv _registered;
 
 		public AsymmetricKeyAlgorithmId Algorithm
 		{
@@ -39,6 +42,8 @@ namespace Rebex.Security.Cryptography
 		{
 			get
 			{
+				if (_registered != null)
+					return _registered.KeySize;
 				if (_key != null)
 					return _key.KeySize;
 				var dh = _publicKey as DHPublicKeyParameters;
@@ -52,6 +57,12 @@ namespace Rebex.Security.Cryptography
 				throw new ArgumentNullException("privateKey");
 			Clear();
 			_algorithm = privateKey.AlgorithmId;
+			zkdmy factory = privateKey.Algorithm.Oid.Value == KeyOids.Rsa ? lcvzg(privateKey.GetRSAParameters()) : null;
+			if (factory != null)
+			{
+				_registered = factory.wbgsc(privateKey);
+				return;
+			}
 			switch (privateKey.Algorithm.Oid.Value)
 			{
 				case KeyOids.Rsa:
@@ -156,6 +167,12 @@ namespace Rebex.Security.Cryptography
 			_publicOnly = true;
 			string oid = publicKey.Algorithm.Oid.Value;
 			_algorithm = KeyOids.GetAlgorithmId(oid) ?? throw new CryptographicException("Unsupported key algorithm.");
+			zkdmy factory = oid == KeyOids.Rsa ? lcvzg(publicKey.GetRSAParameters()) : null;
+			if (factory != null)
+			{
+				_registered = factory.dfrkp(publicKey);
+				return;
+			}
 			switch (oid)
 			{
 				case KeyOids.Rsa: _key = RSA.Create(); break;
@@ -165,6 +182,16 @@ namespace Rebex.Security.Cryptography
 				case KeyOids.X25519: _publicKey = new X25519PublicKeyParameters(publicKey.ToBytes()); return;
 			}
 			_key.ImportSubjectPublicKeyInfo(publicKey.Encode(), out _);
+		}
+
+		/// <summary>
+		/// Finds the key algorithm factory for an RSA key in the key registry: the BCrypt one (<see cref="qheve"/>) where the
+		/// platform has it, else <see cref="RsaKeyAlgorithm"/> over .NET.
+		/// </summary>
+		private static zkdmy lcvzg(RSAParameters parameters)
+		{
+			string name = "rsa" + parameters.Modulus.Length * 8;
+			return qheve.axcbj(name) ?? RsaKeyAlgorithm.Create(name);
 		}
 
 		/// <summary>
@@ -240,6 +267,8 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		internal byte[] pupwm()
 		{
+			if (_registered != null)
+				return _registered.ycvxy().Encode();
 			if (_publicKey is X25519PublicKeyParameters)
 				return ((X25519PublicKeyParameters)_publicKey).GetEncoded();
 			if (_publicKey is Ed25519PublicKeyParameters)
@@ -303,6 +332,8 @@ namespace Rebex.Security.Cryptography
 			}
 
 			HashAlgorithmName hash = GetHashName(parameters.HashAlgorithm);
+			if (_registered is yjdbv)
+				return ((yjdbv)_registered).qjdxc(ComputeHash(message, hash), GetSignatureParameters(parameters, hash));
 			if (_key is RSA)
 				return ((RSA)_key).SignData(message, hash, GetPadding(parameters));
 			if (_key is ECDsa)
@@ -323,6 +354,8 @@ namespace Rebex.Security.Cryptography
 			}
 
 			HashAlgorithmName hash = GetHashName(parameters.HashAlgorithm);
+			if (_registered is yjdbv)
+				return ((yjdbv)_registered).msllk(ComputeHash(message, hash), signature, GetSignatureParameters(parameters, hash));
 			if (_key is RSA)
 				return ((RSA)_key).VerifyData(message, signature, hash, GetPadding(parameters));
 			if (_key is ECDsa)
@@ -330,6 +363,30 @@ namespace Rebex.Security.Cryptography
 			if (_key is DSA)
 				return ((DSA)_key).VerifyData(message, signature, hash, parameters.Format == SignatureFormat.Raw ? DSASignatureFormat.IeeeP1363FixedFieldConcatenation : DSASignatureFormat.Rfc3279DerSequence);
 			throw new CryptographicException("The key does not support signing.");
+		}
+
+		private static byte[] ComputeHash(byte[] message, HashAlgorithmName hash)
+		{
+			using (IncrementalHash hasher = IncrementalHash.CreateHash(hash))
+			{
+				hasher.AppendData(message);
+				return hasher.GetHashAndReset();
+			}
+		}
+
+		/// <summary>
+		/// Gets the RSA hash signature parameters (PSS salt as long as the hash) of a registry key.
+		/// </summary>
+		private static cyshb GetSignatureParameters(SignatureParameters parameters, HashAlgorithmName hash)
+		{
+			var hashAlgorithm = (SignatureHashAlgorithm)Enum.Parse(typeof(SignatureHashAlgorithm), hash.Name);
+			return new cyshb
+			{
+				owuht = parameters.PaddingScheme == SignaturePaddingScheme.Pss ? tqgby.yzwug : tqgby.fviou,
+				zsldd = hashAlgorithm,
+				cgmmk = hashAlgorithm,
+				keqes = ComputeHash(new byte[0], hash).Length,
+			};
 		}
 
 		private static RSASignaturePadding GetPadding(SignatureParameters parameters)
@@ -359,7 +416,10 @@ namespace Rebex.Security.Cryptography
 		{
 			if (_key != null)
 				_key.Dispose();
+			if (_registered != null)
+				_registered.Dispose();
 			_key = null;
+			_registered = null;
 			_privateKey = null;
 			_publicKey = null;
 			_publicOnly = false;
