@@ -1,5 +1,4 @@
 using System;
-using Rebex.Security.Cryptography;
 using Rebex.Security.Cryptography.Pkcs;
 
 namespace draralor
@@ -10,11 +9,6 @@ namespace draralor
 	internal interface gliiv : IDisposable
 	{
 		/// <summary>
-		/// The algorithm of the key.
-		/// </summary>
-		AsymmetricKeyAlgorithmId yhlnp { get; }
-
-		/// <summary>
 		/// The key size in bits.
 		/// </summary>
 		int KeySize { get; }
@@ -23,15 +17,5 @@ namespace draralor
 		/// Gets the public key.
 		/// </summary>
 		PublicKeyInfo ycvxy();
-
-		/// <summary>
-		/// Gets the private key.
-		/// </summary>
-		PrivateKeyInfo saajq(bool getSeed);
-
-		/// <summary>
-		/// Determines whether the key can sign with the given scheme and hash.
-		/// </summary>
-		bool zewda(cyshb parameters);
 	}
 }
