@@ -78,6 +78,16 @@ namespace Networking.Tests
 			Assert.Equal("ECS1", Encoding.ASCII.GetString(publicBlob, 0, 4));
 			Assert.Equal(ecdsa.ExportSubjectPublicKeyInfo(), ec.ufhbc(publicBlob).Encode());
 
+			using (DSA dsa = DSA.Create(1024))
+			{
+				dywdu converter = cssyz.cvfem("dsa1024").gfain;
+				var dsaKey = new PrivateKeyInfo(dsa.ExportParameters(true));
+				byte[] dsaBlob = converter.ntpzf(dsaKey);
+				Assert.Equal("DSPV", Encoding.ASCII.GetString(dsaBlob, 0, 4));
+				Assert.Equal(dsa.ExportParameters(true).X, converter.ufnqg(dsaBlob).GetDSAParameters().X);
+				Assert.Equal(dsaKey.GetPublicKey().Encode(), converter.ufhbc(converter.xyoir(dsaKey.GetPublicKey())).Encode());
+			}
+
 			DiffieHellmanParameters group = AsymmetricKeyAlgorithm.wenuu(14);
 			group.X = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
 			var dh = (yslcq)cssyz.cvfem("dh2048").gfain;
