@@ -51,7 +51,7 @@ namespace Networking.Tests
 			Assert.False(sanag.IsDiffieHellmanSupported(2048));
 		}
 
-		[Fact] // the registry's key descriptions: names parse to key sizes and blob kinds; EC and DH keys convert to BCrypt blobs and back
+		[Fact] // the registry's key descriptions: names parse to key sizes and blob kinds; EC, DSA and DH keys convert to BCrypt blobs and back
 		public void RegistryKeyInfoConvertsKeysToBcryptBlobs()
 		{
 			Assert.Equal(3072, cssyz.cvfem("rsa3072").hbejr.pjggj);
