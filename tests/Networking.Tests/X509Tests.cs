@@ -103,5 +103,24 @@ namespace Networking.Tests
 			ftp.ValidatingCertificate += (sender, e) => e.Accept();
 			Assert.Equal(TlsCertificateAcceptance.Accept, verifier.Verify(socket, "localhost", untrusted));
 		}
+
+		[Fact]
+		public void ClientCertificateIsChosenByTheServersAuthorities()
+		{
+			string dir = TempDir();
+			MakeCa(dir);
+			CryptoTests.Openssl(dir, "req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -keyout own.key -subj /CN=Own -days 30 -out own.pem");
+			var leaf = new Certificate(X509Certificate2.CreateFromPemFile(Path.Combine(dir, "leaf.pem"), Path.Combine(dir, "leaf.key")));
+			var own = new Certificate(X509Certificate2.CreateFromPemFile(Path.Combine(dir, "own.pem"), Path.Combine(dir, "own.key")));
+			ICertificateRequestHandler handler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { Load(dir, "ca.pem"), own, leaf });
+
+			// the CA's certificate has no private key; of the others only the leaf was issued by Test_CA
+			CertificateChain chain = handler.Request(null, new[] { new DistinguishedName("CN=Test_CA") });
+			Assert.Equal(leaf.Thumbprint, chain.LeafCertificate.Thumbprint);
+			// no issuers named: the first with a private key
+			Assert.Equal(own.Thumbprint, handler.Request(null, null).LeafCertificate.Thumbprint);
+			// nothing fits: no certificate
+			Assert.Null(handler.Request(null, new[] { new DistinguishedName("CN=Nobody") }));
+		}
 	}
 }
