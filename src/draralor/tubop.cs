@@ -1,4 +1,5 @@
 using System.Security.Cryptography;
+using fcwqf = Rebex.Security.Cryptography.Pkcs.IntegerInternal;
 
 namespace draralor
 {

@@ -20,7 +20,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 		}
 
-		public AlgorithmIdentifier(ObjectIdentifier oid) : this(oid, null)
+		public AlgorithmIdentifier(ObjectIdentifier oid) : this(oid, (yxqtu)null)
 		{
 		}
 
@@ -28,6 +28,12 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			_oid = oid;
 			_parameters = parameters;
+		}
+
+		/// <param name="parameters">The DER encoding of the parameters.</param>
+		internal AlgorithmIdentifier(ObjectIdentifier oid, byte[] parameters) : this(oid, new AsnAny())
+		{
+			draralor.mmqvf.dqtyf(_parameters, parameters);
 		}
 
 		/// <summary>
@@ -43,7 +49,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		internal static AlgorithmIdentifier WithNullParameters(string oid)
 		{
-			return new AlgorithmIdentifier((ObjectIdentifier)oid, new NullElement());
+			return new AlgorithmIdentifier((ObjectIdentifier)oid, new atzxj());
 		}
 
 		public ObjectIdentifier Oid
@@ -104,13 +110,6 @@ namespace Rebex.Security.Cryptography.Pkcs
 		void yxqtu.tofpd(gxcsx writer)
 		{
 			writer.gftyv(qliey.xhsvy, _parameters == null ? new yxqtu[] { _oid } : new yxqtu[] { _oid, _parameters });
-		}
-	
-		private sealed class NullElement : iwnlf
-		{
-			public NullElement() : base((qliey)5, new byte[0])
-			{
-			}
 		}
 	}
 }

@@ -22,6 +22,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 			return new IntegerInternal(new BigInteger(value, true, true));
 		}
 
+		public static IntegerInternal vwywl(byte[] value)
+		{
+			return Make(value);
+		}
+
 		public static explicit operator IntegerInternal(int value)
 		{
 			return new IntegerInternal(value);
@@ -30,6 +35,16 @@ namespace Rebex.Security.Cryptography.Pkcs
 		public static IntegerInternal operator -(IntegerInternal left, IntegerInternal right)
 		{
 			return new IntegerInternal(left._value - right._value);
+		}
+
+		public static IntegerInternal operator -(IntegerInternal left, int right)
+		{
+			return new IntegerInternal(left._value - right);
+		}
+
+		public static IntegerInternal operator /(IntegerInternal left, IntegerInternal right)
+		{
+			return new IntegerInternal(left._value / right._value);
 		}
 
 		public IntegerInternal Mod(IntegerInternal modulus)
@@ -43,6 +58,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 		public byte[] Encode(bool signed)
 		{
 			return _value.ToByteArray(!signed, true);
+		}
+
+		public byte[] zmxri(bool signed)
+		{
+			return Encode(signed);
 		}
 	}
 }
