@@ -10,7 +10,6 @@ using Rebex;
 using Rebex.Security.Certificates;
 using Rebex.Security.Cryptography;
 using Rebex.Security.Cryptography.Pkcs;
-using System.Runtime.Remoting.Messaging;
 
 namespace draralor
 {
@@ -347,7 +346,7 @@ namespace draralor
         {
             get
             {
-                return certificateInfo.olkih.KeyAlgorithm;
+                return certificateInfo.olkih.Algorithm;
             }
         }
 

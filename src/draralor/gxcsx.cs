@@ -63,12 +63,17 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// Writes the elements one after another.
+		/// Writes a SEQUENCE of the elements; null ones (absent optional fields) are left out.
 		/// </summary>
 		public void bfwbq(params yxqtu[] elements)
 		{
+			btenx();
 			foreach (yxqtu element in elements)
-				kmhcy(element);
+			{
+				if (element != null)
+					kmhcy(element);
+			}
+			ovuek();
 		}
 
 		public void kmhcy(yxqtu element)

@@ -30,6 +30,8 @@ namespace Rebex.Security.Cryptography
 			get { return _algorithm; }
 		}
 
+		internal Pkcs.AlgorithmIdentifier dlknf(Rebex.Security.Certificates.SignatureHashAlgorithm? hashAlgorithm) { return Pkcs.AlgorithmIdentifier.hlapa(new Pkcs.AlgorithmIdentifier((ObjectIdentifier)Pkcs.KeyOids.ForAlgorithm(_algorithm)), hashAlgorithm); }
+
 		public bool PublicOnly
 		{
 			get { return _publicOnly; }

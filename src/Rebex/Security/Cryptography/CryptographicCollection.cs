@@ -26,6 +26,7 @@ namespace Rebex.Security.Cryptography
 		public T this[int index]
 		{
 			get { return plotf[index]; }
+			set { plotf[index] = value; }
 		}
 
 		public void Add(T item)

@@ -41,5 +41,20 @@ namespace Rebex.Security.Cryptography.Pkcs
 				default: return null;
 			}
 		}
+
+		/// <summary>
+		/// Gets the key algorithm identifier of a signing key.
+		/// </summary>
+		public static string ForAlgorithm(AsymmetricKeyAlgorithmId algorithm)
+		{
+			switch (algorithm)
+			{
+				case AsymmetricKeyAlgorithmId.RSA: return Rsa;
+				case AsymmetricKeyAlgorithmId.DSA: return Dsa;
+				case AsymmetricKeyAlgorithmId.ECDsa: return EC;
+				case AsymmetricKeyAlgorithmId.EdDsa: return Ed25519;
+				default: throw new System.Security.Cryptography.CryptographicException("Not a signing key.");
+			}
+		}
 	}
 }
