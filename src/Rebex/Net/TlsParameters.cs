@@ -126,6 +126,8 @@ namespace Rebex.Net
 			set { _certificateVerifier = value; }
 		}
 
+		public ICertificateRequestHandler CertificateRequestHandler { get; set; } = Rebex.Net.CertificateRequestHandler.NoCertificate;
+
 		/// <summary>
 		/// Gets or sets whether a server asks the client for a certificate.
 		/// </summary>

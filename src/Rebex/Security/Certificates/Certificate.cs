@@ -72,6 +72,14 @@ namespace Rebex.Security.Certificates
 			return new DistinguishedName(certificate.IssuerName.RawData);
 		}
 
+		/// <summary>
+		/// Tells whether the certificate is self-signed (its own issuer), as a trust anchor is.
+		/// </summary>
+		internal bool aypfb
+		{
+			get { return certificate.SubjectName.RawData.AsSpan().SequenceEqual(certificate.IssuerName.RawData); }
+		}
+
 		public bool HasPrivateKey()
 		{
 			return certificate.HasPrivateKey;

@@ -45,8 +45,8 @@ namespace Rebex.Security.Certificates
 			{
 				if (certificates.Count == 0)
 					return null;
-				X509Certificate2 last = certificates[certificates.Count - 1].X509;
-				return last.SubjectName.RawData.AsSpan().SequenceEqual(last.IssuerName.RawData) ? certificates[certificates.Count - 1] : null;
+				Certificate last = certificates[certificates.Count - 1];
+				return last.aypfb ? last : null;
 			}
 		}
 
