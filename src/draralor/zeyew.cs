@@ -31,7 +31,7 @@ namespace draralor
 			if (time.Year >= 1950 && time.Year < 2050)
 				writer.WriteUtcTime(time);
 			else
-				writer.WriteGeneralizedTime(time);
+				writer.WriteGeneralizedTime(time, omitFractionalSeconds: true);
 			return writer.Encode();
 		}
 

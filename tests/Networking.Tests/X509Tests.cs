@@ -102,6 +102,11 @@ namespace Networking.Tests
 			// the session's ValidatingCertificate event decides before the verifier
 			ftp.ValidatingCertificate += (sender, e) => e.Accept();
 			Assert.Equal(TlsCertificateAcceptance.Accept, verifier.Verify(socket, "localhost", untrusted));
+
+			// accepting all certificates in the settings skips the checks
+			var trusting = new Ftp();
+			trusting.Settings.SslAcceptAllCertificates = true;
+			Assert.Equal(TlsCertificateAcceptance.Accept, trusting.Settings.dqvuv(null, trusting, "localhost", null).CertificateVerifier.Verify(socket, "localhost", untrusted));
 		}
 
 		[Fact]
