@@ -129,9 +129,9 @@ namespace draralor
             aykff<mmylx<sbnsj>, mmylx<mptrx>> processHandshake = ntgql.swehq<sbnsj, mptrx, nntla>(almjj.qiqcb(handshakeState, handshakeConnectionStateFactory, handshakeProcessorContext), new Func<mmylx<sbnsj>, eyypu, bool>(almjj.sdvxz));
             processHandshake.wgtfx = ProcessHandshakeMessageName;
 
-            // If btavt reports gdtyz as false, it is replaced with a default built from kgvxj
+            // If btavt reports gdtyz (no value), it is replaced with a default built from kgvxj
             // before the chain reads it, so the chain always receives a value from rfcmq().
-            if (!channelSettings.gputa.btavt.gdtyz)
+            if (channelSettings.gputa.btavt.gdtyz)
             {
                 channelSettings.gputa.btavt = jjgzg.fxdua<wopvz>(new kgvxj());
             }

@@ -38,10 +38,13 @@ namespace draralor
 			};
 		}
 
-		/// <summary>Takes errors and the requests that need bytes from the transport (none left unread, see cxjkv.jaown).</summary>
+		/// <summary>
+		/// Takes errors and the requests that need bytes from the transport: none left unread (see
+		/// cxjkv.jaown), or the unread bytes are a record not whole yet (tljaw.omdrx sends it back).
+		/// </summary>
 		public static bool coint(mmylx<reliu> input, eyypu context)
 		{
-			return input.nzijp || !input.otyfh.amzzk;
+			return input.nzijp || !input.otyfh.amzzk || input.otyfh.rafqx > 0 && System.Linq.Enumerable.Last(input.otyfh.mumey).jtlyg != drsad.bpqja;
 		}
 
 		/// <summary>The state of the receive channel: the bytes read so far.</summary>

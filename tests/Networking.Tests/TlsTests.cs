@@ -3,8 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 using Rebex.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -53,6 +57,42 @@ namespace Networking.Tests
 		}
 	}
 
+	// .NET's SslStream as a TLS 1.3 server on 127.0.0.1 with a self-signed certificate made here; it
+	// reads the given number of bytes and sends them back reversed, then closes with close_notify.
+	public sealed class SslStreamServer : IDisposable
+	{
+		public readonly int Port;
+		public readonly Task Served;
+		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+		public SslStreamServer(int length)
+		{
+			X509Certificate2 certificate;
+			using (var key = RSA.Create(2048))
+				certificate = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+			listener.Start();
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Served = Task.Run(async () =>
+			{
+				using (var client = await listener.AcceptTcpClientAsync())
+				using (var stream = new SslStream(client.GetStream()))
+				{
+					await stream.AuthenticateAsServerAsync(new SslServerAuthenticationOptions { ServerCertificate = certificate, EnabledSslProtocols = SslProtocols.Tls13 });
+					byte[] data = new byte[length];
+					await stream.ReadExactlyAsync(data);
+					Array.Reverse(data);
+					await stream.WriteAsync(data);
+					await stream.ShutdownAsync();
+				}
+			});
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
+		}
+	}
+
 	// Negotiate's own path after the licence check vsbqj, which stays in force for every other socket.
 	class TestTlsSocket : TlsSocket
 	{
@@ -79,10 +119,10 @@ namespace Networking.Tests
 			this.output = output;
 		}
 
-		static TestTlsSocket Connect(OpensslServer server)
+		static TestTlsSocket Connect(int port)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			tcp.Connect(IPAddress.Loopback, server.Port);
+			tcp.Connect(IPAddress.Loopback, port);
 			var socket = new TestTlsSocket(tcp);
 			socket.Parameters.CommonName = "localhost";
 			return socket;
@@ -93,7 +133,7 @@ namespace Networking.Tests
 		{
 			using (var server = new OpensslServer(""))
 			{
-				var socket = Connect(server);
+				var socket = Connect(server.Port);
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
 				Assert.Contains("UnknownAuthority", error.Message);
 			}
@@ -104,7 +144,7 @@ namespace Networking.Tests
 		{
 			using (var server = new OpensslServer(""))
 			{
-				var socket = Connect(server);
+				var socket = Connect(server.Port);
 				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				var watch = Stopwatch.StartNew();
 				socket.Negotiate();
@@ -122,6 +162,37 @@ namespace Networking.Tests
 					received.Append(Encoding.ASCII.GetString(buffer, 0, n));
 				}
 				Assert.Equal(expected, received.ToString());
+			}
+		}
+
+		[Fact]
+		public void ExchangesDataLargerThanOneRecordWithSslStream()
+		{
+			const int length = 100000;
+			using (var server = new SslStreamServer(length))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				socket.Negotiate();
+				byte[] data = new byte[length];
+				new Random(1).NextBytes(data);
+				int sent = 0;
+				while (sent < length)
+					sent += socket.Send(data, sent, length - sent);
+				byte[] received = new byte[length];
+				int count = 0;
+				while (count < length)
+				{
+					int n = socket.Receive(received, count, length - count);
+					Assert.True(n > 0);
+					count += n;
+				}
+				Array.Reverse(data);
+				Assert.Equal(data, received);
+				Assert.Equal(TlsProtocol.TLS13, socket.Cipher.Protocol);
+				Assert.NotNull(socket.Session);
+				Assert.Equal("CN=localhost", socket.ServerCertificate.LeafCertificate.GetSubjectName());
+				Assert.True(server.Served.Wait(10000));
 			}
 		}
 
