@@ -139,29 +139,48 @@ namespace Networking.Tests
 			}
 		}
 
-		[Fact]
-		public void ConnectsToOpensslAndExchangesDataBothWays()
+		// Sends a line to openssl s_server -rev and reads it back reversed.
+		static void ExchangeLine(TlsSocket socket)
 		{
-			using (var server = new OpensslServer(""))
+			string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
+			string sent = line + "\n";
+			Assert.Equal(sent.Length, socket.Send(Encoding.ASCII.GetBytes(sent)));
+			string expected = new string(line.Reverse().ToArray()) + "\n";
+			var received = new StringBuilder();
+			byte[] buffer = new byte[65536];
+			while (received.Length < expected.Length)
+			{
+				int n = socket.Receive(buffer);
+				Assert.True(n > 0);
+				received.Append(Encoding.ASCII.GetString(buffer, 0, n));
+			}
+			Assert.Equal(expected, received.ToString());
+		}
+
+		// Each TLS 1.3 suite the engine offers (with the cipher it reports) with each group it makes key shares for.
+		public static TheoryData<string, string, string> SuitesAndGroups()
+		{
+			var data = new TheoryData<string, string, string>();
+			foreach (string group in new[] { "P-256", "P-384", "P-521", "X25519" })
+			{
+				data.Add("TLS_AES_128_GCM_SHA256", group, "AES 128-bit GCM");
+				data.Add("TLS_AES_256_GCM_SHA384", group, "AES 256-bit GCM");
+				data.Add("TLS_CHACHA20_POLY1305_SHA256", group, "Chacha20Poly1305 256-bit GCM");
+			}
+			return data;
+		}
+
+		[Theory]
+		[MemberData(nameof(SuitesAndGroups))]
+		public void NegotiatesEachSuiteAndGroupWithOpenssl(string suite, string group, string cipher)
+		{
+			using (var server = new OpensslServer("-ciphersuites " + suite + " -groups " + group))
 			{
 				var socket = Connect(server.Port);
 				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
-				var watch = Stopwatch.StartNew();
 				socket.Negotiate();
-				output.WriteLine("Negotiated in {0} ms, cipher {1}", watch.ElapsedMilliseconds, socket.Cipher);
-				string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
-				string sent = line + "\n";
-				Assert.Equal(sent.Length, socket.Send(Encoding.ASCII.GetBytes(sent)));
-				string expected = new string(line.Reverse().ToArray()) + "\n";
-				var received = new StringBuilder();
-				byte[] buffer = new byte[65536];
-				while (received.Length < expected.Length)
-				{
-					int n = socket.Receive(buffer);
-					Assert.True(n > 0);
-					received.Append(Encoding.ASCII.GetString(buffer, 0, n));
-				}
-				Assert.Equal(expected, received.ToString());
+				Assert.Equal("TLS 1.3, " + cipher + ", ECDHE", socket.Cipher.ToString());
+				ExchangeLine(socket);
 			}
 		}
 
