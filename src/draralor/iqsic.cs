@@ -120,7 +120,7 @@ namespace draralor
 
 		/// <summary>
 		/// Completes the node: items already queued are still processed, then the node finishes
-		/// (fsady completes). Completion is not passed to the linked nodes, as the graph has cycles.
+		/// (fsady completes) and passes the completion to the linked nodes (once, so cycles end).
 		/// </summary>
 		public void qkuhi()
 		{
@@ -129,7 +129,8 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// Faults the node: it finishes at once with the exception, and takes no more items.
+		/// Faults the node: it finishes at once with the exception, takes no more items and faults
+		/// the linked nodes.
 		/// </summary>
 		public void hriyw(Exception exception)
 		{
@@ -138,6 +139,10 @@ namespace draralor
 				return;
 			}
 			completion.hfrtz(exception);
+			foreach (vbnbz<TOutput> target in Snapshot())
+			{
+				target.hriyw(exception);
+			}
 		}
 
 		private void Finish()
@@ -147,6 +152,10 @@ namespace draralor
 				return;
 			}
 			completion.bqavg(null);
+			foreach (vbnbz<TOutput> target in Snapshot())
+			{
+				target.qkuhi();
+			}
 		}
 
 		private vbnbz<TOutput>[] Snapshot()

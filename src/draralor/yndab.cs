@@ -141,9 +141,26 @@ namespace draralor
 			esdfu().GetAwaiter().GetResult();
 		}
 
-		public override Task esdfu()
+		public override async Task esdfu()
 		{
-			return graph == null ? base.esdfu() : graph.tshpe.vuqgd();
+			if (graph == null)
+			{
+				await base.esdfu().ConfigureAwait(false);
+				return;
+			}
+			// The shutdown sends close_notify and then waits for the peer's close_notify (or the end
+			// of the stream): receives read it in, as they drive the handshake.
+			Task shutdown = graph.tshpe.vuqgd();
+			while (!shutdown.IsCompleted)
+			{
+				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
+				await Task.WhenAny(shutdown, receive).ConfigureAwait(false);
+				if (receive.IsCompleted && (receive.Status != TaskStatus.RanToCompletion || receive.Result <= 0))
+				{
+					break;
+				}
+			}
+			await shutdown.ConfigureAwait(false);
 		}
 
 		public override void Close()

@@ -20,19 +20,23 @@ using Xunit.Abstractions;
 
 namespace Networking.Tests
 {
-	// openssl s_server -tls1_3 -rev on 127.0.0.1 with a self-signed certificate made here; it sends
-	// back each line reversed.
+	// openssl s_server -tls1_3 on 127.0.0.1 with a self-signed certificate made here; with -rev it
+	// sends back each line reversed, else it prints what it reads and sends the lines written to it.
 	public sealed class OpensslServer : IDisposable
 	{
 		public readonly int Port;
 		readonly Process process;
+		readonly StringBuilder output = new StringBuilder();
 
 		public OpensslServer(string options)
 		{
 			string dir = Directory.CreateTempSubdirectory("tls").FullName;
 			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
 			Port = ProxyTests.FreePort();
-			process = Process.Start(new ProcessStartInfo("openssl", "s_server -tls1_3 -rev -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+			process = new Process { StartInfo = new ProcessStartInfo("openssl", "s_server -tls1_3 -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true } };
+			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.Start();
 			process.BeginOutputReadLine();
 			process.BeginErrorReadLine();
 			for (int i = 0; i < 100; i++)
@@ -48,6 +52,27 @@ namespace Networking.Tests
 				}
 			}
 			throw new InvalidOperationException("openssl s_server did not start.");
+		}
+
+		// Types a line on the server's stdin.
+		public void Type(string line)
+		{
+			process.StandardInput.WriteLine(line);
+			process.StandardInput.Flush();
+		}
+
+		// Waits until the server has printed the text.
+		public void WaitFor(string text)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				lock (output)
+					if (output.ToString().Contains(text))
+						return;
+				Thread.Sleep(100);
+			}
+			lock (output)
+				throw new TimeoutException("openssl s_server did not print '" + text + "':\n" + output);
 		}
 
 		public void Dispose()
@@ -131,7 +156,7 @@ namespace Networking.Tests
 		[Fact]
 		public void UntrustedServerCertificateIsRefused()
 		{
-			using (var server = new OpensslServer(""))
+			using (var server = new OpensslServer("-rev"))
 			{
 				var socket = Connect(server.Port);
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
@@ -174,13 +199,28 @@ namespace Networking.Tests
 		[MemberData(nameof(SuitesAndGroups))]
 		public void NegotiatesEachSuiteAndGroupWithOpenssl(string suite, string group, string cipher)
 		{
-			using (var server = new OpensslServer("-ciphersuites " + suite + " -groups " + group))
+			using (var server = new OpensslServer("-rev -ciphersuites " + suite + " -groups " + group))
 			{
 				var socket = Connect(server.Port);
 				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				Assert.Equal("TLS 1.3, " + cipher + ", ECDHE", socket.Cipher.ToString());
 				ExchangeLine(socket);
+			}
+		}
+
+		[Fact]
+		public void ShutdownSendsCloseNotify()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				socket.Negotiate();
+				ExchangeLine(socket);
+				socket.Shutdown(SocketShutdown.Both);
+				server.WaitFor("CONNECTION CLOSED");
+				socket.Close();
 			}
 		}
 

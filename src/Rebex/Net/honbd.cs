@@ -557,8 +557,8 @@ namespace Rebex.Net
 					return;
 				}
 				mmylx<rmlmk> message = this.vyrlh();
-				rmlmk request = this.kkpes(zgnyt(message.iausw.rllrq), deqwe<tterw>.pmvke, p0, CancellationToken.None);
-				await this.zfeyq(message, request).ConfigureAwait(false);
+				rmlmk request = this.kkpes(zgnyt(message.iausw.rllrq), this.schedule, p0, CancellationToken.None);
+				await this.zfeyq(rlphg.trabs<rmlmk>(request), request).ConfigureAwait(false);
 			}
 			catch (Exception arg)
 			{
