@@ -225,6 +225,30 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public async Task NegotiatesExchangesAndShutsDownAsynchronously()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				await socket.NegotiateAsync();
+				byte[] line = Encoding.ASCII.GetBytes("abcdef\n");
+				Assert.Equal(line.Length, await socket.SendAsync(new ArraySegment<byte>(line)));
+				var received = new MemoryStream();
+				byte[] buffer = new byte[100];
+				while (received.Length < line.Length)
+				{
+					int n = await socket.ReceiveAsync(new ArraySegment<byte>(buffer));
+					Assert.True(n > 0);
+					received.Write(buffer, 0, n);
+				}
+				Assert.Equal("fedcba\n", Encoding.ASCII.GetString(received.ToArray()));
+				await socket.ShutdownAsync();
+				server.WaitFor("CONNECTION CLOSED");
+			}
+		}
+
+		[Fact]
 		public void ExchangesDataLargerThanOneRecordWithSslStream()
 		{
 			const int length = 100000;
