@@ -248,6 +248,39 @@ namespace Networking.Tests
 			}
 		}
 
+		// Reads until the text has come.
+		static void ReceiveText(TlsSocket socket, string text)
+		{
+			var received = new StringBuilder();
+			byte[] buffer = new byte[1000];
+			while (received.Length < text.Length)
+			{
+				int n = socket.Receive(buffer);
+				Assert.True(n > 0);
+				received.Append(Encoding.ASCII.GetString(buffer, 0, n));
+			}
+			Assert.Equal(text, received.ToString());
+		}
+
+		[Fact]
+		public void KeyUpdateFromTheServerIsAnswered()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				socket.Negotiate();
+				server.WaitFor("CIPHER is");
+				// "K": a KeyUpdate that asks the client to update its keys too.
+				server.Type("K");
+				server.WaitFor("SSL_do_handshake -> 1");
+				server.Type("after the update");
+				ReceiveText(socket, "after the update\n");
+				socket.Send(Encoding.ASCII.GetBytes("client reply\n"));
+				server.WaitFor("client reply");
+			}
+		}
+
 		[Fact]
 		public void ExchangesDataLargerThanOneRecordWithSslStream()
 		{
