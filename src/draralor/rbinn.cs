@@ -57,6 +57,15 @@ namespace draralor
 			public vidak tifee(dzieq<byte> otherPartyKey, KeyDerivationParameters parameters)
 			{
 				byte[] shared = algorithm.zkwhf(otherPartyKey.dxivr());
+				int length = (algorithm.KeySize + 7) / 8;
+				if (algorithm.Algorithm == AsymmetricKeyAlgorithmId.DiffieHellman && shared.Length < length)
+				{
+					// A finite-field secret is padded with zeros to the size of the prime (RFC 8446 7.4.1).
+					byte[] padded = new byte[length];
+					shared.CopyTo(padded, length - shared.Length);
+					Array.Clear(shared, 0, shared.Length);
+					shared = padded;
+				}
 				try
 				{
 					using (var hmac = new HashingAlgorithm(parameters.HashAlgorithm))

@@ -24,7 +24,11 @@ namespace draralor
 			mnahm.TLS_CHACHA20_POLY1305_SHA256,
 		};
 
-		/// <summary>The groups the key pair generator (qokde) makes key shares for: P-256, P-384, P-521, X25519.</summary>
+		/// <summary>
+		/// The elliptic-curve groups the key pair generator (qokde) makes key shares for: P-256,
+		/// P-384, P-521, X25519. The finite-field groups with key material (qgaid) are offered
+		/// too, without a first key share: a server that picks one asks for it (HelloRetryRequest).
+		/// </summary>
 		private static readonly hyeyu[] KeyShareGroups = new hyeyu[] { hyeyu.owcaa, hyeyu.dhpqj, hyeyu.lkeoh, hyeyu.ceivw };
 
 		private static int lastChannelId;
@@ -58,11 +62,11 @@ namespace draralor
 		public override async Task knnvp()
 		{
 			TlsParameters parameters = cymqm ?? new TlsParameters();
-			hyeyu[] groups = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parameters.mnvrv(), group => System.Array.IndexOf(KeyShareGroups, group) >= 0));
+			hyeyu[] groups = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parameters.mnvrv(), group => System.Array.IndexOf(KeyShareGroups, group) >= 0 || qgaid.ptqnl(group)));
 			njuhw handshakeSettings = new njuhw((dzieq<mnahm>)Suites, (dzieq<hyeyu>)groups, (dzieq<allxv>)parameters.naiee());
 			handshakeSettings.tjqvr = (dzieq<fwocq>)new fwocq[] { fwocq.ynsxv };
 			handshakeSettings.hpani = jjgzg.fxdua(parameters);
-			// Key shares for the groups go in the first ClientHello (no HelloRetryRequest needed for them).
+			// Key shares for the elliptic-curve groups go in the first ClientHello (jdclm.vhtzz).
 			handshakeSettings.jsqnm = false;
 			string serverName = zckgt ?? parameters.CommonName;
 			if (!string.IsNullOrEmpty(serverName))

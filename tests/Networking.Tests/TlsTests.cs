@@ -210,6 +210,19 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void HelloRetryRequestForAGroupWithoutAFirstKeyShareIsAnswered()
+		{
+			// The client offers ffdhe2048 without a key share in its first ClientHello.
+			using (var server = new OpensslServer("-rev -groups ffdhe2048"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				socket.Negotiate();
+				ExchangeLine(socket);
+			}
+		}
+
+		[Fact]
 		public void ShutdownSendsCloseNotify()
 		{
 			using (var server = new OpensslServer("-rev"))
