@@ -144,12 +144,15 @@ namespace Networking.Tests
 			this.output = output;
 		}
 
-		static TestTlsSocket Connect(int port)
+		// A client for the server's test certificate (trusted unless said otherwise).
+		static TestTlsSocket Connect(int port, bool trusted = true)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			tcp.Connect(IPAddress.Loopback, port);
 			var socket = new TestTlsSocket(tcp);
 			socket.Parameters.CommonName = "localhost";
+			if (trusted)
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 			return socket;
 		}
 
@@ -158,7 +161,7 @@ namespace Networking.Tests
 		{
 			using (var server = new OpensslServer("-rev"))
 			{
-				var socket = Connect(server.Port);
+				var socket = Connect(server.Port, false);
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
 				Assert.Contains("UnknownAuthority", error.Message);
 			}
@@ -168,18 +171,22 @@ namespace Networking.Tests
 		static void ExchangeLine(TlsSocket socket)
 		{
 			string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
-			string sent = line + "\n";
-			Assert.Equal(sent.Length, socket.Send(Encoding.ASCII.GetBytes(sent)));
-			string expected = new string(line.Reverse().ToArray()) + "\n";
+			Assert.Equal(line.Length + 1, socket.Send(Encoding.ASCII.GetBytes(line + "\n")));
+			ReceiveText(socket, new string(line.Reverse().ToArray()) + "\n");
+		}
+
+		// Reads until the text has come.
+		static void ReceiveText(TlsSocket socket, string text)
+		{
 			var received = new StringBuilder();
 			byte[] buffer = new byte[65536];
-			while (received.Length < expected.Length)
+			while (received.Length < text.Length)
 			{
 				int n = socket.Receive(buffer);
 				Assert.True(n > 0);
 				received.Append(Encoding.ASCII.GetString(buffer, 0, n));
 			}
-			Assert.Equal(expected, received.ToString());
+			Assert.Equal(text, received.ToString());
 		}
 
 		// Each TLS 1.3 suite the engine offers (with the cipher it reports) with each group it makes key shares for.
@@ -202,7 +209,6 @@ namespace Networking.Tests
 			using (var server = new OpensslServer("-rev -ciphersuites " + suite + " -groups " + group))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				Assert.Equal("TLS 1.3, " + cipher + ", ECDHE", socket.Cipher.ToString());
 				ExchangeLine(socket);
@@ -216,7 +222,6 @@ namespace Networking.Tests
 			using (var server = new OpensslServer("-rev -groups ffdhe2048"))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				ExchangeLine(socket);
 			}
@@ -228,7 +233,6 @@ namespace Networking.Tests
 			using (var server = new OpensslServer("-rev"))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				ExchangeLine(socket);
 				socket.Shutdown(SocketShutdown.Both);
@@ -243,7 +247,6 @@ namespace Networking.Tests
 			using (var server = new OpensslServer("-rev"))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				await socket.NegotiateAsync();
 				byte[] line = Encoding.ASCII.GetBytes("abcdef\n");
 				Assert.Equal(line.Length, await socket.SendAsync(new ArraySegment<byte>(line)));
@@ -261,27 +264,12 @@ namespace Networking.Tests
 			}
 		}
 
-		// Reads until the text has come.
-		static void ReceiveText(TlsSocket socket, string text)
-		{
-			var received = new StringBuilder();
-			byte[] buffer = new byte[1000];
-			while (received.Length < text.Length)
-			{
-				int n = socket.Receive(buffer);
-				Assert.True(n > 0);
-				received.Append(Encoding.ASCII.GetString(buffer, 0, n));
-			}
-			Assert.Equal(text, received.ToString());
-		}
-
 		[Fact]
 		public void KeyUpdateFromTheServerIsAnswered()
 		{
 			using (var server = new OpensslServer(""))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				server.WaitFor("CIPHER is");
 				// "K": a KeyUpdate that asks the client to update its keys too.
@@ -301,7 +289,6 @@ namespace Networking.Tests
 			using (var server = new SslStreamServer(length))
 			{
 				var socket = Connect(server.Port);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 				socket.Negotiate();
 				byte[] data = new byte[length];
 				new Random(1).NextBytes(data);
@@ -321,6 +308,8 @@ namespace Networking.Tests
 				Assert.Equal(TlsProtocol.TLS13, socket.Cipher.Protocol);
 				Assert.NotNull(socket.Session);
 				Assert.Equal("CN=localhost", socket.ServerCertificate.LeafCertificate.GetSubjectName());
+				// The server's close_notify ends the stream.
+				Assert.Equal(0, socket.Receive(received));
 				Assert.True(server.Served.Wait(10000));
 			}
 		}
