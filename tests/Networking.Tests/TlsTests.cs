@@ -3,8 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 using Rebex.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -16,19 +20,23 @@ using Xunit.Abstractions;
 
 namespace Networking.Tests
 {
-	// openssl s_server -tls1_3 -rev on 127.0.0.1 with a self-signed certificate made here; it sends
-	// back each line reversed.
+	// openssl s_server -tls1_3 on 127.0.0.1 with a self-signed certificate made here; with -rev it
+	// sends back each line reversed, else it prints what it reads and sends the lines written to it.
 	public sealed class OpensslServer : IDisposable
 	{
 		public readonly int Port;
 		readonly Process process;
+		readonly StringBuilder output = new StringBuilder();
 
 		public OpensslServer(string options)
 		{
 			string dir = Directory.CreateTempSubdirectory("tls").FullName;
 			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
 			Port = ProxyTests.FreePort();
-			process = Process.Start(new ProcessStartInfo("openssl", "s_server -tls1_3 -rev -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+			process = new Process { StartInfo = new ProcessStartInfo("openssl", "s_server -tls1_3 -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true } };
+			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.Start();
 			process.BeginOutputReadLine();
 			process.BeginErrorReadLine();
 			for (int i = 0; i < 100; i++)
@@ -46,10 +54,67 @@ namespace Networking.Tests
 			throw new InvalidOperationException("openssl s_server did not start.");
 		}
 
+		// Types a line on the server's stdin.
+		public void Type(string line)
+		{
+			process.StandardInput.WriteLine(line);
+			process.StandardInput.Flush();
+		}
+
+		// Waits until the server has printed the text.
+		public void WaitFor(string text)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				lock (output)
+					if (output.ToString().Contains(text))
+						return;
+				Thread.Sleep(100);
+			}
+			lock (output)
+				throw new TimeoutException("openssl s_server did not print '" + text + "':\n" + output);
+		}
+
 		public void Dispose()
 		{
 			process.Kill();
 			process.WaitForExit();
+		}
+	}
+
+	// .NET's SslStream as a TLS 1.3 server on 127.0.0.1 with a self-signed certificate made here; it
+	// reads the given number of bytes and sends them back reversed, then closes with close_notify.
+	public sealed class SslStreamServer : IDisposable
+	{
+		public readonly int Port;
+		public readonly Task Served;
+		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+		public SslStreamServer(int length)
+		{
+			X509Certificate2 certificate;
+			using (var key = RSA.Create(2048))
+				certificate = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+			listener.Start();
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Served = Task.Run(async () =>
+			{
+				using (var client = await listener.AcceptTcpClientAsync())
+				using (var stream = new SslStream(client.GetStream()))
+				{
+					await stream.AuthenticateAsServerAsync(new SslServerAuthenticationOptions { ServerCertificate = certificate, EnabledSslProtocols = SslProtocols.Tls13 });
+					byte[] data = new byte[length];
+					await stream.ReadExactlyAsync(data);
+					Array.Reverse(data);
+					await stream.WriteAsync(data);
+					await stream.ShutdownAsync();
+				}
+			});
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
 		}
 	}
 
@@ -79,49 +144,173 @@ namespace Networking.Tests
 			this.output = output;
 		}
 
-		static TestTlsSocket Connect(OpensslServer server)
+		// A client for the server's test certificate (trusted unless said otherwise).
+		static TestTlsSocket Connect(int port, bool trusted = true)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			tcp.Connect(IPAddress.Loopback, server.Port);
+			tcp.Connect(IPAddress.Loopback, port);
 			var socket = new TestTlsSocket(tcp);
 			socket.Parameters.CommonName = "localhost";
+			if (trusted)
+				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
 			return socket;
 		}
 
 		[Fact]
 		public void UntrustedServerCertificateIsRefused()
 		{
-			using (var server = new OpensslServer(""))
+			using (var server = new OpensslServer("-rev"))
 			{
-				var socket = Connect(server);
+				var socket = Connect(server.Port, false);
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
 				Assert.Contains("UnknownAuthority", error.Message);
 			}
 		}
 
+		// Sends a line to openssl s_server -rev and reads it back reversed.
+		static void ExchangeLine(TlsSocket socket)
+		{
+			string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
+			Assert.Equal(line.Length + 1, socket.Send(Encoding.ASCII.GetBytes(line + "\n")));
+			ReceiveText(socket, new string(line.Reverse().ToArray()) + "\n");
+		}
+
+		// Reads until the text has come.
+		static void ReceiveText(TlsSocket socket, string text)
+		{
+			var received = new StringBuilder();
+			byte[] buffer = new byte[65536];
+			while (received.Length < text.Length)
+			{
+				int n = socket.Receive(buffer);
+				Assert.True(n > 0);
+				received.Append(Encoding.ASCII.GetString(buffer, 0, n));
+			}
+			Assert.Equal(text, received.ToString());
+		}
+
+		// Each TLS 1.3 suite the engine offers (with the cipher it reports) with each group it makes key shares for.
+		public static TheoryData<string, string, string> SuitesAndGroups()
+		{
+			var data = new TheoryData<string, string, string>();
+			foreach (string group in new[] { "P-256", "P-384", "P-521", "X25519" })
+			{
+				data.Add("TLS_AES_128_GCM_SHA256", group, "AES 128-bit GCM");
+				data.Add("TLS_AES_256_GCM_SHA384", group, "AES 256-bit GCM");
+				data.Add("TLS_CHACHA20_POLY1305_SHA256", group, "Chacha20Poly1305 256-bit GCM");
+			}
+			return data;
+		}
+
+		[Theory]
+		[MemberData(nameof(SuitesAndGroups))]
+		public void NegotiatesEachSuiteAndGroupWithOpenssl(string suite, string group, string cipher)
+		{
+			using (var server = new OpensslServer("-rev -ciphersuites " + suite + " -groups " + group))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				Assert.Equal("TLS 1.3, " + cipher + ", ECDHE", socket.Cipher.ToString());
+				ExchangeLine(socket);
+			}
+		}
+
 		[Fact]
-		public void ConnectsToOpensslAndExchangesDataBothWays()
+		public void HelloRetryRequestForAGroupWithoutAFirstKeyShareIsAnswered()
+		{
+			// The client offers ffdhe2048 without a key share in its first ClientHello.
+			using (var server = new OpensslServer("-rev -groups ffdhe2048"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+			}
+		}
+
+		[Fact]
+		public void ShutdownSendsCloseNotify()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+				socket.Shutdown(SocketShutdown.Both);
+				server.WaitFor("CONNECTION CLOSED");
+				socket.Close();
+			}
+		}
+
+		[Fact]
+		public async Task NegotiatesExchangesAndShutsDownAsynchronously()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				await socket.NegotiateAsync();
+				byte[] line = Encoding.ASCII.GetBytes("abcdef\n");
+				Assert.Equal(line.Length, await socket.SendAsync(new ArraySegment<byte>(line)));
+				var received = new MemoryStream();
+				byte[] buffer = new byte[100];
+				while (received.Length < line.Length)
+				{
+					int n = await socket.ReceiveAsync(new ArraySegment<byte>(buffer));
+					Assert.True(n > 0);
+					received.Write(buffer, 0, n);
+				}
+				Assert.Equal("fedcba\n", Encoding.ASCII.GetString(received.ToArray()));
+				await socket.ShutdownAsync();
+				server.WaitFor("CONNECTION CLOSED");
+			}
+		}
+
+		[Fact]
+		public void KeyUpdateFromTheServerIsAnswered()
 		{
 			using (var server = new OpensslServer(""))
 			{
-				var socket = Connect(server);
-				socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
-				var watch = Stopwatch.StartNew();
+				var socket = Connect(server.Port);
 				socket.Negotiate();
-				output.WriteLine("Negotiated in {0} ms, cipher {1}", watch.ElapsedMilliseconds, socket.Cipher);
-				string line = string.Concat(Enumerable.Range(0, 60).Select(i => (char)('a' + i % 26)));
-				string sent = line + "\n";
-				Assert.Equal(sent.Length, socket.Send(Encoding.ASCII.GetBytes(sent)));
-				string expected = new string(line.Reverse().ToArray()) + "\n";
-				var received = new StringBuilder();
-				byte[] buffer = new byte[65536];
-				while (received.Length < expected.Length)
+				server.WaitFor("CIPHER is");
+				// "K": a KeyUpdate that asks the client to update its keys too.
+				server.Type("K");
+				server.WaitFor("SSL_do_handshake -> 1");
+				server.Type("after the update");
+				ReceiveText(socket, "after the update\n");
+				socket.Send(Encoding.ASCII.GetBytes("client reply\n"));
+				server.WaitFor("client reply");
+			}
+		}
+
+		[Fact]
+		public void ExchangesDataLargerThanOneRecordWithSslStream()
+		{
+			const int length = 100000;
+			using (var server = new SslStreamServer(length))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				byte[] data = new byte[length];
+				new Random(1).NextBytes(data);
+				int sent = 0;
+				while (sent < length)
+					sent += socket.Send(data, sent, length - sent);
+				byte[] received = new byte[length];
+				int count = 0;
+				while (count < length)
 				{
-					int n = socket.Receive(buffer);
+					int n = socket.Receive(received, count, length - count);
 					Assert.True(n > 0);
-					received.Append(Encoding.ASCII.GetString(buffer, 0, n));
+					count += n;
 				}
-				Assert.Equal(expected, received.ToString());
+				Array.Reverse(data);
+				Assert.Equal(data, received);
+				Assert.Equal(TlsProtocol.TLS13, socket.Cipher.Protocol);
+				Assert.NotNull(socket.Session);
+				Assert.Equal("CN=localhost", socket.ServerCertificate.LeafCertificate.GetSubjectName());
+				// The server's close_notify ends the stream.
+				Assert.Equal(0, socket.Receive(received));
+				Assert.True(server.Served.Wait(10000));
 			}
 		}
 
