@@ -20,7 +20,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetDownloadStream(this Rebex.Net.Ftp instance, string remotePath, SeekOrigin origin, Int64 offset, AsyncCallback callback, Object state)
 		{
-			return instance.qpmwx(
+			return instance.BeginGetDownloadStream(
 	remotePath,
 	origin,
 	offset,
@@ -31,7 +31,7 @@ namespace Rebex.Legacy
 
 		public static Stream EndGetDownloadStream(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.elkpg(
+			return instance.EndGetDownloadStream(
 	asyncResult
 );
 		}
@@ -42,7 +42,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetUploadStream(this Rebex.Net.Ftp instance, string remotePath, SeekOrigin origin, Int64 offset, AsyncCallback callback, Object state)
 		{
-			return instance.cciix(
+			return instance.BeginGetUploadStream(
 	remotePath,
 	origin,
 	offset,
@@ -53,7 +53,7 @@ namespace Rebex.Legacy
 		
 		public static Stream EndGetUploadStream(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.huyhh(
+			return instance.EndGetUploadStream(
 	asyncResult
 );
 		}
@@ -64,7 +64,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginConnect(this Rebex.Net.Ftp instance, string serverName, AsyncCallback callback, Object state)
 		{
-			return instance.rysxz(
+			return instance.BeginConnect(
 	serverName,
 	callback,
 	state
@@ -77,7 +77,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginConnect(this Rebex.Net.Ftp instance, string serverName, int serverPort, AsyncCallback callback, Object state)
 		{
-			return instance.vkgpr(
+			return instance.BeginConnect(
 	serverName,
 	serverPort,
 	callback,
@@ -87,7 +87,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginConnect(this Rebex.Net.Ftp instance, string serverName, int serverPort, Rebex.Net.SslMode security, AsyncCallback callback, Object state)
 		{
-			return instance.imtmd(
+			return instance.BeginConnect(
 	serverName,
 	serverPort,
 	security,
@@ -98,7 +98,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginConnect(this Rebex.Net.Ftp instance, string serverName, Rebex.Net.SslMode security, AsyncCallback callback, Object state)
 		{
-			return instance.gcwvp(
+			return instance.BeginConnect(
 	serverName,
 	security,
 	callback,
@@ -116,7 +116,7 @@ namespace Rebex.Legacy
 		[System.ComponentModel.Browsable(false)]
 		public static IAsyncResult BeginConnect(this Rebex.Net.Ftp instance, string serverName, int serverPort, Net.TlsParameters parameters, Net.FtpSecurity security, AsyncCallback callback, Object state)
 		{
-			return instance.edutf(
+			return instance.BeginConnect(
 	serverName,
 	serverPort,
 	parameters,
@@ -128,7 +128,7 @@ namespace Rebex.Legacy
 
 		public static String EndConnect(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.wiimc(
+			return instance.EndConnect(
 	asyncResult
 );
 		}
@@ -138,7 +138,7 @@ namespace Rebex.Legacy
 		#region Begin/EndDisconnect
 		public static IAsyncResult BeginDisconnect(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.qivfq(
+			return instance.BeginDisconnect(
 	callback,
 	state
 );
@@ -146,7 +146,7 @@ namespace Rebex.Legacy
 		
 		public static string EndDisconnect(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.eydrc(
+			return instance.EndDisconnect(
 	asyncResult
 );
 		}
@@ -163,7 +163,7 @@ namespace Rebex.Legacy
 		[Obsolete("This overload of the Secure method has been deprecated and will be removed. Please use another variant and specify parameters using Settings object instead.", true)]
 		public static IAsyncResult BeginSecure(this Rebex.Net.Ftp instance, Net.TlsParameters parameters, Rebex.Net.FtpSecureUpgradeType type, AsyncCallback callback, Object state)
 		{
-			return instance.ndzsd(
+			return instance.BeginSecure(
 	parameters,
 	type,
 	callback,
@@ -173,7 +173,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginSecure(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.nctnw(
+			return instance.BeginSecure(
 	callback,
 	state
 );
@@ -181,7 +181,7 @@ namespace Rebex.Legacy
 
 		public static void EndSecure(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.uegzk(
+			instance.EndSecure(
 	asyncResult
 );
 		}
@@ -192,7 +192,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginCopyToAnotherServer(this Rebex.Net.Ftp instance, Rebex.Net.Ftp destinationServer, string sourcePath, string destinationPath, AsyncCallback callback, Object state)
 		{
-			return instance.vlqky(
+			return instance.BeginCopyToAnotherServer(
 	destinationServer,
 	sourcePath,
 	destinationPath,
@@ -203,7 +203,7 @@ namespace Rebex.Legacy
 
 		public static void EndCopyToAnotherServer(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.oyxto(
+			instance.EndCopyToAnotherServer(
 	asyncResult
 );
 		}
@@ -214,7 +214,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginClearCommandChannel(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.rmhbd(
+			return instance.BeginClearCommandChannel(
 	callback,
 	state
 );
@@ -222,7 +222,7 @@ namespace Rebex.Legacy
 
 		public static void EndClearCommandChannel(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.lcvuh(
+			instance.EndClearCommandChannel(
 	asyncResult
 );
 		}
@@ -233,7 +233,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginRename(this Rebex.Net.Ftp instance, string fromPath, string toPath, AsyncCallback callback, Object state)
 		{
-			return instance.rzjvd(
+			return instance.BeginRename(
 	fromPath,
 	toPath,
 	callback,
@@ -243,7 +243,7 @@ namespace Rebex.Legacy
 
 		public static void EndRename(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.ehedp(
+			instance.EndRename(
 	asyncResult
 );
 		}
@@ -257,7 +257,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetRawList(this Rebex.Net.Ftp instance, string arguments, Rebex.Net.FtpListingType listingType, AsyncCallback callback, object state)
 		{
-			return instance.zzwpa(
+			return instance.BeginGetRawList(
 	arguments, 
 	listingType,
 	callback,
@@ -267,7 +267,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetRawList(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.kqfff(
+			return instance.BeginGetRawList(
 	callback,
 	state
 );
@@ -275,7 +275,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetRawList(this Rebex.Net.Ftp instance, string arguments, AsyncCallback callback, Object state)
 		{
-			return instance.nburd(
+			return instance.BeginGetRawList(
 	arguments,
 	callback,
 	state
@@ -284,7 +284,7 @@ namespace Rebex.Legacy
 
 		public static String[] EndGetRawList(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.lrjpg(
+			return instance.EndGetRawList(
 	asyncResult
 );
 		}
@@ -295,7 +295,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetList(this Rebex.Net.Ftp instance, string arguments, AsyncCallback callback, Object state)
 		{
-			return instance.wbuhu(
+			return instance.BeginGetList(
 	arguments,
 	callback,
 	state
@@ -304,7 +304,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetList(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.guteo(
+			return instance.BeginGetList(
 	callback,
 	state
 );
@@ -312,7 +312,7 @@ namespace Rebex.Legacy
 
 		public static Rebex.Net.FtpItemCollection EndGetList(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.rpsau(
+			return instance.EndGetList(
 	asyncResult
 );
 		}
@@ -322,7 +322,7 @@ namespace Rebex.Legacy
 		#region Begin/EndGetItems
 		public static IAsyncResult BeginGetItems(this Rebex.Net.Ftp instance, string remotePath, Rebex.IO.TraversalMode traversalMode, AsyncCallback callback, Object state)
 		{
-			return instance.yguxw(
+			return instance.BeginGetItems(
 	remotePath,
 	traversalMode,
 	callback,
@@ -332,7 +332,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginGetItems(this Rebex.Net.Ftp instance, Rebex.IO.FileSet set, AsyncCallback callback, Object state)
 		{
-			return instance.btdqq(
+			return instance.BeginGetItems(
 	set,
 	callback,
 	state
@@ -341,7 +341,7 @@ namespace Rebex.Legacy
 		
 		public static Rebex.Net.FtpItemCollection EndGetItems(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.cnnad(
+			return instance.EndGetItems(
 	asyncResult
 );
 		}
@@ -352,7 +352,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetFile(this Rebex.Net.Ftp instance, string remotePath, Stream outputStream, Int64 remoteOffset, AsyncCallback callback, Object state)
 		{
-			return instance.hqhjd(
+			return instance.BeginGetFile(
 	remotePath,
 	outputStream,
 	remoteOffset,
@@ -363,7 +363,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginGetFile(this Rebex.Net.Ftp instance, string remotePath, string localPath, Int64 remoteOffset, Int64 localOffset, AsyncCallback callback, Object state)
 		{
-			return instance.htogp(
+			return instance.BeginGetFile(
 	remotePath,
 	localPath,
 	remoteOffset,
@@ -379,7 +379,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetFile(this Rebex.Net.Ftp instance, string remotePath, Stream outputStream, AsyncCallback callback, Object state)
 		{
-			return instance.qwbrn(
+			return instance.BeginGetFile(
 	remotePath,
 	outputStream,
 	callback,
@@ -389,7 +389,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginGetFile(this Rebex.Net.Ftp instance, string remotePath, string localPath, AsyncCallback callback, Object state)
 		{
-			return instance.xjtwe(
+			return instance.BeginGetFile(
 	remotePath,
 	localPath,
 	callback,
@@ -399,7 +399,7 @@ namespace Rebex.Legacy
 		
 		public static Int64 EndGetFile(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.fxlse(
+			return instance.EndGetFile(
 	asyncResult
 );
 		}
@@ -417,7 +417,7 @@ namespace Rebex.Legacy
 		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true)]
 		public static IAsyncResult BeginPutFiles(this Rebex.Net.Ftp instance, string localPath, string remoteDirectoryPath, Rebex.Net.FtpBatchTransferOptions transferOptions, Rebex.Net.FtpActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.dxerr(
+			return instance.BeginPutFiles(
 	localPath,
 	remoteDirectoryPath,
 	transferOptions,
@@ -432,7 +432,7 @@ namespace Rebex.Legacy
 		[System.ComponentModel.Browsable(false)]
 		public static void EndPutFiles(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.thtbg(
+			instance.EndPutFiles(
 	asyncResult
 );
 		}
@@ -443,7 +443,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginUpload(this Rebex.Net.Ftp instance, string localPath, string remoteDirectoryPath, Rebex.IO.TraversalMode traversalMode, Rebex.IO.TransferMethod transferMethod, Rebex.IO.ActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.bhiwn(
+			return instance.BeginUpload(
 	localPath,
 	remoteDirectoryPath,
 	traversalMode,
@@ -456,7 +456,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginUpload(this Rebex.Net.Ftp instance, Rebex.IO.FileSet set, string remoteDirectoryPath, Rebex.IO.TransferMethod transferMethod, Rebex.IO.ActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.esnhf(
+			return instance.BeginUpload(
 	set,
 	remoteDirectoryPath,
 	transferMethod,
@@ -468,7 +468,7 @@ namespace Rebex.Legacy
 
 		public static void EndUpload(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.kfpea(
+			instance.EndUpload(
 	asyncResult
 );
 		}
@@ -485,7 +485,7 @@ namespace Rebex.Legacy
 		[System.ComponentModel.Browsable(false)]
 		public static IAsyncResult BeginGetFiles(this Rebex.Net.Ftp instance, string remotePath, string localDirectoryPath, Rebex.Net.FtpBatchTransferOptions transferOptions, Rebex.Net.FtpActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.jpxpw(
+			return instance.BeginGetFiles(
 	remotePath,
 	localDirectoryPath,
 	transferOptions,
@@ -501,7 +501,7 @@ namespace Rebex.Legacy
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static void EndGetFiles(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.jdakm(
+			instance.EndGetFiles(
 	asyncResult
 );
 		}
@@ -512,7 +512,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginDownload(this Rebex.Net.Ftp instance, string remotePath, string localDirectoryPath, Rebex.IO.TraversalMode traversalMode, Rebex.IO.TransferMethod transferMethod, Rebex.IO.ActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.qbxia(
+			return instance.BeginDownload(
 	remotePath,
 	localDirectoryPath,
 	traversalMode,
@@ -525,7 +525,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginDownload(this Rebex.Net.Ftp instance, Rebex.IO.FileSet set, string localDirectoryPath, Rebex.IO.TransferMethod transferMethod, Rebex.IO.ActionOnExistingFiles existingFileMode, AsyncCallback callback, Object state)
 		{
-			return instance.mjdna(
+			return instance.BeginDownload(
 	set,
 	localDirectoryPath,
 	transferMethod,
@@ -537,7 +537,7 @@ namespace Rebex.Legacy
 
 		public static void EndDownload(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.wsdwd(
+			instance.EndDownload(
 	asyncResult
 );
 		}
@@ -548,7 +548,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginCreateDirectory(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.pvylw(
+			return instance.BeginCreateDirectory(
 	remotePath,
 	callback,
 	state
@@ -557,7 +557,7 @@ namespace Rebex.Legacy
 		
 		public static string EndCreateDirectory(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.brbqb(
+			return instance.EndCreateDirectory(
 	asyncResult
 );
 		}
@@ -568,7 +568,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginLogin(this Rebex.Net.Ftp instance, string userName, string password, string account, AsyncCallback callback, Object state)
 		{
-			return instance.rvivl(
+			return instance.BeginLogin(
 	userName,
 	password,
 	account,
@@ -579,7 +579,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginLogin(this Rebex.Net.Ftp instance, string userName, string password, AsyncCallback callback, Object state)
 		{
-			return instance.abceo(
+			return instance.BeginLogin(
 	userName,
 	password,
 	callback,
@@ -589,7 +589,7 @@ namespace Rebex.Legacy
 		
 		public static string EndLogin(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.yoyrv(
+			return instance.EndLogin(
 	asyncResult
 );
 		}
@@ -606,7 +606,7 @@ namespace Rebex.Legacy
 		[System.ComponentModel.Browsable(false)]
 		public static IAsyncResult BeginReinitialize(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.tfxpp(
+			return instance.BeginReinitialize(
 	callback,
 	state
 );
@@ -617,7 +617,7 @@ namespace Rebex.Legacy
 		[System.ComponentModel.Browsable(false)]
 		public static void EndReinitialize(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.yxafk(
+			instance.EndReinitialize(
 	asyncResult
 );
 		}
@@ -628,7 +628,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginSetFileDateTime(this Rebex.Net.Ftp instance, string remotePath, DateTime newDateTime, AsyncCallback callback, Object state)
 		{
-			return instance.rlrqy(
+			return instance.BeginSetFileDateTime(
 	remotePath,
 	newDateTime,
 	callback,
@@ -638,7 +638,7 @@ namespace Rebex.Legacy
 
 		public static void EndSetFileDateTime(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.ujjxg(
+			instance.EndSetFileDateTime(
 	asyncResult
 );
 		}
@@ -649,7 +649,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetFileLength(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.eicrv(
+			return instance.BeginGetFileLength(
 	remotePath,
 	callback,
 	state
@@ -658,7 +658,7 @@ namespace Rebex.Legacy
 		
 		public static Int64 EndGetFileLength(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.uqzhf(
+			return instance.EndGetFileLength(
 	asyncResult
 );
 		}
@@ -669,7 +669,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginFileExists(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.bxgpd(
+			return instance.BeginFileExists(
 	remotePath,
 	callback,
 	state
@@ -678,7 +678,7 @@ namespace Rebex.Legacy
 		
 		public static bool EndFileExists(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.wtmbd(
+			return instance.EndFileExists(
 	asyncResult
 );
 		}
@@ -689,7 +689,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginDirectoryExists(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.uvdku(
+			return instance.BeginDirectoryExists(
 	remotePath,
 	callback,
 	state
@@ -698,7 +698,7 @@ namespace Rebex.Legacy
 		
 		public static bool EndDirectoryExists(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.ojlfu(
+			return instance.EndDirectoryExists(
 	asyncResult
 );
 		}
@@ -709,7 +709,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginSendCommand(this Rebex.Net.Ftp instance, string command, AsyncCallback callback, Object state)
 		{
-			return instance.oeakr(
+			return instance.BeginSendCommand(
 	command,
 	callback,
 	state
@@ -718,7 +718,7 @@ namespace Rebex.Legacy
 		
 		public static void EndSendCommand(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.kcgtv(
+			instance.EndSendCommand(
 	asyncResult
 );
 		}
@@ -730,7 +730,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginReadResponse(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.hysai(
+			return instance.BeginReadResponse(
 	callback,
 	state
 );
@@ -738,7 +738,7 @@ namespace Rebex.Legacy
 		
 		public static Rebex.Net.FtpResponse EndReadResponse(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.tfbnc(
+			return instance.EndReadResponse(
 	asyncResult
 );
 		}
@@ -753,7 +753,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginPutUniqueFile(this Rebex.Net.Ftp instance, Stream sourceStream, AsyncCallback callback, Object state)
 		{
-			return instance.axitl(
+			return instance.BeginPutUniqueFile(
 	sourceStream,
 	callback,
 	state
@@ -762,7 +762,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginPutUniqueFile(this Rebex.Net.Ftp instance, string localPath, AsyncCallback callback, Object state)
 		{
-			return instance.jfrwg(
+			return instance.BeginPutUniqueFile(
 	localPath,
 	callback,
 	state
@@ -771,7 +771,7 @@ namespace Rebex.Legacy
 		
 		public static string EndPutUniqueFile(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.kftnq(
+			return instance.EndPutUniqueFile(
 	asyncResult
 );
 		}
@@ -782,7 +782,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginKeepAlive(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.xwwys(
+			return instance.BeginKeepAlive(
 	callback,
 	state
 );
@@ -790,7 +790,7 @@ namespace Rebex.Legacy
 		
 		public static void EndKeepAlive(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.tnsfv(
+			instance.EndKeepAlive(
 	asyncResult
 );
 		}
@@ -801,7 +801,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetNameList(this Rebex.Net.Ftp instance, string arguments, AsyncCallback callback, Object state)
 		{
-			return instance.wcdca(
+			return instance.BeginGetNameList(
 	arguments,
 	callback,
 	state
@@ -810,7 +810,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginGetNameList(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.jhxdt(
+			return instance.BeginGetNameList(
 	callback,
 	state
 );
@@ -818,7 +818,7 @@ namespace Rebex.Legacy
 		
 		public static String[] EndGetNameList(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.rvhyh(
+			return instance.EndGetNameList(
 	asyncResult
 );
 		}
@@ -829,7 +829,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetSystemName(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.fkjnk(
+			return instance.BeginGetSystemName(
 	callback,
 	state
 );
@@ -837,7 +837,7 @@ namespace Rebex.Legacy
 		
 		public static String EndGetSystemName(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.cefjl(
+			return instance.EndGetSystemName(
 	asyncResult
 );
 		}
@@ -848,7 +848,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginSite(this Rebex.Net.Ftp instance, string command, AsyncCallback callback, Object state)
 		{
-			return instance.xidvi(
+			return instance.BeginSite(
 	command,
 	callback,
 	state
@@ -857,7 +857,7 @@ namespace Rebex.Legacy
 		
 		public static String EndSite(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.mfcxp(
+			return instance.EndSite(
 	asyncResult
 );
 		}
@@ -868,7 +868,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginDeleteFile(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.hcpww(
+			return instance.BeginDeleteFile(
 	remotePath,
 	callback,
 	state
@@ -877,7 +877,7 @@ namespace Rebex.Legacy
 
 		public static void EndDeleteFile(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.chqtz(
+			instance.EndDeleteFile(
 	asyncResult
 );
 		}
@@ -888,7 +888,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginDelete(this Rebex.Net.Ftp instance, string remotePath, Rebex.IO.TraversalMode traversalMode, AsyncCallback callback, Object state)
 		{
-			return instance.coxrm(
+			return instance.BeginDelete(
 	remotePath,
 	traversalMode,
 	callback,
@@ -898,7 +898,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginDelete(this Rebex.Net.Ftp instance, Rebex.IO.FileSet set, AsyncCallback callback, Object state)
 		{
-			return instance.jdevt(
+			return instance.BeginDeleteCore(
 	set,
 	callback,
 	state
@@ -907,7 +907,7 @@ namespace Rebex.Legacy
 		
 		public static void EndDelete(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.swtqd(
+			instance.EndDeleteCore(
 	asyncResult
 );
 		}
@@ -918,7 +918,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginChangeDirectory(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.aecuh(
+			return instance.BeginChangeDirectoryCore(
 	remotePath,
 	callback,
 	state
@@ -927,7 +927,7 @@ namespace Rebex.Legacy
 		
 		public static void EndChangeDirectory(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.lskja(
+			instance.EndChangeDirectoryCore(
 	asyncResult
 );
 		}
@@ -938,7 +938,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginRemoveDirectory(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.dunqh(
+			return instance.BeginRemoveDirectoryCore(
 	remotePath,
 	callback,
 	state
@@ -947,7 +947,7 @@ namespace Rebex.Legacy
 		
 		public static void EndRemoveDirectory(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			instance.vnlkj(
+			instance.EndRemoveDirectoryCore(
 	asyncResult
 );
 		}
@@ -958,7 +958,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetCurrentDirectory(this Rebex.Net.Ftp instance, AsyncCallback callback, Object state)
 		{
-			return instance.illjz(
+			return instance.BeginGetCurrentDirectoryCore(
 	callback,
 	state
 );
@@ -966,7 +966,7 @@ namespace Rebex.Legacy
 		
 		public static string EndGetCurrentDirectory(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.iahex(
+			return instance.EndGetCurrentDirectoryCore(
 	asyncResult
 );
 		}
@@ -977,7 +977,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetFileDateTime(this Rebex.Net.Ftp instance, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.kizsv(
+			return instance.BeginGetFileDateTimeCore(
 	remotePath,
 	callback,
 	state
@@ -986,7 +986,7 @@ namespace Rebex.Legacy
 		
 		public static DateTime EndGetFileDateTime(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.yfwmn(
+			return instance.EndGetFileDateTimeCore(
 	asyncResult
 );
 		}
@@ -1001,7 +1001,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginPutFile(this Rebex.Net.Ftp instance, Stream sourceStream, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.jenqi(
+			return instance.BeginPutFileCore(
 	sourceStream,
 	remotePath,
 	callback,
@@ -1011,7 +1011,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginPutFile(this Rebex.Net.Ftp instance, string localPath, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.oqnoy(
+			return instance.BeginPutFileCore(
 	localPath,
 	remotePath,
 	callback,
@@ -1022,7 +1022,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginPutFile(this Rebex.Net.Ftp instance, Stream sourceStream, string remotePath, Int64 remoteOffset, Int64 length, AsyncCallback callback, Object state)
 		{
-			return instance.elihu(
+			return instance.BeginPutFileCore(
 	sourceStream,
 	remotePath,
 	remoteOffset,
@@ -1038,7 +1038,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginPutFile(this Rebex.Net.Ftp instance, string localPath, string remotePath, Int64 localOffset, Int64 remoteOffset, Int64 length, AsyncCallback callback, Object state)
 		{
-			return instance.ptsuy(
+			return instance.BeginPutFileCore(
 	localPath,
 	remotePath,
 	localOffset,
@@ -1051,7 +1051,7 @@ namespace Rebex.Legacy
 		
 		public static Int64 EndPutFile(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.llfmp(
+			return instance.EndPutFileCore(
 	asyncResult
 );
 		}
@@ -1066,7 +1066,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginAppendFile(this Rebex.Net.Ftp instance, Stream sourceStream, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.vvuvj(
+			return instance.BeginAppendFileCore(
 	sourceStream,
 	remotePath,
 	callback,
@@ -1076,7 +1076,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginAppendFile(this Rebex.Net.Ftp instance, string localPath, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.przwz(
+			return instance.BeginAppendFileCore(
 	localPath,
 	remotePath,
 	callback,
@@ -1086,7 +1086,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginAppendFile(this Rebex.Net.Ftp instance, Stream sourceStream, string remotePath, Int64 length, AsyncCallback callback, Object state)
 		{
-			return instance.dyvak(
+			return instance.BeginAppendFileCore(
 	sourceStream,
 	remotePath,
 	length,
@@ -1097,7 +1097,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginAppendFile(this Rebex.Net.Ftp instance, string localPath, string remotePath, Int64 localOffset, Int64 length, AsyncCallback callback, Object state)
 		{
-			return instance.smsft(
+			return instance.BeginAppendFileCore(
 	localPath,
 	remotePath,
 	localOffset,
@@ -1109,7 +1109,7 @@ namespace Rebex.Legacy
 		
 		public static Int64 EndAppendFile(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.zzryg(
+			return instance.EndAppendFileCore(
 	asyncResult
 );
 		}
@@ -1120,7 +1120,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetRemoteChecksum(this Rebex.Net.Ftp instance, Rebex.Net.FtpChecksumType type, string remotePath, AsyncCallback callback, Object state)
 		{
-			return instance.emboc(
+			return instance.BeginGetRemoteChecksumCore(
 	type,
 	remotePath,
 	callback,
@@ -1134,7 +1134,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetRemoteChecksum(this Rebex.Net.Ftp instance, Rebex.Net.FtpChecksumType type, string remotePath, int offset, Int64 count, AsyncCallback callback, Object state)
 		{
-			return instance.yyaan(
+			return instance.BeginGetRemoteChecksumCore(
 	type,
 	remotePath,
 	offset,
@@ -1146,7 +1146,7 @@ namespace Rebex.Legacy
 		
 		public static string EndGetRemoteChecksum(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.tvsei(
+			return instance.EndGetRemoteChecksumCore(
 	asyncResult
 );
 		}
@@ -1157,7 +1157,7 @@ namespace Rebex.Legacy
 
 		public static IAsyncResult BeginGetChecksum(this Rebex.Net.Ftp instance, string remotePath, Rebex.IO.ChecksumAlgorithm algorithm, AsyncCallback callback, Object state)
 		{
-			return instance.mmlhq(
+			return instance.BeginGetChecksumCore(
 	remotePath,
 	algorithm,
 	callback,
@@ -1170,7 +1170,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetChecksum(this Rebex.Net.Ftp instance, string remotePath, Rebex.IO.ChecksumAlgorithm algorithm, long offset, long count, AsyncCallback callback, Object state)
 		{
-			return instance.qysjf(
+			return instance.BeginGetChecksumCore(
 	remotePath,
 	algorithm,
 	offset,
@@ -1183,7 +1183,7 @@ namespace Rebex.Legacy
 		
 		public static Rebex.IO.Checksum EndGetChecksum(this Rebex.Net.Ftp instance, IAsyncResult asyncResult)
 		{
-			return instance.ysatq(
+			return instance.EndGetChecksumCore(
 	asyncResult
 );
 		}
@@ -1198,7 +1198,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginCalculateLocalChecksum(Net.FtpChecksumType type, string localPath, AsyncCallback callback, Object state)
 		{
-			return Rebex.Net.Ftp.vdwoe(
+			return Rebex.Net.Ftp.BeginCalculateLocalChecksumCore(
 	type,
 	localPath,
 	callback,
@@ -1212,7 +1212,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginCalculateLocalChecksum(Net.FtpChecksumType type, string localPath, int localOffset, Int64 length, AsyncCallback callback, Object state)
 		{
-			return Rebex.Net.Ftp.cpkub(
+			return Rebex.Net.Ftp.BeginCalculateLocalChecksumCore(
 	type,
 	localPath,
 	localOffset,
@@ -1228,7 +1228,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginCalculateLocalChecksum(Net.FtpChecksumType type, Stream sourceStream, AsyncCallback callback, Object state)
 		{
-			return Rebex.Net.Ftp.exunr(
+			return Rebex.Net.Ftp.BeginCalculateLocalChecksumCore(
 	type,
 	sourceStream,
 	callback,
@@ -1238,7 +1238,7 @@ namespace Rebex.Legacy
 		
 		public static IAsyncResult BeginCalculateLocalChecksum(Net.FtpChecksumType type, Stream sourceStream, Int64 length, AsyncCallback callback, Object state)
 		{
-			return Rebex.Net.Ftp.xunxg(
+			return Rebex.Net.Ftp.BeginCalculateLocalChecksumCore(
 	type,
 	sourceStream,
 	length,

@@ -711,8 +711,6 @@ namespace Rebex.Net
             {
                 if ((pendingResult != null) || (ftp != null))
                     throw new System.InvalidOperationException("Another operation is pending.");
-                if (method != FtpWebRequest.FtpMethod.STOR)
-                    throw new System.Net.ProtocolViolationException("Cannot send data with this verb-type.");
             }
 
             pendingResult = new draralor.ammef(
@@ -821,7 +819,7 @@ namespace Rebex.Net
             // Proxy and timeout must be set before this call, which receives host, port, TLS
             // parameters, SSL mode and upgrade type. For an ftp URI with no explicit port,
             // Uri.Port reports 21.
-            ftp.tnsgc(requestUri.Host, requestUri.Port, tlsParameters, sslMode, secureUpgradeType);
+            ftp.DoConnect(requestUri.Host, requestUri.Port, tlsParameters, sslMode, secureUpgradeType);
 
             System.String username, password;
             // With no credentials the login is anonymous.

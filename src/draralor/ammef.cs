@@ -9,7 +9,7 @@ namespace draralor
     /// </summary>
     /// <exclude />
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    internal class Async : IAsyncResult, IDisposable
+    internal class ammef : IAsyncResult, IDisposable
     {
         /// <summary>
         /// Runs one call in the background and exposes it as an IAsyncResult. End may be called
@@ -28,14 +28,14 @@ namespace draralor
         private System.Threading.ManualResetEvent completedEvent = new System.Threading.ManualResetEvent(false);
         
         /// <summary>
-        /// Initializes a new instance of the <see cref="Async"/> class.
+        /// Initializes a new instance of the <see cref="ammef"/> class.
         /// </summary>
         /// <param name="name">The name of the operation.</param>
         /// <param name="invoke">The delegate to invoke.</param>
         /// <param name="callback">The callback.</param>
         /// <param name="state">The state.</param>
         /// <param name="parameters">The parameters.</param>
-        public Async(
+        public ammef(
             string name,
             System.Delegate invoke,
             System.AsyncCallback callback,
@@ -54,14 +54,14 @@ namespace draralor
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="Async"/> class.
+        /// Initializes a new instance of the <see cref="ammef"/> class.
         /// </summary>
         /// <param name="target">The target object (null means static).</param>
         /// <param name="method">The method to invoke.</param>
         /// <param name="callback">The callback.</param>
         /// <param name="state">The state.</param>
         /// <param name="parameters">The parameters.</param>
-        public Async(
+        public ammef(
             System.Object target,
             MethodInfo method,
             System.AsyncCallback callback,
@@ -148,7 +148,7 @@ namespace draralor
         /// Starts the asynchronous operation.
         /// </summary>
         /// <exception cref="NotSupportedException">Unable to start asynchronous operation.</exception>
-        public void Start()
+        public void qpagj()
         {
             if (!aydhu.tgfex(Run))
                 throw new System.NotSupportedException("Unable to start asynchronous operation.");
@@ -165,7 +165,7 @@ namespace draralor
         /// </returns>
         /// <exception cref="ArgumentException">The IAsyncResult object was not returned from the corresponding
         /// Begin... method on this class.</exception>
-        public object End(object target, MethodInfo method)
+        public object ehlji(object target, MethodInfo method)
         {
             // The match is on name, return type and target reference only, so overloads that share
             // a name and return type are accepted.

@@ -2,7 +2,7 @@ using System.Threading;
 
 namespace draralor
 {
-	class SafeThreadPool
+	class aydhu
 	{
 		public static bool QueueUserWorkItem(WaitCallback callback, object state)
 		{
@@ -21,7 +21,7 @@ namespace draralor
 			});
 		}
 
-		public static bool QueueUserWorkItem(WaitCallback callback)
+		public static bool tgfex(WaitCallback callback)
 		{
 			return QueueUserWorkItem(callback, null);
 		}

@@ -8,7 +8,7 @@ namespace draralor
     /// </summary>
     /// <exclude />
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    internal class DotNetFtpStream : Stream
+    internal class wghot : Stream
     {
         /// <summary>
         /// The wrapper owns both objects. Closing it closes the inner stream and then disconnects
@@ -123,7 +123,7 @@ namespace draralor
             }
         }
 
-        public DotNetFtpStream(Stream stream, Ftp ftp)
+        public wghot(Stream stream, Ftp ftp)
         {
             this.innerStream = stream;
             this.ftpClient = ftp;
