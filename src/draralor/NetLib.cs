@@ -695,8 +695,6 @@ namespace draralor
         public const int MinimumPacketSize = 16;
     }
 
-    delegate int SegmentHandler<T0>(ArraySegment<T0> segment);
-
     /// <summary>
     /// NextUInt32(maxValue) takes an upper bound, while the overload without it covers the full
     /// uint range.

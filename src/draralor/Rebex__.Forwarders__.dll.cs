@@ -233,8 +233,6 @@ namespace draralor
         T[] ToArray();
     }
 
-    internal delegate Task<int> AsyncSegmentHandler<T>(ArraySegment<T> segment);
-
     internal enum OperationKind : int
     {
         Unknown = 0,
@@ -549,17 +547,6 @@ namespace draralor
         Body = 1,
         Padding = 2,
         Mac = 3,
-    }
-
-    internal enum SocksAddressType : byte
-    {
-        /// <summary>
-        /// The value 2 is unused, so a byte equal to 2 casts to an undefined member and has to be
-        /// rejected explicitly.
-        /// </summary>
-        IPv4 = 1,
-        DomainName = 3,
-        IPv6 = 4,
     }
 
     internal interface IPropertyStore : IPropertyAccessor

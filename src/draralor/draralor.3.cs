@@ -20,6 +20,13 @@ namespace draralor {
         }
     
         /// <summary>
+        /// An eoyir sends at once and holds nothing back, so there is nothing to flush.
+        /// </summary>
+        public static Task FlushAsync(this eoyir channel) {
+            return hympc.gsqfc;
+        }
+    
+        /// <summary>
         /// This overload has no timeout and cannot be cancelled.
         /// </summary>
         public static Task WriteAllAsync(this eoyir channel, dzieq<byte> data) {

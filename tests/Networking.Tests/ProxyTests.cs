@@ -23,7 +23,7 @@ namespace Networking.Tests
 		}
 
 		// A one-connection echo server on 127.0.0.1; returns its port.
-		static int StartEchoServer()
+		internal static int StartEchoServer()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

@@ -1,9 +1,18 @@
 using System;
+using System.Buffers;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using draralor;
+using AddressType = draralor.SocksAddressType;
+using ByteOrder = draralor.kifgr;
+using IChannel = draralor.eroju;
+using IOutputChannel = draralor.eoyir;
+using Logger = draralor.vujbm;
+using NetworkChannel = draralor.nypdx;
+using TaskUtil = draralor.hympc;
 
 namespace Rebex.Net
 {
@@ -44,9 +53,9 @@ namespace Rebex.Net
 			// Interlocked keeps ids unique when sessions are created on several threads at once.
 			// The same static counter serves every server instance.
 			this.SessionId = Interlocked.Increment(ref lastId);
-			this.logger = server.Configuration.Logger.CreateLogger(typeof(SocksServerSession), this.SessionId);
+			this.logger = new xzccw(typeof(SocksServerSession), this.SessionId, server.Configuration.Logger);
 
-			this.logger.Log(LogLevel.Info, "SocksServer", "Creating SOCKS5 session #{0} (server #{1}).", new object[] { this.SessionId, this.parent.Id });
+			this.logger.zrwmq(LogLevel.Info, "SocksServer", "Creating SOCKS5 session #{0} (server #{1}).", new object[] { this.SessionId, this.parent.Id });
 		}
 
 		/// <summary>
@@ -56,7 +65,7 @@ namespace Rebex.Net
 		public void Dispose()
 		{
 			DisposeChannels();
-			this.logger.Log(LogLevel.Info, "SocksServer", "SOCKS5 session #{0} ended.", new object[] { this.SessionId });
+			this.logger.zrwmq(LogLevel.Info, "SocksServer", "SOCKS5 session #{0} ended.", new object[] { this.SessionId });
 		}
 
 		/// <summary>
@@ -64,7 +73,7 @@ namespace Rebex.Net
 		/// </summary>
 		public async Task ProtocolDataLoop()
 		{
-			ReadBuffer<byte> buffer = new ReadBuffer<byte>(1024);
+			GrowingBuffer<byte> buffer = new GrowingBuffer<byte>(1024);
 			MarshalReader r = new MarshalReader(buffer, this.clientChannel);
 
 			//retrieve method
@@ -127,18 +136,18 @@ namespace Rebex.Net
 
 		private async Task TryRelay(IChannel from, IChannel to, int bufferSize, bool allowWrite)
 		{
-			using (PooledArray<ArraySegment<byte>> buffer = ArrayPool<byte>.Shared.RentSegment(bufferSize))
+			using (jlbfq<ArraySegment<byte>> buffer = asurg<byte>.otxvx.RentSegment(bufferSize))
 			{
 				ArraySegment<byte> segment = buffer.Value;
 				while (true)
 				{
 					// A read of zero bytes is taken as end of stream.
-					int bytesRead = await from.ReadAsync(segment).ConfigureAwait(false);
+					int bytesRead = await from.cfpiw(segment).ConfigureAwait(false);
 					if (bytesRead == 0)
 						break;
 
 					// Only the bytes actually read are forwarded, not the whole pooled segment.
-					await to.WriteAsync(new MemorySegment<byte>(segment.Array, 0, bytesRead)).ConfigureAwait(false);
+					await to.WriteAllAsync(new dzieq<byte>(segment.Array, 0, bytesRead)).ConfigureAwait(false);
 				}
 			}
 			// The flush runs once, after the source has ended.
@@ -280,7 +289,7 @@ namespace Rebex.Net
 			EndPoint ep = await bind.ListenEndPoint.ConfigureAwait(false);
 			await SendReply(ReplyType.Succeeded, ep).ConfigureAwait(false);
 
-			this.logger.Log(LogLevel.Info, "SocksServer", "SOCKS5 Bind on session #{0}: (client) {1} <==> {2} (proxy) {3} <==> (waiting for connection).", new object[]
+			this.logger.zrwmq(LogLevel.Info, "SocksServer", "SOCKS5 Bind on session #{0}: (client) {1} <==> {2} (proxy) {3} <==> (waiting for connection).", new object[]
 			{
 				this.SessionId,
 				this.socket != null ? (object)this.socket.RemoteEndPoint : "-",
@@ -325,7 +334,7 @@ namespace Rebex.Net
 
 			await SendReply(ReplyType.Succeeded, result.LocalEndPoint).ConfigureAwait(false);
 
-			this.logger.Log(LogLevel.Info, "SocksServer", "SOCKS5 Connect on session #{0}: (client) {1} <==> {2} (proxy) {3} <==> {4} (target).", new object[]
+			this.logger.zrwmq(LogLevel.Info, "SocksServer", "SOCKS5 Connect on session #{0}: (client) {1} <==> {2} (proxy) {3} <==> {4} (target).", new object[]
 			{
 				this.SessionId,
 				this.socket != null ? (object)this.socket.RemoteEndPoint : "-",
@@ -356,7 +365,7 @@ namespace Rebex.Net
 			// Peek leaves the method list in the buffer, and the Skip below always consumes all
 			// nmethods bytes, matched or not. The first entry in the client's order that the
 			// server accepts wins.
-			foreach (byte value in r.Buffer.Peek(nmethods))
+			foreach (byte value in r.Buffer.Head(nmethods))
 			{
 				AuthMethod method = (AuthMethod)value;
 				// The server accepts exactly one method. It is None when no credentials callback
@@ -369,7 +378,7 @@ namespace Rebex.Net
 					break;
 				}
 			}
-			r.Buffer.Skip(nmethods);
+			r.Buffer.Consume(nmethods);
 
 			// NoAcceptable is still sent to the client. ProtocolDataLoop then leaves through its
 			// default case.
@@ -419,7 +428,7 @@ namespace Rebex.Net
 				}
 				catch (Exception ex)
 				{
-					this.logger.Log(LogLevel.Error, "SocksServer", "Unexpected error while disposing {0}: {1}", new object[] { logName, ex });
+					this.logger.zrwmq(LogLevel.Error, "SocksServer", "Unexpected error while disposing {0}: {1}", new object[] { logName, ex });
 				}
 			}
 		}
@@ -507,7 +516,7 @@ namespace Rebex.Net
 				// The port goes directly after the variable-length address, in network byte order.
 				ByteOrder.WriteUInt16BigEndian(buffer, 4 + temp.Length, port);
 
-				await this.clientChannel.WriteAsync(new MemorySegment<byte>(buffer, 0, size)).ConfigureAwait(false);
+				await this.clientChannel.WriteAllAsync(new dzieq<byte>(buffer, 0, size)).ConfigureAwait(false);
 			}
 			finally
 			{
@@ -525,7 +534,7 @@ namespace Rebex.Net
 			buffer[1] = final;
 			try
 			{
-				await channel.WriteAsync(new MemorySegment<byte>(buffer, 0, 2)).ConfigureAwait(false);
+				await channel.WriteAllAsync(new dzieq<byte>(buffer, 0, 2)).ConfigureAwait(false);
 			}
 			finally
 			{
