@@ -498,18 +498,6 @@ namespace draralor
                 throw uroym.kautc(hjvfm.pofls);
             }
 
-            // Each time is set only when its own flag is present, so missing fields leave the
-            // existing times unchanged.
-            if ((info.dcxbk & (mphbb.cyerr | mphbb.uusex | mphbb.ucpsb)) != 0)
-            {
-                if ((info.dcxbk & mphbb.ucpsb) != 0)
-                    finfo.LastAccessTime = info.abdhu;
-                if ((info.dcxbk & mphbb.uusex) != 0)
-                    finfo.LastWriteTime = info.vagzm;
-                if ((info.dcxbk & mphbb.cyerr) != 0)
-                    finfo.CreationTime = info.sxkfv;
-            }
-
             if ((info.dcxbk & mphbb.polxq) != 0)
             {
                 try
@@ -525,6 +513,18 @@ namespace draralor
                 {
                     throw ConvertException(exception);
                 }
+            }
+
+            // Each time is set only when its own flag is present, so missing fields leave the
+            // existing times unchanged.
+            if ((info.dcxbk & (mphbb.cyerr | mphbb.uusex | mphbb.ucpsb)) != 0)
+            {
+                if ((info.dcxbk & mphbb.ucpsb) != 0)
+                    finfo.LastAccessTime = info.abdhu;
+                if ((info.dcxbk & mphbb.uusex) != 0)
+                    finfo.LastWriteTime = info.vagzm;
+                if ((info.dcxbk & mphbb.cyerr) != 0)
+                    finfo.CreationTime = info.sxkfv;
             }
         }
 

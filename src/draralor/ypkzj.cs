@@ -6,24 +6,24 @@ namespace draralor
 	/// The access mode is set once at construction. Both checks test its flag bits, so a mode
 	/// holding both flags passes each check.
 	/// </summary>
-	abstract class FileHandle : feove, qtqiy
+	abstract class ypkzj : feove, qtqiy
 	{
 		private gqgip accessMode;
-		public abstract Int32 Read(Byte[] buffer, Int32 offset, Int32 count);
-		public abstract void Write(Byte[] buffer, Int32 offset, Int32 count);
-		public abstract Int64 Seek(tpgms origin, Int64 offset);
-		public abstract void SetLength(iazol size);
-		public abstract void Flush(Boolean force);
-		public abstract void Close();
-		protected FileHandle(gqgip accessMode)
+		public abstract Int32 ikhjj(Byte[] buffer, Int32 offset, Int32 count);
+		public abstract void bbmcl(Byte[] buffer, Int32 offset, Int32 count);
+		public abstract Int64 kwicx(tpgms origin, Int64 offset);
+		public abstract void qbnlg(iazol size);
+		public abstract void qvszd();
+		public abstract void dksav(Boolean disposing);
+		protected ypkzj(gqgip accessMode)
 		{
 			this.accessMode = accessMode;
 		}
-		public void EnsureReadable()
+		public void jmwcz()
 		{
 			CheckReadable(accessMode);
 		}
-		public void EnsureWritable()
+		public void lbyez()
 		{
 			CheckWritable(accessMode);
 		}
@@ -44,7 +44,7 @@ namespace draralor
 		}
 		public void ForceFlush()
 		{
-			Flush(true);
+			qvszd();
 		}
 	}
 }

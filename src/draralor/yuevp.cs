@@ -7,7 +7,7 @@ namespace draralor
     /// <summary>
     /// Describes the path features of a file system.
     /// </summary>
-    internal class FileSystemFeatures
+    internal class yuevp
     {
         private readonly char[] _invalidPathChars;
         private char _directorySeparatorChar;
@@ -17,9 +17,9 @@ namespace draralor
         private bool _supportsFileSync;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="FileSystemFeatures"/> class with the specified parameters.
+        /// Initializes a new instance of the <see cref="yuevp"/> class with the specified parameters.
         /// </summary>
-        public FileSystemFeatures(
+        public yuevp(
             char directorySeparatorChar,
             char altDirectorySeparatorChar,
             char volumeSeparatorChar,
@@ -27,21 +27,21 @@ namespace draralor
             bool supportsFileSync,
             char[] invalidPathChars)
         {
-            DirectorySeparatorChar = directorySeparatorChar;
-            AltDirectorySeparatorChar = altDirectorySeparatorChar;
+            uassu = directorySeparatorChar;
+            bmfuu = altDirectorySeparatorChar;
             VolumeSeparatorChar = volumeSeparatorChar;
             CaseSensitive = caseSensitive;
-            SupportsFileSync = supportsFileSync;
+            ythpq = supportsFileSync;
             _invalidPathChars = invalidPathChars;
         }
 
-        public char DirectorySeparatorChar
+        public char uassu
         {
             get { return _directorySeparatorChar; }
             private set { _directorySeparatorChar = value; }
         }
 
-        public char AltDirectorySeparatorChar
+        public char bmfuu
         {
             get { return _altDirectorySeparatorChar; }
             private set { _altDirectorySeparatorChar = value; }
@@ -59,13 +59,13 @@ namespace draralor
             private set { _caseSensitive = value; }
         }
 
-        public bool SupportsFileSync
+        public bool ythpq
         {
             get { return _supportsFileSync; }
             private set { _supportsFileSync = value; }
         }
 
-        public char[] GetInvalidPathChars()
+        public char[] sgcbc()
         {
             return _invalidPathChars;
         }
@@ -95,14 +95,14 @@ namespace draralor
 
             // A leading separator makes the path rooted, e.g. "/a" or "\a" when the two separators
             // are '/' and '\'.
-            if (path[0] == this.DirectorySeparatorChar || path[0] == this.AltDirectorySeparatorChar)
+            if (path[0] == this.uassu || path[0] == this.bmfuu)
             {
                 return true;
             }
 
             // The volume separator counts only when it differs from both directory separators; it
             // may appear anywhere, so "C:x" and "a:b/c" are both rooted.
-            if (this.VolumeSeparatorChar != DirectorySeparatorChar && VolumeSeparatorChar != AltDirectorySeparatorChar && path.IndexOf(this.VolumeSeparatorChar) >= 0)
+            if (this.VolumeSeparatorChar != uassu && VolumeSeparatorChar != bmfuu && path.IndexOf(this.VolumeSeparatorChar) >= 0)
             {
                 return true;
             }
@@ -110,7 +110,7 @@ namespace draralor
             return false;
         }
 
-        public string CombinePaths(string path, string relativePath)
+        public string lyxgp(string path, string relativePath)
         {
             if (path == null)
             {
@@ -132,7 +132,7 @@ namespace draralor
                 throw new pvqtw(hjvfm.recou, "Path contains invalid characters.");
             }
 
-            char[] seps = new[] { this.DirectorySeparatorChar, this.AltDirectorySeparatorChar };
+            char[] seps = new[] { this.uassu, this.bmfuu };
             List<string> names = new List<string>();
             bool hasServer = false;
             // A rooted relative path replaces the base path entirely; its first segment, up to the
@@ -234,18 +234,18 @@ namespace draralor
             }
 
             // The output always uses the main separator, whatever the input used.
-            return string.Join(DirectorySeparatorChar.ToString(), names.ToArray());
+            return string.Join(uassu.ToString(), names.ToArray());
         }
 
-        public string NormalizeSeparators(string path)
+        public string vqkgh(string path)
         {
             // When both separators are the same there is nothing to replace; a null path then
             // passes through, otherwise it throws.
-            char currentSeparatorChar = this.AltDirectorySeparatorChar;
-            char newSeparatorChar = this.DirectorySeparatorChar;
+            char currentSeparatorChar = this.bmfuu;
+            char newSeparatorChar = this.uassu;
             if (currentSeparatorChar != newSeparatorChar)
             {
-                path = path.Replace(this.AltDirectorySeparatorChar, this.DirectorySeparatorChar);
+                path = path.Replace(this.bmfuu, this.uassu);
 
             }
 

@@ -1,16 +1,16 @@
 using System;
 
-namespace Rebex.IO.FileSystem
+namespace draralor
 {
     /// <exclude />
-    internal class VfsException : Exception
+    internal class pvqtw : Exception
     {
 
-        private VfsStatus fStatus;
+        private hjvfm fStatus;
 
 
         /// <exclude />
-        public VfsStatus Status
+        public hjvfm Status
         {
             get { return this.fStatus; }
             private set { this.fStatus = value; }
@@ -28,25 +28,25 @@ namespace Rebex.IO.FileSystem
         #region Constructors & destructor         ---------------------------
 
         /// <exclude />
-        public VfsException(VfsStatus status)
+        public pvqtw(hjvfm status)
             : this(status, 0, VfsExceptionHelper.GetDefaultMessage(status), null)
         {
         }
 
         /// <exclude />
-        public VfsException(VfsStatus status, Exception inner)
+        public pvqtw(hjvfm status, Exception inner)
             : this(status, 0, VfsExceptionHelper.GetDefaultMessage(status), inner)
         {
         }
 
         /// <exclude />
-        public VfsException(VfsStatus status, String message)
+        public pvqtw(hjvfm status, String message)
             : this(status, 0, message, null)
         {
         }
 
         /// <exclude />
-        public VfsException(VfsStatus status, int nativeErrorCode, String message, Exception inner)
+        public pvqtw(hjvfm status, int nativeErrorCode, String message, Exception inner)
             : base(message, inner)
         {
             this.Status = status;

@@ -1,23 +1,23 @@
 using System;
 
-namespace Rebex.IO.FileSystem
+namespace draralor
 {
     /// <summary>
     /// Metadata for one file or folder where every field is optional; Filter records which ones the
     /// constructor was actually given.
     /// </summary>
-    internal class VfsItemInfo
+    internal class iazol
     {
         /// <summary>
         /// 可用的属性
         /// </summary>        
-        private VfsResponseFilter fEnabledPropetyFlag;
+        private mphbb fEnabledPropetyFlag;
 
         /// <summary>
         /// Check the matching flag before reading a property, because an unset field keeps its
         /// default value (0, null or DateTime.MinValue) and looks like real data.
         /// </summary>
-        public VfsResponseFilter Filter
+        public mphbb dcxbk
         {
             get { return fEnabledPropetyFlag; }
         }
@@ -25,33 +25,33 @@ namespace Rebex.IO.FileSystem
         /// <summary>
         /// 文件信息类型
         /// </summary>        
-        private ItemType fFileNodeType;
+        private Rebex.IO.ItemType fFileNodeType;
 
-        public ItemType FileNodeType
+        public Rebex.IO.ItemType FileNodeType
         {
             get { return fFileNodeType; }
         }
 
-        private ItemFlags fFileNodeFlag;
+        private alkdw fFileNodeFlag;
 
-        public ItemFlags FileNodeFlag
+        public alkdw FileNodeFlag
         {
             get { return fFileNodeFlag; }
         }
 
         private String fFileName;
 
-        public String FileName
+        public String fzpow
         {
             get { return fFileName; }
-            // Setting the name here does not set VfsResponseFilter.Name, so a name added after
+            // Setting the name here does not set mphbb.Name, so a name added after
             // construction is not reported by Filter.
             set { fFileName = value; }
         }
 
         private long fFileSize;
 
-        public long FileSize
+        public long vgxqj
         {
             get { return fFileSize; }
 
@@ -59,21 +59,21 @@ namespace Rebex.IO.FileSystem
 
         private DateTime fCreationTime;
 
-        public DateTime FileCreationDataTime
+        public DateTime sxkfv
         {
             get { return fCreationTime; }
         }
 
         private DateTime fModifiedTime;
 
-        public DateTime FileModifiedTime
+        public DateTime vagzm
         {
             get { return fModifiedTime; }
         }
 
         private DateTime fAccessTime;
 
-        public DateTime FileAccessTime
+        public DateTime abdhu
         {
             get { return fAccessTime; }
         }
@@ -84,47 +84,47 @@ namespace Rebex.IO.FileSystem
         /// Each non-null argument sets its own Filter bit, so passing all nulls gives an empty
         /// filter. A length of 0 still counts as supplied, since only null leaves the bit clear.
         /// </summary>
-        public VfsItemInfo(ItemType? type, ItemFlags? flags, String name, long? length, DateTime? created, DateTime? modified, DateTime? accessed)
+        public iazol(Rebex.IO.ItemType? type, alkdw? flags, String name, long? length, DateTime? created, DateTime? modified, DateTime? accessed)
         {
             if (type != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.NodeType;
+                fEnabledPropetyFlag |= mphbb.NodeType;
                 fFileNodeType = type.Value;
             }
 
             if (flags != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.NodeFlag;
+                fEnabledPropetyFlag |= mphbb.NodeFlag;
                 fFileNodeFlag = flags.Value;
             }
 
             if (name != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.Name;
+                fEnabledPropetyFlag |= mphbb.Name;
                 fFileName = name;
             }
 
             if (length != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.FileSize;
+                fEnabledPropetyFlag |= mphbb.polxq;
                 fFileSize = length.Value;
             }
 
             if (created != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.CreationDateTime;
+                fEnabledPropetyFlag |= mphbb.cyerr;
                 fCreationTime = created.Value;
             }
 
             if (modified != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.ModifyDateTime;
+                fEnabledPropetyFlag |= mphbb.uusex;
                 fModifiedTime = modified.Value;
             }
 
             if (accessed != null)
             {
-                fEnabledPropetyFlag |= VfsResponseFilter.AccessDateTime;
+                fEnabledPropetyFlag |= mphbb.ucpsb;
                 fAccessTime = accessed.Value;
             }
 

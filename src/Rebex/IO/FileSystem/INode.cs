@@ -1,0 +1,7 @@
+namespace Rebex.IO.FileSystem
+{
+    /// <summary>A node of a file system.</summary>
+    internal interface INode
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Rebex.IO
+{
+	/// <summary>
+	/// Kind of a file system item.
+	/// </summary>
+	public enum ItemType
+	{
+		File,
+		Directory,
+	}
+}
