@@ -633,21 +633,6 @@ namespace draralor
         Force = 1,
     }
 
-    internal enum ScpResponseCode : byte
-    {
-        Ok = 0,
-        Warning = 1,
-        Error = 2,
-        /// <summary>
-        /// File, Directory, EndDirectory and Time are 'C', 'D', 'E' and 'T' as ASCII, the first
-        /// byte of each copy-protocol control line. Ok, Warning and Error are raw status bytes.
-        /// </summary>
-        File = 67,
-        Directory = 68,
-        EndDirectory = 69,
-        Time = 84,
-    }
-
     internal interface IFileSystemNode : IEnumerable<IFileSystemNode>, System.Collections.IEnumerable
     {
         vnyuc FileSystem { get; }

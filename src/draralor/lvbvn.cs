@@ -16,6 +16,15 @@ namespace draralor
 			this.context = context;
 		}
 
+		/// <summary>
+		/// Captures the current thread's synchronization context; null when it has none.
+		/// </summary>
+		public static lvbvn diwun()
+		{
+			SynchronizationContext current = SynchronizationContext.Current;
+			return current == null ? null : new lvbvn(current);
+		}
+
 		public void dtjeu<T>(Action<T> handler, T args)
 		{
 			context.Post(delegate { handler(args); }, null);

@@ -32,6 +32,11 @@ namespace draralor
         /// <summary>Wildcard characters.</summary>
         public static readonly char[] fgylx = new char[] { '*', '?' };
 
+        /// <summary>Prepares the platform for the sessions; .NET needs nothing more.</summary>
+        public static void ftdta()
+        {
+        }
+
         public static void gptxd(object value, string paramName)
         {
             if (value == null)

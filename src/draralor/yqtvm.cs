@@ -15,6 +15,18 @@ namespace draralor
 			return file == null ? null : file.Name;
 		}
 
+		/// <summary>Whether a local directory exists at the path.</summary>
+		public static bool qiyur(string path)
+		{
+			return Directory.Exists(path);
+		}
+
+		/// <summary>Opens a local file for reading.</summary>
+		public static Stream uyspg(string path)
+		{
+			return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+		}
+
 		/// <summary>The absolute form of a local path.</summary>
 		public static string biuoe(string path)
 		{

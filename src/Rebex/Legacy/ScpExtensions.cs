@@ -22,7 +22,7 @@ namespace Rebex.Legacy
 		    // Each extension only forwards to the instance's own member, so argument checks and
 		    // errors come from that member. A null instance fails here with a
 		    // NullReferenceException, because an extension call does no null check of its own.
-		    return instance._BeginConnect(serverName, callback, state);
+		    return instance.BeginConnect(serverName, callback, state);
 		}
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace Rebex.Legacy
 		{
 		    // Same as the default-port overload, but with an explicit port. Pass the returned
 		    // IAsyncResult to EndConnect on the same instance to finish the call.
-		    return instance._BeginConnect(serverName, serverPort, callback, state);
+		    return instance.BeginConnect(serverName, serverPort, callback, state);
 		}
 
 		/// <summary>
@@ -57,7 +57,7 @@ namespace Rebex.Legacy
 		    // Obsolete as an error, so new code calling this overload does not compile. Assemblies
 		    // already built against it still bind to it at run time, which is why the body keeps
 		    // forwarding.
-		    return instance._BeginConnect(serverName, serverPort, parameters, callback, state);
+		    return instance.BeginConnect(serverName, serverPort, parameters, callback, state);
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace Rebex.Legacy
 		{
 		    // Under the begin/end pattern, a failed connection attempt surfaces when this End call
 		    // runs. Call it even when only the callback is of interest.
-		    instance._EndConnect(asyncResult);
+		    instance.EndConnect(asyncResult);
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginDisconnect(this Scp instance, AsyncCallback callback, object state)
 		{
 		    // Pair each BeginDisconnect with exactly one EndDisconnect that receives its result.
-		    return instance._BeginDisconnect(callback, state);
+		    return instance.BeginDisconnect(callback, state);
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Rebex.Legacy
 		public static void EndDisconnect(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Completes the disconnect and surfaces its failure, if any.
-		    instance._EndDisconnect(asyncResult);
+		    instance.EndDisconnect(asyncResult);
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Rebex.Legacy
 		{
 		    // The login overloads differ only in which credentials they hand on. This one passes
 		    // none of its own.
-		    return instance._BeginLogin(callback, state);
+		    return instance.BeginLogin(callback, state);
 		}
 
 		/// <summary>
@@ -118,7 +118,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginLogin(this Scp instance, string userName, AsyncCallback callback, object state)
 		{
 		    // Forwards only the user name, with no password or key.
-		    return instance._BeginLogin(userName, callback, state);
+		    return instance.BeginLogin(userName, callback, state);
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginLogin(this Scp instance, string userName, string password, AsyncCallback callback, object state)
 		{
 		    // A null password stands for an empty one; this forwarder passes it on unchanged.
-		    return instance._BeginLogin(userName, password, callback, state);
+		    return instance.BeginLogin(userName, password, callback, state);
 		}
 
 		/// <summary>
@@ -146,7 +146,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginLogin(this Scp instance, string userName, SshPrivateKey privateKey, AsyncCallback callback, object state)
 		{
 		    // Key-based login; no password is forwarded.
-		    return instance._BeginLogin(userName, privateKey, callback, state);
+		    return instance.BeginLogin(userName, privateKey, callback, state);
 		}
 
 		/// <summary>
@@ -161,7 +161,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginLogin(this Scp instance, string userName, string password, SshPrivateKey privateKey, AsyncCallback callback, object state)
 		{
 		    // Password and private key are forwarded together in one call.
-		    return instance._BeginLogin(userName, password, privateKey, callback, state);
+		    return instance.BeginLogin(userName, password, privateKey, callback, state);
 		}
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginLogin(this Scp instance, SshGssApiCredentials credentials, AsyncCallback callback, object state)
 		{
 		    // GSSAPI/SSPI login; no user name argument is taken here.
-		    return instance._BeginLogin(credentials, callback, state);
+		    return instance.BeginLogin(credentials, callback, state);
 		}
 
 		/// <summary>
@@ -186,7 +186,7 @@ namespace Rebex.Legacy
 		public static void EndLogin(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // One EndLogin serves every BeginLogin overload above.
-		    instance._EndLogin(asyncResult);
+		    instance.EndLogin(asyncResult);
 		}
 
 		/// <summary>
@@ -204,7 +204,7 @@ namespace Rebex.Legacy
 		{
 		    // Obsolete as an error, like the deprecated connect overload. BeginUpload takes the
 		    // same arguments in the same order.
-		    return instance._BeginPutFiles(localPath, remotePath, callback, state);
+		    return instance.BeginPutFiles(localPath, remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -219,7 +219,7 @@ namespace Rebex.Legacy
 		public static void EndPutFiles(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Pairs only with BeginPutFiles.
-		    instance._EndPutFiles(asyncResult);
+		    instance.EndPutFiles(asyncResult);
 		}
 
 		/// <summary>
@@ -233,7 +233,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginUpload(this Scp instance, string localPath, string remotePath, AsyncCallback callback, object state)
 		{
 		    // Local path first, remote path second. Downloads use the opposite order.
-		    return instance._BeginUpload(localPath, remotePath, callback, state);
+		    return instance.BeginUpload(localPath, remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -246,7 +246,7 @@ namespace Rebex.Legacy
 		{
 		    // Returns nothing, unlike EndPutFile, so no byte count is available for a multi-file
 		    // upload.
-		    instance._EndUpload(asyncResult);
+		    instance.EndUpload(asyncResult);
 		}
 
 		/// <summary>
@@ -264,7 +264,7 @@ namespace Rebex.Legacy
 		{
 		    // Obsolete as an error. Here the remote path comes before the local one, the reverse
 		    // of uploads.
-		    return instance._BeginGetFiles(remotePath, localPath, callback, state);
+		    return instance.BeginGetFiles(remotePath, localPath, callback, state);
 		}
 
 		/// <summary>
@@ -279,7 +279,7 @@ namespace Rebex.Legacy
 		public static void EndGetFiles(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Pairs only with BeginGetFiles.
-		    instance._EndGetFiles(asyncResult);
+		    instance.EndGetFiles(asyncResult);
 		}
 
 		/// <summary>
@@ -294,7 +294,7 @@ namespace Rebex.Legacy
 		{
 		    // Remote path first, local path second. Both are strings, so swapping them still
 		    // compiles and only fails at run time.
-		    return instance._BeginDownload(remotePath, localPath, callback, state);
+		    return instance.BeginDownload(remotePath, localPath, callback, state);
 		}
 
 		/// <summary>
@@ -306,7 +306,7 @@ namespace Rebex.Legacy
 		public static void EndDownload(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Completes the download started by BeginDownload.
-		    instance._EndDownload(asyncResult);
+		    instance.EndDownload(asyncResult);
 		}
 
 		/// <summary>
@@ -319,7 +319,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginCreateDirectory(this Scp instance, string remotePath, AsyncCallback callback, object state)
 		{
 		    // Forwards the directory path unchanged.
-		    return instance._BeginCreateDirectory(remotePath, callback, state);
+		    return instance.BeginCreateDirectory(remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -331,7 +331,7 @@ namespace Rebex.Legacy
 		public static void EndCreateDirectory(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Pairs with BeginCreateDirectory.
-		    instance._EndCreateDirectory(asyncResult);
+		    instance.EndCreateDirectory(asyncResult);
 		}
 
 		/// <summary>
@@ -346,7 +346,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginPutFile(this Scp instance, Stream sourceStream, string remotePath, AsyncCallback callback, object state)
 		{
 		    // This method neither opens nor closes sourceStream; it only hands it on.
-		    return instance._BeginPutFile(sourceStream, remotePath, callback, state);
+		    return instance.BeginPutFile(sourceStream, remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -362,7 +362,7 @@ namespace Rebex.Legacy
 		{
 		    // The overload is chosen by the static type of the first argument, so a bare null
 		    // literal there matches both the Stream and the string overload and does not compile.
-		    return instance._BeginPutFile(localPath, remotePath, callback, state);
+		    return instance.BeginPutFile(localPath, remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace Rebex.Legacy
 		public static long EndPutFile(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // Returns a long, so byte counts above int.MaxValue (2,147,483,647) can be reported.
-		    return instance._EndPutFile(asyncResult);
+		    return instance.EndPutFile(asyncResult);
 		}
 
 		/// <summary>
@@ -389,7 +389,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginGetFile(this Scp instance, string remotePath, string localPath, AsyncCallback callback, object state)
 		{
 		    // Path overload; the local file is named by path rather than supplied as a stream.
-		    return instance._BeginGetFile(remotePath, localPath, callback, state);
+		    return instance.BeginGetFile(remotePath, localPath, callback, state);
 		}
 
 		/// <summary>
@@ -403,7 +403,7 @@ namespace Rebex.Legacy
 		public static IAsyncResult BeginGetFile(this Scp instance, string remotePath, Stream outputStream, AsyncCallback callback, object state)
 		{
 		    // This method neither opens nor closes outputStream; it only hands it on.
-		    return instance._BeginGetFile(remotePath, outputStream, callback, state);
+		    return instance.BeginGetFile(remotePath, outputStream, callback, state);
 		}
 
 		/// <summary>
@@ -416,7 +416,7 @@ namespace Rebex.Legacy
 		public static long EndGetFile(this Scp instance, IAsyncResult asyncResult)
 		{
 		    // A long, like EndPutFile, so files larger than 2 GiB report their full size.
-		    return instance._EndGetFile(asyncResult);
+		    return instance.EndGetFile(asyncResult);
 		}
     }
 }

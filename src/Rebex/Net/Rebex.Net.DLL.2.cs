@@ -558,6 +558,7 @@ namespace Rebex.Net{
 		PostponeChannelClose = 0x40000,
 		EnableSignaturePadding = 0x80000,
 		EnsureKeyAcceptable = 0x100000,
+		PreferInteractiveAuthentication = 0x200000,
 	}
 
 	/// <exclude/>

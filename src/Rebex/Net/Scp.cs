@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Rebex;
+using draralor;
 
 namespace Rebex.Net
 {
@@ -66,8 +67,8 @@ namespace Rebex.Net
                 '\x001D', '\x001E', '\x001F', '\\', '/'
             };
 
-        private static readonly char[] LocalPathIllegalChars = PlatformTools.GetPathIllegalChars();
-        private static readonly char[] LocalFileNameIllegalChars = PlatformTools.GetFileNameIllegalChars();
+        private static readonly char[] LocalPathIllegalChars = vcxwq.ytoun();
+        private static readonly char[] LocalFileNameIllegalChars = vcxwq.piagq();
 
         private ScpSettings _settings;
         private ISocketFactory _proxy;
@@ -121,7 +122,7 @@ namespace Rebex.Net
                 return;
             }
 
-            state.Dispatcher.Post<T>(handler, args);
+            state.Dispatcher.dtjeu<T>(handler, args);
         }
 
         private void SendEvent<T>(Action<T> handler, T args, OperationState state)
@@ -132,7 +133,7 @@ namespace Rebex.Net
                 return;
             }
 
-            state.Dispatcher.Send<T>(handler, args);
+            state.Dispatcher.ufsrq<T>(handler, args);
         }
 
         private void RaiseBannerReceived(SshMessageEventArgs e)
@@ -215,7 +216,7 @@ namespace Rebex.Net
         /// </summary>
         public Scp()
         {
-            PlatformTools.EnsureInitialized();
+            vcxwq.ftdta();
 
             try
             {
@@ -342,12 +343,26 @@ namespace Rebex.Net
             LogException(ex);
             ShutDown(false);
 
-            return (new ScpException(Net_.GetMessage(ex), ex, ScpExceptionStatus.SocketError));
+            return (new ScpException(pdnzi.pgssz(ex), ex, ScpExceptionStatus.SocketError));
+        }
+
+        internal void LogWriteLine(LogLevel level, string area, string message)
+        {
+            ILogWriter writer = LogWriter;
+            if (writer != null && writer.Level <= level)
+                writer.Write(level, typeof(Scp), InstanceId, area, message);
+        }
+
+        internal void LogWriteFormat(LogLevel level, string area, string format, params object[] args)
+        {
+            ILogWriter writer = LogWriter;
+            if (writer != null && writer.Level <= level)
+                writer.Write(level, typeof(Scp), InstanceId, area, licmh.cubxy(format, args));
         }
 
         private void LogException(Exception ex)
         {
-            if (LogWriter.Level <= LogLevel.Error)
+            if (LogWriter != null && LogWriter.Level <= LogLevel.Error)
             {
                 LogWriteLine(LogLevel.Error, "Info", ex.ToString());
             }
@@ -399,7 +414,7 @@ namespace Rebex.Net
             }
 
             if (state != null)
-                state.Dispatcher = EventDispatcher.Capture();
+                state.Dispatcher = lvbvn.diwun();
 
             try
             {
@@ -585,11 +600,11 @@ namespace Rebex.Net
             if (serverName.Length == 0)
                 throw new ArgumentException("Hostname cannot be empty.", "serverName");
 
-            if (!Net_.IsValidHost(serverName))
+            if (!HostUtil.IsValidHost(serverName))
                 throw new ArgumentException("Hostname is invalid.", "serverName");
 
             if (serverPort < 1 || serverPort > 65535)
-                throw ExceptionTools.CreateArgumentOutOfRangeException("serverPort", serverPort,
+                throw Tools.CreateArgOutOfRangeException("serverPort", serverPort,
                     "Port is out of range of valid values.");
 
             return serverName;
@@ -742,7 +757,7 @@ namespace Rebex.Net
                         session.LogWriter = LogWriter;
                         session.Timeout = _timeout;
                         session.Parameters = parameters;
-                        session.Options = _settings.GetSshOptions();
+                        session.Options = _settings.GenerateSshOptions();
 
                         attemptsLeft--;
                         if (session.TryNegotiate(state, attemptsLeft <= 0))
@@ -927,7 +942,7 @@ namespace Rebex.Net
             {
                 try
                 {
-                    _session.Options = _settings.GetSshOptions();
+                    _session.Options = _settings.GenerateSshOptions();
 
                     ScpSshSession scpSession = _session as ScpSshSession;
                     if (scpSession == null)
@@ -1116,7 +1131,7 @@ namespace Rebex.Net
             if (preserve)
                 command += " -p";
 
-            bool quote = StringTools.IndexOfAny(path, QuotedPathChars) >= 0 || path.IndexOfAny(ShellExpansionChars) >= 0;
+            bool quote = licmh.IndexOfAnyChar(path, QuotedPathChars) >= 0 || path.IndexOfAny(ShellExpansionChars) >= 0;
             if (quote)
             {
                 path = path.Replace("\"", "\\\"");
@@ -1130,11 +1145,11 @@ namespace Rebex.Net
                 command = command + " " + path;
             }
 
-            _session.Options = _settings.GetSshOptions();
+            _session.Options = _settings.GenerateSshOptions();
 
             try
             {
-                command = _settings.ApplyProcessCommand(command);
+                command = _settings.InvokeProcessCommand(command);
             }
             catch (Exception ex)
             {
@@ -1179,7 +1194,7 @@ namespace Rebex.Net
                 throw new ArgumentNullException("sourceStream", "Stream cannot be null.");
 
             if (length < 0)
-                throw ExceptionTools.CreateArgumentOutOfRangeException("length", length, "Argument is out of range of valid values.");
+                throw Tools.CreateArgOutOfRangeException("length", length, "Argument is out of range of valid values.");
 
             string fullRemotePath = remotePath;
             string fileName;
@@ -1337,7 +1352,7 @@ namespace Rebex.Net
         private void DoUpload(string localPath, string remotePath, OperationState state)
         {
             remotePath = remotePath.TrimEnd('/');
-            localPath = localPath.TrimEnd(PlatformTools.DirectorySeparatorChar, PlatformTools.AltDirectorySeparatorChar);
+            localPath = localPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
             try
             {
@@ -1410,16 +1425,16 @@ namespace Rebex.Net
 
         private void DoDownload(string remotePath, string localPath, OperationState state)
         {
-            localPath = localPath.TrimEnd(PlatformTools.DirectorySeparatorChar, PlatformTools.AltDirectorySeparatorChar);
+            localPath = localPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
-            while (localPath.EndsWith(PlatformTools.DirectorySeparatorChar + ".", StringComparison.Ordinal)
-                || localPath.EndsWith(PlatformTools.AltDirectorySeparatorChar + ".", StringComparison.Ordinal))
+            while (localPath.EndsWith(Path.DirectorySeparatorChar + ".", StringComparison.Ordinal)
+                || localPath.EndsWith(Path.AltDirectorySeparatorChar + ".", StringComparison.Ordinal))
             {
                 localPath = localPath.Substring(0, localPath.Length - 2);
             }
 
             if (localPath.Length == 0)
-                localPath = PlatformTools.DirectorySeparatorChar.ToString();
+                localPath = Path.DirectorySeparatorChar.ToString();
 
             remotePath = remotePath.TrimEnd('/');
             if (remotePath.Length == 0)
@@ -1457,11 +1472,11 @@ namespace Rebex.Net
                         if (name != null)
                         {
                             if (name.IndexOfAny(RemoteFileNameIllegalChars) >= 0)
-                                throw new ScpException(StringTools.Format("File name '{0}' cannot be used in the remote filesystem.", new object[] { name }),
+                                throw new ScpException(licmh.cubxy("File name '{0}' cannot be used in the remote filesystem.", new object[] { name }),
                                     ScpExceptionStatus.OperationFailure);
 
                             if (name.IndexOfAny(LocalFileNameIllegalChars) >= 0)
-                                throw new ScpException(StringTools.Format("File name '{0}' cannot be used in the local filesystem.", new object[] { name }),
+                                throw new ScpException(licmh.cubxy("File name '{0}' cannot be used in the local filesystem.", new object[] { name }),
                                     ScpExceptionStatus.OperationFailure);
 
                             if (name.Equals(".", StringComparison.Ordinal) || name.Equals("..", StringComparison.Ordinal))
@@ -1482,15 +1497,15 @@ namespace Rebex.Net
                                     relativePath = Path.Combine(relativePath, name);
                                     string localDirectory = Path.Combine(localPath, relativePath);
                                     string remoteDirectory = Path.Combine(remotePath, relativePath)
-                                        .Replace(PlatformTools.DirectorySeparatorChar, '/')
-                                        .Replace(PlatformTools.AltDirectorySeparatorChar, '/');
+                                        .Replace(Path.DirectorySeparatorChar, '/')
+                                        .Replace(Path.AltDirectorySeparatorChar, '/');
 
                                     ReportBatchProgress(ScpTransferState.Downloading, ScpBatchTransferOperation.DirectoryProcessingStarted,
                                         remoteDirectory, localDirectory, -1, DateTime.MinValue, filesTransferred, filesTransferred, bytesTransferred, state);
 
-                                    if (!FileTools.DirectoryExists(localDirectory))
+                                    if (!yqtvm.qiyur(localDirectory))
                                     {
-                                        FileTools.CreateDirectory(localDirectory);
+                                        Directory.CreateDirectory(localDirectory);
                                         ReportBatchProgress(ScpTransferState.Downloading, ScpBatchTransferOperation.DirectoryCreated,
                                             remoteDirectory, localDirectory, -1, DateTime.MinValue, filesTransferred, filesTransferred, bytesTransferred, state);
                                     }
@@ -1509,13 +1524,13 @@ namespace Rebex.Net
                                     string relativeFile = Path.Combine(relativePath, name);
                                     string localFile = Path.Combine(localPath, relativeFile);
                                     string remoteFile = Path.Combine(remotePath, relativeFile)
-                                        .Replace(PlatformTools.DirectorySeparatorChar, '/')
-                                        .Replace(PlatformTools.AltDirectorySeparatorChar, '/');
+                                        .Replace(Path.DirectorySeparatorChar, '/')
+                                        .Replace(Path.AltDirectorySeparatorChar, '/');
 
                                     ReportBatchProgress(ScpTransferState.Downloading, ScpBatchTransferOperation.FileProcessingStarted,
                                         remoteFile, localFile, -1, DateTime.MinValue, filesTransferred, filesTransferred, bytesTransferred, state);
 
-                                    using (Stream output = FileTools.CreateFile(localFile))
+                                    using (Stream output = File.Create(localFile))
                                     {
                                         LogWriteFormat(LogLevel.Info, "Info", "Downloading {0} bytes of data.", new object[] { message.Length });
 
@@ -1636,11 +1651,11 @@ namespace Rebex.Net
             CheckNoWildcards(localPath);
 
             if (localOffset < 0)
-                throw ExceptionTools.CreateArgumentOutOfRangeException("localOffset", localOffset, "Argument is out of range of valid values.");
+                throw Tools.CreateArgOutOfRangeException("localOffset", localOffset, "Argument is out of range of valid values.");
 
-            localPath = PlatformTools.GetFullPath(localPath);
-            FileStream file = FileTools.OpenFile(localPath, FileMode.Open, FileAccess.Read, FileShare.Read,
-                new FileTools.ErrorHandler(CreateOperationException));
+            localPath = Path.GetFullPath(localPath);
+            FileStream file = yqtvm.deesm(localPath, FileMode.Open, FileAccess.Read, FileShare.Read,
+                CreateOperationException);
 
             try
             {
@@ -1666,15 +1681,15 @@ namespace Rebex.Net
             CheckNoWildcards(localPath);
 
             if (localOffset < 0)
-                throw ExceptionTools.CreateArgumentOutOfRangeException("localOffset", localOffset, "Argument is out of range of valid values.");
+                throw Tools.CreateArgOutOfRangeException("localOffset", localOffset, "Argument is out of range of valid values.");
 
-            localPath = PlatformTools.GetFullPath(localPath);
+            localPath = Path.GetFullPath(localPath);
 
             FileStream file;
             if (localOffset > 0)
-                file = FileTools.OpenFile(localPath, mode, FileAccess.Write, FileShare.Read, new FileTools.ErrorHandler(CreateOperationException));
+                file = yqtvm.deesm(localPath, mode, FileAccess.Write, FileShare.Read, CreateOperationException);
             else
-                file = FileTools.OpenFile(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, new FileTools.ErrorHandler(CreateOperationException));
+                file = yqtvm.deesm(localPath, FileMode.Create, FileAccess.Write, FileShare.Read, CreateOperationException);
 
             try
             {
@@ -1792,7 +1807,7 @@ namespace Rebex.Net
         /// </summary>
         public override string ToString()
         {
-            return StringTools.Format("{0}({1})", new object[] { ClassName, InstanceId });
+            return licmh.cubxy("{0}({1})", new object[] { ClassName, InstanceId });
         }
 
         /// <summary>
@@ -1867,7 +1882,7 @@ namespace Rebex.Net
             set
             {
                 if (value < -1)
-                    throw ExceptionTools.CreateArgumentOutOfRangeException("value", value, "Timeout is out of range of valid values.");
+                    throw Tools.CreateArgOutOfRangeException("value", value, "Timeout is out of range of valid values.");
 
                 if (value < 1)
                     value = int.MaxValue;
@@ -1996,7 +2011,7 @@ namespace Rebex.Net
         {
             get
             {
-                return PlatformTools.GetAssemblyVersion(typeof(Scp));
+                return Tools.GetComponentVersion(typeof(Scp));
             }
         }
 

@@ -130,7 +130,7 @@ namespace Rebex.Net
 		/// <param name="innerException">Inner exception</param>
 		/// <param name="status">Exception status</param>		
 		internal ScpException(SocketException innerException, ScpExceptionStatus status)
-			: this(REX.Strings.GetText(innerException), innerException, status) { }
+			: this(draralor.pdnzi.pgssz(innerException), innerException, status) { }
 
 		/// <summary>
 		/// Initializes a new instance of the exception with a reference to the inner exception that is the

@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Rebex.IO;
-using Rebex.Net;
+using draralor;
 
-namespace draralor
+namespace Rebex.Net
 {
 	/// <summary>
 	/// Immutable SCP control message. Each constructor accepts only the command kinds it can carry
 	/// and leaves the other fields at their defaults.
 	/// </summary>
-	internal class lapxj
+	internal class ScpMessage
 	{
-		private readonly miuqa commandType;
+		private readonly ScpMessageType commandType;
 
 		private readonly string fileMode;
 
@@ -28,23 +28,23 @@ namespace draralor
 
 		public string epaem => messageText;
 
-		public DateTime uulzn => FromUnixTime(modifiedSeconds);
+		public DateTime Modified => FromUnixTime(modifiedSeconds);
 
 		public DateTime gzvxl => FromUnixTime(accessedSeconds);
 
-		public miuqa mptoz => commandType;
+		public ScpMessageType Type => commandType;
 
 		public string tlwcb => fileMode;
 
-		public long jzdbh => fileLength;
+		public long Length => fileLength;
 
-		public string ymcjg => fileName;
+		public string Name => fileName;
 
-		public lapxj(miuqa command)
+		public ScpMessage(ScpMessageType command)
 		{
 			// Zero is the command value that EnterDirectory and SendEndDirectory test replies
-			// against as success; hbdwn carries no payload and prints as "E".
-			if (command == 0 || command == miuqa.hbdwn)
+			// against as success; End carries no payload and prints as "E".
+			if (command == 0 || command == ScpMessageType.End)
 			{
 				commandType = command;
 				return;
@@ -52,9 +52,9 @@ namespace draralor
 			throw new ArgumentException("Expected value is ScpCommand.SetSuccess or ScpCommand.FinishDirectory", "command");
 		}
 
-		public lapxj(miuqa command, string message)
+		public ScpMessage(ScpMessageType command, string message)
 		{
-			if (command != miuqa.xwili && command != miuqa.kdapv)
+			if (command != ScpMessageType.Warning && command != ScpMessageType.Error)
 			{
 				throw new ArgumentException("Expected value is ScpCommand.SetWarning or ScpCommand.SetFatalError", "command");
 			}
@@ -66,9 +66,9 @@ namespace draralor
 			messageText = message;
 		}
 
-		public lapxj(miuqa command, string mode, long filelength, string filename)
+		public ScpMessage(ScpMessageType command, string mode, long filelength, string filename)
 		{
-			if (command != miuqa.hymvk && command != miuqa.qqjai)
+			if (command != ScpMessageType.File && command != ScpMessageType.Directory)
 			{
 				throw new ArgumentException("Expected value is ScpCommand.CreateFile or ScpCommand.CreateDirectory", "command");
 			}
@@ -86,9 +86,9 @@ namespace draralor
 			fileName = filename;
 		}
 
-		public lapxj(miuqa command, long mtime, long atime)
+		public ScpMessage(ScpMessageType command, long mtime, long atime)
 		{
-			if (command != miuqa.ojljm)
+			if (command != ScpMessageType.Time)
 			{
 				throw new ArgumentException("Expected value is ScpCommand.SetTime", "command");
 			}
@@ -115,9 +115,9 @@ namespace draralor
 			return encoding.GetBytes(value);
 		}
 
-		public static string iffka(miuqa command)
+		public static string iffka(ScpMessageType command)
 		{
-			if (command == miuqa.dyuwt)
+			if (command == ScpMessageType.Success)
 			{
 				return "OK";
 			}
@@ -135,17 +135,17 @@ namespace draralor
 		{
 			switch (commandType)
 			{
-			case miuqa.hymvk:
+			case ScpMessageType.File:
 				// For example, mode "0644", length 1024 and name "a.txt" give "C0644 1024 a.txt".
 				return "C" + fileMode + " " + fileLength + " " + fileName;
-			case miuqa.qqjai:
+			case ScpMessageType.Directory:
 				// Directory messages always send a length of 0.
 				return "D" + fileMode + " 0 " + fileName;
-			case miuqa.ojljm:
+			case ScpMessageType.Time:
 				// Both sub-second fields are sent as 0, and the string ends with a trailing space
 				// before the newline is added.
 				return "T" + modifiedSeconds + " 0 " + accessedSeconds + " 0 ";
-			case miuqa.hbdwn:
+			case ScpMessageType.End:
 				return "E";
 			default:
 				// Commands that have no wire form here, such as warnings and errors, print as "X".
@@ -167,15 +167,15 @@ namespace draralor
 
 		protected override string sysog => "/";
 	}
-	internal class ummlf : avflw
+	internal class ScpUploader : avflw
 	{
 		private readonly Scp scpClient;
 
-		private readonly ilcfh scpChannel;
+		private readonly ScpChannel scpChannel;
 
 		private readonly Stack<string> directoryStack;
 
-		private julqx transferContext;
+		private OperationState transferContext;
 
 		private string currentDirectory;
 
@@ -183,7 +183,7 @@ namespace draralor
 
 		private readonly char[] emptyChars = new char[0];
 
-		public ummlf(Scp scp, ilcfh channel, julqx context)
+		public ScpUploader(Scp scp, ScpChannel channel, OperationState context)
 		{
 			scpClient = scp;
 			scpChannel = channel;
@@ -192,7 +192,7 @@ namespace draralor
 			currentDirectory = "/";
 		}
 
-		public void iosqn(string localPath, string remotePath)
+		public void Upload(string localPath, string remotePath)
 		{
 			remoteTarget = remotePath;
 			// For a folder source, a "." directory is opened first, and the current directory is
@@ -230,11 +230,11 @@ namespace draralor
 		private void EnterDirectory(string name)
 		{
 			// New remote folders always get mode 0755.
-			scpChannel.zizif(new lapxj(miuqa.qqjai, "0755", 0L, name));
-			lapxj reply = scpChannel.gkngk();
+			scpChannel.Send(new ScpMessage(ScpMessageType.Directory, "0755", 0L, name));
+			ScpMessage reply = scpChannel.ReadResponse();
 			// Any reply other than success, including a warning, ends the transfer as a protocol
 			// error.
-			if (reply.mptoz != 0)
+			if (reply.Type != 0)
 			{
 				throw new ScpException("Unclassifiable SCP error.", ScpExceptionStatus.ProtocolError);
 			}
@@ -242,9 +242,9 @@ namespace draralor
 
 		private void SendEndDirectory()
 		{
-			scpChannel.zizif(new lapxj(miuqa.hbdwn));
-			lapxj reply = scpChannel.gkngk();
-			if (reply.mptoz != 0)
+			scpChannel.Send(new ScpMessage(ScpMessageType.End));
+			ScpMessage reply = scpChannel.ReadResponse();
+			if (reply.Type != 0)
 			{
 				throw new ScpException("Unclassifiable SCP error.", ScpExceptionStatus.ProtocolError);
 			}
@@ -273,7 +273,7 @@ namespace draralor
 			{
 				// The whole stream length is announced up front in the "C" message, so the file
 				// must not grow or shrink while it is read.
-				return scpChannel.dkznf(localPath, okstj(remoteTarget, remotePath, false), name, stream, stream.Length);
+				return scpChannel.UploadFile(localPath, okstj(remoteTarget, remotePath, false), name, stream, stream.Length);
 			}
 		}
 
@@ -322,7 +322,7 @@ namespace draralor
 		{
 			base.alcat(operation);
 			// No progress events are raised when jfoja is false.
-			if (!scpClient.jfoja)
+			if (!scpClient.InternalIsBatchTransferProgressRegistered)
 			{
 				return;
 			}
@@ -340,7 +340,7 @@ namespace draralor
 				return;
 			}
 			// A missing LastWriteTime is reported as DateTime.MinValue.
-			scpClient.lirmg(ScpTransferState.Uploading, batchOperation, okstj(remoteTarget, qlmxy.ltboq, false), qlmxy.jjmob, qlmxy.Item.Length, qlmxy.Item.LastWriteTime.HasValue ? qlmxy.Item.LastWriteTime.Value : DateTime.MinValue, qlmxy.nlufs, qlmxy.lkgar, qlmxy.jqwjw, transferContext);
+			scpClient.ReportBatchProgress(ScpTransferState.Uploading, batchOperation, okstj(remoteTarget, qlmxy.ltboq, false), qlmxy.jjmob, qlmxy.Item.Length, qlmxy.Item.LastWriteTime.HasValue ? qlmxy.Item.LastWriteTime.Value : DateTime.MinValue, qlmxy.ItemsProcessed, qlmxy.ItemsProcessed - qlmxy.ItemsSkipped, qlmxy.dsixz, transferContext);
 		}
 
 		protected override void uldto(ykhma state, wqgfl source, wqgfl target)

@@ -1,20 +1,19 @@
 using System;
 using System.IO;
 using Rebex;
-using Rebex.Net;
 
-namespace draralor
+namespace Rebex.Net
 {
-	class ilcfh
+	class ScpChannel
 	{
 		private const int _chunkSize = 0x0800;
 		private readonly Scp _scp;
 		private readonly SshChannel _channel;
-		private julqx _context;
+		private OperationState _context;
 		private readonly byte[] _buffer;
 		private int _bufferUsed;
 
-		public ilcfh(Scp scp, SshChannel channel, julqx context)
+		public ScpChannel(Scp scp, SshChannel channel, OperationState context)
 		{
 			_scp = scp;
 			_channel = channel;
@@ -29,7 +28,7 @@ namespace draralor
 
 		private int ReceiveData(byte[] buffer, int offset, int count)
 		{
-			_scp.ymhwc();
+			_scp.CheckDisposed();
 			// Bytes already pulled in by ReadUntil must be served before reading the channel
 			// again, otherwise file data that arrived with a header line would be lost.
 			int n = Math.Min(_bufferUsed, count);
@@ -83,33 +82,33 @@ namespace draralor
 			}
 		}
 
-		public void zizif(lapxj command)
+		public void Send(ScpMessage command)
 		{
-			gloep(command, false);
+			Send(command, false);
 		}
 
-		public void gloep(lapxj command, bool ignoreTransferState)
+		public void Send(ScpMessage command, bool ignoreTransferState)
 		{
-			_scp.ymhwc();
+			_scp.CheckDisposed();
 			try
 			{
-				switch (command.mptoz)
+				switch (command.Type)
 				{
-					case miuqa.dyuwt:
-					case miuqa.xwili:
-					case miuqa.kdapv:
+					case ScpMessageType.Success:
+					case ScpMessageType.Warning:
+					case ScpMessageType.Error:
 						// Single-byte commands are sent as their raw code with no line terminator.
-						byte[] bytes = new byte[] { (byte)command.mptoz };
+						byte[] bytes = new byte[] { (byte)command.Type };
 						SendData(bytes, 0, 1);
-						_scp.betvz(LogLevel.Info, "Command", lapxj.iffka(command.mptoz));
+						_scp.LogWriteLine(LogLevel.Info, "Command", ScpMessage.iffka(command.Type));
 						break;
-					case miuqa.hymvk:
-					case miuqa.qqjai:
-					case miuqa.hbdwn:
-					case miuqa.ojljm:
+					case ScpMessageType.File:
+					case ScpMessageType.Directory:
+					case ScpMessageType.End:
+					case ScpMessageType.Time:
 						byte[] buffer = command.yrlzd(_scp.Encoding);
 						SendData(buffer, 0, buffer.Length);
-						_scp.betvz(LogLevel.Info, "Command", command.ToString());
+						_scp.LogWriteLine(LogLevel.Info, "Command", command.ToString());
 						break;
 					default:
 						throw new InvalidOperationException("Invalid command.");
@@ -126,49 +125,49 @@ namespace draralor
 			}
 		}
 
-		internal lapxj gkngk()
+		internal ScpMessage ReadResponse()
 		{
-			return bcvol(false);
+			return ReadMessage(false);
 		}
 
 		/// <summary>
 		/// With eofAsNull set, a closed connection before any command byte yields null instead of
 		/// an exception.
 		/// </summary>
-		internal lapxj bcvol(bool eofAsNull)
+		internal ScpMessage ReadMessage(bool eofAsNull)
 		{
 			byte[] command = new byte[1];
 			if (ReceiveData(command, 0, 1) == 0)
 			{
-				_scp.betvz(LogLevel.Debug, "Info", "Connection closed.");
+				_scp.LogWriteLine(LogLevel.Debug, "Info", "Connection closed.");
 				if (eofAsNull)
 					return null;
 
 				throw new ScpException("The server has closed the connection.", ScpExceptionStatus.ConnectionClosed);
 			}
 
-			switch ((miuqa)command[0])
+			switch ((ScpMessageType)command[0])
 			{
-				case miuqa.dyuwt:
-					_scp.labne(LogLevel.Info, "Response", "{0}", lapxj.iffka((miuqa)command[0]));
-					return new lapxj((miuqa)command[0]);
+				case ScpMessageType.Success:
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}", ScpMessage.iffka((ScpMessageType)command[0]));
+					return new ScpMessage((ScpMessageType)command[0]);
 
-				case miuqa.hbdwn:
+				case ScpMessageType.End:
 					// The rest of this line is read and discarded so the next command starts on a
 					// clean boundary.
 					ReadUntil('\n');
-					_scp.labne(LogLevel.Info, "Response", "{0}", lapxj.iffka((miuqa)command[0]));
-					return new lapxj((miuqa)command[0]);
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}", ScpMessage.iffka((ScpMessageType)command[0]));
+					return new ScpMessage((ScpMessageType)command[0]);
 
-				case miuqa.xwili:
-				case miuqa.kdapv:
+				case ScpMessageType.Warning:
+				case ScpMessageType.Error:
 					string message = ReadUntil('\n');
-					_scp.labne(LogLevel.Info, "Response", "{0}{1}", lapxj.iffka((miuqa)command[0]), message);
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}{1}", ScpMessage.iffka((ScpMessageType)command[0]), message);
 					// Both error codes carry a message line that becomes the exception text.
 					throw new ScpException(message, ScpExceptionStatus.ProtocolError);
 
-				case miuqa.hymvk:
-				case miuqa.qqjai:
+				case ScpMessageType.File:
+				case ScpMessageType.Directory:
 					// A copy header is read as three fields: mode up to a space, length up to a
 					// space, then the name up to the newline.
 					string mode = ReadUntil(' ');
@@ -180,11 +179,11 @@ namespace draralor
 
 					string targetName = ReadUntil('\n');
 
-					lapxj copyCommand = new lapxj((miuqa)command[0], mode, length, targetName);
-					_scp.labne(LogLevel.Info, "Response", "{0}", copyCommand);
+					ScpMessage copyCommand = new ScpMessage((ScpMessageType)command[0], mode, length, targetName);
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}", copyCommand);
 					return copyCommand;
 
-				case miuqa.ojljm:
+				case ScpMessageType.Time:
 					// Of the four fields only the first and third are kept; the others are still
 					// read to consume the whole line.
 					string normalString = ReadUntil(' ');
@@ -200,32 +199,32 @@ namespace draralor
 					if (!long.TryParse(totalCountString, out totalValue))
 						throw new ScpException("Unparsable server response.", ScpExceptionStatus.ServerProtocolViolation);
 
-					lapxj countCommand = new lapxj((miuqa)command[0], normalValue, totalValue);
-					_scp.labne(LogLevel.Info, "Response", "{0}", countCommand);
+					ScpMessage countCommand = new ScpMessage((ScpMessageType)command[0], normalValue, totalValue);
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}", countCommand);
 					return countCommand;
 
 				default:
-					_scp.labne(LogLevel.Info, "Response", "{0}", lapxj.iffka((miuqa)command[0]));
+					_scp.LogWriteFormat(LogLevel.Info, "Response", "{0}", ScpMessage.iffka((ScpMessageType)command[0]));
 					throw new InvalidOperationException("Invalid command.");
 			}
 		}
 
-		internal long dkznf(string localPath, string transferName, string pathName, System.IO.Stream baseStream, long length)
+		internal long UploadFile(string localPath, string transferName, string pathName, System.IO.Stream baseStream, long length)
 		{
 			// send file to server
 			const int packetSize = 8192;
 			byte[] packet = new byte[packetSize];
 
 			// send command C with mode 0644
-			zizif(new lapxj(miuqa.hymvk, "0644", length, pathName));
-			lapxj response = gkngk();
-			if (response.mptoz != miuqa.dyuwt)
+			Send(new ScpMessage(ScpMessageType.File, "0644", length, pathName));
+			ScpMessage response = ReadResponse();
+			if (response.Type != ScpMessageType.Success)
 				throw new ScpException("Unclassifiable SCP error.", ScpExceptionStatus.ProtocolError);
 
-			_scp.labne(LogLevel.Info, "Info", "Uploading {0} bytes of data.", length);
+			_scp.LogWriteFormat(LogLevel.Info, "Info", "Uploading {0} bytes of data.", length);
 
 			// send data
-			_scp.bcorz(ScpTransferState.Uploading, transferName, localPath, false, 0, 0, _context);
+			_scp.ReportProgress(ScpTransferState.Uploading, transferName, localPath, false, 0, 0, _context);
 
 			long written2 = 0;
 			while (true)
@@ -251,26 +250,26 @@ namespace draralor
 				// require an acknowledgement.
 				if (n == 0)
 				{
-					_scp.bcorz(ScpTransferState.Uploading, transferName, localPath, true, written2, 0, _context);
+					_scp.ReportProgress(ScpTransferState.Uploading, transferName, localPath, true, written2, 0, _context);
 					//send EOF
-					zizif(new lapxj(miuqa.dyuwt));
-					response = gkngk();
-					if (response.mptoz != miuqa.dyuwt)
+					Send(new ScpMessage(ScpMessageType.Success));
+					response = ReadResponse();
+					if (response.Type != ScpMessageType.Success)
 						throw new ScpException("Unclassifiable SCP error.", ScpExceptionStatus.ProtocolError);
 
 					return written2;
 				}
 
 				SendData(packet, 0, n);
-				_scp.labne(LogLevel.Verbose, "Command", "({0} bytes)", n);
+				_scp.LogWriteFormat(LogLevel.Verbose, "Command", "({0} bytes)", n);
 
 				written2 += n;
-				_scp.bcorz(ScpTransferState.Uploading, transferName, localPath, false, written2, n, _context);
+				_scp.ReportProgress(ScpTransferState.Uploading, transferName, localPath, false, written2, n, _context);
 			}
 			// endless ... while (true)
 		}
 
-		internal long uolip(string localPath, string transferName, lapxj command, System.IO.Stream baseStream)
+		internal long DownloadFile(string localPath, string transferName, ScpMessage command, System.IO.Stream baseStream)
 		{
 			// retrieve file from server
 			const int packetSize = 0x4000;
@@ -280,17 +279,17 @@ namespace draralor
 
 			while (true)
 			{
-				long remaining = command.jzdbh - freed2;
+				long remaining = command.Length - freed2;
 				// The completion callback reports the final count and the size of the last chunk
 				// read.
 				if (remaining == 0)
 				{
 					// signal end of file
-					_scp.bcorz(ScpTransferState.Downloading, localPath, transferName, true, freed2, read, _context);
+					_scp.ReportProgress(ScpTransferState.Downloading, localPath, transferName, true, freed2, read, _context);
 					break;
 				}
 
-				_scp.bcorz(ScpTransferState.Downloading, localPath, transferName, false, freed2, read, _context);
+				_scp.ReportProgress(ScpTransferState.Downloading, localPath, transferName, false, freed2, read, _context);
 
 				// Never request past the announced size, so the status byte after the file data is
 				// left for gkngk.
@@ -298,27 +297,27 @@ namespace draralor
 				read = ReceiveData(packet, 0, count);
 				if (read == 0)
 				{
-					_scp.betvz(LogLevel.Debug, "Info", "Connection closed.");
+					_scp.LogWriteLine(LogLevel.Debug, "Info", "Connection closed.");
 					throw new ScpException("The server has closed the connection.", ScpExceptionStatus.ConnectionClosed);
 				}
 
-				_scp.labne(LogLevel.Verbose, "Response", "({0} bytes)", read);
+				_scp.LogWriteFormat(LogLevel.Verbose, "Response", "({0} bytes)", read);
 				freed2 += read;
 				baseStream.Write(packet, 0, read);
 			}
 
 			// After the data the server sends a status byte, which must be read before this side
 			// acknowledges.
-			lapxj response = gkngk();
-			if (response.mptoz != miuqa.dyuwt)
+			ScpMessage response = ReadResponse();
+			if (response.Type != ScpMessageType.Success)
 				throw new ScpException("Unclassifiable SCP error.", ScpExceptionStatus.ProtocolError);
 
-			zizif(new lapxj(miuqa.dyuwt)); // acknowledge the received file
+			Send(new ScpMessage(ScpMessageType.Success)); // acknowledge the received file
 
 			return freed2;
 		}
 
-		public void ykcen()
+		public void Close()
 		{
 			_channel.Shutdown();
 		}
