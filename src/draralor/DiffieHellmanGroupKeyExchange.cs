@@ -17,7 +17,7 @@ namespace draralor
             this.hashAlgorithm = hashAlgId;
         }
 
-        public override void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out jqdoi sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey)
+        public override void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out SecretHasher sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey)
         {
             session.jqfij(LogLevel.Debug, "Negotiating key.");
             AsymmetricKeyAlgorithm a = new AsymmetricKeyAlgorithm();
@@ -51,7 +51,7 @@ namespace draralor
                 // The agreed value gets the same sign normalisation as the public value before it
                 // is wrapped.
                 byte[] unsignedData2 = KeyExchange.ToUnsigned(a.zssij(remotePublicKey));
-                sharedSecret = new zveti(hashAlgorithm, unsignedData2);
+                sharedSecret = new HashSecretHasher(hashAlgorithm, unsignedData2);
             }
             finally
             {
@@ -73,7 +73,7 @@ namespace draralor
             KeyExchange.WriteBlob(memoryStream, hostKeyBlob);
             KeyExchange.WriteBlob(memoryStream, unsignedByteArray);
             KeyExchange.WriteBlob(memoryStream, remotePublicKey);
-            exchangeHash = sharedSecret.iworh(memoryStream.ToArray(), null);
+            exchangeHash = sharedSecret.Hash(memoryStream.ToArray(), null);
             SshException sshException = VerifyServerSignature(hostKeyBlob, exchangeHash, signature, out hostKey);
             if (sshException != null)
             {

@@ -22,7 +22,7 @@ namespace draralor
             this.keySize = keySize;
         }
 
-        public override void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out jqdoi sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey)
+        public override void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out SecretHasher sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey)
         {
             session.jqfij(LogLevel.Debug, "Negotiating key.");
             AsymmetricKeyAlgorithm asymmetricKeyAlgorithm = new AsymmetricKeyAlgorithm();
@@ -40,18 +40,18 @@ namespace draralor
             byte[] signature = reader.itwbm();
 
             byte[] agreedSecret = asymmetricKeyAlgorithm.zkwhf(remotePublicKey);
-            // When no bytes come back, the key object is handed to epduz, which still uses it. It
+            // When no bytes come back, the key object is handed to AgreementSecretHasher, which still uses it. It
             // is therefore cleared here instead of disposed.
             if (agreedSecret == null)
             {
                 KeyMaterialDeriver deriver = asymmetricKeyAlgorithm.GetKeyMaterialDeriver(remotePublicKey);
-                sharedSecret = new epduz(deriver, asymmetricKeyAlgorithm, hashAlgorithm);
+                sharedSecret = new AgreementSecretHasher(deriver, asymmetricKeyAlgorithm, hashAlgorithm);
                 asymmetricKeyAlgorithm = null;
             }
             else
             {
-                byte[] unsignedData = kifgr.yzzmm(agreedSecret);
-                sharedSecret = new zveti(hashAlgorithm, unsignedData);
+                byte[] unsignedData = ToUnsigned(kifgr.yzzmm(agreedSecret));
+                sharedSecret = new HashSecretHasher(hashAlgorithm, unsignedData);
                 asymmetricKeyAlgorithm.Dispose();
             }
             session.jqfij(LogLevel.Debug, "Validating signature.");
@@ -63,7 +63,7 @@ namespace draralor
             WriteBlob(memoryStream, hostKeyBlob);
             WriteBlob(memoryStream, unsignedByteArray);
             WriteBlob(memoryStream, remotePublicKey);
-            epduz cngSecret = (sharedSecret as epduz);
+            AgreementSecretHasher cngSecret = (sharedSecret as AgreementSecretHasher);
             if (cngSecret != null)
             {
                 session.jqfij(LogLevel.Debug, "Using MS CNG key material deriver.");
@@ -72,16 +72,16 @@ namespace draralor
                 int byteLength = (keySize + 7) / 8;
                 // First attempt uses the -1 setting and returns on a good signature. Otherwise the
                 // setting switches to 0 and the hash is recomputed below.
-                cngSecret.pduzn(byteLength, -1);
-                exchangeHash = sharedSecret.iworh(memoryStream.ToArray(), null);
+                cngSecret.SetSecretPrefix(byteLength, -1);
+                exchangeHash = sharedSecret.Hash(memoryStream.ToArray(), null);
                 if (VerifyServerSignature(hostKeyBlob, exchangeHash, signature, out hostKey) == null)
                 {
                     return;
                 }
-                cngSecret.pduzn(byteLength, 0);
+                cngSecret.SetSecretPrefix(byteLength, 0);
             }
 
-            exchangeHash = sharedSecret.iworh(memoryStream.ToArray(), null);
+            exchangeHash = sharedSecret.Hash(memoryStream.ToArray(), null);
             SshException sshException = VerifyServerSignature(hostKeyBlob, exchangeHash, signature, out hostKey);
             if (sshException != null)
             {

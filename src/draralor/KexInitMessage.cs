@@ -328,11 +328,11 @@ namespace draralor
         }
 
         /// <summary>
-        /// Preference follows the first list. Each of its entries in turn is looked up in the
-        /// second list, so the result is the earliest entry of the first list that both lists hold.
-        /// Returns null when they share none or either list is empty.
+        /// Preference follows the client's list, the second argument (RFC 4253 §7.1). Each of its
+        /// entries in turn is looked up in the server's list, so the result is the earliest client
+        /// entry that both lists hold. Returns null when they share none or either list is empty.
         /// </summary>
-        private static string ChooseAlgorithm(string[] clientList, string[] serverList)
+        private static string ChooseAlgorithm(string[] serverList, string[] clientList)
         {
             for (int i = 0; i < clientList.Length; i++)
                 for (int j = 0; j < serverList.Length; j++)
@@ -345,7 +345,7 @@ namespace draralor
         /// All four out values are assigned before the null check. Callers therefore get the chosen
         /// names even when null is returned because either lookup yielded None.
         /// </summary>
-        public zrgzq nwagp(tfhub serverKexInit, out SshKeyExchangeAlgorithm clientKeyExchange, out string kexAlgorithm, out SshHostKeyAlgorithm clientHostKey, out string hostKeyAlgorithm)
+        public KeyExchange nwagp(tfhub serverKexInit, out SshKeyExchangeAlgorithm clientKeyExchange, out string kexAlgorithm, out SshHostKeyAlgorithm clientHostKey, out string hostKeyAlgorithm)
         {
             // choose kex algorithm
             kexAlgorithm = ChooseAlgorithm(serverKexInit.xrgfs, this.xrgfs);
@@ -363,8 +363,8 @@ namespace draralor
             switch (type)
             {
                 case 0: return new xwoym(hostKeyAlgorithm, hash);
-                case -1: return new mfzcp(hostKeyAlgorithm, dhGroup, hash, explicitGroup);
-                default: return new urhgn(type, hostKeyAlgorithm, hash);
+                case -1: return new EllipticCurveKeyExchange(hostKeyAlgorithm, dhGroup, hash, explicitGroup);
+                default: return new DiffieHellmanGroupKeyExchange(type, hostKeyAlgorithm, hash);
             }
         }
 

@@ -14,7 +14,7 @@ namespace draralor
     {
         private readonly string hostKeyAlgorithm;
 
-        public abstract void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out jqdoi sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey);
+        public abstract void Negotiate(SshSession session, byte[] clientVersion, byte[] serverVersion, byte[] clientKexInit, byte[] serverKexInit, out SecretHasher sharedSecret, out byte[] exchangeHash, out SshPublicKey hostKey);
 
         public KeyExchange(string hostKeyAlgorithm)
         {

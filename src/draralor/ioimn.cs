@@ -15,5 +15,7 @@ namespace draralor
 		int hyoqa(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
 
 		int braut(byte[] buffer, int offset);
+
+		int InputBlockSize { get; }
 	}
 }

@@ -83,6 +83,8 @@ namespace draralor
 			return inputCount;
 		}
 
+		public int InputBlockSize { get { return 16; } }
+
 		public int braut(byte[] buffer, int offset)
 		{
 			Array.Copy(tag, 0, buffer, offset, TagSize);

@@ -9,7 +9,7 @@ namespace draralor
         /// Exists only when zlib is requested, and decompressionActive can only become true when it
         /// does.
         /// </summary>
-        private readonly rnhfb decompressor;
+        private readonly dzbba decompressor;
 
         private bool decompressionActive;
 
@@ -21,7 +21,7 @@ namespace draralor
         {
             if (zlib)
             {
-                this.decompressor = new rnhfb();
+                this.decompressor = new dzbba();
                 netmq previous = previousState as netmq;
                 if (previous != null)
                 {

@@ -63,7 +63,7 @@ namespace draralor
                 keyCipher.jzrge(this.polyKey, 0, 32, this.polyKey, 0);
             }
             byte[] tag;
-            using (szfhx poly = szfhx.wsqal((dzieq<byte>)this.polyKey))
+            using (Poly1305Base poly = Poly1305Base.Create((dzieq<byte>)this.polyKey))
             {
                 // The tag covers the encrypted length and body together, num + 4 bytes in all.
                 poly.Process(packet, 0, num + 4);

@@ -4,7 +4,7 @@ namespace draralor
 {
     internal abstract class wweem : lfnvv
     {
-        private readonly fdwbv compressor;
+        private readonly utsrn compressor;
 
         private bool compressionActive;
 
@@ -16,7 +16,7 @@ namespace draralor
             // for good.
             if (compressionLevel.HasValue)
             {
-                this.compressor = new fdwbv(compressionLevel.Value);
+                this.compressor = new utsrn(compressionLevel.Value);
                 wweem previous = previousState as wweem;
                 if (previous != null)
                 {

@@ -289,6 +289,8 @@ namespace Rebex.Security.Cryptography
 			return _key.ExportSubjectPublicKeyInfo();
 		}
 
+		internal KeyMaterialDeriver GetKeyMaterialDeriver(byte[] remotePublicKey) { throw new CryptographicException("The agreed secret is returned by zkwhf."); }
+
 		/// <summary>
 		/// Agrees a shared secret with the peer's public key (in the form <see cref="pupwm"/> returns).
 		/// </summary>

@@ -40,6 +40,11 @@ namespace Rebex.Security.Cryptography
 			return new ObjectIdentifier(value);
 		}
 
+		internal static ObjectIdentifier Parse(byte[] encoded)
+		{
+			return new ObjectIdentifier(AsnDecoder.ReadObjectIdentifier(encoded, AsnEncodingRules.DER, out _));
+		}
+
 		public static explicit operator ObjectIdentifier(string value)
 		{
 			return Parse(value);
