@@ -158,5 +158,156 @@ namespace Networking.Tests
 				Stop(sshd);
 			}
 		}
+
+		/// <summary>
+		/// A wrong password is refused with an SshException that leaves the session usable (code
+		/// 13, not from the server); the right one is then accepted.
+		/// </summary>
+		[Fact]
+		public void Authenticate_WrongThenRightPassword()
+		{
+			int port;
+			Process sshd = StartSshd(out port);
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					var ex = Assert.Throws<SshException>(() => session.Authenticate(SshdKeys.User, "wrong-pw"));
+					Assert.Equal(SshExceptionStatus.OperationFailure, ex.Status);
+					Assert.Equal("13", ex.ProtocolCode);
+					Assert.False((bool)ex.Data["SshRemote"]);
+					Assert.False(session.IsAuthenticated);
+					session.Authenticate(SshdKeys.User, SshdKeys.Password);
+					Assert.True(session.IsAuthenticated);
+					Assert.Equal(SshdKeys.User, session.UserName);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// A command's output arrives whole, also when it is many times the channel window (the
+		/// window is adjusted as it is read), and a command's standard error is not mixed in.
+		/// </summary>
+		[Fact]
+		public void Exec_ReadsWholeOutput()
+		{
+			int port;
+			Process sshd = StartSshd(out port);
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					session.Authenticate(SshdKeys.User, SshdKeys.Password);
+					Assert.Equal("hello " + SshdKeys.User + "\n", Exec(session, "echo hello $(whoami); echo oops >&2"));
+					string big = Exec(session, "head -c 7000000 /dev/zero | tr '\\0' a");
+					Assert.Equal(7000000, big.Length);
+					Assert.Equal(7000000, big.Split('a').Length - 1);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// A subsystem request starts the server's SFTP subsystem, which answers SSH_FXP_INIT with
+		/// SSH_FXP_VERSION; data sent on the channel reaches it. An unknown subsystem is refused.
+		/// </summary>
+		[Fact]
+		public void RequestSubsystem_SftpAnswersInit()
+		{
+			int port;
+			Process sshd = StartSshd(out port);
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					session.Authenticate(SshdKeys.User, SshdKeys.Password);
+					SshChannel channel = session.OpenSession();
+					channel.RequestSubsystem("sftp");
+					channel.Send(new byte[] { 0, 0, 0, 5, 1, 0, 0, 0, 3 }, 0, 9);
+					byte[] reply = new byte[5];
+					int read = 0;
+					while (read < 5)
+						read += channel.Receive(reply, read, 5 - read);
+					Assert.Equal(2, reply[4]);
+					channel.Shutdown();
+					Assert.Equal(SshChannelState.Closed, channel.State);
+
+					SshChannel other = session.OpenSession();
+					var ex = Assert.Throws<SshException>(() => other.RequestSubsystem("no-such-subsystem"));
+					Assert.Equal(SshExceptionStatus.OperationFailure, ex.Status);
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// The server's host key is reported before it is used, with the fingerprint ssh-keygen
+		/// gives for the key file; a key the handler does not accept ends the session.
+		/// </summary>
+		[Fact]
+		public void FingerprintCheck_ReportsHostKey()
+		{
+			int port;
+			Process sshd = StartSshd(out port, "HostKeyAlgorithms ssh-ed25519");
+			try
+			{
+				string expected = SshdKeys.Run("ssh-keygen", "-l -E sha256 -f " + Path.Combine(keys.Folder, "host_ed25519.pub")).Split(' ')[1];
+				var socket = new ProxySocket();
+				socket.Connect("127.0.0.1", port);
+				using (var session = new SshSession(socket))
+				{
+					string reported = null;
+					session.FingerprintCheck += (sender, e) => { reported = e.Fingerprint.ToString(SignatureHashAlgorithm.SHA256, true); e.Accept = true; };
+					session.Negotiate();
+					Assert.Equal(expected, "SHA256:" + reported.TrimEnd('='));
+					Assert.Equal(SshHostKeyAlgorithm.ED25519, session.ServerKey.KeyAlgorithm);
+				}
+
+				socket = new ProxySocket();
+				socket.Connect("127.0.0.1", port);
+				using (var session = new SshSession(socket))
+				{
+					session.FingerprintCheck += (sender, e) => e.Accept = false;
+					var ex = Assert.Throws<SshException>(() => session.Negotiate());
+					Assert.Equal("9", ex.ProtocolCode);
+					Assert.Equal(SshState.Closed, session.State);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// A server that offers no cipher the session knows is refused during key exchange.
+		/// </summary>
+		[Fact]
+		public void Negotiate_NoCommonCipher_Fails()
+		{
+			int port;
+			Process sshd = StartSshd(out port, "Ciphers 3des-cbc,aes128-cbc");
+			try
+			{
+				var ex = Assert.Throws<SshException>(() => Connect(port));
+				Assert.Equal("3", ex.ProtocolCode);
+				Assert.Contains("encryption", ex.Message);
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
 	}
 }
