@@ -104,6 +104,42 @@ namespace Networking.Tests
 			Assert.False(ReadPublicKey(MakeKey(type)).rwtql(signed, signature, algorithm));
 		}
 
+		[Theory] // a key loaded from each format ssh-keygen writes signs data that the key from the .pub file verifies; a tampered signature is refused
+		[InlineData("-t rsa -b 2048", null, "rsa-sha2-256")]
+		[InlineData("-t ecdsa -b 384", null, "ecdsa-sha2-nistp384")]
+		[InlineData("-t ed25519", null, "ssh-ed25519")]
+		[InlineData("-t rsa -b 2048", "PEM", "rsa-sha2-512")]
+		[InlineData("-t ecdsa -b 256", "PEM", "ecdsa-sha2-nistp256")]
+		[InlineData("-t rsa -b 2048", "PKCS8", "ssh-rsa")]
+		[InlineData("-t ecdsa -b 521", "PKCS8", "ecdsa-sha2-nistp521")]
+		public void PrivateKeySignsWhatPublicKeyVerifies(string type, string format, string algorithm)
+		{
+			string path = MakeKey(type, "", format);
+			var privateKey = new SshPrivateKey(path, null);
+			SshPublicKey publicKey = ReadPublicKey(path);
+			Assert.Equal(publicKey.GetPublicKey(), privateKey.GetPublicKey());
+
+			byte[] signature = privateKey.CreateSignature(Data, algorithm);
+			Assert.True(publicKey.rwtql(Data, signature, algorithm));
+			signature[signature.Length - 1] ^= 1;
+			Assert.False(publicKey.rwtql(Data, signature, algorithm));
+		}
+
+		[Theory] // a key protected by a passphrase (openssh-key-v1 with bcrypt_pbkdf and aes256-ctr; encrypted PKCS #8) loads with it and signs; a wrong or missing passphrase is refused
+		[InlineData("-t ed25519", null)]
+		[InlineData("-t ecdsa", "PKCS8")]
+		public void PassphraseProtectedKeyLoadsOnlyWithItsPassphrase(string type, string format)
+		{
+			string path = MakeKey(type, "secret phrase", format);
+			Assert.Contains(format == null ? "OPENSSH" : "ENCRYPTED", File.ReadAllText(path));
+			var privateKey = new SshPrivateKey(path, "secret phrase");
+			string algorithm = SshPublicKey.ReadString(new BinaryReader(new MemoryStream(privateKey.GetPublicKey())));
+			Assert.True(ReadPublicKey(path).rwtql(Data, privateKey.CreateSignature(Data, algorithm), algorithm));
+
+			Assert.ThrowsAny<CryptographicException>(() => new SshPrivateKey(path, "secret phrasE"));
+			Assert.ThrowsAny<CryptographicException>(() => new SshPrivateKey(path, null));
+		}
+
 		static byte[] Combine(byte[] first, byte[] second)
 		{
 			var all = new byte[first.Length + second.Length];

@@ -222,7 +222,7 @@ namespace Rebex.Net
 			return blob.ToArray();
 		}
 
-		private static string GetCurveOid(string keyType)
+		internal static string GetCurveOid(string keyType)
 		{
 			string keyAlgorithmName, curveOid;
 			AsymmetricKeyAlgorithmId algorithmId;
