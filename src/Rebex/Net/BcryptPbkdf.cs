@@ -25,7 +25,7 @@ namespace Rebex.Net
 			byte[] passwordHash = SHA512.HashData(password);
 			var countSalt = new byte[salt.Length + 4];
 			salt.CopyTo(countSalt, 0);
-			for (int count = 1; (count - 1) < stride; count++)
+			for (int count = 1; count <= stride; count++)
 			{
 				countSalt[salt.Length] = (byte)(count >> 24);
 				countSalt[salt.Length + 1] = (byte)(count >> 16);
