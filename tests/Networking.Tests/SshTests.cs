@@ -189,6 +189,46 @@ namespace Networking.Tests
 		}
 
 		/// <summary>
+		/// A private key listed in the server's authorized keys logs in (ssh-rsa keys sign with
+		/// rsa-sha2-256); a key that is not listed is refused, and the password given with it is
+		/// tried next.
+		/// </summary>
+		[Theory]
+		[InlineData("-t ed25519")]
+		[InlineData("-t ecdsa -b 384")]
+		[InlineData("-t rsa -b 2048")]
+		public void Authenticate_PrivateKey(string type)
+		{
+			string folder = Directory.CreateTempSubdirectory("sshkey").FullName;
+			SshdKeys.Run("ssh-keygen", "-q " + type + " -N \"\" -f " + Path.Combine(folder, "id"));
+			SshdKeys.Run("ssh-keygen", "-q -t ed25519 -N \"\" -f " + Path.Combine(folder, "other"));
+			File.Copy(Path.Combine(folder, "id.pub"), Path.Combine(folder, "authorized_keys"));
+			SshdKeys.Run("chmod", "755 " + folder);
+			int port;
+			Process sshd = StartSshd(out port, "StrictModes no", "AuthorizedKeysFile " + Path.Combine(folder, "authorized_keys"));
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					session.Authenticate(SshdKeys.User, new SshPrivateKey(Path.Combine(folder, "id"), null));
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+				}
+				using (SshSession session = Connect(port))
+				{
+					var other = new SshPrivateKey(Path.Combine(folder, "other"), null);
+					var ex = Assert.Throws<SshException>(() => session.Authenticate(SshdKeys.User, other));
+					Assert.Equal(SshExceptionStatus.OperationFailure, ex.Status);
+					session.Authenticate(SshdKeys.User, SshdKeys.Password, other);
+					Assert.True(session.IsAuthenticated);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
 		/// A command's output arrives whole, also when it is many times the channel window (the
 		/// window is adjusted as it is read), and a command's standard error is not mixed in.
 		/// </summary>

@@ -230,6 +230,60 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
+		/// Authenticates with a private key (RFC 4252 §7).
+		/// </summary>
+		public void Authenticate(string userName, SshPrivateKey privateKey)
+		{
+			if (privateKey == null)
+				throw new ArgumentNullException("privateKey");
+			Authenticate(userName, null, privateKey);
+		}
+
+		/// <summary>
+		/// Authenticates with the private key when one is given, then, if the server refuses it,
+		/// with the password when one is given.
+		/// </summary>
+		public void Authenticate(string userName, string password, SshPrivateKey privateKey)
+		{
+			if (privateKey == null)
+			{
+				Authenticate(userName, password);
+				return;
+			}
+			Run(delegate
+			{
+				try
+				{
+					AuthenticatePublicKey(userName, privateKey);
+				}
+				catch (SshException ex)
+				{
+					if (password == null || ex.Status != SshExceptionStatus.OperationFailure)
+						throw;
+					AuthenticateCore(userName, "password", false, password);
+				}
+			});
+		}
+
+		/// <summary>
+		/// Signs the session identifier and the request with the key and sends them; an RSA key
+		/// signs with SHA-256 (rsa-sha2-256).
+		/// </summary>
+		private void AuthenticatePublicKey(string user, SshPrivateKey privateKey)
+		{
+			byte[] blob = privateKey.GetPublicKey();
+			string algorithm = new mhwqh(blob, 0, blob.Length, EncodingTools.ASCII).hgkim();
+			if (algorithm == "ssh-rsa")
+				algorithm = "rsa-sha2-256";
+			EnsureUserAuthService();
+			var data = new idvtn(EncodingTools.UTF8);
+			ojmox.vpbhw(data, sessionId, false);
+			new UserAuthRequestMessage(user, "ssh-connection", "publickey", true, algorithm, blob).nqvsx(data);
+			byte[] signature = privateKey.CreateSignature(data.ToArray(), algorithm);
+			AuthenticateCore(user, "publickey", true, algorithm, blob, signature);
+		}
+
+		/// <summary>
 		/// Authenticates with GSSAPI, which this session does not support.
 		/// </summary>
 		public void Authenticate(SshGssApiCredentials credentials)
