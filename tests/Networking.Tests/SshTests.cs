@@ -51,7 +51,7 @@ namespace Networking.Tests
 		/// <summary>
 		/// Starts sshd with the extra config lines and returns it with its port.
 		/// </summary>
-		Process StartSshd(out int port, params string[] config)
+		internal Process StartSshd(out int port, params string[] config)
 		{
 			port = ProxyTests.FreePort();
 			string path = Path.Combine(keys.Folder, "sshd_config_" + port);

@@ -1359,7 +1359,11 @@ namespace Rebex.Net
                 ScpChannel channel;
                 lock (_syncRoot)
                 {
-                    channel = StartScp(ScpMode.Upload, remotePath, true, false, state);
+                    // A folder is sent under its own name to scp run in the remote parent folder,
+                    // as CreateDirectory does: OpenSSH's scp refuses a directory named ".".
+                    int index = remotePath.LastIndexOf('/');
+                    string target = !yqtvm.qiyur(localPath) ? remotePath : index > 0 ? remotePath.Substring(0, index) : index == 0 ? "/" : ".";
+                    channel = StartScp(ScpMode.Upload, target, true, false, state);
                 }
 
                 CheckResponse(channel.ReadResponse());

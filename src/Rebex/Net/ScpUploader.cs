@@ -195,15 +195,15 @@ namespace Rebex.Net
 		public void Upload(string localPath, string remotePath)
 		{
 			remoteTarget = remotePath;
-			// For a folder source, a "." directory is opened first, and the current directory is
-			// pushed so that the loop below closes it again.
+			// For a folder source, the remote folder itself is opened first (scp runs in its
+			// parent), and the current directory is pushed so that the loop below closes it again.
 			if (yqtvm.qiyur(localPath))
 			{
 				directoryStack.Push(currentDirectory);
-				EnterDirectory(".");
+				EnterDirectory(remotePath.Substring(remotePath.LastIndexOf('/') + 1));
 			}
 			sttrz(TransferAction.Uploading, new pucdl(new wxrvo(localPath)), "/", TransferMethod.Copy, MoveMode.All, LinkProcessingMode.FollowLinks, ActionOnExistingFiles.ThrowException, null);
-			// Every directory still open, including the "." level, gets its "E" here so the remote
+			// Every directory still open, including the remote folder itself, gets its "E" here so the remote
 			// side returns to where it started.
 			while (directoryStack.Count > 0)
 			{
