@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Rebex.Net;
 using Xunit;
 
@@ -31,12 +32,18 @@ namespace Networking.Tests
 
 		// The constructor's licence check refuses (no key exists), so the client starts behind it:
 		// the fields the constructor sets before the check, then the settings it sets after it.
-		Scp Open()
+		static Scp Create()
 		{
 			var scp = (Scp)RuntimeHelpers.GetUninitializedObject(typeof(Scp));
 			var refused = Assert.Throws<TargetInvocationException>(() => typeof(Scp).GetConstructor(Type.EmptyTypes).Invoke(scp, null));
 			Assert.IsType<ScpException>(refused.InnerException);
 			scp.Settings = new ScpSettings();
+			return scp;
+		}
+
+		Scp Open()
+		{
+			Scp scp = Create();
 			scp.Connect("127.0.0.1", port);
 			scp.Login(SshdKeys.User, SshdKeys.Password);
 			return scp;
@@ -51,6 +58,34 @@ namespace Networking.Tests
 				new Random(1).NextBytes(data);
 				Assert.Equal(data.Length, scp.PutFile(new MemoryStream(data), remote + "/a.bin"));
 				Assert.Equal(data, File.ReadAllBytes(Path.Combine(remote, "a.bin")));
+			}
+		}
+
+		[Fact]
+		public async Task PutFileAsyncAndGetFileAsyncRoundTrip()
+		{
+			using (Scp scp = Open())
+			{
+				Assert.Equal(3, await scp.PutFileAsync(new MemoryStream(new byte[] { 1, 2, 3 }), remote + "/c.bin"));
+				var back = new MemoryStream();
+				Assert.Equal(3, await scp.GetFileAsync(remote + "/c.bin", back));
+				Assert.Equal(new byte[] { 1, 2, 3 }, back.ToArray());
+			}
+		}
+
+		[Fact]
+		public void BindCopiesOverAnAuthenticatedSession()
+		{
+			var socket = new ProxySocket();
+			socket.Connect("127.0.0.1", port);
+			using (var session = new SshSession(socket))
+			{
+				session.Negotiate();
+				session.Authenticate(SshdKeys.User, SshdKeys.Password);
+				Scp scp = Create();
+				scp.Bind(session);
+				scp.PutFile(new MemoryStream(new byte[] { 7 }), remote + "/d.bin");
+				Assert.Equal(new byte[] { 7 }, File.ReadAllBytes(Path.Combine(remote, "d.bin")));
 			}
 		}
 
