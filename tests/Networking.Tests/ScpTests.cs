@@ -126,6 +126,17 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void WrongPasswordGivesScpException()
+		{
+			using (Scp scp = Create())
+			{
+				scp.Connect("127.0.0.1", port);
+				Assert.Throws<ScpException>(() => scp.Login(SshdKeys.User, "wrong"));
+				Assert.False(scp.IsAuthenticated);
+			}
+		}
+
+		[Fact]
 		public void MissingRemoteFileGivesScpException()
 		{
 			using (Scp scp = Open())
