@@ -12,6 +12,7 @@ namespace draralor
         private readonly int keyLength;
         private readonly int ivLength;
         private readonly bool gcm;
+        private readonly bool chacha;
 
         public lnfvv(string name, bool clientToServer)
         {
@@ -23,6 +24,7 @@ namespace draralor
                 case "aes256-ctr": keyLength = 32; ivLength = 16; break;
                 case "aes128-gcm@openssh.com": keyLength = 16; ivLength = 12; gcm = true; break;
                 case "aes256-gcm@openssh.com": keyLength = 32; ivLength = 12; gcm = true; break;
+                case "chacha20-poly1305@openssh.com": keyLength = 64; chacha = true; break;
                 default: return;
             }
             this.name = name;
@@ -40,7 +42,7 @@ namespace draralor
         /// <summary>
         /// True for the AEAD ciphers, which need no separate MAC.
         /// </summary>
-        public bool IsAead { get { return gcm; } }
+        public bool IsAead { get { return gcm || chacha; } }
 
         /// <summary>
         /// Builds the packet state that follows previous, for sending (client to server) or for
@@ -48,6 +50,8 @@ namespace draralor
         /// </summary>
         public cdheo CreateState(cdheo previous, byte[] key, byte[] iv, dvseh mac, byte[] macKey)
         {
+            if (chacha)
+                return clientToServer ? (cdheo)new nzlrd(previous, key, null) : new SshChaChaReceiveState(previous, key);
             if (gcm)
             {
                 if (clientToServer)

@@ -26,6 +26,11 @@ namespace draralor
 		{
 		}
 
+		public xsylt(byte[] array)
+			: this(array, 0)
+		{
+		}
+
 		/// <summary>
 		/// The number of bytes.
 		/// </summary>

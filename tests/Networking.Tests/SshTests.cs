@@ -130,6 +130,7 @@ namespace Networking.Tests
 		[InlineData("HostKeyAlgorithms rsa-sha2-256")]
 		[InlineData("Ciphers aes256-gcm@openssh.com")]
 		[InlineData("Ciphers aes128-gcm@openssh.com")]
+		[InlineData("Ciphers chacha20-poly1305@openssh.com")]
 		[InlineData("Ciphers aes256-ctr")]
 		[InlineData("Ciphers aes192-ctr")]
 		[InlineData("Ciphers aes128-ctr")]

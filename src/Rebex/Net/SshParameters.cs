@@ -25,7 +25,7 @@ namespace Rebex.Net
 
 		private static readonly string[] EncryptionNames = new string[]
 		{
-			"aes256-gcm@openssh.com", "aes128-gcm@openssh.com",
+			"aes256-gcm@openssh.com", "aes128-gcm@openssh.com", "chacha20-poly1305@openssh.com",
 			"aes256-ctr", "aes192-ctr", "aes128-ctr",
 		};
 
