@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Rebex;
 using Rebex.Net;
 using Rebex.Security.Certificates;
 using Xunit;
@@ -41,6 +42,16 @@ namespace Networking.Tests
 
 	public class SshTests : IClassFixture<SshdKeys>
 	{
+		class LinesLog : LogWriterBase
+		{
+			public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+
+			protected override void WriteMessage(string message)
+			{
+				Lines.Add(message);
+			}
+		}
+
 		readonly SshdKeys keys;
 
 		public SshTests(SshdKeys keys)
@@ -231,22 +242,26 @@ namespace Networking.Tests
 
 		/// <summary>
 		/// A command's output arrives whole, also when it is many times the channel window (the
-		/// window is adjusted as it is read), and a command's standard error is not mixed in.
+		/// window is adjusted as it is read) and the server rekeys on the way, and a command's
+		/// standard error is not mixed in.
 		/// </summary>
 		[Fact]
 		public void Exec_ReadsWholeOutput()
 		{
 			int port;
-			Process sshd = StartSshd(out port);
+			Process sshd = StartSshd(out port, "RekeyLimit 1M");
 			try
 			{
 				using (SshSession session = Connect(port))
 				{
+					var log = new LinesLog { Level = LogLevel.Info };
+					session.LogWriter = log;
 					session.Authenticate(SshdKeys.User, SshdKeys.Password);
 					Assert.Equal("hello " + SshdKeys.User + "\n", Exec(session, "echo hello $(whoami); echo oops >&2"));
 					string big = Exec(session, "head -c 7000000 /dev/zero | tr '\\0' a");
 					Assert.Equal(7000000, big.Length);
 					Assert.Equal(7000000, big.Split('a').Length - 1);
+					Assert.True(log.Lines.FindAll(line => line.Contains("Cipher info")).Count >= 2, "no rekeying");
 				}
 			}
 			finally
@@ -348,6 +363,39 @@ namespace Networking.Tests
 			finally
 			{
 				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// A peer that speaks an old SSH version, or that closes the connection before its
+		/// identification, ends the negotiation with an SshException.
+		/// </summary>
+		[Theory]
+		[InlineData("SSH-1.5-old\r\n", "8", SshExceptionStatus.ProtocolError)]
+		[InlineData("", null, SshExceptionStatus.ConnectionClosed)]
+		public void Negotiate_NotAnSsh2Server_Fails(string greeting, string code, SshExceptionStatus status)
+		{
+			var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			var server = new Thread(() =>
+			{
+				using (Socket client = listener.AcceptSocket())
+				{
+					client.Send(Encoding.ASCII.GetBytes(greeting));
+					client.Shutdown(SocketShutdown.Send);
+				}
+			});
+			server.Start();
+			try
+			{
+				var ex = Assert.Throws<SshException>(() => Connect(((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
+				Assert.Equal(status, ex.Status);
+				Assert.Equal(code, ex.ProtocolCode);
+			}
+			finally
+			{
+				server.Join();
+				listener.Stop();
 			}
 		}
 	}
