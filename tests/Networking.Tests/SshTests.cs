@@ -203,7 +203,7 @@ namespace Networking.Tests
 		/// <summary>
 		/// A private key listed in the server's authorized keys logs in (ssh-rsa keys sign with
 		/// rsa-sha2-256); a key that is not listed is refused, and the password given with it is
-		/// tried next.
+		/// tried next (or first, with TryPasswordFirst, and then the key).
 		/// </summary>
 		[Theory]
 		[InlineData("-t ed25519")]
@@ -231,6 +231,15 @@ namespace Networking.Tests
 					var ex = Assert.Throws<SshException>(() => session.Authenticate(SshdKeys.User, other));
 					Assert.Equal(SshExceptionStatus.OperationFailure, ex.Status);
 					session.Authenticate(SshdKeys.User, SshdKeys.Password, other);
+					Assert.True(session.IsAuthenticated);
+				}
+				var socket = new ProxySocket();
+				socket.Connect("127.0.0.1", port);
+				using (var session = new SshSession(socket))
+				{
+					session.Options = SshOptions.TryPasswordFirst | SshOptions.WaitForServerWelcomeMessage;
+					session.Negotiate();
+					session.Authenticate(SshdKeys.User, "wrong-pw", new SshPrivateKey(Path.Combine(folder, "id"), null));
 					Assert.True(session.IsAuthenticated);
 				}
 			}

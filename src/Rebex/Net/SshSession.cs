@@ -199,8 +199,12 @@ namespace Rebex.Net
 			{
 				state = SshState.Connecting;
 				clientVersion = Encoding.ASCII.GetBytes(ClientVersion);
+				bool waitForServer = (options & SshOptions.WaitForServerWelcomeMessage) != 0;
+				if (waitForServer)
+					serverIdentification = ReadVersion();
 				SendRaw(Encoding.ASCII.GetBytes(ClientVersion + "\r\n"));
-				serverIdentification = ReadVersion();
+				if (!waitForServer)
+					serverIdentification = ReadVersion();
 				serverVersion = Encoding.ASCII.GetBytes(serverIdentification);
 				jtfjw(LogLevel.Info, "Server: {0}", serverIdentification);
 				state = SshState.KeyExchange;
@@ -241,7 +245,8 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Authenticates with the private key when one is given, then, if the server refuses it,
-		/// with the password when one is given.
+		/// with the password when one is given; with <see cref="SshOptions.TryPasswordFirst"/> the
+		/// password goes first.
 		/// </summary>
 		public void Authenticate(string userName, string password, SshPrivateKey privateKey)
 		{
@@ -250,17 +255,24 @@ namespace Rebex.Net
 				Authenticate(userName, password);
 				return;
 			}
+			bool passwordFirst = password != null && (options & SshOptions.TryPasswordFirst) != 0;
 			Run(delegate
 			{
 				try
 				{
-					AuthenticatePublicKey(userName, privateKey);
+					if (passwordFirst)
+						AuthenticateCore(userName, "password", false, password);
+					else
+						AuthenticatePublicKey(userName, privateKey);
 				}
 				catch (SshException ex)
 				{
 					if (password == null || ex.Status != SshExceptionStatus.OperationFailure)
 						throw;
-					AuthenticateCore(userName, "password", false, password);
+					if (passwordFirst)
+						AuthenticatePublicKey(userName, privateKey);
+					else
+						AuthenticateCore(userName, "password", false, password);
 				}
 			});
 		}
