@@ -333,7 +333,11 @@ namespace Rebex.Net
 					ProcessMessage();
 			});
 			if (channel.State != SshChannelState.Connected)
+			{
+				lock (channels)
+					channels.Remove(channel.LocalId);
 				throw new SshException(SshExceptionStatus.OperationFailure, channel.OpenFailure ?? "Channel open failed.");
+			}
 			return channel;
 		}
 
@@ -371,6 +375,8 @@ namespace Rebex.Net
 
 		private void Close()
 		{
+			if (state == SshState.Closed)
+				return;
 			state = SshState.Closed;
 			lock (channels)
 			{
