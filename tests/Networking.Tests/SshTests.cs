@@ -90,12 +90,12 @@ namespace Networking.Tests
 			throw new InvalidOperationException("sshd did not start.");
 		}
 
-		static SshSession Connect(int port)
+		static SshSession Connect(int port, int timeout = 30000)
 		{
 			var socket = new ProxySocket();
 			socket.Connect("127.0.0.1", port);
 			var session = new SshSession(socket);
-			session.Timeout = 30000;
+			session.Timeout = timeout;
 			session.Negotiate();
 			return session;
 		}
@@ -271,6 +271,10 @@ namespace Networking.Tests
 					Assert.Equal(7000000, big.Length);
 					Assert.Equal(7000000, big.Split('a').Length - 1);
 					Assert.True(log.Lines.FindAll(line => line.Contains("Cipher info")).Count >= 2, "no rekeying");
+					session.KeepAlive();
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+					session.Disconnect();
+					Assert.Equal(SshExceptionStatus.ConnectionClosed, Assert.Throws<SshException>(() => session.OpenSession()).Status);
 				}
 			}
 			finally
@@ -376,12 +380,14 @@ namespace Networking.Tests
 		}
 
 		/// <summary>
-		/// A peer that speaks an old SSH version, or that closes the connection before its
-		/// identification, ends the negotiation with an SshException.
+		/// A peer that speaks an old SSH version, that closes the connection before its
+		/// identification, or that says nothing within the timeout, ends the negotiation with an
+		/// SshException.
 		/// </summary>
 		[Theory]
 		[InlineData("SSH-1.5-old\r\n", "8", SshExceptionStatus.ProtocolError)]
 		[InlineData("", null, SshExceptionStatus.ConnectionClosed)]
+		[InlineData(null, null, SshExceptionStatus.Timeout)]
 		public void Negotiate_NotAnSsh2Server_Fails(string greeting, string code, SshExceptionStatus status)
 		{
 			var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
@@ -390,14 +396,17 @@ namespace Networking.Tests
 			{
 				using (Socket client = listener.AcceptSocket())
 				{
-					client.Send(Encoding.ASCII.GetBytes(greeting));
+					if (greeting == null)
+						Thread.Sleep(1500);
+					else
+						client.Send(Encoding.ASCII.GetBytes(greeting));
 					client.Shutdown(SocketShutdown.Send);
 				}
 			});
 			server.Start();
 			try
 			{
-				var ex = Assert.Throws<SshException>(() => Connect(((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
+				var ex = Assert.Throws<SshException>(() => Connect(((System.Net.IPEndPoint)listener.LocalEndpoint).Port, 500));
 				Assert.Equal(status, ex.Status);
 				Assert.Equal(code, ex.ProtocolCode);
 			}
