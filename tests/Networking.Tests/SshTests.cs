@@ -201,6 +201,44 @@ namespace Networking.Tests
 		}
 
 		/// <summary>
+		/// A server that takes passwords only through keyboard-interactive (PAM) gets the password
+		/// as the answer to its prompt; a handler of AuthenticationRequest answers it instead.
+		/// </summary>
+		[Fact]
+		public void Authenticate_KeyboardInteractive()
+		{
+			int port;
+			Process sshd = StartSshd(out port, "UsePAM yes", "KbdInteractiveAuthentication yes", "PasswordAuthentication no");
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					session.Authenticate(SshdKeys.User, SshdKeys.Password);
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+				}
+				using (SshSession session = Connect(port))
+				{
+					string prompt = null;
+					session.AuthenticationRequest += (sender, e) =>
+					{
+						if (e.Items.Count > 0)
+						{
+							prompt = e.Items[0].Prompt;
+							e.Items[0].Response = SshdKeys.Password;
+						}
+					};
+					session.Authenticate(SshdKeys.User, "not-this-one");
+					Assert.Contains("assword", prompt);
+					Assert.True(session.IsAuthenticated);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
 		/// A private key listed in the server's authorized keys logs in (ssh-rsa keys sign with
 		/// rsa-sha2-256); a key that is not listed is refused, and the password given with it is
 		/// tried next (or first, with TryPasswordFirst, and then the key).

@@ -171,6 +171,8 @@ namespace Rebex.Net
 			EventHandler<SshAuthenticationRequestEventArgs> handler = AuthenticationRequest;
 			if (handler != null)
 				handler(this, e);
+			else
+				e.Ignore();
 		}
 
 		internal void jqfij(LogLevel level, string message)
@@ -716,13 +718,12 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Answers keyboard-interactive prompts (RFC 4256): through the AuthenticationRequest
-		/// event, or with the password for each hidden prompt.
+		/// event, or, when nobody handles it, with the password for each hidden prompt.
 		/// </summary>
 		private void AnswerInfoRequest(byte[] request, string password)
 		{
 			var info = new xhfuv(request, 0, request.Length, EncodingTools.UTF8);
 			var e = new SshAuthenticationRequestEventArgs(info.uqhod, info.bwoou, info.wrhsj, info.vmnkz);
-			e.Ignore();
 			OnAuthenticationRequest(e);
 			if (e.Cancel)
 				throw new SshException(usjdr.AuthCancelledByUser, "Authentication was cancelled.");
