@@ -241,7 +241,8 @@ namespace Networking.Tests
 		/// <summary>
 		/// A private key listed in the server's authorized keys logs in (ssh-rsa keys sign with
 		/// rsa-sha2-256); a key that is not listed is refused, and the password given with it is
-		/// tried next (or first, with TryPasswordFirst, and then the key).
+		/// tried next (or first, with TryPasswordFirst, and then the key, asked about first with
+		/// EnsureKeyAcceptable).
 		/// </summary>
 		[Theory]
 		[InlineData("-t ed25519")]
@@ -275,7 +276,7 @@ namespace Networking.Tests
 				socket.Connect("127.0.0.1", port);
 				using (var session = new SshSession(socket))
 				{
-					session.Options = SshOptions.TryPasswordFirst | SshOptions.WaitForServerWelcomeMessage;
+					session.Options = SshOptions.TryPasswordFirst | SshOptions.WaitForServerWelcomeMessage | SshOptions.EnsureKeyAcceptable;
 					session.Negotiate();
 					session.Authenticate(SshdKeys.User, "wrong-pw", new SshPrivateKey(Path.Combine(folder, "id"), null));
 					Assert.True(session.IsAuthenticated);

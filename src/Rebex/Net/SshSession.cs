@@ -290,6 +290,9 @@ namespace Rebex.Net
 			if (algorithm == "ssh-rsa")
 				algorithm = "rsa-sha2-256";
 			EnsureUserAuthService();
+			// With EnsureKeyAcceptable the server is first asked whether it takes the key (PK_OK).
+			if ((options & SshOptions.EnsureKeyAcceptable) != 0)
+				AuthenticateCore(user, "publickey", false, algorithm, blob);
 			var data = new idvtn(EncodingTools.UTF8);
 			ojmox.vpbhw(data, sessionId, false);
 			new UserAuthRequestMessage(user, "ssh-connection", "publickey", true, algorithm, blob).nqvsx(data);
@@ -703,6 +706,8 @@ namespace Rebex.Net
 						}
 						throw new SshException(usjdr.AuthCancelledByUser, licmh.cubxy("Authentication failed ({0}); the server allows: {1}.", method, string.Join(",", failure.ltpbi)));
 					case mjinc.UserAuthInfoRequest:
+						if (method == "publickey")
+							return;
 						if (method == "keyboard-interactive")
 						{
 							AnswerInfoRequest(reply, (string)fields[1]);
