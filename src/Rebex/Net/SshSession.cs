@@ -171,6 +171,8 @@ namespace Rebex.Net
 			EventHandler<SshAuthenticationRequestEventArgs> handler = AuthenticationRequest;
 			if (handler != null)
 				handler(this, e);
+			else
+				e.Ignore();
 		}
 
 		internal void jqfij(LogLevel level, string message)
@@ -199,8 +201,12 @@ namespace Rebex.Net
 			{
 				state = SshState.Connecting;
 				clientVersion = Encoding.ASCII.GetBytes(ClientVersion);
+				bool waitForServer = (options & SshOptions.WaitForServerWelcomeMessage) != 0;
+				if (waitForServer)
+					serverIdentification = ReadVersion();
 				SendRaw(Encoding.ASCII.GetBytes(ClientVersion + "\r\n"));
-				serverIdentification = ReadVersion();
+				if (!waitForServer)
+					serverIdentification = ReadVersion();
 				serverVersion = Encoding.ASCII.GetBytes(serverIdentification);
 				jtfjw(LogLevel.Info, "Server: {0}", serverIdentification);
 				state = SshState.KeyExchange;
@@ -241,7 +247,8 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Authenticates with the private key when one is given, then, if the server refuses it,
-		/// with the password when one is given.
+		/// with the password when one is given; with <see cref="SshOptions.TryPasswordFirst"/> the
+		/// password goes first.
 		/// </summary>
 		public void Authenticate(string userName, string password, SshPrivateKey privateKey)
 		{
@@ -250,17 +257,24 @@ namespace Rebex.Net
 				Authenticate(userName, password);
 				return;
 			}
+			bool passwordFirst = password != null && (options & SshOptions.TryPasswordFirst) != 0;
 			Run(delegate
 			{
 				try
 				{
-					AuthenticatePublicKey(userName, privateKey);
+					if (passwordFirst)
+						AuthenticateCore(userName, "password", false, password);
+					else
+						AuthenticatePublicKey(userName, privateKey);
 				}
 				catch (SshException ex)
 				{
 					if (password == null || ex.Status != SshExceptionStatus.OperationFailure)
 						throw;
-					AuthenticateCore(userName, "password", false, password);
+					if (passwordFirst)
+						AuthenticatePublicKey(userName, privateKey);
+					else
+						AuthenticateCore(userName, "password", false, password);
 				}
 			});
 		}
@@ -276,6 +290,9 @@ namespace Rebex.Net
 			if (algorithm == "ssh-rsa")
 				algorithm = "rsa-sha2-256";
 			EnsureUserAuthService();
+			// With EnsureKeyAcceptable the server is first asked whether it takes the key (PK_OK).
+			if ((options & SshOptions.EnsureKeyAcceptable) != 0)
+				AuthenticateCore(user, "publickey", false, algorithm, blob);
 			var data = new idvtn(EncodingTools.UTF8);
 			ojmox.vpbhw(data, sessionId, false);
 			new UserAuthRequestMessage(user, "ssh-connection", "publickey", true, algorithm, blob).nqvsx(data);
@@ -321,7 +338,11 @@ namespace Rebex.Net
 					ProcessMessage();
 			});
 			if (channel.State != SshChannelState.Connected)
+			{
+				lock (channels)
+					channels.Remove(channel.LocalId);
 				throw new SshException(SshExceptionStatus.OperationFailure, channel.OpenFailure ?? "Channel open failed.");
+			}
 			return channel;
 		}
 
@@ -359,6 +380,8 @@ namespace Rebex.Net
 
 		private void Close()
 		{
+			if (state == SshState.Closed)
+				return;
 			state = SshState.Closed;
 			lock (channels)
 			{
@@ -683,6 +706,8 @@ namespace Rebex.Net
 						}
 						throw new SshException(usjdr.AuthCancelledByUser, licmh.cubxy("Authentication failed ({0}); the server allows: {1}.", method, string.Join(",", failure.ltpbi)));
 					case mjinc.UserAuthInfoRequest:
+						if (method == "publickey")
+							return;
 						if (method == "keyboard-interactive")
 						{
 							AnswerInfoRequest(reply, (string)fields[1]);
@@ -698,13 +723,12 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Answers keyboard-interactive prompts (RFC 4256): through the AuthenticationRequest
-		/// event, or with the password for each hidden prompt.
+		/// event, or, when nobody handles it, with the password for each hidden prompt.
 		/// </summary>
 		private void AnswerInfoRequest(byte[] request, string password)
 		{
 			var info = new xhfuv(request, 0, request.Length, EncodingTools.UTF8);
 			var e = new SshAuthenticationRequestEventArgs(info.uqhod, info.bwoou, info.wrhsj, info.vmnkz);
-			e.Ignore();
 			OnAuthenticationRequest(e);
 			if (e.Cancel)
 				throw new SshException(usjdr.AuthCancelledByUser, "Authentication was cancelled.");
