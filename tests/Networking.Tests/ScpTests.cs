@@ -28,6 +28,8 @@ namespace Networking.Tests
 		{
 			sshd.Kill(true);
 			sshd.WaitForExit();
+			Directory.Delete(remote, true);
+			Directory.Delete(local, true);
 		}
 
 		// The constructor's licence check refuses (no key exists), so the client starts behind it:
