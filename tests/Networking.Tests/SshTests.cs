@@ -60,33 +60,39 @@ namespace Networking.Tests
 		}
 
 		/// <summary>
-		/// Starts sshd with the extra config lines and returns it with its port.
+		/// Starts sshd with the extra config lines and returns it with its port (another port when
+		/// something else took the first one).
 		/// </summary>
 		Process StartSshd(out int port, params string[] config)
 		{
-			port = ProxyTests.FreePort();
-			string path = Path.Combine(keys.Folder, "sshd_config_" + port);
-			File.WriteAllText(path, string.Join("\n", config) + "\n" + string.Join("\n",
-				"ListenAddress 127.0.0.1", "Port " + port, "PidFile none", "UsePAM no", "PasswordAuthentication yes",
-				"KbdInteractiveAuthentication no", "Subsystem sftp internal-sftp",
-				"HostKey " + Path.Combine(keys.Folder, "host_ed25519"), "HostKey " + Path.Combine(keys.Folder, "host_ecdsa"),
-				"HostKey " + Path.Combine(keys.Folder, "host_rsa"), ""));
-			Process process = Process.Start(new ProcessStartInfo("/usr/sbin/sshd", "-D -e -f " + path) { RedirectStandardError = true });
-			process.ErrorDataReceived += delegate { };
-			process.BeginErrorReadLine();
-			for (int i = 0; i < 100; i++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
-				try
+				port = ProxyTests.FreePort();
+				string path = Path.Combine(keys.Folder, "sshd_config_" + port);
+				File.WriteAllText(path, string.Join("\n", config) + "\n" + string.Join("\n",
+					"ListenAddress 127.0.0.1", "Port " + port, "PidFile none", "UsePAM no", "PasswordAuthentication yes",
+					"KbdInteractiveAuthentication no", "Subsystem sftp internal-sftp",
+					"HostKey " + Path.Combine(keys.Folder, "host_ed25519"), "HostKey " + Path.Combine(keys.Folder, "host_ecdsa"),
+					"HostKey " + Path.Combine(keys.Folder, "host_rsa"), ""));
+				Process process = Process.Start(new ProcessStartInfo("/usr/sbin/sshd", "-D -e -f " + path) { RedirectStandardError = true });
+				process.ErrorDataReceived += delegate { };
+				process.BeginErrorReadLine();
+				for (int i = 0; i < 100 && !process.HasExited; i++)
 				{
-					using (new TcpClient("127.0.0.1", port))
-						return process;
+					try
+					{
+						using (new TcpClient("127.0.0.1", port))
+							if (!process.HasExited)
+								return process;
+					}
+					catch (SocketException)
+					{
+						Thread.Sleep(50);
+					}
 				}
-				catch (SocketException)
-				{
-					Thread.Sleep(50);
-				}
+				if (!process.HasExited)
+					process.Kill();
 			}
-			process.Kill();
 			throw new InvalidOperationException("sshd did not start.");
 		}
 
