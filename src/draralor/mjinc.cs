@@ -59,7 +59,8 @@ namespace draralor
         ChannelSuccess = 99,
         ChannelFailure = 100,
         /// <summary>
-        /// The five kinds nbaot writes (only a recipient channel follows the number).
+        /// The kinds nbaot writes: the four channel messages that carry only the recipient channel,
+        /// and oxift, a fifth kind it accepts that nothing here sends.
         /// </summary>
         brjji = ChannelEof,
         hdpfj = ChannelClose,

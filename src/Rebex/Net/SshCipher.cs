@@ -25,30 +25,6 @@ namespace Rebex.Net
 			this.decryptorMac = decryptorMac;
 		}
 
-		/// <summary>Gets the key exchange algorithm.</summary>
-		public SshKeyExchangeAlgorithm KeyExchangeAlgorithm
-		{
-			get { return yesnh(keyExchange, out _, out _, out _, out _); }
-		}
-
-		/// <summary>Gets the server host key algorithm.</summary>
-		public SshHostKeyAlgorithm PublicKeyAlgorithm
-		{
-			get { return uyewo(hostKey); }
-		}
-
-		/// <summary>Gets the name of the client-to-server encryption algorithm.</summary>
-		public string EncryptorName
-		{
-			get { return encryptor; }
-		}
-
-		/// <summary>Gets the name of the server-to-client encryption algorithm.</summary>
-		public string DecryptorName
-		{
-			get { return decryptor; }
-		}
-
 		public override string ToString()
 		{
 			return string.Format("SSH 2.0, {0}, {1}, {2}/{3}, {4}/{5}", keyExchange, hostKey, encryptor, decryptor, encryptorMac ?? "aead", decryptorMac ?? "aead");
