@@ -1,7 +1,8 @@
 namespace draralor {
 	using System;
+	using Rebex.Net;
 	using System.Collections.Generic;
-	using System.Configuration.Install;
+	
 	using System.Diagnostics.CodeAnalysis;
 	using System.IO;
 	using System.Linq;
@@ -14,11 +15,11 @@ namespace draralor {
 	using System.Security.Policy;
 	using System.Text;
 	using System.Threading;
-	using System.Transactions;
+	
 	using Microsoft.Win32;
 	using Microsoft.Win32.SafeHandles;
 
-internal class SftpSpaceAvailableRequest: dltcm
+internal class wcpao: dltcm
     {
         private const string ExtensionName =    "space-available"            ;
 
@@ -37,7 +38,7 @@ internal class SftpSpaceAvailableRequest: dltcm
         }
 
 
-        public                              SftpSpaceAvailableRequest (uint                   requestId, string                 path)
+        public                              wcpao (uint                   requestId, string                 path)
         {
             this.requestId = requestId;
             this.path = path;
@@ -67,7 +68,7 @@ internal class SftpSpaceAvailableRequest: dltcm
         }
     } 
 
-	internal class SftpHardLinkRequest:                dltcm
+	internal class lzpna:                dltcm
     {
         public const string    ExtensionName =    "hardlink@openssh.com"    ;
 
@@ -88,7 +89,7 @@ internal class SftpSpaceAvailableRequest: dltcm
         }
 
 
-        public                              SftpHardLinkRequest (uint requestId, string oldPath, string      newPath)
+        public                              lzpna (uint requestId, string oldPath, string      newPath)
         {
             this.requestId =                                             requestId;
             this.oldPath =                                           oldPath;
@@ -176,13 +177,13 @@ internal class SftpSpaceAvailableRequest: dltcm
 	/// Names the target of an operation either by file name or by an open handle. The constructors
 	/// set exactly one of the two; a default-constructed struct has neither.
 	/// </summary>
-	internal struct     SftpFileTarget
+	internal struct     tuqaz
     {
-        public readonly string            FileName;
+        public readonly string            ybjsw;
         public readonly rbkfw             Handle;
 
 
-        public                              SftpFileTarget ( string        fileName)
+        public                              tuqaz ( string        fileName)
         {
             if (fileName == null)
             {
@@ -191,24 +192,24 @@ internal class SftpSpaceAvailableRequest: dltcm
                 throw new System.ArgumentNullException ( "filename" ) ;
             } 
             
-            this.FileName =                           fileName;
+            this.ybjsw =                           fileName;
             this.Handle =                           null;
         }
 
 
-        public                              SftpFileTarget (rbkfw         handle)
+        public                              tuqaz (rbkfw         handle)
         {
             if (handle == null)
             {
                 throw new System.ArgumentNullException ( "handle" ) ;
             } 
 
-            this.FileName =                           null;
+            this.ybjsw =                           null;
             this.Handle =                           handle;
         }
 
 
-        public bool                         HasFileName            { get {  return ( ( FileName == null ) == false )  ; }
+        public bool                         aozup            { get {  return ( ( ybjsw == null ) == false )  ; }
         }
 
 
@@ -220,7 +221,7 @@ internal class SftpSpaceAvailableRequest: dltcm
         {
             if (!HasHandle)
             {
-                return FileName;
+                return ybjsw;
             } 
 
             // When a handle is set it is always shown, since the handle constructor leaves

@@ -208,6 +208,18 @@ namespace draralor
             }
         }
 
+        /// <summary>
+        /// Files transferred, items done and bytes of the transferred files (Sftp counts them),
+        /// and the last measured speed in bytes per second.
+        /// </summary>
+        public int nlufs { get; set; }
+
+        public int lkgar { get; set; }
+
+        public long jqwjw { get; set; }
+
+        public long rphnl { get; set; }
+
         public object fbjto
         {
             get

@@ -61,7 +61,7 @@ namespace draralor
 			this.state = state;
 		}
 	}
-	internal class ThrottledChannel
+	internal class pxunt
 	{
 		private enum Direction
 		{
@@ -95,9 +95,9 @@ namespace draralor
 
 		private bool endOfStream;
 
-		public Rebex.Net.SshChannel Channel => channel;
+		public Rebex.Net.SshChannel xyqnm => channel;
 
-		public int ReceiveLimit
+		public int pbtqb
 		{
 			get
 			{
@@ -109,7 +109,7 @@ namespace draralor
 			}
 		}
 
-		public int SendLimit
+		public int lbshn
 		{
 			get
 			{
@@ -282,12 +282,12 @@ namespace draralor
 			}
 		}
 
-		public ThrottledChannel(Rebex.Net.SshChannel inner)
+		public pxunt(Rebex.Net.SshChannel inner)
 		{
 			channel = inner;
 		}
 
-		public int Receive(byte[] buffer, int offset, int count)
+		public int oypfp(byte[] buffer, int offset, int count)
 		{
 			// Once the channel has returned zero bytes, every later read returns zero without
 			// calling the channel.
@@ -329,7 +329,7 @@ namespace draralor
 			return total;
 		}
 
-		public int Send(byte[] buffer, int offset, int count)
+		public int ddolf(byte[] buffer, int offset, int count)
 		{
 			if (count == 0)
 			{

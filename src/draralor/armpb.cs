@@ -59,5 +59,27 @@ namespace draralor
 			keyAlgorithmName = (algorithmId == AsymmetricKeyAlgorithmId.ECDsa ? "ecdsa" : "ecdh") + "-sha2-nistp" + curve;
 			return true;
 		}
+
+		/// <summary>
+		/// The name of a checksum algorithm in the SFTP "check-file" extension.
+		/// </summary>
+		public static string xgiuv(Rebex.IO.ChecksumAlgorithm algorithm)
+		{
+			switch (algorithm)
+			{
+				case Rebex.IO.ChecksumAlgorithm.CRC32: return "crc32";
+				case Rebex.IO.ChecksumAlgorithm.MD5: return "md5";
+				case Rebex.IO.ChecksumAlgorithm.SHA1: return "sha1";
+				default: throw zjdis.cpbwk("algorithm", algorithm, "Argument is out of range of valid values.");
+			}
+		}
+
+		/// <summary>
+		/// The "check-file" names of every checksum algorithm, strongest first.
+		/// </summary>
+		public static string[] txlnh()
+		{
+			return new string[] { "sha1", "md5", "crc32" };
+		}
 	}
 }

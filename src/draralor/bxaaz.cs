@@ -21,7 +21,7 @@ namespace draralor {
 		public uint RequestId {
 			get { return this.mRequestId; }
 		}
-		public Rebex.Net.SftpItem[] Items {
+		public Rebex.Net.SftpItem[] hgrwi {
 			get { return this.items; }
 		}
 
@@ -55,7 +55,7 @@ namespace draralor {
 		}
 
 		// helper properties
-		internal bool ShowDetails {
+		internal bool jouoi {
 			get {
 				return this.mShowDetails;
 			}
@@ -67,7 +67,7 @@ namespace draralor {
 		// create human readable string reprensatation of object
 		public override string ToString() {
 			
-            if (!ShowDetails)
+            if (!jouoi)
 
                 return licmh.cubxy("SSH_FXP_NAME ({0}, {1} item{2})", mRequestId, items.Length, (items.Length == 1) ? "" : "s");
 

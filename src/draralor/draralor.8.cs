@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using Rebex.Net;
 
 namespace draralor
 {
@@ -8,7 +9,7 @@ namespace draralor
 	{
 		private Rebex.Net.Sftp sftp;
 
-		private julqx context;
+		private OperationState context;
 
 		private char remoteSeparator;
 
@@ -18,7 +19,7 @@ namespace draralor
 
 		private bool checksumUnsupported;
 
-		public hezfg(Rebex.Net.Sftp sftp, julqx context)
+		public hezfg(Rebex.Net.Sftp sftp, OperationState context)
 		{
 			this.sftp = sftp;
 			this.context = context;
@@ -501,7 +502,7 @@ namespace draralor
 		{
 			get
 			{
-				return context.qilvh;
+				return context.TransferId;
 			}
 		}
 

@@ -5,7 +5,7 @@ using Rebex.Net;
 namespace draralor
 {
 	/// <summary>
-	/// The IAsyncResult of an asynchronous Ftp operation: runs the operation on a pool thread
+	/// The IAsyncResult of an asynchronous Ftp or Sftp operation: runs the operation on a pool thread
 	/// through the session's dispatcher and keeps its result (ibmcj) or error (weelf).
 	/// </summary>
 	internal class ihbta : IAsyncResult
@@ -14,7 +14,7 @@ namespace draralor
 
 		private readonly AsyncFlowHandler handler;
 
-		private readonly Ftp ftp;
+		private readonly object ftp;
 
 		private readonly AsyncCallback callback;
 
@@ -31,7 +31,10 @@ namespace draralor
 		public readonly bool IsNonSessionOperation;
 
 		/// <summary>The operation.</summary>
-		public readonly Ftp.bme dgdjk;
+		public readonly Enum dgdjk;
+
+		/// <summary>The operation's context (Sftp: its OperationState).</summary>
+		public readonly object nurdz;
 
 		/// <summary>The error the operation ended with, or null.</summary>
 		public Exception weelf;
@@ -42,12 +45,13 @@ namespace draralor
 		/// <summary>Managed id of the thread that runs the operation.</summary>
 		public int Thread;
 
-		public ihbta(bool isNonSessionOperation, AsyncFlowHandler handler, Ftp ftp, Ftp.bme code, object context, AsyncCallback callback, object state, object[] parameters)
+		public ihbta(bool isNonSessionOperation, AsyncFlowHandler handler, object ftp, Enum code, object context, AsyncCallback callback, object state, object[] parameters)
 		{
 			IsNonSessionOperation = isNonSessionOperation;
 			this.handler = handler;
 			this.ftp = ftp;
 			dgdjk = code;
+			nurdz = context;
 			this.callback = callback;
 			this.state = state;
 			this.parameters = parameters;
@@ -78,7 +82,7 @@ namespace draralor
 		/// Waits for the operation and hands it to its End method, once; the result must come
 		/// from this session's Begin call for one of the given operations.
 		/// </summary>
-		public static ihbta jcdgd(IAsyncResult asyncResult, Ftp ftp, string methodName, Enum[] operations)
+		public static ihbta jcdgd(IAsyncResult asyncResult, object ftp, string methodName, Enum[] operations)
 		{
 			if (asyncResult == null)
 				throw new ArgumentNullException("asyncResult");

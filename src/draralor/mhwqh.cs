@@ -65,6 +65,35 @@ namespace draralor
             return data;
         }
 
+        public long ReadInt64()
+        {
+            return (long)svcsx();
+        }
+
+        public ulong svcsx()
+        {
+            ulong high = zoxhg();
+            return (high << 32) | zoxhg();
+        }
+
+        /// <summary>
+        /// The underlying buffer, the read position in it and the bytes left to read.
+        /// </summary>
+        public byte[] wxcka
+        {
+            get { return buffer; }
+        }
+
+        public int lbwgm
+        {
+            get { return position; }
+        }
+
+        public int vvvpx
+        {
+            get { return end - position; }
+        }
+
         public byte[] qgiif()
         {
             uint length = zoxhg();

@@ -111,13 +111,13 @@ namespace draralor
             this.lastUsed = Environment.TickCount;
         }
 
-        public SftpServerType trpep(pxunt pool, SftpServerType defaultServerType, julqx ct)
+        public SftpServerType trpep(pxunt pool, SftpServerType defaultServerType, OperationState ct)
         {
             sessionPool = pool;
             return Init(defaultServerType, ct);
         }
 
-        public SftpServerType ixmgx(ISocket socket, julqx ct) 
+        public SftpServerType ixmgx(ISocket socket, OperationState ct) 
         { 
             this.socket = socket;
             return Init(SftpServerType.Unknown, ct);
@@ -128,7 +128,7 @@ namespace draralor
         /// reply has no request id. The result starts from the caller's default and is overridden
         /// only by what the server advertises.
         /// </summary>
-        private SftpServerType Init(SftpServerType result, julqx ct)
+        private SftpServerType Init(SftpServerType result, OperationState ct)
         {
             uzcgm request = new uzcgm(sftpVersion);
             SendMessage(request, ct);
@@ -214,7 +214,7 @@ namespace draralor
             return result;
         }
 
-        public rbkfw ljmdm(string path, stgmo access, bool throwIfNotFound, julqx ct)
+        public rbkfw ljmdm(string path, stgmo access, bool throwIfNotFound, OperationState ct)
         {
             UInt32 id = NextRequestId();
             uldet request = new uldet(id, path, access, initData);
@@ -238,7 +238,7 @@ namespace draralor
         /// When throwOnError is false, any status reply gives null, and the caller can inspect the
         /// status through the out parameter.
         /// </summary>
-        public rbkfw qyezr(string path, bool throwOnError, out ikmir status, julqx ct)
+        public rbkfw qyezr(string path, bool throwOnError, out ikmir status, OperationState ct)
         {
             UInt32 id = NextRequestId();
             aoxcw request = new aoxcw(id, path);
@@ -258,7 +258,7 @@ namespace draralor
             return new rbkfw(handleReply.duhwc);
         }
 
-        public void tfdbl(rbkfw handle, bool ignoreFailure, julqx ct)
+        public void tfdbl(rbkfw handle, bool ignoreFailure, OperationState ct)
         {
             uint id = NextRequestId();
             hhtrz request = new hhtrz(id, handle.ojadf);
@@ -280,7 +280,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public byte[] ushmr(rbkfw handle, long offset, int length, julqx ct)
+        public byte[] ushmr(rbkfw handle, long offset, int length, OperationState ct)
         {
             uint id = NextRequestId();
             qnxag request = new qnxag(id, handle.ojadf, offset, length);
@@ -303,7 +303,7 @@ namespace draralor
         /// Starts a read without waiting. The id is stored in the state so ProcessData can build
         /// the reply. gkuxe collects the result later.
         /// </summary>
-        public void qjsbq(rbkfw handle, long offset, int length, yprqf state, julqx ct)
+        public void qjsbq(rbkfw handle, long offset, int length, yprqf state, OperationState ct)
         {
             uint id = NextRequestId();
             state.blojt = id;
@@ -315,7 +315,7 @@ namespace draralor
         /// Returns the number of bytes delivered to the stream, or null when the server answers
         /// with status 1.
         /// </summary>
-        public int? gkuxe(uint id, julqx ct)
+        public int? gkuxe(uint id, OperationState ct)
         {
             ojmox reply = WaitForReply(id, false);
             sftp.iyptp(typeof(qnxag), reply, ct);
@@ -333,7 +333,7 @@ namespace draralor
             return data.wzzaa;
         }
 
-        public void omfqo(rbkfw handle, long offset, byte[] data, int index, int count, julqx ct)
+        public void omfqo(rbkfw handle, long offset, byte[] data, int index, int count, OperationState ct)
         {
             UInt32 id = NextRequestId();
             qwktf request = new qwktf(id, handle.ojadf, offset, data, index, count);
@@ -345,7 +345,7 @@ namespace draralor
         /// Sends a write without waiting and returns its id. unpnw must be called with that id to
         /// collect the reply.
         /// </summary>
-        public uint hpzls(rbkfw handle, long offset, byte[] data, int index, int count, julqx ct)
+        public uint hpzls(rbkfw handle, long offset, byte[] data, int index, int count, OperationState ct)
         {
             UInt32 id = NextRequestId();
             qwktf request = new qwktf(id, handle.ojadf, offset, data, index, count);
@@ -353,14 +353,14 @@ namespace draralor
             return id;
         }
 
-        public void unpnw(UInt32 id, julqx ct)
+        public void unpnw(UInt32 id, OperationState ct)
         {
             ojmox reply = WaitForReply(id, false);
             sftp.iyptp(typeof(qwktf), reply, ct);
             CheckReply(reply, null);
         }
 
-        public Rebex.Net.SftpItem ctlvc(rbkfw handle, aaudo flags, bool throwOnError, julqx ct)
+        public Rebex.Net.SftpItem ctlvc(rbkfw handle, aaudo flags, bool throwOnError, OperationState ct)
         {
             UInt32 id = NextRequestId();
             tkthx request = new tkthx(id, handle.ojadf, flags, initData.fsith);
@@ -379,7 +379,7 @@ namespace draralor
             return new Rebex.Net.SftpItem((string)null, (string)null, attributes.anros);
         }
 
-        public Rebex.Net.SftpItem tnaqe(string path, bool resolveAll, bool throwIfNotFound, bool throwOnPermissionDenied, bool throwOnFailure, aaudo flags, out ikmir status, julqx ct)
+        public Rebex.Net.SftpItem tnaqe(string path, bool resolveAll, bool throwIfNotFound, bool throwOnPermissionDenied, bool throwOnFailure, aaudo flags, out ikmir status, OperationState ct)
         {
             UInt32 id = NextRequestId();
             nmyah request = new nmyah(id, path, resolveAll, flags, initData.fsith);
@@ -416,7 +416,7 @@ namespace draralor
             return new Rebex.Net.SftpItem(path, path, attributes.anros);
         }
 
-        public void cqlmf(string path, SftpAttributes attributes, julqx ct)
+        public void cqlmf(string path, SftpAttributes attributes, OperationState ct)
         {
             UInt32 id = NextRequestId();
             entrp request = new entrp(id, path, attributes, initData);
@@ -424,7 +424,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public void gegvd(rbkfw handle, SftpAttributes attributes, julqx ct)
+        public void gegvd(rbkfw handle, SftpAttributes attributes, OperationState ct)
         {
             UInt32 id = NextRequestId();
             snigv request = new snigv(id, handle.ojadf, attributes, initData);
@@ -432,7 +432,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public Rebex.Net.SftpItem[] gznnd(rbkfw handle, julqx ct)
+        public Rebex.Net.SftpItem[] gznnd(rbkfw handle, OperationState ct)
         {
             uint id = NextRequestId();
             pvuqe request = new pvuqe(id, handle.ojadf);
@@ -451,7 +451,7 @@ namespace draralor
             return names.hgrwi;
         }
 
-        public void ftwux(string path, julqx ct)
+        public void ftwux(string path, OperationState ct)
         {
             uint id = NextRequestId();
             sldeb request = new sldeb(id, path);
@@ -459,7 +459,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public void dtffo(string path, julqx ct)
+        public void dtffo(string path, OperationState ct)
         {
             UInt32 id = NextRequestId();
             onxrq request = new onxrq(id, path, initData);
@@ -467,7 +467,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public void mzzvk(string path, julqx ct)
+        public void mzzvk(string path, OperationState ct)
         {
             UInt32 id = NextRequestId();
             oqzjd request = new oqzjd(id, path);
@@ -475,7 +475,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public void aloll(string oldPath, string newPath, bool overwrite, julqx ct)
+        public void aloll(string oldPath, string newPath, bool overwrite, OperationState ct)
         {
             UInt32 id = NextRequestId();
             ojmox request;
@@ -494,7 +494,7 @@ namespace draralor
             CheckReply(reply, null);
         }
 
-        public byte[] rdmfm(tuqaz algorithms, string path, long fromOffset, long toOffset, int blockSize, out string algorithm, out SftpException error, julqx ct)
+        public byte[] rdmfm(tuqaz algorithms, string path, long fromOffset, long toOffset, int blockSize, out string algorithm, out SftpException error, OperationState ct)
         {
             uint id = NextRequestId();
             rmtyj request = new rmtyj(id, algorithms, path, fromOffset, toOffset, blockSize);
@@ -516,7 +516,7 @@ namespace draralor
             return checksum.fzqds;
         }
 
-        public SftpFileSystemInfo qgtkp(string path, julqx ct)
+        public SftpFileSystemInfo qgtkp(string path, OperationState ct)
         {
             UInt32 id = NextRequestId();
             dltcm request;
@@ -537,7 +537,7 @@ namespace draralor
             return info.nhpbl();
         }
 
-        public void dgxrw(string oldpath, string newpath, julqx ct)
+        public void dgxrw(string oldpath, string newpath, OperationState ct)
         {
             // Checked before sending, so no request is sent to a server that did not advertise the
             // extension.
@@ -552,7 +552,7 @@ namespace draralor
             CheckReply(reply, request.twcav);
         }
 
-        public void argtb(rbkfw handle, julqx ct)
+        public void argtb(rbkfw handle, OperationState ct)
         {
             if (!supportsFsync)
             {
@@ -566,7 +566,7 @@ namespace draralor
             CheckReply(reply, request.twcav);
         }
 
-        public string ilgyt(string path, julqx ct)
+        public string ilgyt(string path, OperationState ct)
         {
             UInt32 id = NextRequestId();
             ixzba request = new ixzba(id, path);
@@ -584,7 +584,7 @@ namespace draralor
             return items[0].Name;
         }
 
-        public string helkc(string path, bool throwOnFailure, julqx ct)
+        public string helkc(string path, bool throwOnFailure, OperationState ct)
         {
             uint id = NextRequestId();
             bdoin request = new bdoin(id, path);
@@ -611,7 +611,7 @@ namespace draralor
             return items[0].Name;
         }
 
-        public void bgqhh(string sourcePath, string destinationPath, julqx ct)
+        public void bgqhh(string sourcePath, string destinationPath, OperationState ct)
         {
             UInt32 id = NextRequestId();
             shoaz request = new shoaz(id, sourcePath, destinationPath, this.revertSymlink);
@@ -655,7 +655,7 @@ namespace draralor
         /// excluding itself. A 9-byte body gets the prefix 00 00 00 09, and 13 bytes are sent.
         /// sendLock keeps frames from different threads from interleaving.
         /// </summary>
-        private void SendMessage(ojmox message, julqx ct)
+        private void SendMessage(ojmox message, OperationState ct)
         {
             lock (sendLock)
             {
@@ -691,7 +691,7 @@ namespace draralor
         /// The request is registered before sending, so a reply read by another thread can always
         /// be matched. If the send fails, the entry is removed so the id is not left pending.
         /// </summary>
-        private void SendRequest(ojmox request, uint id, yprqf state, julqx ct)
+        private void SendRequest(ojmox request, uint id, yprqf state, OperationState ct)
         {
             lock (pendingRequests)
             {
@@ -712,7 +712,7 @@ namespace draralor
             }
         }
 
-        private ojmox Execute(ojmox request, uint id, julqx ct)
+        private ojmox Execute(ojmox request, uint id, OperationState ct)
         {
             SendRequest(request, id, null, ct);
             ojmox reply = WaitForReply(id, false);

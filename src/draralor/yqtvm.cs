@@ -45,5 +45,22 @@ namespace draralor
 				throw onError(ex.Message, ex);
 			}
 		}
+
+		/// <summary>
+		/// Sets the chosen times of a local file from an item (the times it has).
+		/// </summary>
+		public static void qvlds(string path, Rebex.IO.FileSystemItem item, Rebex.IO.ItemDateTimes times)
+		{
+			if ((times & Rebex.IO.ItemDateTimes.LastWriteTime) != 0 && item != null && item.LastWriteTime != null)
+				File.SetLastWriteTime(path, item.LastWriteTime.Value);
+		}
+
+		/// <summary>
+		/// The exception of a stream operation that cannot be done (a bad seek).
+		/// </summary>
+		public static Exception lasbj(string message)
+		{
+			return new IOException(message);
+		}
 	}
 }

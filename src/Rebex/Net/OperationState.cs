@@ -25,5 +25,10 @@ namespace Rebex.Net
 		/// thread that runs the operation.
 		/// </summary>
 		public lvbvn Dispatcher { get; set; }
+
+		/// <summary>
+		/// Set when the operation is to stop (Sftp's AbortTransfer); checked between its steps.
+		/// </summary>
+		public bool sclaa { get; set; }
 	}
 }

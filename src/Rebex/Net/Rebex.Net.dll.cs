@@ -70,7 +70,7 @@ namespace Rebex.Net {
             return this.OpenStream(remotePath, flags, truncate, null);
         }
 
-        private Stream OpenStream(string remotePath, draralor.stgmo flags, bool truncate, draralor.julqx context) {
+        private Stream OpenStream(string remotePath, draralor.stgmo flags, bool truncate, OperationState context) {
             Stream stream = this.qwcne(remotePath, flags, context);
             if (!truncate) {
                 return stream;
@@ -404,7 +404,7 @@ namespace Rebex.Net {
             return this.FileExistsInternal(remotePath, null);
         }
 
-        private bool FileExistsInternal(string remotePath, draralor.julqx context) {
+        private bool FileExistsInternal(string remotePath, OperationState context) {
             // A null item or one that is not a file, such as a directory, gives false.
             SftpItem item = this.balva(remotePath, false, true, true, false, context);
             return item != null && item.IsFile;
@@ -416,7 +416,7 @@ namespace Rebex.Net {
             return this.DirectoryExistsInternal(remotePath, null);
         }
 
-        private bool DirectoryExistsInternal(string remotePath, draralor.julqx context) {
+        private bool DirectoryExistsInternal(string remotePath, OperationState context) {
             bool statSupported = this.mmnyv();
             // The fourth argument is the negation of mmnyv, unlike FileExistsInternal, which
             // always passes true there.
@@ -491,11 +491,11 @@ namespace Rebex.Net {
             }
             // throwIfUnsupported is true, so a missing hash throws inside TryGetChecksum, and the
             // Value read below never meets a null.
-            System.Nullable<Rebex.IO.Checksum> checksum = this.TryGetChecksum(target, algorithms, offset, count, blockSize, true, null);
+            System.Nullable<Rebex.IO.Checksum> checksum = this.yhyeu(target, algorithms, offset, count, blockSize, true, null);
             return checksum.Value;
         }
 
-        internal System.Nullable<Rebex.IO.Checksum> TryGetChecksum(draralor.tuqaz target, string[] algorithms, long offset, long count, int blockSize, bool throwIfUnsupported, draralor.julqx context) {
+        internal System.Nullable<Rebex.IO.Checksum> yhyeu(draralor.tuqaz target, string[] algorithms, long offset, long count, int blockSize, bool throwIfUnsupported, OperationState context) {
             try {
                 draralor.oqkzr client;
                 // hmrxj is read and the path resolved through szdrj under the same lock on xkjpx.

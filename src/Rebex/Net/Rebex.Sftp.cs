@@ -485,7 +485,7 @@ namespace Rebex.Net {
             return OpenDownloadStream(path, origin, offset, null);
         }
 
-        Stream OpenDownloadStream(String path, SeekOrigin origin, Int64 offset, julqx job)
+        Stream OpenDownloadStream(String path, SeekOrigin origin, Int64 offset, OperationState job)
         {
             // The stream is opened first and then positioned, so offset is applied relative to
             // origin.
@@ -516,7 +516,7 @@ namespace Rebex.Net {
             return OpenUploadStream(path, origin, offset, null);
         }
 
-        Stream OpenUploadStream(String path, SeekOrigin origin, Int64 offset, julqx job)
+        Stream OpenUploadStream(String path, SeekOrigin origin, Int64 offset, OperationState job)
         {
             stgmo flags = (stgmo)10;
 
@@ -537,7 +537,7 @@ namespace Rebex.Net {
         /// </summary>
         [AsyncMethod]
         public void KeepAlive() { KeepAliveCore(null); }
-        void KeepAliveCore(julqx job)
+        void KeepAliveCore(OperationState job)
         {
             SshSession session;
 
@@ -723,75 +723,77 @@ namespace Rebex.Net {
             switch ((cda)__enum)
             {
                 case cda.fhnaz:
-                    __obj.giguj((string)__args[0], (int)__args[1], (SshParameters)__args[2], (julqx)__args[3]); return null;
+                    __obj.DoConnect((string)__args[0], (int)__args[1], (SshParameters)__args[2], (OperationState)__args[3]); return null;
                 case cda.nagih:
-                    __obj.jljqp((julqx)__args[0]); return null;
+                    __obj.DoDisconnect((OperationState)__args[0]); return null;
                 case cda.fszjj:
-                    __obj.aeotc((string)__args[0], (string)__args[1], (SshPrivateKey)__args[2], (julqx)__args[3]); return null;
+                    __obj.DoLoginHelper((string)__args[0], (string)__args[1], (SshPrivateKey)__args[2], (OperationState)__args[3]); return null;
                 case cda.eikmk:
-                    __obj.rknvr((SshGssApiCredentials)__args[0], (julqx)__args[1]); return null;
+                    __obj.rknvr((SshGssApiCredentials)__args[0], (OperationState)__args[1]); return null;
                 case cda.xrqwt:
-                    __obj.dnzee((SshSession)__args[0], (julqx)__args[1]); return null;
+                    __obj.dnzee((SshSession)__args[0], (OperationState)__args[1]); return null;
                 case cda.miyur:
-                    __obj.xovjb((ISocket)__args[0], (julqx)__args[1]); return null;
+                    __obj.xovjb((ISocket)__args[0], (OperationState)__args[1]); return null;
                 case cda.agucr:
-                    return __obj.vaeii((stgmo)__args[0], (julqx)__args[1], (string)__args[2], (string)__args[3], (long)__args[4], (long)__args[5], (long)__args[6], (iifoc)__args[7]);
+                    return __obj.vaeii((stgmo)__args[0], (OperationState)__args[1], (string)__args[2], (string)__args[3], (long)__args[4], (long)__args[5], (long)__args[6], (iifoc)__args[7]);
                 case cda.osgle:
-                    return __obj.yynyq((stgmo)__args[0], (julqx)__args[1], (string)__args[2], (System.IO.Stream)__args[3], (long)__args[4], (long)__args[5], (iifoc)__args[6]);
+                    return __obj.yynyq((stgmo)__args[0], (OperationState)__args[1], (string)__args[2], (System.IO.Stream)__args[3], (long)__args[4], (long)__args[5], (iifoc)__args[6]);
                 case cda.spopf:
-                    return __obj.djewh((FileMode)__args[0], (julqx)__args[1], (string)__args[2], (string)__args[3], (long)__args[4], (long)__args[5], (long)__args[6], (iifoc)__args[7]);
+                    return __obj.djewh((FileMode)__args[0], (OperationState)__args[1], (string)__args[2], (string)__args[3], (long)__args[4], (long)__args[5], (long)__args[6], (iifoc)__args[7]);
                 case cda.hjhps:
-                    return __obj.xydkw((julqx)__args[0], (string)__args[1], (System.IO.Stream)__args[2], (long)__args[3], (long)__args[4], (iifoc)__args[5]);
+                    return __obj.xydkw((OperationState)__args[0], (string)__args[1], (System.IO.Stream)__args[2], (long)__args[3], (long)__args[4], (iifoc)__args[5]);
                 case cda.nwaoo:
-                    __obj.yplwc((string)__args[0], (string)__args[1], (julqx)__args[2]); return null;
+                    __obj.yplwc((string)__args[0], (string)__args[1], (OperationState)__args[2]); return null;
                 case cda.nrrgn:
-                    return __obj.dxcxi((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (julqx)__args[2], (iifoc)__args[3]);
+                    return __obj.dxcxi((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (OperationState)__args[2], (iifoc)__args[3]);
                 case cda.fblrh:
-                    return __obj.mvhav((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (julqx)__args[2]);
+                    return __obj.mvhav((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (OperationState)__args[2]);
                 case cda.zxwsv:
-                    return __obj.rqvkv((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (julqx)__args[2]);
+                    return __obj.rqvkv((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (OperationState)__args[2]);
                 case cda.mbzhr:
-                    __obj.audcr((julqx)__args[0], (string)__args[1], (iifoc)__args[2]); return null;
-                case cda.idbql:
-                    __obj.fezhc((string)__args[0], (string)__args[1], (bool)__args[2], (julqx)__args[3]); return null;
+                    __obj.audcr((OperationState)__args[0], (string)__args[1], (iifoc)__args[2]); return null;
+                // The cases below belong to operations whose Begin/Task entries are in Sftp.7/8 (left out of
+                // the build: another async scheme); nothing dispatches them.
+                // case cda.idbql:
+                    // __obj.fezhc((string)__args[0], (string)__args[1], (bool)__args[2], (OperationState)__args[3]); return null;
                 case cda.cajcd:
-                    __obj.lnkkd((string)__args[0], (julqx)__args[1]); return null;
+                    __obj.lnkkd((string)__args[0], (OperationState)__args[1]); return null;
                 case cda.dgfod:
-                    return __obj.zwgbk((string)__args[0], (julqx)__args[1]);
+                    return __obj.zwgbk((string)__args[0], (OperationState)__args[1]);
                 case cda.xazxz:
-                    __obj.dikal((julqx)__args[0], (string)__args[1], (iifoc)__args[2]); return null;
+                    __obj.dikal((OperationState)__args[0], (string)__args[1], (iifoc)__args[2]); return null;
                 case cda.qdxhg:
-                    return __obj.tevqf((string)__args[0], (julqx)__args[1]);
+                    return __obj.tevqf((string)__args[0], (OperationState)__args[1]);
                 case cda.kmpug:
-                    return __obj.balva((string)__args[0], (System.Boolean)__args[1], (System.Boolean)__args[2], (System.Boolean)__args[3], (System.Boolean)__args[4], (julqx)__args[5]);
+                    return __obj.balva((string)__args[0], (System.Boolean)__args[1], (System.Boolean)__args[2], (System.Boolean)__args[3], (System.Boolean)__args[4], (OperationState)__args[5]);
                 case cda.mwsxg:
-                    __obj.zrsqg((string)__args[0], (SftpAttributes)__args[1], (julqx)__args[2]); return null;
-                case cda.kpbuk:
-                    __obj.otova((string)__args[0], (System.DateTime)__args[1], (julqx)__args[2]); return null;
+                    __obj.zrsqg((string)__args[0], (SftpAttributes)__args[1], (OperationState)__args[2]); return null;
+                // case cda.kpbuk:
+                    // __obj.otova((string)__args[0], (System.DateTime)__args[1], (OperationState)__args[2]); return null;
                 case cda.esjnd:
-                    return __obj.qwcne((string)__args[0], (stgmo)__args[1], (julqx)__args[2]);
+                    return __obj.qwcne((string)__args[0], (stgmo)__args[1], (OperationState)__args[2]);
                 case cda.triox:
-                    __obj.fzzli((TransferAction)__args[0], (julqx)__args[1], (scqtq)__args[2], (string)__args[3], (TransferMethod)__args[4], (MoveMode)__args[5], (LinkProcessingMode)__args[6], (ActionOnExistingFiles)__args[7]); return null;
+                    __obj.fzzli((TransferAction)__args[0], (OperationState)__args[1], (scqtq)__args[2], (string)__args[3], (TransferMethod)__args[4], (MoveMode)__args[5], (LinkProcessingMode)__args[6], (ActionOnExistingFiles)__args[7]); return null;
                 case cda.lcbha:
-                    return __obj.dbepx((julqx)__args[0], (scqtq)__args[1]);
-                case cda.fgtkb:
-                    return __obj.kvcct((string)__args[0], (julqx)__args[1]);
-                case cda.qlowr:
-                    return __obj.nrkxz((string)__args[0], (stgmo)__args[1], (System.Boolean)__args[2], (julqx)__args[3]);
-                case cda.hniht:
-                    return __obj.eqkqf((string)__args[0]);
-                case cda.hzenv:
-                    return __obj.ccsvr((string)__args[0], (julqx)__args[1]);
-                case cda.ytjem:
-                    return __obj.sypsc((string)__args[0], (julqx)__args[1]);
+                    return __obj.dbepx((OperationState)__args[0], (scqtq)__args[1]);
+                // case cda.fgtkb:
+                    // return __obj.kvcct((string)__args[0], (OperationState)__args[1]);
+                // case cda.qlowr:
+                    // return __obj.nrkxz((string)__args[0], (stgmo)__args[1], (System.Boolean)__args[2], (OperationState)__args[3]);
+                // case cda.hniht:
+                    // return __obj.eqkqf((string)__args[0]);
+                // case cda.hzenv:
+                    // return __obj.ccsvr((string)__args[0], (OperationState)__args[1]);
+                // case cda.ytjem:
+                    // return __obj.sypsc((string)__args[0], (OperationState)__args[1]);
                 case cda.seaxu:
-                    return __obj.yhyeu((tuqaz)__args[0], (System.String[])__args[1], (long)__args[2], (long)__args[3], (int)__args[4], (System.Boolean)__args[5], (julqx)__args[6]);
+                    return __obj.yhyeu((tuqaz)__args[0], (System.String[])__args[1], (long)__args[2], (long)__args[3], (int)__args[4], (System.Boolean)__args[5], (OperationState)__args[6]);
                 case cda.jvkwb:
-                    return __obj.OpenDownloadStream((string)__args[0], (SeekOrigin)__args[1], (Int64)__args[2], (julqx)__args[3]);
+                    return __obj.OpenDownloadStream((string)__args[0], (SeekOrigin)__args[1], (Int64)__args[2], (OperationState)__args[3]);
                 case cda.ewrtu:
-                    return __obj.OpenUploadStream((string)__args[0], (SeekOrigin)__args[1], (Int64)__args[2], (julqx)__args[3]);
+                    return __obj.OpenUploadStream((string)__args[0], (SeekOrigin)__args[1], (Int64)__args[2], (OperationState)__args[3]);
                 case cda.sdnvw:
-                    __obj.KeepAliveCore((julqx)__args[0]); return null;
+                    __obj.KeepAliveCore((OperationState)__args[0]); return null;
             }
 
             throw new InvalidOperationException("Invalid asynchronous method.");
@@ -896,8 +898,8 @@ namespace Rebex.Net {
             // queued.
             bbcau();
             // The order of this array must match the fhnaz case in InvokeAsyncMethod: name, port,
-            // parameters, job. Each call creates a new julqx that carries the caller's state.
-            return jygnl(false, this, cda.fhnaz, callback, state, new Object[] { serverName, serverPort, parameters, new julqx(state) });
+            // parameters, job. Each call creates a new OperationState that carries the caller's state.
+            return jygnl(false, this, cda.fhnaz, callback, state, new Object[] { serverName, serverPort, parameters, new OperationState(state) });
         }
 
         internal Task ConnectCoreAsync(string serverName, int serverPort, SshParameters parameters, Object state = null)
@@ -921,7 +923,7 @@ namespace Rebex.Net {
             bbcau();
             // The arguments follow the same order as in BeginConnectCore, which is the order the
             // fhnaz case unboxes.
-            return CreateTask<object>(this, cda.fhnaz, state, serverName, serverPort, parameters, new julqx(state));
+            return CreateTask<object>(this, cda.fhnaz, state, serverName, serverPort, parameters, new OperationState(state));
         }
         #endregion
     }

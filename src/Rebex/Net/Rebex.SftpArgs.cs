@@ -203,8 +203,8 @@ namespace Rebex.Net
         /// </summary>
         public new SftpItem Item { get { return (SftpItem)base.Item; } }
 
-        internal bool Skip { get { return Ignored; } }
-        internal bool Break { get { return Aborted; } }
+        internal bool uvlts { get { return Ignored; } }
+        internal bool ddmfk { get { return Aborted; } }
 
         /// <summary>
         /// Initializes a new instance of <see cref="SftpListItemReceivedEventArgs"/>.

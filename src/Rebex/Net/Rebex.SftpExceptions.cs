@@ -287,7 +287,7 @@ namespace Rebex.Net
         /// constructors, it leaves SftpStatus and the base status unchanged, even for
         /// OperationCanceled.
         /// </summary>
-        internal void SetTransferInfo(TransferProblemType problemType, string remotePath, string localPath)
+        internal void zvdyv(TransferProblemType problemType, string remotePath, string localPath)
         {
             Data["RemotePath"] = remotePath;
             Data["LocalPath"] = localPath;

@@ -132,7 +132,7 @@ namespace Rebex.Net
         /// second. The caller must keep lastPosition, speed and lastTick between calls for one
         /// transfer, with speed starting at zero.
         /// </summary>
-        private void cnimu(SftpTransferState state, bool isFinal, long position, iifoc item, ref long lastPosition, ref long speed, ref int lastTick, julqx context)
+        private void cnimu(SftpTransferState state, bool isFinal, long position, iifoc item, ref long lastPosition, ref long speed, ref int lastTick, OperationState context)
         {
             if (!glgwt)
                 return;
@@ -201,13 +201,13 @@ namespace Rebex.Net
             }
         }
 
-        private void bdjir(SftpState oldState, SftpState newState, julqx context)
+        private void bdjir(SftpState oldState, SftpState newState, OperationState context)
         {
             if (dumak != null)
                 xxvow<SftpStateChangedEventArgs>(OnStateChanged, new SftpStateChangedEventArgs(oldState, newState), context);
         }
 
-        private void wmqop(iifoc item, SftpTransferState state, bool isFinal, long position, int delta, long speed, julqx context)
+        private void wmqop(iifoc item, SftpTransferState state, bool isFinal, long position, int delta, long speed, OperationState context)
         {
             if (ldxvy != null)
             {
@@ -217,7 +217,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void qfllh(SftpBatchTransferOperation operation, iifoc item, julqx context)
+        internal void qfllh(SftpBatchTransferOperation operation, iifoc item, OperationState context)
         {
             if (qxrhk)
             {
@@ -227,7 +227,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void cxgwd(ykhma problem, julqx context)
+        internal void cxgwd(ykhma problem, OperationState context)
         {
             if (lrzjv != null)
             {
@@ -236,7 +236,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void iorej(SftpProblemDetectedEventArgs e, julqx context)
+        internal void iorej(SftpProblemDetectedEventArgs e, OperationState context)
         {
             if (pvrsc)
             {
@@ -245,7 +245,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void enugp(object data, julqx context)
+        internal void enugp(object data, OperationState context)
         {
             if (zjiux)
             {
@@ -254,7 +254,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        private void pyjth(Rebex.IO.TraversingState state, iifoc item, julqx context)
+        private void pyjth(Rebex.IO.TraversingState state, iifoc item, OperationState context)
         {
             if (zjiux)
             {
@@ -263,7 +263,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void etyrd(object data, julqx context)
+        internal void etyrd(object data, OperationState context)
         {
             if (gmmoz)
             {
@@ -271,12 +271,12 @@ namespace Rebex.Net
             }
         }
 
-        private void ngmoe(Rebex.IO.TransferProgressState state, iifoc item, julqx context)
+        private void ngmoe(Rebex.IO.TransferProgressState state, iifoc item, OperationState context)
         {
             pmorp(state, item, 0, 0, context);
         }
 
-        private void pmorp(Rebex.IO.TransferProgressState state, iifoc item, long position, int delta, julqx context)
+        private void pmorp(Rebex.IO.TransferProgressState state, iifoc item, long position, int delta, OperationState context)
         {
             if (gmmoz)
             {
@@ -285,7 +285,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void fgmjm(object data, julqx context)
+        internal void fgmjm(object data, OperationState context)
         {
             if (glubl)
             {
@@ -293,7 +293,7 @@ namespace Rebex.Net
             }
         }
 
-        private void nleym(Rebex.IO.DeleteProgressState state, iifoc item, julqx context)
+        private void nleym(Rebex.IO.DeleteProgressState state, iifoc item, OperationState context)
         {
             if (glubl)
             {
@@ -301,7 +301,7 @@ namespace Rebex.Net
             }
         }
 
-        private void jrjzz(SftpListItemReceivedEventArgs e, julqx context)
+        private void jrjzz(SftpListItemReceivedEventArgs e, OperationState context)
         {
             if (lonvv)
             {
@@ -314,7 +314,7 @@ namespace Rebex.Net
         #region session debugging
 
         /// <exclude/>
-        internal void swrdd(ojmox message, julqx context)
+        internal void swrdd(ojmox message, OperationState context)
         {
             ILogWriter logWriter = LogWriter;
             if (logWriter != null)
@@ -335,7 +335,7 @@ namespace Rebex.Net
         }
 
         /// <exclude/>
-        internal void iyptp(Type messageType, ojmox message, julqx context)
+        internal void iyptp(Type messageType, ojmox message, OperationState context)
         {
             ILogWriter logWriter = LogWriter;
             // Nothing to do when there is neither a log writer nor an sfyet handler.
@@ -492,7 +492,7 @@ namespace Rebex.Net
             return result;
         }
 
-        private string svkng(string path, julqx context)
+        private string svkng(string path, OperationState context)
         {
             string result = null;
             // Without the workaround, hmrxj resolves the path. A null answer throws with status 2,
@@ -557,7 +557,7 @@ namespace Rebex.Net
         /// Only the state swap is locked. The state event is raised after the lock is released, so
         /// handlers run without holding xkjpx.
         /// </summary>
-        private void ljedt(SftpState newState, julqx context)
+        private void ljedt(SftpState newState, OperationState context)
         {
             SftpState oldState;
             lock (xkjpx)
@@ -589,12 +589,12 @@ namespace Rebex.Net
         }
 
         /// <summary>
-        /// Requires the instance not to be disposed, hmrxj to be present and yoyly to be true.
+        /// Requires the instance not to be disposed, hmrxj to be present and no login (yoyly) in progress.
         /// </summary>
         private void uzjzu()
         {
             kospq();
-            if (hmrxj == null || yoyly != true)
+            if (hmrxj == null || yoyly)
             {
                 throw new System.InvalidOperationException("Not authenticated to the server.");
             }
@@ -669,7 +669,7 @@ namespace Rebex.Net
         /// step are logged and swallowed. Only then is the state set to Disconnected and the fields
         /// cleared.
         /// </summary>
-        private void donoc(julqx context, bool graceful)
+        private void donoc(OperationState context, bool graceful)
         {
             try
             {
@@ -770,7 +770,7 @@ namespace Rebex.Net
             return new SftpException(error.Message, error, status);
         }
 
-        private Exception rsgvi(SshException error, julqx context)
+        private Exception rsgvi(SshException error, OperationState context)
         {
             // hfxze runs first, so when disposed it throws before donoc is reached.
             hfxze(error);
@@ -779,7 +779,7 @@ namespace Rebex.Net
             return new SftpException(error);
         }
 
-        private Exception ijwlk(SocketException error, julqx context)
+        private Exception ijwlk(SocketException error, OperationState context)
         {
             hfxze(error);
             donoc(context, false);

@@ -24,48 +24,45 @@ namespace Rebex.Net
             return LinkProcessingMode.FollowLinks;
         }
 
-        char[] PathDelimiters
+        internal char[] xwqbw()
         {
-            get
-            {
-                // For a Windows server type, both "/" and "\" count as separators. Every call
-                // returns a new array.
-                if (ServerType == SftpServerType.Windows) return new char[] { '/', '\\' };
-                return new char[] { '/' };
-            }
+            // For a Windows server type, both "/" and "\" count as separators. Every call
+            // returns a new array.
+            if (ServerType == SftpServerType.Windows) return new char[] { '/', '\\' };
+            return new char[] { '/' };
         }
 
         /// <summary>
         /// Helper method which creates and initializes new progress event arguments.
         /// </summary>
-        private draralor.iifoc CreateArgs(TransferAction transferAction, string localPath, string remotePath)
+        private draralor.iifoc wyhmz(TransferAction transferAction, string remotePath, string localPath)
         {
-            return draralor.iifoc.ewlsg(transferAction, localPath, remotePath, PathDelimiters);
+            return draralor.iifoc.ewlsg(transferAction, remotePath, localPath, xwqbw());
         }
 
         /// <summary>
         /// Helper method which creates and initializes new progress event arguments.
         /// </summary>
-        private draralor.iifoc CreateArgs(TransferAction transferAction, string localPath, System.IO.Stream remoteStream)
+        private draralor.iifoc nqpac(TransferAction transferAction, string remotePath, System.IO.Stream localStream)
         {
             // This overload applies the DisableProgressPercentage setting.
-            return draralor.iifoc.cqthk(transferAction, localPath, remoteStream, ytitm.DisableProgressPercentage, PathDelimiters);
+            return draralor.iifoc.cqthk(transferAction, remotePath, localStream, ytitm.DisableProgressPercentage, xwqbw());
         }
 
         /// <summary>
         /// Helper method which creates and initializes new progress event arguments.
         /// </summary>
-        private draralor.iifoc CreateArgs(string remotePath)
+        private draralor.iifoc yqnjg(string remotePath)
         {
-            return draralor.iifoc.uqppg(remotePath, PathDelimiters);
+            return draralor.iifoc.uqppg(remotePath, xwqbw());
         }
 
         /// <summary>
         /// Helper method which creates and initializes new progress event arguments.
         /// </summary>
-        private draralor.iifoc CreateEmptyArgs(string remotePath)
+        private draralor.iifoc kdyom(string remotePath)
         {
-            return draralor.iifoc.iqeiq(remotePath, PathDelimiters);
+            return draralor.iifoc.iqeiq(remotePath, xwqbw());
         }
 
         /// <summary>
@@ -87,21 +84,21 @@ namespace Rebex.Net
 
         #region IAsyncResult control
 
-        private static IAsyncResult BeginOperation(bool abortable, Sftp server, Sftp.cda operation, AsyncCallback callback, object asyncState, params object[] progressArgs)
+        private static IAsyncResult jygnl(bool abortable, Sftp server, Sftp.cda operation, AsyncCallback callback, object asyncState, params object[] progressArgs)
         {
             // find progress update reporter
-            draralor.julqx progressUpdate = null;
+            OperationState progressUpdate = null;
 
             // The reporter is looked up only when a server is given. This keeps progressUpdate
             // null whenever server is null, so the server.wnmcu locks below are never reached with
             // a null server.
             if (server != null)
             {
-                // The first julqx found in progressArgs becomes the reporter, and any later ones
+                // The first OperationState found in progressArgs becomes the reporter, and any later ones
                 // are ignored.
                 foreach (object o in progressArgs)
                 {
-                    progressUpdate = o as draralor.julqx;
+                    progressUpdate = o as OperationState;
                     if (progressUpdate != null)
                         break;
                 }
@@ -111,7 +108,7 @@ namespace Rebex.Net
             {
                 // The reporter is registered in wnmcu before launch, so AbortTransfer can find and
                 // flag the operation while it runs.
-                progressUpdate.smbmo = draralor.lvbvn.diwun();
+                progressUpdate.Dispatcher = draralor.lvbvn.diwun();
 
                 lock (server.wnmcu)
                 {
@@ -123,8 +120,8 @@ namespace Rebex.Net
             try
             {
                 draralor.ihbta result = new draralor.ihbta(
-                    abortable, new draralor.ihbta.bht(rejvx), server, operation, progressUpdate, callback, asyncState, progressArgs);
-                result.lyglv();
+                    abortable, new draralor.ihbta.AsyncFlowHandler(InvokeAsyncMethod), server, operation, progressUpdate, callback, asyncState, progressArgs);
+                result.StartAsyncOperation();
                 launched = true;
                 return result;
             }
@@ -135,7 +132,7 @@ namespace Rebex.Net
                 // launched is true and the reporter stays registered until EndOperation.
                 if (progressUpdate != null)
                 {
-                    progressUpdate.smbmo = null;
+                    progressUpdate.Dispatcher = null;
                 }
                 throw;
             }
@@ -161,10 +158,10 @@ namespace Rebex.Net
             {
                 // The reporter is unregistered once the result is collected, so later
                 // AbortTransfer calls no longer see the operation.
-                var progressUpdate = result.nurdz as draralor.julqx;
+                var progressUpdate = result.nurdz as OperationState;
                 if (progressUpdate != null)
                 {
-                    progressUpdate.smbmo = null;
+                    progressUpdate.Dispatcher = null;
                     lock (server.wnmcu)
                     {
                         server.wnmcu.Remove(progressUpdate);
@@ -248,12 +245,12 @@ namespace Rebex.Net
             // compared with state.Equals.
             lock (this.xkjpx)
             {
-                foreach (draralor.julqx pu in this.wnmcu)
+                foreach (OperationState pu in this.wnmcu)
                 {
-                    if (state != null && !state.Equals(pu.qilvh))
+                    if (state != null && !state.Equals(pu.TransferId))
                         continue;
 
-                    labne(LogLevel.Info, "Info", "Operation [{0}] scheduled to abort.", new object[] { pu.yfwvz });
+                    labne(LogLevel.Info, "Info", "Operation [{0}] scheduled to abort.", new object[] { pu.TransferId });
                     // Aborting only sets the flag and does not wait. The matching End call is what
                     // blocks until the operation stops.
                     pu.sclaa = true;
@@ -349,7 +346,7 @@ namespace Rebex.Net
             DoConnect(serverName, serverPort, parameters, null);
         }
 
-        private void DoConnect(string serverName, int serverPort, SshParameters parameters, draralor.julqx progress)
+        internal void DoConnect(string serverName, int serverPort, SshParameters parameters, OperationState progress)
         {
             try
             {
@@ -474,7 +471,7 @@ namespace Rebex.Net
 
                 // This runs only after bkhlv has been assigned, because detection reads the
                 // session's ServerIdentification.
-                DetectServerSoftware();
+                okboq();
 
                 // ServerName and ServerPort are updated only after the connection succeeds and the
                 // server software is known, so a failed connect leaves the previous values.
@@ -521,7 +518,7 @@ namespace Rebex.Net
             DoDisconnect(null);
         }
 
-        private void DoDisconnect(draralor.julqx progress)
+        private void DoDisconnect(OperationState progress)
         {
             lock (this.xkjpx)
             {
@@ -529,7 +526,7 @@ namespace Rebex.Net
             }
         }
 
-        private void DetectServerSoftware()
+        private void okboq()
         {
             string serverIdentification = this.bkhlv.ServerIdentification;
 
@@ -671,7 +668,7 @@ namespace Rebex.Net
             this.exjhx = draralor.aursy.nfauk;
         }
 
-        private void DetectHomeDirectory(draralor.julqx progress)
+        private void qijae(OperationState progress)
         {
             // requires the server type to be detected first
 
@@ -817,7 +814,7 @@ namespace Rebex.Net
             DoLoginHelper(userName, password, privateKey, null);
         }
 
-        private void DoLoginHelper(string login, string password, SshPrivateKey privateKey, draralor.julqx progress)
+        private void DoLoginHelper(string login, string password, SshPrivateKey privateKey, OperationState progress)
         {
             lock (this.xkjpx)
             {

@@ -13,7 +13,7 @@ namespace Rebex.Net
     public partial class Sftp
         : Rebex.Net.NetworkSession, Rebex.Net.IFtp
     {
-        private void rknvr(Rebex.Net.SshGssApiCredentials credentials, draralor.julqx context)
+        private void rknvr(Rebex.Net.SshGssApiCredentials credentials, OperationState context)
         {
             lock (xkjpx) {
                 if (aghqa == SftpState.Disposed)
@@ -84,7 +84,7 @@ namespace Rebex.Net
             }
         }
 
-        private void ztuee(draralor.julqx context)
+        private void ztuee(OperationState context)
         {
             // open subsystem / command on a new channel
             var bufferSize = ytitm.UseLargeBuffers ? 2 * 1024 * 1024 : 131072;
@@ -164,7 +164,7 @@ namespace Rebex.Net
             dnzee(session, null);
         }
 
-        private void dnzee(Rebex.Net.SshSession session, draralor.julqx context)
+        private void dnzee(Rebex.Net.SshSession session, OperationState context)
         {
             lock (xkjpx) {
                 if (aghqa == SftpState.Disposed)
@@ -226,7 +226,7 @@ namespace Rebex.Net
             xovjb(socket, null);
         }
 
-        private void xovjb(ISocket socket, draralor.julqx context)
+        private void xovjb(ISocket socket, OperationState context)
         {
             // Unlike binding to a session, the whole initialization runs while holding the lock,
             // and yoyly is not used.
@@ -287,7 +287,7 @@ namespace Rebex.Net
             return vaeii(openFlags, null, remotePath, localPath, remoteOffset, localOffset, length, transferInfo);
         }
 
-        internal long vaeii(draralor.stgmo openFlags, draralor.julqx context, string remotePath, string localPath, long remoteOffset, long localOffset, long length, draralor.iifoc transferInfo)
+        internal long vaeii(draralor.stgmo openFlags, OperationState context, string remotePath, string localPath, long remoteOffset, long localOffset, long length, draralor.iifoc transferInfo)
         {
             FileStream fileStream = null;
             try {
@@ -357,7 +357,7 @@ namespace Rebex.Net
             return yynyq(openFlags, null, remotePath, sourceStream, remoteOffset, length, transferInfo);
         }
 
-        private long yynyq(draralor.stgmo openFlags, draralor.julqx context, string remotePath, System.IO.Stream sourceStream, long remoteOffset, long length, draralor.iifoc transferInfo)
+        private long yynyq(draralor.stgmo openFlags, OperationState context, string remotePath, System.IO.Stream sourceStream, long remoteOffset, long length, draralor.iifoc transferInfo)
         {
             bool critical = false;
 
@@ -379,7 +379,7 @@ namespace Rebex.Net
                     // create context if not given
                     if (context == null) {
                         restoreCriticalException = true;
-                        context = new draralor.julqx(null);
+                        context = new OperationState(null);
                         wnmcu.Add(context);
                     }
 
@@ -409,7 +409,7 @@ namespace Rebex.Net
                 transferInfo.dozuj = requestedLength;
                 if (!transferInfo.rwnvj) {
                     transferInfo.hkyty = requestedLength;
-                    transferInfo.fbjto = context.qilvh;
+                    transferInfo.fbjto = context.TransferId;
 
                     ngmoe(Rebex.IO.TransferProgressState.FileTransferring, transferInfo, context);
                 }
@@ -673,7 +673,7 @@ namespace Rebex.Net
             return djewh(mode, null, remotePath, localPath, remoteOffset, localOffset, length, transferInfo);
         }
 
-        internal long djewh(System.IO.FileMode mode, draralor.julqx context, string remotePath, string localPath, long remoteOffset, long localOffset, long length, draralor.iifoc transferInfo)
+        internal long djewh(System.IO.FileMode mode, OperationState context, string remotePath, string localPath, long remoteOffset, long localOffset, long length, draralor.iifoc transferInfo)
         {
             lock (xkjpx)
                 uzjzu();

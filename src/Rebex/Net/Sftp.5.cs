@@ -29,7 +29,7 @@ namespace Rebex.Net {
     /// The number of bytes to copy, or -1 if file should be copied to the end.
     /// </param>
     /// <param name="progress">Transfer information.</param>
-    private long xydkw(draralor.julqx operation, String remotePath, System.IO.Stream destination, 
+    private long xydkw(OperationState operation, String remotePath, System.IO.Stream destination, 
       long remoteOffset, long count, draralor.iifoc progress) {
       long transferred = 0;
       bool succeeded = false;
@@ -47,7 +47,7 @@ namespace Rebex.Net {
 
           if ((operation == null)) {
             createdOperation = true;
-            operation = new draralor.julqx(null);
+            operation = new OperationState(null);
             this.wnmcu.Add(((object) (operation)));
           }
 
@@ -129,7 +129,7 @@ namespace Rebex.Net {
         
         if (!progress.rwnvj) {
           progress.hkyty = totalLength;
-          progress.fbjto = operation.qilvh;
+          progress.fbjto = operation.TransferId;
           this.ngmoe((Rebex.IO.TransferProgressState.FileTransferring), progress, operation);
         }
         
@@ -445,7 +445,7 @@ namespace Rebex.Net {
     /// <param name="toPath">The new path and file name for the <paramref name="fromPath"/>
     /// parameter.</param>
     /// <param name="operation">Operation context in which the method is called.</param>
-    private void yplwc(String fromPath, String toPath, draralor.julqx operation) {
+    private void yplwc(String fromPath, String toPath, OperationState operation) {
       try {
         draralor.oqkzr channel;
 
@@ -490,7 +490,7 @@ namespace Rebex.Net {
     /// <exception cref="SftpException">
     /// Requested item does not exist or is not accessible.
     /// </exception>
-    private SftpItem jagmf(draralor.oqkzr channel, String remotePath, System.Text.RegularExpressions.Regex itemRegex, out draralor.rbkfw handle, draralor.julqx operation) {
+    private SftpItem jagmf(draralor.oqkzr channel, String remotePath, System.Text.RegularExpressions.Regex itemRegex, out draralor.rbkfw handle, OperationState operation) {
       var serverKind = this.exjhx;
 
       // The realpath lookup runs only for server kind 7, and only while DisableRealPathWorkaround
@@ -538,7 +538,7 @@ namespace Rebex.Net {
     /// the event.
     /// </summary>
     private bool zbwtg(out bool skip, SftpItem item, String name, 
-      draralor.julqx operation, System.Text.RegularExpressions.Regex itemRegex) {
+      OperationState operation, System.Text.RegularExpressions.Regex itemRegex) {
       // Abort is checked only when an operation is supplied.
       if ((operation != null)) {
         lock (this.xkjpx) {
@@ -568,7 +568,7 @@ namespace Rebex.Net {
       }
 
       if (this.lonvv) {
-        Rebex.Net.SftpListItemReceivedEventArgs args = new Rebex.Net.SftpListItemReceivedEventArgs(name, item, (operation.qilvh));
+        Rebex.Net.SftpListItemReceivedEventArgs args = new Rebex.Net.SftpListItemReceivedEventArgs(name, item, (operation.TransferId));
 
         this.jrjzz(args, operation);
 
@@ -587,7 +587,7 @@ namespace Rebex.Net {
 
     #region GetInfo
 
-    internal Rebex.Net.SftpItemCollection dxcxi(String path, System.Text.RegularExpressions.Regex itemRegex, draralor.julqx operation, draralor.iifoc progress) {
+    internal Rebex.Net.SftpItemCollection dxcxi(String path, System.Text.RegularExpressions.Regex itemRegex, OperationState operation, draralor.iifoc progress) {
       String originalPath = path;
 
       bool succeeded = false;
@@ -604,7 +604,7 @@ namespace Rebex.Net {
 
           if ((operation == null)) {
             createdOperation = true;
-            operation = new draralor.julqx(null);
+            operation = new OperationState(null);
             this.wnmcu.Add(((object) (operation)));
           }
 
@@ -621,7 +621,7 @@ namespace Rebex.Net {
         if (!progress.rwnvj) {
           progressStarted = true;
 
-          progress.fbjto = operation.qilvh;
+          progress.fbjto = operation.TransferId;
 
           
           this.pyjth((Rebex.IO.TraversingState.HierarchyRetrieving), progress, operation);
@@ -794,7 +794,7 @@ namespace Rebex.Net {
     #endregion
     #region DirList
 
-    internal String[] mvhav(String path, Regex itemRegex, draralor.julqx operation) {
+    internal String[] mvhav(String path, Regex itemRegex, OperationState operation) {
       String originalPath = path;
 
       try {
@@ -808,7 +808,7 @@ namespace Rebex.Net {
 
           if ((operation == null)) {
             createdOperation = true;
-            operation = new draralor.julqx(null);
+            operation = new OperationState(null);
             this.wnmcu.Add(((object) (operation)));
           }
 
@@ -902,7 +902,7 @@ namespace Rebex.Net {
       }
     }
 
-    internal string[] rqvkv(string path, Regex itemRegex, draralor.julqx operation) {
+    internal string[] rqvkv(string path, Regex itemRegex, OperationState operation) {
       var originalPath = path;
 
       try {
@@ -916,7 +916,7 @@ namespace Rebex.Net {
 
           if ((operation == null)) {
             createdOperation = true;
-            operation = new draralor.julqx(null);
+            operation = new OperationState(null);
             this.wnmcu.Add(((object) (operation)));
           }
 
@@ -1058,7 +1058,7 @@ namespace Rebex.Net {
     /// <param name="operation">Operation context in which the method is called.</param>
     /// <param name="remotePath">File to be deleted.</param>
     /// <param name="progress">Instance containing information about the deletion progress.</param>
-    internal void audcr(draralor.julqx operation, String remotePath, draralor.iifoc progress) {
+    internal void audcr(OperationState operation, String remotePath, draralor.iifoc progress) {
       bool succeeded = false;
       
       try {
@@ -1076,7 +1076,7 @@ namespace Rebex.Net {
 
         // operation is null when called from DeleteFile, so fbjto is set to null in that case.
         if (!progress.rwnvj) {
-          progress.fbjto = ((operation != null) ? operation.qilvh : null);
+          progress.fbjto = ((operation != null) ? operation.TransferId : null);
 
           this.nleym((Rebex.IO.DeleteProgressState.FileDeleting), progress, operation);
         }

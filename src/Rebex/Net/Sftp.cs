@@ -7,89 +7,87 @@ namespace Rebex.Net
 {
 	public partial class Sftp : NetworkSession, IFtp, IDisposable
 	{
-		internal const string TypeName = "Sftp";
+		internal const string eqazo = "Sftp";
 
 		public const int DefaultPort = 22;
 
-		private SftpSettings settings;
+		private SftpSettings ytitm;
 
-		private SftpTransferType transferType;
+		private SftpTransferType iynjo;
 
-		private ISocketFactory socketFactory;
+		private ISocketFactory uljfg;
 
 		private int port;
 
-		private int timeout;
+		private SftpServerType wlcwk;
 
-		private SftpServerType serverType;
+		private SftpState aghqa;
 
-		private SftpState state;
-
-		private bool isConnected;
+		private bool nkdno;
 
 		private bool isAuthenticated;
 
 		private bool isDisposed;
 
-		private SshSession sshSession;
+		private SshSession bkhlv;
 
-		private ISocket socket;
+		private ISocket pgzwy;
 
-		private bool ownsSession;
+		private bool iimug;
 
-		private SshChannel channel;
+		private SshChannel rcsps;
 
-		private draralor.pxunt subsystem;
+		private draralor.pxunt wpbox;
 
-		private ISocket channelSocket;
+		private ISocket adtxh;
 
-		private draralor.oqkzr protocol;
+		private draralor.oqkzr hmrxj;
 
 		private string serverName;
 
-		private string currentDirectory;
+		private string pzwuk;
 
-		private draralor.aursy cache;
+		private draralor.aursy exjhx;
 
-		private int? protocolVersion;
+		private int? wwjtc;
 
 		private EventHandler<SshMessageEventArgs> bannerReceived;
 
 		private EventHandler<SshFingerprintEventArgs> fingerprintCheck;
 
-		private EventHandler<SshAuthenticationRequestEventArgs> authenticationRequest;
+		private EventHandler<SshAuthenticationRequestEventArgs> vrokq;
 
-		private EventHandler<SftpResponseReadEventArgs> responseRead;
+		private EventHandler<SftpResponseReadEventArgs> sfyet;
 
-		private EventHandler<SftpCommandSentEventArgs> commandSent;
+		private EventHandler<SftpCommandSentEventArgs> cbaxs;
 
-		private EventHandler<SftpStateChangedEventArgs> stateChanged;
+		private EventHandler<SftpStateChangedEventArgs> dumak;
 
-		private EventHandler<SftpTransferProgressEventArgs> transferProgress;
+		private EventHandler<SftpTransferProgressEventArgs> ldxvy;
 
-		private EventHandler<SftpBatchTransferProgressEventArgs> batchTransferProgress;
+		private EventHandler<SftpBatchTransferProgressEventArgs> ggjzy;
 
-		private EventHandler<SftpBatchTransferProblemDetectedEventArgs> batchTransferProblemDetected;
+		private EventHandler<SftpBatchTransferProblemDetectedEventArgs> lrzjv;
 
-		private EventHandler<SftpListItemReceivedEventArgs> listItemReceived;
+		private EventHandler<SftpListItemReceivedEventArgs> nizrf;
 
-		private EventHandler<SftpProblemDetectedEventArgs> problemDetected;
+		private EventHandler<SftpProblemDetectedEventArgs> qyezz;
 
-		private EventHandler<SftpTraversingEventArgs> traversing;
+		private EventHandler<SftpTraversingEventArgs> jivus;
 
-		private EventHandler<SftpTransferProgressChangedEventArgs> transferProgressChanged;
+		private EventHandler<SftpTransferProgressChangedEventArgs> rabef;
 
-		private EventHandler<SftpDeleteProgressChangedEventArgs> deleteProgressChanged;
+		private EventHandler<SftpDeleteProgressChangedEventArgs> sttlj;
 
-		private EventHandler<ListItemReceivedEventArgs> ftpListItemReceived;
+		private EventHandler<ListItemReceivedEventArgs> lwygh;
 
-		private EventHandler<Rebex.IO.ProblemDetectedEventArgs> ftpProblemDetected;
+		private EventHandler<Rebex.IO.ProblemDetectedEventArgs> lcqbf;
 
-		private EventHandler<Rebex.IO.TraversingEventArgs> ftpTraversing;
+		private EventHandler<Rebex.IO.TraversingEventArgs> uvvut;
 
-		private EventHandler<Rebex.IO.TransferProgressChangedEventArgs> ftpTransferProgressChanged;
+		private EventHandler<Rebex.IO.TransferProgressChangedEventArgs> nyywo;
 
-		private EventHandler<Rebex.IO.DeleteProgressChangedEventArgs> ftpDeleteProgressChanged;
+		private EventHandler<Rebex.IO.DeleteProgressChangedEventArgs> xlohg;
 
 		private static cdb<long, SftpItem> itemCache;
 
@@ -102,12 +100,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpTransferProgressEventArgs> eventHandler = this.transferProgress;
+				EventHandler<SftpTransferProgressEventArgs> eventHandler = this.ldxvy;
 				while (true)
 				{
 					EventHandler<SftpTransferProgressEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTransferProgressEventArgs> value2 = (EventHandler<SftpTransferProgressEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressEventArgs>>(ref this.transferProgress, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressEventArgs>>(ref this.ldxvy, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -116,12 +114,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpTransferProgressEventArgs> eventHandler = this.transferProgress;
+				EventHandler<SftpTransferProgressEventArgs> eventHandler = this.ldxvy;
 				while (true)
 				{
 					EventHandler<SftpTransferProgressEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTransferProgressEventArgs> value2 = (EventHandler<SftpTransferProgressEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressEventArgs>>(ref this.transferProgress, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressEventArgs>>(ref this.ldxvy, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -137,12 +135,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpBatchTransferProgressEventArgs> eventHandler = this.batchTransferProgress;
+				EventHandler<SftpBatchTransferProgressEventArgs> eventHandler = this.ggjzy;
 				while (true)
 				{
 					EventHandler<SftpBatchTransferProgressEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpBatchTransferProgressEventArgs> value2 = (EventHandler<SftpBatchTransferProgressEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProgressEventArgs>>(ref this.batchTransferProgress, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProgressEventArgs>>(ref this.ggjzy, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -151,12 +149,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpBatchTransferProgressEventArgs> eventHandler = this.batchTransferProgress;
+				EventHandler<SftpBatchTransferProgressEventArgs> eventHandler = this.ggjzy;
 				while (true)
 				{
 					EventHandler<SftpBatchTransferProgressEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpBatchTransferProgressEventArgs> value2 = (EventHandler<SftpBatchTransferProgressEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProgressEventArgs>>(ref this.batchTransferProgress, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProgressEventArgs>>(ref this.ggjzy, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -165,7 +163,7 @@ namespace Rebex.Net
 			}
 		}
 
-		internal bool HasBatchTransferProgressHandlers => this.batchTransferProgress != null;
+		internal bool qxrhk => this.ggjzy != null;
 
 		[Obsolete("BatchTransferProblemDetected event has been deprecated. Please use TransferProgressChanged event instead.", false)]
 		[Browsable(false)]
@@ -174,12 +172,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler = this.batchTransferProblemDetected;
+				EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler = this.lrzjv;
 				while (true)
 				{
 					EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpBatchTransferProblemDetectedEventArgs> value2 = (EventHandler<SftpBatchTransferProblemDetectedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProblemDetectedEventArgs>>(ref this.batchTransferProblemDetected, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProblemDetectedEventArgs>>(ref this.lrzjv, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -188,12 +186,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler = this.batchTransferProblemDetected;
+				EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler = this.lrzjv;
 				while (true)
 				{
 					EventHandler<SftpBatchTransferProblemDetectedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpBatchTransferProblemDetectedEventArgs> value2 = (EventHandler<SftpBatchTransferProblemDetectedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProblemDetectedEventArgs>>(ref this.batchTransferProblemDetected, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpBatchTransferProblemDetectedEventArgs>>(ref this.lrzjv, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -202,7 +200,7 @@ namespace Rebex.Net
 			}
 		}
 
-		internal bool HasProblemDetectedHandlers => (this.batchTransferProblemDetected?.GetInvocationList().Length ?? 0) != 0 || (this.problemDetected?.GetInvocationList().Length ?? 0) != 0 || (this.ftpProblemDetected?.GetInvocationList().Length ?? 0) != 0;
+		internal bool pvrsc => (this.lrzjv?.GetInvocationList().Length ?? 0) != 0 || (this.qyezz?.GetInvocationList().Length ?? 0) != 0 || (this.lcqbf?.GetInvocationList().Length ?? 0) != 0;
 
 		public event EventHandler<SshMessageEventArgs> BannerReceived
 		{
@@ -272,12 +270,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SshAuthenticationRequestEventArgs> eventHandler = this.authenticationRequest;
+				EventHandler<SshAuthenticationRequestEventArgs> eventHandler = this.vrokq;
 				while (true)
 				{
 					EventHandler<SshAuthenticationRequestEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SshAuthenticationRequestEventArgs> value2 = (EventHandler<SshAuthenticationRequestEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SshAuthenticationRequestEventArgs>>(ref this.authenticationRequest, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SshAuthenticationRequestEventArgs>>(ref this.vrokq, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -286,12 +284,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SshAuthenticationRequestEventArgs> eventHandler = this.authenticationRequest;
+				EventHandler<SshAuthenticationRequestEventArgs> eventHandler = this.vrokq;
 				while (true)
 				{
 					EventHandler<SshAuthenticationRequestEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SshAuthenticationRequestEventArgs> value2 = (EventHandler<SshAuthenticationRequestEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SshAuthenticationRequestEventArgs>>(ref this.authenticationRequest, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SshAuthenticationRequestEventArgs>>(ref this.vrokq, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -304,12 +302,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpResponseReadEventArgs> eventHandler = this.responseRead;
+				EventHandler<SftpResponseReadEventArgs> eventHandler = this.sfyet;
 				while (true)
 				{
 					EventHandler<SftpResponseReadEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpResponseReadEventArgs> value2 = (EventHandler<SftpResponseReadEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpResponseReadEventArgs>>(ref this.responseRead, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpResponseReadEventArgs>>(ref this.sfyet, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -318,12 +316,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpResponseReadEventArgs> eventHandler = this.responseRead;
+				EventHandler<SftpResponseReadEventArgs> eventHandler = this.sfyet;
 				while (true)
 				{
 					EventHandler<SftpResponseReadEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpResponseReadEventArgs> value2 = (EventHandler<SftpResponseReadEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpResponseReadEventArgs>>(ref this.responseRead, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpResponseReadEventArgs>>(ref this.sfyet, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -336,12 +334,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpCommandSentEventArgs> eventHandler = this.commandSent;
+				EventHandler<SftpCommandSentEventArgs> eventHandler = this.cbaxs;
 				while (true)
 				{
 					EventHandler<SftpCommandSentEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpCommandSentEventArgs> value2 = (EventHandler<SftpCommandSentEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpCommandSentEventArgs>>(ref this.commandSent, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpCommandSentEventArgs>>(ref this.cbaxs, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -350,12 +348,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpCommandSentEventArgs> eventHandler = this.commandSent;
+				EventHandler<SftpCommandSentEventArgs> eventHandler = this.cbaxs;
 				while (true)
 				{
 					EventHandler<SftpCommandSentEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpCommandSentEventArgs> value2 = (EventHandler<SftpCommandSentEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpCommandSentEventArgs>>(ref this.commandSent, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpCommandSentEventArgs>>(ref this.cbaxs, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -370,12 +368,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpStateChangedEventArgs> eventHandler = this.stateChanged;
+				EventHandler<SftpStateChangedEventArgs> eventHandler = this.dumak;
 				while (true)
 				{
 					EventHandler<SftpStateChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpStateChangedEventArgs> value2 = (EventHandler<SftpStateChangedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpStateChangedEventArgs>>(ref this.stateChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpStateChangedEventArgs>>(ref this.dumak, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -384,12 +382,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpStateChangedEventArgs> eventHandler = this.stateChanged;
+				EventHandler<SftpStateChangedEventArgs> eventHandler = this.dumak;
 				while (true)
 				{
 					EventHandler<SftpStateChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpStateChangedEventArgs> value2 = (EventHandler<SftpStateChangedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpStateChangedEventArgs>>(ref this.stateChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpStateChangedEventArgs>>(ref this.dumak, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -402,12 +400,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpListItemReceivedEventArgs> eventHandler = this.listItemReceived;
+				EventHandler<SftpListItemReceivedEventArgs> eventHandler = this.nizrf;
 				while (true)
 				{
 					EventHandler<SftpListItemReceivedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpListItemReceivedEventArgs> value2 = (EventHandler<SftpListItemReceivedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpListItemReceivedEventArgs>>(ref this.listItemReceived, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpListItemReceivedEventArgs>>(ref this.nizrf, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -416,12 +414,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpListItemReceivedEventArgs> eventHandler = this.listItemReceived;
+				EventHandler<SftpListItemReceivedEventArgs> eventHandler = this.nizrf;
 				while (true)
 				{
 					EventHandler<SftpListItemReceivedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpListItemReceivedEventArgs> value2 = (EventHandler<SftpListItemReceivedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpListItemReceivedEventArgs>>(ref this.listItemReceived, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpListItemReceivedEventArgs>>(ref this.nizrf, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -434,12 +432,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpProblemDetectedEventArgs> eventHandler = this.problemDetected;
+				EventHandler<SftpProblemDetectedEventArgs> eventHandler = this.qyezz;
 				while (true)
 				{
 					EventHandler<SftpProblemDetectedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpProblemDetectedEventArgs> value2 = (EventHandler<SftpProblemDetectedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpProblemDetectedEventArgs>>(ref this.problemDetected, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpProblemDetectedEventArgs>>(ref this.qyezz, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -448,12 +446,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpProblemDetectedEventArgs> eventHandler = this.problemDetected;
+				EventHandler<SftpProblemDetectedEventArgs> eventHandler = this.qyezz;
 				while (true)
 				{
 					EventHandler<SftpProblemDetectedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpProblemDetectedEventArgs> value2 = (EventHandler<SftpProblemDetectedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpProblemDetectedEventArgs>>(ref this.problemDetected, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpProblemDetectedEventArgs>>(ref this.qyezz, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -466,12 +464,12 @@ namespace Rebex.Net
 		{
 			add
 			{
-				EventHandler<SftpTraversingEventArgs> eventHandler = this.traversing;
+				EventHandler<SftpTraversingEventArgs> eventHandler = this.jivus;
 				while (true)
 				{
 					EventHandler<SftpTraversingEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTraversingEventArgs> value2 = (EventHandler<SftpTraversingEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTraversingEventArgs>>(ref this.traversing, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTraversingEventArgs>>(ref this.jivus, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -480,12 +478,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpTraversingEventArgs> eventHandler = this.traversing;
+				EventHandler<SftpTraversingEventArgs> eventHandler = this.jivus;
 				while (true)
 				{
 					EventHandler<SftpTraversingEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTraversingEventArgs> value2 = (EventHandler<SftpTraversingEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTraversingEventArgs>>(ref this.traversing, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTraversingEventArgs>>(ref this.jivus, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -494,18 +492,18 @@ namespace Rebex.Net
 			}
 		}
 
-		internal bool HasTraversingHandlers => (this.traversing?.GetInvocationList().Length ?? 0) != 0 || (this.ftpTraversing?.GetInvocationList().Length ?? 0) != 0;
+		internal bool zjiux => (this.jivus?.GetInvocationList().Length ?? 0) != 0 || (this.uvvut?.GetInvocationList().Length ?? 0) != 0;
 
 		public event EventHandler<SftpTransferProgressChangedEventArgs> TransferProgressChanged
 		{
 			add
 			{
-				EventHandler<SftpTransferProgressChangedEventArgs> eventHandler = this.transferProgressChanged;
+				EventHandler<SftpTransferProgressChangedEventArgs> eventHandler = this.rabef;
 				while (true)
 				{
 					EventHandler<SftpTransferProgressChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTransferProgressChangedEventArgs> value2 = (EventHandler<SftpTransferProgressChangedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressChangedEventArgs>>(ref this.transferProgressChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressChangedEventArgs>>(ref this.rabef, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -514,12 +512,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpTransferProgressChangedEventArgs> eventHandler = this.transferProgressChanged;
+				EventHandler<SftpTransferProgressChangedEventArgs> eventHandler = this.rabef;
 				while (true)
 				{
 					EventHandler<SftpTransferProgressChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpTransferProgressChangedEventArgs> value2 = (EventHandler<SftpTransferProgressChangedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressChangedEventArgs>>(ref this.transferProgressChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpTransferProgressChangedEventArgs>>(ref this.rabef, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -528,18 +526,18 @@ namespace Rebex.Net
 			}
 		}
 
-		internal bool HasTransferProgressChangedHandlers => (this.transferProgressChanged?.GetInvocationList().Length ?? 0) != 0 || (this.ftpTransferProgressChanged?.GetInvocationList().Length ?? 0) != 0;
+		internal bool gmmoz => (this.rabef?.GetInvocationList().Length ?? 0) != 0 || (this.nyywo?.GetInvocationList().Length ?? 0) != 0;
 
 		public event EventHandler<SftpDeleteProgressChangedEventArgs> DeleteProgressChanged
 		{
 			add
 			{
-				EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler = this.deleteProgressChanged;
+				EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler = this.sttlj;
 				while (true)
 				{
 					EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpDeleteProgressChangedEventArgs> value2 = (EventHandler<SftpDeleteProgressChangedEventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpDeleteProgressChangedEventArgs>>(ref this.deleteProgressChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpDeleteProgressChangedEventArgs>>(ref this.sttlj, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -548,12 +546,12 @@ namespace Rebex.Net
 			}
 			remove
 			{
-				EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler = this.deleteProgressChanged;
+				EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler = this.sttlj;
 				while (true)
 				{
 					EventHandler<SftpDeleteProgressChangedEventArgs> eventHandler2 = eventHandler;
 					EventHandler<SftpDeleteProgressChangedEventArgs> value2 = (EventHandler<SftpDeleteProgressChangedEventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpDeleteProgressChangedEventArgs>>(ref this.deleteProgressChanged, value2, eventHandler2);
+					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<SftpDeleteProgressChangedEventArgs>>(ref this.sttlj, value2, eventHandler2);
 					if ((object)eventHandler == eventHandler2)
 					{
 						break;
@@ -562,33 +560,33 @@ namespace Rebex.Net
 			}
 		}
 
-		internal bool HasDeleteProgressChangedHandlers => (this.deleteProgressChanged?.GetInvocationList().Length ?? 0) != 0 || (this.ftpDeleteProgressChanged?.GetInvocationList().Length ?? 0) != 0;
+		internal bool glubl => (this.sttlj?.GetInvocationList().Length ?? 0) != 0 || (this.xlohg?.GetInvocationList().Length ?? 0) != 0;
 
-		private bool HasAnyTransferProgressHandlers => (this.transferProgress?.GetInvocationList().Length ?? 0) != 0 || this.HasTransferProgressChangedHandlers;
+		private bool glgwt => (this.ldxvy?.GetInvocationList().Length ?? 0) != 0 || this.gmmoz;
 
 		event EventHandler<ListItemReceivedEventArgs> IFtp.ListItemReceived
 		{
 			add
 			{
-				this.ftpListItemReceived = (EventHandler<ListItemReceivedEventArgs>)Delegate.Combine(this.ftpListItemReceived, value);
+				this.lwygh = (EventHandler<ListItemReceivedEventArgs>)Delegate.Combine(this.lwygh, value);
 			}
 			remove
 			{
-				this.ftpListItemReceived = (EventHandler<ListItemReceivedEventArgs>)Delegate.Remove(this.ftpListItemReceived, value);
+				this.lwygh = (EventHandler<ListItemReceivedEventArgs>)Delegate.Remove(this.lwygh, value);
 			}
 		}
 
-		internal bool HasListItemReceivedHandlers => (this.listItemReceived?.GetInvocationList().Length ?? 0) != 0 || this.ftpListItemReceived != null;
+		internal bool lonvv => (this.nizrf?.GetInvocationList().Length ?? 0) != 0 || this.lwygh != null;
 
 		event EventHandler<Rebex.IO.ProblemDetectedEventArgs> IFtp.ProblemDetected
 		{
 			add
 			{
-				this.ftpProblemDetected = (EventHandler<Rebex.IO.ProblemDetectedEventArgs>)Delegate.Combine(this.ftpProblemDetected, value);
+				this.lcqbf = (EventHandler<Rebex.IO.ProblemDetectedEventArgs>)Delegate.Combine(this.lcqbf, value);
 			}
 			remove
 			{
-				this.ftpProblemDetected = (EventHandler<Rebex.IO.ProblemDetectedEventArgs>)Delegate.Remove(this.ftpProblemDetected, value);
+				this.lcqbf = (EventHandler<Rebex.IO.ProblemDetectedEventArgs>)Delegate.Remove(this.lcqbf, value);
 			}
 		}
 
@@ -596,11 +594,11 @@ namespace Rebex.Net
 		{
 			add
 			{
-				this.ftpTraversing = (EventHandler<Rebex.IO.TraversingEventArgs>)Delegate.Combine(this.ftpTraversing, value);
+				this.uvvut = (EventHandler<Rebex.IO.TraversingEventArgs>)Delegate.Combine(this.uvvut, value);
 			}
 			remove
 			{
-				this.ftpTraversing = (EventHandler<Rebex.IO.TraversingEventArgs>)Delegate.Remove(this.ftpTraversing, value);
+				this.uvvut = (EventHandler<Rebex.IO.TraversingEventArgs>)Delegate.Remove(this.uvvut, value);
 			}
 		}
 
@@ -608,11 +606,11 @@ namespace Rebex.Net
 		{
 			add
 			{
-				this.ftpTransferProgressChanged = (EventHandler<Rebex.IO.TransferProgressChangedEventArgs>)Delegate.Combine(this.ftpTransferProgressChanged, value);
+				this.nyywo = (EventHandler<Rebex.IO.TransferProgressChangedEventArgs>)Delegate.Combine(this.nyywo, value);
 			}
 			remove
 			{
-				this.ftpTransferProgressChanged = (EventHandler<Rebex.IO.TransferProgressChangedEventArgs>)Delegate.Remove(this.ftpTransferProgressChanged, value);
+				this.nyywo = (EventHandler<Rebex.IO.TransferProgressChangedEventArgs>)Delegate.Remove(this.nyywo, value);
 			}
 		}
 
@@ -620,19 +618,19 @@ namespace Rebex.Net
 		{
 			add
 			{
-				this.ftpDeleteProgressChanged = (EventHandler<Rebex.IO.DeleteProgressChangedEventArgs>)Delegate.Combine(this.ftpDeleteProgressChanged, value);
+				this.xlohg = (EventHandler<Rebex.IO.DeleteProgressChangedEventArgs>)Delegate.Combine(this.xlohg, value);
 			}
 			remove
 			{
-				this.ftpDeleteProgressChanged = (EventHandler<Rebex.IO.DeleteProgressChangedEventArgs>)Delegate.Remove(this.ftpDeleteProgressChanged, value);
+				this.xlohg = (EventHandler<Rebex.IO.DeleteProgressChangedEventArgs>)Delegate.Remove(this.xlohg, value);
 			}
 		}
 
-		private void RaiseEvent<T>(Action<T> handler, T args, draralor.julqx context)
+		private void xxvow<T>(Action<T> handler, T args, OperationState context)
 		{
-			if (context != null && context.smbmo != null && !this.settings.RaiseEventsFromCurrentThread)
+			if (context != null && context.Dispatcher != null && !this.ytitm.RaiseEventsFromCurrentThread)
 			{
-				context.smbmo.dtjeu<T>(handler, args);
+				context.Dispatcher.dtjeu<T>(handler, args);
 			}
 			else
 			{
@@ -640,11 +638,11 @@ namespace Rebex.Net
 			}
 		}
 
-		private void PostEvent<T>(Action<T> handler, T args, draralor.julqx context)
+		private void gdfqz<T>(Action<T> handler, T args, OperationState context)
 		{
-			if (context != null && context.smbmo != null && !this.settings.RaiseEventsFromCurrentThread)
+			if (context != null && context.Dispatcher != null && !this.ytitm.RaiseEventsFromCurrentThread)
 			{
-				context.smbmo.ufsrq<T>(handler, args);
+				context.Dispatcher.ufsrq<T>(handler, args);
 			}
 			else
 			{
@@ -662,25 +660,25 @@ namespace Rebex.Net
 
 		protected virtual void OnResponseRead(SftpResponseReadEventArgs e)
 		{
-			if (this.responseRead != null)
+			if (this.sfyet != null)
 			{
-				this.responseRead(this, e);
+				this.sfyet(this, e);
 			}
 		}
 
 		protected virtual void OnCommandSent(SftpCommandSentEventArgs e)
 		{
-			if (this.commandSent != null)
+			if (this.cbaxs != null)
 			{
-				this.commandSent(this, e);
+				this.cbaxs(this, e);
 			}
 		}
 
 		protected virtual void OnStateChanged(SftpStateChangedEventArgs e)
 		{
-			if (this.stateChanged != null)
+			if (this.dumak != null)
 			{
-				this.stateChanged(this, e);
+				this.dumak(this, e);
 			}
 		}
 
@@ -698,9 +696,9 @@ namespace Rebex.Net
 
 		private void OnAuthenticationRequest(SshAuthenticationRequestEventArgs e)
 		{
-			if (this.authenticationRequest != null)
+			if (this.vrokq != null)
 			{
-				this.authenticationRequest(this, e);
+				this.vrokq(this, e);
 			}
 		}
 	}

@@ -1,10 +1,11 @@
 using System;
+using draralor;
 namespace Rebex.Net
 {
     [Serializable]
     public class SftpAttributes
     {
-        private AttributeFlags attributeFlags;
+        private aaudo attributeFlags;
 		private long size;
 
 		private uint userId;
@@ -49,19 +50,19 @@ namespace Rebex.Net
             }
         }
 
-        internal AttributeFlags Flags
+        internal aaudo ddccd
         {
             get { return this.attributeFlags; }
         }
 
-        internal long Length
+        internal long gsvwf
         {
             get { return this.size; }
             set
             {
                 this.size = value;
                 // Raising the flag makes Write send the size.
-                this.attributeFlags |= AttributeFlags.Size;
+                this.attributeFlags |= aaudo.Size;
             }
         }
 
@@ -89,12 +90,12 @@ namespace Rebex.Net
         public void SetUserAndGroup(int userId, int groupId)
         {
             if (userId < 0)
-                throw ExceptionHelper.CreateArgumentOutOfRange("userId", userId, "Argument is out of range of valid values.");
+                throw draralor.zjdis.cpbwk("userId", userId, "Argument is out of range of valid values.");
             if (groupId < 0)
-                throw ExceptionHelper.CreateArgumentOutOfRange("groupId", groupId, "Argument is out of range of valid values.");
+                throw draralor.zjdis.cpbwk("groupId", groupId, "Argument is out of range of valid values.");
             this.userId = (uint)userId;
             this.groupId = (uint)groupId;
-            this.attributeFlags |= AttributeFlags.UidGid;
+            this.attributeFlags |= aaudo.UidGid;
         }
 
         public void SetUserAndGroup(string user, string group)
@@ -106,7 +107,7 @@ namespace Rebex.Net
 
             this.user = user;
             this.group = group;
-            this.attributeFlags |= AttributeFlags.OwnerGroup;
+            this.attributeFlags |= aaudo.OwnerGroup;
         }
 
         public SftpPermissions Permissions
@@ -119,17 +120,17 @@ namespace Rebex.Net
 				// Assigning replaces the whole mode, so type bits are cleared unless the value
 				// carries them.
 				this.mode = (uint)value;
-				attributeFlags |= AttributeFlags.Permissions;
+				attributeFlags |= aaudo.Permissions;
             }
         }
 
-        internal uint Mode
+        internal uint bidny
         {
             get { return this.mode; }
             set { this.mode = value; }
         }
 
-        internal DateTime Accessed
+        internal DateTime bcnxx
         {
             get { return FromUnixTime(this.accessTime); }
         }
@@ -145,12 +146,12 @@ namespace Rebex.Net
                 // The range check runs on the UTC value, so local times near the year edges can
                 // fall either side.
                 if (value.Year < 1970 || value.Year > 2099)
-                    throw ExceptionHelper.CreateArgumentOutOfRange("value", value, "Index is out of the bounds of an array.");
+                    throw draralor.zjdis.cpbwk("value", value, "Index is out of the bounds of an array.");
                 this.modifyTime = ToUnixTime(value);
                 this.hasModifyTime = true;
                 this.accessTime = ToUnixTime(value);
                 this.hasAccessTime = true;
-                this.attributeFlags |= AttributeFlags.AccessTime;
+                this.attributeFlags |= aaudo.AccessTime;
             }
         }
 
@@ -161,16 +162,16 @@ namespace Rebex.Net
             {
                 value = value.ToUniversalTime();
                 if (value.Year < 1970 || value.Year > 2099)
-                    throw ExceptionHelper.CreateArgumentOutOfRange("value", value, "Index is out of the bounds of an array.");
+                    throw draralor.zjdis.cpbwk("value", value, "Index is out of the bounds of an array.");
                 this.createTime = ToUnixTime(value);
                 this.hasCreateTime = true;
-                this.attributeFlags |= AttributeFlags.CreateTime;
+                this.attributeFlags |= aaudo.CreateTime;
             }
         }
 
-		internal bool HasAccessed { get { return this.hasAccessTime; } }
-		internal bool HasModified { get { return this.hasModifyTime; } }
-		internal bool HasCreated { get { return this.hasCreateTime; } }
+		internal bool ywiwp { get { return this.hasAccessTime; } }
+		internal bool ecvjq { get { return this.hasModifyTime; } }
+		internal bool ohsrk { get { return this.hasCreateTime; } }
 
         private static DateTime FromUnixTime(uint seconds)
         {
@@ -192,7 +193,7 @@ namespace Rebex.Net
             return (uint)Math.Max(0, Math.Min((date.ToUniversalTime() - new DateTime(1970, 01, 01)).TotalSeconds, 4294967295));
         }
 
-		internal void EnsureFileType()
+		internal void gxxjm()
 		{
 			// A mode with no 0xF000 type bits is marked as a regular file (0x8000) so it is not
 			// sent as Special.
@@ -200,7 +201,7 @@ namespace Rebex.Net
 				this.mode |= 0x8000;
 		}
 
-		internal void AdjustDaylightSaving()
+		internal void vpale()
 		{
 			// shifts timestamps by the difference between the current UTC offset and the one in effect at that time
 			DateTime modified = this.Modified;
@@ -210,45 +211,43 @@ namespace Rebex.Net
 			TimeSpan offset = (now - now.ToUniversalTime()) - (modified - modified.ToUniversalTime());
 			this.modifyTime = (uint)((long)this.modifyTime + (long)offset.TotalSeconds);
 
-			DateTime accessed = this.Accessed;
+			DateTime accessed = this.bcnxx;
 			now = DateTime.Now;
 			offset = (now - now.ToUniversalTime()) - (accessed - accessed.ToUniversalTime());
 			this.accessTime = (uint)((long)this.accessTime + (long)offset.TotalSeconds);
 		}
 
-		internal void Write(PacketWriter writer, SftpProtocolInfo options)
+		internal void Write(idvtn writer, clzoe options)
 		{
-			int version = options.Version;
-			AttributeFlags flags = this.Flags;
+			int version = options.fsith;
+			aaudo flags = this.ddccd;
 
 			if(version >= 4)
 			{
 				// Version 3 carries access and modify time together under the AccessTime flag.
-				// Version 4 has a separate ModifyTime flag, so that flag is added here, and legacy
-				// servers get only the modify time.
-				if((flags & AttributeFlags.AccessTime) != 0)
+				// Version 4 has a separate ModifyTime flag, so that flag is added here.
+				if((flags & aaudo.AccessTime) != 0)
 				{
-					flags &= ~AttributeFlags.AccessTime;
-					flags |= AttributeFlags.ModifyTime;
-					if(options.ServerType != SftpServerType.Legacy)
-					    flags |= AttributeFlags.AccessTime;
+					flags &= ~aaudo.AccessTime;
+					flags |= aaudo.ModifyTime;
+					flags |= aaudo.AccessTime;
 				}
 
 				// Version 4 sends owner and group as strings. Numeric ids are written as decimal
 				// text when no names were set.
-				if((flags & AttributeFlags.UidGid) != 0)
+				if((flags & aaudo.UidGid) != 0)
 				{
-					flags &= ~AttributeFlags.UidGid;
-					flags |= AttributeFlags.OwnerGroup;
+					flags &= ~aaudo.UidGid;
+					flags |= aaudo.OwnerGroup;
 				}
 			}
 			else
 			{
 				// Version 3 has no creation time field, so it is never sent.
-				flags &= ~AttributeFlags.CreateTime;
+				flags &= ~aaudo.CreateTime;
 			}
 
-            PacketEncoding.WriteUInt32(writer, (uint)flags & 0xBF);
+            ojmox.surhb(writer, (uint)flags & 0xBF);
 
             if(version >= 4)
             {
@@ -259,64 +258,64 @@ namespace Rebex.Net
                 switch(type)
                 {
                     case SftpItemType.RegularFile:
-                        PacketEncoding.WriteByte(writer, (byte)SftpFileType.Regular);
+                        ojmox.eeufy(writer, (byte)SftpFileType.Regular);
                         break;
                     case SftpItemType.Directory:
-                        PacketEncoding.WriteByte(writer, (byte)SftpFileType.Directory);
+                        ojmox.eeufy(writer, (byte)SftpFileType.Directory);
                         break;
                     case SftpItemType.Symlink:
-                        PacketEncoding.WriteByte(writer, (byte)SftpFileType.Symlink);
+                        ojmox.eeufy(writer, (byte)SftpFileType.Symlink);
                         break;
                     default:
-                        PacketEncoding.WriteByte(writer, (byte)SftpFileType.Special);
+                        ojmox.eeufy(writer, (byte)SftpFileType.Special);
                         break;
                 }
             }
             
             // Fields follow the protocol order: flags, type (version 4 and later), size, owner,
             // permissions, then times.
-            if((flags & AttributeFlags.Size) != 0)
-				PacketEncoding.WriteInt64(writer, this.size);
+            if((flags & aaudo.Size) != 0)
+				SftpPacket.WriteInt64(writer, this.size);
 
 			if(version >= 4)
 			{
-				if((flags & AttributeFlags.OwnerGroup) != 0)
+				if((flags & aaudo.OwnerGroup) != 0)
 				{
 					if(this.user != null)
-						PacketEncoding.WriteString(writer, this.user);
+						ojmox.eqhyn(writer, this.user);
 					else
-						PacketEncoding.WriteString(writer, this.userId.ToString());
+						ojmox.eqhyn(writer, this.userId.ToString());
 
 					if(this.group != null)
-						PacketEncoding.WriteString(writer, this.group);
+						ojmox.eqhyn(writer, this.group);
 					else
-						PacketEncoding.WriteString(writer, this.groupId.ToString());
+						ojmox.eqhyn(writer, this.groupId.ToString());
 				}
 			}
-			else if((flags & AttributeFlags.UidGid) != 0)
+			else if((flags & aaudo.UidGid) != 0)
 			{
-				PacketEncoding.WriteUInt32(writer, this.userId);
-				PacketEncoding.WriteUInt32(writer, this.groupId);
+				ojmox.surhb(writer, this.userId);
+				ojmox.surhb(writer, this.groupId);
 			}
 
-            if((flags & AttributeFlags.Permissions) != 0)
-                PacketEncoding.WriteUInt32(writer, this.mode);
+            if((flags & aaudo.Permissions) != 0)
+                ojmox.surhb(writer, this.mode);
 
 			if(version >= 4)
 			{
-				if((flags & AttributeFlags.AccessTime) != 0)
-					PacketEncoding.WriteInt64(writer, this.accessTime);
+				if((flags & aaudo.AccessTime) != 0)
+					SftpPacket.WriteInt64(writer, this.accessTime);
 
-				if((flags & AttributeFlags.CreateTime) != 0)
-					PacketEncoding.WriteInt64(writer, this.createTime);
+				if((flags & aaudo.CreateTime) != 0)
+					SftpPacket.WriteInt64(writer, this.createTime);
 
-				if((flags & AttributeFlags.ModifyTime) != 0)
-					PacketEncoding.WriteInt64(writer, this.modifyTime);
+				if((flags & aaudo.ModifyTime) != 0)
+					SftpPacket.WriteInt64(writer, this.modifyTime);
 			}
-			else if((flags & AttributeFlags.AccessTime) != 0)
+			else if((flags & aaudo.AccessTime) != 0)
 			{
-				PacketEncoding.WriteUInt32(writer, this.accessTime);
-				PacketEncoding.WriteUInt32(writer, this.modifyTime);
+				ojmox.surhb(writer, this.accessTime);
+				ojmox.surhb(writer, this.modifyTime);
 			}
         }
 
@@ -324,14 +323,14 @@ namespace Rebex.Net
         {
         }
 
-        internal SftpAttributes(PacketReader parser, int version)
+        internal SftpAttributes(mhwqh parser, int version)
         {
-			uint flags = parser.ReadUInt32();
-			this.attributeFlags = (AttributeFlags)(flags & 0x800001FF);
+			uint flags = parser.zoxhg();
+			this.attributeFlags = (aaudo)(flags & 0x800001FF);
 
             if (version >= 4)
             {
-                var type = (SftpFileType)parser.ReadByte();
+                var type = (SftpFileType)parser.nrumc();
                 switch (type)
                 {
                     case SftpFileType.Regular:
@@ -349,29 +348,29 @@ namespace Rebex.Net
                 this.mode |= 0x180;
             }
 
-			if((this.attributeFlags & AttributeFlags.Size) != 0)
+			if((this.attributeFlags & aaudo.Size) != 0)
 			this.size = parser.ReadInt64();
 
             if (version >= 4)
             {
-                if ((this.attributeFlags & AttributeFlags.OwnerGroup) != 0)
+                if ((this.attributeFlags & aaudo.OwnerGroup) != 0)
                 {
-                    this.user = parser.ReadString();
-                    this.group = parser.ReadString();
+                    this.user = parser.hgkim();
+                    this.group = parser.hgkim();
                 }
             }
             else
             {
-                if ((this.attributeFlags & AttributeFlags.UidGid) != 0)
+                if ((this.attributeFlags & aaudo.UidGid) != 0)
                 {
-                    this.userId = parser.ReadUInt32();
-                    this.groupId = parser.ReadUInt32();
+                    this.userId = parser.zoxhg();
+                    this.groupId = parser.zoxhg();
                 }
             }
 
-            if ((this.attributeFlags & AttributeFlags.Permissions) != 0)
+            if ((this.attributeFlags & aaudo.Permissions) != 0)
             {
-                uint mask = parser.ReadUInt32();
+                uint mask = parser.zoxhg();
                 // A mask without type bits keeps the type taken from the version 4 type byte. A
                 // mask with type bits replaces the whole mode.
                 if((mask & 61440) == 0)
@@ -383,7 +382,7 @@ namespace Rebex.Net
             // timestamps
             if (version >= 4)
             {
-                if ((this.attributeFlags & AttributeFlags.AccessTime) != 0)
+                if ((this.attributeFlags & aaudo.AccessTime) != 0)
                 {
                     long value = parser.ReadInt64();
                     // Values are clamped to the uint range, so negative times become 0 and
@@ -392,49 +391,49 @@ namespace Rebex.Net
 				    this.hasAccessTime = true;
 					// Subsecond fields must still be consumed so the following fields are read
 					// from the right offset.
-					if((this.attributeFlags & AttributeFlags.SubsecondTimes) != 0) // discard subseconds
-						parser.ReadUInt32();
+					if((this.attributeFlags & aaudo.SubsecondTimes) != 0) // discard subseconds
+						parser.zoxhg();
                 }
-                if ((this.attributeFlags & AttributeFlags.CreateTime) != 0)
+                if ((this.attributeFlags & aaudo.CreateTime) != 0)
                 {
                     long value = parser.ReadInt64();
                     this.createTime = (uint)Math.Max(0, Math.Min(4294967295, value));
 					this.hasCreateTime = true;
-					if((this.attributeFlags & AttributeFlags.SubsecondTimes) != 0) // discard subseconds
-						parser.ReadUInt32();
+					if((this.attributeFlags & aaudo.SubsecondTimes) != 0) // discard subseconds
+						parser.zoxhg();
                 }
-                if ((this.attributeFlags & AttributeFlags.ModifyTime) != 0)
+                if ((this.attributeFlags & aaudo.ModifyTime) != 0)
                 {
                     long value = parser.ReadInt64();
                     this.modifyTime = (uint)Math.Max(0, Math.Min(4294967295, value));
 					this.hasModifyTime = true;
-					if((this.attributeFlags & AttributeFlags.SubsecondTimes) != 0) // discard subseconds
-						parser.ReadUInt32();
+					if((this.attributeFlags & aaudo.SubsecondTimes) != 0) // discard subseconds
+						parser.zoxhg();
                 }
             }
             else
             {
-                if ((this.attributeFlags & AttributeFlags.AccessTime) != 0)
+                if ((this.attributeFlags & aaudo.AccessTime) != 0)
                 {
-                    this.accessTime = parser.ReadUInt32();
+                    this.accessTime = parser.zoxhg();
 				    this.hasAccessTime = true;
-                    this.modifyTime = parser.ReadUInt32();
+                    this.modifyTime = parser.zoxhg();
 				    this.hasModifyTime = true;
                 }
             }
             // skip ACL
-            if ((this.attributeFlags & AttributeFlags.Acl) != 0)
-                parser.SkipString();
+            if ((this.attributeFlags & aaudo.Acl) != 0)
+                parser.qgiif();
 
             // skip extended attributes
-            if ((this.attributeFlags & AttributeFlags.Extended) != 0)
+            if ((this.attributeFlags & aaudo.Extended) != 0)
             {
-                uint count = parser.ReadUInt32();
+                uint count = parser.zoxhg();
                 // Each extended entry is a name string followed by a data string.
                 for (int i = 0; i < count; i++)
                 {
-                    parser.SkipString();
-                    parser.SkipString();
+                    parser.qgiif();
+                    parser.qgiif();
                 }
             }
         }

@@ -29,7 +29,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets the long listing line of the item. If the server did not send one, it is built from the item.
 		/// </summary>
-		internal string LongName
+		internal string nrxxw
 		{
 			// With no line from the server, the text is rebuilt on every read against the current
 			// clock. Two calls can therefore differ: the date column may switch between showing
@@ -40,7 +40,7 @@ namespace Rebex.Net
 				{
 					return this.longName;
 				}
-				return this.ToLongString(global::System.DateTime.Now);
+				return this.cngos(global::System.DateTime.Now);
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="serverKind">Kind of the server.</param>
 		/// <param name="force">If set to true, the attributes are adjusted regardless of the server kind.</param>
-		internal void AdjustAttributes(draralor.aursy serverKind, bool force)
+		internal void uktcc(draralor.aursy serverKind, bool force)
 		{
 			// gxxjm runs for any of these four kinds, or for every kind when force is set.
 			if (force ||
@@ -322,7 +322,7 @@ namespace Rebex.Net
 		/// <param name="basePath">Base path of the item.</param>
 		/// <param name="serverType">Type of the server.</param>
 		/// <param name="serverKind">Kind of the server.</param>
-		internal void SetPath(string basePath, SftpServerType serverType, draralor.aursy serverKind)
+		internal void qngdz(string basePath, SftpServerType serverType, draralor.aursy serverKind)
 		{
 			// With no base path, the item's path is just its name. This early return also keeps
 			// the last-character check below from indexing an empty string.
@@ -373,7 +373,7 @@ namespace Rebex.Net
 		/// </summary>
 		/// <param name="path">Path of the item.</param>
 		/// <param name="serverType">Type of the server.</param>
-		internal void ParsePath(string path, global::Rebex.Net.SftpServerType serverType)
+		internal void etirl(string path, global::Rebex.Net.SftpServerType serverType)
 		{
 			// The stored path is the argument as given; only the name is derived from it. path
 			// must not be null.
@@ -443,7 +443,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Updates the item path and name.
 		/// </summary>
-		internal void SetPathAndName(string path, string name)
+		internal void dceps(string path, string name)
 		{
 			this.path = path;
 			this.name = name;
@@ -509,7 +509,7 @@ namespace Rebex.Net
 			// The length prefix counts characters, not bytes. pos and remaining are local copies
 			// used only to measure how many bytes those characters take.
 			uint length = parser.zoxhg();
-			byte[] data = parser.wxcka();
+			byte[] data = parser.wxcka;
 			int pos = parser.lbwgm;
 			int remaining = parser.vvvpx;
 
@@ -698,7 +698,7 @@ namespace Rebex.Net
 		/// <returns>
 		/// A <see cref="System.String"/> that represents the current file.
 		/// </returns>
-		internal string ToLongString(global::System.DateTime now)
+		internal string cngos(global::System.DateTime now)
 		{
 			// A server-sent long line is returned verbatim and the now argument is ignored.
 			if (longName != null) return longName;

@@ -277,7 +277,7 @@ namespace Rebex.Net
 		/// <param name="rx">Wildcard Regex.</param>
 		/// <param name="win32">Wildcard matching option passed to the Regex builder.</param>
 		/// <returns>The path without the wildcard part.</returns>
-		internal static string SplitWildcardPath(string path, out global::System.Text.RegularExpressions.Regex rx, bool win32)
+		internal static string gngub(string path, out global::System.Text.RegularExpressions.Regex rx, bool win32)
 		{
 			rx = null;
 

@@ -1,11 +1,12 @@
 using System;
+using draralor;
 using System.Text;
 
 namespace Rebex.Net
 {
 	#region SftpRequest
 
-	internal class SftpDataPacket : SftpPacket
+	internal class ursnb : SftpPacket
 	{
 		#region Construction
 
@@ -13,26 +14,26 @@ namespace Rebex.Net
 		/// This constructor only records an expected length; Buffer stays null until a reply is
 		/// parsed by the other constructor.
 		/// </summary>
-		public SftpDataPacket(uint requestId, int length)
+		public ursnb(uint requestId, int length)
 		{
 			m_requestId = requestId;
 			m_data = length;
 		}
 
-		public SftpDataPacket(byte[] buffer, int offset, int count, Encoding encoding)
+		public ursnb(byte[] buffer, int offset, int count, Encoding encoding)
 		{
-			SftpBinaryReader r = new SftpBinaryReader(buffer, offset, count, encoding);
-			byte pt = r.ReadByte();
+			mhwqh r = new mhwqh(buffer, offset, count, encoding);
+			byte pt = r.nrumc();
 
 			// Parsing rejects any message whose type byte is not SSH_FXP_DATA, so a status reply
 			// must be handled before this constructor is reached.
 			if (pt != SSH_FXP_DATA)
 				throw new InvalidOperationException("Invalid message.");
 
-			m_requestId = r.ReadUInt32();
+			m_requestId = r.zoxhg();
 			// Data always equals the length of the received payload, which may be shorter than the
 			// length that was requested.
-			m_buffer = r.ReadStringData();
+			m_buffer = r.qgiif();
 			m_data = m_buffer.Length;
 		}
 
@@ -45,12 +46,12 @@ namespace Rebex.Net
 			get { return m_requestId; }
 		}
 
-		public byte[] Buffer
+		public byte[] jtvpd
 		{
 			get { return m_buffer; }
 		}
 
-		public int Data
+		public int wzzaa
 		{
 			get { return m_data; }
 		}
@@ -69,7 +70,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format("SSH_FXP_DATA ({0}, {1} byte{2})", m_requestId, m_data, (m_data == 1 ? "" : "s"));
+			return licmh.cubxy("SSH_FXP_DATA ({0}, {1} byte{2})", m_requestId, m_data, (m_data == 1 ? "" : "s"));
 		}
 
 		#endregion
@@ -78,11 +79,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_OPENDIR packet.
 	/// </summary>
-	internal class SftpOpenDirPacket : SftpPacket
+	internal class aoxcw : SftpPacket
 	{
 		#region Construction
 
-		public SftpOpenDirPacket(uint requestId, string path)
+		public aoxcw(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -92,11 +93,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_OPENDIR);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_OPENDIR);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 		}
 
 		#endregion
@@ -112,7 +113,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_OPENDIR ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_OPENDIR ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -121,11 +122,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_REMOVE packet.
 	/// </summary>
-	internal class SftpRemovePacket : SftpPacket
+	internal class oqzjd : SftpPacket
 	{
 		#region Construction
 
-		public SftpRemovePacket(uint requestId, string path)
+		public oqzjd(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -135,11 +136,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_REMOVE);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_REMOVE);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 		}
 
 		#endregion
@@ -155,7 +156,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_REMOVE ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_REMOVE ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -164,11 +165,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_RENAME packet.
 	/// </summary>
-	internal class SftpRenamePacket : SftpPacket
+	internal class pnemo : SftpPacket
 	{
 		#region Construction
 
-		public SftpRenamePacket(uint requestId, string oldPath, string newPath)
+		public pnemo(uint requestId, string oldPath, string newPath)
 		{
 			m_requestId = requestId;
 			m_oldPath = oldPath;
@@ -179,12 +180,12 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_RENAME);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_oldPath);
-			WriteString(w, m_newPath);
+			eeufy(w, SSH_FXP_RENAME);
+			surhb(w, m_requestId);
+			eqhyn(w, m_oldPath);
+			eqhyn(w, m_newPath);
 		}
 
 		#endregion
@@ -201,7 +202,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_RENAME ({0}, '{1}', '{2}')", m_requestId, m_oldPath, m_newPath);
+			return licmh.cubxy(@"SSH_FXP_RENAME ({0}, '{1}', '{2}')", m_requestId, m_oldPath, m_newPath);
 		}
 
 		#endregion
@@ -210,11 +211,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the "posix-rename" SSH_FXP_EXTENDED packet.
 	/// </summary>
-	internal class SftpRenamePosixPacket : SftpPacket
+	internal class pagzf : SftpPacket
 	{
 		#region Construction
 
-		public SftpRenamePosixPacket(uint requestId, string oldPath, string newPath)
+		public pagzf(uint requestId, string oldPath, string newPath)
 		{
 			m_requestId = requestId;
 			m_oldPath = oldPath;
@@ -231,13 +232,13 @@ namespace Rebex.Net
 		/// </summary>
 		public const string kRenamePosixExtension = "posix-rename@openssh.com";
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_EXTENDED);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, kRenamePosixExtension);
-			WriteString(w, m_oldPath);
-			WriteString(w, m_newPath);
+			eeufy(w, SSH_FXP_EXTENDED);
+			surhb(w, m_requestId);
+			eqhyn(w, kRenamePosixExtension);
+			eqhyn(w, m_oldPath);
+			eqhyn(w, m_newPath);
 		}
 
 		#endregion
@@ -254,7 +255,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}', '{3}')", m_requestId, kRenamePosixExtension, m_oldPath, m_newPath);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}', '{3}')", m_requestId, kRenamePosixExtension, m_oldPath, m_newPath);
 		}
 
 		#endregion
@@ -264,22 +265,22 @@ namespace Rebex.Net
 	/// Extended requests also tell the caller how to parse the server's reply, because the reply
 	/// carries no name of its own.
 	/// </summary>
-	internal abstract class SftpExtendedPacket : SftpPacket
+	internal abstract class dltcm : SftpPacket
 	{
 		#region Options
 
-		public abstract Type ResponseType { get; }
+		public abstract Type twcav { get; }
 
-		public abstract SftpPacket CreateResponse(byte[] buffer, int offset, int count, Encoding encoding);
+		public abstract ojmox redva(byte[] buffer, int offset, int count, Encoding encoding);
 
 		#endregion
 	}
 
-	internal class SftpCheckFilePacket : SftpExtendedPacket
+	internal class rmtyj : dltcm
 	{
 		#region Construction
 
-		public SftpCheckFilePacket(uint requestId, SftpFileHandle fh, string hashAlgList, long offset, long length, int blockSize)
+		public rmtyj(uint requestId, tuqaz fh, string hashAlgList, long offset, long length, int blockSize)
 		{
 			m_requestId = requestId;
 			m_fileHandle = fh;
@@ -301,31 +302,31 @@ namespace Rebex.Net
 			// The extension name and the fields written after it must agree: a handle that is not
 			// open is addressed by name, an open one by its handle bytes, and both places test
 			// IsOpen the same way.
-			get { return !m_fileHandle.IsOpen ? kCheckFileNameExtension : kCheckFileHandleExtension; }
+			get { return !m_fileHandle.HasHandle ? kCheckFileNameExtension : kCheckFileHandleExtension; }
 		}
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_EXTENDED);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, CheckFileExtension);
+			eeufy(w, SSH_FXP_EXTENDED);
+			surhb(w, m_requestId);
+			eqhyn(w, CheckFileExtension);
 			// extension-specific fields
-			if (!m_fileHandle.IsOpen)
+			if (!m_fileHandle.HasHandle)
 			{
-				WriteString(w, m_fileHandle.Name);
+				eqhyn(w, m_fileHandle.ybjsw);
 			}
 			else
 			{
 				// The handle bytes are written as a length-prefixed string field, as a name would
 				// be in the other branch.
-				WriteData(w, m_fileHandle.Handle.Data, false);
+				vpbhw(w, m_fileHandle.Handle.ojadf, false);
 			}
-			WriteString(w, m_hashAlgList);
+			eqhyn(w, m_hashAlgList);
 			WriteInt64(w, m_offset);
 			WriteInt64(w, m_length);
 			// The int block size was cast to uint in the constructor, so a negative value reaches
 			// the wire as a large unsigned number.
-			WriteUInt32(w, m_blockSize);
+			surhb(w, m_blockSize);
 		}
 
 		#endregion
@@ -333,7 +334,7 @@ namespace Rebex.Net
 		#region Members
 
 		private uint m_requestId;
-		private SftpFileHandle m_fileHandle;
+		private tuqaz m_fileHandle;
 		private string m_hashAlgList;
 		private long m_offset;
 		private long m_length;
@@ -345,44 +346,44 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}', '{3}', '{4}', '{5}', '{6}')", m_requestId, CheckFileExtension, m_fileHandle, m_hashAlgList, m_offset, m_length, m_blockSize);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}', '{3}', '{4}', '{5}', '{6}')", m_requestId, CheckFileExtension, m_fileHandle, m_hashAlgList, m_offset, m_length, m_blockSize);
 		}
 
 		#endregion
 
 		#region Overrides
 
-		public override Type ResponseType
+		public override Type twcav
 		{
-			get { return typeof(SftpCheckFileReplyPacket); }
+			get { return typeof(dgpel); }
 		}
 
-		public override SftpPacket CreateResponse(byte[] buffer, int offset, int count, Encoding encoding)
+		public override SftpPacket redva(byte[] buffer, int offset, int count, Encoding encoding)
 		{
-			return new SftpCheckFileReplyPacket(buffer, offset, count, encoding);
+			return new dgpel(buffer, offset, count, encoding);
 		}
 
 		#endregion
 	}
 
-	internal class SftpCheckFileReplyPacket : SftpPacket
+	internal class dgpel : SftpPacket
 	{
 		#region Construction
 
-		public SftpCheckFileReplyPacket(byte[] buffer, int offset, int count, Encoding encoding)
+		public dgpel(byte[] buffer, int offset, int count, Encoding encoding)
 		{
-			SftpBinaryReader r = new SftpBinaryReader(buffer, offset, count, encoding);
+			mhwqh r = new mhwqh(buffer, offset, count, encoding);
 			// The type byte is checked before any field is read, so a status or other reply throws
 			// instead of being misparsed as a hash.
-			byte pt = r.ReadByte();
+			byte pt = r.nrumc();
 			if (pt != SSH_FXP_EXTENDED_REPLY)
 				throw new InvalidOperationException("Invalid message.");
 
-			this.RequestId = r.ReadUInt32();
-			this.Algorithm = r.ReadString();
+			this.RequestId = r.zoxhg();
+			this.haqhx = r.hgkim();
 			// Whatever follows the algorithm name up to the end of the message is taken as the
 			// hash, so the hash length is set by the message length and not by any prefix.
-			this.Hash = r.ReadBytes(r.Remaining);
+			this.fzqds = r.fuify(r.vvvpx);
 		}
 
 		#endregion
@@ -390,8 +391,8 @@ namespace Rebex.Net
 		#region Options
 
 		public uint RequestId { get; private set; }
-		public string Algorithm { get; private set; }
-		public byte[] Hash { get; private set; }
+		public string haqhx { get; private set; }
+		public byte[] fzqds { get; private set; }
 
 		#endregion
 
@@ -399,7 +400,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED_REPLY ({0}, '{1}')", RequestId, Algorithm);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED_REPLY ({0}, '{1}')", RequestId, haqhx);
 		}
 
 		#endregion
@@ -408,11 +409,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_MKDIR packet.
 	/// </summary>
-	internal class SftpMkdirPacket : SftpPacket
+	internal class onxrq : SftpPacket
 	{
 		#region Construction
 
-		public SftpMkdirPacket(uint requestId, string path, SftpProtocolLevel version)
+		public onxrq(uint requestId, string path, clzoe version)
 		{
 			m_protocolLevel = version;
 
@@ -428,11 +429,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_MKDIR);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_MKDIR);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 			// How the attributes are encoded depends on the protocol level, so it must be the
 			// level negotiated for the session.
 			m_attributes.Write(w, m_protocolLevel);
@@ -443,7 +444,7 @@ namespace Rebex.Net
 		#region Members
 
 		// SFTP protocol level
-		private SftpProtocolLevel m_protocolLevel;
+		private clzoe m_protocolLevel;
 
 		private uint m_requestId;
 		private string m_path;
@@ -455,7 +456,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_MKDIR ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_MKDIR ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -464,11 +465,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_RMDIR packet.
 	/// </summary>
-	internal class SftpRmdirPacket : SftpPacket
+	internal class sldeb : SftpPacket
 	{
 		#region Construction
 
-		public SftpRmdirPacket(uint requestId, string path)
+		public sldeb(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -478,11 +479,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_RMDIR);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_RMDIR);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 		}
 
 		#endregion
@@ -498,7 +499,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_RMDIR ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_RMDIR ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -507,11 +508,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_STAT packet.
 	/// </summary>
-	internal class SftpStatPacket : SftpPacket
+	internal class nmyah : SftpPacket
 	{
 		#region Construction
 
-		public SftpStatPacket(uint requestId, string path, bool followLinks, SftpAttributeFlags flags, int version)
+		public nmyah(uint requestId, string path, bool followLinks, aaudo flags, int version)
 		{
 			m_protocolLevel = version;
 			m_requestId = requestId;
@@ -524,22 +525,22 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
 			// One class serves both requests: following links sends STAT, otherwise LSTAT, and
 			// ToString reports the same choice.
 			if (m_followLinks)
-				WriteByte(w, SSH_FXP_STAT);
+				eeufy(w, SSH_FXP_STAT);
 			else
-				WriteByte(w, SSH_FXP_LSTAT);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+				eeufy(w, SSH_FXP_LSTAT);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 
 			// The attribute flag mask is written only for protocol level 4 and above; lower levels
 			// end the message after the path.
 			if (m_protocolLevel >= 4)
 			{
-				WriteUInt32(w, (uint)m_flags);
+				surhb(w, (uint)m_flags);
 			}
 		}
 
@@ -551,7 +552,7 @@ namespace Rebex.Net
 		private bool m_followLinks;
 		private uint m_requestId;
 		private string m_path;
-		private SftpAttributeFlags m_flags;
+		private aaudo m_flags;
 
 		#endregion
 
@@ -560,9 +561,9 @@ namespace Rebex.Net
 		public override string ToString()
 		{
 			if (m_followLinks)
-				return StringUtil.Format(@"SSH_FXP_STAT ({0}, '{1}')", m_requestId, m_path);
+				return licmh.cubxy(@"SSH_FXP_STAT ({0}, '{1}')", m_requestId, m_path);
 			else
-				return StringUtil.Format(@"SSH_FXP_LSTAT ({0}, '{1}')", m_requestId, m_path);
+				return licmh.cubxy(@"SSH_FXP_LSTAT ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -571,11 +572,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_FSTAT packet.
 	/// </summary>
-	internal class SftpFstatPacket : SftpPacket
+	internal class tkthx : SftpPacket
 	{
 		#region Construction
 
-		public SftpFstatPacket(uint requestId, byte[] handle, SftpAttributeFlags flags, int version)
+		public tkthx(uint requestId, byte[] handle, aaudo flags, int version)
 		{
 			m_protocolLevel = version;
 			m_requestId = requestId;
@@ -587,18 +588,18 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_FSTAT);
-			WriteUInt32(w, m_requestId);
+			eeufy(w, SSH_FXP_FSTAT);
+			surhb(w, m_requestId);
 			// The handle is sent as opaque bytes exactly as the server returned it.
-			WriteData(w, m_handle, false);
+			vpbhw(w, m_handle, false);
 
 			// As with STAT, the flag mask follows the handle only when the protocol level is at
 			// least 4.
 			if (m_protocolLevel >= 4)
 			{
-				WriteUInt32(w, (uint)m_flags);
+				surhb(w, (uint)m_flags);
 			}
 		}
 
@@ -609,7 +610,7 @@ namespace Rebex.Net
 		private int m_protocolLevel;
 		private uint m_requestId;
 		private byte[] m_handle;
-		private SftpAttributeFlags m_flags;
+		private aaudo m_flags;
 
 		#endregion
 
@@ -617,7 +618,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_FSTAT ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
+			return licmh.cubxy(@"SSH_FXP_FSTAT ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
 		}
 
 		#endregion
@@ -626,11 +627,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_READDIR packet.
 	/// </summary>
-	internal class SftpReaddirPacket : SftpPacket
+	internal class pvuqe : SftpPacket
 	{
 		#region Construction
 
-		public SftpReaddirPacket(uint requestId, byte[] handle)
+		public pvuqe(uint requestId, byte[] handle)
 		{
 			m_requestId = requestId;
 			m_handle = handle;
@@ -640,11 +641,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_READDIR);
-			WriteUInt32(w, m_requestId);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_READDIR);
+			surhb(w, m_requestId);
+			vpbhw(w, m_handle, false);
 		}
 
 		#endregion
@@ -660,7 +661,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_READDIR ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
+			return licmh.cubxy(@"SSH_FXP_READDIR ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
 		}
 
 		#endregion
@@ -669,11 +670,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_READLINK packet.
 	/// </summary>
-	internal class SftpReadlinkPacket : SftpPacket
+	internal class ixzba : SftpPacket
 	{
 		#region Construction
 
-		public SftpReadlinkPacket(uint requestId, string path)
+		public ixzba(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -683,11 +684,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_READLINK);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_READLINK);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 		}
 
 		#endregion
@@ -703,7 +704,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_READLINK ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_READLINK ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -712,11 +713,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_REALPATH packet.
 	/// </summary>
-	internal class SftpRealpathPacket : SftpPacket
+	internal class bdoin : SftpPacket
 	{
 		#region Construction
 
-		public SftpRealpathPacket(uint requestId, string path)
+		public bdoin(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -726,11 +727,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_REALPATH);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_REALPATH);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 		}
 
 		#endregion
@@ -746,7 +747,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_REALPATH ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_REALPATH ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -755,11 +756,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_SYMLINK packet.
 	/// </summary>
-	internal class SftpSymlinkPacket : SftpPacket
+	internal class shoaz : SftpPacket
 	{
 		#region Construction
 
-		public SftpSymlinkPacket(uint requestId, string linkPath, string targetPath, bool reverseSymlinkArgs)
+		public shoaz(uint requestId, string linkPath, string targetPath, bool reverseSymlinkArgs)
 		{
 			m_requestId = requestId;
 			// When reverseSymlinkArgs is set the two paths are swapped before storage, so the
@@ -780,12 +781,12 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_SYMLINK);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_linkpath);
-			WriteString(w, m_targetpath);
+			eeufy(w, SSH_FXP_SYMLINK);
+			surhb(w, m_requestId);
+			eqhyn(w, m_linkpath);
+			eqhyn(w, m_targetpath);
 		}
 
 		#endregion
@@ -802,7 +803,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_SYMLINK ({0}, '{1}', '{2}')", m_requestId, m_linkpath, m_targetpath);
+			return licmh.cubxy(@"SSH_FXP_SYMLINK ({0}, '{1}', '{2}')", m_requestId, m_linkpath, m_targetpath);
 		}
 
 		#endregion
@@ -811,11 +812,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_SETSTAT packet.
 	/// </summary>
-	internal class SftpSetstatPacket : SftpPacket
+	internal class entrp : SftpPacket
 	{
 		#region Construction
 
-		public SftpSetstatPacket(uint requestId, string path, SftpAttributes attributes, SftpProtocolLevel version)
+		public entrp(uint requestId, string path, SftpAttributes attributes, clzoe version)
 		{
 			m_protocolLevel = version;
 
@@ -828,11 +829,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_SETSTAT);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_SETSTAT);
+			surhb(w, m_requestId);
+			eqhyn(w, m_path);
 			m_attributes.Write(w, m_protocolLevel);
 		}
 
@@ -841,7 +842,7 @@ namespace Rebex.Net
 		#region Members
 
 		// SFTP protocol level
-		private SftpProtocolLevel m_protocolLevel;
+		private clzoe m_protocolLevel;
 
 		private uint m_requestId;
 		private string m_path;
@@ -853,7 +854,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_SETSTAT ({0}, '{1}')", m_requestId, m_path);
+			return licmh.cubxy(@"SSH_FXP_SETSTAT ({0}, '{1}')", m_requestId, m_path);
 		}
 
 		#endregion
@@ -862,11 +863,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_FSETSTAT packet.
 	/// </summary>
-	internal class SftpFsetstatPacket : SftpPacket
+	internal class snigv : SftpPacket
 	{
 		#region Construction
 
-		public SftpFsetstatPacket(uint requestId, byte[] handle, SftpAttributes attributes, SftpProtocolLevel version)
+		public snigv(uint requestId, byte[] handle, SftpAttributes attributes, clzoe version)
 		{
 			m_protocolLevel = version;
 
@@ -879,11 +880,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_FSETSTAT);
-			WriteUInt32(w, m_requestId);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_FSETSTAT);
+			surhb(w, m_requestId);
+			vpbhw(w, m_handle, false);
 			m_attributes.Write(w, m_protocolLevel);
 		}
 
@@ -892,7 +893,7 @@ namespace Rebex.Net
 		#region Members
 
 		// SFTP protocol level
-		private SftpProtocolLevel m_protocolLevel;
+		private clzoe m_protocolLevel;
 
 		private uint m_requestId;
 		private byte[] m_handle;
@@ -904,7 +905,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_FSETSTAT ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
+			return licmh.cubxy(@"SSH_FXP_FSETSTAT ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
 		}
 
 		#endregion
@@ -913,11 +914,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_OPEN packet.
 	/// </summary>
-	internal class SftpOpenPacket : SftpPacket
+	internal class uldet : SftpPacket
 	{
 		#region Construction
 
-		public SftpOpenPacket(uint requestId, string filename, SftpOpenFlags pflags, SftpProtocolLevel version)
+		public uldet(uint requestId, string filename, stgmo pflags, clzoe version)
 		{
 			m_protocolLevel = version;
 
@@ -933,15 +934,15 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_OPEN);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, m_filename);
+			eeufy(w, SSH_FXP_OPEN);
+			surhb(w, m_requestId);
+			eqhyn(w, m_filename);
 
 			// The open flags go on the wire as the raw numeric value of the enum, so the enum
 			// values must match the protocol bit layout.
-			WriteUInt32(w, m_pflags);
+			surhb(w, m_pflags);
 			m_attributes.Write(w, m_protocolLevel);
 		}
 
@@ -950,7 +951,7 @@ namespace Rebex.Net
 		#region Members
 
 		// SFTP protocol level
-		private SftpProtocolLevel m_protocolLevel;
+		private clzoe m_protocolLevel;
 
 		private uint m_requestId;
 		private string m_filename;
@@ -963,7 +964,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_OPEN ({0}, '{1}', {2})", m_requestId, m_filename, m_pflags);
+			return licmh.cubxy(@"SSH_FXP_OPEN ({0}, '{1}', {2})", m_requestId, m_filename, m_pflags);
 		}
 
 		#endregion
@@ -972,11 +973,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_READ packet.
 	/// </summary>
-	internal class SftpReadPacket : SftpPacket
+	internal class qnxag : SftpPacket
 	{
 		#region Construction
 
-		public SftpReadPacket(uint requestId, byte[] handle, long offset, int len)
+		public qnxag(uint requestId, byte[] handle, long offset, int len)
 		{
 			m_requestId = requestId;
 			m_handle = handle;
@@ -989,13 +990,13 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_READ);
-			WriteUInt32(w, m_requestId);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_READ);
+			surhb(w, m_requestId);
+			vpbhw(w, m_handle, false);
 			WriteInt64(w, m_offset);
-			WriteUInt32(w, m_len);
+			surhb(w, m_len);
 		}
 
 		#endregion
@@ -1013,7 +1014,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_READ ({0}, 0x{1}, {2}, {3})", m_requestId, ToHexString(m_handle), m_offset, m_len);
+			return licmh.cubxy(@"SSH_FXP_READ ({0}, 0x{1}, {2}, {3})", m_requestId, ToHexString(m_handle), m_offset, m_len);
 		}
 
 		#endregion
@@ -1022,11 +1023,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_WRITE packet.
 	/// </summary>
-	internal class SftpWritePacket : SftpPacket
+	internal class qwktf : SftpPacket
 	{
 		#region Construction
 
-		public SftpWritePacket(uint requestId, byte[] handle, long offset, byte[] buffer, int bufferOffset, int bufferCount)
+		public qwktf(uint requestId, byte[] handle, long offset, byte[] buffer, int bufferOffset, int bufferCount)
 		{
 			m_requestId = requestId;
 			m_handle = handle;
@@ -1040,15 +1041,15 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_WRITE);
-			WriteUInt32(w, m_requestId);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_WRITE);
+			surhb(w, m_requestId);
+			vpbhw(w, m_handle, false);
 			WriteInt64(w, m_offset);
 			// Only the bufferCount bytes starting at bufferOffset are sent, and the buffer is kept
 			// by reference, so it must stay unchanged until the packet is written.
-			WriteData(w, m_buffer, m_bufferOffset, m_bufferCount, false);
+			zihbc(w, m_buffer, m_bufferOffset, m_bufferCount, false);
 		}
 
 		#endregion
@@ -1068,7 +1069,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_WRITE ({0}, 0x{1}, {2}, {3} byte{4})", m_requestId, ToHexString(m_handle), m_offset, m_bufferCount, m_bufferCount == 1 ? "" : "s");
+			return licmh.cubxy(@"SSH_FXP_WRITE ({0}, 0x{1}, {2}, {3} byte{4})", m_requestId, ToHexString(m_handle), m_offset, m_bufferCount, m_bufferCount == 1 ? "" : "s");
 		}
 
 		#endregion
@@ -1077,11 +1078,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_CLOSE packet.
 	/// </summary>
-	internal class SftpClosePacket : SftpPacket
+	internal class hhtrz : SftpPacket
 	{
 		#region Construction
 
-		public SftpClosePacket(uint requestId, byte[] handle)
+		public hhtrz(uint requestId, byte[] handle)
 		{
 			m_requestId = requestId;
 			m_handle = handle;
@@ -1091,11 +1092,11 @@ namespace Rebex.Net
 
 		#region Options
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_CLOSE);
-			WriteUInt32(w, m_requestId);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_CLOSE);
+			surhb(w, m_requestId);
+			vpbhw(w, m_handle, false);
 		}
 
 		#endregion
@@ -1111,7 +1112,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_CLOSE ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
+			return licmh.cubxy(@"SSH_FXP_CLOSE ({0}, 0x{1})", m_requestId, ToHexString(m_handle));
 		}
 
 		#endregion
@@ -1124,21 +1125,21 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the SSH_FXP_ATTRS packet.
 	/// </summary>
-	internal class SftpAttrsPacket : SftpPacket
+	internal class nejkh : SftpPacket
 	{
 		#region Construction
 
-		public SftpAttrsPacket(byte[] buffer, int offset, int count, Encoding encoding, int version)
+		public nejkh(byte[] buffer, int offset, int count, Encoding encoding, int version)
 		{
-			SftpBinaryReader r = new SftpBinaryReader(buffer, offset, count, encoding);
-			byte pt = r.ReadByte();
+			mhwqh r = new mhwqh(buffer, offset, count, encoding);
+			byte pt = r.nrumc();
 
 			// A message whose type is not SSH_FXP_ATTRS is rejected; the attribute layout that
 			// follows depends on the version passed in.
 			if (pt != SSH_FXP_ATTRS)
 				throw new InvalidOperationException("Invalid message.");
 
-			m_requestId = r.ReadUInt32();
+			m_requestId = r.zoxhg();
 			// The attribute block is parsed according to the protocol version, so the version
 			// passed in must match the one negotiated for the session.
 			m_attributes = new SftpAttributes(r, version);
@@ -1153,7 +1154,7 @@ namespace Rebex.Net
 			get { return m_requestId; }
 		}
 
-		public SftpAttributes Attributes
+		public SftpAttributes anros
 		{
 			get { return m_attributes; }
 		}
@@ -1171,17 +1172,17 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format("SSH_FXP_ATTRS ({0})", m_requestId);
+			return licmh.cubxy("SSH_FXP_ATTRS ({0})", m_requestId);
 		}
 
 		#endregion
 	}
 
-	internal class SftpStatVfsPacket : SftpExtendedPacket
+	internal class vpsfh : dltcm
 	{
 		#region Construction
 
-		public SftpStatVfsPacket(uint requestId, string path)
+		public vpsfh(uint requestId, string path)
 		{
 			m_requestId = requestId;
 			m_path = path;
@@ -1197,20 +1198,20 @@ namespace Rebex.Net
 		/// </summary>
 		public const string kStatVfsExtension = @"statvfs@openssh.com";
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_EXTENDED);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, kStatVfsExtension);
-			WriteString(w, m_path);
+			eeufy(w, SSH_FXP_EXTENDED);
+			surhb(w, m_requestId);
+			eqhyn(w, kStatVfsExtension);
+			eqhyn(w, m_path);
 		}
 
-		public override SftpPacket CreateResponse(byte[] buffer, int offset, int count, Encoding encoding)
+		public override SftpPacket redva(byte[] buffer, int offset, int count, Encoding encoding)
 		{
 			return new SftpStatVfsReplyPacket(buffer, offset, count, encoding);
 		}
 
-		public override Type ResponseType
+		public override Type twcav
 		{
 			get { return typeof(SftpStatVfsReplyPacket); }
 		}
@@ -1228,7 +1229,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}')", m_requestId, kStatVfsExtension, m_path);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}')", m_requestId, kStatVfsExtension, m_path);
 		}
 
 		#endregion
@@ -1238,12 +1239,12 @@ namespace Rebex.Net
 	/// Extended replies that describe a file system are turned into a common info object through
 	/// this method.
 	/// </summary>
-	internal abstract class SftpExtendedReplyPacket : SftpPacket
+	internal abstract class hwbtt : SftpPacket
 	{
-		public abstract SftpFileSystemInfo ToFileSystemInfo();
+		public abstract SftpFileSystemInfo nhpbl();
 	}
 
-	internal class SftpStatVfsReplyPacket : SftpExtendedReplyPacket
+	internal class SftpStatVfsReplyPacket : hwbtt
 	{
 		/// <summary>
 		/// Only the read-only bit is used when building the file system info; the other flag is
@@ -1256,35 +1257,35 @@ namespace Rebex.Net
 
 		public SftpStatVfsReplyPacket(byte[] buffer, int offset, int count, Encoding encoding)
 		{
-			SftpBinaryReader r = new SftpBinaryReader(buffer, offset, count, encoding);
-			byte pt = r.ReadByte();
+			mhwqh r = new mhwqh(buffer, offset, count, encoding);
+			byte pt = r.nrumc();
 			// Any reply type other than SSH_FXP_EXTENDED_REPLY is rejected before the fixed fields
 			// are read.
 			if (pt != SSH_FXP_EXTENDED_REPLY)
 				throw new InvalidOperationException("Invalid message.");
 
-			this.m_requestId = r.ReadUInt32();
+			this.m_requestId = r.zoxhg();
 			// The eleven 64-bit fields must be read in exactly this order, because the reply
 			// carries no tags and each value is identified only by its position after the request
 			// id.
-			this.fsBsize = r.ReadUInt64();
-			this.fsFrsize = r.ReadUInt64();
-			this.fsBlocks = r.ReadUInt64();
-			this.fsBfree = r.ReadUInt64();
-			this.fsBavail = r.ReadUInt64();
-			this.fsFiles = r.ReadUInt64();
-			this.fsFfree = r.ReadUInt64();
-			this.fsFavail = r.ReadUInt64();
-			this.fsFsid = r.ReadUInt64();
-			this.fsFlag = r.ReadUInt64();
-			this.fsNamemax = r.ReadUInt64();
+			this.fsBsize = r.svcsx();
+			this.fsFrsize = r.svcsx();
+			this.fsBlocks = r.svcsx();
+			this.fsBfree = r.svcsx();
+			this.fsBavail = r.svcsx();
+			this.fsFiles = r.svcsx();
+			this.fsFfree = r.svcsx();
+			this.fsFavail = r.svcsx();
+			this.fsFsid = r.svcsx();
+			this.fsFlag = r.svcsx();
+			this.fsNamemax = r.svcsx();
 		}
 
 		#endregion
 
 		#region Options
 
-		public override SftpFileSystemInfo ToFileSystemInfo()
+		public override SftpFileSystemInfo nhpbl()
 		{
 			// Each unsigned field is passed on only if it fits the signed target type, otherwise
 			// as null, so a huge server value never wraps to a negative count. For example, a
@@ -1323,7 +1324,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED_REPLY ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11})", m_requestId, fsBsize, fsFrsize, fsBlocks, fsBfree, fsBavail, fsFiles, fsFfree, fsFavail, fsFsid, fsFlag, fsNamemax);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED_REPLY ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11})", m_requestId, fsBsize, fsFrsize, fsBlocks, fsBfree, fsBavail, fsFiles, fsFfree, fsFavail, fsFsid, fsFlag, fsNamemax);
 		}
 
 		#endregion
@@ -1332,11 +1333,11 @@ namespace Rebex.Net
 	/// <summary>
 	/// Packet that implements the "fsync@openssh.com" SSH_FXP_EXTENDED packet.
 	/// </summary>
-	internal class SftpFsyncPacket : SftpExtendedPacket
+	internal class rqtlz : dltcm
 	{
 		#region Construction
 
-		public SftpFsyncPacket(uint requestId, byte[] handle)
+		public rqtlz(uint requestId, byte[] handle)
 		{
 			m_requestId = requestId;
 			m_handle = handle;
@@ -1348,25 +1349,25 @@ namespace Rebex.Net
 
 		public const string kFsyncExtension = "fsync@openssh.com";
 
-		public override void WriteTo(SftpBinaryWriter w)
+		public override void nqvsx(idvtn w)
 		{
-			WriteByte(w, SSH_FXP_EXTENDED);
-			WriteUInt32(w, m_requestId);
-			WriteString(w, kFsyncExtension);
-			WriteData(w, m_handle, false);
+			eeufy(w, SSH_FXP_EXTENDED);
+			surhb(w, m_requestId);
+			eqhyn(w, kFsyncExtension);
+			vpbhw(w, m_handle, false);
 		}
 
-		public override SftpPacket CreateResponse(byte[] buffer, int offset, int count, Encoding encoding)
+		public override SftpPacket redva(byte[] buffer, int offset, int count, Encoding encoding)
 		{
 			// The reply to this request is parsed as a generic success reply rather than an
 			// extended reply carrying data.
-			return new SftpGenericSuccessReplyPacket(buffer, offset, count, encoding);
+			return new ikmir(buffer, offset, count, encoding);
 		}
 
-		public override Type ResponseType
+		public override Type twcav
 		{
-			// No dedicated reply type is reported here, although CreateResponse still builds a
-			// generic success reply; code that relies on ResponseType sees null for this request.
+			// No dedicated reply type is reported here, although redva still builds a
+			// generic success reply; code that relies on twcav sees null for this request.
 			get { return null; }
 		}
 
@@ -1383,7 +1384,7 @@ namespace Rebex.Net
 
 		public override string ToString()
 		{
-			return StringUtil.Format(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}')", m_requestId, kFsyncExtension, m_handle);
+			return licmh.cubxy(@"SSH_FXP_EXTENDED ({0}, '{1}', '{2}')", m_requestId, kFsyncExtension, m_handle);
 		}
 
 		#endregion

@@ -56,6 +56,15 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
+		/// Tells without waiting whether Receive would return at once (SelectRead, the one mode:
+		/// data or the end of the data is there).
+		/// </summary>
+		public bool Poll(int microSeconds, SocketSelectMode mode)
+		{
+			return available > 0 || eofReceived || state != SshChannelState.Connected;
+		}
+
+		/// <summary>
 		/// Runs a command on the server (an "exec" request); its name is sent in UTF-8.
 		/// </summary>
 		public void RequestExec(string command)

@@ -140,6 +140,30 @@ namespace Rebex.Net
 			get { return userName; }
 		}
 
+		/// <summary>Gets the host name or address of the server (from the socket's remote end point).</summary>
+		public string ServerName
+		{
+			get
+			{
+				System.Net.EndPoint ep = Socket == null ? null : Socket.RemoteEndPoint;
+				if (ep is System.Net.DnsEndPoint) return ((System.Net.DnsEndPoint)ep).Host;
+				if (ep is System.Net.IPEndPoint) return ((System.Net.IPEndPoint)ep).Address.ToString();
+				return null;
+			}
+		}
+
+		/// <summary>Gets the port of the server (from the socket's remote end point).</summary>
+		public int ServerPort
+		{
+			get
+			{
+				System.Net.EndPoint ep = Socket == null ? null : Socket.RemoteEndPoint;
+				if (ep is System.Net.DnsEndPoint) return ((System.Net.DnsEndPoint)ep).Port;
+				if (ep is System.Net.IPEndPoint) return ((System.Net.IPEndPoint)ep).Port;
+				return 0;
+			}
+		}
+
 		protected bool HasFingerprintEventHandler
 		{
 			get { return FingerprintCheck != null; }

@@ -1,12 +1,12 @@
-namespace draralor
+namespace Rebex.Net
 {
     /// <summary>
     /// Values 0 to 8 match the SFTP status codes of the base protocol; -1 is a local value meaning
     /// the status was not recognized.
     /// </summary>
-    enum SftpStatusCode : int
+    public enum SftpErrorCode : int
     {
-        Unknown = -1,
+        UnknownError = -1,
 
         Ok = 0,
 

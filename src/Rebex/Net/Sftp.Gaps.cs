@@ -1,0 +1,566 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using draralor;
+using Rebex.IO;
+
+namespace Rebex.Net
+{
+	// Members of Sftp that its fragments call and that no fragment holds.
+	public partial class Sftp
+	{
+		// home directory, set at login
+		private string ytoar;
+
+		// set while Login initializes the subsystem / while Connect runs
+		private bool yoyly;
+		private bool ftkyz;
+
+		// download and upload speed limits (KB/s, 0 = none), handed to the channel
+		private int khhmg;
+		private int pazok;
+
+		/// <summary>
+		/// The session's log writer, as handed to sockets and proxies.
+		/// </summary>
+		internal ILogWriter ihjhn
+		{
+			get { return LogWriter; }
+		}
+
+		internal void betvz(LogLevel level, string area, string message)
+		{
+			ILogWriter writer = LogWriter;
+			if (writer != null && writer.Level <= level)
+			{
+				writer.Write(level, typeof(Sftp), InstanceId, area, message);
+			}
+		}
+
+		internal void betvz(LogLevel level, string area, string message, Exception error)
+		{
+			betvz(level, area, message + " " + error);
+		}
+
+		internal void labne(LogLevel level, string area, string format, params object[] args)
+		{
+			ILogWriter writer = LogWriter;
+			if (writer != null && writer.Level <= level)
+			{
+				writer.Write(level, typeof(Sftp), InstanceId, area, licmh.cubxy(format, args));
+			}
+		}
+
+		/// <summary>
+		/// The operations that InvokeAsyncMethod dispatches (one per private core method).
+		/// </summary>
+		internal enum cda
+		{
+			fhnaz, nagih, fszjj, eikmk, xrqwt, miyur, agucr, osgle, spopf, hjhps, nwaoo, nrrgn, fblrh, zxwsv,
+			mbzhr, idbql, cajcd, dgfod, xazxz, qdxhg, kmpug, mwsxg, kpbuk, esjnd, triox, lcbha, fgtkb, qlowr,
+			hniht, hzenv, ytjem, seaxu, jvkwb, ewrtu, sdnvw,
+		}
+
+		/// <summary>
+		/// Turns an operation's inner result into the result its task reports.
+		/// </summary>
+		internal delegate TResult cdb<TResult, TInnerResult>(TInnerResult value);
+	
+		/// <summary>
+		/// Returns information about a remote item; null when it does not exist and failIfNotFound is false.
+		/// </summary>
+		public SftpItem GetInfo(string remotePath, bool failIfNotFound)
+		{
+			zxvug(remotePath);
+			return balva(remotePath, failIfNotFound, true, true, true, null);
+		}
+
+		FileSystemItem IFtp.GetInfo(string path, bool failIfNotFound)
+		{
+			return GetInfo(path, failIfNotFound);
+		}
+
+		FileSystemItemCollection IFtp.GetList()
+		{
+			return GetList();
+		}
+
+		FileSystemItemCollection IFtp.GetList(string path)
+		{
+			return GetList(path);
+		}
+
+		FileSystemItemCollection IFtp.GetItems(string path)
+		{
+			return GetItems(path);
+		}
+
+		FileSystemItemCollection IFtp.GetItems(string path, TraversalMode traversalMode)
+		{
+			return GetItems(path, traversalMode);
+		}
+
+		FileSystemItemCollection IFtp.GetItems(FileSet set)
+		{
+			return GetItems(set);
+		}
+
+		Task IFtp.LoginAsync(string userName, string password, object state)
+		{
+			return CreateTask<object>(this, cda.fszjj, state, userName, password, (SshPrivateKey)null, new OperationState(state));
+		}
+
+		Task IFtp.DisconnectAsync(object state)
+		{
+			return CreateTask<object>(this, cda.nagih, state, new OperationState(state));
+		}
+	
+		#region argument checks
+
+		// characters that no SFTP path may hold
+		internal static readonly char[] uzlkm = new char[] { '\0' };
+
+		private static void exubb(string path, string paramName, char[] illegalChars)
+		{
+			if (path == null)
+				throw new ArgumentNullException(paramName);
+			if (path.Length == 0)
+				throw new ArgumentException("Path cannot be empty.", paramName);
+			if (path.IndexOfAny(illegalChars) >= 0)
+				throw new ArgumentException("Illegal characters in path.", paramName);
+		}
+
+		private void zxvug(string remotePath)
+		{
+			exubb(remotePath, "remotePath", uzlkm);
+		}
+
+		private void eflhv(string remoteDirectoryPath)
+		{
+			exubb(remoteDirectoryPath, "remoteDirectoryPath", uzlkm);
+		}
+
+		private void kdqsk(string localPath)
+		{
+			exubb(localPath, "localPath", Path.GetInvalidPathChars());
+		}
+
+		private void eobso(string localDirectoryPath)
+		{
+			exubb(localDirectoryPath, "localDirectoryPath", Path.GetInvalidPathChars());
+		}
+
+		private void xgbld(SeekOrigin origin, long offset)
+		{
+			if (origin != SeekOrigin.Begin && origin != SeekOrigin.Current && origin != SeekOrigin.End)
+				throw zjdis.cpbwk("origin", origin, "Argument is out of range of valid values.");
+			if (origin == SeekOrigin.Begin && offset < 0)
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
+		}
+
+		private void wtyvj(FileMode mode, FileAccess access)
+		{
+			// a mode that creates or truncates a file needs write access
+			if (access == FileAccess.Read && (mode == FileMode.Append || mode == FileMode.Create || mode == FileMode.CreateNew || mode == FileMode.Truncate))
+				throw new ArgumentException(licmh.cubxy("Combining FileMode: {0} with FileAccess: {1} is invalid.", mode, access), "access");
+		}
+
+		// local file errors (handed to yqtvm.deesm)
+		private static Exception ctbmc(string message, Exception error)
+		{
+			return new SftpException(message, error, SftpExceptionStatus.OperationFailure);
+		}
+
+		private LinkProcessingMode hitzh(SftpBatchTransferOptions transferOptions)
+		{
+			return GetSafeLinkProcessingMode(transferOptions);
+		}
+
+		#endregion
+
+		#region operations
+
+		/// <summary>
+		/// Stats a remote item; null when it does not exist (or the status is one the flags do not throw for).
+		/// </summary>
+		internal SftpItem balva(string remotePath, bool throwIfNotFound, bool resolveLinks, bool throwOnPermissionDenied, bool throwOnFailure, OperationState context)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+				}
+
+				ikmir status;
+				SftpItem item = channel.tnaqe(remotePath, resolveLinks, throwIfNotFound, throwOnPermissionDenied, throwOnFailure, aaudo.dmshf, out status, context);
+				if (item != null)
+				{
+					item.etirl(remotePath, wlcwk);
+					item.uktcc(exjhx, false);
+				}
+				return item;
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Creates a remote directory; returns its full path.
+		/// </summary>
+		public string CreateDirectory(string remotePath)
+		{
+			zxvug(remotePath);
+			return zwgbk(remotePath, null);
+		}
+
+		private string zwgbk(string remotePath, OperationState context)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+				}
+
+				channel.dtffo(remotePath, context);
+				return remotePath;
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Removes an empty remote directory.
+		/// </summary>
+		public void RemoveDirectory(string remotePath)
+		{
+			zxvug(remotePath);
+			dikal(null, remotePath, kdyom(remotePath));
+		}
+
+		internal void dikal(OperationState operation, string remotePath, iifoc progress)
+		{
+			bool succeeded = false;
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+					progress.ltboq = remotePath;
+				}
+
+				if (!progress.rwnvj)
+				{
+					progress.fbjto = operation != null ? operation.TransferId : null;
+					nleym(Rebex.IO.DeleteProgressState.DirectoryProcessing, progress, operation);
+				}
+
+				channel.ftwux(remotePath, operation);
+				succeeded = true;
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, operation);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, operation);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+			finally
+			{
+				if (succeeded && !progress.rwnvj)
+				{
+					progress.lkgar++;
+					nleym(Rebex.IO.DeleteProgressState.DirectoryDeleted, progress, operation);
+					nleym(Rebex.IO.DeleteProgressState.DeleteCompleted, progress, operation);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Changes the current remote directory; the server resolves the path and it must be a directory.
+		/// </summary>
+		public void ChangeDirectory(string remotePath)
+		{
+			zxvug(remotePath);
+			lnkkd(remotePath, null);
+		}
+
+		private void lnkkd(string remotePath, OperationState context)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+				}
+
+				string resolved = channel.helkc(remotePath, true, context) ?? remotePath;
+				ikmir status;
+				SftpItem item = channel.tnaqe(resolved, true, true, true, true, aaudo.dmshf, out status, context);
+				if (!item.IsDirectory)
+					throw new SftpException(licmh.cubxy("'{0}' is not a directory.", resolved), SftpExceptionStatus.OperationFailure);
+
+				lock (xkjpx)
+				{
+					pzwuk = resolved;
+				}
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		private long tevqf(string remotePath, OperationState context)
+		{
+			return balva(remotePath, true, true, true, false, context).Length;
+		}
+
+		/// <summary>
+		/// Sets the attributes of a remote item.
+		/// </summary>
+		internal void zrsqg(string remotePath, SftpAttributes attributes, OperationState context)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+				}
+
+				channel.cqlmf(remotePath, attributes, context);
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Opens a remote file as a stream.
+		/// </summary>
+		private Stream qwcne(string remotePath, stgmo flags, OperationState context)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					remotePath = szdrj(remotePath);
+				}
+
+				rbkfw handle = channel.ljmdm(remotePath, flags, true, context);
+				SftpStream stream = new SftpStream(channel, handle, flags, SftpStream.DefaultMaxBlockSize, ytitm.EnableFileSync);
+				if ((flags & stgmo.lpxas) != 0)
+					stream.PrepareForAppend();
+				return stream;
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Runs a batch transfer (upload, download) through the batch engine.
+		/// </summary>
+		internal void fzzli(TransferAction action, OperationState context, scqtq source, string targetPath, TransferMethod method, MoveMode moveMode, LinkProcessingMode linkMode, ActionOnExistingFiles existingFiles)
+		{
+			lock (xkjpx)
+			{
+				uzjzu();
+			}
+			new hezfg(this, context ?? new OperationState(null)).kdfhi(action, source, targetPath, method, moveMode, linkMode, existingFiles);
+		}
+
+		/// <summary>
+		/// Lists the items a traversal finds.
+		/// </summary>
+		private SftpItemCollection dbepx(OperationState context, scqtq source)
+		{
+			lock (xkjpx)
+			{
+				uzjzu();
+			}
+			return new hezfg(this, context ?? new OperationState(null)).lgxuq(source, ytitm.MultiFileLinkMode);
+		}
+
+		/// <summary>
+		/// Whether the server can stat directories (see StatFixEnabled).
+		/// </summary>
+		private bool mmnyv()
+		{
+			return !StatFixEnabled();
+		}
+
+		private object rykmu(IAsyncResult ar, string name)
+		{
+			return EndOperation(ar, this, name, cda.fhnaz);
+		}
+
+		#endregion
+
+		#region task-based operations (over CreateTask)
+
+		private static string evbzc(Sftp sftp, cda method)
+		{
+			return method.ToString();
+		}
+
+		/// <summary>
+		/// Completes the task of an operation run through jygnl.
+		/// </summary>
+		internal class cdc<TResult, TInnerResult>
+		{
+			public Sftp llrbh;
+			public cda mcmgp;
+			public cdb<TResult, TInnerResult> lilsc;
+			public TaskCompletionSource<TResult> lxomc;
+			public string lwoxi;
+
+			public void giaup(IAsyncResult ar)
+			{
+				Exception error;
+				object result = EndOperation(ar, llrbh, lwoxi, out error, mcmgp);
+				if (error is OperationCanceledException)
+					lxomc.SetCanceled();
+				else if (error != null)
+					lxomc.SetException(error);
+				else if (lilsc != null)
+					lxomc.SetResult(lilsc((TInnerResult)result));
+				else
+					lxomc.SetResult((TResult)result);
+			}
+		}
+
+		public Task KeepAliveAsync(object state = null)
+		{
+			return CreateTask<object>(this, cda.sdnvw, state, new OperationState(state));
+		}
+
+		public Task<SftpItemCollection> GetListAsync(string path, object state = null)
+		{
+			Regex pattern;
+			path = grttl(path, out pattern);
+			return CreateTask<SftpItemCollection>(this, cda.nrrgn, state, path, pattern, new OperationState(state), yqnjg(path));
+		}
+
+		public Task<SftpItemCollection> GetItemsAsync(string remotePath, TraversalMode traversalMode, object state = null)
+		{
+			zxvug(remotePath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
+			return CreateTask<SftpItemCollection>(this, cda.lcbha, state, new OperationState(state), new scqtq(xwqbw(), remotePath, traversalMode, TransferAction.Listing, false));
+		}
+
+		public Task<SftpItemCollection> GetItemsAsync(FileSet set, object state = null)
+		{
+			if (set == null)
+				throw new ArgumentNullException("set");
+			return CreateTask<SftpItemCollection>(this, cda.lcbha, state, new OperationState(state), new scqtq(set));
+		}
+
+		public Task<long> GetFileAsync(string remotePath, string localPath, long remoteOffset, long localOffset, long length, object state = null)
+		{
+			return CreateTask<long>(this, cda.spopf, state, FileMode.OpenOrCreate, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, wyhmz(TransferAction.Downloading, remotePath, localPath));
+		}
+
+		public Task<long> GetFileAsync(string remotePath, Stream outputStream, long remoteOffset, long length, object state = null)
+		{
+			return CreateTask<long>(this, cda.hjhps, state, new OperationState(state), remotePath, outputStream, remoteOffset, length, nqpac(TransferAction.Downloading, remotePath, outputStream));
+		}
+
+		public Task<SftpItem> GetInfoAsync(string remotePath, bool failIfNotFound, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<SftpItem>(this, cda.kmpug, state, remotePath, failIfNotFound, true, true, true, new OperationState(state));
+		}
+
+		private Task<Stream> rqkml(string path, SeekOrigin origin, long offset, object state)
+		{
+			return CreateTask<Stream>(this, cda.ewrtu, state, path, origin, offset, new OperationState(state));
+		}
+
+		private Task<Stream> siorc(string path, SeekOrigin origin, long offset, object state)
+		{
+			return CreateTask<Stream>(this, cda.jvkwb, state, path, origin, offset, new OperationState(state));
+		}
+
+		#endregion
+	}
+}
