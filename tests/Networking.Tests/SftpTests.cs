@@ -50,5 +50,69 @@ namespace Networking.Tests
 				Assert.StartsWith("/", sftp.GetCurrentDirectory());
 			}
 		}
+
+		[Fact]
+		public void GetListAndGetNameListShowTheFolder()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello");
+			Directory.CreateDirectory(Path.Combine(remote, "sub"));
+			using (Sftp sftp = Open())
+			{
+				SftpItemCollection list = sftp.GetList(remote);
+				SftpItem a = list.Cast<SftpItem>().Single(i => i.Name == "a.txt");
+				Assert.True(a.IsFile);
+				Assert.Equal(5, a.Length);
+				Assert.True(list.Cast<SftpItem>().Single(i => i.Name == "sub").IsDirectory);
+				Assert.Equal(new[] { "a.txt", "sub" }, sftp.GetNameList(remote).OrderBy(n => n, StringComparer.Ordinal));
+			}
+		}
+
+		[Fact]
+		public void PutFileAndGetFileRoundTripStreamsAndLocalPaths()
+		{
+			byte[] data = new byte[300000];
+			new Random(1).NextBytes(data);
+			using (Sftp sftp = Open())
+			{
+				Assert.Equal(data.Length, sftp.PutFile(new MemoryStream(data), remote + "/a.bin"));
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(remote, "a.bin")));
+				var back = new MemoryStream();
+				Assert.Equal(data.Length, sftp.GetFile(remote + "/a.bin", back));
+				Assert.Equal(data, back.ToArray());
+
+				File.WriteAllBytes(Path.Combine(local, "l.bin"), data);
+				Assert.Equal(data.Length, sftp.PutFile(Path.Combine(local, "l.bin"), remote + "/l.bin"));
+				Assert.Equal(data.Length, sftp.GetFile(remote + "/l.bin", Path.Combine(local, "back.bin")));
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(local, "back.bin")));
+			}
+		}
+
+		[Fact]
+		public void DirectoryAndFileOperationsChangeTheServersTree()
+		{
+			using (Sftp sftp = Open())
+			{
+				sftp.ChangeDirectory(remote);
+				Assert.Equal(remote, sftp.GetCurrentDirectory());
+				sftp.CreateDirectory("dir");
+				Assert.True(Directory.Exists(Path.Combine(remote, "dir")));
+				sftp.ChangeDirectory("dir");
+				Assert.Equal(remote + "/dir", sftp.GetCurrentDirectory());
+				sftp.ChangeDirectory("..");
+				Assert.Equal(remote, sftp.GetCurrentDirectory());
+
+				sftp.PutFile(new MemoryStream(new byte[] { 1, 2, 3 }), "f.bin");
+				Assert.True(sftp.FileExists("f.bin"));
+				Assert.False(sftp.FileExists("dir"));
+				Assert.Equal(3, sftp.GetFileLength("f.bin"));
+				sftp.Rename("f.bin", "dir/g.bin");
+				Assert.False(sftp.FileExists("f.bin"));
+				Assert.True(File.Exists(Path.Combine(remote, "dir", "g.bin")));
+				sftp.DeleteFile("dir/g.bin");
+				Assert.False(File.Exists(Path.Combine(remote, "dir", "g.bin")));
+				sftp.RemoveDirectory("dir");
+				Assert.False(Directory.Exists(Path.Combine(remote, "dir")));
+			}
+		}
 	}
 }
