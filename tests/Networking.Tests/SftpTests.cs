@@ -114,5 +114,38 @@ namespace Networking.Tests
 				Assert.False(Directory.Exists(Path.Combine(remote, "dir")));
 			}
 		}
+
+		[Fact]
+		public void UploadAndDownloadCopyAFolderTree()
+		{
+			string tree = Path.Combine(local, "tree");
+			Directory.CreateDirectory(Path.Combine(tree, "inner"));
+			File.WriteAllText(Path.Combine(tree, "a.txt"), "alpha");
+			File.WriteAllText(Path.Combine(tree, "inner", "b.txt"), "beta");
+			using (Sftp sftp = Open())
+			{
+				sftp.Upload(tree, remote);
+				Assert.Equal("alpha", File.ReadAllText(Path.Combine(remote, "tree", "a.txt")));
+				Assert.Equal("beta", File.ReadAllText(Path.Combine(remote, "tree", "inner", "b.txt")));
+
+				string back = Path.Combine(local, "back");
+				Directory.CreateDirectory(back);
+				sftp.Download(remote + "/tree", back);
+				Assert.Equal("alpha", File.ReadAllText(Path.Combine(back, "tree", "a.txt")));
+				Assert.Equal("beta", File.ReadAllText(Path.Combine(back, "tree", "inner", "b.txt")));
+			}
+		}
+
+		[Fact]
+		public void AMissingFileGivesTheServersStatus()
+		{
+			using (Sftp sftp = Open())
+			{
+				var error = Assert.Throws<SftpException>(() => sftp.GetFile(remote + "/missing.bin", new MemoryStream()));
+				Assert.Equal(SftpExceptionStatus.ProtocolError, error.Status);
+				Assert.Equal(SftpErrorCode.NoSuchFile, error.Code);
+				Assert.Throws<SftpException>(() => sftp.DeleteFile(remote + "/missing.bin"));
+			}
+		}
 	}
 }

@@ -366,7 +366,7 @@ namespace Rebex.Net
                 }
             }
 
-            if ((int)ihjhn.Level <= (int)level)
+            if (logWriter != null && (int)ihjhn.Level <= (int)level)
             {
                 betvz(level, "Response", message.ToString());
             }
@@ -794,7 +794,7 @@ namespace Rebex.Net
         /// </summary>
         private void hfxze(Exception error)
         {
-            if ((int)ihjhn.Level <= (int)LogLevel.Error)
+            if (ihjhn != null && (int)ihjhn.Level <= (int)LogLevel.Error)
                 betvz(LogLevel.Error, "Info", error.ToString());
 
             if (aghqa == SftpState.Disposed && !(error is ObjectDisposedException))
