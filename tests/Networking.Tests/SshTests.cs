@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Rebex;
 using Rebex.Net;
 using Rebex.Security.Certificates;
 using Xunit;
@@ -41,6 +42,16 @@ namespace Networking.Tests
 
 	public class SshTests : IClassFixture<SshdKeys>
 	{
+		class LinesLog : LogWriterBase
+		{
+			public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+
+			protected override void WriteMessage(string message)
+			{
+				Lines.Add(message);
+			}
+		}
+
 		readonly SshdKeys keys;
 
 		public SshTests(SshdKeys keys)
@@ -79,12 +90,12 @@ namespace Networking.Tests
 			throw new InvalidOperationException("sshd did not start.");
 		}
 
-		static SshSession Connect(int port)
+		static SshSession Connect(int port, int timeout = 30000)
 		{
 			var socket = new ProxySocket();
 			socket.Connect("127.0.0.1", port);
 			var session = new SshSession(socket);
-			session.Timeout = 30000;
+			session.Timeout = timeout;
 			session.Negotiate();
 			return session;
 		}
@@ -130,6 +141,7 @@ namespace Networking.Tests
 		[InlineData("HostKeyAlgorithms rsa-sha2-256")]
 		[InlineData("Ciphers aes256-gcm@openssh.com")]
 		[InlineData("Ciphers aes128-gcm@openssh.com")]
+		[InlineData("Ciphers chacha20-poly1305@openssh.com")]
 		[InlineData("Ciphers aes256-ctr")]
 		[InlineData("Ciphers aes192-ctr")]
 		[InlineData("Ciphers aes128-ctr")]
@@ -189,9 +201,48 @@ namespace Networking.Tests
 		}
 
 		/// <summary>
+		/// A server that takes passwords only through keyboard-interactive (PAM) gets the password
+		/// as the answer to its prompt; a handler of AuthenticationRequest answers it instead.
+		/// </summary>
+		[Fact]
+		public void Authenticate_KeyboardInteractive()
+		{
+			int port;
+			Process sshd = StartSshd(out port, "UsePAM yes", "KbdInteractiveAuthentication yes", "PasswordAuthentication no");
+			try
+			{
+				using (SshSession session = Connect(port))
+				{
+					session.Authenticate(SshdKeys.User, SshdKeys.Password);
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+				}
+				using (SshSession session = Connect(port))
+				{
+					string prompt = null;
+					session.AuthenticationRequest += (sender, e) =>
+					{
+						if (e.Items.Count > 0)
+						{
+							prompt = e.Items[0].Prompt;
+							e.Items[0].Response = SshdKeys.Password;
+						}
+					};
+					session.Authenticate(SshdKeys.User, "not-this-one");
+					Assert.Contains("assword", prompt);
+					Assert.True(session.IsAuthenticated);
+				}
+			}
+			finally
+			{
+				Stop(sshd);
+			}
+		}
+
+		/// <summary>
 		/// A private key listed in the server's authorized keys logs in (ssh-rsa keys sign with
 		/// rsa-sha2-256); a key that is not listed is refused, and the password given with it is
-		/// tried next.
+		/// tried next (or first, with TryPasswordFirst, and then the key, asked about first with
+		/// EnsureKeyAcceptable).
 		/// </summary>
 		[Theory]
 		[InlineData("-t ed25519")]
@@ -221,6 +272,15 @@ namespace Networking.Tests
 					session.Authenticate(SshdKeys.User, SshdKeys.Password, other);
 					Assert.True(session.IsAuthenticated);
 				}
+				var socket = new ProxySocket();
+				socket.Connect("127.0.0.1", port);
+				using (var session = new SshSession(socket))
+				{
+					session.Options = SshOptions.TryPasswordFirst | SshOptions.WaitForServerWelcomeMessage | SshOptions.EnsureKeyAcceptable;
+					session.Negotiate();
+					session.Authenticate(SshdKeys.User, "wrong-pw", new SshPrivateKey(Path.Combine(folder, "id"), null));
+					Assert.True(session.IsAuthenticated);
+				}
 			}
 			finally
 			{
@@ -230,22 +290,30 @@ namespace Networking.Tests
 
 		/// <summary>
 		/// A command's output arrives whole, also when it is many times the channel window (the
-		/// window is adjusted as it is read), and a command's standard error is not mixed in.
+		/// window is adjusted as it is read) and the server rekeys on the way, and a command's
+		/// standard error is not mixed in.
 		/// </summary>
 		[Fact]
 		public void Exec_ReadsWholeOutput()
 		{
 			int port;
-			Process sshd = StartSshd(out port);
+			Process sshd = StartSshd(out port, "RekeyLimit 1M");
 			try
 			{
 				using (SshSession session = Connect(port))
 				{
+					var log = new LinesLog { Level = LogLevel.Info };
+					session.LogWriter = log;
 					session.Authenticate(SshdKeys.User, SshdKeys.Password);
 					Assert.Equal("hello " + SshdKeys.User + "\n", Exec(session, "echo hello $(whoami); echo oops >&2"));
 					string big = Exec(session, "head -c 7000000 /dev/zero | tr '\\0' a");
 					Assert.Equal(7000000, big.Length);
 					Assert.Equal(7000000, big.Split('a').Length - 1);
+					Assert.True(log.Lines.FindAll(line => line.Contains("Cipher info")).Count >= 2, "no rekeying");
+					session.KeepAlive();
+					Assert.Equal("ok\n", Exec(session, "echo ok"));
+					session.Disconnect();
+					Assert.Equal(SshExceptionStatus.ConnectionClosed, Assert.Throws<SshException>(() => session.OpenSession()).Status);
 				}
 			}
 			finally
@@ -347,6 +415,44 @@ namespace Networking.Tests
 			finally
 			{
 				Stop(sshd);
+			}
+		}
+
+		/// <summary>
+		/// A peer that speaks an old SSH version, that closes the connection before its
+		/// identification, or that says nothing within the timeout, ends the negotiation with an
+		/// SshException.
+		/// </summary>
+		[Theory]
+		[InlineData("SSH-1.5-old\r\n", "8", SshExceptionStatus.ProtocolError)]
+		[InlineData("", null, SshExceptionStatus.ConnectionClosed)]
+		[InlineData(null, null, SshExceptionStatus.Timeout)]
+		public void Negotiate_NotAnSsh2Server_Fails(string greeting, string code, SshExceptionStatus status)
+		{
+			var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			var server = new Thread(() =>
+			{
+				using (Socket client = listener.AcceptSocket())
+				{
+					if (greeting == null)
+						Thread.Sleep(1500);
+					else
+						client.Send(Encoding.ASCII.GetBytes(greeting));
+					client.Shutdown(SocketShutdown.Send);
+				}
+			});
+			server.Start();
+			try
+			{
+				var ex = Assert.Throws<SshException>(() => Connect(((System.Net.IPEndPoint)listener.LocalEndpoint).Port, 500));
+				Assert.Equal(status, ex.Status);
+				Assert.Equal(code, ex.ProtocolCode);
+			}
+			finally
+			{
+				server.Join();
+				listener.Stop();
 			}
 		}
 	}
