@@ -147,5 +147,16 @@ namespace Networking.Tests
 				Assert.Throws<SftpException>(() => sftp.DeleteFile(remote + "/missing.bin"));
 			}
 		}
+
+		[Fact]
+		public void AWrongPasswordIsRefused()
+		{
+			using (var sftp = new Sftp())
+			{
+				sftp.DoConnect("127.0.0.1", port, null, null);
+				Assert.Throws<SftpException>(() => sftp.Login(SshdKeys.User, "wrong"));
+				Assert.False(sftp.IsAuthenticated);
+			}
+		}
 	}
 }
