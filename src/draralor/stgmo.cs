@@ -2,24 +2,25 @@ using System;
 
 namespace draralor
 {
-	/// <summary>
-	/// SSH_FXP_OPEN pflags (draft-ietf-secsh-filexfer-02 6.3).
-	/// </summary>
-	[Flags]
-	internal enum stgmo : uint
-	{
-		fdfbo = 0,
-		/// <summary>SSH_FXF_READ</summary>
-		dtbpi = 0x1,
-		/// <summary>SSH_FXF_WRITE</summary>
-		tsoeh = 0x2,
-		/// <summary>SSH_FXF_APPEND</summary>
-		lpxas = 0x4,
-		/// <summary>SSH_FXF_CREAT</summary>
-		nkfhg = 0x8,
-		/// <summary>SSH_FXF_TRUNC</summary>
-		aarpy = 0x10,
-		/// <summary>SSH_FXF_EXCL</summary>
-		fmdzk = 0x20,
-	}
+    /// <summary>
+    /// SSH_FXP_OPEN pflags (draft-ietf-secsh-filexfer-02 6.3): dtbpi read, tsoeh write, lpxas append,
+    /// nkfhg create, aarpy truncate, fmdzk exclusive.
+    /// </summary>
+    [Flags]
+    internal enum stgmo : int
+    {
+        fdfbo = 0,
+        dtbpi = 1,
+        tsoeh = 2,
+        lpxas = 4,
+        nkfhg = 8,
+        aarpy = 16,
+        fmdzk = 32,
+        Text = 64,
+        /// <summary>
+        /// Supported is 111: read (dtbpi), write, append, create, truncate and Text ORed together.
+        /// It leaves out the exclusive flag fmdzk (32), so masking requested flags with it clears it.
+        /// </summary>
+        Supported = 111,
+    }
 }

@@ -5,38 +5,38 @@ using draralor;
 namespace Rebex.Net
 {
 	/// <summary>
-	/// Base of the SFTP packets (draft-ietf-secsh-filexfer): the packet type codes and the 64-bit
+	/// Base of the SFTP packets (draft-ietf-secsh-filexfer): the packet type codes (SftpPacketCode) and the 64-bit
 	/// writer that the SSH message writers of <see cref="ojmox"/> lack.
 	/// </summary>
 	internal abstract class SftpPacket : ojmox
 	{
-		public const byte SSH_FXP_INIT = 1;
-		public const byte SSH_FXP_VERSION = 2;
-		public const byte SSH_FXP_OPEN = 3;
-		public const byte SSH_FXP_CLOSE = 4;
-		public const byte SSH_FXP_READ = 5;
-		public const byte SSH_FXP_WRITE = 6;
-		public const byte SSH_FXP_LSTAT = 7;
-		public const byte SSH_FXP_FSTAT = 8;
-		public const byte SSH_FXP_SETSTAT = 9;
-		public const byte SSH_FXP_FSETSTAT = 10;
-		public const byte SSH_FXP_OPENDIR = 11;
-		public const byte SSH_FXP_READDIR = 12;
-		public const byte SSH_FXP_REMOVE = 13;
-		public const byte SSH_FXP_MKDIR = 14;
-		public const byte SSH_FXP_RMDIR = 15;
-		public const byte SSH_FXP_REALPATH = 16;
-		public const byte SSH_FXP_STAT = 17;
-		public const byte SSH_FXP_RENAME = 18;
-		public const byte SSH_FXP_READLINK = 19;
-		public const byte SSH_FXP_SYMLINK = 20;
-		public const byte SSH_FXP_STATUS = 101;
-		public const byte SSH_FXP_HANDLE = 102;
-		public const byte SSH_FXP_DATA = 103;
-		public const byte SSH_FXP_NAME = 104;
-		public const byte SSH_FXP_ATTRS = 105;
-		public const byte SSH_FXP_EXTENDED = 200;
-		public const byte SSH_FXP_EXTENDED_REPLY = 201;
+		public const byte SSH_FXP_INIT = (byte)SftpPacketCode.Init;
+		public const byte SSH_FXP_VERSION = (byte)SftpPacketCode.Version;
+		public const byte SSH_FXP_OPEN = (byte)SftpPacketCode.Open;
+		public const byte SSH_FXP_CLOSE = (byte)SftpPacketCode.Close;
+		public const byte SSH_FXP_READ = (byte)SftpPacketCode.Read;
+		public const byte SSH_FXP_WRITE = (byte)SftpPacketCode.Write;
+		public const byte SSH_FXP_LSTAT = (byte)SftpPacketCode.LStat;
+		public const byte SSH_FXP_FSTAT = (byte)SftpPacketCode.FStat;
+		public const byte SSH_FXP_SETSTAT = (byte)SftpPacketCode.SetStat;
+		public const byte SSH_FXP_FSETSTAT = (byte)SftpPacketCode.FSetStat;
+		public const byte SSH_FXP_OPENDIR = (byte)SftpPacketCode.OpenDir;
+		public const byte SSH_FXP_READDIR = (byte)SftpPacketCode.ReadDir;
+		public const byte SSH_FXP_REMOVE = (byte)SftpPacketCode.Remove;
+		public const byte SSH_FXP_MKDIR = (byte)SftpPacketCode.MkDir;
+		public const byte SSH_FXP_RMDIR = (byte)SftpPacketCode.RmDir;
+		public const byte SSH_FXP_REALPATH = (byte)SftpPacketCode.RealPath;
+		public const byte SSH_FXP_STAT = (byte)SftpPacketCode.Stat;
+		public const byte SSH_FXP_RENAME = (byte)SftpPacketCode.Rename;
+		public const byte SSH_FXP_READLINK = (byte)SftpPacketCode.ReadLink;
+		public const byte SSH_FXP_SYMLINK = (byte)SftpPacketCode.Symlink;
+		public const byte SSH_FXP_STATUS = (byte)SftpPacketCode.Status;
+		public const byte SSH_FXP_HANDLE = (byte)SftpPacketCode.Handle;
+		public const byte SSH_FXP_DATA = (byte)SftpPacketCode.Data;
+		public const byte SSH_FXP_NAME = (byte)SftpPacketCode.Name;
+		public const byte SSH_FXP_ATTRS = (byte)SftpPacketCode.Attrs;
+		public const byte SSH_FXP_EXTENDED = (byte)SftpPacketCode.Extended;
+		public const byte SSH_FXP_EXTENDED_REPLY = (byte)SftpPacketCode.ExtendedReply;
 
 		internal static void WriteInt64(idvtn writer, long value)
 		{
