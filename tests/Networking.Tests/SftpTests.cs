@@ -96,6 +96,8 @@ namespace Networking.Tests
 				Assert.Equal(remote, sftp.GetCurrentDirectory());
 				sftp.CreateDirectory("dir");
 				Assert.True(Directory.Exists(Path.Combine(remote, "dir")));
+				Assert.True(sftp.DirectoryExists("dir"));
+				Assert.False(sftp.DirectoryExists("none"));
 				sftp.ChangeDirectory("dir");
 				Assert.Equal(remote + "/dir", sftp.GetCurrentDirectory());
 				sftp.ChangeDirectory("..");

@@ -12,7 +12,7 @@ namespace Rebex.Net
     /// </summary>
     public partial class Sftp : Rebex.Net.NetworkSession, Rebex.Net.IFtp, System.IDisposable
     {
-        private LinkProcessingMode GetSafeLinkProcessingMode(SftpBatchTransferOptions transferOptions)
+        private LinkProcessingMode hitzh(SftpBatchTransferOptions transferOptions)
         {
             bool skipLinks = (transferOptions & SftpBatchTransferOptions.SkipLinks) == SftpBatchTransferOptions.SkipLinks;
             bool throwExceptionOnLinks = (transferOptions & SftpBatchTransferOptions.ThrowExceptionOnLinks) == SftpBatchTransferOptions.ThrowExceptionOnLinks;
@@ -70,7 +70,7 @@ namespace Rebex.Net
         /// workaround is enabled only for the server type assigned to "DataPowerSSH"
         /// identifications.
         /// </summary>
-        private bool StatFixEnabled()
+        private bool mmnyv()
         {
             if (ytitm.EnableBrokenDirectoryStatWorkaround.HasValue)
             {
@@ -645,7 +645,7 @@ namespace Rebex.Net
             // IBM WebSphere DataPower SSH Service
             if (serverIdentification.IndexOf("DataPowerSSH", StringComparison.Ordinal) >= 0)
             {
-                // This type is the default trigger for StatFixEnabled.
+                // This type is the default trigger for mmnyv.
                 this.exjhx = draralor.aursy.bnpmz;
                 return;
             }

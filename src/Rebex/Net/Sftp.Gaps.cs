@@ -173,11 +173,6 @@ namespace Rebex.Net
 			return new SftpException(message, error, SftpExceptionStatus.OperationFailure);
 		}
 
-		private LinkProcessingMode hitzh(SftpBatchTransferOptions transferOptions)
-		{
-			return GetSafeLinkProcessingMode(transferOptions);
-		}
-
 		#endregion
 
 		#region operations
@@ -458,14 +453,6 @@ namespace Rebex.Net
 				uzjzu();
 			}
 			return new hezfg(this, context ?? new OperationState(null)).lgxuq(source, ytitm.MultiFileLinkMode);
-		}
-
-		/// <summary>
-		/// Whether the server can stat directories (see StatFixEnabled).
-		/// </summary>
-		private bool mmnyv()
-		{
-			return !StatFixEnabled();
 		}
 
 		private object rykmu(IAsyncResult ar, string name)
