@@ -160,5 +160,20 @@ namespace Networking.Tests
 				Assert.False(sftp.IsAuthenticated);
 			}
 		}
+
+		[Fact]
+		public async System.Threading.Tasks.Task TaskBasedOperationsRunThroughTheDispatcher()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello");
+			using (Sftp sftp = Open())
+			{
+				var back = new MemoryStream();
+				Assert.Equal(5, await sftp.GetFileAsync(remote + "/a.txt", back, 0, -1));
+				Assert.Equal("hello", System.Text.Encoding.ASCII.GetString(back.ToArray()));
+				await Assert.ThrowsAsync<SftpException>(() => sftp.GetListAsync(remote + "/none"));
+				await ((IFtp)sftp).DisconnectAsync(null);
+				Assert.False(sftp.IsConnected);
+			}
+		}
 	}
 }

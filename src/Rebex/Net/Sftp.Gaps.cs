@@ -197,7 +197,7 @@ namespace Rebex.Net
 				if (item != null)
 				{
 					item.etirl(remotePath, wlcwk);
-					item.uktcc(exjhx, false);
+					item.uktcc(exjhx, ytitm.TreatUnknownItemsAsFiles);
 				}
 				return item;
 			}
