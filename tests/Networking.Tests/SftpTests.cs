@@ -1,0 +1,179 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Rebex.Net;
+using Xunit;
+
+namespace Networking.Tests
+{
+	// Sftp against the sftp subsystem of the sshd of SshTests, logged in as the test user, with its
+	// remote files in a temp folder that user owns.
+	public class SftpTests : IClassFixture<SshdKeys>, IDisposable
+	{
+		readonly Process sshd;
+		readonly int port;
+		readonly string remote = Directory.CreateTempSubdirectory("sftp").FullName;
+		readonly string local = Directory.CreateTempSubdirectory("sftp-local").FullName;
+
+		public SftpTests(SshdKeys keys)
+		{
+			sshd = new SshTests(keys).StartSshd(out port);
+			SshdKeys.Run("chown", SshdKeys.User + " " + remote);
+		}
+
+		public void Dispose()
+		{
+			sshd.Kill(true);
+			sshd.WaitForExit();
+		}
+
+		// Connect's public overloads refuse at the licence check (bbcau in ConnectCore); the
+		// session starts behind it, at DoConnect.
+		Sftp Open()
+		{
+			var sftp = new Sftp();
+			Assert.Throws<SftpException>(() => sftp.Connect("127.0.0.1", port));
+			sftp.DoConnect("127.0.0.1", port, null, null);
+			sftp.Login(SshdKeys.User, SshdKeys.Password);
+			return sftp;
+		}
+
+		[Fact]
+		public void ConnectAndLoginStartAtTheHomeDirectory()
+		{
+			using (Sftp sftp = Open())
+			{
+				Assert.True(sftp.IsConnected);
+				Assert.True(sftp.IsAuthenticated);
+				Assert.Equal(SftpServerType.Unix, sftp.ServerType);
+				Assert.StartsWith("/", sftp.GetCurrentDirectory());
+			}
+		}
+
+		[Fact]
+		public void GetListAndGetNameListShowTheFolder()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello");
+			Directory.CreateDirectory(Path.Combine(remote, "sub"));
+			using (Sftp sftp = Open())
+			{
+				SftpItemCollection list = sftp.GetList(remote);
+				SftpItem a = list.Cast<SftpItem>().Single(i => i.Name == "a.txt");
+				Assert.True(a.IsFile);
+				Assert.Equal(5, a.Length);
+				Assert.True(list.Cast<SftpItem>().Single(i => i.Name == "sub").IsDirectory);
+				Assert.Equal(new[] { "a.txt", "sub" }, sftp.GetNameList(remote).OrderBy(n => n, StringComparer.Ordinal));
+			}
+		}
+
+		[Fact]
+		public void PutFileAndGetFileRoundTripStreamsAndLocalPaths()
+		{
+			byte[] data = new byte[300000];
+			new Random(1).NextBytes(data);
+			using (Sftp sftp = Open())
+			{
+				Assert.Equal(data.Length, sftp.PutFile(new MemoryStream(data), remote + "/a.bin"));
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(remote, "a.bin")));
+				var back = new MemoryStream();
+				Assert.Equal(data.Length, sftp.GetFile(remote + "/a.bin", back));
+				Assert.Equal(data, back.ToArray());
+
+				File.WriteAllBytes(Path.Combine(local, "l.bin"), data);
+				Assert.Equal(data.Length, sftp.PutFile(Path.Combine(local, "l.bin"), remote + "/l.bin"));
+				Assert.Equal(data.Length, sftp.GetFile(remote + "/l.bin", Path.Combine(local, "back.bin")));
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(local, "back.bin")));
+			}
+		}
+
+		[Fact]
+		public void DirectoryAndFileOperationsChangeTheServersTree()
+		{
+			using (Sftp sftp = Open())
+			{
+				sftp.ChangeDirectory(remote);
+				Assert.Equal(remote, sftp.GetCurrentDirectory());
+				sftp.CreateDirectory("dir");
+				Assert.True(Directory.Exists(Path.Combine(remote, "dir")));
+				Assert.True(sftp.DirectoryExists("dir"));
+				Assert.False(sftp.DirectoryExists("none"));
+				sftp.ChangeDirectory("dir");
+				Assert.Equal(remote + "/dir", sftp.GetCurrentDirectory());
+				sftp.ChangeDirectory("..");
+				Assert.Equal(remote, sftp.GetCurrentDirectory());
+
+				sftp.PutFile(new MemoryStream(new byte[] { 1, 2, 3 }), "f.bin");
+				Assert.True(sftp.FileExists("f.bin"));
+				Assert.False(sftp.FileExists("dir"));
+				Assert.Equal(3, sftp.GetFileLength("f.bin"));
+				sftp.Rename("f.bin", "dir/g.bin");
+				Assert.False(sftp.FileExists("f.bin"));
+				Assert.True(File.Exists(Path.Combine(remote, "dir", "g.bin")));
+				sftp.DeleteFile("dir/g.bin");
+				Assert.False(File.Exists(Path.Combine(remote, "dir", "g.bin")));
+				sftp.RemoveDirectory("dir");
+				Assert.False(Directory.Exists(Path.Combine(remote, "dir")));
+			}
+		}
+
+		[Fact]
+		public void UploadAndDownloadCopyAFolderTree()
+		{
+			string tree = Path.Combine(local, "tree");
+			Directory.CreateDirectory(Path.Combine(tree, "inner"));
+			File.WriteAllText(Path.Combine(tree, "a.txt"), "alpha");
+			File.WriteAllText(Path.Combine(tree, "inner", "b.txt"), "beta");
+			using (Sftp sftp = Open())
+			{
+				sftp.Upload(tree, remote);
+				Assert.Equal("alpha", File.ReadAllText(Path.Combine(remote, "tree", "a.txt")));
+				Assert.Equal("beta", File.ReadAllText(Path.Combine(remote, "tree", "inner", "b.txt")));
+
+				string back = Path.Combine(local, "back");
+				Directory.CreateDirectory(back);
+				sftp.Download(remote + "/tree", back);
+				Assert.Equal("alpha", File.ReadAllText(Path.Combine(back, "tree", "a.txt")));
+				Assert.Equal("beta", File.ReadAllText(Path.Combine(back, "tree", "inner", "b.txt")));
+			}
+		}
+
+		[Fact]
+		public void AMissingFileGivesTheServersStatus()
+		{
+			using (Sftp sftp = Open())
+			{
+				var error = Assert.Throws<SftpException>(() => sftp.GetFile(remote + "/missing.bin", new MemoryStream()));
+				Assert.Equal(SftpExceptionStatus.ProtocolError, error.Status);
+				Assert.Equal(SftpErrorCode.NoSuchFile, error.Code);
+				Assert.Throws<SftpException>(() => sftp.DeleteFile(remote + "/missing.bin"));
+			}
+		}
+
+		[Fact]
+		public void AWrongPasswordIsRefused()
+		{
+			using (var sftp = new Sftp())
+			{
+				sftp.DoConnect("127.0.0.1", port, null, null);
+				Assert.Throws<SftpException>(() => sftp.Login(SshdKeys.User, "wrong"));
+				Assert.False(sftp.IsAuthenticated);
+			}
+		}
+
+		[Fact]
+		public async System.Threading.Tasks.Task TaskBasedOperationsRunThroughTheDispatcher()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello");
+			using (Sftp sftp = Open())
+			{
+				var back = new MemoryStream();
+				Assert.Equal(5, await sftp.GetFileAsync(remote + "/a.txt", back, 0, -1));
+				Assert.Equal("hello", System.Text.Encoding.ASCII.GetString(back.ToArray()));
+				await Assert.ThrowsAsync<SftpException>(() => sftp.GetListAsync(remote + "/none"));
+				await ((IFtp)sftp).DisconnectAsync(null);
+				Assert.False(sftp.IsConnected);
+			}
+		}
+	}
+}
