@@ -39,6 +39,12 @@ namespace Networking.Tests
 			return sftp;
 		}
 
+		// files the tests write into the remote folder belong to the test user
+		void GiveToUser()
+		{
+			SshdKeys.Run("chown", "-R " + SshdKeys.User + " " + remote);
+		}
+
 		[Fact]
 		public void ConnectAndLoginStartAtTheHomeDirectory()
 		{
@@ -173,6 +179,89 @@ namespace Networking.Tests
 				await Assert.ThrowsAsync<SftpException>(() => sftp.GetListAsync(remote + "/none"));
 				await ((IFtp)sftp).DisconnectAsync(null);
 				Assert.False(sftp.IsConnected);
+			}
+		}
+
+		[Fact]
+		public void SetAttributesAndSetFileDateTimeChangeTheRemoteFile()
+		{
+			string file = Path.Combine(remote, "t.txt");
+			File.WriteAllText(file, "x");
+			GiveToUser();
+			var time = new DateTime(2020, 5, 6, 7, 8, 9, DateTimeKind.Utc);
+			using (Sftp sftp = Open())
+			{
+				sftp.SetAttributes(remote + "/t.txt", new SftpAttributes { Permissions = SftpPermissions.OwnerRead | SftpPermissions.OwnerWrite });
+				Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(file));
+				sftp.SetFileDateTime(remote + "/t.txt", time);
+				Assert.Equal(time, File.GetLastWriteTimeUtc(file));
+				Assert.Equal(time, sftp.GetFileDateTime(remote + "/t.txt").ToUniversalTime());
+			}
+		}
+
+		[Fact]
+		public void CreateSymlinkAndResolveSymlinkPointAtTheTarget()
+		{
+			File.WriteAllText(Path.Combine(remote, "target.txt"), "x");
+			GiveToUser();
+			using (Sftp sftp = Open())
+			{
+				sftp.CreateSymlink(remote + "/link", remote + "/target.txt");
+				Assert.Equal(remote + "/target.txt", new FileInfo(Path.Combine(remote, "link")).LinkTarget);
+				Assert.Equal(remote + "/target.txt", sftp.ResolveSymlink(remote + "/link"));
+				sftp.CreateLink(remote + "/hard", remote + "/target.txt", LinkType.Hard);
+				Assert.Equal("x", File.ReadAllText(Path.Combine(remote, "hard")));
+				Assert.Null(new FileInfo(Path.Combine(remote, "hard")).LinkTarget);
+				// a plain file is no link: the server's failure status comes back
+				Assert.Throws<SftpException>(() => sftp.ResolveSymlink(remote + "/target.txt"));
+			}
+		}
+
+		[Fact]
+		public void GetFileSystemInfoDescribesTheRemoteVolume()
+		{
+			var drive = new DriveInfo(remote);
+			using (Sftp sftp = Open())
+			{
+				SftpFileSystemInfo info = sftp.GetFileSystemInfo(remote);
+				Assert.Equal(drive.TotalSize, info.TotalSpace);
+				Assert.True(info.FreeSpace > 0);
+				Assert.False(info.IsReadOnly);
+			}
+		}
+
+		[Fact]
+		public void DeleteRecursiveRemovesATree()
+		{
+			Directory.CreateDirectory(Path.Combine(remote, "tree", "inner"));
+			File.WriteAllText(Path.Combine(remote, "tree", "a.txt"), "a");
+			File.WriteAllText(Path.Combine(remote, "tree", "inner", "b.txt"), "b");
+			GiveToUser();
+			using (Sftp sftp = Open())
+			{
+				sftp.Delete(remote + "/tree", Rebex.IO.TraversalMode.Recursive);
+				Assert.False(Directory.Exists(Path.Combine(remote, "tree")));
+			}
+		}
+
+		[Fact]
+		public async System.Threading.Tasks.Task RestoredDispatcherCasesRunTheirCores()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "a");
+			GiveToUser();
+			var time = new DateTime(2021, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+			using (Sftp sftp = Open())
+			{
+				await sftp.SetFileDateTimeAsync(remote + "/a.txt", time);
+				Assert.Equal(time, (await sftp.GetFileDateTimeAsync(remote + "/a.txt")).ToUniversalTime());
+				await sftp.CreateLinkAsync(remote + "/l", remote + "/a.txt", LinkType.Symbolic);
+				Assert.Equal(remote + "/a.txt", await sftp.ResolveSymlinkAsync(remote + "/l"));
+				Assert.True(await sftp.FileExistsAsync(remote + "/a.txt"));
+				Assert.False(await sftp.DirectoryExistsAsync(remote + "/a.txt"));
+				Assert.NotNull((await sftp.GetFileSystemInfoAsync(remote)).TotalSpace);
+				var stream = await sftp.GetStreamAsync(remote + "/a.txt", FileMode.Truncate, FileAccess.Write);
+				stream.Dispose();
+				Assert.Equal(0, new FileInfo(Path.Combine(remote, "a.txt")).Length);
 			}
 		}
 	}

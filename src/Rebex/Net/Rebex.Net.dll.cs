@@ -24,12 +24,18 @@ namespace Rebex.Net {
 
         [AsyncMethod()]
         internal Stream OpenRemoteStream(string remotePath, FileMode mode, System.IO.FileAccess access) {
+            bool truncate;
+            draralor.stgmo flags = this.GetOpenFlags(remotePath, mode, access, out truncate);
+            return this.nrkxz(remotePath, flags, truncate, null);
+        }
+
+        private draralor.stgmo GetOpenFlags(string remotePath, FileMode mode, System.IO.FileAccess access, out bool truncate) {
             this.zxvug(remotePath);
             this.wtyvj(mode, access);
             // Every mode and access combination starts from fdfbo; the switches below only add to
             // it.
             draralor.stgmo flags = draralor.stgmo.fdfbo;
-            bool truncate = false;
+            truncate = false;
             switch (mode) {
                 case FileMode.Append:
                     flags |= draralor.stgmo.lpxas | draralor.stgmo.nkfhg;
@@ -67,10 +73,10 @@ namespace Rebex.Net {
                 default:
                     throw draralor.zjdis.cpbwk("access", access, "Argument is out of range of valid values.");
             }
-            return this.OpenStream(remotePath, flags, truncate, null);
+            return flags;
         }
 
-        private Stream OpenStream(string remotePath, draralor.stgmo flags, bool truncate, OperationState context) {
+        private Stream nrkxz(string remotePath, draralor.stgmo flags, bool truncate, OperationState context) {
             Stream stream = this.qwcne(remotePath, flags, context);
             if (!truncate) {
                 return stream;
@@ -124,7 +130,7 @@ namespace Rebex.Net {
         [AsyncMethod()]
         public long GetFileLength(string remotePath) {
             this.zxvug(remotePath);
-            // Unlike FileExistsInternal, this passes true as the second argument and reads Length
+            // Unlike ccsvr, this passes true as the second argument and reads Length
             // with no null check on the item.
             return this.balva(remotePath, true, true, true, false, null).Length;
         }
@@ -132,10 +138,10 @@ namespace Rebex.Net {
         [AsyncMethod()]
         public DateTime GetFileDateTime(string remotePath) {
             this.zxvug(remotePath);
-            return this.GetLastWriteTime(remotePath);
+            return this.eqkqf(remotePath);
         }
 
-        private DateTime GetLastWriteTime(string remotePath) {
+        private DateTime eqkqf(string remotePath) {
             // A missing LastWriteTime is reported as 1970-01-01 00:00 with
             // DateTimeKind.Unspecified, not as an error.
             return this.balva(remotePath, true, true, true, false, null).LastWriteTime.GetValueOrDefault(new DateTime(1970, 1, 1));
@@ -401,10 +407,10 @@ namespace Rebex.Net {
         [AsyncMethod()]
         public bool FileExists(string remotePath) {
             this.zxvug(remotePath);
-            return this.FileExistsInternal(remotePath, null);
+            return this.ccsvr(remotePath, null);
         }
 
-        private bool FileExistsInternal(string remotePath, OperationState context) {
+        private bool ccsvr(string remotePath, OperationState context) {
             // A null item or one that is not a file, such as a directory, gives false.
             SftpItem item = this.balva(remotePath, false, true, true, false, context);
             return item != null && item.IsFile;
@@ -413,12 +419,12 @@ namespace Rebex.Net {
         [AsyncMethod()]
         public bool DirectoryExists(string remotePath) {
             this.zxvug(remotePath);
-            return this.DirectoryExistsInternal(remotePath, null);
+            return this.sypsc(remotePath, null);
         }
 
-        private bool DirectoryExistsInternal(string remotePath, OperationState context) {
+        private bool sypsc(string remotePath, OperationState context) {
             bool statSupported = this.mmnyv();
-            // The fourth argument is the negation of mmnyv, unlike FileExistsInternal, which
+            // The fourth argument is the negation of mmnyv, unlike ccsvr, which
             // always passes true there.
             SftpItem item = this.balva(remotePath, false, true, !statSupported, false, context);
             if (item == null) {

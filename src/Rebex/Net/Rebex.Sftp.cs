@@ -752,10 +752,8 @@ namespace Rebex.Net {
                     return __obj.rqvkv((string)__args[0], (System.Text.RegularExpressions.Regex)__args[1], (OperationState)__args[2]);
                 case cda.mbzhr:
                     __obj.audcr((OperationState)__args[0], (string)__args[1], (iifoc)__args[2]); return null;
-                // The cases below belong to operations whose Begin/Task entries are in Sftp.7/8 (left out of
-                // the build: another async scheme); nothing dispatches them.
-                // case cda.idbql:
-                    // __obj.fezhc((string)__args[0], (string)__args[1], (bool)__args[2], (OperationState)__args[3]); return null;
+                case cda.idbql:
+                    __obj.fezhc((string)__args[0], (string)__args[1], (bool)__args[2], (OperationState)__args[3]); return null;
                 case cda.cajcd:
                     __obj.lnkkd((string)__args[0], (OperationState)__args[1]); return null;
                 case cda.dgfod:
@@ -768,24 +766,24 @@ namespace Rebex.Net {
                     return __obj.balva((string)__args[0], (System.Boolean)__args[1], (System.Boolean)__args[2], (System.Boolean)__args[3], (System.Boolean)__args[4], (OperationState)__args[5]);
                 case cda.mwsxg:
                     __obj.zrsqg((string)__args[0], (SftpAttributes)__args[1], (OperationState)__args[2]); return null;
-                // case cda.kpbuk:
-                    // __obj.otova((string)__args[0], (System.DateTime)__args[1], (OperationState)__args[2]); return null;
+                case cda.kpbuk:
+                    __obj.otova((string)__args[0], (System.DateTime)__args[1], (OperationState)__args[2]); return null;
                 case cda.esjnd:
                     return __obj.qwcne((string)__args[0], (stgmo)__args[1], (OperationState)__args[2]);
                 case cda.triox:
                     __obj.fzzli((TransferAction)__args[0], (OperationState)__args[1], (scqtq)__args[2], (string)__args[3], (TransferMethod)__args[4], (MoveMode)__args[5], (LinkProcessingMode)__args[6], (ActionOnExistingFiles)__args[7]); return null;
                 case cda.lcbha:
                     return __obj.dbepx((OperationState)__args[0], (scqtq)__args[1]);
-                // case cda.fgtkb:
-                    // return __obj.kvcct((string)__args[0], (OperationState)__args[1]);
-                // case cda.qlowr:
-                    // return __obj.nrkxz((string)__args[0], (stgmo)__args[1], (System.Boolean)__args[2], (OperationState)__args[3]);
-                // case cda.hniht:
-                    // return __obj.eqkqf((string)__args[0]);
-                // case cda.hzenv:
-                    // return __obj.ccsvr((string)__args[0], (OperationState)__args[1]);
-                // case cda.ytjem:
-                    // return __obj.sypsc((string)__args[0], (OperationState)__args[1]);
+                case cda.fgtkb:
+                    return __obj.kvcct((string)__args[0], (OperationState)__args[1]);
+                case cda.qlowr:
+                    return __obj.nrkxz((string)__args[0], (stgmo)__args[1], (System.Boolean)__args[2], (OperationState)__args[3]);
+                case cda.hniht:
+                    return __obj.eqkqf((string)__args[0]);
+                case cda.hzenv:
+                    return __obj.ccsvr((string)__args[0], (OperationState)__args[1]);
+                case cda.ytjem:
+                    return __obj.sypsc((string)__args[0], (OperationState)__args[1]);
                 case cda.seaxu:
                     return __obj.yhyeu((tuqaz)__args[0], (System.String[])__args[1], (long)__args[2], (long)__args[3], (int)__args[4], (System.Boolean)__args[5], (OperationState)__args[6]);
                 case cda.jvkwb:

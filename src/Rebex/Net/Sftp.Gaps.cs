@@ -182,38 +182,17 @@ namespace Rebex.Net
 		/// </summary>
 		internal SftpItem balva(string remotePath, bool throwIfNotFound, bool resolveLinks, bool throwOnPermissionDenied, bool throwOnFailure, OperationState context)
 		{
-			try
+			return RunOnChannel(context, new[] { remotePath }, (channel, paths) =>
 			{
-				oqkzr channel;
-				lock (xkjpx)
-				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-				}
-
 				ikmir status;
-				SftpItem item = channel.tnaqe(remotePath, resolveLinks, throwIfNotFound, throwOnPermissionDenied, throwOnFailure, aaudo.dmshf, out status, context);
+				SftpItem item = channel.tnaqe(paths[0], resolveLinks, throwIfNotFound, throwOnPermissionDenied, throwOnFailure, aaudo.dmshf, out status, context);
 				if (item != null)
 				{
-					item.etirl(remotePath, wlcwk);
+					item.etirl(paths[0], wlcwk);
 					item.uktcc(exjhx, ytitm.TreatUnknownItemsAsFiles);
 				}
 				return item;
-			}
-			catch (SocketException error)
-			{
-				throw ijwlk(error, context);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, context);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
-			}
+			});
 		}
 
 		/// <summary>
@@ -227,32 +206,11 @@ namespace Rebex.Net
 
 		private string zwgbk(string remotePath, OperationState context)
 		{
-			try
+			return RunOnChannel(context, new[] { remotePath }, (channel, paths) =>
 			{
-				oqkzr channel;
-				lock (xkjpx)
-				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-				}
-
-				channel.dtffo(remotePath, context);
-				return remotePath;
-			}
-			catch (SocketException error)
-			{
-				throw ijwlk(error, context);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, context);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
-			}
+				channel.dtffo(paths[0], context);
+				return paths[0];
+			});
 		}
 
 		/// <summary>
@@ -358,9 +316,151 @@ namespace Rebex.Net
 			}
 		}
 
-		private long tevqf(string remotePath, OperationState context)
+		/// <summary>
+		/// Resolves a symlink to the path of its target.
+		/// </summary>
+		public string ResolveSymlink(string remotePath)
 		{
-			return balva(remotePath, true, true, true, false, context).Length;
+			zxvug(remotePath);
+			return tevqf(remotePath, null);
+		}
+
+		private string tevqf(string remotePath, OperationState context)
+		{
+			// Trailing slashes are removed, but the root is kept.
+			string result = RunOnChannel(context, new[] { remotePath }, (channel, paths) => channel.ilgyt(paths[0], context)).TrimEnd('/');
+			return result.Length != 0 ? result : "/";
+		}
+
+		/// <summary>
+		/// Runs a request on the channel, with the session checked and the paths made absolute under the lock, and
+		/// hands socket and SSH errors on as every operation does.
+		/// </summary>
+		private T RunOnChannel<T>(OperationState context, string[] paths, Func<oqkzr, string[], T> request)
+		{
+			try
+			{
+				oqkzr channel;
+				lock (xkjpx)
+				{
+					uzjzu();
+					channel = hmrxj;
+					for (int i = 0; i < paths.Length; i++)
+						paths[i] = szdrj(paths[i]);
+				}
+
+				return request(channel, paths);
+			}
+			catch (SocketException error)
+			{
+				throw ijwlk(error, context);
+			}
+			catch (SshException error)
+			{
+				throw rsgvi(error, context);
+			}
+			catch (Exception error)
+			{
+				hfxze(error);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Creates a symbolic link at newLinkPath that points to existingPath.
+		/// </summary>
+		public void CreateSymlink(string newLinkPath, string existingPath)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			fezhc(newLinkPath, existingPath, true, null);
+		}
+
+		/// <summary>
+		/// Creates a link (symlink or hardlink) at newLinkPath to existingPath.
+		/// </summary>
+		public void CreateLink(string newLinkPath, string existingPath, LinkType linkType)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			if (!Enum.IsDefined(typeof(LinkType), linkType))
+				throw zjdis.cpbwk("linkType", linkType, "Argument is out of range of valid values.");
+			fezhc(newLinkPath, existingPath, linkType == LinkType.Symbolic, null);
+		}
+
+		private void fezhc(string newLinkPath, string existingPath, bool symlink, OperationState context)
+		{
+			RunOnChannel<object>(context, new[] { newLinkPath, existingPath }, (channel, paths) =>
+			{
+				if (symlink)
+					channel.bgqhh(paths[0], paths[1], context);
+				else
+					channel.dgxrw(paths[1], paths[0], context);
+				return null;
+			});
+		}
+
+		/// <summary>
+		/// Gets statvfs-like information about the file system on which the given path resides.
+		/// </summary>
+		public SftpFileSystemInfo GetFileSystemInfo(string path)
+		{
+			exubb(path, "path", uzlkm);
+			return kvcct(path, null);
+		}
+
+		private SftpFileSystemInfo kvcct(string path, OperationState context)
+		{
+			return RunOnChannel(context, new[] { path }, (channel, paths) => channel.qgtkp(paths[0], context));
+		}
+
+		/// <summary>
+		/// Sets the attributes of a remote file or directory.
+		/// </summary>
+		public void SetAttributes(string remotePath, SftpAttributes attributes)
+		{
+			zxvug(remotePath);
+			zrsqg(remotePath, attributes, null);
+		}
+
+		/// <summary>
+		/// Sets the date and time the last write to the remote file occurred.
+		/// </summary>
+		public void SetFileDateTime(string remotePath, DateTime newDateTime)
+		{
+			zxvug(remotePath);
+			otova(remotePath, newDateTime, null);
+		}
+
+		private void otova(string remotePath, DateTime newDateTime, OperationState context)
+		{
+			// Only Modified is assigned on this fresh attribute set.
+			SftpAttributes attributes = new SftpAttributes();
+			attributes.Modified = newDateTime;
+			zrsqg(remotePath, attributes, context);
+		}
+
+		/// <summary>
+		/// Deletes a file, or a directory and (depending on the traversal mode) its contents.
+		/// </summary>
+		public void Delete(string remotePath, TraversalMode traversalMode)
+		{
+			zxvug(remotePath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
+			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			fzzli(TransferAction.Deleting, null, new scqtq(xwqbw(), remotePath, traversalMode, TransferAction.Deleting, false), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
+		}
+
+		/// <summary>
+		/// Deletes a set of files and directories.
+		/// </summary>
+		public void Delete(FileSet set)
+		{
+			if (set == null)
+				throw new ArgumentNullException("set", "Set cannot be null.");
+			labne(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
+			fzzli(TransferAction.Deleting, null, new scqtq(set), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
 		}
 
 		/// <summary>
@@ -368,31 +468,11 @@ namespace Rebex.Net
 		/// </summary>
 		internal void zrsqg(string remotePath, SftpAttributes attributes, OperationState context)
 		{
-			try
+			RunOnChannel<object>(context, new[] { remotePath }, (channel, paths) =>
 			{
-				oqkzr channel;
-				lock (xkjpx)
-				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-				}
-
-				channel.cqlmf(remotePath, attributes, context);
-			}
-			catch (SocketException error)
-			{
-				throw ijwlk(error, context);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, context);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
-			}
+				channel.cqlmf(paths[0], attributes, context);
+				return null;
+			});
 		}
 
 		/// <summary>
@@ -400,35 +480,14 @@ namespace Rebex.Net
 		/// </summary>
 		private Stream qwcne(string remotePath, stgmo flags, OperationState context)
 		{
-			try
+			return RunOnChannel(context, new[] { remotePath }, (channel, paths) =>
 			{
-				oqkzr channel;
-				lock (xkjpx)
-				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-				}
-
-				rbkfw handle = channel.ljmdm(remotePath, flags, true, context);
+				rbkfw handle = channel.ljmdm(paths[0], flags, true, context);
 				SftpStream stream = new SftpStream(channel, handle, flags, SftpStream.DefaultMaxBlockSize, ytitm.EnableFileSync);
 				if ((flags & stgmo.lpxas) != 0)
 					stream.PrepareForAppend();
 				return stream;
-			}
-			catch (SocketException error)
-			{
-				throw ijwlk(error, context);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, context);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
-			}
+			});
 		}
 
 		/// <summary>
@@ -536,6 +595,88 @@ namespace Rebex.Net
 		{
 			zxvug(remotePath);
 			return CreateTask<SftpItem>(this, cda.kmpug, state, remotePath, failIfNotFound, true, true, true, new OperationState(state));
+		}
+
+		public Task CreateSymlinkAsync(string newLinkPath, string existingPath, object state = null)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			return CreateTask<object>(this, cda.idbql, state, newLinkPath, existingPath, true, new OperationState(state));
+		}
+
+		public Task CreateLinkAsync(string newLinkPath, string existingPath, LinkType linkType, object state = null)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			if (!Enum.IsDefined(typeof(LinkType), linkType))
+				throw zjdis.cpbwk("linkType", linkType, "Argument is out of range of valid values.");
+			return CreateTask<object>(this, cda.idbql, state, newLinkPath, existingPath, linkType == LinkType.Symbolic, new OperationState(state));
+		}
+
+		public Task<string> ResolveSymlinkAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<string>(this, cda.qdxhg, state, remotePath, new OperationState(state));
+		}
+
+		public Task<SftpFileSystemInfo> GetFileSystemInfoAsync(string path, object state = null)
+		{
+			exubb(path, "path", uzlkm);
+			return CreateTask<SftpFileSystemInfo>(this, cda.fgtkb, state, path, new OperationState(state));
+		}
+
+		public Task SetAttributesAsync(string remotePath, SftpAttributes attributes, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<object>(this, cda.mwsxg, state, remotePath, attributes, new OperationState(state));
+		}
+
+		public Task SetFileDateTimeAsync(string remotePath, DateTime newDateTime, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<object>(this, cda.kpbuk, state, remotePath, newDateTime, new OperationState(state));
+		}
+
+		public Task<DateTime> GetFileDateTimeAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<DateTime>(this, cda.hniht, state, remotePath);
+		}
+
+		public Task<bool> FileExistsAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<bool>(this, cda.hzenv, state, remotePath, new OperationState(state));
+		}
+
+		public Task<bool> DirectoryExistsAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<bool>(this, cda.ytjem, state, remotePath, new OperationState(state));
+		}
+
+		public Task DeleteAsync(string remotePath, TraversalMode traversalMode, object state = null)
+		{
+			zxvug(remotePath);
+			adwnc.dhibo(traversalMode, "traversalMode");
+			upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
+			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
+			return CreateTask<object>(this, cda.triox, state, TransferAction.Deleting, new OperationState(state), new scqtq(xwqbw(), remotePath, traversalMode, TransferAction.Deleting, false), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
+		}
+
+		public Task DeleteAsync(FileSet set, object state = null)
+		{
+			if (set == null)
+				throw new ArgumentNullException("set", "Set cannot be null.");
+			labne(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", set.BasePath);
+			return CreateTask<object>(this, cda.triox, state, TransferAction.Deleting, new OperationState(state), new scqtq(set), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
+		}
+
+		public Task<Stream> GetStreamAsync(string remotePath, FileMode mode, FileAccess access, object state = null)
+		{
+			bool truncate;
+			stgmo flags = GetOpenFlags(remotePath, mode, access, out truncate);
+			return CreateTask<Stream>(this, cda.qlowr, state, remotePath, flags, truncate, new OperationState(state));
 		}
 
 		private Task<Stream> rqkml(string path, SeekOrigin origin, long offset, object state)
