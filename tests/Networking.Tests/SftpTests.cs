@@ -262,6 +262,11 @@ namespace Networking.Tests
 				var stream = await sftp.GetStreamAsync(remote + "/a.txt", FileMode.Truncate, FileAccess.Write);
 				stream.Dispose();
 				Assert.Equal(0, new FileInfo(Path.Combine(remote, "a.txt")).Length);
+				await sftp.RenameAsync(remote + "/a.txt", remote + "/b.txt");
+				await sftp.DeleteAsync(remote + "/b.txt", Rebex.IO.TraversalMode.NonRecursive);
+				Assert.False(File.Exists(Path.Combine(remote, "b.txt")));
+				await sftp.DisconnectAsync();
+				Assert.False(sftp.IsConnected);
 			}
 		}
 	}

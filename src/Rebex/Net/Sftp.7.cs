@@ -20,11 +20,11 @@ namespace Rebex.Net
 
 		[System.ComponentModel.Browsable(false)]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		private void EndConnect(IAsyncResult asyncResult, string methodName)
+		private void rykmu(IAsyncResult asyncResult, string methodName)
 		{
-			// Unlike most End methods below, the name handed to ixlzq comes from the caller,
+			// Unlike most End methods below, the name handed to EndOperation comes from the caller,
 			// together with a single cda value.
-			ixlzq(asyncResult, this, methodName, new Enum[] { Sftp.cda.fhnaz });
+			EndOperation(asyncResult, this, methodName, new Enum[] { Sftp.cda.fhnaz });
 		}
 
 		#endregion
@@ -40,9 +40,9 @@ namespace Rebex.Net
 		internal IAsyncResult BeginDisconnect(AsyncCallback callback, object state)
 		{
 			// Disconnect has no arguments to validate, so nothing throws before the operation
-			// starts. The state is passed on directly and also wrapped in a julqx as the only
+			// starts. The state is passed on directly and also wrapped in an OperationState as the only
 			// array element.
-			return jygnl(false, this, Sftp.cda.yepxD, callback, state, new object[] { new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.nagih, callback, state, new object[] { new OperationState(state) });
 		}
 
 		/// <summary>
@@ -53,8 +53,8 @@ namespace Rebex.Net
 		public Task DisconnectAsync(object state = null)
 		{
 			// Must stay paired with BeginDisconnect, using the same cda value and one-element
-			// array. ttsoa<object> is used because the operation yields no value.
-			return ttsoa<object>(this, Sftp.cda.yepxD, state, new object[] { new draralor.julqx(state) });
+			// array. CreateTask<object> is used because the operation yields no value.
+			return CreateTask<object>(this, Sftp.cda.nagih, state, new object[] { new OperationState(state) });
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace Rebex.Net
 		/// </summary>
 		internal void EndDisconnect(IAsyncResult asyncResult)
 		{
-			ixlzq(asyncResult, this, "Disconnect", new Enum[] { Sftp.cda.nagih });
+			EndOperation(asyncResult, this, "Disconnect", new Enum[] { Sftp.cda.nagih });
 		}
 
 		#endregion
@@ -84,7 +84,7 @@ namespace Rebex.Net
 			// InvalidOperationException on the calling thread instead of through the returned
 			// IAsyncResult. The test is on vrokq; the message names the AuthenticationRequest
 			// event.
-			return jygnl(false, this, Sftp.cda.niBxE, callback, state, new object[] { null, null, null, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.fszjj, callback, state, new object[] { null, null, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace Rebex.Net
 			// Same check as BeginLogin. LoginAsync is not an async method, so the exception is
 			// thrown by the call itself rather than stored in a faulted Task.
 			if (vrokq is null) throw new InvalidOperationException("AuthenticationRequest event must be registered first.");
-			return ttsoa<object>(this, Sftp.cda.niBxE, state, new object[] { null, null, null, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.fszjj, state, new object[] { null, null, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace Rebex.Net
 			// Only vrokq is checked here; the user name is passed through as given, so null and
 			// empty are both accepted, unlike in the password and key overloads.
 			if (vrokq is null) throw new InvalidOperationException("AuthenticationRequest event must be registered first.");
-			return jygnl(false, this, Sftp.cda.niBxE, callback, state, new object[] { userName, null, null, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.fszjj, callback, state, new object[] { userName, null, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -129,7 +129,7 @@ namespace Rebex.Net
 			// Same rule as the Begin overload: only vrokq is checked, and userName may be null or
 			// empty.
 			if (vrokq is null) throw new InvalidOperationException("AuthenticationRequest event must be registered first.");
-			return ttsoa<object>(this, Sftp.cda.niBxE, state, new object[] { userName, null, null, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.fszjj, state, new object[] { userName, null, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace Rebex.Net
 			if (password is null) throw new ArgumentNullException("password");
 			// The private key slot stays null, so this is the password-only shape of the niBxE
 			// argument array.
-			return jygnl(false, this, Sftp.cda.niBxE, callback, state, new object[] { userName, password, null, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.fszjj, callback, state, new object[] { userName, password, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -172,7 +172,7 @@ namespace Rebex.Net
 			// Same three checks, in the same order, as the password BeginLogin. Keep both in step
 			// so the two call styles reject the same inputs.
 			if (password is null) throw new ArgumentNullException("password");
-			return ttsoa<object>(this, Sftp.cda.niBxE, state, new object[] { userName, password, null, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.fszjj, state, new object[] { userName, password, null, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -192,7 +192,7 @@ namespace Rebex.Net
 			// The key takes the place of the password check, and the password slot is left null in
 			// the array below.
 			if (privateKey is null) throw new ArgumentNullException("privateKey");
-			return jygnl(false, this, Sftp.cda.niBxE, callback, state, new object[] { userName, null, privateKey, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.fszjj, callback, state, new object[] { userName, null, privateKey, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -209,7 +209,7 @@ namespace Rebex.Net
 			if (userName is null) throw new ArgumentNullException("userName");
 			if (userName.Length == 0) throw new ArgumentException("String cannot have zero length.", "userName");
 			if (privateKey is null) throw new ArgumentNullException("privateKey");
-			return ttsoa<object>(this, Sftp.cda.niBxE, state, new object[] { userName, null, privateKey, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.fszjj, state, new object[] { userName, null, privateKey, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -231,7 +231,7 @@ namespace Rebex.Net
 			// only: ("", null) is accepted, (null, key) is accepted, (null, null) throws. The
 			// exception carries no parameter name because it concerns two arguments.
 			if (password is null && privateKey is null) throw new ArgumentException("Either private key or password must be specified.");
-			return jygnl(false, this, Sftp.cda.niBxE, callback, state, new object[] { userName, password, privateKey, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.fszjj, callback, state, new object[] { userName, password, privateKey, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace Rebex.Net
 			// Same rule as the Begin overload: (null, null) throws, while ("", null) and (null,
 			// key) are accepted.
 			if (password is null && privateKey is null) throw new ArgumentException("Either private key or password must be specified.");
-			return ttsoa<object>(this, Sftp.cda.niBxE, state, new object[] { userName, password, privateKey, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.fszjj, state, new object[] { userName, password, privateKey, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -268,7 +268,7 @@ namespace Rebex.Net
 			// and wrapped state. It does not share the four-slot layout of the other Login
 			// overloads, and no user name is taken.
 			if (credentials is null) throw new ArgumentNullException("credentials");
-			return jygnl(false, this, Sftp.cda.mngbM, callback, state, new object[] { credentials, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.eikmk, callback, state, new object[] { credentials, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -281,16 +281,16 @@ namespace Rebex.Net
 		public Task LoginAsync(SshGssApiCredentials credentials, object state = null)
 		{
 			if (credentials is null) throw new ArgumentNullException("credentials");
-			return ttsoa<object>(this, Sftp.cda.mngbM, state, new object[] { credentials, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.eikmk, state, new object[] { credentials, new OperationState(state) });
 		}
 
 		/// <summary>
-		/// This is the only End method in the Login region. It passes two cda values to ixlzq where
+		/// This is the only End method in the Login region. It passes two cda values to EndOperation where
 		/// the other End methods pass one.
 		/// </summary>
 		internal void EndLogin(IAsyncResult asyncResult)
 		{
-			ixlzq(asyncResult, this, "Login", new Enum[] { Sftp.cda.fszjj, Sftp.cda.eikmk });
+			EndOperation(asyncResult, this, "Login", new Enum[] { Sftp.cda.fszjj, Sftp.cda.eikmk });
 		}
 
 		#endregion
@@ -317,7 +317,7 @@ namespace Rebex.Net
 			// bbcau is called only after both checks pass and before the operation is started, so
 			// it never runs for a rejected session.
 			bbcau();
-			return jygnl(false, this, Sftp.cda.kjBtV, callback, state, new object[] { session, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.xrqwt, callback, state, new object[] { session, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -335,12 +335,12 @@ namespace Rebex.Net
 			// Same order as BeginBind: check for null, check authentication, call bbcau, then
 			// start.
 			bbcau();
-			return ttsoa<object>(this, Sftp.cda.kjBtV, state, new object[] { session, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.xrqwt, state, new object[] { session, new OperationState(state) });
 		}
 
 		internal void EndBind(IAsyncResult asyncResult)
 		{
-			ixlzq(asyncResult, this, "Bind", new Enum[] { Sftp.cda.xrqwt });
+			EndOperation(asyncResult, this, "Bind", new Enum[] { Sftp.cda.xrqwt });
 		}
 
 		#endregion
@@ -377,7 +377,7 @@ namespace Rebex.Net
 			// Upload-to-file layout is open mode, wrapped state, remote path, local path, remote
 			// offset, local offset, length, options. The Task variant below must build the
 			// identical array for OTIzH.
-			return jygnl(false, this, Sftp.cda.OTIzH, callback, state, new object[] { openMode, new draralor.julqx(state), remotePath, localPath, remoteOffset, localOffset, length, options });
+			return jygnl(false, this, Sftp.cda.agucr, callback, state, new object[] { openMode, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, options });
 		}
 
 		/// <summary>
@@ -400,9 +400,9 @@ namespace Rebex.Net
 			zxvug(remotePath);
 			if (remoteOffset < 0) throw draralor.zjdis.cpbwk("remoteOffset", remoteOffset, "Argument is out of range of valid values.");
 			if (length < -1L) throw draralor.zjdis.cpbwk("length", length, "Argument is out of range of valid values.");
-			// ttsoa<long> matches the long that EndUploadFile unboxes. The result type and the
+			// CreateTask<long> matches the long that EndUploadFile unboxes. The result type and the
 			// argument array must match BeginUploadFile.
-			return ttsoa<long>(this, Sftp.cda.OTIzH, state, new object[] { openMode, new draralor.julqx(state), remotePath, localPath, remoteOffset, localOffset, length, options });
+			return CreateTask<long>(this, Sftp.cda.agucr, state, new object[] { openMode, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, options });
 		}
 
 		/// <summary>
@@ -431,7 +431,7 @@ namespace Rebex.Net
 			if (length < -1L) throw draralor.zjdis.cpbwk("length", length, "Argument is out of range of valid values.");
 			// Stream upload starts IZtGL with a seven-slot array that has no local path or local
 			// offset, so it is not interchangeable with the OTIzH layout.
-			return jygnl(false, this, Sftp.cda.IZtGL, callback, state, new object[] { openMode, new draralor.julqx(state), remotePath, sourceStream, remoteOffset, length, options });
+			return jygnl(false, this, Sftp.cda.osgle, callback, state, new object[] { openMode, new OperationState(state), remotePath, sourceStream, remoteOffset, length, options });
 		}
 
 		/// <summary>
@@ -453,17 +453,17 @@ namespace Rebex.Net
 			if (sourceStream is null) throw new ArgumentNullException("sourceStream", "Stream cannot be null.");
 			if (remoteOffset < 0) throw draralor.zjdis.cpbwk("remoteOffset", remoteOffset, "Argument is out of range of valid values.");
 			if (length < -1L) throw draralor.zjdis.cpbwk("length", length, "Argument is out of range of valid values.");
-			return ttsoa<long>(this, Sftp.cda.IZtGL, state, new object[] { openMode, new draralor.julqx(state), remotePath, sourceStream, remoteOffset, length, options });
+			return CreateTask<long>(this, Sftp.cda.osgle, state, new object[] { openMode, new OperationState(state), remotePath, sourceStream, remoteOffset, length, options });
 		}
 
 		[System.ComponentModel.Browsable(false)]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		private long EndUploadFile(IAsyncResult asyncResult, string methodName)
 		{
-			// The cast unboxes whatever ixlzq returns and requires a boxed long; a null or another
+			// The cast unboxes whatever EndOperation returns and requires a boxed long; a null or another
 			// type throws here. The caller names the method through methodName, and both cda
 			// values are passed with it.
-			return (long)ixlzq(asyncResult, this, methodName, new Enum[] { Sftp.cda.agucr, Sftp.cda.osgle });
+			return (long)EndOperation(asyncResult, this, methodName, new Enum[] { Sftp.cda.agucr, Sftp.cda.osgle });
 		}
 
 		#endregion
@@ -494,7 +494,7 @@ namespace Rebex.Net
 			if (localOffset < 0) throw draralor.zjdis.cpbwk("localOffset", localOffset, "Argument is out of range of valid values.");
 			// Same eight-slot order as the file upload. Here, though, the open mode is a FileMode
 			// for the local file, whereas upload passes a draralor.stgmo for the remote one.
-			return jygnl(false, this, Sftp.cda.AhAOU, callback, state, new object[] { openMode, new draralor.julqx(state), remotePath, localPath, remoteOffset, localOffset, length, options });
+			return jygnl(false, this, Sftp.cda.spopf, callback, state, new object[] { openMode, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, options });
 		}
 
 		/// <summary>
@@ -518,7 +518,7 @@ namespace Rebex.Net
 			if (localOffset < 0) throw draralor.zjdis.cpbwk("localOffset", localOffset, "Argument is out of range of valid values.");
 			// Must build the same array as BeginDownloadFile for AhAOU; only the start call
 			// differs.
-			return ttsoa<long>(this, Sftp.cda.AhAOU, state, new object[] { openMode, new draralor.julqx(state), remotePath, localPath, remoteOffset, localOffset, length, options });
+			return CreateTask<long>(this, Sftp.cda.spopf, state, new object[] { openMode, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, options });
 		}
 
 		/// <summary>
@@ -541,7 +541,7 @@ namespace Rebex.Net
 			if (remoteOffset < 0) throw draralor.zjdis.cpbwk("remoteOffset", remoteOffset, "Argument is out of range of valid values.");
 			// Stream download has no open mode, so the wrapped state moves to the first slot:
 			// state, remote path, stream, remote offset, length, options.
-			return jygnl(false, this, Sftp.cda.uxiYO, callback, state, new object[] { new draralor.julqx(state), remotePath, outputStream, remoteOffset, length, options });
+			return jygnl(false, this, Sftp.cda.hjhps, callback, state, new object[] { new OperationState(state), remotePath, outputStream, remoteOffset, length, options });
 		}
 
 		/// <summary>
@@ -561,7 +561,7 @@ namespace Rebex.Net
 			zxvug(remotePath);
 			if (outputStream is null) throw new ArgumentNullException("outputStream", "Stream cannot be null.");
 			if (remoteOffset < 0) throw draralor.zjdis.cpbwk("remoteOffset", remoteOffset, "Argument is out of range of valid values.");
-			return ttsoa<long>(this, Sftp.cda.uxiYO, state, new object[] { new draralor.julqx(state), remotePath, outputStream, remoteOffset, length, options });
+			return CreateTask<long>(this, Sftp.cda.hjhps, state, new object[] { new OperationState(state), remotePath, outputStream, remoteOffset, length, options });
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -570,7 +570,7 @@ namespace Rebex.Net
 		{
 			// As with EndUploadFile, the result must be a boxed long to survive the cast. It is
 			// the value that DownloadFileAsync exposes as Task<long>.
-			return (long)ixlzq(asyncResult, this, methodName, new Enum[] { Sftp.cda.spopf, Sftp.cda.hjhps });
+			return (long)EndOperation(asyncResult, this, methodName, new Enum[] { Sftp.cda.spopf, Sftp.cda.hjhps });
 		}
 
 		#endregion
@@ -593,7 +593,7 @@ namespace Rebex.Net
 			exubb(toPath, "toPath", uzlkm);
 			// Unlike the transfers, the wrapped state sits in the last slot here, after the two
 			// paths.
-			return jygnl(false, this, Sftp.cda.xwtvh, callback, state, new object[] { fromPath, toPath, new draralor.julqx(state) });
+			return jygnl(false, this, Sftp.cda.nwaoo, callback, state, new object[] { fromPath, toPath, new OperationState(state) });
 		}
 
 		/// <summary>
@@ -607,12 +607,12 @@ namespace Rebex.Net
 		{
 			exubb(fromPath, "fromPath", uzlkm);
 			exubb(toPath, "toPath", uzlkm);
-			return ttsoa<object>(this, Sftp.cda.xwtvh, state, new object[] { fromPath, toPath, new draralor.julqx(state) });
+			return CreateTask<object>(this, Sftp.cda.nwaoo, state, new object[] { fromPath, toPath, new OperationState(state) });
 		}
 
 		internal void EndRename(IAsyncResult asyncResult)
 		{
-			ixlzq(asyncResult, this, "Rename", new Enum[] { Sftp.cda.nwaoo });
+			EndOperation(asyncResult, this, "Rename", new Enum[] { Sftp.cda.nwaoo });
 		}
 
 		#endregion
@@ -633,7 +633,7 @@ namespace Rebex.Net
 			zxvug(remotePath);
 			// The array holds the path twice, as given and as returned by kdyom, both taken from
 			// the same argument at call time.
-			return jygnl(false, this, Sftp.cda.PxJAD, callback, state, new object[] { new draralor.julqx(state), remotePath, kdyom(remotePath) });
+			return jygnl(false, this, Sftp.cda.mbzhr, callback, state, new object[] { new OperationState(state), remotePath, kdyom(remotePath) });
 		}
 
 		/// <summary>
@@ -646,12 +646,12 @@ namespace Rebex.Net
 		{
 			zxvug(remotePath);
 			// Must match BeginDeleteFile slot for slot, with the same zxvug check run first.
-			return ttsoa<object>(this, Sftp.cda.PxJAD, state, new object[] { new draralor.julqx(state), remotePath, kdyom(remotePath) });
+			return CreateTask<object>(this, Sftp.cda.mbzhr, state, new object[] { new OperationState(state), remotePath, kdyom(remotePath) });
 		}
 
 		internal void EndDeleteFile(IAsyncResult asyncResult)
 		{
-			ixlzq(asyncResult, this, "DeleteFile", new Enum[] { Sftp.cda.mbzhr });
+			EndOperation(asyncResult, this, "DeleteFile", new Enum[] { Sftp.cda.mbzhr });
 		}
 
 		#endregion
@@ -680,8 +680,8 @@ namespace Rebex.Net
 			// agree. xwqbw() is called again here, separately from the check above.
 			// Settings.MultiFileLinkMode is read at call time and that value goes into the array.
 			// Existing files are fixed to ThrowException.
-			object[] arguments = { Rebex.IO.TransferAction.Deleting, new draralor.julqx(state), new draralor.scqtq(xwqbw(), remotePath, traversalMode, Rebex.IO.TransferAction.Deleting, false), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
-			return jygnl(false, this, Sftp.cda.hdaGl, callback, state, arguments);
+			object[] arguments = { Rebex.IO.TransferAction.Deleting, new OperationState(state), new draralor.scqtq(xwqbw(), remotePath, traversalMode, Rebex.IO.TransferAction.Deleting, false), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
+			return jygnl(false, this, Sftp.cda.triox, callback, state, arguments);
 		}
 
 		/// <summary>
@@ -697,9 +697,9 @@ namespace Rebex.Net
 			draralor.adwnc.dhibo(traversalMode, "traversalMode");
 			draralor.upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
 			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", new object[] { remotePath, traversalMode });
-			object[] arguments = { Rebex.IO.TransferAction.Deleting, new draralor.julqx(state), new draralor.scqtq(xwqbw(), remotePath, traversalMode, Rebex.IO.TransferAction.Deleting, false), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
+			object[] arguments = { Rebex.IO.TransferAction.Deleting, new OperationState(state), new draralor.scqtq(xwqbw(), remotePath, traversalMode, Rebex.IO.TransferAction.Deleting, false), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
 			// Same array and the same hdaGl start as BeginDelete; only the start call differs.
-			return ttsoa<object>(this, Sftp.cda.hdaGl, state, arguments);
+			return CreateTask<object>(this, Sftp.cda.triox, state, arguments);
 		}
 
 		/// <summary>
@@ -717,8 +717,8 @@ namespace Rebex.Net
 			labne(LogLevel.Info, "Batch", "Calling Delete(FileSet = '{0}').", new object[] { set.BasePath });
 			// No path or traversal-mode checks are made for a set; only set.BasePath is read, for
 			// the log. Every slot except the third matches the path-based Delete.
-			object[] arguments = { Rebex.IO.TransferAction.Deleting, new draralor.julqx(state), new draralor.scqtq(set), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
-			return jygnl(false, this, Sftp.cda.hdaGl, callback, state, arguments);
+			object[] arguments = { Rebex.IO.TransferAction.Deleting, new OperationState(state), new draralor.scqtq(set), null, Rebex.IO.TransferMethod.Copy, Rebex.IO.MoveMode.All, Settings.MultiFileLinkMode, Rebex.IO.ActionOnExistingFiles.ThrowException };
+			return jygnl(false, this, Sftp.cda.triox, callback, state, arguments);
 		}
 		#endregion
 		

@@ -514,11 +514,6 @@ namespace Rebex.Net
 			return new hezfg(this, context ?? new OperationState(null)).lgxuq(source, ytitm.MultiFileLinkMode);
 		}
 
-		private object rykmu(IAsyncResult ar, string name)
-		{
-			return EndOperation(ar, this, name, cda.fhnaz);
-		}
-
 		#endregion
 
 		#region task-based operations (over CreateTask)
@@ -653,15 +648,6 @@ namespace Rebex.Net
 		{
 			zxvug(remotePath);
 			return CreateTask<bool>(this, cda.ytjem, state, remotePath, new OperationState(state));
-		}
-
-		public Task DeleteAsync(string remotePath, TraversalMode traversalMode, object state = null)
-		{
-			zxvug(remotePath);
-			adwnc.dhibo(traversalMode, "traversalMode");
-			upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
-			labne(LogLevel.Info, "Batch", "Calling Delete(string = '{0}', TraversalMode = '{1}').", remotePath, traversalMode);
-			return CreateTask<object>(this, cda.triox, state, TransferAction.Deleting, new OperationState(state), new scqtq(xwqbw(), remotePath, traversalMode, TransferAction.Deleting, false), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
 		}
 
 		public Task DeleteAsync(FileSet set, object state = null)
