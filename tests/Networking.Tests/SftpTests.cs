@@ -269,5 +269,26 @@ namespace Networking.Tests
 				Assert.False(sftp.IsConnected);
 			}
 		}
+
+		[Fact]
+		public async System.Threading.Tasks.Task TaskBasedBatchListAndApmEntriesWork()
+		{
+			string tree = Path.Combine(local, "tree");
+			Directory.CreateDirectory(tree);
+			File.WriteAllText(Path.Combine(tree, "a.txt"), "alpha");
+			using (Sftp sftp = Open())
+			{
+				await sftp.UploadAsync(tree, remote, Rebex.IO.TraversalMode.Recursive, Rebex.IO.TransferMethod.Copy, Rebex.IO.ActionOnExistingFiles.ThrowException);
+				Assert.Equal(new[] { "a.txt" }, await sftp.GetNameListAsync(remote + "/tree"));
+				Assert.Contains("a.txt", (await sftp.GetRawListAsync(remote + "/tree")).Single());
+				string back = Path.Combine(local, "back");
+				await sftp.DownloadAsync(remote + "/tree", back, Rebex.IO.TraversalMode.Recursive, Rebex.IO.TransferMethod.Copy, Rebex.IO.ActionOnExistingFiles.ThrowException);
+				Assert.Equal("alpha", File.ReadAllText(Path.Combine(back, "tree", "a.txt")));
+				var stream = new MemoryStream();
+				Assert.Equal(5, sftp.EndGetFile(sftp.BeginGetFile(remote + "/tree/a.txt", stream, null, null)));
+				sftp.EndDeleteFile(sftp.BeginDeleteFile(remote + "/tree/a.txt", null, null));
+				Assert.False(File.Exists(Path.Combine(remote, "tree", "a.txt")));
+			}
+		}
 	}
 }

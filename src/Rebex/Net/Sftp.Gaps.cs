@@ -554,38 +554,6 @@ namespace Rebex.Net
 			return CreateTask<object>(this, cda.sdnvw, state, new OperationState(state));
 		}
 
-		public Task<SftpItemCollection> GetListAsync(string path, object state = null)
-		{
-			Regex pattern;
-			path = grttl(path, out pattern);
-			return CreateTask<SftpItemCollection>(this, cda.nrrgn, state, path, pattern, new OperationState(state), yqnjg(path));
-		}
-
-		public Task<SftpItemCollection> GetItemsAsync(string remotePath, TraversalMode traversalMode, object state = null)
-		{
-			zxvug(remotePath);
-			adwnc.dhibo(traversalMode, "traversalMode");
-			upqhc.eorwz(remotePath, traversalMode, xwqbw(), "remotePath");
-			return CreateTask<SftpItemCollection>(this, cda.lcbha, state, new OperationState(state), new scqtq(xwqbw(), remotePath, traversalMode, TransferAction.Listing, false));
-		}
-
-		public Task<SftpItemCollection> GetItemsAsync(FileSet set, object state = null)
-		{
-			if (set == null)
-				throw new ArgumentNullException("set");
-			return CreateTask<SftpItemCollection>(this, cda.lcbha, state, new OperationState(state), new scqtq(set));
-		}
-
-		public Task<long> GetFileAsync(string remotePath, string localPath, long remoteOffset, long localOffset, long length, object state = null)
-		{
-			return CreateTask<long>(this, cda.spopf, state, FileMode.OpenOrCreate, new OperationState(state), remotePath, localPath, remoteOffset, localOffset, length, wyhmz(TransferAction.Downloading, remotePath, localPath));
-		}
-
-		public Task<long> GetFileAsync(string remotePath, Stream outputStream, long remoteOffset, long length, object state = null)
-		{
-			return CreateTask<long>(this, cda.hjhps, state, new OperationState(state), remotePath, outputStream, remoteOffset, length, nqpac(TransferAction.Downloading, remotePath, outputStream));
-		}
-
 		public Task<SftpItem> GetInfoAsync(string remotePath, bool failIfNotFound, object state = null)
 		{
 			zxvug(remotePath);
@@ -636,12 +604,6 @@ namespace Rebex.Net
 		{
 			zxvug(remotePath);
 			return CreateTask<DateTime>(this, cda.hniht, state, remotePath);
-		}
-
-		public Task<bool> FileExistsAsync(string remotePath, object state = null)
-		{
-			zxvug(remotePath);
-			return CreateTask<bool>(this, cda.hzenv, state, remotePath, new OperationState(state));
 		}
 
 		public Task<bool> DirectoryExistsAsync(string remotePath, object state = null)
