@@ -288,6 +288,13 @@ namespace Networking.Tests
 				Assert.Equal(5, sftp.EndGetFile(sftp.BeginGetFile(remote + "/tree/a.txt", stream, null, null)));
 				sftp.EndDeleteFile(sftp.BeginDeleteFile(remote + "/tree/a.txt", null, null));
 				Assert.False(File.Exists(Path.Combine(remote, "tree", "a.txt")));
+				await sftp.ChangeDirectoryAsync(remote);
+				Assert.Equal(remote + "/d", await sftp.CreateDirectoryAsync("d"));
+				Assert.Equal(3, await sftp.PutFileAsync(new MemoryStream(new byte[] { 1, 2, 3 }), "d/f.bin"));
+				Assert.Equal(3, await sftp.GetFileLengthAsync("d/f.bin"));
+				await sftp.DeleteFileAsync("d/f.bin");
+				await sftp.RemoveDirectoryAsync("d");
+				Assert.False(Directory.Exists(Path.Combine(remote, "d")));
 			}
 		}
 	}

@@ -620,6 +620,68 @@ namespace Rebex.Net
 			return CreateTask<object>(this, cda.triox, state, TransferAction.Deleting, new OperationState(state), new scqtq(set), null, TransferMethod.Copy, MoveMode.All, ytitm.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
 		}
 
+		public Task<long> PutFileAsync(Stream sourceStream, string remotePath, object state = null)
+		{
+			return UploadFileAsync(stgmo.aarpy, remotePath, sourceStream, 0, -1, nqpac(TransferAction.Uploading, remotePath, sourceStream), state);
+		}
+
+		public Task<long> PutFileAsync(string localPath, string remotePath, object state = null)
+		{
+			return UploadFileAsync(stgmo.aarpy, remotePath, localPath, 0, 0, -1, wyhmz(TransferAction.Uploading, remotePath, localPath), state);
+		}
+
+		public Task<long> PutFileAsync(Stream sourceStream, string remotePath, long remoteOffset, long length, object state = null)
+		{
+			stgmo mode = (ytitm.DisablePutFileZeroOffsetTruncate || remoteOffset > 0) ? stgmo.fdfbo : stgmo.aarpy;
+			return UploadFileAsync(mode, remotePath, sourceStream, remoteOffset, length, nqpac(TransferAction.Uploading, remotePath, sourceStream), state);
+		}
+
+		public Task<long> PutFileAsync(string localPath, string remotePath, long localOffset, long remoteOffset, long length, object state = null)
+		{
+			stgmo mode = (ytitm.DisablePutFileZeroOffsetTruncate || remoteOffset > 0) ? stgmo.fdfbo : stgmo.aarpy;
+			return UploadFileAsync(mode, remotePath, localPath, remoteOffset, localOffset, length, wyhmz(TransferAction.Uploading, remotePath, localPath), state);
+		}
+
+		public Task ChangeDirectoryAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<object>(this, cda.cajcd, state, remotePath, new OperationState(state));
+		}
+
+		public Task<string> CreateDirectoryAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<string>(this, cda.dgfod, state, remotePath, new OperationState(state));
+		}
+
+		public Task RemoveDirectoryAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<object>(this, cda.xazxz, state, new OperationState(state), remotePath, kdyom(remotePath));
+		}
+
+		public Task<long> GetFileLengthAsync(string remotePath, object state = null)
+		{
+			zxvug(remotePath);
+			return CreateTask<long, SftpItem>(this, cda.kmpug, item => item.Length, state, remotePath, true, true, true, false, new OperationState(state));
+		}
+
+		public Task<Checksum> GetChecksumAsync(string remotePath, ChecksumAlgorithm algorithm, object state = null)
+		{
+			return GetChecksumAsync(remotePath, algorithm, 0, -1, state);
+		}
+
+		public Task<Checksum> GetChecksumAsync(string remotePath, ChecksumAlgorithm algorithm, long offset, long count, object state = null)
+		{
+			// the checks of GetChecksumInternal: -1 (the whole file) reaches the server as 0
+			zxvug(remotePath);
+			if (offset < 0)
+				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
+			if (count == 0)
+				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
+			return CreateTask<Checksum, Checksum?>(this, cda.seaxu, checksum => checksum.Value, state, new tuqaz(remotePath), new string[] { armpb.xgiuv(algorithm) }, offset, Math.Max(count, 0), 0, true, new OperationState(state));
+		}
+
 		public Task<Stream> GetStreamAsync(string remotePath, FileMode mode, FileAccess access, object state = null)
 		{
 			bool truncate;
