@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Rebex.Legacy;
 using Rebex.Net;
 using Xunit;
 
@@ -295,6 +296,25 @@ namespace Networking.Tests
 				await sftp.DeleteFileAsync("d/f.bin");
 				await sftp.RemoveDirectoryAsync("d");
 				Assert.False(Directory.Exists(Path.Combine(remote, "d")));
+			}
+		}
+
+		[Fact]
+		public void LegacyApmExtensionsRunTheOperations()
+		{
+			var time = new DateTime(2019, 3, 4, 5, 6, 7, DateTimeKind.Utc);
+			using (Sftp sftp = Open())
+			{
+				string path = remote + "/p.bin";
+				Assert.Equal(3, SftpExtensions.EndPutFile(sftp, SftpExtensions.BeginPutFile(sftp, new MemoryStream(new byte[] { 1, 2, 3 }), path, null, null)));
+				SftpExtensions.EndSetFileDateTime(sftp, SftpExtensions.BeginSetFileDateTime(sftp, path, time, null, null));
+				Assert.Equal(time, SftpExtensions.EndGetFileDateTime(sftp, SftpExtensions.BeginGetFileDateTime(sftp, path, null, null)).ToUniversalTime());
+				Assert.Equal(3, SftpExtensions.EndGetInfo(sftp, SftpExtensions.BeginGetInfo(sftp, path, true, null, null)).Length);
+				using (Stream stream = SftpExtensions.EndGetStream(sftp, SftpExtensions.BeginGetStream(sftp, path, FileMode.Open, FileAccess.Read, null, null)))
+					Assert.Equal(2, new BinaryReader(stream).ReadBytes(3)[1]);
+				SftpExtensions.EndKeepAlive(sftp, SftpExtensions.BeginKeepAlive(sftp, null, null));
+				SftpExtensions.EndDelete(sftp, SftpExtensions.BeginDelete(sftp, path, Rebex.IO.TraversalMode.NonRecursive, null, null));
+				Assert.False(File.Exists(Path.Combine(remote, "p.bin")));
 			}
 		}
 	}

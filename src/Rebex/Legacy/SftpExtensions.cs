@@ -17,10 +17,10 @@ namespace Rebex.Legacy
 		// *** BeginConnect
 		public static IAsyncResult BeginConnect(this Sftp instance, string serverName, AsyncCallback callback, object state)
 		{
-			// Each method here only forwards to the matching Internal_ member of the same Sftp
+			// Each method here only forwards to the matching internal Begin/End member of the same Sftp
 			// instance and adds no checks. The callback and state follow the begin/end pattern,
 			// and the IAsyncResult returned is what the matching End method expects.
-			return instance.Internal_BeginConnect(serverName, callback, state);
+			return instance.BeginConnect(serverName, callback, state);
 		}
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginConnect(this Sftp instance, string serverName, int serverPort, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginConnect(serverName, serverPort, callback, state);
+			return instance.BeginConnect(serverName, serverPort, callback, state);
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace Rebex.Legacy
 		[Obsolete("This overload of the Connect method has been deprecated and will be removed. Use another variant and specify parameters using Settings.SshParameters instead.", true)]
 		public static IAsyncResult BeginConnect(this Sftp instance, string serverName, int serverPort, SshParameters parameters, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginConnect(serverName, serverPort, parameters, callback, state);
+			return instance.BeginConnect(serverName, serverPort, parameters, callback, state);
 		}
 
 		/// <summary>
@@ -50,89 +50,89 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static void EndConnect(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndConnect(asyncResult);
+			instance.EndConnect(asyncResult);
 		}
 
 		// *** BeginDisconnect
 		public static IAsyncResult BeginDisconnect(this Sftp instance, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginDisconnect(callback, state);
+			return instance.BeginDisconnect(callback, state);
 		}
 
 		public static void EndDisconnect(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndDisconnect(asyncResult);
+			instance.EndDisconnect(asyncResult);
 		}
 
 
 		// *** BeginLogin
 		public static IAsyncResult BeginLogin(this Sftp instance, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(callback, state);
+			return instance.BeginLogin(callback, state);
 		}
 
 		public static IAsyncResult BeginLogin(this Sftp instance, String userName, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(userName, callback, state);
+			return instance.BeginLogin(userName, callback, state);
 		}
 
 		public static IAsyncResult BeginLogin(this Sftp instance, String userName, String password, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(userName, password, callback, state);
+			return instance.BeginLogin(userName, password, callback, state);
 		}
 
 		public static IAsyncResult BeginLogin(this Sftp instance, String userName, SshPrivateKey privateKey, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(userName, privateKey, callback, state);
+			return instance.BeginLogin(userName, privateKey, callback, state);
 		}
 
 		public static IAsyncResult BeginLogin(this Sftp instance, String userName, String password, SshPrivateKey privateKey, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(userName, password, privateKey, callback, state);
+			return instance.BeginLogin(userName, password, privateKey, callback, state);
 		}
 
 		public static IAsyncResult BeginLogin(this Sftp instance, SshGssApiCredentials credentials, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginLogin(credentials, callback, state);
+			return instance.BeginLogin(credentials, callback, state);
 		}
 
 		public static void EndLogin(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndLogin(asyncResult);
+			instance.EndLogin(asyncResult);
 		}
 
 		// *** BeginBind
 		public static IAsyncResult BeginBind(this Sftp instance, SshSession session, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginBind(session, callback, state);
+			return instance.BeginBind(session, callback, state);
 		}
 
 		public static void EndBind(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndBind(asyncResult);
+			instance.EndBind(asyncResult);
 		}
 
 
 		// *** BeginRename
 		public static IAsyncResult BeginRename(this Sftp instance, String fromPath, String toPath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginRename(fromPath, toPath, callback, state);
+			return instance.BeginRename(fromPath, toPath, callback, state);
 		}
 
 		public static void EndRename(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndRename(asyncResult);
+			instance.EndRename(asyncResult);
 		}
 
 		// *** BeginDeleteFile
 		public static IAsyncResult BeginDeleteFile(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginDeleteFile(remotePath, callback, state);
+			return instance.BeginDeleteFile(remotePath, callback, state);
 		}
 
 		public static void EndDeleteFile(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndDeleteFile(asyncResult);
+			instance.EndDeleteFile(asyncResult);
 		}
 
 
@@ -141,7 +141,7 @@ namespace Rebex.Legacy
 		{
 			// Unlike BeginDeleteFile, this takes a TraversalMode. Complete it with EndDelete, not
 			// EndDeleteFile, because the two operations are paired separately.
-			return instance.Internal_BeginDelete(remotePath, traversalMode, callback, state);
+			return instance.BeginDelete(remotePath, traversalMode, callback, state);
 		}
 
 		/// <summary>
@@ -149,128 +149,128 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginDelete(this Sftp instance, FileSet set, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginDelete(set, callback, state);
+			return instance.BeginDelete(set, callback, state);
 		}
 
 		public static void EndDelete(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndDelete(asyncResult);
+			instance.EndDelete(asyncResult);
 		}
 
 		// *** BeginCreateSymlink
 		public static IAsyncResult BeginCreateSymlink(this Sftp instance, String newLinkPath, String existingPath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginCreateSymlink(newLinkPath, existingPath, callback, state);
+			return instance.BeginCreateSymlink(newLinkPath, existingPath, callback, state);
 		}
 
 		public static void EndCreateSymlink(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndCreateSymlink(asyncResult);
+			instance.EndCreateSymlink(asyncResult);
 		}
 
 		// *** BeginCreateLink
 		public static IAsyncResult BeginCreateLink(this Sftp instance, String newLinkPath, String existingPath, LinkType linkType, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginCreateLink(newLinkPath, existingPath, linkType, callback, state);
+			return instance.BeginCreateLink(newLinkPath, existingPath, linkType, callback, state);
 		}
 
 		public static void EndCreateLink(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndCreateLink(asyncResult);
+			instance.EndCreateLink(asyncResult);
 		}
 
 		// *** BeginChangeDirectory
 		public static IAsyncResult BeginChangeDirectory(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginChangeDirectory(remotePath, callback, state);
+			return instance.BeginChangeDirectory(remotePath, callback, state);
 		}
 
 		public static void EndChangeDirectory(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndChangeDirectory(asyncResult);
+			instance.EndChangeDirectory(asyncResult);
 		}
 
 		// *** BeginCreateDirectory
 		public static IAsyncResult BeginCreateDirectory(this Sftp instance, string remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginCreateDirectory(remotePath, callback, state);
+			return instance.BeginCreateDirectory(remotePath, callback, state);
 		}
 
 		public static String EndCreateDirectory(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndCreateDirectory(asyncResult);
+			return instance.EndCreateDirectory(asyncResult);
 		}
 
 		// *** BeginRemoveDirectory
 		public static IAsyncResult BeginRemoveDirectory(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginRemoveDirectory(remotePath, callback, state);
+			return instance.BeginRemoveDirectory(remotePath, callback, state);
 		}
 
 		public static void EndRemoveDirectory(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndRemoveDirectory(asyncResult);
+			instance.EndRemoveDirectory(asyncResult);
 		}
 
 		// *** BeginResolveSymlink
 		public static IAsyncResult BeginResolveSymlink(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginResolveSymlink(remotePath, callback, state);
+			return instance.BeginResolveSymlink(remotePath, callback, state);
 		}
 
 		public static String EndResolveSymlink(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndResolveSymlink(asyncResult);
+			return instance.EndResolveSymlink(asyncResult);
 		}
 
 		// *** BeginGetInfo
 		public static IAsyncResult BeginGetInfo(this Sftp instance, String remotePath, bool failIfNotFound, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetInfo(remotePath, failIfNotFound, callback, state);
+			return instance.BeginGetInfo(remotePath, failIfNotFound, callback, state);
 		}
 
 		public static SftpItem EndGetInfo(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetInfo(asyncResult);
+			return instance.EndGetInfo(asyncResult);
 		}
 
 		// *** BeginSetAttributes
 		public static IAsyncResult BeginSetAttributes(this Sftp instance, String remotePath, SftpAttributes attributes, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginSetAttributes(remotePath, attributes, callback, state);
+			return instance.BeginSetAttributes(remotePath, attributes, callback, state);
 		}
 
 		public static void EndSetAttributes(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndSetAttributes(asyncResult);
+			instance.EndSetAttributes(asyncResult);
 		}
 
 		// *** BeginSetFileDateTime
 		public static IAsyncResult BeginSetFileDateTime(this Sftp instance, String remotePath, DateTime newDateTime, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginSetFileDateTime(remotePath, newDateTime, callback, state);
+			return instance.BeginSetFileDateTime(remotePath, newDateTime, callback, state);
 		}
 
 		public static void EndSetFileDateTime(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndSetFileDateTime(asyncResult);
+			instance.EndSetFileDateTime(asyncResult);
 		}
 
 		// *** BeginGetFileSystemInfo
 		public static IAsyncResult BeginGetFileSystemInfo(this Sftp instance, String path, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFileSystemInfo(path, callback, state);
+			return instance.BeginGetFileSystemInfo(path, callback, state);
 		}
 
 		public static SftpFileSystemInfo EndGetFileSystemInfo(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetFileSystemInfo(asyncResult);
+			return instance.EndGetFileSystemInfo(asyncResult);
 		}
 
 		// *** BeginGetStream
 		public static IAsyncResult BeginGetStream(this Sftp instance, String remotePath, FileMode mode, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetStream(remotePath, mode, callback, state);
+			return instance.BeginGetStream(remotePath, mode, callback, state);
 		}
 
 		/// <summary>
@@ -279,7 +279,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetStream(this Sftp instance, String remotePath, FileMode mode, FileAccess access, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetStream(remotePath, mode, access, callback, state);
+			return instance.BeginGetStream(remotePath, mode, access, callback, state);
 		}
 
 		/// <summary>
@@ -288,40 +288,40 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static Stream EndGetStream(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetStream(asyncResult);
+			return instance.EndGetStream(asyncResult);
 		}
 
 		// *** BeginGetFileLength
 		public static IAsyncResult BeginGetFileLength(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFileLength(remotePath, callback, state);
+			return instance.BeginGetFileLength(remotePath, callback, state);
 		}
 
 		public static long EndGetFileLength(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetFileLength(asyncResult);
+			return instance.EndGetFileLength(asyncResult);
 		}
 
 		// *** BeginGetFileDateTime
 		public static IAsyncResult BeginGetFileDateTime(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFileDateTime(remotePath, callback, state);
+			return instance.BeginGetFileDateTime(remotePath, callback, state);
 		}
 
 		public static DateTime EndGetFileDateTime(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetFileDateTime(asyncResult);
+			return instance.EndGetFileDateTime(asyncResult);
 		}
 
 		// *** BeginPutFile
 		public static IAsyncResult BeginPutFile(this Sftp instance, Stream sourceStream, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginPutFile(sourceStream, remotePath, callback, state);
+			return instance.BeginPutFile(sourceStream, remotePath, callback, state);
 		}
 
 		public static IAsyncResult BeginPutFile(this Sftp instance, String localPath, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginPutFile(localPath, remotePath, callback, state);
+			return instance.BeginPutFile(localPath, remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -330,7 +330,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginPutFile(this Sftp instance, Stream sourceStream, String remotePath, long remoteOffset, long length, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginPutFile(sourceStream, remotePath, remoteOffset, length, callback, state);
+			return instance.BeginPutFile(sourceStream, remotePath, remoteOffset, length, callback, state);
 		}
 
 		/// <summary>
@@ -340,12 +340,12 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginPutFile(this Sftp instance, String localPath, String remotePath, long localOffset, long remoteOffset, long length, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginPutFile(localPath, remotePath, localOffset, remoteOffset, length, callback, state);
+			return instance.BeginPutFile(localPath, remotePath, localOffset, remoteOffset, length, callback, state);
 		}
 
 		public static long EndPutFile(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndPutFile(asyncResult);
+			return instance.EndPutFile(asyncResult);
 		}
 
 		/// <summary>
@@ -355,7 +355,7 @@ namespace Rebex.Legacy
 		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public static IAsyncResult BeginPutFiles(this Sftp instance, String localPath, string remoteDirectoryPath, SftpBatchTransferOptions transferOptions, SftpActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginPutFiles(localPath, remoteDirectoryPath, transferOptions, existingFileMode, callback, state);
+			return instance.BeginPutFiles(localPath, remoteDirectoryPath, transferOptions, existingFileMode, callback, state);
 		}
 
 		/// <summary>
@@ -365,7 +365,7 @@ namespace Rebex.Legacy
 		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public static void EndPutFiles(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndPutFiles(asyncResult);
+			instance.EndPutFiles(asyncResult);
 		}
 
 		// *** BeginUpload
@@ -373,7 +373,7 @@ namespace Rebex.Legacy
 		{
 			// In this form, traversal is chosen by TraversalMode, which is applied to localPath.
 			// The FileSet overload below has no such parameter.
-			return instance.Internal_BeginUpload(localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode, callback, state);
+			return instance.BeginUpload(localPath, remoteDirectoryPath, traversalMode, transferMethod, existingFileMode, callback, state);
 		}
 
 		/// <summary>
@@ -382,28 +382,28 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginUpload(this Sftp instance, FileSet set, String remoteDirectoryPath, TransferMethod transferMethod, ActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginUpload(set, remoteDirectoryPath, transferMethod, existingFileMode, callback, state);
+			return instance.BeginUpload(set, remoteDirectoryPath, transferMethod, existingFileMode, callback, state);
 		}
 
 		public static void EndUpload(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndUpload(asyncResult);
+			instance.EndUpload(asyncResult);
 		}
 
 		// *** BeginGetFile
 		public static IAsyncResult BeginGetFile(this Sftp instance, String remotePath, Stream outputStream, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFile(remotePath, outputStream, callback, state);
+			return instance.BeginGetFile(remotePath, outputStream, callback, state);
 		}
 
 		public static IAsyncResult BeginGetFile(this Sftp instance, String remotePath, String localPath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFile(remotePath, localPath, callback, state);
+			return instance.BeginGetFile(remotePath, localPath, callback, state);
 		}
 
 		public static IAsyncResult BeginGetFile(this Sftp instance, String remotePath, Stream outputStream, long remoteOffset, long length, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFile(remotePath, outputStream, remoteOffset, length, callback, state);
+			return instance.BeginGetFile(remotePath, outputStream, remoteOffset, length, callback, state);
 		}
 
 		/// <summary>
@@ -413,15 +413,15 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetFile(this Sftp instance, String remotePath, String localPath, long remoteOffset, long localOffset, long length, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFile(remotePath, localPath, remoteOffset, localOffset, length, callback, state);
+			return instance.BeginGetFile(remotePath, localPath, remoteOffset, localOffset, length, callback, state);
 		}
 
 		/// <summary>
-		/// The long returned here comes from Internal_EndGetFile unchanged.
+		/// The long returned here comes from EndGetFile unchanged.
 		/// </summary>
 		public static long EndGetFile(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetFile(asyncResult);
+			return instance.EndGetFile(asyncResult);
 		}
 
 
@@ -432,7 +432,7 @@ namespace Rebex.Legacy
 		[Obsolete("GetFiles method has been deprecated and will be removed. Use the Upload method instead.", true), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public static IAsyncResult BeginGetFiles(this Sftp instance, String remotePath, String localDirectoryPath, SftpBatchTransferOptions transferOptions, SftpActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetFiles(remotePath, localDirectoryPath, transferOptions, existingFileMode, callback, state);
+			return instance.BeginGetFiles(remotePath, localDirectoryPath, transferOptions, existingFileMode, callback, state);
 		}
 
 		/// <summary>
@@ -441,7 +441,7 @@ namespace Rebex.Legacy
 		[Obsolete("GetFiles method has been deprecated and will be removed. Use the Upload method instead.", true), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public static void EndGetFiles(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndGetFiles(asyncResult);
+			instance.EndGetFiles(asyncResult);
 		}
 
 		// *** BeginDownload
@@ -449,7 +449,7 @@ namespace Rebex.Legacy
 		{
 			// The path form mirrors BeginUpload, with the remote path first and the local
 			// directory second.
-			return instance.Internal_BeginDownload(remotePath, localDirectoryPath, traversalMode, transferMethod, existingFileMode, callback, state);
+			return instance.BeginDownload(remotePath, localDirectoryPath, traversalMode, transferMethod, existingFileMode, callback, state);
 		}
 
 		/// <summary>
@@ -457,23 +457,23 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginDownload(this Sftp instance, FileSet set, String localDirectoryPath, TransferMethod transferMethod, ActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginDownload(set, localDirectoryPath, transferMethod, existingFileMode, callback, state);
+			return instance.BeginDownload(set, localDirectoryPath, transferMethod, existingFileMode, callback, state);
 		}
 
 		public static void EndDownload(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndDownload(asyncResult);
+			instance.EndDownload(asyncResult);
 		}
 
 		// *** BeginGetList
 		public static IAsyncResult BeginGetList(this Sftp instance, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetList(callback, state);
+			return instance.BeginGetList(callback, state);
 		}
 
 		public static IAsyncResult BeginGetList(this Sftp instance, String path, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetList(path, callback, state);
+			return instance.BeginGetList(path, callback, state);
 		}
 
 		/// <summary>
@@ -483,7 +483,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static SftpItemCollection EndGetList(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetList(asyncResult);
+			return instance.EndGetList(asyncResult);
 		}
 
 		// *** BeginGetItems
@@ -491,55 +491,55 @@ namespace Rebex.Legacy
 		{
 			// The path form takes a TraversalMode, while the FileSet form below does not. Both are
 			// completed by EndGetItems.
-			return instance.Internal_BeginGetItems(remotePath, traversalMode, callback, state);
+			return instance.BeginGetItems(remotePath, traversalMode, callback, state);
 		}
 
 		public static IAsyncResult BeginGetItems(this Sftp instance, FileSet set, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetItems(set, callback, state);
+			return instance.BeginGetItems(set, callback, state);
 		}
 
 		public static SftpItemCollection EndGetItems(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetItems(asyncResult);
+			return instance.EndGetItems(asyncResult);
 		}
 
 		// *** BeginGetRawList
 		public static IAsyncResult BeginGetRawList(this Sftp instance, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetRawList(callback, state);
+			return instance.BeginGetRawList(callback, state);
 		}
 
 		public static IAsyncResult BeginGetRawList(this Sftp instance, String path, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetRawList(path, callback, state);
+			return instance.BeginGetRawList(path, callback, state);
 		}
 
 		public static String[] EndGetRawList(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetRawList(asyncResult);
+			return instance.EndGetRawList(asyncResult);
 		}
 
 		// *** BeginGetNameList
 		public static IAsyncResult BeginGetNameList(this Sftp instance, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetNameList(callback, state);
+			return instance.BeginGetNameList(callback, state);
 		}
 
 		public static IAsyncResult BeginGetNameList(this Sftp instance, String path, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetNameList(path, callback, state);
+			return instance.BeginGetNameList(path, callback, state);
 		}
 
 		public static String[] EndGetNameList(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetNameList(asyncResult);
+			return instance.EndGetNameList(asyncResult);
 		}
 
 		// *** BeginFileExists
 		public static IAsyncResult BeginFileExists(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginFileExists(remotePath, callback, state);
+			return instance.BeginFileExists(remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -547,13 +547,13 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static bool EndFileExists(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndFileExists(asyncResult);
+			return instance.EndFileExists(asyncResult);
 		}
 
 		// *** BeginDirectoryExists
 		public static IAsyncResult BeginDirectoryExists(this Sftp instance, String remotePath, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginDirectoryExists(remotePath, callback, state);
+			return instance.BeginDirectoryExists(remotePath, callback, state);
 		}
 
 		/// <summary>
@@ -561,13 +561,13 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static bool EndDirectoryExists(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndDirectoryExists(asyncResult);
+			return instance.EndDirectoryExists(asyncResult);
 		}
 
 		// *** BeginGetChecksum
 		public static IAsyncResult BeginGetChecksum(this Sftp instance, String remotePath, ChecksumAlgorithm algorithm, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetChecksum(remotePath, algorithm, callback, state);
+			return instance.BeginGetChecksum(remotePath, algorithm, callback, state);
 		}
 
 		/// <summary>
@@ -576,7 +576,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static IAsyncResult BeginGetChecksum(this Sftp instance, String remotePath, ChecksumAlgorithm algorithm, long offset, long count, AsyncCallback callback, object state)
 		{
-			return instance.Internal_BeginGetChecksum(remotePath, algorithm, offset, count, callback, state);
+			return instance.BeginGetChecksum(remotePath, algorithm, offset, count, callback, state);
 		}
 
 		/// <summary>
@@ -584,7 +584,7 @@ namespace Rebex.Legacy
 		/// </summary>
 		public static Checksum EndGetChecksum(this Sftp instance, IAsyncResult asyncResult)
 		{
-			return instance.Internal_EndGetChecksum(asyncResult);
+			return instance.EndGetChecksum(asyncResult);
 		}
 
 		// *** BeginKeepAlive
@@ -592,12 +592,12 @@ namespace Rebex.Legacy
 		{
 			// The keep-alive result carries no value, but under the begin/end pattern EndKeepAlive
 			// should still be called with it.
-			return instance.Internal_BeginKeepAlive(callback, state);
+			return instance.BeginKeepAlive(callback, state);
 		}
 
 		public static void EndKeepAlive(this Sftp instance, IAsyncResult asyncResult)
 		{
-			instance.Internal_EndKeepAlive(asyncResult);
+			instance.EndKeepAlive(asyncResult);
 		}
 
 #pragma warning restore 1591 // undocumented

@@ -673,13 +673,18 @@ namespace Rebex.Net
 
 		public Task<Checksum> GetChecksumAsync(string remotePath, ChecksumAlgorithm algorithm, long offset, long count, object state = null)
 		{
+			return CreateTask<Checksum, Checksum?>(this, cda.seaxu, checksum => checksum.Value, state, ChecksumArguments(remotePath, algorithm, offset, count, state));
+		}
+
+		private object[] ChecksumArguments(string remotePath, ChecksumAlgorithm algorithm, long offset, long count, object state)
+		{
 			// the checks of GetChecksumInternal: -1 (the whole file) reaches the server as 0
 			zxvug(remotePath);
 			if (offset < 0)
 				throw zjdis.cpbwk("offset", offset, "Argument is out of range of valid values.");
 			if (count == 0)
 				throw zjdis.cpbwk("count", count, "Argument is out of range of valid values.");
-			return CreateTask<Checksum, Checksum?>(this, cda.seaxu, checksum => checksum.Value, state, new tuqaz(remotePath), new string[] { armpb.xgiuv(algorithm) }, offset, Math.Max(count, 0), 0, true, new OperationState(state));
+			return new object[] { new tuqaz(remotePath), new string[] { armpb.xgiuv(algorithm) }, offset, Math.Max(count, 0), 0, true, new OperationState(state) };
 		}
 
 		public Task<Stream> GetStreamAsync(string remotePath, FileMode mode, FileAccess access, object state = null)
@@ -697,6 +702,239 @@ namespace Rebex.Net
 		private Task<Stream> siorc(string path, SeekOrigin origin, long offset, object state)
 		{
 			return CreateTask<Stream>(this, cda.jvkwb, state, path, origin, offset, new OperationState(state));
+		}
+
+		#endregion
+
+		#region APM entries (Begin*/End*, as Legacy/SftpExtensions.cs calls them)
+
+		internal IAsyncResult BeginCreateSymlink(string newLinkPath, string existingPath, AsyncCallback callback, object state)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			return jygnl(false, this, cda.idbql, callback, state, newLinkPath, existingPath, true, new OperationState(state));
+		}
+
+		internal void EndCreateSymlink(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "CreateSymlink", cda.idbql);
+		}
+
+		internal IAsyncResult BeginCreateLink(string newLinkPath, string existingPath, LinkType linkType, AsyncCallback callback, object state)
+		{
+			exubb(newLinkPath, "newLinkPath", uzlkm);
+			exubb(existingPath, "existingPath", uzlkm);
+			if (!Enum.IsDefined(typeof(LinkType), linkType))
+				throw zjdis.cpbwk("linkType", linkType, "Argument is out of range of valid values.");
+			return jygnl(false, this, cda.idbql, callback, state, newLinkPath, existingPath, linkType == LinkType.Symbolic, new OperationState(state));
+		}
+
+		internal void EndCreateLink(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "CreateLink", cda.idbql);
+		}
+
+		internal IAsyncResult BeginChangeDirectory(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.cajcd, callback, state, remotePath, new OperationState(state));
+		}
+
+		internal void EndChangeDirectory(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "ChangeDirectory", cda.cajcd);
+		}
+
+		internal IAsyncResult BeginCreateDirectory(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.dgfod, callback, state, remotePath, new OperationState(state));
+		}
+
+		internal string EndCreateDirectory(IAsyncResult ar)
+		{
+			return (string)EndOperation(ar, this, "CreateDirectory", cda.dgfod);
+		}
+
+		internal IAsyncResult BeginRemoveDirectory(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.xazxz, callback, state, new OperationState(state), remotePath, kdyom(remotePath));
+		}
+
+		internal void EndRemoveDirectory(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "RemoveDirectory", cda.xazxz);
+		}
+
+		internal IAsyncResult BeginResolveSymlink(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.qdxhg, callback, state, remotePath, new OperationState(state));
+		}
+
+		internal string EndResolveSymlink(IAsyncResult ar)
+		{
+			return (string)EndOperation(ar, this, "ResolveSymlink", cda.qdxhg);
+		}
+
+		internal IAsyncResult BeginGetInfo(string remotePath, bool failIfNotFound, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.kmpug, callback, state, remotePath, failIfNotFound, true, true, true, new OperationState(state));
+		}
+
+		internal SftpItem EndGetInfo(IAsyncResult ar)
+		{
+			return (SftpItem)EndOperation(ar, this, "GetInfo", cda.kmpug);
+		}
+
+		internal IAsyncResult BeginGetFileLength(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.kmpug, callback, state, remotePath, true, true, true, false, new OperationState(state));
+		}
+
+		internal long EndGetFileLength(IAsyncResult ar)
+		{
+			return ((SftpItem)EndOperation(ar, this, "GetFileLength", cda.kmpug)).Length;
+		}
+
+		internal IAsyncResult BeginSetAttributes(string remotePath, SftpAttributes attributes, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.mwsxg, callback, state, remotePath, attributes, new OperationState(state));
+		}
+
+		internal void EndSetAttributes(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "SetAttributes", cda.mwsxg);
+		}
+
+		internal IAsyncResult BeginSetFileDateTime(string remotePath, DateTime newDateTime, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.kpbuk, callback, state, remotePath, newDateTime, new OperationState(state));
+		}
+
+		internal void EndSetFileDateTime(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "SetFileDateTime", cda.kpbuk);
+		}
+
+		internal IAsyncResult BeginGetFileDateTime(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.hniht, callback, state, remotePath);
+		}
+
+		internal DateTime EndGetFileDateTime(IAsyncResult ar)
+		{
+			return (DateTime)EndOperation(ar, this, "GetFileDateTime", cda.hniht);
+		}
+
+		internal IAsyncResult BeginGetFileSystemInfo(string path, AsyncCallback callback, object state)
+		{
+			exubb(path, "path", uzlkm);
+			return jygnl(false, this, cda.fgtkb, callback, state, path, new OperationState(state));
+		}
+
+		internal SftpFileSystemInfo EndGetFileSystemInfo(IAsyncResult ar)
+		{
+			return (SftpFileSystemInfo)EndOperation(ar, this, "GetFileSystemInfo", cda.fgtkb);
+		}
+
+		internal IAsyncResult BeginDirectoryExists(string remotePath, AsyncCallback callback, object state)
+		{
+			zxvug(remotePath);
+			return jygnl(false, this, cda.ytjem, callback, state, remotePath, new OperationState(state));
+		}
+
+		internal bool EndDirectoryExists(IAsyncResult ar)
+		{
+			return (bool)EndOperation(ar, this, "DirectoryExists", cda.ytjem);
+		}
+
+		internal IAsyncResult BeginGetStream(string remotePath, FileMode mode, AsyncCallback callback, object state)
+		{
+			return BeginGetStream(remotePath, mode, mode == FileMode.Append ? FileAccess.Write : FileAccess.ReadWrite, callback, state);
+		}
+
+		internal IAsyncResult BeginGetStream(string remotePath, FileMode mode, FileAccess access, AsyncCallback callback, object state)
+		{
+			bool truncate;
+			stgmo flags = GetOpenFlags(remotePath, mode, access, out truncate);
+			return jygnl(false, this, cda.qlowr, callback, state, remotePath, flags, truncate, new OperationState(state));
+		}
+
+		internal Stream EndGetStream(IAsyncResult ar)
+		{
+			return (Stream)EndOperation(ar, this, "GetStream", cda.qlowr);
+		}
+
+		internal IAsyncResult BeginPutFile(Stream sourceStream, string remotePath, AsyncCallback callback, object state)
+		{
+			return BeginUploadFile(stgmo.aarpy, remotePath, sourceStream, 0, -1, nqpac(TransferAction.Uploading, remotePath, sourceStream), callback, state);
+		}
+
+		internal IAsyncResult BeginPutFile(string localPath, string remotePath, AsyncCallback callback, object state)
+		{
+			return BeginUploadFile(stgmo.aarpy, remotePath, localPath, 0, 0, -1, wyhmz(TransferAction.Uploading, remotePath, localPath), callback, state);
+		}
+
+		internal IAsyncResult BeginPutFile(Stream sourceStream, string remotePath, long remoteOffset, long length, AsyncCallback callback, object state)
+		{
+			stgmo mode = (ytitm.DisablePutFileZeroOffsetTruncate || remoteOffset > 0) ? stgmo.fdfbo : stgmo.aarpy;
+			return BeginUploadFile(mode, remotePath, sourceStream, remoteOffset, length, nqpac(TransferAction.Uploading, remotePath, sourceStream), callback, state);
+		}
+
+		internal IAsyncResult BeginPutFile(string localPath, string remotePath, long localOffset, long remoteOffset, long length, AsyncCallback callback, object state)
+		{
+			stgmo mode = (ytitm.DisablePutFileZeroOffsetTruncate || remoteOffset > 0) ? stgmo.fdfbo : stgmo.aarpy;
+			return BeginUploadFile(mode, remotePath, localPath, remoteOffset, localOffset, length, wyhmz(TransferAction.Uploading, remotePath, localPath), callback, state);
+		}
+
+		internal long EndPutFile(IAsyncResult ar)
+		{
+			return EndUploadFile(ar, "PutFile");
+		}
+
+		[Obsolete("PutFiles method has been deprecated and will be removed. Use Upload method instead.", true)]
+		internal IAsyncResult BeginPutFiles(string localPath, string remoteDirectoryPath, SftpBatchTransferOptions transferOptions, SftpActionOnExistingFiles existingFileMode, AsyncCallback callback, object state)
+		{
+			kdqsk(localPath);
+			eflhv(remoteDirectoryPath);
+			return jygnl(false, this, cda.triox, callback, state, TransferAction.Uploading, new OperationState(state), new scqtq(xwqbw(), localPath, ToTraversalMode(transferOptions), TransferAction.Uploading, true), remoteDirectoryPath, TransferMethod.Copy, MoveMode.All, hitzh(transferOptions), (ActionOnExistingFiles)existingFileMode);
+		}
+
+		internal void EndDelete(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "Delete", cda.triox);
+		}
+
+		internal IAsyncResult BeginGetChecksum(string remotePath, ChecksumAlgorithm algorithm, AsyncCallback callback, object state)
+		{
+			return BeginGetChecksum(remotePath, algorithm, 0, -1, callback, state);
+		}
+
+		internal IAsyncResult BeginGetChecksum(string remotePath, ChecksumAlgorithm algorithm, long offset, long count, AsyncCallback callback, object state)
+		{
+			return jygnl(false, this, cda.seaxu, callback, state, ChecksumArguments(remotePath, algorithm, offset, count, state));
+		}
+
+		internal Checksum EndGetChecksum(IAsyncResult ar)
+		{
+			return ((Checksum?)EndOperation(ar, this, "GetChecksum", cda.seaxu)).Value;
+		}
+
+		internal IAsyncResult BeginKeepAlive(AsyncCallback callback, object state)
+		{
+			return jygnl(false, this, cda.sdnvw, callback, state, new OperationState(state));
+		}
+
+		internal void EndKeepAlive(IAsyncResult ar)
+		{
+			EndOperation(ar, this, "KeepAlive", cda.sdnvw);
 		}
 
 		#endregion
