@@ -184,7 +184,7 @@ namespace Networking.Tests
 		}
 
 		[Fact]
-		public void SetAttributesAndSetFileDateTimeChangeTheRemoteFile()
+		public void StreamsSetAttributesAndSetFileDateTimeChangeTheRemoteFile()
 		{
 			string file = Path.Combine(remote, "t.txt");
 			File.WriteAllText(file, "x");
@@ -192,6 +192,10 @@ namespace Networking.Tests
 			var time = new DateTime(2020, 5, 6, 7, 8, 9, DateTimeKind.Utc);
 			using (Sftp sftp = Open())
 			{
+				using (Stream upload = sftp.GetUploadStream(remote + "/t.txt"))
+					upload.Write(new byte[] { 7, 8 });
+				using (Stream download = sftp.GetDownloadStream(remote + "/t.txt"))
+					Assert.Equal(new byte[] { 7, 8 }, new BinaryReader(download).ReadBytes(5));
 				sftp.SetAttributes(remote + "/t.txt", new SftpAttributes { Permissions = SftpPermissions.OwnerRead | SftpPermissions.OwnerWrite });
 				Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(file));
 				sftp.SetFileDateTime(remote + "/t.txt", time);

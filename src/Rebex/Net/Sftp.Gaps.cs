@@ -441,6 +441,29 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
+		/// Opens a remote file for writing; an existing file is overwritten.
+		/// </summary>
+		public Stream GetUploadStream(string remotePath)
+		{
+			zxvug(remotePath);
+			return qwcne(remotePath, stgmo.tsoeh | stgmo.nkfhg | stgmo.aarpy, null);
+		}
+
+		/// <summary>
+		/// Opens an existing remote file for reading.
+		/// </summary>
+		public Stream GetDownloadStream(string remotePath)
+		{
+			zxvug(remotePath);
+			return qwcne(remotePath, stgmo.dtbpi, null);
+		}
+
+		public override string ToString()
+		{
+			return licmh.cubxy("{0}({1})", eqazo, InstanceId);
+		}
+
+		/// <summary>
 		/// Deletes a file, or a directory and (depending on the traversal mode) its contents.
 		/// </summary>
 		public void Delete(string remotePath, TraversalMode traversalMode)
