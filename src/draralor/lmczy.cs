@@ -101,6 +101,8 @@ namespace draralor
                     certificateChain
                 });
 
+            // The server's Finished enters the transcript: the client's Finished and the
+            // application secrets cover it (RFC 8446 4.4.4, 7.1).
             var finishedSent = rlphg.gfcao(certificateSent,
                 state => rzwjl.xftwj(
                     state.messages,
@@ -108,7 +110,7 @@ namespace draralor
                     new Func<vidak, kgypu, Rebex.Security.Cryptography.HashingAlgorithmId, dzieq<byte>>(
                         _serverVerifyFinishedDataService.zymmx),
                     state.handshakeSecret,
-                    false,
+                    true,
                     state.hash,
                     this),
                 (state, _) => state);

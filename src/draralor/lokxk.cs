@@ -356,6 +356,7 @@ namespace draralor
                 case wiesh.soypu:
                 case wiesh.evckz:
                 case wiesh.hxlwm:
+                case wiesh.tlspl:
                 case wiesh.plyrc:
                 case wiesh.twhue:
                 case wiesh.rihhd:

@@ -2,7 +2,7 @@ namespace draralor
 {
 	/// <summary>
 	/// The server's first handshake state (bgtxa.deiqi), the twin of TlsSharp's ServerStartState:
-	/// it keeps the server's settings (ohxfb) among the messages, and a ClientHello, once in the
+	/// it keeps the server's settings (ohxfb) among the messages and as its context, and a ClientHello, once in the
 	/// transcript, moves the handshake to the received-ClientHello state (jrpqs), which reads it
 	/// from the messages.
 	/// </summary>
@@ -22,6 +22,8 @@ namespace draralor
 
 		protected override mmylx<mptrx> dqtvg(ohxfb message)
 		{
+			// The states that follow take their services from these settings (yuyxq).
+			fexot = message.mtfwp;
 			return from recorded in this.yoxkl(message)
 				   select new mptrx(this);
 		}

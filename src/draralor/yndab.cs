@@ -77,12 +77,19 @@ namespace draralor
 			mskqc services = handshakeSettings.hgfja;
 			services.btavt = jjgzg.fxdua(connectionInfo);
 			services.fjfig = jjgzg.fxdua<amrjj>(new ServerCertificates(this));
+			exokn role = parameters.Entity.frqst();
+			if (role == exokn.rtjkj)
+			{
+				// A server offers the chains of its parameters and checks a client's chain with their verifier.
+				services.jpyxe = jjgzg.fxdua<dxcxy>(new TlsSocketCertificateHandler(transport.fxdaz, parameters));
+				services.yubkr = jjgzg.fxdua<ygjac>(new ParametersCertificateProvider(parameters));
+			}
 			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
-			dzgdv channelSettings = new dzgdv(exokn.aixxt, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
+			dzgdv channelSettings = new dzgdv(role, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
 
 			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
 			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
-			log.dzmko(LogLevel.Debug, "TLS", "TLS 1.3: starting the client handshake.");
+			log.dzmko(LogLevel.Debug, "TLS", role == exokn.rtjkj ? "TLS 1.3: starting the server handshake." : "TLS 1.3: starting the client handshake.");
 			Task handshake = graph.imqta.ogxou(handshakeSettings);
 			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
 			// next record in until the handshake has ended.

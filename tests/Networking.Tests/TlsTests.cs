@@ -22,23 +22,19 @@ namespace Networking.Tests
 {
 	// openssl s_server -tls1_3 on 127.0.0.1 with a self-signed certificate made here; with -rev it
 	// sends back each line reversed, else it prints what it reads and sends the lines written to it.
-	public sealed class OpensslServer : IDisposable
+	public sealed class OpensslServer : OpensslProcess
 	{
 		public readonly int Port;
-		readonly Process process;
-		readonly StringBuilder output = new StringBuilder();
 
 		public OpensslServer(string options)
+			: this(Directory.CreateTempSubdirectory("tls").FullName, ProxyTests.FreePort(), options)
 		{
-			string dir = Directory.CreateTempSubdirectory("tls").FullName;
-			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
-			Port = ProxyTests.FreePort();
-			process = new Process { StartInfo = new ProcessStartInfo("openssl", "s_server -tls1_3 -accept 127.0.0.1:" + Port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true } };
-			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-			process.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-			process.Start();
-			process.BeginOutputReadLine();
-			process.BeginErrorReadLine();
+		}
+
+		OpensslServer(string dir, int port, string options)
+			: base(Arguments(dir, port, options))
+		{
+			Port = port;
 			for (int i = 0; i < 100; i++)
 			{
 				try
@@ -54,14 +50,38 @@ namespace Networking.Tests
 			throw new InvalidOperationException("openssl s_server did not start.");
 		}
 
-		// Types a line on the server's stdin.
+		// Makes the certificate, then gives the server's command line.
+		static string Arguments(string dir, int port, string options)
+		{
+			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
+			return "s_server -tls1_3 -accept 127.0.0.1:" + port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options;
+		}
+	}
+
+	// An openssl command whose output is collected and whose stdin the test types on.
+	public class OpensslProcess : IDisposable
+	{
+		readonly Process process;
+		readonly StringBuilder output = new StringBuilder();
+
+		public OpensslProcess(string arguments)
+		{
+			process = new Process { StartInfo = new ProcessStartInfo("openssl", arguments) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true } };
+			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.Start();
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+		}
+
+		// Types a line on the process's stdin.
 		public void Type(string line)
 		{
 			process.StandardInput.WriteLine(line);
 			process.StandardInput.Flush();
 		}
 
-		// Waits until the server has printed the text.
+		// Waits until the process has printed the text.
 		public void WaitFor(string text)
 		{
 			for (int i = 0; i < 100; i++)
@@ -72,7 +92,7 @@ namespace Networking.Tests
 				Thread.Sleep(100);
 			}
 			lock (output)
-				throw new TimeoutException("openssl s_server did not print '" + text + "':\n" + output);
+				throw new TimeoutException("openssl did not print '" + text + "':\n" + output);
 		}
 
 		public void Dispose()
@@ -176,7 +196,7 @@ namespace Networking.Tests
 		}
 
 		// Reads until the text has come.
-		static void ReceiveText(TlsSocket socket, string text)
+		internal static void ReceiveText(TlsSocket socket, string text)
 		{
 			var received = new StringBuilder();
 			byte[] buffer = new byte[65536];

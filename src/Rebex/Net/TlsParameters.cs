@@ -43,6 +43,16 @@ namespace Rebex.Net
 		/// </summary>
 		internal draralor.gbdld qqffq = draralor.gbdld.fjajx;
 
+		/// <summary>
+		/// The certificate chains (with private keys) a server chooses its certificate from.
+		/// </summary>
+		internal draralor.dzieq<CertificateChain> hsgnh = draralor.dzieq<CertificateChain>.pklaw;
+
+		/// <summary>
+		/// Told about each ClientHello a server receives, after the chains of hsgnh are offered.
+		/// </summary>
+		internal draralor.ygjac cdojg = new draralor.wpeuk();
+
 		private DistinguishedName[] _acceptableAuthorities;
 		private TlsSession _session;
 		private ICertificateVerifier _certificateVerifier = Rebex.Net.CertificateVerifier.Default;

@@ -622,13 +622,14 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Buffered data is served first. A request reaches the receive node only when nothing
-		/// could be copied.
+		/// could be copied and nothing is buffered: an empty target (a wait for data) finds
+		/// buffered data with 1, as in cvawl, so it never waits for a record that may not come.
 		/// </summary>
 		protected virtual async Task obwhn(dzieq<byte> p0, deqwe<tterw> p1, izqwi<int> p2, CancellationToken p3, TimeSpan p4)
 		{
 			this.psqaf();
 			this.xqtdb();
-			int count = this.ugfaf(p0);
+			int count = p0.hgfpu && this.HasBufferedData() ? 1 : this.ugfaf(p0);
 			bool flag = count != 0;
 			if (flag)
 			{

@@ -1,0 +1,101 @@
+using System;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading.Tasks;
+using Rebex.Net;
+using Rebex.Security.Certificates;
+using Xunit;
+
+namespace Networking.Tests
+{
+	// TlsSocket as a TLS 1.3 server (Entity = Server) on a socket accepted on 127.0.0.1.
+	public class TlsServerTests
+	{
+		// A self-signed RSA certificate for CN=localhost with its private key.
+		static X509Certificate2 MakeCertificate()
+		{
+			using (var key = RSA.Create(2048))
+				return new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+		}
+
+		// Accepts one connection and makes it a TLS server socket with the certificate.
+		static async Task<TestTlsSocket> Accept(TcpListener listener, X509Certificate2 certificate)
+		{
+			Socket tcp = await listener.AcceptSocketAsync();
+			var socket = new TestTlsSocket(tcp);
+			socket.Parameters.Entity = TlsConnectionEnd.Server;
+			socket.Parameters.hsgnh = new[] { new CertificateChain(new Certificate(certificate)) };
+			return socket;
+		}
+
+		static TcpListener Listen()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			return listener;
+		}
+
+		static int PortOf(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		[Fact]
+		public void OpensslClientNegotiatesAndExchangesData()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var client = new OpensslProcess("s_client -tls1_3 -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = accepted.Result;
+					server.Negotiate();
+					server.Send(Encoding.ASCII.GetBytes("server line\n"));
+					client.WaitFor("server line");
+					client.Type("client line");
+					TlsTests.ReceiveText(server, "client line\n");
+					Assert.Equal(TlsProtocol.TLS13, server.Cipher.Protocol);
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		[Fact]
+		public async Task SslStreamClientNegotiatesAndExchangesData()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var tcp = new TcpClient())
+				{
+					await tcp.ConnectAsync(IPAddress.Loopback, PortOf(listener));
+					using (var client = new SslStream(tcp.GetStream(), false, (sender, certificate, chain, errors) => certificate.Subject == "CN=localhost"))
+					{
+						TestTlsSocket server = await accepted;
+						Task negotiated = Task.Run(() => server.Negotiate());
+						await client.AuthenticateAsClientAsync(new SslClientAuthenticationOptions { TargetHost = "localhost", EnabledSslProtocols = SslProtocols.Tls13 });
+						await negotiated;
+						await client.WriteAsync(Encoding.ASCII.GetBytes("client line\n"));
+						TlsTests.ReceiveText(server, "client line\n");
+						server.Send(Encoding.ASCII.GetBytes("server line\n"));
+						byte[] buffer = new byte[12];
+						await client.ReadExactlyAsync(buffer);
+						Assert.Equal("server line\n", Encoding.ASCII.GetString(buffer));
+						Assert.Equal(SslProtocols.Tls13, client.SslProtocol);
+					}
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+	}
+}
