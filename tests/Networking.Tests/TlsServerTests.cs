@@ -97,5 +97,28 @@ namespace Networking.Tests
 				listener.Stop();
 			}
 		}
+
+		// A client whose only suite (or group) the server lacks gets handshake_failure (RFC 8446 4.1.1).
+		[Theory]
+		[InlineData("-ciphersuites TLS_AES_128_CCM_SHA256")]
+		[InlineData("-groups X448")]
+		public void ClientWithNoCommonSuiteOrGroupGetsHandshakeFailure(string option)
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var client = new OpensslProcess("s_client -tls1_3 " + option + " -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = accepted.Result;
+					Assert.Throws<TlsException>(() => server.Negotiate());
+					client.WaitFor("alert handshake failure");
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
 	}
 }
