@@ -53,9 +53,10 @@ namespace draralor
 
 		private mmylx<zhqce> StoreClientCertificate(CertificateChain chain)
 		{
-			jqajb = chain.cauwj();
-			// The local chain is kept; the client's chain becomes the remote one.
-			connectionInfo.hhtlh = new vjhkd(dnatw.oafdh(dnatw.ymxeh(connectionInfo.hhtlh, info => info.jgcvp)), chain.cauwj());
+			// The client's chain takes the client's place (ffrqa, the first of the pair, as akysg
+			// and the client states keep it); the server's chain stays.
+			ffrqa = chain.cauwj();
+			connectionInfo.hhtlh = new vjhkd(chain.cauwj(), dnatw.oafdh(dnatw.ymxeh(connectionInfo.hhtlh, info => info.wvlrq)));
 			return zhqce.lpeqd;
 		}
 

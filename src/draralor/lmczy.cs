@@ -194,9 +194,11 @@ namespace draralor
             {
                 njuhw settings = context.ubzfn.mtfwp;
                 lzigc signatureAlgorithms = new lzigc(hvxvq.kokob, settings.vvdgo);
-                yjmqx certificateAuthorities = new yjmqx(_certificateService.mvylm(settings.lommf));
-                osdku certificateRequest = new osdku(dzieq<byte>.pklaw,
-                    (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms, certificateAuthorities });
+                // certificate_authorities is sent only with at least one name (RFC 8446 4.2.4).
+                dzieq<Rebex.Security.Certificates.DistinguishedName> authorities = _certificateService.mvylm(settings.lommf);
+                osdku certificateRequest = new osdku(dzieq<byte>.pklaw, authorities.hgfpu
+                    ? (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms }
+                    : (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms, new yjmqx(authorities) });
                 messages.Add(new wuquk(certificateRequest, handshakeSecret, false, false));
                 return rlphg.gfcao(bxunk(certificateRequest), sent => yoxkl(certificateRequest),
                     (_, __) => messages);

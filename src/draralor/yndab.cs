@@ -10,7 +10,7 @@ namespace draralor
 	/// <summary>
 	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the data
 	/// flow graph (the entry-node factory in shxkd, meoww) over the transport and starts the
-	/// client handshake with the settings taken from TlsParameters (the three TLS 1.3 suites, the
+	/// client or server handshake (TlsParameters.Entity) with the settings taken from TlsParameters (the three TLS 1.3 suites, the
 	/// enabled groups and signature schemes, the server name, ALPN); data then goes through the
 	/// graph's writer and reader, and Cipher, Session and the chains come from what the handshake
 	/// learned (wopvz).
@@ -48,12 +48,6 @@ namespace draralor
 			this.log = log;
 		}
 
-		/// <summary>
-		/// Checks the server's chain for the engine (nvvkm.gzhvf): TlsSocket points it at the
-		/// certificate verifier of its TlsParameters. Unset, no chain is accepted.
-		/// </summary>
-		public Func<CertificateChain, string, TlsCertificateAcceptance> tlvrf { get; set; }
-
 		public override void wefdm()
 		{
 			knnvp().GetAwaiter().GetResult();
@@ -76,12 +70,14 @@ namespace draralor
 
 			mskqc services = handshakeSettings.hgfja;
 			services.btavt = jjgzg.fxdua(connectionInfo);
-			services.fjfig = jjgzg.fxdua<amrjj>(new ServerCertificates(this));
+			// The peer's chain is checked by the verifier of the parameters, our own chain comes
+			// from their request handler (a client) or from hsgnh (a server).
+			TlsSocketCertificateHandler certificates = new TlsSocketCertificateHandler(transport.fxdaz, parameters);
+			services.fjfig = jjgzg.fxdua<amrjj>(certificates);
 			exokn role = parameters.Entity.frqst();
 			if (role == exokn.rtjkj)
 			{
-				// A server offers the chains of its parameters and checks a client's chain with their verifier.
-				services.jpyxe = jjgzg.fxdua<dxcxy>(new TlsSocketCertificateHandler(transport.fxdaz, parameters));
+				services.jpyxe = jjgzg.fxdua<dxcxy>(certificates);
 				services.yubkr = jjgzg.fxdua<ygjac>(new ParametersCertificateProvider(parameters));
 			}
 			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
@@ -188,33 +184,6 @@ namespace draralor
 				await current.yviyf().ConfigureAwait(false);
 			}
 			await base.yviyf().ConfigureAwait(false);
-		}
-
-		/// <summary>The engine's certificate service for the client: the server's chain is checked by tlvrf.</summary>
-		private sealed class ServerCertificates : nvvkm
-		{
-			private readonly yndab core;
-
-			public ServerCertificates(yndab core)
-			{
-				this.core = core;
-			}
-
-			public override TlsCertificateAcceptance gzhvf(CertificateChain chain, rieji serverName)
-			{
-				Func<CertificateChain, string, TlsCertificateAcceptance> check = core.tlvrf;
-				if (check == null)
-				{
-					return TlsCertificateAcceptance.UnknownAuthority;
-				}
-				return check(chain, serverName.mcunu ? serverName.ydyig : core.zckgt);
-			}
-
-			public override deqwe<CertificateChain> jvubl(dzieq<DistinguishedName> authorities)
-			{
-				// No client certificate: the Certificate goes out empty.
-				return deqwe<CertificateChain>.pmvke;
-			}
 		}
 	}
 }

@@ -16,11 +16,11 @@ namespace Networking.Tests
 	// TlsSocket as a TLS 1.3 server (Entity = Server) on a socket accepted on 127.0.0.1.
 	public class TlsServerTests
 	{
-		// A self-signed RSA certificate for CN=localhost with its private key.
-		static X509Certificate2 MakeCertificate()
+		// A self-signed RSA certificate (CN=localhost unless named) with its private key.
+		static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
 		{
 			using (var key = RSA.Create(2048))
-				return new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+				return new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
 		}
 
 		// Accepts one connection and makes it a TLS server socket with the certificate.
@@ -114,6 +114,52 @@ namespace Networking.Tests
 					Assert.Throws<TlsException>(() => server.Negotiate());
 					client.WaitFor("alert handshake failure");
 				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// Accepts the chain whose leaf has the subject given.
+		class SubjectVerifier : ICertificateVerifier
+		{
+			readonly string subject;
+
+			public SubjectVerifier(string subject)
+			{
+				this.subject = subject;
+			}
+
+			public TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, CertificateChain certificateChain)
+			{
+				return certificateChain.LeafCertificate.GetSubjectName() == subject ? TlsCertificateAcceptance.Accept : TlsCertificateAcceptance.Bad;
+			}
+		}
+
+		// A server that requires a client certificate gets the one the client's request handler picks.
+		[Fact]
+		public async Task RequiredClientCertificateIsSentAndReceived()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				tcp.Connect(IPAddress.Loopback, PortOf(listener));
+				var client = new TestTlsSocket(tcp);
+				client.Parameters.CommonName = "localhost";
+				client.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				client.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(MakeCertificate("CN=client")) });
+				TestTlsSocket server = await accepted;
+				server.Parameters.CertificatePolicy = TlsCertificatePolicy.RequireClientCertificate;
+				server.Parameters.CertificateVerifier = new SubjectVerifier("CN=client");
+				Task negotiated = Task.Run(() => server.Negotiate());
+				client.Negotiate();
+				await negotiated;
+				Assert.Equal("CN=client", server.ClientCertificate.LeafCertificate.GetSubjectName());
+				client.Send(Encoding.ASCII.GetBytes("client line\n"));
+				TlsTests.ReceiveText(server, "client line\n");
 			}
 			finally
 			{

@@ -1458,7 +1458,6 @@ namespace Rebex.Net
 		{
 			var xport = new draralor.shxkd(_transport, _socket, this, _tls13EntryNodesFactory);
 			var core = new draralor.yndab(xport, _logger);
-			core.tlvrf = (chain, commonName) => Parameters.CertificateVerifier.Verify(this, commonName, chain);
 			return core;
 		}
 
