@@ -3,7 +3,8 @@ namespace draralor
 	using Rebex.Security.Certificates;
 
 	/// <summary>
-	/// The certificate chains of a connection: the local one (jgcvp) and the peer's (wvlrq).
+	/// The certificate chains of a connection: the client's (jgcvp) and the server's (wvlrq), on
+	/// either side (TlsSocket's ClientCertificate and ServerCertificate).
 	/// </summary>
 	internal sealed class vjhkd
 	{
@@ -12,10 +13,10 @@ namespace draralor
 		/// </summary>
 		public static readonly vjhkd ahszp = new vjhkd(deqwe<CertificateChain>.pmvke, deqwe<CertificateChain>.pmvke);
 
-		public vjhkd(deqwe<CertificateChain> localChain, deqwe<CertificateChain> remoteChain)
+		public vjhkd(deqwe<CertificateChain> clientChain, deqwe<CertificateChain> serverChain)
 		{
-			jgcvp = localChain ?? deqwe<CertificateChain>.pmvke;
-			wvlrq = remoteChain ?? deqwe<CertificateChain>.pmvke;
+			jgcvp = clientChain ?? deqwe<CertificateChain>.pmvke;
+			wvlrq = serverChain ?? deqwe<CertificateChain>.pmvke;
 		}
 
 		public deqwe<CertificateChain> jgcvp { get; private set; }
