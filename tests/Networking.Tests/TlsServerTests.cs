@@ -166,5 +166,24 @@ namespace Networking.Tests
 				listener.Stop();
 			}
 		}
+
+		// A TlsSocket client sends the certificate its request handler picks to openssl s_server -Verify.
+		[Fact]
+		public void ClientCertificateIsSentToOpensslServer()
+		{
+			using (var server = new OpensslServer("-Verify 1 -rev"))
+			{
+				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				tcp.Connect(IPAddress.Loopback, server.Port);
+				var client = new TestTlsSocket(tcp);
+				client.Parameters.CommonName = "localhost";
+				client.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				client.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(MakeCertificate("CN=client")) });
+				client.Negotiate();
+				client.Send(Encoding.ASCII.GetBytes("olleh\n"));
+				TlsTests.ReceiveText(client, "hello\n");
+				server.WaitFor("Peer certificate: CN = client");
+			}
+		}
 	}
 }
