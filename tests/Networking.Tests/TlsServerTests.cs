@@ -112,6 +112,10 @@ namespace Networking.Tests
 				{
 					TestTlsSocket server = accepted.Result;
 					Assert.Throws<TlsException>(() => server.Negotiate());
+					// Closing after the refusal sends no close_notify and waits for none.
+					var watch = System.Diagnostics.Stopwatch.StartNew();
+					server.Close();
+					Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10));
 					client.WaitFor("alert handshake failure");
 				}
 			}

@@ -542,7 +542,8 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Sends close-notify only while the state allows sending. Otherwise both completions get
-		/// -1, so waiters return instead of hanging.
+		/// -1 and the shutdown ends (no close_notify will be answered), so waiters return instead
+		/// of hanging.
 		/// </summary>
 		protected async Task qzbkq(izqwi<int> p0)
 		{
@@ -554,6 +555,7 @@ namespace Rebex.Net
 				{
 					p0.bqavg(-1);
 					stateCompletion.bqavg(-1);
+					this.state.vvpcu();
 					return;
 				}
 				mmylx<rmlmk> message = this.vyrlh();
