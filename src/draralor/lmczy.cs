@@ -101,6 +101,8 @@ namespace draralor
                     certificateChain
                 });
 
+            // The server's Finished enters the transcript: the client's Finished and the
+            // application secrets cover it (RFC 8446 4.4.4, 7.1).
             var finishedSent = rlphg.gfcao(certificateSent,
                 state => rzwjl.xftwj(
                     state.messages,
@@ -108,7 +110,7 @@ namespace draralor
                     new Func<vidak, kgypu, Rebex.Security.Cryptography.HashingAlgorithmId, dzieq<byte>>(
                         _serverVerifyFinishedDataService.zymmx),
                     state.handshakeSecret,
-                    false,
+                    true,
                     state.hash,
                     this),
                 (state, _) => state);
@@ -192,9 +194,11 @@ namespace draralor
             {
                 njuhw settings = context.ubzfn.mtfwp;
                 lzigc signatureAlgorithms = new lzigc(hvxvq.kokob, settings.vvdgo);
-                yjmqx certificateAuthorities = new yjmqx(_certificateService.mvylm(settings.lommf));
-                osdku certificateRequest = new osdku(dzieq<byte>.pklaw,
-                    (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms, certificateAuthorities });
+                // certificate_authorities is sent only with at least one name (RFC 8446 4.2.4).
+                dzieq<Rebex.Security.Certificates.DistinguishedName> authorities = _certificateService.mvylm(settings.lommf);
+                osdku certificateRequest = new osdku(dzieq<byte>.pklaw, authorities.hgfpu
+                    ? (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms }
+                    : (dzieq<vdxbb>)new vdxbb[] { signatureAlgorithms, new yjmqx(authorities) });
                 messages.Add(new wuquk(certificateRequest, handshakeSecret, false, false));
                 return rlphg.gfcao(bxunk(certificateRequest), sent => yoxkl(certificateRequest),
                     (_, __) => messages);

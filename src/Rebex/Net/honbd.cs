@@ -542,7 +542,8 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Sends close-notify only while the state allows sending. Otherwise both completions get
-		/// -1, so waiters return instead of hanging.
+		/// -1 and the shutdown ends (no close_notify will be answered), so waiters return instead
+		/// of hanging.
 		/// </summary>
 		protected async Task qzbkq(izqwi<int> p0)
 		{
@@ -554,6 +555,7 @@ namespace Rebex.Net
 				{
 					p0.bqavg(-1);
 					stateCompletion.bqavg(-1);
+					this.state.vvpcu();
 					return;
 				}
 				mmylx<rmlmk> message = this.vyrlh();
@@ -622,13 +624,14 @@ namespace Rebex.Net
 
 		/// <summary>
 		/// Buffered data is served first. A request reaches the receive node only when nothing
-		/// could be copied.
+		/// could be copied and nothing is buffered: an empty target (a wait for data) finds
+		/// buffered data with 1, as in cvawl, so it never waits for a record that may not come.
 		/// </summary>
 		protected virtual async Task obwhn(dzieq<byte> p0, deqwe<tterw> p1, izqwi<int> p2, CancellationToken p3, TimeSpan p4)
 		{
 			this.psqaf();
 			this.xqtdb();
-			int count = this.ugfaf(p0);
+			int count = p0.hgfpu && this.HasBufferedData() ? 1 : this.ugfaf(p0);
 			bool flag = count != 0;
 			if (flag)
 			{
@@ -804,6 +807,12 @@ namespace Rebex.Net
 				bool flag2 = thpkd.kbwfo(p0);
 				if (flag2)
 				{
+					// Our own fatal alert goes to the peer before sending stops (RFC 8446 6.2).
+					if (p0.rllrq.xtkrj && p0.rllrq.rfcmq().IsLocal() && this.state.ojgwp && this.state.zjmrt.akfzm)
+					{
+						rmlmk alert = this.kkpes(zgnyt(p0.rllrq), this.schedule, new izqwi<int>(), CancellationToken.None);
+						await this.zfeyq(rlphg.trabs<rmlmk>(alert), alert).ConfigureAwait(false);
+					}
 					this.state.zjmrt.ofmzz();
 				}
 				bool flag3 = thpkd.altcv(p0);

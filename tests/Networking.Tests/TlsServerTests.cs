@@ -1,0 +1,193 @@
+using System;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading.Tasks;
+using Rebex.Net;
+using Rebex.Security.Certificates;
+using Xunit;
+
+namespace Networking.Tests
+{
+	// TlsSocket as a TLS 1.3 server (Entity = Server) on a socket accepted on 127.0.0.1.
+	public class TlsServerTests
+	{
+		// A self-signed RSA certificate (CN=localhost unless named) with its private key.
+		static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
+		{
+			using (var key = RSA.Create(2048))
+				return new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+		}
+
+		// Accepts one connection and makes it a TLS server socket with the certificate.
+		static async Task<TestTlsSocket> Accept(TcpListener listener, X509Certificate2 certificate)
+		{
+			Socket tcp = await listener.AcceptSocketAsync();
+			var socket = new TestTlsSocket(tcp);
+			socket.Parameters.Entity = TlsConnectionEnd.Server;
+			socket.Parameters.hsgnh = new[] { new CertificateChain(new Certificate(certificate)) };
+			return socket;
+		}
+
+		static TcpListener Listen()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			return listener;
+		}
+
+		static int PortOf(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		[Fact]
+		public void OpensslClientNegotiatesAndExchangesData()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var client = new OpensslProcess("s_client -tls1_3 -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = accepted.Result;
+					server.Negotiate();
+					server.Send(Encoding.ASCII.GetBytes("server line\n"));
+					client.WaitFor("server line");
+					client.Type("client line");
+					TlsTests.ReceiveText(server, "client line\n");
+					Assert.Equal(TlsProtocol.TLS13, server.Cipher.Protocol);
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		[Fact]
+		public async Task SslStreamClientNegotiatesAndExchangesData()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var tcp = new TcpClient())
+				{
+					await tcp.ConnectAsync(IPAddress.Loopback, PortOf(listener));
+					using (var client = new SslStream(tcp.GetStream(), false, (sender, certificate, chain, errors) => certificate.Subject == "CN=localhost"))
+					{
+						TestTlsSocket server = await accepted;
+						Task negotiated = Task.Run(() => server.Negotiate());
+						await client.AuthenticateAsClientAsync(new SslClientAuthenticationOptions { TargetHost = "localhost", EnabledSslProtocols = SslProtocols.Tls13 });
+						await negotiated;
+						await client.WriteAsync(Encoding.ASCII.GetBytes("client line\n"));
+						TlsTests.ReceiveText(server, "client line\n");
+						server.Send(Encoding.ASCII.GetBytes("server line\n"));
+						byte[] buffer = new byte[12];
+						await client.ReadExactlyAsync(buffer);
+						Assert.Equal("server line\n", Encoding.ASCII.GetString(buffer));
+						Assert.Equal(SslProtocols.Tls13, client.SslProtocol);
+					}
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// A client whose only suite (or group) the server lacks gets handshake_failure (RFC 8446 4.1.1).
+		[Theory]
+		[InlineData("-ciphersuites TLS_AES_128_CCM_SHA256")]
+		[InlineData("-groups X448")]
+		public void ClientWithNoCommonSuiteOrGroupGetsHandshakeFailure(string option)
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				using (var client = new OpensslProcess("s_client -tls1_3 " + option + " -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = accepted.Result;
+					Assert.Throws<TlsException>(() => server.Negotiate());
+					// Closing after the refusal sends no close_notify and waits for none.
+					var watch = System.Diagnostics.Stopwatch.StartNew();
+					server.Close();
+					Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10));
+					client.WaitFor("alert handshake failure");
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// Accepts the chain whose leaf has the subject given.
+		class SubjectVerifier : ICertificateVerifier
+		{
+			readonly string subject;
+
+			public SubjectVerifier(string subject)
+			{
+				this.subject = subject;
+			}
+
+			public TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, CertificateChain certificateChain)
+			{
+				return certificateChain.LeafCertificate.GetSubjectName() == subject ? TlsCertificateAcceptance.Accept : TlsCertificateAcceptance.Bad;
+			}
+		}
+
+		// A server that requires a client certificate gets the one the client's request handler picks.
+		[Fact]
+		public async Task RequiredClientCertificateIsSentAndReceived()
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				tcp.Connect(IPAddress.Loopback, PortOf(listener));
+				var client = new TestTlsSocket(tcp);
+				client.Parameters.CommonName = "localhost";
+				client.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				client.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(MakeCertificate("CN=client")) });
+				TestTlsSocket server = await accepted;
+				server.Parameters.CertificatePolicy = TlsCertificatePolicy.RequireClientCertificate;
+				server.Parameters.CertificateVerifier = new SubjectVerifier("CN=client");
+				Task negotiated = Task.Run(() => server.Negotiate());
+				client.Negotiate();
+				await negotiated;
+				Assert.Equal("CN=client", server.ClientCertificate.LeafCertificate.GetSubjectName());
+				client.Send(Encoding.ASCII.GetBytes("client line\n"));
+				TlsTests.ReceiveText(server, "client line\n");
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// A TlsSocket client sends the certificate its request handler picks to openssl s_server -Verify.
+		[Fact]
+		public void ClientCertificateIsSentToOpensslServer()
+		{
+			using (var server = new OpensslServer("-Verify 1 -rev"))
+			{
+				var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				tcp.Connect(IPAddress.Loopback, server.Port);
+				var client = new TestTlsSocket(tcp);
+				client.Parameters.CommonName = "localhost";
+				client.Parameters.CertificateVerifier = new TestCertificateVerifier();
+				client.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(MakeCertificate("CN=client")) });
+				client.Negotiate();
+				client.Send(Encoding.ASCII.GetBytes("olleh\n"));
+				TlsTests.ReceiveText(client, "hello\n");
+				server.WaitFor("Peer certificate: CN = client");
+			}
+		}
+	}
+}
