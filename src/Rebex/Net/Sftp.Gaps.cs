@@ -227,36 +227,19 @@ namespace Rebex.Net
 			bool succeeded = false;
 			try
 			{
-				oqkzr channel;
-				lock (xkjpx)
+				RunOnChannel<object>(operation, new[] { remotePath }, (channel, paths) =>
 				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-					progress.ltboq = remotePath;
-				}
+					progress.ltboq = paths[0];
+					if (!progress.rwnvj)
+					{
+						progress.fbjto = operation != null ? operation.TransferId : null;
+						nleym(Rebex.IO.DeleteProgressState.DirectoryProcessing, progress, operation);
+					}
 
-				if (!progress.rwnvj)
-				{
-					progress.fbjto = operation != null ? operation.TransferId : null;
-					nleym(Rebex.IO.DeleteProgressState.DirectoryProcessing, progress, operation);
-				}
-
-				channel.ftwux(remotePath, operation);
+					channel.ftwux(paths[0], operation);
+					return null;
+				});
 				succeeded = true;
-			}
-			catch (SocketException error)
-			{
-				throw ijwlk(error, operation);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, operation);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
 			}
 			finally
 			{
@@ -280,39 +263,19 @@ namespace Rebex.Net
 
 		private void lnkkd(string remotePath, OperationState context)
 		{
-			try
+			string resolved = RunOnChannel(context, new[] { remotePath }, (channel, paths) =>
 			{
-				oqkzr channel;
-				lock (xkjpx)
-				{
-					uzjzu();
-					channel = hmrxj;
-					remotePath = szdrj(remotePath);
-				}
-
-				string resolved = channel.helkc(remotePath, true, context) ?? remotePath;
+				string target = channel.helkc(paths[0], true, context) ?? paths[0];
 				ikmir status;
-				SftpItem item = channel.tnaqe(resolved, true, true, true, true, aaudo.dmshf, out status, context);
+				SftpItem item = channel.tnaqe(target, true, true, true, true, aaudo.dmshf, out status, context);
 				if (!item.IsDirectory)
-					throw new SftpException(licmh.cubxy("'{0}' is not a directory.", resolved), SftpExceptionStatus.OperationFailure);
+					throw new SftpException(licmh.cubxy("'{0}' is not a directory.", target), SftpExceptionStatus.OperationFailure);
+				return target;
+			});
 
-				lock (xkjpx)
-				{
-					pzwuk = resolved;
-				}
-			}
-			catch (SocketException error)
+			lock (xkjpx)
 			{
-				throw ijwlk(error, context);
-			}
-			catch (SshException error)
-			{
-				throw rsgvi(error, context);
-			}
-			catch (Exception error)
-			{
-				hfxze(error);
-				throw;
+				pzwuk = resolved;
 			}
 		}
 
