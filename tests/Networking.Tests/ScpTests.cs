@@ -11,25 +11,10 @@ namespace Networking.Tests
 {
 	// Scp against the sshd of SshTests ("scp -t"/"scp -f" of openssh-client run by the server),
 	// logged in as the test user, with its remote files in a temp folder that user owns.
-	public class ScpTests : IClassFixture<SshdKeys>, IDisposable
+	public class ScpTests : SshdFolderTests
 	{
-		readonly Process sshd;
-		readonly int port;
-		readonly string remote = Directory.CreateTempSubdirectory("scp").FullName;
-		readonly string local = Directory.CreateTempSubdirectory("scp-local").FullName;
-
-		public ScpTests(SshdKeys keys)
+		public ScpTests(SshdKeys keys) : base(keys, "scp")
 		{
-			sshd = new SshTests(keys).StartSshd(out port);
-			SshdKeys.Run("chown", SshdKeys.User + " " + remote);
-		}
-
-		public void Dispose()
-		{
-			sshd.Kill(true);
-			sshd.WaitForExit();
-			Directory.Delete(remote, true);
-			Directory.Delete(local, true);
 		}
 
 		// The constructor's licence check refuses (no key exists), so the client starts behind it:

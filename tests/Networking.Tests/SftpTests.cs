@@ -10,23 +10,10 @@ namespace Networking.Tests
 {
 	// Sftp against the sftp subsystem of the sshd of SshTests, logged in as the test user, with its
 	// remote files in a temp folder that user owns.
-	public class SftpTests : IClassFixture<SshdKeys>, IDisposable
+	public class SftpTests : SshdFolderTests
 	{
-		readonly Process sshd;
-		readonly int port;
-		readonly string remote = Directory.CreateTempSubdirectory("sftp").FullName;
-		readonly string local = Directory.CreateTempSubdirectory("sftp-local").FullName;
-
-		public SftpTests(SshdKeys keys)
+		public SftpTests(SshdKeys keys) : base(keys, "sftp")
 		{
-			sshd = new SshTests(keys).StartSshd(out port);
-			SshdKeys.Run("chown", SshdKeys.User + " " + remote);
-		}
-
-		public void Dispose()
-		{
-			sshd.Kill(true);
-			sshd.WaitForExit();
 		}
 
 		// Connect's public overloads refuse at the licence check (bbcau in ConnectCore); the

@@ -462,4 +462,30 @@ namespace Networking.Tests
 			}
 		}
 	}
+
+	// A test class with its own sshd (the one of SshTests) and two temp folders: the remote one, owned by the test
+	// user the client logs in as, and a local one.
+	public abstract class SshdFolderTests : IClassFixture<SshdKeys>, IDisposable
+	{
+		protected readonly Process sshd;
+		protected readonly int port;
+		protected readonly string remote;
+		protected readonly string local;
+
+		protected SshdFolderTests(SshdKeys keys, string name)
+		{
+			remote = Directory.CreateTempSubdirectory(name).FullName;
+			local = Directory.CreateTempSubdirectory(name + "-local").FullName;
+			sshd = new SshTests(keys).StartSshd(out port);
+			SshdKeys.Run("chown", SshdKeys.User + " " + remote);
+		}
+
+		public void Dispose()
+		{
+			sshd.Kill(true);
+			sshd.WaitForExit();
+			Directory.Delete(remote, true);
+			Directory.Delete(local, true);
+		}
+	}
 }
