@@ -9,6 +9,14 @@ namespace draralor
 	internal static class armpb
 	{
 		/// <summary>
+		/// The hashing algorithm of the given name ("SHA256", "sha384", ...).
+		/// </summary>
+		public static HashingAlgorithmId lcngy(string name)
+		{
+			return (HashingAlgorithmId)Enum.Parse(typeof(HashingAlgorithmId), name, true);
+		}
+
+		/// <summary>
 		/// Gets the parameters of an ECDSA or ECDH algorithm on a NIST curve, named as SSH does ("ecdsa-sha2-nistp256") or as
 		/// CNG does ("ECDSA_P256"): the SSH name, the curve OID, the signature, coordinate and hash sizes and the hash algorithm.
 		/// </summary>

@@ -5,8 +5,11 @@ namespace draralor
 	/// </summary>
 	internal enum xfgef : ushort
 	{
+		ServerName = 0,
 		pupzx = 11,
 		ppjjj = 13,
+		ApplicationLayerProtocolNegotiation = 16,
+		SupportedVersions = 43,
 		nkpsj = 0xFF01,
 	}
 }

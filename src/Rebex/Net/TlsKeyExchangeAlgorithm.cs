@@ -7,7 +7,11 @@ namespace Rebex.Net
 	{
 		/// <summary>Not specified.</summary>
 		None = 0,
+		/// <summary>RSA key transport.</summary>
+		RSA = 1,
 		/// <summary>Ephemeral elliptic curve Diffie-Hellman.</summary>
 		ECDHE = 7,
+		/// <summary>Ephemeral finite-field Diffie-Hellman.</summary>
+		DHE = 8,
 	}
 }

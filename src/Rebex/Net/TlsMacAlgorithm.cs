@@ -7,5 +7,11 @@ namespace Rebex.Net
 	{
 		/// <summary>None, as with AEAD ciphers.</summary>
 		None = 0,
+		/// <summary>HMAC-SHA1.</summary>
+		SHA1 = 2,
+		/// <summary>HMAC-SHA256.</summary>
+		SHA256 = 3,
+		/// <summary>HMAC-SHA384.</summary>
+		SHA384 = 4,
 	}
 }

@@ -222,6 +222,29 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
+		/// The TLS 1.2-and-older suites in the order they are offered.
+		/// </summary>
+		internal TlsCipherSuite[] GetPreferredSuites()
+		{
+			return TlsCipher.GetSuites();
+		}
+
+		/// <summary>
+		/// True when the version is enabled.
+		/// </summary>
+		internal bool IsEnabled(draralor.fwocq version, TlsProtocol connectionProtocol)
+		{
+			switch ((TlsProtocol)(int)version)
+			{
+				case TlsProtocol.TLS10: return (_version & TlsVersion.TLS10) != 0;
+				case TlsProtocol.TLS11: return (_version & TlsVersion.TLS11) != 0;
+				case TlsProtocol.TLS12: return (_version & TlsVersion.TLS12) != 0;
+				case TlsProtocol.TLS13: return (_version & TlsVersion.TLS13) != 0;
+				default: return false;
+			}
+		}
+
+		/// <summary>
 		/// Creates a copy of these parameters.
 		/// </summary>
 		public TlsParameters Clone()

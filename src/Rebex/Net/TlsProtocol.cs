@@ -18,5 +18,11 @@ namespace Rebex.Net
 		TLS12 = 0x0303,
 		/// <summary>TLS 1.3.</summary>
 		TLS13 = 0x0304,
+		/// <summary>TLS 1.2, as the TLS 1.2 files name it.</summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		Tls12 = TLS12,
+		/// <summary>TLS 1.2, as the TLS 1.2 files name it.</summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		ozskq = TLS12,
 	}
 }

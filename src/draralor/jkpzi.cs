@@ -8,7 +8,7 @@ using Rebex.Security.Cryptography;
 namespace draralor
 {
 	// RFC 2246, section 7.4.4
-	internal class CertificateRequestMessage : bouqe
+	internal class jkpzi : bouqe
 	{
 		private byte[] certificateTypes;
 		private ushort[] signatureAlgorithms;
@@ -88,7 +88,7 @@ namespace draralor
 			buffer[namesStart - 1] = (byte)(offset & 0xFF);
 		}
 
-		public CertificateRequestMessage(DistinguishedName[] names, Rebex.Net.TlsProtocol protocol)
+		public jkpzi(DistinguishedName[] names, Rebex.Net.TlsProtocol protocol)
 			: base(yfivb.ixvuk)
 		{
 			this.authorities = names;
@@ -109,7 +109,7 @@ namespace draralor
 			}
 		}
 
-		public CertificateRequestMessage(byte[] buffer, int offset, int length, Rebex.Net.TlsProtocol protocol)
+		public jkpzi(byte[] buffer, int offset, int length, Rebex.Net.TlsProtocol protocol)
 			: base(yfivb.ixvuk)
 		{
 			// header

@@ -6,7 +6,7 @@ using Rebex.Security.Certificates;
 namespace draralor
 {
 	// RFC 2246, section 7.4.5
-	internal class ServerHelloDoneMessage : bouqe
+	internal class ohwqd : bouqe
 	{
 		/// <summary>
 		/// The message has no body, so its length is just the header.
@@ -18,8 +18,8 @@ namespace draralor
 		/// <summary>
 		/// The body is empty, so nothing is read.
 		/// </summary>
-		public ServerHelloDoneMessage(byte[] buffer, int offset, int length) : base(yfivb.abrxv) { }
+		public ohwqd(byte[] buffer, int offset, int length) : base(yfivb.abrxv) { }
 
-		public ServerHelloDoneMessage() : base(yfivb.abrxv) { }
+		public ohwqd() : base(yfivb.abrxv) { }
 	}
 }

@@ -4,10 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Rebex;
+using Rebex.Net;
 using Rebex.Security.Certificates;
 using Rebex.Security.Cryptography;
 
-namespace Rebex.Net
+namespace draralor
 {
 	/// <summary>
 	/// Represents a <c>ClientHello</c> message.
@@ -16,7 +17,7 @@ namespace Rebex.Net
 	/// http://tools.ietf.org/html/rfc4346#section-7.4.1.2
 	/// SSL 3.0,TLS 1.0-1.3
 	/// </remarks>
-	internal class ClientHello : HandshakeMessage
+	internal class wwhha : xhczh
 	{
 		private int _protocolVersion;
 		private byte[] _random;
@@ -28,7 +29,7 @@ namespace Rebex.Net
 		/// <summary>
 		/// Gets total message length (byte count) in wire format.
 		/// </summary>
-		public override int Length
+		public override int lctal
 		{
 			get
 			{
@@ -39,14 +40,14 @@ namespace Rebex.Net
 
 				// The 2-byte extensions block length is written only when something follows it,
 				// matching EncodeBase.
-				length += (_serverName == null && _extensions == null) ? 0 : 2;
+				length += (_serverName == null && wluzu == null) ? 0 : 2;
 
 				// Server name adds 9 bytes of headers: type (2), extension length (2), list length
 				// (2), name type (1), name length (2). A 11-byte host name therefore takes 20
 				// bytes.
 				length +=
 					(_serverName == null ? 0 : _serverName.Length + 9) +
-					(_extensions == null ? 0 : _extensions.Length);
+					(wluzu == null ? 0 : wluzu.Length);
 
 				return length;
 			}
@@ -89,12 +90,12 @@ namespace Rebex.Net
 			}
 		}
 
-		public TlsProtocolVersion? GetServerVersions(TlsParameters parameters, TlsProtocol connectionProtocol)
+		public fwocq? GetServerVersions(TlsParameters parameters, TlsProtocol connectionProtocol)
 		{
 			// see https://tools.ietf.org/html/draft-ietf-tls-tls13-28#section-4.2.1
-			var extensions = FindExtension(TlsExtensionType.SupportedVersions, allowEmpty: false);
+			var extensions = tgkej(xfgef.SupportedVersions);
 
-			byte[] extensionData = extensions.ToArray();
+			byte[] extensionData = extensions.dxivr();
 			if (extensionData.Length < 2) // extension doesn't contain any values (or contains invalid data)
 				return default;
 
@@ -108,7 +109,7 @@ namespace Rebex.Net
 			// the result.
 			for (int i = 2; i < endOffset; i += 2)
 			{
-				var version = (TlsProtocolVersion)((extensionData[i] << 8) + extensionData[i + 1]);
+				var version = (fwocq)((extensionData[i] << 8) + extensionData[i + 1]);
 				if (!parameters.IsEnabled(version, connectionProtocol))
 					continue;
 
@@ -120,9 +121,9 @@ namespace Rebex.Net
 
 		public byte[] GetSecondaryRenegotiationReceiveState()
 		{
-			ValueArray<byte> data = FindExtension(TlsExtensionType.RenegotiationInfo, allowEmpty: false);
-			if (!data.IsEmpty)
-				return data.ToArray();
+			dzieq<byte> data = tgkej(xfgef.nkpsj);
+			if (!data.hgfpu)
+				return data.dxivr();
 
 			// A one-byte zero array marks the empty renegotiation state, distinct from null which
 			// means no state was received.
@@ -176,8 +177,8 @@ namespace Rebex.Net
 
 		private bool? _renegotiationInfoReceiveState;
 
-		public ClientHello(byte[] buffer, int offset, int length)
-			: base(HandshakeType.ClientHello)
+		public wwhha(byte[] buffer, int offset, int length)
+			: base(yfivb.fzgze)
 		{
 			// A legacy SSLv2-format hello carries a major version of 2 or more in its second byte,
 			// where a TLS handshake header has the high byte of the length. This relies on TLS
@@ -189,11 +190,11 @@ namespace Rebex.Net
 			else
 			{
 				if (length < 42)
-					throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+					throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
 				// check for a valid SessionID
 				if (buffer[38 + offset] < 0 || buffer[38 + offset] > 32 || (length - buffer[38 + offset] - 42) < 0)
-					throw new TlsException(TlsAlert.DecodeError, "Message with invalid SessionID.");
+					throw new TlsException(qgcxo.DecodeError, "Message with invalid SessionID.");
 
 				int remainderEnd = offset + length;
 
@@ -220,7 +221,7 @@ namespace Rebex.Net
 				length2 = (buffer[offset] << 8) + buffer[offset + 1];
 				// The "+ 1" requires room for the compression length byte that follows the suites.
 				if ((length2 & 1) != 0 || remainderEnd < offset + 2 + length2 + 1)
-					throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+					throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
 				_cipherSuites = new byte[length2];
 				offset += 2;
@@ -234,7 +235,7 @@ namespace Rebex.Net
 				// compression methods
 				length2 = buffer[offset];
 				if (remainderEnd < offset + 1 + length2)
-					throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+					throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
 				_compressionMethods = new byte[length2];
 				offset++;
@@ -252,17 +253,17 @@ namespace Rebex.Net
 					offset += 2;
 
 					if (remainderEnd < offset + length2)
-						throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+						throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
-					_extensions = new byte[length2];
-					Array.Copy(buffer, offset, _extensions, 0, length2);
+					wluzu = new byte[length2];
+					Array.Copy(buffer, offset, wluzu, 0, length2);
 					offset += length2;
 				}
 			}
 		}
 
-		public ClientHello(TlsProtocol protocolVersion, TlsCipherSuite allowedSuites, bool announceRenegotiationIndication, TlsParameters parameters, byte[] sessionID, string serverName, byte[] extensions)
-			: base(HandshakeType.ClientHello)
+		public wwhha(TlsProtocol protocolVersion, TlsCipherSuite allowedSuites, bool announceRenegotiationIndication, TlsParameters parameters, byte[] sessionID, string serverName, byte[] extensions)
+			: base(yfivb.fzgze)
 		{
 			_protocolVersion = (int)protocolVersion;
 
@@ -278,7 +279,7 @@ namespace Rebex.Net
 			_random[1] = (byte)((gmt_unix_time >> 16) & 0xFF);
 			_random[2] = (byte)((gmt_unix_time >> 8) & 0xFF);
 			_random[3] = (byte)(gmt_unix_time & 0xFF);
-			GlobalTools.GetRandomBytesNonZero(_random, 4, 28);
+			gksxd.pxdob(_random, 4, 28);
 
 			// sessionID
 			_sessionID = (sessionID == null) ? new byte[0] : sessionID;
@@ -325,14 +326,14 @@ namespace Rebex.Net
 
 				if (extensions != null && extensions.Length > 0)
 				{
-					_extensions = extensions;
+					wluzu = extensions;
 				}
 			}
 		}
 
-		public override void EncodeBase(byte[] buffer, int offset)
+		public override void ktamf(byte[] buffer, int offset)
 		{
-			base.EncodeBase(buffer, offset);
+			base.ktamf(buffer, offset);
 
 			// body
 			buffer[offset + 4] = (byte)((_protocolVersion >> 8) & 0xFF);
@@ -360,11 +361,11 @@ namespace Rebex.Net
 			_compressionMethods.CopyTo(buffer, offset + 1);
 			offset += 1 + _compressionMethods.Length;
 
-			if ((_serverName != null || _extensions != null))
+			if ((_serverName != null || wluzu != null))
 			{
 				int length =
 					(_serverName == null ? 0 : _serverName.Length + 9) +
-					(_extensions == null ? 0 : _extensions.Length);
+					(wluzu == null ? 0 : wluzu.Length);
 
 				buffer[offset] = (byte)(length >> 8);
 				buffer[offset + 1] = (byte)(length & 0xFF);
@@ -397,14 +398,14 @@ namespace Rebex.Net
 				offset += 9 + _serverName.Length;
 			}
 
-			if (_extensions != null)
-				_extensions.CopyTo(buffer, offset);
+			if (wluzu != null)
+				wluzu.CopyTo(buffer, offset);
 		}
 
 		private void DecodeSsl2(byte[] buffer, int offset, int length)
 		{
 			if (length < 9)
-				throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+				throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
 			// SSLv2 layout: message type, version (2), cipher spec length, session id length,
 			// challenge length (2 each), then the data, 9 header bytes in all.
@@ -417,7 +418,7 @@ namespace Rebex.Net
 			// SSLv2 cipher specs are 3 bytes each and all three variable parts must fit within the
 			// message.
 			if ((cslen % 3) != 0 || 9 + cslen + idlen + chlen > length)
-				throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello"));
+				throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello"));
 
 			// cipher specs (3 bytes each), only those starting with zero are kept
 			var cipherSuites = new ArrayList();
@@ -465,47 +466,76 @@ namespace Rebex.Net
 
 		#endregion
 
-		public ValueArray<string> GetApplicationProtocols()
+		public dzieq<string> GetApplicationProtocols()
 		{
-			ValueArray<byte> data = FindExtension(TlsExtensionType.ApplicationLayerProtocolNegotiation, allowEmpty: true);
-			if (data.IsEmpty)
-				return ValueArray<string>.Empty;
+			dzieq<byte> data = tgkej(xfgef.ApplicationLayerProtocolNegotiation);
+			if (data.hgfpu)
+				return dzieq<string>.pklaw;
 
 			try
 			{
-				ProtocolNameList list = TlsExtensionParser.Parse(TlsExtensionFormat.ProtocolNameList, data, ParseOptions.Strict).As<ProtocolNameList>();
+				List<byte[]> list = ReadNameList(data.dxivr(), false);
 				// An empty protocol list is rejected, not treated as absent.
-				if (!list.IsWellFormed || list.Names.IsEmpty)
-					throw new TlsException(TlsAlert.IllegalParameter, Messages.Format("ClientHello.ApplicationLayerProtocolNegotiation extension is invalid."));
+				if (list.Count == 0)
+					throw new TlsException(qgcxo.IllegalParameter, licmh.cubxy("ClientHello.ApplicationLayerProtocolNegotiation extension is invalid."));
 
-				return list.Names;
+				return new dzieq<string>(list.ConvertAll(name => EncodingTools.ASCII.GetString(name)).ToArray());
 			}
-			catch (DecodingException)
+			catch (IndexOutOfRangeException)
 			{
-				throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello.ApplicationLayerProtocolNegotiation extension"));
+				throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello.ApplicationLayerProtocolNegotiation extension"));
 			}
 		}
 
 		public string GetServerName()
 		{
-			ValueArray<byte> data = FindExtension(TlsExtensionType.ServerName, allowEmpty: true);
-			if (data.IsEmpty)
+			dzieq<byte> data = tgkej(xfgef.ServerName);
+			if (data.hgfpu)
 				return null;
 
 			try
 			{
-				ServerNameList list = TlsExtensionParser.Parse(TlsExtensionFormat.ServerNameList, data, ParseOptions.Strict).As<ServerNameList>();
+				List<byte[]> list = ReadNameList(data.dxivr(), true);
 				// Only one entry per name type is allowed; the first host name is returned.
-				if (list.HasDuplicateTypes() || !list.IsWellFormed)
-					throw new TlsException(TlsAlert.IllegalParameter, Messages.Format("ClientHello.ServerName extension is invalid."));
+				if (list.Count != 1 || list[0][0] != 0)
+					throw new TlsException(qgcxo.IllegalParameter, licmh.cubxy("ClientHello.ServerName extension is invalid."));
 
-				ValueArray<ServerNameEntry> names = list.HostNames;
-				return (string)names.First();
+				return EncodingTools.ASCII.GetString(list[0], 1, list[0].Length - 1);
 			}
-			catch (DecodingException)
+			catch (IndexOutOfRangeException)
 			{
-				throw new TlsException(TlsAlert.DecodeError, Messages.Format("Invalid {0} message.", "ClientHello.ServerName extension"));
+				throw new TlsException(qgcxo.DecodeError, licmh.cubxy("Invalid {0} message.", "ClientHello.ServerName extension"));
 			}
+		}
+	
+		/// <summary>
+		/// Reads a list with a 2-byte length: names with a 1-byte length (ProtocolNameList), or a
+		/// name type byte and a 2-byte length (ServerNameList; the type stays the name's first
+		/// byte). A length that runs past the data throws IndexOutOfRangeException.
+		/// </summary>
+		private static List<byte[]> ReadNameList(byte[] data, bool typed)
+		{
+			var names = new List<byte[]>();
+			int end = 2 + ((data[0] << 8) | data[1]);
+			if (end != data.Length)
+				throw new IndexOutOfRangeException();
+
+			for (int pos = 2; pos < end; )
+			{
+				int header = typed ? 3 : 1;
+				int length = typed ? (data[pos + 1] << 8) | data[pos + 2] : data[pos];
+				if (length == 0 || pos + header + length > end)
+					throw new IndexOutOfRangeException();
+
+				byte[] name = new byte[length + (typed ? 1 : 0)];
+				if (typed)
+					name[0] = data[pos];
+				Array.Copy(data, pos + header, name, typed ? 1 : 0, length);
+				names.Add(name);
+				pos += header + length;
+			}
+
+			return names;
 		}
 	}
 }
