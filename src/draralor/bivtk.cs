@@ -3,12 +3,10 @@ using Rebex.Net;
 namespace draralor
 {
     /// <summary>
-    /// TlsSocket's classic core (TLS 1.2 and older). TLS 1.2 and older are not supported by this
-    /// build: the tree holds no TLS 1.2 handshake, so this core takes the socket, the transport
-    /// and the settings TlsSocket hands over, passes data through unprotected, and its
-    /// negotiation throws <see cref="TlsException"/> (<see cref="hrrfj.wefdm"/>).
+    /// TlsSocket's classic core (TLS 1.2 and older): the client of <see cref="Tls12Core"/> over
+    /// the transport TlsSocket hands over.
     /// </summary>
-    internal class bivtk : hrrfj
+    internal class bivtk : Tls12Core
     {
         private TlsSocket owner;
         private fvldy negotiating;
@@ -25,6 +23,11 @@ namespace draralor
         {
             get { return owner; }
             set { owner = value; }
+        }
+
+        protected override TlsSocket Owner
+        {
+            get { return owner; }
         }
 
         /// <summary>

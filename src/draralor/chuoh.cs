@@ -4,12 +4,11 @@ namespace draralor
 {
     /// <summary>
     /// TlsSocket's task-based core (TLS 1.2 and older; also the fallback when a peer asks the
-    /// TLS 1.3 core for an older version). TLS 1.2 and older are not supported by this build: the
-    /// tree holds no TLS 1.2 handshake, so this core takes the socket, the transport and the
-    /// settings TlsSocket hands over, passes data through unprotected, and its negotiation throws
-    /// <see cref="TlsException"/>.
+    /// TLS 1.3 core for an older version): the client of <see cref="Tls12Core"/>. After a
+    /// fallback the parameters hold the ClientHello the TLS 1.3 core sent and the bytes it
+    /// received (rtdjf): the handshake goes on from that ClientHello, reading those bytes first.
     /// </summary>
-    internal class chuoh : hrrfj
+    internal class chuoh : Tls12Core
     {
         private TlsSocket owner;
 
@@ -25,6 +24,23 @@ namespace draralor
         {
             get { return owner; }
             set { owner = value; }
+        }
+
+        protected override TlsSocket Owner
+        {
+            get { return owner; }
+        }
+
+        public override System.Threading.Tasks.Task knnvp()
+        {
+            szllv replay = cymqm.rtdjf;
+            if (replay == null)
+            {
+                return base.knnvp();
+            }
+
+            Channel = vcaqz.WithData(Transport, replay.ReceivedData, exokn.aixxt);
+            return NegotiateAsync(replay.ClientHello.dxivr());
         }
 
         /// <summary>

@@ -16,6 +16,28 @@ namespace draralor
 
 		public DistinguishedName[] CertificateAuthorities { get { return authorities; } }
 
+		/// <summary>
+		/// The signature algorithms (TLS 1.2) in their wire form with the 2-byte list length, as
+		/// bouqe.ylqqa reads them; empty before TLS 1.2.
+		/// </summary>
+		public dzieq<byte> SignatureAlgorithms
+		{
+			get
+			{
+				if (signatureAlgorithms == null)
+					return dzieq<byte>.pklaw;
+				byte[] data = new byte[2 + signatureAlgorithms.Length * 2];
+				data[0] = (byte)((data.Length - 2) >> 8);
+				data[1] = (byte)(data.Length - 2);
+				for (int i = 0; i < signatureAlgorithms.Length; i++)
+				{
+					data[2 + 2 * i] = (byte)(signatureAlgorithms[i] >> 8);
+					data[3 + 2 * i] = (byte)signatureAlgorithms[i];
+				}
+				return data;
+			}
+		}
+
 		public override int lctal
 		{
 			get

@@ -20,7 +20,7 @@ using Xunit.Abstractions;
 
 namespace Networking.Tests
 {
-	// openssl s_server -tls1_3 on 127.0.0.1 with a self-signed certificate made here; with -rev it
+	// openssl s_server -tls1_3 (unless the options name a version) on 127.0.0.1 with a self-signed certificate made here; with -rev it
 	// sends back each line reversed, else it prints what it reads and sends the lines written to it.
 	public sealed class OpensslServer : OpensslProcess
 	{
@@ -54,7 +54,7 @@ namespace Networking.Tests
 		static string Arguments(string dir, int port, string options)
 		{
 			Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
-			return "s_server -tls1_3 -accept 127.0.0.1:" + port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options;
+			return "s_server " + (options.Contains("-tls1") ? "" : "-tls1_3 ") + "-accept 127.0.0.1:" + port + " -cert " + dir + "/cert.pem -key " + dir + "/key.pem " + options;
 		}
 	}
 
