@@ -42,11 +42,39 @@ namespace Networking.Tests
 
 				// 20000 bytes take two records each way: openssl prints what it receives and
 				// sends the line typed on its input.
-				string line = string.Concat(Enumerable.Range(0, 20000).Select(i => (char)('a' + i % 26))) + "$";
+				// Digits only: openssl takes a chunk of its input that starts with some letters as a command.
+				string line = string.Concat(Enumerable.Range(0, 20000).Select(i => (char)('0' + i % 10))) + "$";
 				socket.Send(Encoding.ASCII.GetBytes(line + "\n"));
 				server.WaitFor(line.Substring(line.Length - 50));
 				server.Type(line);
 				TlsTests.ReceiveText(socket, line + "\n");
+			}
+		}
+
+		// The suites of each key exchange (ECDHE with RSA and ECDSA certificates, DHE, RSA key
+		// transport) with AES-GCM, ChaCha20-Poly1305 and AES-CBC with HMAC-SHA1/SHA256/SHA384.
+		[Theory]
+		[InlineData("ECDHE-RSA-AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, ECDHE")]
+		[InlineData("ECDHE-ECDSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, ECDHE")]
+		[InlineData("ECDHE-RSA-CHACHA20-POLY1305", "TLS 1.2, Chacha20Poly1305 256-bit GCM, ECDHE")]
+		[InlineData("ECDHE-RSA-AES128-SHA256", "TLS 1.2, AES 128-bit CBC, ECDHE")]
+		[InlineData("ECDHE-ECDSA-AES256-SHA384", "TLS 1.2, AES 256-bit CBC, ECDHE")]
+		[InlineData("ECDHE-RSA-AES128-SHA", "TLS 1.2, AES 128-bit CBC, ECDHE")]
+		[InlineData("DHE-RSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, DHE")]
+		[InlineData("DHE-RSA-AES256-SHA256", "TLS 1.2, AES 256-bit CBC, DHE")]
+		[InlineData("AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, RSA")]
+		[InlineData("AES128-SHA", "TLS 1.2, AES 128-bit CBC, RSA")]
+		public void NegotiatesEachKeyExchangeAndCipherWithOpenssl(string suite, string cipher)
+		{
+			string dir = System.IO.Directory.CreateTempSubdirectory("tls12").FullName;
+			System.Diagnostics.Process.Start("openssl", "req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -subj /CN=localhost -days 1 -keyout " + dir + "/eckey.pem -out " + dir + "/ec.pem").WaitForExit();
+			using (var server = new OpensslServer("-tls1_2 -rev -cipher " + suite + " -dcert " + dir + "/ec.pem -dkey " + dir + "/eckey.pem"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.AllowedSuites = TlsCipherSuite.All;
+				socket.Negotiate();
+				Assert.Equal(cipher, socket.Cipher.ToString());
+				ExchangeLine(socket);
 			}
 		}
 	}
