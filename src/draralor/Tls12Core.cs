@@ -21,7 +21,7 @@ namespace draralor
 	/// secret (RFC 7627), session-id resumption through TlsSession, a client certificate when
 	/// asked, secure renegotiation (RFC 5746) and close_notify.
 	/// </summary>
-	internal abstract class Tls12Core : hrrfj
+	internal abstract partial class Tls12Core : hrrfj
 	{
 		private const int MaxFragment = 16384;
 
@@ -201,12 +201,12 @@ namespace draralor
 		protected async Task NegotiateAsync(byte[] sentHello)
 		{
 			TlsParameters parameters = cymqm;
-			if (parameters.Entity == TlsConnectionEnd.Server)
-				throw new TlsException("A TLS 1.2 and older server is not supported.");
-
 			try
 			{
-				await HandshakeAsync(parameters, sentHello).ConfigureAwait(false);
+				if (IsServer)
+					await ServerHandshakeAsync(parameters, sentHello).ConfigureAwait(false);
+				else
+					await HandshakeAsync(parameters, sentHello).ConfigureAwait(false);
 			}
 			catch (TlsException error)
 			{
@@ -336,7 +336,7 @@ namespace draralor
 			{
 				session = new TlsSession(sessionId, newMasterSecret, newServerChain, newClientChain);
 				if (sessionId.Length > 0 && (parameters.Options & TlsOptions.DoNotCacheSessions) == 0)
-					TlsSession.Add(session.Id, session);
+					CacheSession(session);
 			}
 			secure = true;
 			transcript = null;
@@ -495,8 +495,8 @@ namespace draralor
 			byte[] clientIv = Slice(block, 2 * (macKeySize + keySize), ivSize);
 			byte[] serverIv = Slice(block, 2 * (macKeySize + keySize) + ivSize, ivSize);
 
-			pendingWrite = CreateProtection(newCipher, clientMac, clientKey, clientIv, true);
-			pendingRead = CreateProtection(newCipher, serverMac, serverKey, serverIv, false);
+			pendingWrite = IsServer ? CreateProtection(newCipher, serverMac, serverKey, serverIv, true) : CreateProtection(newCipher, clientMac, clientKey, clientIv, true);
+			pendingRead = IsServer ? CreateProtection(newCipher, clientMac, clientKey, clientIv, false) : CreateProtection(newCipher, serverMac, serverKey, serverIv, false);
 		}
 
 		private static RecordProtection CreateProtection(TlsCipher newCipher, byte[] macKey, byte[] key, byte[] iv, bool encrypt)
@@ -530,19 +530,25 @@ namespace draralor
 		{
 			await WriteRecordAsync(20, new byte[] { 1 }, 0, 1).ConfigureAwait(false);
 			writeProtection = pendingWrite;
-			byte[] verifyData = unlza.rkxdf(newCipher.PrfHash, secret, "client finished", TranscriptHash(newCipher), 12);
+			byte[] verifyData = unlza.rkxdf(newCipher.PrfHash, secret, IsServer ? "server finished" : "client finished", TranscriptHash(newCipher), 12);
 			await SendHandshakeAsync(new hzbxl(verifyData)).ConfigureAwait(false);
-			clientVerifyData = verifyData;
+			if (IsServer)
+				serverVerifyData = verifyData;
+			else
+				clientVerifyData = verifyData;
 		}
 
 		private async Task ReadFinishedAsync(TlsCipher newCipher, byte[] secret)
 		{
 			var finished = (hzbxl)await ReadMessageAsync(yfivb.djwse, newCipher).ConfigureAwait(false);
-			byte[] expected = unlza.rkxdf(newCipher.PrfHash, secret, "server finished", finishedHash, 12);
+			byte[] expected = unlza.rkxdf(newCipher.PrfHash, secret, IsServer ? "client finished" : "server finished", finishedHash, 12);
 			if (!changeCipherSpecReceived || !Equal(finished.VerifyData, expected))
-				throw new TlsException(qgcxo.DecryptError, "The server's Finished message is not valid.");
+				throw new TlsException(qgcxo.DecryptError, "The peer's Finished message is not valid.");
 			changeCipherSpecReceived = false;
-			serverVerifyData = expected;
+			if (IsServer)
+				clientVerifyData = expected;
+			else
+				serverVerifyData = expected;
 		}
 
 		/// <summary>
@@ -729,7 +735,11 @@ namespace draralor
 				if (closeReceived || await ReadRecordAsync(false).ConfigureAwait(false) < 0)
 					return 0;
 				// A HelloRequest from the server is not answered; the client renegotiates when asked to.
-				handshakeData.SetLength(0);
+				// A server answers a ClientHello: the client renegotiates.
+				if (IsServer && handshakeData.Length > 0)
+					await NegotiateAsync(null).ConfigureAwait(false);
+				else
+					handshakeData.SetLength(0);
 			}
 
 			int n = Math.Min(buffer.Count, current.Length - currentOffset);

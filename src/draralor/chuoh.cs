@@ -39,7 +39,10 @@ namespace draralor
                 return base.knnvp();
             }
 
-            Channel = vcaqz.WithData(Transport, replay.ReceivedData, exokn.aixxt);
+            // A server was handed the ClientHello message itself (ekmwo): it answers it and reads on
+            // from the transport.
+            if (cymqm.Entity != TlsConnectionEnd.Server)
+                Channel = vcaqz.WithData(Transport, replay.ReceivedData, exokn.aixxt);
             return NegotiateAsync(replay.ClientHello.dxivr());
         }
 

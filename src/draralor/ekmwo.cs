@@ -32,7 +32,8 @@ namespace draralor
 				// A client replays its own ClientHello; on a server the message is the ClientHello.
 				dzieq<byte> clientHello = settings.ndwlr.hgfpu ? received : settings.ndwlr;
 				fngsc downgrade = new fngsc(settings.ochul, version.rfcmq(), clientHello, received);
-				return ltdpr.ixvpb<mmylx<sbnsj>, zhqce>(state, new mmylx<sbnsj>((hcgfj)downgrade));
+				// No alert: the older core answers the peer.
+				return ltdpr.ixvpb<mmylx<sbnsj>, zhqce>(state, new mmylx<sbnsj>(new hcgfj(deqwe<khlec>.pmvke, downgrade, false)));
 			};
 		}
 

@@ -44,6 +44,47 @@ namespace draralor
 			}
 		}
 
+		/// <summary>
+		/// The ServerHello a server sends; extensions hold the encoded extensions, empty for none.
+		/// </summary>
+		public oupss(TlsProtocol protocol, byte[] random, byte[] sessionId, TlsCipherSuiteId suiteId, byte[] extensions) : base(yfivb.plalh)
+		{
+			this.protocol = protocol;
+			this.random = random;
+			this.sessionId = sessionId;
+			this.suiteId = suiteId;
+			if (extensions.Length > 0)
+				wluzu = extensions;
+		}
+
+		public override int lctal
+		{
+			get { return 4 + 35 + sessionId.Length + 3 + (wluzu == null ? 0 : 2 + wluzu.Length); }
+		}
+
+		public override void ktamf(byte[] buffer, int offset)
+		{
+			base.ktamf(buffer, offset);
+			int pos = offset + 4;
+			buffer[pos] = (byte)((int)protocol >> 8);
+			buffer[pos + 1] = (byte)protocol;
+			random.CopyTo(buffer, pos + 2);
+			pos += 34;
+			buffer[pos] = (byte)sessionId.Length;
+			sessionId.CopyTo(buffer, pos + 1);
+			pos += 1 + sessionId.Length;
+			buffer[pos] = (byte)((int)suiteId >> 8);
+			buffer[pos + 1] = (byte)suiteId;
+			buffer[pos + 2] = 0;
+			pos += 3;
+			if (wluzu != null)
+			{
+				buffer[pos] = (byte)(wluzu.Length >> 8);
+				buffer[pos + 1] = (byte)wluzu.Length;
+				wluzu.CopyTo(buffer, pos + 2);
+			}
+		}
+
 		public TlsProtocol Protocol { get { return protocol; } }
 
 		public byte[] Random { get { return random; } }

@@ -67,6 +67,36 @@ namespace draralor
 		}
 
 		/// <summary>
+		/// The ServerKeyExchange a server sends: the encoded parameters and their signature, with
+		/// its hash and key algorithm from TLS 1.2 on (hashAlgorithm set).
+		/// </summary>
+		public pzmfv(byte[] parameters, SignatureHashAlgorithm? hashAlgorithm, KeyAlgorithm keyAlgorithm, byte[] signature) : base(yfivb.onibj)
+		{
+			this.parameters = parameters;
+			this.hashAlgorithm = hashAlgorithm;
+			this.keyAlgorithm = keyAlgorithm;
+			this.signature = signature;
+		}
+
+		public override int lctal
+		{
+			get { return 4 + parameters.Length + (hashAlgorithm.HasValue ? 2 : 0) + 2 + signature.Length; }
+		}
+
+		public override void ktamf(byte[] buffer, int offset)
+		{
+			base.ktamf(buffer, offset);
+			int pos = offset + 4;
+			parameters.CopyTo(buffer, pos);
+			pos += parameters.Length;
+			if (hashAlgorithm.HasValue)
+				dusit(hashAlgorithm.Value, keyAlgorithm.Value, buffer, ref pos);
+			buffer[pos] = (byte)(signature.Length >> 8);
+			buffer[pos + 1] = (byte)signature.Length;
+			signature.CopyTo(buffer, pos + 2);
+		}
+
+		/// <summary>
 		/// Reads a value with a length of lengthSize bytes at start and moves pos behind it.
 		/// </summary>
 		private static byte[] Read(byte[] buffer, ref int pos, int start, int lengthSize)

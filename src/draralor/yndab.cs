@@ -35,6 +35,8 @@ namespace draralor
 
 		private readonly shxkd transport;
 
+		private readonly HandoverChannel channel;
+
 		private readonly vujbm log;
 
 		private readonly wopvz connectionInfo = new kgvxj();
@@ -45,6 +47,7 @@ namespace draralor
 			: base(transport == null ? null : transport.lnpqj)
 		{
 			this.transport = transport;
+			this.channel = transport == null ? null : new HandoverChannel(transport.iwiuy);
 			this.log = log;
 		}
 
@@ -84,7 +87,7 @@ namespace draralor
 			dzgdv channelSettings = new dzgdv(role, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
 
 			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
-			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
+			graph = transport.laiql.uouut(channel, channelId, log, channelSettings);
 			log.dzmko(LogLevel.Debug, "TLS", role == exokn.rtjkj ? "TLS 1.3: starting the server handshake." : "TLS 1.3: starting the client handshake.");
 			Task handshake = graph.imqta.ogxou(handshakeSettings);
 			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
@@ -175,10 +178,23 @@ namespace draralor
 			yviyf().GetAwaiter().GetResult();
 		}
 
+		/// <summary>
+		/// The transport as this core reads it; the core that takes over after a fallback reads
+		/// through it too (HandoverChannel).
+		/// </summary>
+		internal eroju ReadChannel
+		{
+			get { return channel; }
+		}
+
 		public override async Task yviyf()
 		{
 			zhdiz current = graph;
 			graph = null;
+			if (channel != null)
+			{
+				channel.HandOver();
+			}
 			if (current != null)
 			{
 				await current.yviyf().ConfigureAwait(false);

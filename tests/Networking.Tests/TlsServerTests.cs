@@ -17,14 +17,14 @@ namespace Networking.Tests
 	public class TlsServerTests
 	{
 		// A self-signed RSA certificate (CN=localhost unless named) with its private key.
-		static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
+		internal static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
 		{
 			using (var key = RSA.Create(2048))
 				return new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
 		}
 
 		// Accepts one connection and makes it a TLS server socket with the certificate.
-		static async Task<TestTlsSocket> Accept(TcpListener listener, X509Certificate2 certificate)
+		internal static async Task<TestTlsSocket> Accept(TcpListener listener, X509Certificate2 certificate)
 		{
 			Socket tcp = await listener.AcceptSocketAsync();
 			var socket = new TestTlsSocket(tcp);
@@ -33,14 +33,14 @@ namespace Networking.Tests
 			return socket;
 		}
 
-		static TcpListener Listen()
+		internal static TcpListener Listen()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			return listener;
 		}
 
-		static int PortOf(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
+		internal static int PortOf(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
 
 		[Fact]
 		public void OpensslClientNegotiatesAndExchangesData()

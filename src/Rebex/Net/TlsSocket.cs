@@ -1619,6 +1619,11 @@ namespace Rebex.Net
 			// one on the TLS 1.3 path.
 			SetCore(_taskCore);
 			sourceCore.Close();
+			// A read the TLS 1.3 core left waiting gives its bytes to the task-based core.
+			if (sourceCore is draralor.yndab)
+			{
+				_taskCore.xclwb(((draralor.yndab)sourceCore).ReadChannel);
+			}
 
 			// _tls13Name is always logged as the preferred version, whichever core failed.
 			string correctVersionString = TlsCipher.ulzxg(draralor.lmmig.hstib(badRecord.vsmdb));
