@@ -126,7 +126,7 @@ namespace Networking.Tests
 		}
 
 		// Accepts the chain whose leaf has the subject given.
-		class SubjectVerifier : ICertificateVerifier
+		internal class SubjectVerifier : ICertificateVerifier
 		{
 			readonly string subject;
 
