@@ -37,6 +37,8 @@ namespace draralor
 
 		private readonly HandoverChannel channel;
 
+		private HandoverChannel successor;
+
 		private readonly vujbm log;
 
 		private readonly wopvz connectionInfo = new kgvxj();
@@ -179,12 +181,12 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// The transport as this core reads it; the core that takes over after a fallback reads
-		/// through it too (HandoverChannel).
+		/// After Close, the transport as the core that takes over after a fallback reads it: first
+		/// the bytes of a read the graph left waiting (HandoverChannel).
 		/// </summary>
 		internal eroju ReadChannel
 		{
-			get { return channel; }
+			get { return successor; }
 		}
 
 		public override async Task yviyf()
@@ -193,7 +195,7 @@ namespace draralor
 			graph = null;
 			if (channel != null)
 			{
-				channel.HandOver();
+				successor = channel.HandOver();
 			}
 			if (current != null)
 			{

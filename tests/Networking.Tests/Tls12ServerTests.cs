@@ -97,7 +97,12 @@ namespace Networking.Tests
 		public void OpensslClientNegotiatesEachKeyExchangeAndCipher(string suite, string cipher)
 		{
 			RunClient("-tls1_2 -cipher " + suite, (client, accepted) =>
-				Assert.Equal(cipher, Serve(client, accepted, parameters => parameters.AllowedSuites = TlsCipherSuite.All).Cipher.ToString()));
+				Assert.Equal(cipher, Serve(client, accepted, parameters =>
+				{
+					// TLS 1.2 only: the task-based core reads the ClientHello itself.
+					parameters.Version = TlsVersion.TLS12;
+					parameters.AllowedSuites = TlsCipherSuite.All;
+				}).Cipher.ToString()));
 		}
 
 		// TLS 1.1 and 1.0, which openssl offers at security level 0 only.
