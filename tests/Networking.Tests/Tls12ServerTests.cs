@@ -119,16 +119,17 @@ namespace Networking.Tests
 				}).Cipher.ToString()));
 		}
 
-		// A server that requires a client certificate gets it, refuses none with handshake_failure
-		// and one its verifier rejects with bad_certificate.
+		// A server that requires a client certificate gets it (signed with MD5 and SHA-1 under
+		// TLS 1.0), refuses none with handshake_failure and one its verifier rejects with
+		// bad_certificate.
 		[Theory]
-		[InlineData("client", null)]
-		[InlineData(null, "alert handshake failure")]
-		[InlineData("other", "alert bad certificate")]
-		public void RequiredClientCertificateIsChecked(string subject, string alert)
+		[InlineData("-tls1_2", "client", null)]
+		[InlineData("-tls1 -cipher ECDHE-RSA-AES128-SHA:@SECLEVEL=0", "client", null)]
+		[InlineData("-tls1_2", null, "alert handshake failure")]
+		[InlineData("-tls1_2", "other", "alert bad certificate")]
+		public void RequiredClientCertificateIsChecked(string options, string subject, string alert)
 		{
 			string dir = Directory.CreateTempSubdirectory("tls12srv").FullName;
-			string options = "-tls1_2";
 			if (subject != null)
 			{
 				System.Diagnostics.Process.Start("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=" + subject + " -days 1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem").WaitForExit();
@@ -138,6 +139,8 @@ namespace Networking.Tests
 			{
 				Action<TlsParameters> setup = parameters =>
 				{
+					parameters.Version |= TlsVersion.TLS10;
+					parameters.AllowedSuites = TlsCipherSuite.All;
 					parameters.CertificatePolicy = TlsCertificatePolicy.RequireClientCertificate;
 					parameters.CertificateVerifier = new SubjectVerifier("CN=client");
 				};
