@@ -19,7 +19,7 @@ namespace Networking.Tests
 
 		// The constructor's licence check refuses (no key exists), so the client starts behind it:
 		// the fields the constructor sets before the check, then the settings it sets after it.
-		static Scp Create()
+		internal static Scp Create()
 		{
 			var scp = (Scp)RuntimeHelpers.GetUninitializedObject(typeof(Scp));
 			var refused = Assert.Throws<TargetInvocationException>(() => typeof(Scp).GetConstructor(Type.EmptyTypes).Invoke(scp, null));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using draralor;
@@ -37,6 +38,10 @@ namespace Rebex.Net
 		private bool authenticated;
 		private string userName;
 		private uint nextChannelId;
+		private NegotiateAuthentication gssapi;
+
+		// the Kerberos 5 mechanism, 1.2.840.113554.1.2.2, DER-encoded (RFC 4462 §3.2)
+		private static readonly byte[] KerberosOid = { 0x06, 0x09, 0x2A, 0x86, 0x48, 0x86, 0xF7, 0x12, 0x01, 0x02, 0x02 };
 
 		/// <summary>
 		/// Occurs when the server sends a banner during authentication.
@@ -325,11 +330,53 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
-		/// Authenticates with GSSAPI, which this session does not support.
+		/// Authenticates with GSSAPI (RFC 4462 gssapi-with-mic) over the Kerberos 5 mechanism of the
+		/// operating system, with the default credentials of the current Kerberos cache, for the
+		/// service host/TargetName.
 		/// </summary>
 		public void Authenticate(SshGssApiCredentials credentials)
 		{
-			throw new SshException(usjdr.NoMoreAuthMethodsAvailable, "GSSAPI authentication is not supported.");
+			if (credentials == null)
+				throw new ArgumentNullException("credentials");
+			if (credentials.TargetName == null)
+				throw new InvalidOperationException(avnic.yrfpn);
+			Run(delegate
+			{
+				using (gssapi = new NegotiateAuthentication(new NegotiateAuthenticationClientOptions { Package = "Kerberos", TargetName = "host/" + credentials.TargetName, RequiredProtectionLevel = ProtectionLevel.Sign, RequireMutualAuthentication = true }))
+				{
+					try
+					{
+						AuthenticateCore(credentials.UserName ?? Environment.UserName, "gssapi-with-mic", 1u, KerberosOid);
+					}
+					finally
+					{
+						gssapi = null;
+					}
+				}
+			});
+		}
+
+		/// <summary>
+		/// Takes the server's GSSAPI token (null for the first call) and sends the next token;
+		/// once the context is complete it sends the MIC over the session identifier and the
+		/// request (RFC 4462 §3.5).
+		/// </summary>
+		private void SendGssApiToken(string user, byte[] input)
+		{
+			NegotiateAuthenticationStatusCode status;
+			byte[] token = gssapi.GetOutgoingBlob(input, out status);
+			if (token != null && token.Length > 0)
+				fgyyb(status <= NegotiateAuthenticationStatusCode.ContinueNeeded ? (ojmox)new njgwo(token) : new eispz(token), false);
+			if (status == NegotiateAuthenticationStatusCode.ContinueNeeded)
+				return;
+			if (status != NegotiateAuthenticationStatusCode.Completed)
+				throw new SshException(usjdr.AuthCancelledByUser, avnic.jcuvz + " (" + status + ")");
+			var data = new idvtn(EncodingTools.UTF8);
+			ojmox.vpbhw(data, sessionId, false);
+			ojmox.syorb(data, new object[] { (byte)mjinc.UserAuthRequest, user, "ssh-connection", "gssapi-with-mic" });
+			var mic = new System.Buffers.ArrayBufferWriter<byte>();
+			gssapi.ComputeIntegrityCheck(data.ToArray(), mic);
+			fgyyb(new wwksl(mic.WrittenSpan.ToArray()), false);
 		}
 
 		/// <summary>
@@ -732,6 +779,13 @@ namespace Rebex.Net
 					case mjinc.UserAuthInfoRequest:
 						if (method == "publickey")
 							return;
+						if (method == "gssapi-with-mic")
+						{
+							if (new fapab(reply, 0, reply.Length, EncodingTools.ASCII).lfjlj.Value != "1.2.840.113554.1.2.2")
+								throw new SshException(usjdr.ProtocolError, avnic.mcvsy);
+							SendGssApiToken(user, null);
+							continue;
+						}
 						if (method == "keyboard-interactive")
 						{
 							AnswerInfoRequest(reply, (string)fields[1]);
@@ -740,6 +794,17 @@ namespace Rebex.Net
 						if (method == "password")
 							throw new SshException(SshExceptionStatus.PasswordChangeRequired, "The server requires a password change.");
 						break;
+					case mjinc.UserAuthGssapiToken:
+						if (method != "gssapi-with-mic")
+							break;
+						SendGssApiToken(user, new njgwo(reply, 0, reply.Length, EncodingTools.ASCII).nlatn);
+						continue;
+					case mjinc.UserAuthGssapiError:
+						jqfij(LogLevel.Info, "Server: " + new ahxpm(reply, 0, reply.Length, EncodingTools.UTF8).walmk);
+						continue;
+					case mjinc.UserAuthGssapiErrorToken:
+						jtfjw(LogLevel.Info, "Server: GSSAPI error token ({0} bytes).", new eispz(reply, 0, reply.Length).zphqz.Length);
+						continue;
 				}
 				throw new SshException(usjdr.ProtocolError, licmh.cubxy("Unexpected packet {0}.", reply[0]));
 			}
