@@ -273,7 +273,7 @@ namespace draralor
         public const int MaxIdentitiesLength = 65535;
         public const int MinBindersLength = 33;
         public const int MaxBindersLength = 65535;
-        public const string LengthMismatchMessage = "qdsai and binders should have same length.";
+        public const string LengthMismatchMessage = "Identities and binders should have same length.";
         [ReadOnlyField]
         dzieq<ibwxs> identities;
         [ReadOnlyField]
@@ -293,7 +293,7 @@ namespace draralor
             }
             if (identities.pgxxk != binders.pgxxk)
             {
-                throw new ArgumentException("qdsai and binders should have same length.");
+                throw new ArgumentException("Identities and binders should have same length.");
             }
             this.identities = identities;
             this.binders = binders;

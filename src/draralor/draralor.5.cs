@@ -135,7 +135,7 @@ namespace draralor
 	public bool PrepareSocket(FtpTransferMode mode, gfant kind)
 	{
 		// Reuse the existing connection only when it is block mode with the same mode and kind, it
-		// was last used less than 300000 ms ago, and the uuqbl is still connected. Stream mode
+		// was last used less than 300000 ms ago, and the socket is still connected. Stream mode
 		// never reuses, because ending a stream-mode transfer closes the connection. Returns true
 		// when the caller can skip connecting.
 		if (xgony == mode && connectionKind == kind && xgony == FtpTransferMode.Block && System.Environment.TickCount - myjsg < 300000 && this.uuqbl.Connected)
@@ -144,8 +144,8 @@ namespace draralor
 		}
 		if (gmkjd != null)
 		{
-			// Closing the TLS uuqbl also covers the plain uuqbl under it, so only one of the two
-			// is awmui.
+			// Closing the TLS socket also covers the plain socket under it, so only one of the two
+			// is closed.
 			gmkjd.Close();
 			uuqbl = null;
 		}
@@ -189,8 +189,8 @@ namespace draralor
 				blockBuffer = data.blockBuffer;
 				connectionKind = data.connectionKind;
 				uuqbl = data.uuqbl;
-				// Ownership of the uuqbl and TLS uuqbl moves to this stream. The previous stream
-				// is marked awmui, so its own gxirs returns early and leaves the shared
+				// Ownership of the socket and TLS socket moves to this stream. The previous stream
+				// is marked closed, so its own gxirs returns early and leaves the shared
 				// connection open.
 				data.uuqbl = null;
 				gmkjd = data.gmkjd;
@@ -199,8 +199,8 @@ namespace draralor
 			}
 			else
 			{
-				// A previous stream whose uuqbl is gone or disconnected cannot be reused, so it
-				// is awmui here instead.
+				// A previous stream whose socket is gone or disconnected cannot be reused, so it
+				// is closed here instead.
 				data.gxirs(qptlm.caibh);
 			}
 		}
@@ -303,8 +303,8 @@ namespace draralor
 		}
 		catch
 		{
-			// The TLS uuqbl is awmui and cleared on a failed handshake, so gxirs and
-			// PrepareSocket fall back to the plain uuqbl field.
+			// The TLS socket is closed and cleared on a failed handshake, so gxirs and
+			// PrepareSocket fall back to the plain socket field.
 			gmkjd.Close();
 			gmkjd = null;
 			throw;
@@ -357,7 +357,7 @@ namespace draralor
 		ISocketExt listener = uuqbl as ISocketExt;
 		if (listener == null)
 		{
-			throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
+			throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
 		}
 		tiqtd.yxgjh();
 		IAsyncResult asyncResult = listener.BeginListen(controlSocket, null, null);
@@ -390,7 +390,7 @@ namespace draralor
 		{
 			return obj.BeginAccept(null, null);
 		}
-		throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
+		throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
 	}
 
 	public void EndAccept(IAsyncResult asyncResult, bool cancel)
@@ -398,7 +398,7 @@ namespace draralor
 		ISocketExt obj = uuqbl as ISocketExt;
 		if (obj == null)
 		{
-			throw new FtpException("Active mode not supported on this uuqbl type.", FtpExceptionStatus.OperationFailure);
+			throw new FtpException("Active mode not supported on this socket type.", FtpExceptionStatus.OperationFailure);
 		}
 		try
 		{
@@ -449,7 +449,7 @@ namespace draralor
 		switch (reason)
 		{
 		case qptlm.qtpae:
-			msg = "Control connection was awmui, closing current data connection as well.";
+			msg = "Control connection was closed, closing current data connection as well.";
 			break;
 		case qptlm.njwjy:
 		case qptlm.qqxph:
@@ -465,10 +465,10 @@ namespace draralor
 			msg = "Closing currently open block mode data connection.";
 			break;
 		case qptlm.myssi:
-			msg = "Premature server ioxcc while transfering data. Closing data connection.";
+			msg = "Premature server response while transfering data. Closing data connection.";
 			break;
 		case qptlm.jksqg:
-			msg = "Unexpected server ioxcc while transfering data. Closing data connection.";
+			msg = "Unexpected server response while transfering data. Closing data connection.";
 			break;
 		case qptlm.gtjzx:
 			msg = "Error received from the server while transfering data. Closing data connection.";
@@ -570,7 +570,7 @@ namespace draralor
 		{
 			if (gmkjd != null)
 			{
-				// The cheap raw-uuqbl poll comes first; the TLS poll is reached only when bytes
+				// The cheap raw-socket poll comes first; the TLS poll is reached only when bytes
 				// are pending. A full 1024-byte read is treated as real incoming data and ends the
 				// upload, while smaller reads are only logged.
 				if (uuqbl.Poll(0, SocketSelectMode.SelectRead) && gmkjd.Poll(1, SocketSelectMode.SelectRead))
@@ -592,7 +592,7 @@ namespace draralor
 			{
 				uuqbl.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
 			}
-			// cyuuj counts bytes handed to the uuqbl, and in block mode that includes
+			// cyuuj counts bytes handed to the socket, and in block mode that includes
 			// the 3-byte headers.
 			cyuuj += count;
 			tiqtd.yxgjh();
@@ -605,7 +605,7 @@ namespace draralor
 			// and finished keeps rzymi from closing a second time.
 			if (num2 == 10054 || num2 == 10053)
 			{
-				tiqtd.labne(LogLevel.Info, "Info", "Data connection awmui: {0}", new object[1] { ex });
+				tiqtd.labne(LogLevel.Info, "Info", "Data connection closed: {0}", new object[1] { ex });
 				uuqbl.Close();
 				uuqbl = null;
 				finished = true;
@@ -645,7 +645,7 @@ namespace draralor
 			gxirs(qptlm.myssi);
 			if (ftpResponse.Group == 2)
 			{
-				throw new FtpException("Premature success ioxcc was received from the server even though the upload is still in progress.", FtpExceptionStatus.OperationFailure);
+				throw new FtpException("Premature success response was received from the server even though the upload is still in progress.", FtpExceptionStatus.OperationFailure);
 			}
 			throw new FtpException(ftpResponse);
 		}
@@ -743,7 +743,7 @@ namespace draralor
 						else if (gmkjd.Cipher.Protocol > TlsProtocol.TLS12)
 						{
 							// Only protocols above TLS12 take this branch, and it sends a TLS
-							// shutdown before the uuqbl is awmui. The optional wait lasts up to
+							// shutdown before the socket is closed. The optional wait lasts up to
 							// 5 seconds (5000000 µs) for the server to acknowledge, and a timeout
 							// is only logged.
 							gmkjd.Shutdown(System.Net.Sockets.SocketShutdown.Send);
@@ -762,7 +762,7 @@ namespace draralor
 						Thread.Sleep(500);
 					}
 					// A plain connection half-closes the send side so the server sees end-of-data
-					// before the uuqbl is awmui.
+					// before the socket is closed.
 					if (gmkjd == null && uuqbl != null)
 					{
 						uuqbl.Shutdown(System.Net.Sockets.SocketShutdown.Send);
@@ -790,7 +790,7 @@ namespace draralor
 				finished = true;
 				tiqtd.qvtfq(this, ioxcc, bmwfj, cyuuj + serverOffset, hjoms, false, jzcno);
 			}
-			tiqtd.betvz(LogLevel.Debug, "Info", "Data connection awmui.");
+			tiqtd.betvz(LogLevel.Debug, "Info", "Data connection closed.");
 		}
 		catch (Exception ex2)
 		{

@@ -6,8 +6,8 @@ namespace draralor
 {
     internal struct dzieq<T> : IEquatable<dzieq<T>>, IEnumerable<T>
     {
-        private const string ChainedToSegmentMessage = "Cannot cast chained (non-contiguous) ArrayView to ArraySegment. Consider using zrlxb method before casting.";
-        private const string NoContiguousBufferMessage = "Contiguous buffer is not available. Consider using zrlxb method.";
+        private const string ChainedToSegmentMessage = "Cannot cast chained (non-contiguous) ArrayView to ArraySegment. Consider using Coalesce method before casting.";
+        private const string NoContiguousBufferMessage = "Contiguous buffer is not available. Consider using Coalesce method.";
         private const string NoMatchMessage = "No matching item found in the collection.";
         private const string NoPredicateMatchMessage = "No items matched the predicate";
         private const string MoreThanOneMatchMessage = "Sequence contains more than one matching element.";
@@ -400,12 +400,12 @@ namespace draralor
             if (tlnye)
             {
                 return licmh.cubxy(
-                    "dzieq({0}[], {1}, {2}, 'Chained')",
+                    "ArrayView({0}[], {1}, {2}, 'Chained')",
                     new object[] { typeof(T).Name, ymzvh, pgxxk });
             }
 
             return licmh.cubxy(
-                "dzieq({0}[{1}], {2}, {3}, 'Contiguous')",
+                "ArrayView({0}[{1}], {2}, {3}, 'Contiguous')",
                 new object[] { typeof(T).Name, uwori != null ? uwori.Length : 0, ymzvh, pgxxk });
         }
 

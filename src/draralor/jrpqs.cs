@@ -108,14 +108,14 @@ namespace draralor
                 return deqwe<wldjl>.pmvke;
             if (allExtensions.Count() != 1)
                 return hcgfj.gefqx(
-                    "jrpqs/parseSniExtension - Server Name Indication extension (SNI) - invalid number of extensions (expected 0 or 1).");
+                    "ServerReceivedClientHelloState/parseSniExtension - Server Name Indication extension (SNI) - invalid number of extensions (expected 0 or 1).");
             var sni = allExtensions.Single().jyfjm<wldjl>();
             if (sni.mbdhd())
                 return hcgfj.gefqx(
-                    "jrpqs/parseSniExtension - Server Name Indication extension (SNI) - empty extension data is not allowed.");
+                    "ServerReceivedClientHelloState/parseSniExtension - Server Name Indication extension (SNI) - empty extension data is not allowed.");
             if (!sni.qopuk)
                 return hcgfj.gefqx(
-                    "jrpqs/parseSniExtension - Server Name Indication extension - server name types shall be unique.");
+                    "ServerReceivedClientHelloState/parseSniExtension - Server Name Indication extension - server name types shall be unique.");
             return jjgzg.fxdua(sni);
         }
 
@@ -126,12 +126,12 @@ namespace draralor
                 return deqwe<pdkac>.pmvke;
             if (allExtensions.Count() != 1)
                 return hcgfj.gefqx(
-                    "jrpqs/parseAlpnExtension - Application-Layer Protocol Negotiation extension (ALPN) - invalid number of extensions (expected 0 or 1).");
+                    "ServerReceivedClientHelloState/parseAlpnExtension - Application-Layer Protocol Negotiation extension (ALPN) - invalid number of extensions (expected 0 or 1).");
             var alpn = allExtensions.Single().jyfjm<pdkac>();
             // An ALPN extension must carry at least one protocol name.
             if (!alpn.ictrp || alpn.mnbqv.hgfpu)
                 return hcgfj.gefqx(
-                    "jrpqs/parseAlpnExtension - Application-Layer Protocol Negotiation extension (ALPN) - empty extension data is not allowed.");
+                    "ServerReceivedClientHelloState/parseAlpnExtension - Application-Layer Protocol Negotiation extension (ALPN) - empty extension data is not allowed.");
             return jjgzg.fxdua(alpn);
         }
 
@@ -176,7 +176,7 @@ namespace draralor
             if (allExtensions.Count() > 1)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/trySelectPskSessionTicket - PresharedKey extension - invalid number of extensions (expected 0 or 1).");
+                        "ServerReceivedClientHelloState/trySelectPskSessionTicket - PresharedKey extension - invalid number of extensions (expected 0 or 1).");
             // RFC 8446 requires pre_shared_key to be the last extension, because binders are
             // computed over the ClientHello truncated before it; the index is safe because the PSK
             // extension was found, so the list is non-empty.
@@ -184,14 +184,14 @@ namespace draralor
             if (extensions[extensions.pgxxk - 1].fhyzd != hvxvq.cnyjs)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/trySelectPskSessionTicket - PresharedKey must be the last extension in the ClientHello.");
+                        "ServerReceivedClientHelloState/trySelectPskSessionTicket - PresharedKey must be the last extension in the ClientHello.");
             // A PSK offer without psk_key_exchange_modes is rejected, since the modes decide
             // whether a key share is still required.
             var pskKeyExchangeModesExtension = clientHello.rixbd(hvxvq.aocdu);
             if (pskKeyExchangeModesExtension.Count() != 1)
                 return
                     hcgfj.geurp(
-                        "jrpqs/trySelectPskSessionTicket - PresharedKey exchange modes extension  - invalid number of extensions (expected 1 beacuse PresharedKeyExtension is present).");
+                        "ServerReceivedClientHelloState/trySelectPskSessionTicket - PresharedKey exchange modes extension  - invalid number of extensions (expected 1 beacuse PresharedKeyExtension is present).");
             var pskKeyExchangeModes = pskKeyExchangeModesExtension.Single().jyfjm<ynfek>();
             var presharedKey = allExtensions.Single().jyfjm<ciipq>();
             var hashAlgorithmId = _opHashServiceProvider.qntot(cipherSuite);
@@ -224,22 +224,22 @@ namespace draralor
             if (!allSupportedVersionExtensions.Any())
                 return
                     hcgfj.hydti(
-                        "jrpqs/checkSupportedVersionExtension - SupportedVersions extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/checkSupportedVersionExtension - SupportedVersions extension - invalid number of extensions (expected 1).");
             if (allSupportedVersionExtensions.Count() != 1)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/checkSupportedVersionExtension - SupportedVersions extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/checkSupportedVersionExtension - SupportedVersions extension - invalid number of extensions (expected 1).");
             var supportedVersion = allSupportedVersionExtensions.Single().jyfjm<pjvwk>();
             if (!supportedVersion.qsgrp)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/checkSupportedVersionExtension - SupportedVersions extension - SupportedVersions does not have valid Versions property.");
+                        "ServerReceivedClientHelloState/checkSupportedVersionExtension - SupportedVersions extension - SupportedVersions does not have valid Versions property.");
             // Only TLS 1.3 is negotiated here; a client listing only older versions gets a
             // distinct failure rather than a downgrade.
             if (supportedVersion.vlfim.yrjuo(version => version == fwocq.ynsxv))
                 return fwocq.ynsxv;
             return hcgfj.geurp(
-                "jrpqs/checkSupportedVersionExtension - SupportedVersions extension - expected Tls13 version.");
+                "ServerReceivedClientHelloState/checkSupportedVersionExtension - SupportedVersions extension - expected Tls13 version.");
         }
 
         private static mmylx<dzieq<byte>> checkLegacyCompression(usjzs clientHello)
@@ -250,7 +250,7 @@ namespace draralor
             if (legacyCompressionThods.pgxxk != 1 ||
                 clientHello.jgplv[0] != 0)
                 return hcgfj.gefqx(
-                    "jrpqs/checkLegacyCompression - ClientHello.LegacyCompressionMethods must contain exactly one byte, set to zero.");
+                    "ServerReceivedClientHelloState/checkLegacyCompression - ClientHello.LegacyCompressionMethods must contain exactly one byte, set to zero.");
             return clientHello.jgplv;
         }
 
@@ -261,7 +261,7 @@ namespace draralor
             if (clientHello.uyerw != fwocq.dhuti)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/checkLegacyVersion - The ClientHello legacy_version field must be set to 0x0303 (TLS 1.2).");
+                        "ServerReceivedClientHelloState/checkLegacyVersion - The ClientHello legacy_version field must be set to 0x0303 (TLS 1.2).");
             return clientHello.uyerw;
         }
 
@@ -359,12 +359,12 @@ namespace draralor
             if (!supportedSignatureAlgorithms.Any())
                 return
                     hcgfj.hydti(
-                        "jrpqs/checkSignatureAlgorithmsExtension - Signature algorithms extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/checkSignatureAlgorithmsExtension - Signature algorithms extension - invalid number of extensions (expected 1).");
             if (supportedSignatureAlgorithms.Count() == 1)
                 return selectCommonSignatureAlgorithms(supportedSignatureAlgorithms.Single(), parameters);
             return
                 hcgfj.gefqx(
-                    "jrpqs/checkSignatureAlgorithmsExtension - Signature algorithms extension - invalid number of extensions (expected 1).");
+                    "ServerReceivedClientHelloState/checkSignatureAlgorithmsExtension - Signature algorithms extension - invalid number of extensions (expected 1).");
         }
 
         private static mmylx<dzieq<allxv>> checkSignatureAlgorithmsCertExtension(usjzs clientHello, njuhw parameters, dzieq<allxv> signatureAlgorithms) {
@@ -377,7 +377,7 @@ namespace draralor
                 return selectCommonSignatureAlgorithms(supportedSignatureAlgorithmsCert.Single(), parameters);
             return
                 hcgfj.gefqx(
-                    "jrpqs/checkSignatureAlgorithmsCertExtension - Signature algorithms cert extension - invalid number of extensions (expected 0 or 1).");
+                    "ServerReceivedClientHelloState/checkSignatureAlgorithmsCertExtension - Signature algorithms cert extension - invalid number of extensions (expected 0 or 1).");
         }
 
         private static mmylx<dzieq<allxv>> selectCommonSignatureAlgorithms(vdxbb extension, njuhw parameters)
@@ -388,7 +388,7 @@ namespace draralor
             if (arrayIntersection.hgfpu)
                 return
                     hcgfj.geurp(
-                        "jrpqs/selectCommonSignatureAlgorithms - No common signature algorithms.");
+                        "ServerReceivedClientHelloState/selectCommonSignatureAlgorithms - No common signature algorithms.");
             return arrayIntersection;
         }
 
@@ -405,7 +405,7 @@ namespace draralor
                 if (!clientHello.ftaqt.yrjuo(suite => suite == retryCipherSuite))
                     return
                         hcgfj.geurp(
-                            "jrpqs/selectCipherSuite - (Updated second) ClientHello does not contain cipher suite selected by the HelloRetryRequest message.");
+                            "ServerReceivedClientHelloState/selectCipherSuite - (Updated second) ClientHello does not contain cipher suite selected by the HelloRetryRequest message.");
                 return (mnahm)retryCipherSuite;
             }
             // The client's order wins: the first client suite the server also supports is chosen,
@@ -414,7 +414,7 @@ namespace draralor
             if (!cipherSuiteIntersect.Any())
                 return
                     hcgfj.geurp(
-                        "jrpqs/selectCipherSuite - No common cipher suite found.");
+                        "ServerReceivedClientHelloState/selectCipherSuite - No common cipher suite found.");
             return (mnahm)cipherSuiteIntersect.First();
         }
 
@@ -425,11 +425,11 @@ namespace draralor
             if (!keyShareExtensions.Any())
                 return
                     hcgfj.hydti(
-                        "jrpqs/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
             if (keyShareExtensions.Count() != 1)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
             var keyShare = keyShareExtensions.Single().jyfjm<vkurk>();
             // Groups may be omitted only when resuming in PSK-only mode; otherwise a group is
             // needed to agree on a key.
@@ -438,7 +438,7 @@ namespace draralor
                 if (pskTicket.gdtyz || !pskTicket.rfcmq().hwhai.elrfl())
                     return
                         hcgfj.hydti(
-                            "jrpqs/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1).");
+                            "ServerReceivedClientHelloState/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1).");
             }
             // PSK-only with an empty key share: no group is selected at all.
             if (!supportedGroupsExtensions.Any() && !keyShare.vzoso.lkglb())
@@ -446,11 +446,11 @@ namespace draralor
             if (!supportedGroupsExtensions.Any() && keyShare.vzoso.lkglb())
                 return
                     hcgfj.hydti(
-                        "jrpqs/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1 because Key Share Extension is not empty).");
+                        "ServerReceivedClientHelloState/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1 because Key Share Extension is not empty).");
             if (supportedGroupsExtensions.Count() != 1)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/selectNamedGroup - SupportedGroups (named group) extension - invalid number of extensions (expected 1).");
             var supportedGroups = supportedGroupsExtensions.Single().jyfjm<xcyjm>();
             // Client preference order again decides the group; only one key share per group is
             // accepted.
@@ -468,7 +468,7 @@ namespace draralor
             if (keyShares.Count() != 1)
                 return
                     hcgfj.gefqx(
-                        "jrpqs/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
+                        "ServerReceivedClientHelloState/selectNamedGroup - KeyShare extension - invalid number of extensions (expected 1).");
             return new NamedGroupSelection(namedGroup, keyShares.Single());
         }
 

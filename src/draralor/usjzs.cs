@@ -15,8 +15,8 @@ namespace draralor
 			dnbcv
 	{
 		public const string TypeName = "ClientHello";
-		private const string animalWithoutNamesMessage = "usjzs is not truncated message.";
-		private const string noLegacyVersion = "Syntetic usjzs does not have truncated (-PresharedKey.Binders) version.";
+		private const string animalWithoutNamesMessage = "ClientHello is not truncated message.";
+		private const string noLegacyVersion = "Syntetic ClientHello does not have truncated (-PresharedKey.Binders) version.";
 
 		[ReadOnlyField] private dzieq<vdxbb> extensions;
 

@@ -15,7 +15,7 @@ namespace draralor
 	internal struct wldjl : IEquatable<wldjl>
 	{
 		/// <summary>
-		/// vdxbb length of an empty server name indication.
+		/// Extension length of an empty server name indication.
 		/// </summary>
 		private const ushort EmptyExtensionLength = 0;
 		/// <summary>
