@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using draralor;
 
 namespace Rebex
 {
@@ -8,7 +9,10 @@ namespace Rebex
     /// </summary>
     internal interface ISafeSerializable : IDeserializationCallback
     {
-        void Serialize(SafeSerializer info);
-        void Deserialize(SafeSerializer info);
+        void Serialize(sstcd info);
+        void Deserialize(sstcd info);
+
+        /// <summary>The serializer that holds this object's values.</summary>
+        sstcd unubm { get; }
     }
 }

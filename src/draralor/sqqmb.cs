@@ -1,25 +1,26 @@
 #pragma warning disable 1591
+using Rebex.Security.Cryptography;
 namespace draralor
 {
     /// <summary>
-    /// Block step of MD5: fpgcj folds one 64-byte block into the four chaining words sanoe, suwfb,
-    /// amybv and uumgs.
+    /// Block step of MD5: ProcessBlock folds one 64-byte block into the four chaining words stateA, stateB,
+    /// stateC and stateD.
     /// </summary>
-    class sqqmb : ykjkm
+    class sqqmb : HashAlgorithmBase
     {
-        protected override void fpgcj(byte[] buf, int ofs)
+        protected override void ProcessBlock(byte[] buf, int ofs)
         {
             uint a, b, c, d;
-            // x is the shared field yfpas, not a local copy, so one instance must not process two
+            // x is the shared field blockWords, not a local copy, so one instance must not process two
             // blocks at once. The loop reads 4 bytes per word, and the rounds use x[0] to x[15],
             // so buf needs 64 bytes from ofs.
-            uint[] x = yfpas;
+            uint[] x = blockWords;
             for (int i = 0; i < x.Length; i++, ofs += 4)
-                x[i] = ykjkm.udanx(buf, ofs);
-            a = sanoe;
-            b = suwfb;
-            c = amybv;
-            d = uumgs;
+                x[i] = GetUInt32(buf, ofs);
+            a = stateA;
+            b = stateB;
+            c = stateC;
+            d = stateD;
             // round 1
             a = StepF(a, b, c, d, x[0], 7, 0xd76aa478);
             d = StepF(d, a, b, c, x[1], 12, 0xe8c7b756);
@@ -91,35 +92,35 @@ namespace draralor
             // MD5 adds the block result to the prior chaining value rather than replacing it.
             // These uint sums are expected to wrap modulo 2^32, so this must not run under checked
             // arithmetic.
-            sanoe += a;
-            suwfb += b;
-            amybv += c;
-            uumgs += d;
+            stateA += a;
+            stateB += b;
+            stateC += c;
+            stateD += d;
         }
         /// <summary>
         /// F takes c where b has a 1 bit and d where b has a 0 bit.
         /// </summary>
         private static uint StepF(uint a, uint b, uint c, uint d, uint m, int s, uint t)
         {
-            return b + ykjkm.chsnw(a + ((b & c) | (~b & d)) + m + t, s);
+            return b + RotateLeft(a + ((b & c) | (~b & d)) + m + t, s);
         }
         /// <summary>
         /// G makes the same selection, but driven by d instead of b.
         /// </summary>
         private static uint StepG(uint a, uint b, uint c, uint d, uint m, int s, uint t)
         {
-            return b + ykjkm.chsnw((a + ((b & d) | (c & ~d)) + m + t), s);
+            return b + RotateLeft((a + ((b & d) | (c & ~d)) + m + t), s);
         }
         /// <summary>
         /// H is the bitwise parity of b, c and d.
         /// </summary>
         private static uint StepH(uint a, uint b, uint c, uint d, uint m, int s, uint t)
         {
-            return b + ykjkm.chsnw((a + (b ^ c ^ d) + m + t), s);
+            return b + RotateLeft((a + (b ^ c ^ d) + m + t), s);
         }
         private static uint StepI(uint a, uint b, uint c, uint d, uint m, int s, uint t)
         {
-            return b + ykjkm.chsnw((a + (c ^ (b | ~d)) + m + t), s);
+            return b + RotateLeft((a + (c ^ (b | ~d)) + m + t), s);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace draralor
 	[Serializable]
 	internal class sstcd : ISerializable
 	{
-		public sstcd(uplix obj)
+		public sstcd(ISafeSerializable obj)
 		{
 			if (obj == null)
 			{
@@ -30,10 +30,10 @@ namespace draralor
 		[SecurityCritical]
 		void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			// Clears values first so that owner.dwino starts from an empty set when it adds
+			// Clears values first so that owner.Serialize starts from an empty set when it adds
 			// entries through tjugw. WriteValues then copies them and drops the set.
 			this.values = null;
-			this.owner.dwino(this);
+			this.owner.Serialize(this);
 			this.WriteValues(info);
 		}
 
@@ -79,7 +79,7 @@ namespace draralor
 			{
 				return null;
 			}
-			uplix nested = obj as uplix;
+			ISafeSerializable nested = obj as ISafeSerializable;
 			if (nested != null)
 			{
 				nested.unubm.ylkfd(nested);
@@ -110,20 +110,20 @@ namespace draralor
 			dictionary2.Add(key, value);
 		}
 
-		public sstcd ylkfd(uplix obj)
+		public sstcd ylkfd(ISafeSerializable obj)
 		{
 			if (obj == null)
 			{
 				throw new ArgumentNullException("obj");
 			}
 			Dictionary<string, object> dictionary = this.values;
-			// With nothing pending, returns this unchanged. Otherwise the values go to obj.ezxhc,
+			// With nothing pending, returns this unchanged. Otherwise the values go to obj.Deserialize,
 			// the owner becomes obj, and a new empty sstcd for obj is returned.
 			if (dictionary == null)
 			{
 				return this;
 			}
-			obj.ezxhc(this);
+			obj.Deserialize(this);
 			this.owner = obj;
 			this.values = null;
 			return new sstcd(obj);
@@ -133,6 +133,6 @@ namespace draralor
 		private Dictionary<string, object> values;
 
 		[NonSerialized]
-		private uplix owner;
+		private ISafeSerializable owner;
 	}
 }

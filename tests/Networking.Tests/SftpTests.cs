@@ -62,6 +62,29 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void SftpItemComparerSortsAListFromTheServer()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello world");
+			File.WriteAllText(Path.Combine(remote, "b.txt"), "hi");
+			File.SetLastWriteTimeUtc(Path.Combine(remote, "a.txt"), new DateTime(2021, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+			File.SetLastWriteTimeUtc(Path.Combine(remote, "b.txt"), new DateTime(2019, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+			using (Sftp sftp = Open())
+			{
+				SftpItem[] items = sftp.GetList(remote).Cast<SftpItem>().ToArray();
+				string Sorted(SftpItemComparerType type, Rebex.IO.SortingOrder order)
+				{
+					Array.Sort(items, new SftpItemComparer(type, order));
+					return string.Join(",", items.Select(i => i.Name));
+				}
+
+				Assert.Equal("b.txt,a.txt", Sorted(SftpItemComparerType.Name, Rebex.IO.SortingOrder.Descending));
+				Assert.Equal("b.txt,a.txt", Sorted(SftpItemComparerType.Size, Rebex.IO.SortingOrder.Ascending));
+				Assert.Equal("a.txt,b.txt", Sorted(SftpItemComparerType.DateModified, Rebex.IO.SortingOrder.Descending));
+				Assert.Throws<InvalidOperationException>(() => new SftpItemComparer((SftpItemComparerType)99));
+			}
+		}
+
+		[Fact]
 		public void PutFileAndGetFileRoundTripStreamsAndLocalPaths()
 		{
 			byte[] data = new byte[300000];
