@@ -73,7 +73,7 @@ namespace NtlmAuth {
 			// A Type3Message constructor that takes a Type2Message marks the newer library;
 			// without it the legacy variant handles the exchange.
 			if (type3MessageType.GetConstructor(new Type[] { type2MessageType }) == null) {
-				return new LegacyNtlmAuthenticator(userName, password, userDomain, flagsType, type1MessageType, type2MessageType, type3MessageType);
+				return new draralor.gwbpl(userName, password, userDomain, flagsType, type1MessageType, type2MessageType, type3MessageType);
 			}
 			return new ModernNtlmAuthenticator(userName, password, userDomain, flagsType, type1MessageType, type2MessageType, type3MessageType);
 		}

@@ -1,7 +1,10 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
+using NtlmAuth;
 using Rebex.Net;
 
 namespace draralor
@@ -102,18 +105,94 @@ namespace draralor
 
 				default:
 					string authority = (ip != null ? (ip.AddressFamily == AddressFamily.InterNetworkV6 ? "[" + ip.Address + "]" : ip.Address.ToString()) : dns.Host) + ":" + port;
-					StringBuilder head = new StringBuilder();
-					head.Append("CONNECT ").Append(authority).Append(" HTTP/1.1\r\nHost: ").Append(authority).Append("\r\n");
-					if (proxy.UserName != null && proxy.AuthenticationMethod == ProxyAuthentication.Basic)
+					NtlmAuthenticator ntlm = null;
+					string challenge = null;
+					for (int attempt = 0; ; attempt++)
 					{
-						string token = Convert.ToBase64String(Encoding.UTF8.GetBytes(proxy.UserName + ":" + proxy.Password));
-						head.Append("Proxy-Authorization: Basic ").Append(token).Append("\r\n");
+						StringBuilder head = new StringBuilder();
+						head.Append("CONNECT ").Append(authority).Append(" HTTP/1.1\r\nHost: ").Append(authority).Append("\r\n");
+						string credentials = HttpCredentials(authority, attempt, challenge, ref ntlm);
+						if (credentials != null)
+							head.Append("Proxy-Authorization: ").Append(credentials).Append("\r\n");
+						head.Append("\r\n");
+						Write(Encoding.ASCII.GetBytes(head.ToString()));
+						// a 407 with a Digest or NTLM challenge is answered once: CONNECT again with the response
+						string response = ReadHttpResponse(attempt == 0 && proxy.UserName != null && proxy.AuthenticationMethod != ProxyAuthentication.Basic);
+						if (response == null)
+							return target;
+						challenge = Header(response, "Proxy-Authenticate", proxy.AuthenticationMethod == ProxyAuthentication.Ntlm ? "NTLM" : "Digest ");
+						if ("close".Equals(Header(response, "Connection", ""), StringComparison.OrdinalIgnoreCase) || "close".Equals(Header(response, "Proxy-Connection", ""), StringComparison.OrdinalIgnoreCase))
+						{
+							gzmpm.Close();
+							Open();
+						}
+						else
+						{
+							Read(int.Parse(Header(response, "Content-Length", "") ?? "0"));
+						}
 					}
-					head.Append("\r\n");
-					Write(Encoding.ASCII.GetBytes(head.ToString()));
-					ReadHttpResponse();
-					return target;
 			}
+		}
+
+		/// <summary>
+		/// The Proxy-Authorization value of a CONNECT: Basic at once, NTLM's Type 1 and then Type 3 message,
+		/// Digest (RFC 7616, MD5, qop auth) once the proxy's challenge is known.
+		/// </summary>
+		private string HttpCredentials(string authority, int attempt, string challenge, ref NtlmAuthenticator ntlm)
+		{
+			if (proxy.UserName == null || (attempt > 0 && challenge == null))
+				return null;
+			bool complete;
+			switch (proxy.AuthenticationMethod)
+			{
+				case ProxyAuthentication.Basic:
+					return "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(proxy.UserName + ":" + proxy.Password));
+				case ProxyAuthentication.Ntlm:
+					if (ntlm == null)
+						ntlm = NtlmAuthenticator.Create(proxy.UserName, proxy.Password, null);
+					if (ntlm == null)
+						throw new ProxySocketException(SocketMessages.NoAcceptableAuthMethod, ProxySocketExceptionStatus.ProtocolError);
+					return "NTLM " + Convert.ToBase64String(ntlm.Authenticate(attempt == 0 ? null : Convert.FromBase64String(challenge), out complete));
+				default:
+					if (challenge == null)
+						return null;
+					string realm = DigestParameter(challenge, "realm");
+					string nonce = DigestParameter(challenge, "nonce");
+					string opaque = DigestParameter(challenge, "opaque");
+					string cnonce = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+					string ha1 = Md5Hex(proxy.UserName + ":" + realm + ":" + proxy.Password);
+					string ha2 = Md5Hex("CONNECT:" + authority);
+					string response = Md5Hex(ha1 + ":" + nonce + ":00000001:" + cnonce + ":auth:" + ha2);
+					return "Digest username=\"" + proxy.UserName + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + authority +
+						"\", algorithm=MD5, qop=auth, nc=00000001, cnonce=\"" + cnonce + "\", response=\"" + response + "\"" +
+						(opaque != null ? ", opaque=\"" + opaque + "\"" : "");
+			}
+		}
+
+		private static string Md5Hex(string text)
+		{
+			return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+		}
+
+		private static string DigestParameter(string challenge, string name)
+		{
+			Match match = Regex.Match(challenge, "(?:^|,)\\s*" + name + "\\s*=\\s*(?:\"([^\"]*)\"|([^,\\s]*))", RegexOptions.IgnoreCase);
+			return match.Success ? match.Groups[1].Value + match.Groups[2].Value : null;
+		}
+
+		/// <summary>The value of the first header of that name whose value starts with the prefix, less the prefix.</summary>
+		private static string Header(string head, string name, string prefix)
+		{
+			foreach (string line in head.Split(new[] { "\r\n" }, StringSplitOptions.None))
+			{
+				int colon = line.IndexOf(':');
+				if (colon <= 0 || !string.Equals(line.Substring(0, colon).Trim(), name, StringComparison.OrdinalIgnoreCase))
+					continue;
+				string value = line.Substring(colon + 1).Trim();
+				if (value.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+					return value.Substring(prefix.Length).Trim();
+			}
+			return null;
 		}
 
 		private static void CheckIPv4(IPEndPoint ip)
@@ -189,7 +268,11 @@ namespace draralor
 			}
 		}
 
-		private void ReadHttpResponse()
+		/// <summary>
+		/// Reads the proxy's response head; returns it when it is a 407 that the caller answers, else null
+		/// when the proxy connected.
+		/// </summary>
+		private string ReadHttpResponse(bool challengeable)
 		{
 			// read the head byte by byte, so nothing of the tunnelled data is taken
 			StringBuilder head = new StringBuilder();
@@ -204,8 +287,11 @@ namespace draralor
 			int code;
 			if (parts.Length < 2 || !parts[0].StartsWith("HTTP/", StringComparison.Ordinal) || !int.TryParse(parts[1], out code))
 				throw new ProxySocketException(SocketMessages.InvalidHttpResponse, ProxySocketExceptionStatus.ProtocolError);
+			if (code == 407 && challengeable)
+				return head.ToString();
 			if (code / 100 != 2)
 				throw new ProxySocketException(string.Format(SocketMessages.HttpProxyError, parts.Length > 2 ? parts[2] : "", code), ProxySocketExceptionStatus.ConnectFailure);
+			return null;
 		}
 
 		private void Write(byte[] data)

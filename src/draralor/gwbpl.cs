@@ -1,8 +1,9 @@
 using System;
 using System.Reflection;
+using NtlmAuth;
 namespace draralor
 {
-    class gwbpl : qkygk
+    class gwbpl : NtlmAuthenticator
     {
 		[Flags]
 		private enum NtlmFlags
@@ -29,14 +30,14 @@ namespace draralor
 		/// Each call produces the next outgoing message; the stored message records which step was
 		/// reached.
 		/// </summary>
-		protected override byte[] oaqlq(byte[] challenge, out bool isComplete)
+		protected override byte[] AuthenticateCore(byte[] challenge, out bool isComplete)
 		{
 			if (message == null)
 			{
-				message = jetwa(jnzui);
+				message = CreateInstance(Type1MessageType);
 
-				novqa(message, "Domain", vjhye);
-				novqa(message, "Host", System.Environment.MachineName);
+				SetProperty(message, "Domain", Domain);
+				SetProperty(message, "Host", System.Environment.MachineName);
 
 				int flags = (int)(
 					NtlmFlags.NegotiateUnicode |
@@ -45,29 +46,29 @@ namespace draralor
 					NtlmFlags.NegotiateAlwaysSign);
 
 				// The domain-supplied flag is set only when a non-empty domain is present.
-				if (vjhye != null && vjhye != "")
+				if (Domain != null && Domain != "")
 					flags |= (int)NtlmFlags.NegotiateDomainSupplied;
 
-				novqa(message, "Flags", Enum.ToObject(qlocw, flags));
+				SetProperty(message, "Flags", Enum.ToObject(FlagsType, flags));
 
 				isComplete = false;
 			}
-			else if ((int)agaqa(message, "Type") == 1)
+			else if ((int)GetProperty(message, "Type") == 1)
 			{
 				if (challenge == null)
 					throw new InvalidOperationException("Missing challenge.");
 
-				object type2Message = jetwa(chxjo, challenge);
+				object type2Message = CreateInstance(Type2MessageType, challenge);
 
-				byte[] nonce = (byte[])agaqa(type2Message, "Nonce");
+				byte[] nonce = (byte[])GetProperty(type2Message, "Nonce");
 
-				message = jetwa(ykwcx);
+				message = CreateInstance(Type3MessageType);
 
 				int flags = (int)(
 					NtlmFlags.NegotiateNtlm |
 					NtlmFlags.NegotiateAlwaysSign);
 
-				int nonceFlags = (int)agaqa(type2Message, "Flags");
+				int nonceFlags = (int)GetProperty(type2Message, "Flags");
 				// The reply uses Unicode only if the server's challenge offered it, otherwise OEM,
 				// so both sides agree on one string encoding.
 				if ((nonceFlags &
@@ -84,11 +85,11 @@ namespace draralor
 					flags |=
 						(int)NtlmFlags.NegotiateNtlm2Key;
 
-				novqa(message, "Flags", Enum.ToObject(qlocw, flags));
-				novqa(message, "Challenge", nonce);
-				novqa(message, "Username", pdwsl);
-				novqa(message, "Password", ibxuy);
-				novqa(message, "Domain", vjhye);
+				SetProperty(message, "Flags", Enum.ToObject(FlagsType, flags));
+				SetProperty(message, "Challenge", nonce);
+				SetProperty(message, "Username", UserName);
+				SetProperty(message, "Password", Password);
+				SetProperty(message, "Domain", Domain);
 
 				isComplete = true;
 			}
@@ -98,10 +99,10 @@ namespace draralor
 				// Type 1 that also requests the target name.
 				if (challenge == null || challenge.Length == 0)
 				{
-					message = jetwa(jnzui);
+					message = CreateInstance(Type1MessageType);
 
-					novqa(message, "Domain", vjhye);
-					novqa(message, "Host", "");
+					SetProperty(message, "Domain", Domain);
+					SetProperty(message, "Host", "");
 
 					int flags = (int)(
 						NtlmFlags.NegotiateUnicode |
@@ -110,10 +111,10 @@ namespace draralor
 						NtlmFlags.NegotiateAlwaysSign |
 						NtlmFlags.NegotiateNtlm);
 
-					if (vjhye != null && vjhye != "")
+					if (Domain != null && Domain != "")
 						flags |= (int)NtlmFlags.NegotiateDomainSupplied;
 
-					novqa(message, "Flags", Enum.ToObject(qlocw, flags));
+					SetProperty(message, "Flags", Enum.ToObject(FlagsType, flags));
 
 					isComplete = false;
 				}

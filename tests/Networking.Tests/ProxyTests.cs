@@ -42,11 +42,16 @@ namespace Networking.Tests
 		}
 
 		// Starts a proxy server with its config in a temp folder and waits until it accepts connections.
-		static Process StartServer(string file, string arguments, string configName, string config, int port)
+		// files: name and text of further files that the config names (DIR/name)
+		static Process StartServer(string file, string arguments, string configName, string config, int port, params string[] files)
 		{
 			string dir = Directory.CreateTempSubdirectory("proxy").FullName;
+			// squid writes its log here as the user it drops to (proxy)
+			File.SetUnixFileMode(dir, (UnixFileMode)0x1ff);
 			string path = Path.Combine(dir, configName);
 			File.WriteAllText(path, config.Replace("DIR", dir));
+			for (int i = 0; i < files.Length; i += 2)
+				File.WriteAllText(Path.Combine(dir, files[i]), files[i + 1]);
 			var process = Process.Start(new ProcessStartInfo(file, string.Format(arguments, path)) { RedirectStandardError = true, RedirectStandardOutput = true });
 			for (int i = 0; i < 100; i++)
 			{
@@ -69,8 +74,18 @@ namespace Networking.Tests
 		{
 			try
 			{
+				AssertEchoThrough(new Proxy(type, "127.0.0.1", port), targetHost);
+			}
+			finally
+			{
+				server.Kill(true);
+			}
+		}
+
+		static void AssertEchoThrough(Proxy proxy, string targetHost)
+		{
 				int target = StartEchoServer();
-				ISocket socket = ((ISocketFactory)new Proxy(type, "127.0.0.1", port)).CreateSocket();
+				ISocket socket = ((ISocketFactory)proxy).CreateSocket();
 				socket.Timeout = 10000;
 				socket.Connect(targetHost, target);
 				byte[] ping = Encoding.ASCII.GetBytes("ping through proxy");
@@ -81,11 +96,6 @@ namespace Networking.Tests
 					received += socket.Receive(buffer, received, buffer.Length - received, SocketFlags.None);
 				Assert.Equal(ping, buffer);
 				socket.Close();
-			}
-			finally
-			{
-				server.Kill(true);
-			}
 		}
 
 		static Process StartDante(int port)
@@ -138,6 +148,46 @@ namespace Networking.Tests
 			finally
 			{
 				tinyproxy.Kill(true);
+			}
+		}
+
+		// Runs Debian's ntlm_fake_auth (it accepts any password). Its Type 2 message leaves the target name's offset
+		// unset (0xaaaaaaae), so this moves the name behind an empty target info block (offset 48), as NTLM lays it out.
+		const string NtlmHelper = @"import base64, struct, subprocess, sys
+helper = subprocess.Popen(['/usr/lib/squid/ntlm_fake_auth'], stdin=subprocess.PIPE, stdout=subprocess.PIPE, text=True)
+for line in sys.stdin:
+    helper.stdin.write(line)
+    helper.stdin.flush()
+    reply = helper.stdout.readline()
+    if reply.startswith('TT '):
+        m = base64.b64decode(reply[3:])
+        m = m[:16] + struct.pack('<I', 48) + m[20:40] + struct.pack('<HHI', 0, 0, 48) + m[40:]
+        reply = 'TT ' + base64.b64encode(m).decode() + '\n'
+    sys.stdout.write(reply)
+    sys.stdout.flush()
+";
+
+		[Fact]
+		public void HttpConnectProxyAnswersDigestAndNtlmChallenges()
+		{
+			int port = FreePort();
+			Process squid = StartServer("/usr/sbin/squid", "-N -f {0}", "squid.conf",
+				"http_port 127.0.0.1:" + port + "\npid_filename DIR/squid.pid\ncache_log DIR/cache.log\naccess_log none\ncache deny all\n" +
+				"auth_param digest program /usr/lib/squid/digest_file_auth DIR/passwd\nauth_param digest realm proxytest\n" +
+				"auth_param ntlm program /usr/bin/python3 DIR/ntlm.py\n" +
+				"acl users proxy_auth REQUIRED\nhttp_access allow users\nhttp_access deny all\n", port, "passwd", "tester:secret\n", "ntlm.py", NtlmHelper);
+			try
+			{
+				AssertEchoThrough(new Proxy(ProxyType.HttpConnect, ProxyAuthentication.Digest, "127.0.0.1", port, new NetworkCredential("tester", "secret")), "127.0.0.1");
+				AssertEchoThrough(new Proxy(ProxyType.HttpConnect, ProxyAuthentication.Ntlm, "127.0.0.1", port, new NetworkCredential("tester", "secret")), "127.0.0.1");
+
+				var wrong = new Proxy(ProxyType.HttpConnect, ProxyAuthentication.Digest, "127.0.0.1", port, new NetworkCredential("tester", "wrong"));
+				var refused = Assert.Throws<ProxySocketException>(() => new ProxySocket(wrong).Connect("127.0.0.1", FreePort()));
+				Assert.StartsWith("Error 407 returned by a HTTP proxy", refused.Message);
+			}
+			finally
+			{
+				squid.Kill(true);
 			}
 		}
 
