@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using NtlmAuth;
+using Rebex;
 using Rebex.Net;
 
 namespace draralor
@@ -52,6 +53,7 @@ namespace draralor
 
 		private void Open()
 		{
+			Log(LogLevel.Info, "Connecting to " + proxy.ProxyType + " proxy at " + proxy.Host + ":" + proxy.Port + ".");
 			sqjse(wqprc(proxy.Host, proxy.Port, ProxySocketExceptionStatus.ProxyNameResolutionFailure));
 			gzmpm.Timeout = oddqt;
 		}
@@ -63,6 +65,7 @@ namespace draralor
 			if (ip == null && dns == null)
 				throw new ProxySocketException(SocketMessages.UnsupportedEndpoint, ProxySocketExceptionStatus.UnclassifiableError);
 			int port = ip != null ? ip.Port : dns.Port;
+			Log(LogLevel.Debug, "Requesting " + (command == Connect ? "CONNECT" : "BIND") + " to " + target + ".");
 
 			switch (proxy.ProxyType)
 			{
@@ -115,6 +118,8 @@ namespace draralor
 						if (credentials != null)
 							head.Append("Proxy-Authorization: ").Append(credentials).Append("\r\n");
 						head.Append("\r\n");
+						if (credentials != null)
+							Log(LogLevel.Debug, "Sending " + proxy.AuthenticationMethod + " credentials.");
 						Write(Encoding.ASCII.GetBytes(head.ToString()));
 						// a 407 with a Digest or NTLM challenge is answered once: CONNECT again with the response
 						string response = ReadHttpResponse(attempt == 0 && proxy.UserName != null && proxy.AuthenticationMethod != ProxyAuthentication.Basic);
@@ -193,6 +198,14 @@ namespace draralor
 					return value.Substring(prefix.Length).Trim();
 			}
 			return null;
+		}
+
+		/// <summary>Logs through the proxy's log writer (a session hands its own).</summary>
+		private void Log(LogLevel level, string message)
+		{
+			ILogWriter writer = proxy.LogWriter;
+			if (writer != null && writer.Level <= level)
+				writer.Write(level, typeof(ProxySocket), 0, "Proxy", message);
 		}
 
 		private static void CheckIPv4(IPEndPoint ip)
@@ -287,6 +300,7 @@ namespace draralor
 			int code;
 			if (parts.Length < 2 || !parts[0].StartsWith("HTTP/", StringComparison.Ordinal) || !int.TryParse(parts[1], out code))
 				throw new ProxySocketException(SocketMessages.InvalidHttpResponse, ProxySocketExceptionStatus.ProtocolError);
+			Log(LogLevel.Debug, "Received response: " + statusLine);
 			if (code == 407 && challengeable)
 				return head.ToString();
 			if (code / 100 != 2)

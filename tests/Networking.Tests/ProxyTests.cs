@@ -139,10 +139,14 @@ namespace Networking.Tests
 				var refused = Assert.Throws<ProxySocketException>(() => new ProxySocket(new Proxy(ProxyType.HttpConnect, "127.0.0.1", port)).Connect("127.0.0.1", target));
 				Assert.StartsWith("Error 407 returned by a HTTP proxy", refused.Message);
 
-				var proxy = new Proxy(ProxyType.HttpConnect, "127.0.0.1", port) { UserName = "tester", Password = "secret" };
+				var log = new SshTests.LinesLog { Level = Rebex.LogLevel.Debug };
+				var proxy = new Proxy(ProxyType.HttpConnect, "127.0.0.1", port) { UserName = "tester", Password = "secret", LogWriter = log };
 				var socket = new ProxySocket(proxy);
 				socket.Connect("127.0.0.1", target);
 				Assert.True(socket.Connected);
+				Assert.Contains(log.Lines, line => line.EndsWith("ProxySocket(0) Proxy: Connecting to HttpConnect proxy at 127.0.0.1:" + port + "."));
+				Assert.Contains(log.Lines, line => line.EndsWith("Proxy: Sending Basic credentials."));
+				Assert.Contains(log.Lines, line => line.Contains("Proxy: Received response: HTTP/1.0 200"));
 				socket.Close();
 			}
 			finally

@@ -42,7 +42,7 @@ namespace Networking.Tests
 
 	public class SshTests : IClassFixture<SshdKeys>
 	{
-		class LinesLog : LogWriterBase
+		internal class LinesLog : LogWriterBase
 		{
 			public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
 
