@@ -266,7 +266,7 @@ namespace draralor
         /// <summary>
         /// Hide confidential information, usually encryption keys.
         /// </summary>
-        public IDisposable HideConfidential(bool confidential)
+        public IDisposable ixtyk(bool confidential)
         {
             // No scope is started when the data is not confidential or crypto logging is on. The
             // returned value is then only default(ipnuz).
@@ -295,7 +295,7 @@ namespace draralor
         /// <summary>
         /// Creates sub-writer.
         /// </summary>
-        public Rebex.ILogWriter CreatePrefixedWriter(string prefix)
+        public Rebex.ILogWriter xnpmw(string prefix)
         {
             return new xzccw.SubWriter(this, this.ownerType, this.ownerId, prefix, false);
         }

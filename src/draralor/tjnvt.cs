@@ -56,44 +56,5 @@ namespace draralor
             if ((int)writer.Level <= (int)level)
                 writer.dzmko(level, area, licmh.cubxy("{0} {1}", new object[] { message, error }));
         }
-
-        [ThreadStatic]
-        internal static int hiddenData;
-
-        /// <summary>
-        /// While the returned scope is open and hide is set, data dumps of this thread are left
-        /// out of the log (a password on the control connection, say).
-        /// </summary>
-        public static IDisposable ixtyk(this Rebex.ILogWriter writer, bool hide)
-        {
-            if (hide)
-                hiddenData++;
-            return new HiddenScope(hide);
-        }
-
-        private sealed class HiddenScope : IDisposable
-        {
-            private bool hide;
-
-            public HiddenScope(bool hide)
-            {
-                this.hide = hide;
-            }
-
-            public void Dispose()
-            {
-                if (hide)
-                    hiddenData--;
-                hide = false;
-            }
-        }
-
-        /// <summary>
-        /// The writer a sub-connection logs through; it shares the session's writer.
-        /// </summary>
-        public static Rebex.ILogWriter xnpmw(this Rebex.ILogWriter writer, string prefix)
-        {
-            return writer;
-        }
     }
 }

@@ -195,6 +195,42 @@ for line in sys.stdin:
 			}
 		}
 
+		[Fact]
+		public void FtpSessionWriterCarriesProxyLogAndHidesPassword()
+		{
+			int port = FreePort();
+			Process tinyproxy = StartTinyproxy(port);
+			try
+			{
+				using (var vsftpd = new VsftpdServer())
+				{
+					var log = new SshTests.LinesLog { Level = Rebex.LogLevel.Verbose };
+					var ftp = new Ftp { LogWriter = log };
+					ftp.SetSocketFactory(new Proxy(ProxyType.HttpConnect, "127.0.0.1", port));
+					ftp.DoConnectImpl("127.0.0.1", vsftpd.Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+					ftp.Login(VsftpdServer.User, VsftpdServer.Password);
+					string session = "Ftp(" + ftp.InstanceId + ") ";
+					Assert.Contains(log.Lines, line => line.Contains(session + "Proxy: Connecting to HttpConnect proxy at 127.0.0.1:" + port + "."));
+					Assert.Contains(log.Lines, line => line.EndsWith("Sent data over control connection: (18 hidden bytes)."));
+
+					// a socket's own writer over the session's (as TlsSocket makes) is hidden too; a data connection's is prefixed
+					byte[] password = Encoding.ASCII.GetBytes("PASS " + VsftpdServer.Password + "\r\n");
+					var socketLog = new draralor.xzccw(typeof(TlsSocket), 7, ftp.ihjhn);
+					using (ftp.ihjhn.ixtyk(true))
+						socketLog.meykt(Rebex.LogLevel.Verbose, "TLS", "Sent: ", password, 0, password.Length);
+					ftp.ihjhn.xnpmw("Data connection: ").Write(Rebex.LogLevel.Info, typeof(TlsSocket), 7, "TLS", "Negotiating.");
+					Assert.Contains(session + "TLS: Sent: (18 hidden bytes).", log.Lines[log.Lines.Count - 2]);
+					Assert.EndsWith(session + "TLS: Data connection: Negotiating.", log.Lines[log.Lines.Count - 1]);
+					Assert.DoesNotContain(log.Lines, line => line.Contains("2D 70 77 31"));
+					ftp.Disconnect();
+				}
+			}
+			finally
+			{
+				tinyproxy.Kill(true);
+			}
+		}
+
 		// An FTP active-mode data connection: listen beside the control connection, the server connects in.
 		static void AssertListenAccept(ProxySocket control, ProxySocket data)
 		{

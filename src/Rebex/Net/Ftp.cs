@@ -104,14 +104,16 @@ namespace Rebex.Net
         private static Ftp.bmf<long, Ftp.bmd> yqmem;
         private static Ftp.bmf<string, Checksum> qpwxx;
         private static Ftp.bmf<string, Checksum> smxro;
+        private xzccw sessionLog;
         /// <summary>
-        /// The session's log writer, as handed to sockets and proxies.
+        /// The session's log writer over LogWriter, as handed to sockets and proxies; it hides confidential data dumps.
         /// </summary>
-        internal ILogWriter ihjhn
+        internal xzccw ihjhn
         {
             get
             {
-                return LogWriter;
+                (sessionLog ??= new xzccw(typeof(Ftp), InstanceId)).dqren = LogWriter;
+                return sessionLog;
             }
         }
         internal void betvz(LogLevel level, string area, string message)
@@ -136,11 +138,7 @@ namespace Rebex.Net
         }
         internal void xamsr(LogLevel level, string area, string message, byte[] data, int offset, int count)
         {
-            ILogWriter writer = LogWriter;
-            if (writer != null && writer.Level <= level && tjnvt.hiddenData == 0)
-            {
-                writer.Write(level, typeof(Ftp), InstanceId, area, message, data, offset, count);
-            }
+            ihjhn.meykt(level, area, message, data, offset, count);
         }
         /// <summary>
         /// The encoding of commands and replies on the control connection.

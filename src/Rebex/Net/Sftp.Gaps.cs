@@ -22,12 +22,18 @@ namespace Rebex.Net
 		private int khhmg;
 		private int pazok;
 
+		private xzccw sessionLog;
+
 		/// <summary>
-		/// The session's log writer, as handed to sockets and proxies.
+		/// The session's log writer over LogWriter, as handed to sockets and proxies; it hides confidential data dumps.
 		/// </summary>
-		internal ILogWriter ihjhn
+		internal xzccw ihjhn
 		{
-			get { return LogWriter; }
+			get
+			{
+				(sessionLog ??= new xzccw(typeof(Sftp), InstanceId)).dqren = LogWriter;
+				return sessionLog;
+			}
 		}
 
 		internal void betvz(LogLevel level, string area, string message)
