@@ -122,6 +122,8 @@ namespace Networking.Tests
 			// the CA's certificate has no private key; of the others only the leaf was issued by Test_CA
 			CertificateChain chain = handler.Request(null, new[] { new DistinguishedName("CN=Test_CA") });
 			Assert.Equal(leaf.Thumbprint, chain.LeafCertificate.Thumbprint);
+			// openssl encodes CN=Own as a UTF8String, .NET as a PrintableString: the same name
+			Assert.Equal(own.Thumbprint, handler.Request(null, new[] { new DistinguishedName("CN=Own") }).LeafCertificate.Thumbprint);
 			// no issuers named: the first with a private key
 			Assert.Equal(own.Thumbprint, handler.Request(null, null).LeafCertificate.Thumbprint);
 			// nothing fits: no certificate

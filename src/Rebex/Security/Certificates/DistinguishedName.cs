@@ -40,7 +40,8 @@ namespace Rebex.Security.Certificates
 		public override bool Equals(object obj)
 		{
 			var other = obj as DistinguishedName;
-			return other != null && ((ReadOnlySpan<byte>)name.RawData).SequenceEqual(other.name.RawData);
+			// the decoded names: the same name may be encoded as a UTF8String or a PrintableString
+			return other != null && name.Name == other.name.Name;
 		}
 
 		public override int GetHashCode()
