@@ -268,6 +268,23 @@ namespace Networking.Tests
 			}
 		}
 	
+		[Fact] // SHA-224: FIPS 180-4 "abc" and RFC 4231 test case 2; an RSA key made without a size
+		public void Sha224HashesAndRsaKeyIsGeneratedWithDefaultSize()
+		{
+			Assert.Equal("23097d223405d8228642a477bda255b32aadbce4bda0b3f7e36c9da7", Hex(HashingAlgorithm.ComputeHash(HashingAlgorithmId.SHA224, Encoding.ASCII.GetBytes("abc"))));
+			using (var hmac = new HashingAlgorithm(HashingAlgorithmId.SHA224) { KeyMode = HashingAlgorithmKeyMode.HMAC })
+			{
+				hmac.SetKey(Encoding.ASCII.GetBytes("Jefe"));
+				Assert.Equal("a30e01098bc6dbbf45690f3a7e9e6d0f8bbea2a39e6148008fd05e44", Hex(hmac.ComputeHash(Encoding.ASCII.GetBytes("what do ya want for nothing?"))));
+			}
+
+			using var rsa = new AsymmetricKeyAlgorithm();
+			rsa.GenerateKey(AsymmetricKeyAlgorithmId.RSA, null);
+			var parameters = new SignatureParameters { HashAlgorithm = HashingAlgorithmId.SHA256 };
+			byte[] data = Encoding.ASCII.GetBytes("signed by a generated key");
+			Assert.True(rsa.VerifyMessage(data, rsa.SignMessage(data, parameters), parameters));
+		}
+
 		[Fact]
 		public void CrlDistributionPointIsReadFromCertificate()
 		{

@@ -217,7 +217,7 @@ namespace Rebex.Security.Cryptography
 			switch (algorithm)
 			{
 				case AsymmetricKeyAlgorithmId.RSA:
-					_key = RSA.Create(keySize);
+					_key = keySize > 0 ? RSA.Create(keySize) : RSA.Create();
 					return;
 				case AsymmetricKeyAlgorithmId.EdDsa:
 					var ed = new Ed25519PrivateKeyParameters(new SecureRandom());

@@ -84,11 +84,20 @@ namespace Rebex.Security.Cryptography
 					throw new CryptographicException("Key not set.");
 				if (algorithm == HashingAlgorithmId.MD4)
 					throw new CryptographicException("HMAC-MD4 is not supported.");
+				if (algorithm == HashingAlgorithmId.SHA224)
+				{
+					var hmac = new Org.BouncyCastle.Crypto.Macs.HMac(new Org.BouncyCastle.Crypto.Digests.Sha224Digest());
+					hmac.Init(new Org.BouncyCastle.Crypto.Parameters.KeyParameter(key));
+					return new Sha224Transform(null, hmac);
+				}
 				return new IncrementalHashTransform(IncrementalHash.CreateHMAC(GetName(), key), HashSize);
 			}
 
 			if (algorithm == HashingAlgorithmId.MD4)
 				return new MD4Hash();
+			// .NET has no SHA-224; BouncyCastle's
+			if (algorithm == HashingAlgorithmId.SHA224)
+				return new Sha224Transform(new Org.BouncyCastle.Crypto.Digests.Sha224Digest(), null);
 
 			return new IncrementalHashTransform(IncrementalHash.CreateHash(GetName()), HashSize);
 		}
@@ -110,6 +119,56 @@ namespace Rebex.Security.Cryptography
 		{
 			if (key != null)
 				Array.Clear(key, 0, key.Length);
+		}
+
+		/// <summary>
+		/// <see cref="IHashTransform"/> over BouncyCastle's SHA-224 digest or its HMAC.
+		/// </summary>
+		private sealed class Sha224Transform : IHashTransform
+		{
+			private readonly Org.BouncyCastle.Crypto.IDigest digest;
+			private readonly Org.BouncyCastle.Crypto.IMac mac;
+
+			public Sha224Transform(Org.BouncyCastle.Crypto.IDigest digest, Org.BouncyCastle.Crypto.IMac mac)
+			{
+				this.digest = digest;
+				this.mac = mac;
+			}
+
+			public int HashSize
+			{
+				get { return 28; }
+			}
+
+			public void Reset()
+			{
+				if (mac != null)
+					mac.Reset();
+				else
+					digest.Reset();
+			}
+
+			public void Process(byte[] buffer, int offset, int count)
+			{
+				if (mac != null)
+					mac.BlockUpdate(buffer, offset, count);
+				else
+					digest.BlockUpdate(buffer, offset, count);
+			}
+
+			public byte[] GetHash()
+			{
+				byte[] hash = new byte[28];
+				if (mac != null)
+					mac.DoFinal(hash, 0);
+				else
+					digest.DoFinal(hash, 0);
+				return hash;
+			}
+
+			public void Dispose()
+			{
+			}
 		}
 
 		/// <summary>
