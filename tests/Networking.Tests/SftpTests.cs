@@ -145,6 +145,26 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void GetConnectionStateSeesTheServerDropTheConnection()
+		{
+			using (Sftp sftp = Open())
+			{
+				Assert.True(sftp.GetConnectionState().Connected);
+				sftp.CheckConnectionState();
+				// the server and its per-connection processes end: the connection drops for real
+				sshd.Kill(true);
+				sshd.WaitForExit();
+				// the end of the processes reaches the client's socket a moment later
+				SftpConnectionState state;
+				DateTime deadline = DateTime.UtcNow.AddSeconds(5);
+				while ((state = sftp.GetConnectionState()).Connected && DateTime.UtcNow < deadline)
+					System.Threading.Thread.Sleep(50);
+				Assert.False(state.Connected);
+				Assert.Equal((int)System.Net.Sockets.SocketError.ConnectionReset, state.NativeErrorCode);
+			}
+		}
+
+		[Fact]
 		public void AWrongPasswordIsRefused()
 		{
 			using (var sftp = new Sftp())

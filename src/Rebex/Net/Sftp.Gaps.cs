@@ -426,6 +426,114 @@ namespace Rebex.Net
 			return licmh.cubxy("{0}({1})", eqazo, InstanceId);
 		}
 
+		// idle time (ms) after which the connection check sends a keep-alive
+		private const int KeepAliveIdleTime = 10000;
+
+		/// <summary>
+		/// Checks whether the underlying socket and SSH channel are connected; returns the socket error,
+		/// or null when no problem was found.
+		/// </summary>
+		private SocketException InternalCheckSocketConnected()
+		{
+			lock (xkjpx)
+			{
+				kospq();
+			}
+
+			try
+			{
+				// socket test
+				ISocket socket = adtxh;
+				if (socket != null && exyfo.qclyf(socket) != SocketState.Connected)
+				{
+					betvz(LogLevel.Debug, "Info", "Connection closed.");
+					donoc(null, false);
+					return new SocketException((int)SocketError.ConnectionReset);
+				}
+
+				// channel and session tests
+				SshChannel channel = rcsps;
+				if (channel != null)
+				{
+					// an empty send is tried only while the channel reports Connected; its state is then read again
+					if (channel.State == SshChannelState.Connected)
+						channel.Send(new byte[0], 0, 0);
+					if (channel.State != SshChannelState.Connected)
+					{
+						betvz(LogLevel.Debug, "Info", "SSH channel closed.");
+						donoc(null, false);
+						// fake socket error
+						return new SocketException((int)SocketError.ConnectionReset);
+					}
+				}
+
+				SshSession session = bkhlv;
+				if (session != null)
+				{
+					// the difference is taken unchecked, so it stays right across the wrap of TickCount
+					int idle = wwjtc.HasValue ? unchecked(Environment.TickCount - wwjtc.Value) : int.MaxValue;
+
+					// send KEEPALIVE request when we are idle for more than 10 seconds
+					if (idle > KeepAliveIdleTime)
+					{
+						session.KeepAlive();
+						wwjtc = Environment.TickCount;
+					}
+				}
+
+				return null;
+			}
+			catch (SshException ex)
+			{
+				// a closed SSH connection is reported as a reset socket
+				if (ex.Status == SshExceptionStatus.ConnectionClosed)
+					return new SocketException((int)SocketError.ConnectionReset);
+				throw rsgvi(ex, null);
+			}
+			catch (Exception ex)
+			{
+				hfxze(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Checks whether the session is connected. Throws an exception if anything is wrong.
+		/// </summary>
+		/// <exception cref="SftpException">The connection is closed or a socket error occurred.</exception>
+		public void CheckConnectionState()
+		{
+			SocketException socketException = InternalCheckSocketConnected();
+			if (socketException == null)
+				return;
+
+			SftpExceptionStatus status;
+			if (SocketErrorHelper.GetErrorCode(socketException) == (int)SocketError.ConnectionReset)
+				status = SftpExceptionStatus.ConnectionClosed;
+			else
+				status = SftpExceptionStatus.SocketError;
+			throw new SftpException(socketException, status);
+		}
+
+		/// <summary>
+		/// Gets connection state
+		/// </summary>
+		/// <returns>An <see cref="SftpConnectionState"/> object, representing current network state.</returns>
+		public SftpConnectionState GetConnectionState()
+		{
+			lock (xkjpx)
+			{
+				// a session not connected or disposed is not probed
+				if (!nkdno || aghqa == SftpState.Disposed)
+					return new SftpConnectionState(false, 0);
+
+				SocketException exception = InternalCheckSocketConnected();
+				if (exception == null)
+					return SftpConnectionState.ConnectedInstance;
+				return new SftpConnectionState(false, SocketErrorHelper.GetErrorCode(exception));
+			}
+		}
+
 		/// <summary>
 		/// Deletes a file, or a directory and (depending on the traversal mode) its contents.
 		/// </summary>

@@ -121,6 +121,9 @@ namespace Rebex.Net
 			int sent = 0;
 			session.Run(delegate
 			{
+				// an empty send takes in the messages that have arrived, so it finds a closed channel or connection
+				while (count == 0 && state == SshChannelState.Connected && session.Socket.Poll(0, SocketSelectMode.SelectRead))
+					session.ProcessMessage();
 				while (sent < count)
 				{
 					while (remoteWindow == 0 && state == SshChannelState.Connected)
