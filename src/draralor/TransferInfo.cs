@@ -209,12 +209,16 @@ namespace draralor
         }
 
         /// <summary>
-        /// Files transferred, items done and bytes of the transferred files (Sftp counts them),
-        /// and the last measured speed in bytes per second.
+        /// Files transferred, items done (the ItemsProcessed the progress events report) and bytes
+        /// of the transferred files (Sftp counts them), and the last measured speed in bytes per second.
         /// </summary>
         public int nlufs { get; set; }
 
-        public int lkgar { get; set; }
+        public int lkgar
+        {
+            get { return this.ItemsProcessed; }
+            set { this.ItemsProcessed = value; }
+        }
 
         public long jqwjw { get; set; }
 

@@ -82,6 +82,29 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void ASingleGetFileAndPutFileReportStartGrowingBytesAndEnd()
+		{
+			byte[] data = new byte[300000];
+			using (Sftp sftp = Open())
+			{
+				var events = new System.Collections.Generic.List<Rebex.IO.TransferProgressChangedEventArgs>();
+				sftp.TransferProgressChanged += (sender, e) => events.Add(e);
+				foreach (Action transfer in new Action[] { () => sftp.PutFile(new MemoryStream(data), remote + "/a.bin"), () => sftp.GetFile(remote + "/a.bin", new MemoryStream()) })
+				{
+					events.Clear();
+					transfer();
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferring, events.First().TransferState);
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferred, events.Last().TransferState);
+					Assert.Equal(1, events.Last().FilesTransferred);
+					long[] bytes = events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.DataBlockProcessed).Select(e => e.BytesTransferred).ToArray();
+					Assert.Equal(bytes.OrderBy(b => b), bytes);
+					Assert.Equal(data.Length, bytes.Last());
+					Assert.All(events, e => Assert.Equal(data.Length, e.BytesTotal));
+				}
+			}
+		}
+
+		[Fact]
 		public void DirectoryAndFileOperationsChangeTheServersTree()
 		{
 			using (Sftp sftp = Open())

@@ -407,7 +407,7 @@ namespace Rebex.Net
 
                 // raise start event
                 transferInfo.dozuj = requestedLength;
-                if (!transferInfo.rwnvj) {
+                if (transferInfo.rwnvj) {
                     transferInfo.hkyty = requestedLength;
                     transferInfo.fbjto = context.TransferId;
 
@@ -644,9 +644,9 @@ namespace Rebex.Net
             finally {
                 // raise successfully-transferred event
                 if (critical) {
-                    // Counters and the transferred event are updated only when rwnvj is false,
+                    // Counters and the transferred event are updated only when rwnvj is true,
                     // matching the start event above.
-                    if (!transferInfo.rwnvj) {
+                    if (transferInfo.rwnvj) {
                         transferInfo.nlufs++;
                         transferInfo.lkgar++;
                         transferInfo.jqwjw += localOffset;

@@ -90,10 +90,10 @@ namespace Rebex.Net {
 
         long totalLength = -1;
         
-        // -1 stands for an unknown total. When rwnvj is false, the length is fetched from the
+        // -1 stands for an unknown total. For a single transfer (rwnvj), the length is fetched from the
         // server only if glgwt is set and percentage is enabled. Otherwise the length already held
         // by progress.Item is used.
-        if (!progress.rwnvj) {
+        if (progress.rwnvj) {
           if (this.glgwt) {
 
             if ((!this.ytitm.DisableProgressPercentage)) {
@@ -127,7 +127,7 @@ namespace Rebex.Net {
 
         progress.dozuj = totalLength;
         
-        if (!progress.rwnvj) {
+        if (progress.rwnvj) {
           progress.hkyty = totalLength;
           progress.fbjto = operation.TransferId;
           this.ngmoe((Rebex.IO.TransferProgressState.FileTransferring), progress, operation);
@@ -376,7 +376,7 @@ namespace Rebex.Net {
         // The counters and FileTransferred are updated only after the loop completed. A failed or
         // aborted download leaves them untouched.
         if (succeeded) {
-          if (!progress.rwnvj) {
+          if (progress.rwnvj) {
             progress.nlufs = (progress.nlufs + 1);
             progress.lkgar = (progress.lkgar + 1);
             
@@ -618,7 +618,7 @@ namespace Rebex.Net {
           progress.ltboq = path;
         } /* lock */
         
-        if (!progress.rwnvj) {
+        if (progress.rwnvj) {
           progressStarted = true;
 
           progress.fbjto = operation.TransferId;
@@ -656,7 +656,7 @@ namespace Rebex.Net {
             if (!skip) {
               items.Add(item);
 
-              if (!progress.rwnvj) {
+              if (progress.rwnvj) {
                 if (!item.IsDirectory) {
                   progress.xeidv = (progress.xeidv + 1);
 
@@ -720,7 +720,7 @@ namespace Rebex.Net {
 
                 // Only non-directory items count toward the totals, and lengths of 0 or less add
                 // nothing.
-                if (!progress.rwnvj) {
+                if (progress.rwnvj) {
                   if (!item.IsDirectory) {
                     progress.xeidv = (progress.xeidv + 1);
                     if (item.Length > 0L) {
@@ -1075,7 +1075,7 @@ namespace Rebex.Net {
         }
 
         // operation is null when called from DeleteFile, so fbjto is set to null in that case.
-        if (!progress.rwnvj) {
+        if (progress.rwnvj) {
           progress.fbjto = ((operation != null) ? operation.TransferId : null);
 
           this.nleym((Rebex.IO.DeleteProgressState.FileDeleting), progress, operation);
@@ -1102,7 +1102,7 @@ namespace Rebex.Net {
         // raises neither.
         if (succeeded) {
 
-          if (!progress.rwnvj) {
+          if (progress.rwnvj) {
             progress.nlufs = (progress.nlufs + 1);
             progress.lkgar = (progress.lkgar + 1);
 

@@ -230,7 +230,7 @@ namespace Rebex.Net
 				RunOnChannel<object>(operation, new[] { remotePath }, (channel, paths) =>
 				{
 					progress.ltboq = paths[0];
-					if (!progress.rwnvj)
+					if (progress.rwnvj)
 					{
 						progress.fbjto = operation != null ? operation.TransferId : null;
 						nleym(Rebex.IO.DeleteProgressState.DirectoryProcessing, progress, operation);
@@ -243,7 +243,7 @@ namespace Rebex.Net
 			}
 			finally
 			{
-				if (succeeded && !progress.rwnvj)
+				if (succeeded && progress.rwnvj)
 				{
 					progress.lkgar++;
 					nleym(Rebex.IO.DeleteProgressState.DirectoryDeleted, progress, operation);
