@@ -445,11 +445,7 @@ namespace Rebex.Net
 				// socket test
 				ISocket socket = adtxh;
 				if (socket != null && exyfo.qclyf(socket) != SocketState.Connected)
-				{
-					betvz(LogLevel.Debug, "Info", "Connection closed.");
-					donoc(null, false);
-					return new SocketException((int)SocketError.ConnectionReset);
-				}
+					return ConnectionDropped("Connection closed.");
 
 				// channel and session tests
 				SshChannel channel = rcsps;
@@ -459,12 +455,7 @@ namespace Rebex.Net
 					if (channel.State == SshChannelState.Connected)
 						channel.Send(new byte[0], 0, 0);
 					if (channel.State != SshChannelState.Connected)
-					{
-						betvz(LogLevel.Debug, "Info", "SSH channel closed.");
-						donoc(null, false);
-						// fake socket error
-						return new SocketException((int)SocketError.ConnectionReset);
-					}
+						return ConnectionDropped("SSH channel closed.");
 				}
 
 				SshSession session = bkhlv;
@@ -495,6 +486,16 @@ namespace Rebex.Net
 				hfxze(ex);
 				throw;
 			}
+		}
+
+		/// <summary>
+		/// Logs the closure, cleans the session up and reports it as a reset socket (a fake socket error).
+		/// </summary>
+		private SocketException ConnectionDropped(string message)
+		{
+			betvz(LogLevel.Debug, "Info", message);
+			donoc(null, false);
+			return new SocketException((int)SocketError.ConnectionReset);
 		}
 
 		/// <summary>
