@@ -105,6 +105,29 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void ASingleGetFileAndPutFileReportStartGrowingBytesAndEnd()
+		{
+			byte[] data = new byte[300000];
+			using (Sftp sftp = Open())
+			{
+				var events = new System.Collections.Generic.List<Rebex.IO.TransferProgressChangedEventArgs>();
+				sftp.TransferProgressChanged += (sender, e) => events.Add(e);
+				foreach (Action transfer in new Action[] { () => sftp.PutFile(new MemoryStream(data), remote + "/a.bin"), () => sftp.GetFile(remote + "/a.bin", new MemoryStream()) })
+				{
+					events.Clear();
+					transfer();
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferring, events.First().TransferState);
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferred, events.Last().TransferState);
+					Assert.Equal(1, events.Last().FilesTransferred);
+					long[] bytes = events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.DataBlockProcessed).Select(e => e.BytesTransferred).ToArray();
+					Assert.Equal(bytes.OrderBy(b => b), bytes);
+					Assert.Equal(data.Length, bytes.Last());
+					Assert.All(events, e => Assert.Equal(data.Length, e.BytesTotal));
+				}
+			}
+		}
+
+		[Fact]
 		public void DirectoryAndFileOperationsChangeTheServersTree()
 		{
 			using (Sftp sftp = Open())
@@ -164,6 +187,26 @@ namespace Networking.Tests
 				Assert.Equal(SftpExceptionStatus.ProtocolError, error.Status);
 				Assert.Equal(SftpErrorCode.NoSuchFile, error.Code);
 				Assert.Throws<SftpException>(() => sftp.DeleteFile(remote + "/missing.bin"));
+			}
+		}
+
+		[Fact]
+		public void GetConnectionStateSeesTheServerDropTheConnection()
+		{
+			using (Sftp sftp = Open())
+			{
+				Assert.True(sftp.GetConnectionState().Connected);
+				sftp.CheckConnectionState();
+				// the server and its per-connection processes end: the connection drops for real
+				sshd.Kill(true);
+				sshd.WaitForExit();
+				// the end of the processes reaches the client's socket a moment later
+				SftpConnectionState state;
+				DateTime deadline = DateTime.UtcNow.AddSeconds(5);
+				while ((state = sftp.GetConnectionState()).Connected && DateTime.UtcNow < deadline)
+					System.Threading.Thread.Sleep(50);
+				Assert.False(state.Connected);
+				Assert.Equal((int)System.Net.Sockets.SocketError.ConnectionReset, state.NativeErrorCode);
 			}
 		}
 
