@@ -119,10 +119,37 @@ namespace Networking.Tests
 					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferring, events.First().TransferState);
 					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferred, events.Last().TransferState);
 					Assert.Equal(1, events.Last().FilesTransferred);
+					Assert.Equal(data.Length, events.Last().BytesTransferred);
 					long[] bytes = events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.DataBlockProcessed).Select(e => e.BytesTransferred).ToArray();
 					Assert.Equal(bytes.OrderBy(b => b), bytes);
 					Assert.Equal(data.Length, bytes.Last());
 					Assert.All(events, e => Assert.Equal(data.Length, e.BytesTotal));
+				}
+			}
+		}
+
+		[Fact]
+		public void ABatchUploadAndDownloadEndAtTheirFilesBytes()
+		{
+			string tree = Path.Combine(local, "up");
+			Directory.CreateDirectory(tree);
+			File.WriteAllBytes(Path.Combine(tree, "a.bin"), new byte[100000]);
+			File.WriteAllBytes(Path.Combine(tree, "b.bin"), new byte[50000]);
+			string back = Path.Combine(local, "back");
+			Directory.CreateDirectory(back);
+			using (Sftp sftp = Open())
+			{
+				var events = new System.Collections.Generic.List<Rebex.IO.TransferProgressChangedEventArgs>();
+				sftp.TransferProgressChanged += (sender, e) => events.Add(e);
+				foreach (Action batch in new Action[] { () => sftp.Upload(tree, remote), () => sftp.Download(remote + "/up", back) })
+				{
+					events.Clear();
+					batch();
+					Assert.Equal(new long[] { 100000, 50000 }, events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.FileTransferred).Select(e => e.BytesTransferred).OrderDescending());
+					Rebex.IO.TransferProgressChangedEventArgs end = events.Last();
+					Assert.Equal(Rebex.IO.TransferProgressState.TransferCompleted, end.TransferState);
+					Assert.Equal(150000, end.BytesTotal);
+					Assert.Equal(100, end.ProgressPercentage);
 				}
 			}
 		}

@@ -273,7 +273,7 @@ namespace Rebex.Net
 
         private void ngmoe(Rebex.IO.TransferProgressState state, iifoc item, OperationState context)
         {
-            pmorp(state, item, 0, 0, context);
+            pmorp(state, item, item.wvsqc, 0, context);
         }
 
         private void pmorp(Rebex.IO.TransferProgressState state, iifoc item, long position, int delta, OperationState context)
