@@ -494,13 +494,15 @@ namespace draralor
 			qlmxy.dozuj = source.Item.Length;
 			qlmxy.wvsqc = 0;
 			alcat(jabzs.cxwwv);
+			// a core that reports the file's blocks counts them into dsixz as they go: the file is counted once
+			long counted = qlmxy.dsixz;
 			long bytes;
 			if (upload)
 				bytes = offset > 0 ? sronr(source, existing, source.Path, target, offset, offset) : voxxi(source, existing, source.Path, target, false);
 			else
 				bytes = offset > 0 ? cdmbr(source, existing, source.Path, target, offset, offset) : hrlbu(source, existing, source.Path, target, false);
 			qlmxy.wvsqc = bytes;
-			qlmxy.dsixz += bytes;
+			qlmxy.dsixz = counted + bytes;
 			qlmxy.ItemsProcessed++;
 			alcat(jabzs.aqpie);
 

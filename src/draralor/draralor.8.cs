@@ -370,9 +370,6 @@ namespace draralor
 
 		private long UploadFile(stgmo mode, string localPath, string remotePath, long sourceOffset, long targetOffset)
 		{
-			// The core counts the file's blocks into dsixz as they go, for the progress events; the
-			// engine adds the whole file's bytes once it is done, so the core's count is taken back.
-			long processed = qlmxy.dsixz;
 			try
 			{
 				return sftp.vaeii(mode, context, remotePath, localPath, targetOffset, sourceOffset, -1L, qlmxy);
@@ -401,10 +398,6 @@ namespace draralor
 				});
 				throw new vvbqe(text2, ex2);
 			}
-			finally
-			{
-				qlmxy.dsixz = processed;
-			}
 		}
 
 		protected override long hrlbu(wqgfl source, wqgfl target, string sourcePath, string targetPath, bool flag)
@@ -421,8 +414,6 @@ namespace draralor
 
 		private long DownloadFile(FileMode mode, string remotePath, string localPath, long sourceOffset, long targetOffset)
 		{
-			// As in UploadFile, the engine counts the file's bytes.
-			long processed = qlmxy.dsixz;
 			try
 			{
 				return sftp.djewh(mode, context, remotePath, localPath, sourceOffset, targetOffset, -1L, qlmxy);
@@ -450,10 +441,6 @@ namespace draralor
 					ex2.Message
 				});
 				throw new vvbqe(text2, ex2);
-			}
-			finally
-			{
-				qlmxy.dsixz = processed;
 			}
 		}
 
