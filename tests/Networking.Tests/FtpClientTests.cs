@@ -226,6 +226,16 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void DisposeClosesTheConnection()
+		{
+			var ftp = Open();
+			var control = ftp.iqzxq;
+			ftp.Dispose();
+			Assert.False(control.IsConnected());
+			Assert.Throws<ObjectDisposedException>(() => ftp.GetSystemName());
+		}
+
+		[Fact]
 		public void ActiveModeTransfers()
 		{
 			var ftp = Open();

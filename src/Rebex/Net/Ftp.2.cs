@@ -658,9 +658,12 @@ namespace Rebex.Net
 			//set the state
 			gvvee(FtpTransferState.None, -1, null, null);
 			// After Dispose the state stays Disposed. Calling suxxb from Disposed would throw
-			// ObjectDisposedException.
+			// ObjectDisposedException, so the connection is closed here first.
 			if (afdft == FtpState.Disposed)
+			{
+				ltgyk(qptlm.ecazt);
 				return;
+			}
 
 			suxxb(FtpState.Disconnected);
 
