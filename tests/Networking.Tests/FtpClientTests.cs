@@ -39,11 +39,16 @@ namespace Networking.Tests
 				"port_enable=YES", "connect_from_port_20=NO", "seccomp_sandbox=NO", "background=NO",
 				"secure_chroot_dir=" + Path.Combine(dir, "empty"), "pam_service_name=vsftpd", "local_root=" + Root, ""));
 			process = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", config) { RedirectStandardError = true, RedirectStandardOutput = true });
+			WaitForPort(Port, "vsftpd");
+		}
+
+		internal static void WaitForPort(int port, string name)
+		{
 			for (int i = 0; i < 100; i++)
 			{
 				try
 				{
-					using (new TcpClient("127.0.0.1", Port))
+					using (new TcpClient("127.0.0.1", port))
 						return;
 				}
 				catch (SocketException)
@@ -51,13 +56,82 @@ namespace Networking.Tests
 					Thread.Sleep(100);
 				}
 			}
-			throw new InvalidOperationException("vsftpd did not start.");
+			throw new InvalidOperationException(name + " did not start.");
 		}
 
 		public void Dispose()
 		{
 			process.Kill();
 			process.WaitForExit();
+		}
+	}
+
+	// A second FTP server, pyftpdlib from Debian's python3-pyftpdlib, for what vsftpd lacks:
+	// MLSD, MLST and MFMT. Its root is a temp folder, seen by the client as "/".
+	public sealed class PyftpdlibServer : IDisposable
+	{
+		public readonly int Port;
+		public readonly string Root = Directory.CreateTempSubdirectory("pyftpdlib").FullName;
+		readonly Process process;
+
+		public PyftpdlibServer()
+		{
+			Port = ProxyTests.FreePort();
+			int pasv = 40000 + Port % 20000;
+			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d " + Root
+				+ " -u " + VsftpdServer.User + " -P " + VsftpdServer.Password + " -r " + pasv + "-" + (pasv + 50)) { RedirectStandardError = true, RedirectStandardOutput = true });
+			process.ErrorDataReceived += (s, e) => { };
+			process.BeginErrorReadLine();
+			VsftpdServer.WaitForPort(Port, "pyftpdlib");
+		}
+
+		public Ftp Open()
+		{
+			var ftp = new Ftp();
+			ftp.DoConnectImpl("127.0.0.1", Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+			ftp.Login(VsftpdServer.User, VsftpdServer.Password);
+			return ftp;
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+
+	public class FtpExtensionTests : IClassFixture<PyftpdlibServer>
+	{
+		readonly PyftpdlibServer server;
+
+		public FtpExtensionTests(PyftpdlibServer server)
+		{
+			this.server = server;
+		}
+
+		Ftp Open(string folder, StringBuilder commands)
+		{
+			Ftp ftp = server.Open();
+			Directory.CreateDirectory(Path.Combine(server.Root, folder));
+			ftp.ChangeDirectory("/" + folder);
+			ftp.CommandSent += (s, e) => commands.AppendLine(e.Command);
+			return ftp;
+		}
+
+		[Fact]
+		public void MlsdListsWithAMask()
+		{
+			var commands = new StringBuilder();
+			var ftp = Open("mlsd", commands);
+			File.WriteAllText(Path.Combine(server.Root, "mlsd/a.txt"), "a");
+			File.WriteAllText(Path.Combine(server.Root, "mlsd/b.bin"), "b");
+
+			FtpItemCollection list = ftp.GetList("*.txt");
+			Assert.Equal("a.txt", Assert.Single(list).Name);
+			Assert.Single(ftp.GetRawList("/mlsd/*.txt", FtpListingType.MachineProcessingList), line => line.EndsWith(" a.txt"));
+			Assert.Contains("MLSD\n", commands.ToString());
+			Assert.Contains("MLSD /mlsd\n", commands.ToString());
+			ftp.Disconnect();
 		}
 	}
 

@@ -711,6 +711,7 @@ namespace Rebex.Net
 			ArrayList list = new ArrayList();
 			FtpListCollector transferHandler;
 			string command;
+			System.Text.RegularExpressions.Regex mask = null;
 
 			try
 			{
@@ -728,7 +729,7 @@ namespace Rebex.Net
 					case FtpListingType.MachineProcessingList:
 						// For MLSD the arguments pass through FixWildcardsInMlsdFsh before they
 						// are appended.
-						arguments = FixWildcardsInMlsdFsh(arguments);
+						arguments = FixWildcardsInMlsdFsh(arguments, out mask);
 						command = "MLSD";
 						break;
 
@@ -757,6 +758,15 @@ namespace Rebex.Net
 
 			// A null remotePath keeps ReceivePayload from sending SIZE for a listing.
 			ReceivePayload(command, true, transferHandler, 0, null, new iifoc(TransferAction.Listing, true, true));
+
+			// An MLSD line is its facts, a space and the name.
+			if (mask != null)
+				for (int i = list.Count - 1; i >= 0; i--)
+				{
+					string line = (string)list[i];
+					if (!mask.IsMatch(line.Substring(line.IndexOf(' ') + 1)))
+						list.RemoveAt(i);
+				}
 
 			return (string[])list.ToArray(typeof(string));
 		}
@@ -813,6 +823,7 @@ namespace Rebex.Net
 			string command;
 			FtpListingType listingType;
 			FtpItemCollector handler;
+			System.Text.RegularExpressions.Regex mask = null;
 
 			try
 			{
@@ -824,7 +835,7 @@ namespace Rebex.Net
 				if (canMlsd && (lwjzz & fsfie & FtpExtensions.MachineProcessingList) != 0)
 				{
 					command = "MLSD";
-					arguments = FixWildcardsInMlsdFsh(arguments);
+					arguments = FixWildcardsInMlsdFsh(arguments, out mask);
 					listingType = FtpListingType.MachineProcessingList;
 				}
 				else
@@ -870,6 +881,10 @@ namespace Rebex.Net
 				// The listing item has length -1, so no size is known for the listing data.
 				infoSend.SetItem(kblkh.CreateFile(null, null, -1), null, null);
 				ReceivePayload(command, true, handler, 0, null, infoSend);
+				if (mask != null)
+					for (int i = list.Count - 1; i >= 0; i--)
+						if (!mask.IsMatch(list[i].Name))
+							list.RemoveAt(i);
 				success = true;
 
 				return list;

@@ -177,18 +177,23 @@ namespace Rebex.Net
             }
         }
         /// <summary>
-        /// The path as the argument of MLST, which takes the rest of the line as it is.
+        /// Escapes a file name for a command line: a CR in a pathname is sent as CR NUL
+        /// (RFC 959, RFC 2640), so it does not end the command.
         /// </summary>
         internal static string nvrbn(string path)
         {
-            return path;
+            return path.Replace("\r", "\r\0");
         }
         /// <summary>
-        /// The argument of MLSD, which names a directory and takes no mask, as it is given.
+        /// MLSD names a directory and takes no mask: a mask in the last part of the arguments is
+        /// taken off, and returned as the pattern the names of the listed items must match.
         /// </summary>
-        private static string FixWildcardsInMlsdFsh(string arguments)
+        private static string FixWildcardsInMlsdFsh(string arguments, out System.Text.RegularExpressions.Regex mask)
         {
-            return arguments;
+            mask = null;
+            if (arguments == null)
+                return null;
+            return SftpItemCollection.gngub(arguments, out mask, false);
         }
         /// <summary>
         /// Transfer info of an upload or download from or to a stream.
