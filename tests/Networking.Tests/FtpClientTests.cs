@@ -133,6 +133,25 @@ namespace Networking.Tests
 			Assert.Contains("MLSD /mlsd\n", commands.ToString());
 			ftp.Disconnect();
 		}
+
+		[Fact]
+		public void DatesGoThroughMfmtAndMlst()
+		{
+			var commands = new StringBuilder();
+			var ftp = Open("dates", commands);
+			File.WriteAllText(Path.Combine(server.Root, "dates/f.txt"), "f");
+
+			var time = new DateTime(2021, 3, 4, 5, 6, 7, DateTimeKind.Utc);
+			ftp.SetFileDateTime("f.txt", time);
+			Assert.Equal(time, File.GetLastWriteTimeUtc(Path.Combine(server.Root, "dates/f.txt")));
+			Assert.Equal(time, ftp.GetFileDateTime("f.txt").ToUniversalTime());
+			Assert.True(ftp.FileExists("f.txt"));
+			Assert.False(ftp.FileExists("missing.txt"));
+			Assert.Contains("MFMT 20210304050607 f.txt", commands.ToString());
+			Assert.Contains("MLST f.txt", commands.ToString());
+			Assert.DoesNotContain("MDTM", commands.ToString());
+			ftp.Disconnect();
+		}
 	}
 
 	public class FtpClientTests : IClassFixture<VsftpdServer>

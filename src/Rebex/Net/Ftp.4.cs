@@ -575,6 +575,8 @@ namespace Rebex.Net
 				found |= FtpExtensions.ModeZlib;
 
 			lwjzz = found;
+			jfran = (found & fsfie & FtpExtensions.MachineProcessingList) != 0;
+			nycel = (found & fsfie & FtpExtensions.PreTransferCommand) != 0;
 		}
 
 		private void vglvg()

@@ -1,9 +1,9 @@
 namespace Rebex.Net
 {
 	/// <summary>
-	/// Extensions a server announces in FEAT. ModeZlib is 256 and ExtendedPassiveMode 2048 (the
-	/// transfer code tests those bits); 1535 enables all but MdtmForSetDateTimeCommand and
-	/// ExtendedPassiveMode.
+	/// Extensions a server announces in FEAT. PreTransferCommand is 8, ModeZlib 256 and
+	/// ExtendedPassiveMode 2048 (the transfer code tests those bits); 1535 enables all but
+	/// ExtendedPassiveMode. MFMT is tested under either of its two names.
 	/// </summary>
 	[System.Flags]
 	public enum FtpExtensions
@@ -12,14 +12,14 @@ namespace Rebex.Net
 		ModifyFileModificationTime = 0x1,
 		SetSecuredClientNegotiation = 0x2,
 		Sscn = SetSecuredClientNegotiation,
-		PreTransferCommand = 0x4,
-		CrcChecksum = 0x8,
+		CrcChecksum = 0x4,
+		PreTransferCommand = 0x8,
 		MD5Hash = 0x10,
 		SHA1Hash = 0x20,
 		Host = 0x40,
 		UTF8 = 0x80,
 		ModeZlib = 0x100,
-		MdtmForSetDateTimeCommand = 0x200,
+		MdtmForSetDateTimeCommand = ModifyFileModificationTime,
 		MachineProcessingList = 0x400,
 		ExtendedPassiveMode = 0x800,
 	}

@@ -13,7 +13,7 @@ namespace Rebex.Net
 {
 	public partial class Ftp : NetworkSession, IFtp
 	{
-		// server extensions that require a STAT command before a transfer
+		// the PreTransferCommand extension: PRET is sent before a transfer
 		private const long StatBeforeTransferFlag = 8;
 
 		// transfer mode that keeps the direct processor after a transfer
