@@ -309,7 +309,9 @@ namespace Networking.Tests
 		{
 			var ftp = Open();
 			Assert.StartsWith("UNIX", ftp.GetSystemName());
-			ftp.KeepAlive();
+			// a setter holds the session lock only while it runs
+			ftp.Timeout = 30000;
+			Assert.True(System.Threading.Tasks.Task.Run(() => ftp.KeepAlive()).Wait(10000));
 			Assert.Contains("CHMOD", ftp.Site("HELP"));
 			ftp.SendCommand("NOOP");
 			Assert.Equal(200, ftp.ReadResponse().Code);

@@ -197,6 +197,8 @@ namespace Rebex.Net
 			if (ftgic &&
 				transferDirection.yprtt != TransferAction.Listing && delta > 0)
 			{
+				if (speed > 0)
+					transferDirection.rphnl = speed;
 				transferDirection.wvsqc = position;
 				transferDirection.dsixz += delta;
 
@@ -699,6 +701,8 @@ namespace Rebex.Net
 				// reset transfer parameters
 				voshe = FtpTransferMode.Stream;
 
+				qmgzs = null;
+
 				sfapr = 0;
 				zziqv = true;
 
@@ -707,6 +711,7 @@ namespace Rebex.Net
 				ServerPort = 0;
 				UserName = null;
 
+				vbfcy = false;
 				gpdef = SslMode.None;
 			}
 		}

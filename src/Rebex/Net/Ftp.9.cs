@@ -62,7 +62,7 @@ using draralor;
                 return tezuf;
             }
             set {
-                // The value is checked before yebvg, so an out-of-range mode throws without
+                // The value is checked before CheckState, so an out-of-range mode throws without
                 // touching state. UpdateState below runs only on valid values, because the default
                 // branch throws.
                 switch (value) {
@@ -76,6 +76,8 @@ using draralor;
                     default:
                         throw Tools.CreateArgOutOfRangeException(nameof(value), value, "Argument is out of range of valid values.");
                 }
+
+                UpdateState();
             }
         }
 
@@ -89,7 +91,7 @@ using draralor;
             get {
                 return zziqv;
             }
-            // Unlike TransferMode, this setter has no yebvg/UpdateState pair and no lock.
+            // Unlike TransferMode, this setter has no CheckState/UpdateState pair and no lock.
             // Assigning it is never rejected because of the current state.
             set {
                 zziqv = value;
@@ -188,6 +190,7 @@ using draralor;
             set {
                 CheckState();
                 fsfie = value;
+                UpdateState();
             }
         }
 
@@ -271,6 +274,7 @@ using draralor;
                 }
 
                 fqajw = value;
+                UpdateState();
             }
         }
 
@@ -292,6 +296,7 @@ using draralor;
 
                 CheckState();
                 fgsrg = value;
+                UpdateState();
             }
         }
 
@@ -305,6 +310,7 @@ using draralor;
             set {
                 CheckState();
                 nwcfk = value;
+                UpdateState();
             }
         }
 
@@ -384,10 +390,11 @@ using draralor;
                     value = 1000;
                 }
 
-                // yebvg runs after normalisation but before the field changes. A rejected
+                // CheckState runs after normalisation but before the field changes. A rejected
                 // call leaves the old timeout in place.
                 CheckState();
                 kwdjg = value;
+                UpdateState();
             }
         }
 
@@ -411,6 +418,7 @@ using draralor;
 
                 CheckState();
                 mjktl = value;
+                UpdateState();
             }
         }
 

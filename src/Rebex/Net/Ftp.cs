@@ -217,14 +217,24 @@ namespace Rebex.Net
             return iifoc.ewlsg(TransferAction.Deleting, remotePath, null, rrghc());
         }
         /// <summary>
-        /// A setting may change only on a live object with no operation running.
+        /// A setting may change only on a live object with no operation running. CheckState
+        /// takes the session lock, so no operation starts while the setting changes; the
+        /// setter's UpdateState releases it.
         /// </summary>
         private void CheckState()
         {
-            if (afdft == FtpState.Disposed)
-                throw new ObjectDisposedException(ctkqj);
-            if (dedyd)
+            System.Threading.Monitor.Enter(kjqoa);
+            if (afdft == FtpState.Disposed || dedyd)
+            {
+                System.Threading.Monitor.Exit(kjqoa);
+                if (afdft == FtpState.Disposed)
+                    throw new ObjectDisposedException(ctkqj);
                 throw new InvalidOperationException("Another operation is pending.");
+            }
+        }
+        private void UpdateState()
+        {
+            System.Threading.Monitor.Exit(kjqoa);
         }
         /// <summary>
         /// The error a failed TLS negotiation of this session reports.
