@@ -152,6 +152,18 @@ namespace Networking.Tests
 			Assert.DoesNotContain("MDTM", commands.ToString());
 			ftp.Disconnect();
 		}
+
+		// Begin/EndReinitialize are obsolete with the error flag, so they are reached by name.
+		[Fact]
+		public void BeginReinitializeEndsTheLogin()
+		{
+			var ftp = Open("rein", new StringBuilder());
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var ar = (IAsyncResult)typeof(Ftp).GetMethod("BeginReinitialize", flags).Invoke(ftp, new object[] { null, null });
+			typeof(Ftp).GetMethod("EndReinitialize", flags).Invoke(ftp, new object[] { ar });
+			Assert.Equal(530, Assert.Throws<FtpException>(() => ftp.GetCurrentDirectory()).Response.Code);
+			ftp.Disconnect();
+		}
 	}
 
 	public class FtpClientTests : IClassFixture<VsftpdServer>

@@ -626,6 +626,9 @@ using draralor;
                 case bme.ClearCommandChannel:
                     ftp.ClearCommandChannelImpl();
                     return null;
+                case bme.ryvyz:
+                    ftp.ReinitializeCore();
+                    return null;
                 case bme.SetFileDateTime:
                     ftp.juhzq((string)args[0], (DateTime)args[1], (bool)args[2]);
                     return null;
