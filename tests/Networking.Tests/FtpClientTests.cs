@@ -327,6 +327,11 @@ namespace Networking.Tests
 			Assert.Contains("CHMOD", ftp.Site("HELP"));
 			ftp.SendCommand("NOOP");
 			Assert.Equal(200, ftp.ReadResponse().Code);
+			// two replies in one read: Flush finds the second in the control connection's buffer
+			ftp.SendCommand("NOOP\r\nSYST");
+			Thread.Sleep(300);
+			Assert.Equal(200, ftp.ReadResponse().Code);
+			Assert.Equal(215, ftp.Flush(1).Code);
 			Assert.True(ftp.GetConnectionState().Connected);
 			ftp.Disconnect();
 			Assert.False(ftp.GetConnectionState().Connected);

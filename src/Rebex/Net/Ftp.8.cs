@@ -177,14 +177,16 @@ namespace Rebex.Net
 			{
 				yebvg();
 
-				ISocket socket = iqzxq.Socket;
+				// The control connection may hold a reply it has already read; cvkly sees it
+				// before it polls the socket.
+				osqpu socket = iqzxq;
 
 				switch (afdft)
 				{
 					case FtpState.Ready:
 						// With nothing readable in the Ready state, null is returned at once and
 						// the state does not change.
-						if (!socket.Poll(1, SocketSelectMode.SelectRead)) return null;
+						if (!socket.cvkly(1)) return null;
 						break;
 
 					case FtpState.Sending:
@@ -209,7 +211,7 @@ namespace Rebex.Net
 				if (afdft != FtpState.Ready)
 				{
 					// wait
-					if (!socket.Poll(timeLimit * 1000, SocketSelectMode.SelectRead))
+					if (!socket.cvkly(timeLimit * 1000))
 					{
 						// On timeout the state returns to Ready even if it was Sending or
 						// Processing before. The result is null, as when nothing was read.
@@ -218,6 +220,9 @@ namespace Rebex.Net
 					}
 				}
 
+				// A reply found in the Ready state is read as any other.
+				if (afdft == FtpState.Ready)
+					suxxb(FtpState.Reading);
 				FtpResponse response = kzkxu(0);
 
 				// FTP replies in groups 1 and 3 are preliminary or intermediate, so one more reply
