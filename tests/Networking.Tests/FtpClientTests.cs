@@ -338,6 +338,23 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void CopyToAnotherServerAfterAFailedSource()
+		{
+			var source = Open();
+			var destination = Open();
+			string dir = Folder(source, "fxp");
+			File.WriteAllText(Path.Combine(dir, "a.txt"), "fxp");
+			Process.Start("chown", VsftpdServer.User + " " + Path.Combine(dir, "a.txt")).WaitForExit();
+			destination.ChangeDirectory(dir);
+			var error = Assert.Throws<FtpException>(() => source.CopyToAnotherServer(destination, "missing.txt", "b.txt"));
+			Assert.Equal(550, error.Response.Code);
+			source.CopyToAnotherServer(destination, "a.txt", "b.txt");
+			Assert.Equal("fxp", File.ReadAllText(Path.Combine(dir, "b.txt")));
+			source.Disconnect();
+			destination.Disconnect();
+		}
+
+		[Fact]
 		public void DisposeClosesTheConnection()
 		{
 			var ftp = Open();

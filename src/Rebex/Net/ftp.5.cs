@@ -680,6 +680,29 @@ namespace Rebex.Net
         }
 
         /// <summary>
+        /// The passive server of a copy refused its command while this one's transfer had started
+        /// on a data connection to it. That server keeps the connection (ABOR does not close it
+        /// on every server); a new passive request drops it, so this transfer fails and its final
+        /// reply is read, leaving both sessions ready. The refusal is returned to be thrown.
+        /// </summary>
+        FtpException _endCopyAfterRefusal(Ftp refused, FtpResponse refusal)
+        {
+            try
+            {
+                IPEndPoint address;
+                bool extended;
+                refused.ufgfn(refused.bcsls(out address, out extended));
+                refused.kzkxu(2);
+                kzkxu(0);
+            }
+            catch (FtpException)
+            {
+                // a failed transfer ends with a 4xx or 5xx reply
+            }
+            return new FtpException(refusal);
+        }
+
+        /// <summary>
         /// spyly holds the current SSCN state, so a command is sent only on change. A needed change
         /// throws unless SSCN is both supported and enabled.
         /// </summary>
@@ -790,7 +813,7 @@ namespace Rebex.Net
                 p1.ufgfn("RETR " + path1);
                 resp1 = p1.kzkxu(0);
                 if (resp1.Group != 1 && resp1.Group != 2)
-                    throw new FtpException(resp1);
+                    throw p2._endCopyAfterRefusal(p1, resp1);
             }
             else
             {
@@ -813,7 +836,7 @@ namespace Rebex.Net
                 p2.ufgfn("STOR " + path2);
                 resp2 = p2.kzkxu(0);
                 if (resp2.Group != 1 && resp2.Group != 2)
-                    throw new FtpException(resp2);
+                    throw p1._endCopyAfterRefusal(p2, resp2);
             }
 
             bool abortRequested = false;
