@@ -355,6 +355,26 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void KeepAliveDuringAThrottledTransfer()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "keepalive");
+			File.WriteAllBytes(Path.Combine(dir, "slow.bin"), new byte[120000]);
+			// the control connection is checked every 5 s of a transfer: this one takes 6 s
+			ftp.Settings.KeepAliveDuringTransfer = true;
+			ftp.Settings.gbbss = 300;
+			ftp.MaxDownloadSpeed = 20000;
+			ftp.orldr = 4096;
+			var commands = new StringBuilder();
+			ftp.CommandSent += (s, e) => commands.AppendLine(e.Command);
+			var output = new MemoryStream();
+			Assert.Equal(120000, ftp.GetFile("slow.bin", output));
+			Assert.Contains("NOOP", commands.ToString());
+			Assert.StartsWith("UNIX", ftp.GetSystemName());
+			ftp.Disconnect();
+		}
+
+		[Fact]
 		public void DisposeClosesTheConnection()
 		{
 			var ftp = Open();

@@ -690,7 +690,7 @@ namespace Rebex.Net
 				smrre = false;
 
 				// reset tickcount
-				sykgj = 0;
+				xnsoo = 0;
 
 				oijfg = false;
 				scyym = false;
@@ -733,9 +733,9 @@ namespace Rebex.Net
 			// While an abort is pending the timestamp is frozen, so the abort timeout counts from
 			// the last activity before the abort.
 			if (!smrre)
-				sykgj = Environment.TickCount;
+				xnsoo = Environment.TickCount;
 
-			return sykgj;
+			return xnsoo;
 		}
 
 		/// <exclude/>
@@ -743,7 +743,7 @@ namespace Rebex.Net
 		{
 			lock (kjqoa)
 			{
-				int delta = Environment.TickCount - sykgj;
+				int delta = Environment.TickCount - xnsoo;
 
 				// Async operations are exempt from the command timeout unless
 				// TimeoutAsynchronousMethods is set. A timeout of 0 or less disables the check.
