@@ -39,11 +39,16 @@ namespace Networking.Tests
 				"port_enable=YES", "connect_from_port_20=NO", "seccomp_sandbox=NO", "background=NO",
 				"secure_chroot_dir=" + Path.Combine(dir, "empty"), "pam_service_name=vsftpd", "local_root=" + Root, ""));
 			process = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", config) { RedirectStandardError = true, RedirectStandardOutput = true });
+			WaitForPort(Port, "vsftpd");
+		}
+
+		internal static void WaitForPort(int port, string name)
+		{
 			for (int i = 0; i < 100; i++)
 			{
 				try
 				{
-					using (new TcpClient("127.0.0.1", Port))
+					using (new TcpClient("127.0.0.1", port))
 						return;
 				}
 				catch (SocketException)
@@ -51,13 +56,113 @@ namespace Networking.Tests
 					Thread.Sleep(100);
 				}
 			}
-			throw new InvalidOperationException("vsftpd did not start.");
+			throw new InvalidOperationException(name + " did not start.");
 		}
 
 		public void Dispose()
 		{
 			process.Kill();
 			process.WaitForExit();
+		}
+	}
+
+	// A second FTP server, pyftpdlib from Debian's python3-pyftpdlib, for what vsftpd lacks:
+	// MLSD, MLST and MFMT. Its root is a temp folder, seen by the client as "/".
+	public sealed class PyftpdlibServer : IDisposable
+	{
+		public readonly int Port;
+		public readonly string Root = Directory.CreateTempSubdirectory("pyftpdlib").FullName;
+		readonly Process process;
+
+		public PyftpdlibServer()
+		{
+			Port = ProxyTests.FreePort();
+			int pasv = 40000 + Port % 20000;
+			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d " + Root
+				+ " -u " + VsftpdServer.User + " -P " + VsftpdServer.Password + " -r " + pasv + "-" + (pasv + 50)) { RedirectStandardError = true, RedirectStandardOutput = true });
+			process.ErrorDataReceived += (s, e) => { };
+			process.BeginErrorReadLine();
+			VsftpdServer.WaitForPort(Port, "pyftpdlib");
+		}
+
+		public Ftp Open()
+		{
+			var ftp = new Ftp();
+			ftp.DoConnectImpl("127.0.0.1", Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+			ftp.Login(VsftpdServer.User, VsftpdServer.Password);
+			return ftp;
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+
+	public class FtpExtensionTests : IClassFixture<PyftpdlibServer>
+	{
+		readonly PyftpdlibServer server;
+
+		public FtpExtensionTests(PyftpdlibServer server)
+		{
+			this.server = server;
+		}
+
+		Ftp Open(string folder, StringBuilder commands)
+		{
+			Ftp ftp = server.Open();
+			Directory.CreateDirectory(Path.Combine(server.Root, folder));
+			ftp.ChangeDirectory("/" + folder);
+			ftp.CommandSent += (s, e) => commands.AppendLine(e.Command);
+			return ftp;
+		}
+
+		[Fact]
+		public void MlsdListsWithAMask()
+		{
+			var commands = new StringBuilder();
+			var ftp = Open("mlsd", commands);
+			File.WriteAllText(Path.Combine(server.Root, "mlsd/a.txt"), "a");
+			File.WriteAllText(Path.Combine(server.Root, "mlsd/b.bin"), "b");
+
+			FtpItemCollection list = ftp.GetList("*.txt");
+			Assert.Equal("a.txt", Assert.Single(list).Name);
+			Assert.Single(ftp.GetRawList("/mlsd/*.txt", FtpListingType.MachineProcessingList), line => line.EndsWith(" a.txt"));
+			Assert.Contains("MLSD\n", commands.ToString());
+			Assert.Contains("MLSD /mlsd\n", commands.ToString());
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void DatesGoThroughMfmtAndMlst()
+		{
+			var commands = new StringBuilder();
+			var ftp = Open("dates", commands);
+			File.WriteAllText(Path.Combine(server.Root, "dates/f.txt"), "f");
+
+			var time = new DateTime(2021, 3, 4, 5, 6, 7, DateTimeKind.Utc);
+			ftp.SetFileDateTime("f.txt", time);
+			Assert.Equal(time, File.GetLastWriteTimeUtc(Path.Combine(server.Root, "dates/f.txt")));
+			Assert.Equal(time, ftp.GetFileDateTime("f.txt").ToUniversalTime());
+			Assert.True(ftp.FileExists("f.txt"));
+			Assert.False(ftp.FileExists("missing.txt"));
+			Assert.Contains("MFMT 20210304050607 f.txt", commands.ToString());
+			Assert.Contains("MLST f.txt", commands.ToString());
+			Assert.DoesNotContain("MDTM", commands.ToString());
+			ftp.Disconnect();
+		}
+
+		// Begin/EndReinitialize are obsolete with the error flag, so they are reached by name.
+		[Fact]
+		public void BeginReinitializeEndsTheLogin()
+		{
+			var ftp = Open("rein", new StringBuilder());
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var ar = (IAsyncResult)typeof(Ftp).GetMethod("BeginReinitialize", flags).Invoke(ftp, new object[] { null, null });
+			typeof(Ftp).GetMethod("EndReinitialize", flags).Invoke(ftp, new object[] { ar });
+			Assert.Equal(530, Assert.Throws<FtpException>(() => ftp.GetCurrentDirectory()).Response.Code);
+			ftp.Disconnect();
 		}
 	}
 
@@ -216,13 +321,67 @@ namespace Networking.Tests
 		{
 			var ftp = Open();
 			Assert.StartsWith("UNIX", ftp.GetSystemName());
-			ftp.KeepAlive();
+			// a setter holds the session lock only while it runs
+			ftp.Timeout = 30000;
+			Assert.True(System.Threading.Tasks.Task.Run(() => ftp.KeepAlive()).Wait(10000));
 			Assert.Contains("CHMOD", ftp.Site("HELP"));
 			ftp.SendCommand("NOOP");
 			Assert.Equal(200, ftp.ReadResponse().Code);
+			// two replies in one read: Flush finds the second in the control connection's buffer
+			ftp.SendCommand("NOOP\r\nSYST");
+			Thread.Sleep(300);
+			Assert.Equal(200, ftp.ReadResponse().Code);
+			Assert.Equal(215, ftp.Flush(1).Code);
 			Assert.True(ftp.GetConnectionState().Connected);
 			ftp.Disconnect();
 			Assert.False(ftp.GetConnectionState().Connected);
+		}
+
+		[Fact]
+		public void CopyToAnotherServerAfterAFailedSource()
+		{
+			var source = Open();
+			var destination = Open();
+			string dir = Folder(source, "fxp");
+			File.WriteAllText(Path.Combine(dir, "a.txt"), "fxp");
+			Process.Start("chown", VsftpdServer.User + " " + Path.Combine(dir, "a.txt")).WaitForExit();
+			destination.ChangeDirectory(dir);
+			var error = Assert.Throws<FtpException>(() => source.CopyToAnotherServer(destination, "missing.txt", "b.txt"));
+			Assert.Equal(550, error.Response.Code);
+			source.CopyToAnotherServer(destination, "a.txt", "b.txt");
+			Assert.Equal("fxp", File.ReadAllText(Path.Combine(dir, "b.txt")));
+			source.Disconnect();
+			destination.Disconnect();
+		}
+
+		[Fact]
+		public void KeepAliveDuringAThrottledTransfer()
+		{
+			var ftp = Open();
+			string dir = Folder(ftp, "keepalive");
+			File.WriteAllBytes(Path.Combine(dir, "slow.bin"), new byte[120000]);
+			// the control connection is checked every 5 s of a transfer: this one takes 6 s
+			ftp.Settings.KeepAliveDuringTransfer = true;
+			ftp.Settings.gbbss = 300;
+			ftp.MaxDownloadSpeed = 20000;
+			ftp.orldr = 4096;
+			var commands = new StringBuilder();
+			ftp.CommandSent += (s, e) => commands.AppendLine(e.Command);
+			var output = new MemoryStream();
+			Assert.Equal(120000, ftp.GetFile("slow.bin", output));
+			Assert.Contains("NOOP", commands.ToString());
+			Assert.StartsWith("UNIX", ftp.GetSystemName());
+			ftp.Disconnect();
+		}
+
+		[Fact]
+		public void DisposeClosesTheConnection()
+		{
+			var ftp = Open();
+			var control = ftp.iqzxq;
+			ftp.Dispose();
+			Assert.False(control.IsConnected());
+			Assert.Throws<ObjectDisposedException>(() => ftp.GetSystemName());
 		}
 
 		[Fact]
