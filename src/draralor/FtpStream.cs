@@ -44,7 +44,9 @@ namespace draralor
 
 		public override int Read(byte[] buffer, int offset, int count)
 		{
-			int n = data.Read(buffer, offset, count);
+			// At most one second's worth of data a call, so the wait that holds the limit stays
+			// within the one second Throttle sleeps at most, and the limit holds.
+			int n = data.Read(buffer, offset, MaxDownloadSpeed > 0 ? Math.Min(count, MaxDownloadSpeed) : count);
 			bytesRead += n;
 			Throttle(bytesRead, MaxDownloadSpeed);
 			return n;
@@ -52,9 +54,18 @@ namespace draralor
 
 		public override void Write(byte[] buffer, int offset, int count)
 		{
-			data.Write(buffer, offset, count);
-			bytesWritten += count;
-			Throttle(bytesWritten, MaxUploadSpeed);
+			// Written in pieces of one second's worth, as Read takes them.
+			int n;
+			do
+			{
+				n = MaxUploadSpeed > 0 ? Math.Min(count, MaxUploadSpeed) : count;
+				data.Write(buffer, offset, n);
+				bytesWritten += n;
+				Throttle(bytesWritten, MaxUploadSpeed);
+				offset += n;
+				count -= n;
+			}
+			while (count > 0);
 		}
 
 		/// <summary>

@@ -210,7 +210,7 @@ namespace draralor
 
         /// <summary>
         /// Files transferred, items done (the ItemsProcessed the progress events report) and bytes
-        /// of the transferred files (Sftp counts them), and the last measured speed in bytes per second.
+        /// of the transferred files (the Sftp and Ftp cores count them), and the last measured speed in bytes per second.
         /// </summary>
         public int nlufs { get; set; }
 

@@ -416,6 +416,38 @@ namespace Networking.Tests
 			ftp.Disconnect();
 		}
 
+		// A single PutFile/GetFile counts its bytes once and FileTransferred carries them; each
+		// direction keeps to its speed limit though one read or write holds more than a second's worth.
+		[Fact]
+		public void ASingleTransferReportsItsBytesAndKeepsToTheSpeedLimit()
+		{
+			var ftp = Open();
+			Folder(ftp, "single");
+			long transferred = -1;
+			int percentage = -1;
+			ftp.TransferProgressChanged += (s, e) =>
+			{
+				percentage = e.ProgressPercentage;
+				if (e.TransferState == TransferProgressState.FileTransferred)
+					transferred = e.BytesTransferred;
+			};
+			ftp.MaxUploadSpeed = 30000;
+			var watch = Stopwatch.StartNew();
+			ftp.PutFile(new MemoryStream(new byte[60000]), "s.bin");
+			Assert.True(watch.ElapsedMilliseconds >= 1800, watch.ElapsedMilliseconds + " ms");
+			Assert.Equal(60000, transferred);
+			Assert.Equal(100, percentage);
+
+			transferred = percentage = -1;
+			ftp.MaxDownloadSpeed = 20000;
+			watch.Restart();
+			ftp.GetFile("s.bin", new MemoryStream());
+			Assert.True(watch.ElapsedMilliseconds >= 2800, watch.ElapsedMilliseconds + " ms");
+			Assert.Equal(60000, transferred);
+			Assert.Equal(100, percentage);
+			ftp.Disconnect();
+		}
+
 		[Fact]
 		public void AbortStopsARunningTransfer()
 		{

@@ -236,7 +236,7 @@ namespace Rebex.Net
 
 		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection)
 		{
-			OnTransferProgressChanged(state, transferDirection, 0, 0);
+			OnTransferProgressChanged(state, transferDirection, transferDirection.wvsqc, 0);
 		}
 
 		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection,

@@ -247,7 +247,7 @@ namespace Rebex.Net
 					// failed or aborted file leaves them as they were.
 					transferInfo.ItemsProcessed += 1;
 					transferInfo.xeidv += 1;
-					transferInfo.dsixz += totalPayload;
+					transferInfo.jqwjw += totalPayload;
 
 					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
@@ -425,7 +425,7 @@ namespace Rebex.Net
 				{
 					transferInfo.ItemsProcessed += 1;
 					transferInfo.xeidv += 1;
-					transferInfo.dsixz += totalPayload;
+					transferInfo.jqwjw += totalPayload;
 					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
 			}
