@@ -99,7 +99,8 @@ namespace draralor
 			{
 				log.zrwmq(LogLevel.Debug, "TLS", "Sending certificate: {0}.", chain.xtkrj ? (object)chain.rfcmq().LeafCertificate : "(none)");
 			}
-			iwhee certificate = certificateService.ecfjs(chain.guwmf(null), gbdld.fjajx, role, context);
+			// Without a chain the Certificate is empty (RFC 8446 4.4.2).
+			iwhee certificate = chain.xtkrj ? certificateService.ecfjs(chain.rfcmq(), gbdld.fjajx, role, context) : new iwhee(context, dzieq<lskat>.pklaw);
 			Queue(certificate, keySchedule, messages, transcript, state);
 			if (!chain.xtkrj)
 			{

@@ -247,6 +247,19 @@ namespace Networking.Tests
 			}
 		}
 
+		// A client without a certificate answers the server's request with an empty Certificate
+		// (s_server -verify: the certificate is asked for, not required).
+		[Fact]
+		public void ClientWithoutCertificateAnswersACertificateRequest()
+		{
+			using (var server = new OpensslServer("-verify 1 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+			}
+		}
+
 		[Fact]
 		public void ShutdownSendsCloseNotify()
 		{
