@@ -260,6 +260,18 @@ namespace Networking.Tests
 			}
 		}
 
+		// The server's fatal alert (no common suite: handshake_failure) names the failure.
+		[Fact]
+		public void PeersFatalAlertIsNamed()
+		{
+			using (var server = new OpensslServer("-rev -ciphersuites TLS_AES_128_CCM_SHA256"))
+			{
+				var socket = Connect(server.Port);
+				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
+				Assert.Equal("HandshakeFailure", error.Message);
+			}
+		}
+
 		[Fact]
 		public void ShutdownSendsCloseNotify()
 		{
