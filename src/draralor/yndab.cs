@@ -189,9 +189,11 @@ namespace draralor
 		public override async Task yviyf()
 		{
 			zhdiz current = graph;
-			graph = null;
 			if (current != null)
 			{
+				// Closing shuts down first; the peer's close_notify is read in as Shutdown reads it.
+				await esdfu().ConfigureAwait(false);
+				graph = null;
 				await current.yviyf().ConfigureAwait(false);
 			}
 			await base.yviyf().ConfigureAwait(false);

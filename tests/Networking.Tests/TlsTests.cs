@@ -272,8 +272,10 @@ namespace Networking.Tests
 			}
 		}
 
+		// Shutdown sends close_notify; so does Close without Shutdown, and it returns once the
+		// peer has answered with its own.
 		[Fact]
-		public void ShutdownSendsCloseNotify()
+		public void ShutdownAndCloseSendCloseNotify()
 		{
 			using (var server = new OpensslServer("-rev"))
 			{
@@ -283,6 +285,13 @@ namespace Networking.Tests
 				socket.Shutdown(SocketShutdown.Both);
 				server.WaitFor("CONNECTION CLOSED");
 				socket.Close();
+
+				socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+				var watch = Stopwatch.StartNew();
+				socket.Close();
+				Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10));
 			}
 		}
 
