@@ -149,6 +149,26 @@ namespace draralor
 			}
 		}
 
+		/// <summary>
+		/// The decrypted bytes the channel holds unread (phjxe.gzzst).
+		/// </summary>
+		public override int Available
+		{
+			get
+			{
+				phjxe reader = graph == null ? null : graph.mvnil as phjxe;
+				return reader == null ? 0 : izmys.rsvfq(reader.gzzst());
+			}
+		}
+
+		/// <summary>
+		/// Decrypted data waiting can be read at once, whatever the socket holds.
+		/// </summary>
+		public override bool Poll(int microSeconds, SocketSelectMode mode)
+		{
+			return mode == SocketSelectMode.SelectRead && Available > 0 || base.Poll(microSeconds, mode);
+		}
+
 		public override bool whwil
 		{
 			get { return graph != null && connectionInfo.wbhqt; }

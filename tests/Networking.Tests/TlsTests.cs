@@ -336,6 +336,26 @@ namespace Networking.Tests
 			}
 		}
 
+		// What a record brought and a read left is Available, and Poll finds it.
+		[Fact]
+		public void DecryptedDataLeftUnreadIsAvailable()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				server.WaitFor("CIPHER is");
+				server.Type("hello world");
+				byte[] buffer = new byte[5];
+				Assert.Equal(5, socket.Receive(buffer));
+				Assert.Equal(7, socket.Available);
+				Assert.True(socket.Poll(0, SocketSelectMode.SelectRead));
+				ReceiveText(socket, " world\n");
+				Assert.Equal(0, socket.Available);
+				Assert.False(socket.Poll(0, SocketSelectMode.SelectRead));
+			}
+		}
+
 		[Fact]
 		public void ExchangesDataLargerThanOneRecordWithSslStream()
 		{
