@@ -110,14 +110,25 @@ namespace draralor
 			log.zrwmq(LogLevel.Info, "TLS", "TLS 1.3: connection secured with {0}.", kdcsy);
 		}
 
-		public override Task<int> hewyh(ArraySegment<byte> buffer)
+		public override async Task<int> hewyh(ArraySegment<byte> buffer)
 		{
-			return graph == null ? base.hewyh(buffer) : graph.tshpe.yvkux(buffer);
+			if (graph == null)
+			{
+				return await base.hewyh(buffer).ConfigureAwait(false);
+			}
+			// Data waits for the handshake, so a failed handshake fails it too.
+			await graph.imqta.egwis.ConfigureAwait(false);
+			return await graph.tshpe.yvkux(buffer).ConfigureAwait(false);
 		}
 
-		public override Task<int> qupvo(ArraySegment<byte> buffer)
+		public override async Task<int> qupvo(ArraySegment<byte> buffer)
 		{
-			return graph == null ? base.qupvo(buffer) : graph.mvnil.cfpiw(buffer);
+			if (graph == null)
+			{
+				return await base.qupvo(buffer).ConfigureAwait(false);
+			}
+			await graph.imqta.egwis.ConfigureAwait(false);
+			return await graph.mvnil.cfpiw(buffer).ConfigureAwait(false);
 		}
 
 		public override TlsCipher kdcsy

@@ -260,15 +260,44 @@ namespace Networking.Tests
 			}
 		}
 
-		// The server's fatal alert (no common suite: handshake_failure) names the failure.
+		// A peer that answers the ClientHello with a fatal alert (illegal_parameter) and then only
+		// reads: the alert names the failure, and a Send after it fails and sends nothing.
 		[Fact]
-		public void PeersFatalAlertIsNamed()
+		public void RefusedNegotiationNamesTheAlertAndSendsNothingAfter()
 		{
-			using (var server = new OpensslServer("-rev -ciphersuites TLS_AES_128_CCM_SHA256"))
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try
 			{
-				var socket = Connect(server.Port);
-				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
-				Assert.Equal("HandshakeFailure", error.Message);
+				Task<int> peer = Task.Run(() =>
+				{
+					using (Socket raw = listener.AcceptSocket())
+					{
+						byte[] buffer = new byte[65536];
+						raw.Receive(buffer);
+						raw.Send(new byte[] { 21, 3, 3, 0, 2, 2, 47 });
+						raw.Shutdown(SocketShutdown.Send);
+						raw.ReceiveTimeout = 2000;
+						int received = 0, n;
+						try
+						{
+							while ((n = raw.Receive(buffer)) > 0)
+								received += n;
+						}
+						catch (SocketException)
+						{
+						}
+						return received;
+					}
+				});
+				var socket = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
+				Assert.Equal("IllegalParameter", Assert.Throws<TlsException>(() => socket.Negotiate()).Message);
+				Assert.ThrowsAny<TlsException>(() => socket.Send(Encoding.ASCII.GetBytes("secret text")));
+				Assert.Equal(0, peer.Result);
+			}
+			finally
+			{
+				listener.Stop();
 			}
 		}
 
