@@ -46,6 +46,7 @@ namespace draralor
 		{
 			this.transport = transport;
 			this.log = log;
+			Transport = transport == null ? null : transport.iwiuy;
 		}
 
 		public override void wefdm()
@@ -129,6 +130,51 @@ namespace draralor
 			}
 			await graph.imqta.egwis.ConfigureAwait(false);
 			return await graph.mvnil.cfpiw(buffer).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Ends TLS and goes on plain over the same transport: close_notify both ways (none under
+		/// SilentUnprotect), then the graph is closed; the transport stays open.
+		/// </summary>
+		public override void pxohr()
+		{
+			zhdiz current = graph;
+			if (current == null)
+			{
+				base.pxohr();
+				return;
+			}
+			if ((cymqm.Options & TlsOptions.SilentUnprotect) == 0)
+			{
+				esdfu().GetAwaiter().GetResult();
+			}
+			else
+			{
+				// Stopped, the channel sends no close_notify when it is closed.
+				((honbd)current.tshpe).ubjex.wxrcn();
+			}
+			graph = null;
+			current.yviyf().GetAwaiter().GetResult();
+		}
+
+		/// <summary>
+		/// The record protection in use: "ReadStateCipher" the decryptor, "WriteStateCipher" the encryptor.
+		/// </summary>
+		public override object smgmd(object arg)
+		{
+			honbd channel = graph == null ? null : graph.tshpe as honbd;
+			if (channel != null && channel.msipd.xtkrj)
+			{
+				tterw keys = channel.msipd.rfcmq();
+				switch (arg as string)
+				{
+					case "ReadStateCipher":
+						return keys.bqzwd.guwmf(null);
+					case "WriteStateCipher":
+						return keys.mkbkc.guwmf(null);
+				}
+			}
+			return base.smgmd(arg);
 		}
 
 		public override TlsCipher kdcsy

@@ -98,6 +98,49 @@ namespace Networking.Tests
 			}
 		}
 
+		// Unprotect on both sides (close_notify both ways, or none with SilentUnprotect) leaves the
+		// connection open for plain data; the record protection in use is given by GetObject before.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public async Task UnprotectGoesOnPlain(bool silent)
+		{
+			var listener = Listen();
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
+				var client = TlsTests.Connect(PortOf(listener));
+				TestTlsSocket server = await accepted;
+				if (silent)
+				{
+					client.Parameters.Options |= TlsOptions.SilentUnprotect;
+					server.Parameters.Options |= TlsOptions.SilentUnprotect;
+				}
+				Task negotiated = Task.Run(() => server.Negotiate());
+				client.Negotiate();
+				await negotiated;
+				// A command and its reply, as FTP's CCC before Unprotect.
+				client.Send(Encoding.ASCII.GetBytes("secured\n"));
+				TlsTests.ReceiveText(server, "secured\n");
+				server.Send(Encoding.ASCII.GetBytes("secured reply\n"));
+				TlsTests.ReceiveText(client, "secured reply\n");
+				Assert.NotNull(client.GetObject("ReadStateCipher"));
+				Assert.NotNull(client.GetObject("WriteStateCipher"));
+
+				Task unprotected = Task.Run(() => server.Unprotect());
+				client.Unprotect();
+				await unprotected;
+				client.Send(Encoding.ASCII.GetBytes("plain\n"));
+				TlsTests.ReceiveText(server, "plain\n");
+				server.Send(Encoding.ASCII.GetBytes("plain reply\n"));
+				TlsTests.ReceiveText(client, "plain reply\n");
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
 		// A client whose only suite (or group) the server lacks gets handshake_failure (RFC 8446 4.1.1).
 		[Theory]
 		[InlineData("-ciphersuites TLS_AES_128_CCM_SHA256")]

@@ -165,7 +165,7 @@ namespace Networking.Tests
 		}
 
 		// A client for the server's test certificate (trusted unless said otherwise).
-		static TestTlsSocket Connect(int port, bool trusted = true)
+		internal static TestTlsSocket Connect(int port, bool trusted = true)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			tcp.Connect(IPAddress.Loopback, port);

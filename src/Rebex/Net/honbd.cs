@@ -81,7 +81,7 @@ namespace Rebex.Net
 			}
 		}
 
-		protected asxrp ubjex
+		protected internal asxrp ubjex
 		{
 			get
 			{
@@ -153,7 +153,7 @@ namespace Rebex.Net
 			}
 		}
 
-		protected deqwe<tterw> msipd
+		protected internal deqwe<tterw> msipd
 		{
 			get
 			{
