@@ -63,6 +63,11 @@ namespace draralor
 			handshakeSettings.hpani = jjgzg.fxdua(parameters);
 			// Key shares for the elliptic-curve groups go in the first ClientHello (jdclm.vhtzz).
 			handshakeSettings.jsqnm = false;
+			// The ticket of an earlier connection (Parameters.Session) is offered for resumption.
+			if (parameters.Session != null && parameters.Session.HasPskSessionTickets)
+			{
+				handshakeSettings.jtlkg = (dzieq<hfpoe>)new hfpoe[] { parameters.Session.PskSessionTicket.rfcmq() };
+			}
 			string serverName = zckgt ?? parameters.CommonName;
 			if (!string.IsNullOrEmpty(serverName))
 			{

@@ -365,6 +365,28 @@ namespace Networking.Tests
 			}
 		}
 
+		// A second connection given the first one's Session (its ticket) is resumed.
+		[Fact]
+		public void SessionOfAnEarlierConnectionIsResumed()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var first = Connect(server.Port);
+				first.Negotiate();
+				server.WaitFor("CIPHER is");
+				// The tickets come after the handshake; a read takes them in.
+				server.Type("first");
+				ReceiveText(first, "first\n");
+				TlsSession session = first.Session;
+				first.Close();
+
+				var second = Connect(server.Port);
+				second.Parameters.Session = session;
+				second.Negotiate();
+				server.WaitFor("Reused session-id");
+			}
+		}
+
 		// What a record brought and a read left is Available, and Poll finds it.
 		[Fact]
 		public void DecryptedDataLeftUnreadIsAvailable()
