@@ -6,9 +6,9 @@ namespace draralor
 {
 	/// <summary>
 	/// The server's established state (bgtxa.vixas, entered as fsyso after the client's Finished),
-	/// the twin of ServerEstablishedState in ScReverending/.../Ranking/sltee.cs. On entry the
-	/// messages of the transition that led here go out (the twin puts two NewSessionTickets in
-	/// front of them; tickets are not issued by this build, see pskCache). A KeyUpdate from the
+	/// joined with the first commit's ServerEstablishedState. On entry the
+	/// messages of the transition that led here go out, with two NewSessionTickets in front of
+	/// them (from the process-wide ticket cache, pskCache). A KeyUpdate from the
 	/// client moves our receiving keys, and when it asks for an update we answer under the old
 	/// sending keys, then move them (RFC 8446 4.6.3). An update we start (qaedd) goes out as
 	/// update_requested and moves our sending keys.
@@ -36,9 +36,34 @@ namespace draralor
 
 		protected override mmylx<mptrx> aqgsk(ohypl input)
 		{
+			// Tickets are placed ahead of the pending messages, and they are created only after
+			// the base handling and the handshake's check (epokn) both succeed.
 			return from result in base.aqgsk(input)
+				   from verified in this.epokn()
+				   from tickets in CreateSessionTickets()
 				   let pending = input.tmcpu.odmne(transition => transition.xerdv.ToArray(), () => new wuquk[0])
-				   select new mptrx(result.llalh, (dzieq<wuquk>)pending);
+				   select new mptrx(result.llalh, (dzieq<wuquk>)tickets.Concat(pending).ToArray());
+		}
+
+		/// <summary>
+		/// The two NewSessionTickets sent to the client, both bound to the application keys in use
+		/// (read before the sequence is built: without them this fails here). The sequence is lazy:
+		/// tickets are created, encoded and added to the transcript when it is enumerated.
+		/// </summary>
+		private mmylx<IEnumerable<wuquk>> CreateSessionTickets()
+		{
+			tterw secret = jgzll.rfcmq();
+			return rlphg.trabs<IEnumerable<wuquk>>(Enumerable.Range(0, 2).Select(index =>
+			{
+				hfpoe ticket = pskCache.ohoac(asili, secret);
+				cjvmb ticketMessage = new cjvmb(ticket.decqq);
+				mmylx<sbnsj> recorded = from encoded in this.bxunk(ticketMessage)
+										from added in this.yoxkl(encoded)
+										select added;
+				// recorded.otyfh is read without checking, so an encoding or transcript failure
+				// surfaces here.
+				return new wuquk(recorded.otyfh, secret, false, false);
+			}));
 		}
 
 		protected override mmylx<mptrx> nydsd(webej message)

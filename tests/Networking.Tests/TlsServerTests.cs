@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -90,6 +91,59 @@ namespace Networking.Tests
 						Assert.Equal("server line\n", Encoding.ASCII.GetString(buffer));
 						Assert.Equal(SslProtocols.Tls13, client.SslProtocol);
 					}
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// The server's tickets resume a later connection: openssl s_client's (-sess_out, then
+		// -sess_in) and a TlsSocket client's (Parameters.Session).
+		[Fact]
+		public async Task SessionTicketsResumeLaterConnections()
+		{
+			var listener = Listen();
+			X509Certificate2 certificate = MakeCertificate();
+			string sessionFile = Path.Combine(Directory.CreateTempSubdirectory("tls").FullName, "session.pem");
+			try
+			{
+				Task<TestTlsSocket> accepted = Accept(listener, certificate);
+				using (var client = new OpensslProcess("s_client -tls1_3 -servername localhost -sess_out " + sessionFile + " -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = await accepted;
+					server.Negotiate();
+					server.Send(Encoding.ASCII.GetBytes("server line\n"));
+					client.WaitFor("server line");
+				}
+				accepted = Accept(listener, certificate);
+				using (var client = new OpensslProcess("s_client -tls1_3 -servername localhost -sess_in " + sessionFile + " -connect 127.0.0.1:" + PortOf(listener)))
+				{
+					TestTlsSocket server = await accepted;
+					server.Negotiate();
+					client.WaitFor("Reused, TLSv1.3");
+				}
+
+				// The resumed connection sees no certificate: a verifier refusing every one passes.
+				TlsSession session = null;
+				for (int i = 0; i < 2; i++)
+				{
+					accepted = Accept(listener, certificate);
+					var client = TlsTests.Connect(PortOf(listener));
+					if (session != null)
+					{
+						client.Parameters.Session = session;
+						client.Parameters.CertificateVerifier = new SubjectVerifier("CN=nobody");
+					}
+					TestTlsSocket server = await accepted;
+					Task negotiated = Task.Run(() => server.Negotiate());
+					client.Negotiate();
+					await negotiated;
+					server.Send(Encoding.ASCII.GetBytes("server line\n"));
+					TlsTests.ReceiveText(client, "server line\n");
+					session = client.Session;
+					Assert.NotNull(session);
 				}
 			}
 			finally
