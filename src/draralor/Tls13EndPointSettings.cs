@@ -8,7 +8,7 @@ namespace draralor
     /// Holds the settings for one TLS 1.3 endpoint; every value is checked once in the full
     /// constructor and only readable afterwards.
     /// </summary>
-    internal class Tls13EndPointSettings
+    internal class dzgdv
     {
         private jjpoe _timeouts;
 
@@ -21,7 +21,7 @@ namespace draralor
 
         // constructor
 
-        public Tls13EndPointSettings(exokn endPointRole)
+        public dzgdv(exokn endPointRole)
             :
             this(endPointRole, jjpoe.bspdc, new[] { fwocq.ynsxv }, mskqc.ccwfx)
         {
@@ -31,13 +31,13 @@ namespace draralor
         /// Uses the same default version list and scoped services as the role-only constructor,
         /// with the caller's timeouts.
         /// </summary>
-        public Tls13EndPointSettings(exokn role, jjpoe timeoutInfo)
+        public dzgdv(exokn role, jjpoe timeoutInfo)
             :
             this(role, timeoutInfo, new[] { fwocq.ynsxv }, mskqc.ccwfx)
         {
         }
 
-        public Tls13EndPointSettings(exokn endPointRole, jjpoe timeouts, IEnumerable<fwocq> allowedTlsVersions, mskqc scopedServices)
+        public dzgdv(exokn endPointRole, jjpoe timeouts, IEnumerable<fwocq> allowedTlsVersions, mskqc scopedServices)
         {
             // Null timeouts or services are rejected here so the properties never hold null.
             if (timeouts == null)
@@ -52,32 +52,32 @@ namespace draralor
             if (!allowedTlsVersions.Any(version => version == fwocq.ynsxv))
                 throw new ArgumentException("allowedVersions");
 
-            EndPointRole = endPointRole;
-            Timeouts = timeouts;
+            bbzaz = endPointRole;
+            kryml = timeouts;
             // The sequence is stored as given, so a lazy or mutable source is enumerated again by
             // each reader.
-            AllowedTlsVersions = allowedTlsVersions;
-            ScopedServices = scopedServices;
+            rytnl = allowedTlsVersions;
+            gputa = scopedServices;
         }
-        public jjpoe Timeouts
+        public jjpoe kryml
         {
             get { return _timeouts; }
 
             private set { _timeouts = value; }
         }
-        public IEnumerable<fwocq> AllowedTlsVersions
+        public IEnumerable<fwocq> rytnl
         {
             get { return _allowedTlsVersions; }
 
             private set { _allowedTlsVersions = value; }
         }
-        public mskqc ScopedServices
+        public mskqc gputa
         {
             get { return _scopedServices; }
 
             private set { _scopedServices = value; }
         }
-        public exokn EndPointRole
+        public exokn bbzaz
         {
             get { return _endPointRole; }
 

@@ -14,6 +14,11 @@ namespace draralor
 		/// </summary>
 		private const int DefaultCleanUpTimeout = 30000;
 
+		/// <summary>
+		/// The timeouts when none are given: sends and receives wait forever.
+		/// </summary>
+		public static readonly jjpoe bspdc = new jjpoe(Timeout.Infinite);
+
 		private readonly int receiveTimeout;
 		private readonly int sendTimeout;
 		private readonly int cleanUpTimeout;

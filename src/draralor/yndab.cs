@@ -87,7 +87,7 @@ namespace draralor
 				services.yubkr = jjgzg.fxdua<ygjac>(new ParametersCertificateProvider(parameters));
 			}
 			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
-			dzgdv channelSettings = new dzgdv(role, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
+			dzgdv channelSettings = new dzgdv(role, new jjpoe(augnb, gbepr), new fwocq[] { fwocq.ynsxv }, services);
 
 			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
 			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
