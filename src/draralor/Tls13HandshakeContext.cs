@@ -6,7 +6,7 @@ namespace draralor
     /// Mutable state for one handshake: optional parameters and cipher, a list of entries, a
     /// description and a completed flag.
     /// </summary>
-    internal class Tls13HandshakeContext : wopvz
+    internal class kgvxj : wopvz
     {
         private readonly fvldy _completedFlag;
 
@@ -21,41 +21,41 @@ namespace draralor
 
         // constructor
 
-        public Tls13HandshakeContext()
+        public kgvxj()
         {
             _completedFlag = new fvldy();
 
             // Begins with no parameters, no cipher, an empty entry list and an empty description,
             // so none of these are null at first.
-            Parameters = deqwe<vjhkd>.pmvke;
-            Cipher = deqwe<TlsCipher>.pmvke;
-            Entries = new hbeuc<hfpoe>();
-            Description = string.Empty;
+            hhtlh = deqwe<vjhkd>.pmvke;
+            cpwbp = deqwe<TlsCipher>.pmvke;
+            ecjck = new hbeuc<hfpoe>();
+            xcggw = string.Empty;
         }
 
 
-        public deqwe<vjhkd> Parameters
+        public deqwe<vjhkd> hhtlh
         {
             get { return _parameters; }
             set { _parameters = value; }
         }
-        public deqwe<TlsCipher> Cipher
+        public deqwe<TlsCipher> cpwbp
         {
             get { return _cipher; }
             set { _cipher = value; }
         }
-        public hbeuc<hfpoe> Entries
+        public hbeuc<hfpoe> ecjck
         {
             get { return _entries; }
             // The entry list object itself is fixed; callers change its contents, not the
             // reference.
             private set { _entries = value; }
         }
-        public bool IsCompleted
+        public bool wbhqt
         {
             get { return _completedFlag.akfzm; }
         }
-        public string Description
+        public string xcggw
         {
             get { return _description; }
             set { _description = value; }
@@ -64,7 +64,7 @@ namespace draralor
         /// <summary>
         /// Marks the handshake completed; the returned bool comes straight from fvldy.gesqn.
         /// </summary>
-        public bool SetCompleted()
+        public bool omzqe()
         {
             return _completedFlag.gesqn();
         }
@@ -72,7 +72,7 @@ namespace draralor
         /// <summary>
         /// Clears the completed flag; the returned bool comes straight from fvldy.ofmzz.
         /// </summary>
-        public bool ResetCompleted()
+        public bool tpdph()
         {
             return _completedFlag.ofmzz();
         }
