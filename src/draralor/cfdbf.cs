@@ -52,7 +52,7 @@ namespace draralor
 			byte[] plain = input.dxivr();
 			byte[] buffer = new byte[plain.Length + 16];
 			transform.xudlt(additionalData);
-			transform.zbxls(ComputeNonce(iv, sequenceNumber++));
+			transform.zbxls(mzkcm.zoztz((dzieq<byte>)iv, dzieq<byte>.pklaw, sequenceNumber++).dxivr());
 			int length = transform.hyoqa(plain, 0, plain.Length, buffer, 0);
 			length += transform.braut(buffer, length);
 			((dzieq<byte>)buffer).vwwze(0, length).nfxdp(output);
@@ -62,16 +62,6 @@ namespace draralor
 		public estfw Complete()
 		{
 			return null;
-		}
-
-		internal static byte[] ComputeNonce(byte[] iv, ulong sequenceNumber)
-		{
-			byte[] nonce = (byte[])iv.Clone();
-			for (int i = 0; i < 8; i++)
-			{
-				nonce[nonce.Length - 1 - i] ^= (byte)(sequenceNumber >> (8 * i));
-			}
-			return nonce;
 		}
 
 		public void Dispose()

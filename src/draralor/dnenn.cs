@@ -57,7 +57,7 @@ namespace draralor
 			int length = data.Length - TagSize;
 			transform.gkykt(data, length, TagSize);
 			transform.xudlt(additionalData);
-			transform.zbxls(cfdbf.ComputeNonce(iv, sequenceNumber++));
+			transform.zbxls(mzkcm.zoztz((dzieq<byte>)iv, dzieq<byte>.pklaw, sequenceNumber++).dxivr());
 			byte[] plain = new byte[length];
 			transform.hyoqa(data, 0, length, plain, 0);
 			((dzieq<byte>)plain).nfxdp(output);
