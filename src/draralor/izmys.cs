@@ -36,7 +36,7 @@ namespace draralor
         }
 
         /// <summary>A task that ends when the task ends, whatever its outcome.</summary>
-        public static Task enwbe(Task task)
+        public static Task enwbe(this Task task)
         {
             return oqyyh(task, t => { var ignored = t.Exception; });
         }

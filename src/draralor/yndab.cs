@@ -8,14 +8,14 @@ using Rebex.Security.Certificates;
 namespace draralor
 {
 	/// <summary>
-	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the data
-	/// flow graph (the entry-node factory in shxkd, meoww) over the transport and starts the
-	/// client or server handshake (TlsParameters.Entity) with the settings taken from TlsParameters (the three TLS 1.3 suites, the
+	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the TLS 1.3
+	/// channel pfkty over the transport, whose data flow graph comes from the entry-node factory in
+	/// shxkd (meoww) through this core (ucmdh), and starts the client or server handshake (TlsParameters.Entity) with the settings taken from TlsParameters (the three TLS 1.3 suites, the
 	/// enabled groups and signature schemes, the server name, ALPN); data then goes through the
-	/// graph's writer and reader, and Cipher, Session and the chains come from what the handshake
+	/// channel, and Cipher, Session and the chains come from what the handshake
 	/// learned (wopvz).
 	/// </summary>
-	internal class yndab : hrrfj
+	internal class yndab : hrrfj, ucmdh
 	{
 		private static readonly mnahm[] Suites = new mnahm[]
 		{
@@ -31,13 +31,13 @@ namespace draralor
 		/// </summary>
 		private static readonly hyeyu[] KeyShareGroups = new hyeyu[] { hyeyu.owcaa, hyeyu.dhpqj, hyeyu.lkeoh, hyeyu.ceivw };
 
-		private static int lastChannelId;
-
 		private readonly shxkd transport;
 
 		private readonly vujbm log;
 
 		private readonly wopvz connectionInfo = new kgvxj();
+
+		private pfkty channel;
 
 		private zhdiz graph;
 
@@ -89,10 +89,9 @@ namespace draralor
 			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
 			dzgdv channelSettings = new dzgdv(role, new jjpoe(augnb, gbepr), new fwocq[] { fwocq.ynsxv }, services);
 
-			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
-			graph = transport.laiql.uouut(transport.iwiuy, channelId, log, channelSettings);
+			channel = new pfkty(transport.iwiuy, this, log, channelSettings);
 			log.dzmko(LogLevel.Debug, "TLS", role == exokn.rtjkj ? "TLS 1.3: starting the server handshake." : "TLS 1.3: starting the client handshake.");
-			Task handshake = graph.imqta.ogxou(handshakeSettings);
+			Task handshake = channel.crvre(handshakeSettings);
 			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
 			// next record in until the handshake has ended.
 			// A peer's alert fails the receive that read it; the handshake only sees the stream end.
@@ -112,29 +111,28 @@ namespace draralor
 				throw peerAlert;
 			}
 			await handshake.ConfigureAwait(false);
-			await graph.imqta.egwis.ConfigureAwait(false);
+			await channel.qpgwv.ConfigureAwait(false);
 			log.zrwmq(LogLevel.Info, "TLS", "TLS 1.3: connection secured with {0}.", kdcsy);
 		}
 
-		public override async Task<int> hewyh(ArraySegment<byte> buffer)
+		/// <summary>
+		/// pfkty builds its graph through this: the graph comes from TlsSocket's factory and is
+		/// kept, so receives can drive the handshake and the shutdown, which pfkty's reads wait for.
+		/// </summary>
+		zhdiz ucmdh.uouut(eroju lowerLayerChannel, int channelId, vujbm channelLog, dzgdv channelSettings)
 		{
-			if (graph == null)
-			{
-				return await base.hewyh(buffer).ConfigureAwait(false);
-			}
-			// Data waits for the handshake, so a failed handshake fails it too.
-			await graph.imqta.egwis.ConfigureAwait(false);
-			return await graph.tshpe.yvkux(buffer).ConfigureAwait(false);
+			graph = transport.laiql.uouut(lowerLayerChannel, channelId, channelLog, channelSettings);
+			return graph;
 		}
 
-		public override async Task<int> qupvo(ArraySegment<byte> buffer)
+		public override Task<int> hewyh(ArraySegment<byte> buffer)
 		{
-			if (graph == null)
-			{
-				return await base.qupvo(buffer).ConfigureAwait(false);
-			}
-			await graph.imqta.egwis.ConfigureAwait(false);
-			return await graph.mvnil.cfpiw(buffer).ConfigureAwait(false);
+			return channel == null ? base.hewyh(buffer) : channel.yvkux(buffer);
+		}
+
+		public override Task<int> qupvo(ArraySegment<byte> buffer)
+		{
+			return channel == null ? base.qupvo(buffer) : channel.cfpiw(buffer);
 		}
 
 		/// <summary>
@@ -144,20 +142,22 @@ namespace draralor
 		public override void pxohr()
 		{
 			zhdiz current = graph;
-			if (current == null)
+			if (channel == null)
 			{
 				base.pxohr();
 				return;
 			}
+			// The graph is closed without pfkty, which would shut the transport down.
 			if ((cymqm.Options & TlsOptions.SilentUnprotect) == 0)
 			{
-				esdfu().GetAwaiter().GetResult();
+				ReadWhile(current.tshpe.vuqgd()).GetAwaiter().GetResult();
 			}
 			else
 			{
 				// Stopped, the channel sends no close_notify when it is closed.
 				((honbd)current.tshpe).ubjex.wxrcn();
 			}
+			channel = null;
 			graph = null;
 			current.yviyf().GetAwaiter().GetResult();
 		}
@@ -167,10 +167,10 @@ namespace draralor
 		/// </summary>
 		public override object smgmd(object arg)
 		{
-			honbd channel = graph == null ? null : graph.tshpe as honbd;
-			if (channel != null && channel.msipd.xtkrj)
+			honbd records = graph == null ? null : graph.tshpe as honbd;
+			if (records != null && records.msipd.xtkrj)
 			{
-				tterw keys = channel.msipd.rfcmq();
+				tterw keys = records.msipd.rfcmq();
 				switch (arg as string)
 				{
 					case "ReadStateCipher":
@@ -218,7 +218,7 @@ namespace draralor
 		{
 			get
 			{
-				phjxe reader = graph == null ? null : graph.mvnil as phjxe;
+				phjxe reader = channel;
 				return reader == null ? 0 : izmys.rsvfq(reader.gzzst());
 			}
 		}
@@ -233,7 +233,7 @@ namespace draralor
 
 		public override bool whwil
 		{
-			get { return graph != null && connectionInfo.wbhqt; }
+			get { return channel != null && connectionInfo.wbhqt; }
 		}
 
 		public override void Shutdown(SocketShutdown how)
@@ -243,14 +243,20 @@ namespace draralor
 
 		public override async Task esdfu()
 		{
-			if (graph == null)
+			if (channel == null)
 			{
 				await base.esdfu().ConfigureAwait(false);
 				return;
 			}
-			// The shutdown sends close_notify and then waits for the peer's close_notify (or the end
-			// of the stream): receives read it in, as they drive the handshake.
-			Task shutdown = graph.tshpe.vuqgd();
+			await ReadWhile(channel.vuqgd()).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Waits for a shutdown, which sends close_notify and then waits for the peer's
+		/// close_notify (or the end of the stream): receives read it in, as they drive the handshake.
+		/// </summary>
+		private async Task ReadWhile(Task shutdown)
+		{
 			while (!shutdown.IsCompleted)
 			{
 				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
@@ -270,11 +276,12 @@ namespace draralor
 
 		public override async Task yviyf()
 		{
-			zhdiz current = graph;
+			pfkty current = channel;
 			if (current != null)
 			{
 				// Closing shuts down first; the peer's close_notify is read in as Shutdown reads it.
 				await esdfu().ConfigureAwait(false);
+				channel = null;
 				graph = null;
 				await current.yviyf().ConfigureAwait(false);
 			}
