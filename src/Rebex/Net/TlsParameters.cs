@@ -206,10 +206,12 @@ namespace Rebex.Net
 		}
 
 		/// <summary>
-		/// Receives the local certificate chains considered for the peer.
+		/// Receives the local certificate chains considered for the peer: they are the chains
+		/// offered (hsgnh).
 		/// </summary>
 		internal void tgqyu(CertificateChain[] chains)
 		{
+			hsgnh = chains;
 		}
 
 		/// <summary>
