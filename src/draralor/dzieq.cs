@@ -204,6 +204,14 @@ namespace draralor
             get { return pgxxk == 0; }
         }
 
+        /// <summary>
+        /// True for default(dzieq): no array and no sub-views.
+        /// </summary>
+        public bool IsNull
+        {
+            get { return _array == null && _subViews == null; }
+        }
+
         public T this[int index]
         {
             get { return GetItem(index); }
