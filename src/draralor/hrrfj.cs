@@ -508,7 +508,7 @@ namespace draralor
 
         public int Send(byte[] buffer, int offset, int size, SocketFlags socketFlags)
         {
-            return Wait(hewyh(new ArraySegment<byte>(buffer, offset, size)), gbepr);
+            return OnData(buffer, offset, Wait(hewyh(new ArraySegment<byte>(buffer, offset, size)), gbepr));
         }
 
         public int Receive(byte[] buffer, int offset, int size)
@@ -518,7 +518,20 @@ namespace draralor
 
         public int Receive(byte[] buffer, int offset, int size, SocketFlags socketFlags)
         {
-            return Wait(qupvo(new ArraySegment<byte>(buffer, offset, size)), augnb);
+            return OnData(buffer, offset, Wait(qupvo(new ArraySegment<byte>(buffer, offset, size)), augnb));
+        }
+
+        /// <summary>
+        /// Reports the data sent or received to the debug event (at any level but None) and gives
+        /// its length.
+        /// </summary>
+        private int OnData(byte[] buffer, int offset, int count)
+        {
+            if (debugLevel != TlsDebugLevel.None && count > 0)
+            {
+                OnDebug(this, new TlsDebugEventArgs(TlsDebugEventType.None, TlsDebugEventSource.None, TlsDebugLevel.Important, buffer, offset, count));
+            }
+            return count;
         }
 
         public int osvik(byte[] buffer)
@@ -538,7 +551,7 @@ namespace draralor
 
         public int orziq(ArraySegment<byte> buffer)
         {
-            return Wait(hewyh(buffer), gbepr);
+            return Send(buffer.Array, buffer.Offset, buffer.Count, SocketFlags.None);
         }
 
         public int ulwlp(byte[] buffer)
@@ -558,7 +571,7 @@ namespace draralor
 
         public int epoob(ArraySegment<byte> buffer)
         {
-            return Wait(qupvo(buffer), augnb);
+            return Receive(buffer.Array, buffer.Offset, buffer.Count, SocketFlags.None);
         }
 
         int khnwc.Send(byte[] buffer)

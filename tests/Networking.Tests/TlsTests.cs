@@ -387,6 +387,25 @@ namespace Networking.Tests
 			}
 		}
 
+		// With a debug level set, the debug event (FTP's TlsDebug) reports the data sent and received.
+		[Fact]
+		public void DebugEventReportsTheDataSentAndReceived()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				var reported = new StringBuilder();
+				socket.vzgkr += (sender, e) => reported.Append(Encoding.ASCII.GetString(e.GetRawData()));
+#pragma warning disable 618
+				socket.DebugLevel = TlsDebugLevel.Important;
+#pragma warning restore 618
+				socket.Negotiate();
+				socket.Send(Encoding.ASCII.GetBytes("abc\n"));
+				ReceiveText(socket, "cba\n");
+				Assert.Equal("abc\ncba\n", reported.ToString());
+			}
+		}
+
 		// What a record brought and a read left is Available, and Poll finds it.
 		[Fact]
 		public void DecryptedDataLeftUnreadIsAvailable()

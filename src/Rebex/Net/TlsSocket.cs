@@ -1458,6 +1458,12 @@ namespace Rebex.Net
 		{
 			var xport = new draralor.shxkd(_transport, _socket, this, _tls13EntryNodesFactory);
 			var core = new draralor.yndab(xport, _logger);
+
+			// Replays handlers registered before this core existed, as for the other cores.
+			if (_debugHandlers.Count > 0)
+			{
+				draralor.ssrqg.jfciu(_debugHandlers, handler => AddDebugHandler(core, handler));
+			}
 			return core;
 		}
 
