@@ -19,7 +19,7 @@ namespace draralor
 			if (string.IsNullOrEmpty(message))
 			{
 				message = error.rllrq.odmne<string>(
-					alert => string.Format("TLS 1.3: {0} alert {1} ({2}).", alert.lrnbh() ? "Received" : "Sent", alert.xlloi, (int)alert.xlloi),
+					alert => string.Format("TLS 1.3: {0} alert {1} ({2}).", alert.lrnbh() ? "Received" : "Sent", lokxk.obhrc(alert.xlloi), (int)alert.xlloi),
 					() => "TLS 1.3: The connection failed.");
 			}
 			return new vzywm(message, null, error.rllrq);

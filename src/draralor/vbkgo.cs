@@ -7,9 +7,9 @@ namespace draralor
 {
 	/// <summary>
 	/// The error-handler nodes of the TLS 1.3 graph (one per message type). Values pass
-	/// unchanged. An error met for the first time is marked as passed on (hcgfj.MarkPropagated),
-	/// handed to the handshake's error handler (which answers with an alert and ends the
-	/// handshake) and then sent on, so the channel (honbd) fails the requests waiting for it; an
+	/// unchanged. An error met for the first time, or a peer's alert, is marked as passed on
+	/// (hcgfj.MarkPropagated), handed to the handshake's error handler (which answers with an
+	/// alert and ends the handshake) and then sent on, so the channel (honbd) fails the requests waiting for it; an
 	/// error already passed on only goes on.
 	/// </summary>
 	internal static class vbkgo
@@ -31,7 +31,10 @@ namespace draralor
 					return ltdpr.ixvpb<mmylx<T>, zhqce>(state, input);
 				}
 				hcgfj error = input.iausw;
-				if (error.MarkPropagated())
+				// A peer's alert comes marked as passed on (the peer knows it), and the handshake
+				// must still learn of it.
+				bool remote = error.rllrq.xtkrj && error.rllrq.rfcmq().lrnbh();
+				if (error.MarkPropagated() || remote)
 				{
 					if (log != null)
 					{

@@ -94,21 +94,10 @@ namespace draralor
 			Task handshake = channel.crvre(handshakeSettings);
 			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
 			// next record in until the handshake has ended.
-			// A peer's alert fails the receive that read it; the handshake only sees the stream end.
-			vzywm peerAlert = null;
 			while (!handshake.IsCompleted)
 			{
 				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
 				await Task.WhenAny(handshake, receive).ConfigureAwait(false);
-				vzywm error = receive.IsFaulted ? receive.Exception.InnerException as vzywm : null;
-				if (peerAlert == null && error != null && error.asmcr.xtkrj)
-				{
-					peerAlert = error;
-				}
-			}
-			if (handshake.IsFaulted && peerAlert != null)
-			{
-				throw peerAlert;
 			}
 			await handshake.ConfigureAwait(false);
 			await channel.qpgwv.ConfigureAwait(false);

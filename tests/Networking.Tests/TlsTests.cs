@@ -247,8 +247,9 @@ namespace Networking.Tests
 			}
 		}
 
-		// A client without a certificate answers the server's request with an empty Certificate
-		// (s_server -verify: the certificate is asked for, not required).
+		// A client without a certificate answers the server's request with an empty Certificate:
+		// s_server -verify asks for one and goes on; -Verify requires one, and its alert after the
+		// handshake fails the client's next read, named.
 		[Fact]
 		public void ClientWithoutCertificateAnswersACertificateRequest()
 		{
@@ -257,6 +258,13 @@ namespace Networking.Tests
 				var socket = Connect(server.Port);
 				socket.Negotiate();
 				ExchangeLine(socket);
+			}
+			using (var server = new OpensslServer("-Verify 1 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				var error = Assert.ThrowsAny<TlsException>(() => socket.Receive(new byte[100]));
+				Assert.Contains("CertificateRequired", error.Message);
 			}
 		}
 
@@ -291,7 +299,7 @@ namespace Networking.Tests
 					}
 				});
 				var socket = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
-				Assert.Equal("IllegalParameter", Assert.Throws<TlsException>(() => socket.Negotiate()).Message);
+				Assert.Equal("Handshake failed due to: IllegalParameter", Assert.Throws<TlsException>(() => socket.Negotiate()).Message);
 				Assert.ThrowsAny<TlsException>(() => socket.Send(Encoding.ASCII.GetBytes("secret text")));
 				Assert.Equal(0, peer.Result);
 			}

@@ -813,6 +813,16 @@ namespace Rebex.Net
 						rmlmk alert = this.kkpes(zgnyt(p0.rllrq), this.schedule, new izqwi<int>(), CancellationToken.None);
 						await this.zfeyq(rlphg.trabs<rmlmk>(alert), alert).ConfigureAwait(false);
 					}
+					// The peer's fatal alert ends the channel: the receives queued behind this
+					// request, and later sends and receives, fail with it.
+					if (p0.rllrq.xtkrj && p0.rllrq.rfcmq().lrnbh())
+					{
+						this.state.gqhfs = alertError;
+						while (this.pendingReceives.Count > 0)
+						{
+							this.pendingReceives.Dequeue().hmvaq.hfrtz(alertError);
+						}
+					}
 					this.state.zjmrt.ofmzz();
 				}
 				bool flag3 = thpkd.altcv(p0);
