@@ -235,8 +235,10 @@ namespace draralor
 			wwhha hello;
 			if (sentHello != null)
 			{
+				// Sent already: the channel after a fallback takes the first write as sent.
 				hello = new wwhha(sentHello, 0, sentHello.Length);
 				transcript.Write(sentHello, 0, sentHello.Length);
+				await WriteRecordAsync(22, sentHello, 0, sentHello.Length).ConfigureAwait(false);
 				offeredId = null;
 			}
 			else
@@ -244,7 +246,7 @@ namespace draralor
 				hello = vtlna.ljkhd(parameters, true, offeredId, serverName, renegotiating, clientVerifyData);
 				await SendHandshakeAsync(hello).ConfigureAwait(false);
 			}
-			clientRandom = hello.Random;
+			clientRandom = hello.toobk;
 
 			var serverHello = (oupss)await ReadMessageAsync(yfivb.plalh).ConfigureAwait(false);
 			TlsProtocol protocol = serverHello.Protocol;

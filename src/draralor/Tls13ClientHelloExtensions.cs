@@ -167,6 +167,16 @@ namespace draralor
 		}
 
 		/// <summary>
+		/// The TLS 1.2 ClientHello's cipher suites in its order, with the renegotiation SCSV
+		/// when it announces secure renegotiation.
+		/// </summary>
+		private static dzieq<ushort> uazfx(wwhha tls12ClientHello)
+		{
+			dzieq<ushort> suites = new dzieq<ushort>(tls12ClientHello.GetSuites().Values.Select(CipherSuiteToUInt16).ToArray());
+			return tls12ClientHello.AnnouncesSecureRenegotiation ? suites.ahqvu(EmptyRenegotiationInfoScsv) : suites;
+		}
+
+		/// <summary>
 		/// Converts TlsCipherSuiteId into UInt16.
 		/// </summary>
 		static private ushort CipherSuiteToUInt16(TlsCipherSuiteId cipherSuite)

@@ -39,7 +39,16 @@ namespace draralor
                 return base.knnvp();
             }
 
-            Channel = vcaqz.WithData(Transport, replay.ReceivedData, exokn.aixxt);
+            // The bytes the TLS 1.3 core received (its refused ServerHello and what followed) are
+            // read again; without the shared channel, the refused record is rebuilt from rtdjf.
+            SharedReceiveChannel shared = Transport as SharedReceiveChannel;
+            byte[] received = shared != null ? shared.Detach() : new byte[0];
+            if (received.Length == 0)
+            {
+                int length = replay.ReceivedData.pgxxk;
+                received = replay.ReceivedData.pblcs(new dzieq<byte>(new byte[] { 22, 3, 3, (byte)(length >> 8), (byte)length })).dxivr();
+            }
+            Channel = vcaqz.WithData(Transport, received, exokn.aixxt);
             return NegotiateAsync(replay.ClientHello.dxivr());
         }
 

@@ -26,12 +26,17 @@ namespace draralor
 		}
 
 		/// <summary>
-		/// The ClientHello to send. TlsParameters has no hook to rewrite it, so it is the one
-		/// built.
+		/// The ClientHello to send: when TLS 1.2 or older is enabled too, it also offers what the
+		/// TLS 1.2 ClientHello does (suites, extensions), so a server of an older version can
+		/// answer it and TlsSocket falls back to the task-based core.
 		/// </summary>
 		public static usjzs gkcco(usjzs hello, TlsParameters parameters)
 		{
-			return hello;
+			if (!ulfpn.thhet(parameters, TlsVersion.TLS12 | TlsVersion.TLS11 | TlsVersion.TLS10))
+			{
+				return hello;
+			}
+			return hello.MergeTls12ClientHello(parameters);
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace draralor
 		/// <summary>
 		/// Gets random value of 32 bytes used to protect protocol against replay attacks.
 		/// </summary>
-		public byte[] Random
+		public byte[] toobk
 		{
 			get { return _random; }
 		}
@@ -72,7 +72,7 @@ namespace draralor
 		/// <summary>
 		/// Gets session ID.
 		/// </summary>
-		public byte[] SessionID
+		public byte[] qsdfq
 		{
 			get { return _sessionID; }
 		}

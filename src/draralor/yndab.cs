@@ -58,7 +58,7 @@ namespace draralor
 			TlsParameters parameters = cymqm ?? new TlsParameters();
 			hyeyu[] groups = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parameters.mnvrv(), group => System.Array.IndexOf(KeyShareGroups, group) >= 0 || qgaid.ptqnl(group)));
 			njuhw handshakeSettings = new njuhw((dzieq<mnahm>)Suites, (dzieq<hyeyu>)groups, (dzieq<allxv>)parameters.naiee());
-			handshakeSettings.tjqvr = (dzieq<fwocq>)new fwocq[] { fwocq.ynsxv };
+			handshakeSettings.tjqvr = (dzieq<fwocq>)parameters.lcanc();
 			handshakeSettings.hpani = jjgzg.fxdua(parameters);
 			// Key shares for the elliptic-curve groups go in the first ClientHello (jdclm.vhtzz).
 			handshakeSettings.jsqnm = false;

@@ -77,5 +77,20 @@ namespace Networking.Tests
 				ExchangeLine(socket);
 			}
 		}
+
+		// The default parameters (TLS 1.2 and 1.3) start on the TLS 1.3 core, whose ClientHello
+		// also offers what TLS 1.2 needs; the server's TLS 1.2 answer moves TlsSocket to the
+		// task-based core, which goes on from that ClientHello.
+		[Fact]
+		public void DefaultParametersFallBackToTls12()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev"))
+			{
+				var socket = Connect(server.Port, TlsVersion.TLS12 | TlsVersion.TLS13);
+				socket.Negotiate();
+				Assert.Equal(TlsProtocol.TLS12, socket.Cipher.Protocol);
+				ExchangeLine(socket);
+			}
+		}
 	}
 }

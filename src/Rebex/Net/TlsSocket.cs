@@ -78,7 +78,7 @@ namespace Rebex.Net
 			_negotiating = new draralor.fvldy();
 
 			// Both cores are given this same transport, and CreateTls13Core wraps it as well.
-			_transport = CreateTransport(socket, _socketActive);
+			_transport = new draralor.SharedReceiveChannel(CreateTransport(socket, _socketActive));
 
 			if (preferTaskBasedCore)
 			{

@@ -807,8 +807,9 @@ namespace Rebex.Net
 				bool flag2 = thpkd.kbwfo(p0);
 				if (flag2)
 				{
-					// Our own fatal alert goes to the peer before sending stops (RFC 8446 6.2).
-					if (p0.rllrq.xtkrj && p0.rllrq.rfcmq().IsLocal() && this.state.ojgwp && this.state.zjmrt.akfzm)
+					// Our own fatal alert goes to the peer before sending stops (RFC 8446 6.2), unless
+					// the peer asked for an older version (fngsc): TlsSocket goes on with that.
+					if (p0.rllrq.xtkrj && p0.rllrq.rfcmq().IsLocal() && this.state.ojgwp && this.state.zjmrt.akfzm && !p0.yjdpv.odmne(e => e is fngsc, () => false))
 					{
 						rmlmk alert = this.kkpes(zgnyt(p0.rllrq), this.schedule, new izqwi<int>(), CancellationToken.None);
 						await this.zfeyq(rlphg.trabs<rmlmk>(alert), alert).ConfigureAwait(false);

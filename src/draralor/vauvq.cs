@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace draralor
 {
-	internal static class ClientHelloExtensions
+	internal static class vauvq
 	{
 		/// <summary>
 		/// Gets the cipher suites offered by the client, in order of client's preference.
 		/// </summary>
-		public static IEnumerable<vdxbb> GetCipherSuites (this wwhha clientHello)
+		public static IEnumerable<vdxbb> vxfeg (this wwhha clientHello)
 		{
 			// The null check runs here, not in the iterator, so it throws at call time and not on
 			// first enumeration.
