@@ -648,7 +648,8 @@ namespace draralor
 							throw new TlsException("The connection was closed by the server.");
 						break;
 					}
-					if (record[5] == (byte)cdlnx.Warning)
+					// A warning is let pass, except no_renegotiation (100) in answer to ours.
+					if (record[5] == (byte)cdlnx.Warning && !(handshaking && record[6] == 100))
 						break;
 					remoteAlert = true;
 					throw new TlsException(cdlnx.Fatal, (qgcxo)record[6], licmh.cubxy("Fatal error '{0}' has been reported by the remote connection end.", lokxk.obhrc((jlldc)record[6])), null);

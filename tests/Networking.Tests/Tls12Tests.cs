@@ -3,6 +3,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
+using Rebex.Security.Certificates;
 using Rebex.Net;
 using Xunit;
 
@@ -12,11 +14,20 @@ namespace Networking.Tests
 	// of the options wins over OpensslServer's -tls1_3).
 	public class Tls12Tests
 	{
-		static TestTlsSocket Connect(int port, TlsVersion version = TlsVersion.TLS12)
+		// The classic core, as FTP's TlsSocket.ehspf makes it (the public constructors take the
+		// task-based one), past the licence check vsbqj.
+		class ClassicTlsSocket : TlsSocket
+		{
+			public ClassicTlsSocket(Socket socket) : base(new ProxySocket(socket), false, draralor.meoww.fksmj) { }
+
+			internal override void vsbqj() { }
+		}
+
+		static TlsSocket Connect(int port, TlsVersion version = TlsVersion.TLS12, bool classic = false)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			tcp.Connect(IPAddress.Loopback, port);
-			var socket = new TestTlsSocket(tcp);
+			TlsSocket socket = classic ? new ClassicTlsSocket(tcp) : new TestTlsSocket(tcp);
 			socket.Parameters.CommonName = "localhost";
 			socket.Parameters.Version = version;
 			socket.Parameters.CertificateVerifier = new TestCertificateVerifier();
@@ -90,6 +101,167 @@ namespace Networking.Tests
 				socket.Negotiate();
 				Assert.Equal(TlsProtocol.TLS12, socket.Cipher.Protocol);
 				ExchangeLine(socket);
+			}
+		}
+
+		// TLS 1.1 and 1.0 (which openssl serves at security level 0) with CBC and the MD5/SHA-1
+		// PRF and signatures; the record protection's ciphers are given to GetObject.
+		[Theory]
+		[InlineData("-tls1_1 -cipher ALL:@SECLEVEL=0", TlsVersion.TLS11, "TLS 1.1, AES 128-bit CBC, ECDHE")]
+		[InlineData("-tls1 -cipher ALL:@SECLEVEL=0", TlsVersion.TLS10, "TLS 1.0, AES 128-bit CBC, ECDHE")]
+		[InlineData("-tls1 -cipher DHE-RSA-AES256-SHA:@SECLEVEL=0", TlsVersion.TLS10, "TLS 1.0, AES 256-bit CBC, DHE")]
+		public void NegotiatesOlderVersionsAtSecurityLevel0(string options, TlsVersion version, string cipher)
+		{
+			using (var server = new OpensslServer(options + " -rev"))
+			{
+				var socket = Connect(server.Port, version);
+				socket.Parameters.AllowedSuites = TlsCipherSuite.All;
+				socket.Negotiate();
+				Assert.Equal(cipher, socket.Cipher.ToString());
+				ExchangeLine(socket);
+				Assert.IsAssignableFrom<System.Security.Cryptography.ICryptoTransform>(socket.GetObject("ReadStateCipher"));
+				Assert.IsAssignableFrom<System.Security.Cryptography.ICryptoTransform>(socket.GetObject("WriteStateCipher"));
+			}
+		}
+
+		[Fact]
+		public async Task NegotiatesExchangesAndShutsDownAsynchronouslyOnTheClassicCore()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev"))
+			{
+				var socket = Connect(server.Port, classic: true);
+				await Task.Factory.FromAsync(socket.BeginNegotiate, socket.EndNegotiate, null);
+				byte[] line = Encoding.ASCII.GetBytes("abcdef\n");
+				Assert.Equal(line.Length, await socket.SendAsync(new ArraySegment<byte>(line)));
+				byte[] buffer = new byte[100];
+				int n = await socket.ReceiveAsync(new ArraySegment<byte>(buffer));
+				Assert.Equal("fedcba\n", Encoding.ASCII.GetString(buffer, 0, n));
+				await socket.ShutdownAsync();
+				server.WaitFor("CONNECTION CLOSED");
+			}
+		}
+
+		[Fact]
+		public async Task NegotiatesAsynchronouslyOnTheTaskBasedCore()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev"))
+			{
+				var socket = Connect(server.Port);
+				await socket.NegotiateAsync();
+				ExchangeLine(socket);
+			}
+		}
+
+		[Fact]
+		public void UntrustedServerCertificateIsRefused()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateVerifier = CertificateVerifier.Default;
+				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
+				Assert.Contains("UnknownAuthority", error.Message);
+				server.WaitFor("alert bad certificate");
+			}
+		}
+
+		[Fact]
+		public void ClientCertificateIsSentWhenAsked()
+		{
+			using (var server = new OpensslServer("-tls1_2 -Verify 1 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(TlsServerTests.MakeCertificate("CN=client")) });
+				socket.Negotiate();
+				ExchangeLine(socket);
+				server.WaitFor("Peer certificate: CN = client");
+			}
+		}
+
+		// A second connection with the first one's session resumes it (RFC 5246 7.3).
+		[Fact]
+		public void ResumesTheSessionGiven()
+		{
+			using (var server = new OpensslServer("-tls1_2 -no_ticket"))
+			{
+				var first = Connect(server.Port);
+				first.Negotiate();
+				TlsSession session = first.Session;
+				first.Shutdown(SocketShutdown.Both);
+				first.Close();
+				server.WaitFor("CONNECTION CLOSED");
+
+				var second = Connect(server.Port);
+				second.Parameters.Session = session;
+				second.Negotiate();
+				Assert.Same(session, second.Session);
+				second.Send(Encoding.ASCII.GetBytes("resumed\n"));
+				server.WaitFor("Reused session-id");
+				server.WaitFor("resumed");
+			}
+		}
+
+		// Renegotiation (RFC 5746) on the secured connection, then data again.
+		[Fact]
+		public void RenegotiatesSecurely()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev -client_renegotiation"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+				socket.Renegotiate();
+				ExchangeLine(socket);
+			}
+		}
+
+		// A server with no suite the client allows answers handshake_failure, which the
+		// exception names.
+		[Fact]
+		public void NoCommonSuiteGivesTheServersAlert()
+		{
+			using (var server = new OpensslServer("-tls1_2 -rev -cipher AES128-SHA"))
+			{
+				var socket = Connect(server.Port);
+				socket.Parameters.AllowedSuites = TlsCipherSuite.ECDHE_RSA_WITH_AES_128_GCM_SHA256;
+				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
+				Assert.Contains("HandshakeFailure", error.Message);
+			}
+		}
+
+		// Unprotect sends close_notify and waits for the server's; the connection then goes on
+		// in plain text (an SslStream server that leaves the socket open reads it).
+		[Fact]
+		public void UnprotectGoesOnInPlainText()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try
+			{
+				Task<string> served = Task.Run(async () =>
+				{
+					using (var tcp = await listener.AcceptTcpClientAsync())
+					using (var tls = new System.Net.Security.SslStream(tcp.GetStream(), true))
+					{
+						await tls.AuthenticateAsServerAsync(new System.Net.Security.SslServerAuthenticationOptions { ServerCertificate = TlsServerTests.MakeCertificate(), EnabledSslProtocols = System.Security.Authentication.SslProtocols.Tls12 });
+						byte[] buffer = new byte[100];
+						Assert.Equal(0, await tls.ReadAsync(buffer));
+						await tls.ShutdownAsync();
+						int n = await tcp.GetStream().ReadAsync(buffer);
+						return Encoding.ASCII.GetString(buffer, 0, n);
+					}
+				});
+
+				var socket = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
+				socket.Negotiate();
+				socket.Unprotect();
+				Assert.False(socket.IsSecure);
+				socket.Send(Encoding.ASCII.GetBytes("plain"));
+				Assert.Equal("plain", served.Result);
+			}
+			finally
+			{
+				listener.Stop();
 			}
 		}
 	}

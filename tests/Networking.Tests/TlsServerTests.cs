@@ -17,7 +17,7 @@ namespace Networking.Tests
 	public class TlsServerTests
 	{
 		// A self-signed RSA certificate (CN=localhost unless named) with its private key.
-		static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
+		internal static X509Certificate2 MakeCertificate(string subject = "CN=localhost")
 		{
 			using (var key = RSA.Create(2048))
 				return new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
