@@ -372,8 +372,21 @@ namespace draralor
 				throw new TlsException(qgcxo.HandshakeFailure, "The server's certificate does not fit the cipher suite.");
 
 			TlsCertificateAcceptance acceptance = parameters.CertificateVerifier.Verify(Owner, serverName, chain);
-			if (acceptance != TlsCertificateAcceptance.Accept)
-				throw new TlsException(qgcxo.BadCertificate, licmh.cubxy("Server certificate was rejected by the verifier because of an unknown certificate authority ({0}).", acceptance));
+			if (acceptance == TlsCertificateAcceptance.Accept)
+				return;
+
+			string message;
+			switch (acceptance)
+			{
+				case TlsCertificateAcceptance.Bad: message = TlsMessages.CertificateBad; break;
+				case TlsCertificateAcceptance.Revoked: message = TlsMessages.CertificateRevoked; break;
+				case TlsCertificateAcceptance.Expired: message = TlsMessages.CertificateExpired; break;
+				case TlsCertificateAcceptance.UnknownAuthority: message = TlsMessages.CertificateUnknownAuthority; break;
+				case TlsCertificateAcceptance.Unsupported:
+				case TlsCertificateAcceptance.UnsupportedSignatureAlgorithm: message = TlsMessages.CertificateUnsupported; break;
+				default: message = TlsMessages.CertificateOtherProblem; break;
+			}
+			throw new TlsException((qgcxo)acceptance.tyvdj(), licmh.cubxy(message, "Server"));
 		}
 
 		/// <summary>

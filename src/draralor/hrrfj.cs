@@ -148,8 +148,8 @@ namespace draralor
         #region Protocol steps
 
         /// <summary>
-        /// Negotiates TLS. The classic and task-based cores keep this and the other protocol
-        /// steps below: TLS 1.2 and older are not supported by this build.
+        /// Negotiates TLS. Each core overrides it; the TLS 1.3 core keeps the refusals of
+        /// renegotiating and unprotecting below, which TLS 1.3 has no form of.
         /// </summary>
         public virtual void wefdm()
         {
@@ -182,7 +182,7 @@ namespace draralor
 
         private static TlsException NotSupported()
         {
-            return new TlsException("TLS 1.2 and older are not supported by this build.");
+            return new TlsException("The operation is not supported with TLS 1.3.");
         }
 
         void khnwc.StartTls()

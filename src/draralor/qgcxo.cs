@@ -11,7 +11,6 @@ namespace draralor
 		DecryptionFailed = 21,
 		RecordOverflow = 22,
 		HandshakeFailure = 40,
-		BadCertificate = 42,
 		IllegalParameter = 47,
 		DecodeError = 50,
 		DecryptError = 51,

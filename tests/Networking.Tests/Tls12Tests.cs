@@ -160,8 +160,8 @@ namespace Networking.Tests
 				var socket = Connect(server.Port);
 				socket.Parameters.CertificateVerifier = CertificateVerifier.Default;
 				var error = Assert.Throws<TlsException>(() => socket.Negotiate());
-				Assert.Contains("UnknownAuthority", error.Message);
-				server.WaitFor("alert bad certificate");
+				Assert.Contains("unknown certificate authority", error.Message);
+				server.WaitFor("alert unknown ca");
 			}
 		}
 
