@@ -406,13 +406,18 @@ namespace draralor
 			{
 				// RSA signs the MD5 and SHA-1 hashes together, with PKCS #1 type 1 padding and
 				// no DigestInfo.
-				byte[] hash = Concat(MD5.HashData(signed), SHA1.HashData(signed));
 				using (RSA rsa = leaf.X509.GetRSAPublicKey())
 				{
-					var raw = new System.Numerics.BigInteger(keyExchange.Signature, true, true);
-					RSAParameters key = rsa.ExportParameters(false);
-					byte[] block = System.Numerics.BigInteger.ModPow(raw, new System.Numerics.BigInteger(key.Exponent, true, true), new System.Numerics.BigInteger(key.Modulus, true, true)).ToByteArray(true, true);
-					valid = block.Length == key.Modulus.Length - 1 && block[0] == 1 && block[block.Length - hash.Length - 1] == 0 && Equal(hash, Slice(block, block.Length - hash.Length, hash.Length));
+					var engine = new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(new Org.BouncyCastle.Crypto.Engines.RsaEngine());
+					engine.Init(false, Org.BouncyCastle.Security.DotNetUtilities.GetRsaPublicKey(rsa));
+					try
+					{
+						valid = Equal(engine.ProcessBlock(keyExchange.Signature, 0, keyExchange.Signature.Length), Md5Sha1(signed));
+					}
+					catch (Org.BouncyCastle.Crypto.InvalidCipherTextException)
+					{
+						valid = false;
+					}
 				}
 			}
 			else
@@ -483,7 +488,16 @@ namespace draralor
 			if (protocol < TlsProtocol.TLS12)
 			{
 				if (keyAlgorithm == KeyAlgorithm.RSA)
-					throw new TlsException(qgcxo.HandshakeFailure, "Client certificates with RSA keys need TLS 1.2.");
+				{
+					// MD5 and SHA-1 together, PKCS #1 type 1 padding, no DigestInfo
+					using (RSA rsa = leaf.X509.GetRSAPrivateKey())
+					{
+						var engine = new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(new Org.BouncyCastle.Crypto.Engines.RsaBlindedEngine());
+						engine.Init(true, Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(rsa).Private);
+						byte[] digest = Md5Sha1(messages);
+						return new onyqc(SignatureHashAlgorithm.MD5SHA1, keyAlgorithm, engine.ProcessBlock(digest, 0, digest.Length), protocol);
+					}
+				}
 				return new onyqc(SignatureHashAlgorithm.SHA1, keyAlgorithm, leaf.SignMessage(messages, new SignatureParameters { HashAlgorithm = HashingAlgorithmId.SHA1 }), protocol);
 			}
 
@@ -568,7 +582,7 @@ namespace draralor
 		{
 			byte[] messages = transcript.ToArray();
 			if (newCipher.Protocol < TlsProtocol.TLS12)
-				return Concat(MD5.HashData(messages), SHA1.HashData(messages));
+				return Md5Sha1(messages);
 			return HashingAlgorithm.ComputeHash(armpb.lcngy(newCipher.PrfHash.ToString()), messages);
 		}
 
@@ -792,6 +806,11 @@ namespace draralor
 		}
 
 		#endregion
+
+		private static byte[] Md5Sha1(byte[] data)
+		{
+			return Concat(MD5.HashData(data), SHA1.HashData(data));
+		}
 
 		private static byte[] Concat(byte[] a, byte[] b)
 		{

@@ -165,12 +165,16 @@ namespace Networking.Tests
 			}
 		}
 
-		[Fact]
-		public void ClientCertificateIsSentWhenAsked()
+		// TLS 1.2 signs the CertificateVerify with a hash the server names, TLS 1.0 with MD5 and SHA-1.
+		[Theory]
+		[InlineData("-tls1_2", TlsVersion.TLS12)]
+		[InlineData("-tls1 -cipher ALL:@SECLEVEL=0", TlsVersion.TLS10)]
+		public void ClientCertificateIsSentWhenAsked(string options, TlsVersion version)
 		{
-			using (var server = new OpensslServer("-tls1_2 -Verify 1 -rev"))
+			using (var server = new OpensslServer(options + " -Verify 1 -rev"))
 			{
-				var socket = Connect(server.Port);
+				var socket = Connect(server.Port, version);
+				socket.Parameters.AllowedSuites = TlsCipherSuite.All;
 				socket.Parameters.CertificateRequestHandler = CertificateRequestHandler.CreateRequestHandler(new CertificateCollection { new Certificate(TlsServerTests.MakeCertificate("CN=client")) });
 				socket.Negotiate();
 				ExchangeLine(socket);
