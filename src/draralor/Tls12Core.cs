@@ -48,7 +48,6 @@ namespace draralor
 		private CertificateChain clientChain;
 		private byte[] clientRandom;
 		private byte[] serverRandom;
-		private byte[] masterSecret;
 		private byte[] clientVerifyData;
 		private byte[] serverVerifyData;
 		private bool secureRenegotiation;
@@ -327,7 +326,6 @@ namespace draralor
 			}
 
 			cipher = newCipher;
-			masterSecret = newMasterSecret;
 			serverChain = newServerChain;
 			clientChain = newClientChain;
 			if (resumed)
