@@ -259,7 +259,7 @@ namespace draralor
 			TlsCipher newCipher = TlsCipher.Create(suite, protocol);
 			recordVersion = protocol;
 			serverRandom = serverHello.Random;
-			bool extendedMasterSecret = serverHello.tgkej((xfgef)23, true).pgxxk > 0;
+			bool extendedMasterSecret = serverHello.tgkej(xfgef.ExtendedMasterSecret, true).pgxxk > 0;
 			CheckRenegotiationInfo(serverHello, renegotiating);
 
 			byte[] sessionId = serverHello.SessionId;

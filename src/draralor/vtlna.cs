@@ -33,7 +33,7 @@ namespace draralor
 				if (Array.IndexOf(Curves, group) >= 0)
 					WriteUInt16(groups, (int)group);
 			}
-			WriteExtension(extensions, 10, WithLength(groups.ToArray(), 2));
+			WriteExtension(extensions, (int)xfgef.SupportedGroups, WithLength(groups.ToArray(), 2));
 			WriteExtension(extensions, (int)xfgef.pupzx, new byte[] { 1, 0 });
 
 			if (protocol >= TlsProtocol.TLS12)
@@ -49,7 +49,7 @@ namespace draralor
 			}
 
 			// extended master secret (RFC 7627)
-			WriteExtension(extensions, 23, new byte[0]);
+			WriteExtension(extensions, (int)xfgef.ExtendedMasterSecret, new byte[0]);
 
 			if (renegotiating)
 				WriteExtension(extensions, (int)xfgef.nkpsj, WithLength(clientVerifyData ?? new byte[0], 1));

@@ -6,9 +6,11 @@ namespace draralor
 	internal enum xfgef : ushort
 	{
 		ServerName = 0,
+		SupportedGroups = 10,
 		pupzx = 11,
 		ppjjj = 13,
 		ApplicationLayerProtocolNegotiation = 16,
+		ExtendedMasterSecret = 23,
 		SupportedVersions = 43,
 		nkpsj = 0xFF01,
 	}

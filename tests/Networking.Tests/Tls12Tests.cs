@@ -214,7 +214,9 @@ namespace Networking.Tests
 				var socket = Connect(server.Port);
 				socket.Negotiate();
 				ExchangeLine(socket);
+				TlsSession first = socket.Session;
 				socket.Renegotiate();
+				Assert.NotEqual(first.Id, socket.Session.Id);
 				ExchangeLine(socket);
 			}
 		}
