@@ -44,7 +44,26 @@ namespace draralor
 
 		public Task<int> cfpiw(ArraySegment<byte> buffer)
 		{
-			return buffer.Count == 0 ? inner.cfpiw(buffer) : ReceiveAsync(buffer);
+			return buffer.Count == 0 ? WaitAsync(buffer) : ReceiveAsync(buffer);
+		}
+
+		/// <summary>
+		/// A receive into no room waits for data: at once when bytes are kept here.
+		/// </summary>
+		private async Task<int> WaitAsync(ArraySegment<byte> buffer)
+		{
+			Task<int> pending;
+			lock (sync)
+			{
+				if (count > 0)
+					return 0;
+				pending = inFlight;
+			}
+
+			if (pending == null)
+				return await inner.cfpiw(buffer).ConfigureAwait(false);
+			await pending.ConfigureAwait(false);
+			return 0;
 		}
 
 		private async Task<int> ReceiveAsync(ArraySegment<byte> buffer)
