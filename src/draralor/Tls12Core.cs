@@ -165,7 +165,13 @@ namespace draralor
 
 		public override int Available
 		{
-			get { return current == null ? 0 : current.Length - currentOffset; }
+			get
+			{
+				int available = current == null ? 0 : current.Length - currentOffset;
+				foreach (byte[] data in received)
+					available += data.Length;
+				return available;
+			}
 		}
 
 		/// <summary>
