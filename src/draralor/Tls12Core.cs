@@ -39,6 +39,7 @@ namespace draralor
 		private bool closeReceived;
 		private bool secure;
 		private bool remoteAlert;
+		private bool closeSent;
 		private byte[] finishedHash;
 
 		private MemoryStream transcript;
@@ -780,33 +781,33 @@ namespace draralor
 
 		public override void Shutdown(SocketShutdown how)
 		{
-			if (secure && how != SocketShutdown.Receive && (cymqm.Options & TlsOptions.SilentClose) == 0)
-			{
-				try
-				{
-					izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
-				}
-				catch (Exception)
-				{
-				}
-			}
+			if (how != SocketShutdown.Receive)
+				SendCloseNotify();
 			base.Shutdown(how);
 		}
 
 		public override void Close()
 		{
-			if (secure && (cymqm.Options & TlsOptions.SilentClose) == 0)
-			{
-				try
-				{
-					izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
-				}
-				catch (Exception)
-				{
-				}
-				secure = false;
-			}
+			SendCloseNotify();
 			base.Close();
+		}
+
+		/// <summary>
+		/// Sends close_notify once, unless SilentClose is set.
+		/// </summary>
+		private void SendCloseNotify()
+		{
+			if (!secure || closeSent || (cymqm.Options & TlsOptions.SilentClose) != 0)
+				return;
+
+			closeSent = true;
+			try
+			{
+				izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		#endregion
