@@ -13,6 +13,7 @@ namespace draralor
 		HandshakeFailure = 40,
 		IllegalParameter = 47,
 		DecodeError = 50,
+		DecryptError = 51,
 		ProtocolVersion = 70,
 		lnwqc = IllegalParameter,
 		rxnap = DecodeError,

@@ -8,13 +8,35 @@ using Rebex.Security.Cryptography;
 namespace draralor
 {
 	// RFC 2246, section 7.4.4
-	internal class CertificateRequestMessage : bouqe
+	internal class jkpzi : bouqe
 	{
 		private byte[] certificateTypes;
 		private ushort[] signatureAlgorithms;
 		private DistinguishedName[] authorities;
 
 		public DistinguishedName[] CertificateAuthorities { get { return authorities; } }
+
+		/// <summary>
+		/// The signature algorithms (TLS 1.2) in their wire form with the 2-byte list length, as
+		/// bouqe.ylqqa reads them; empty before TLS 1.2.
+		/// </summary>
+		public dzieq<byte> SignatureAlgorithms
+		{
+			get
+			{
+				if (signatureAlgorithms == null)
+					return dzieq<byte>.pklaw;
+				byte[] data = new byte[2 + signatureAlgorithms.Length * 2];
+				data[0] = (byte)((data.Length - 2) >> 8);
+				data[1] = (byte)(data.Length - 2);
+				for (int i = 0; i < signatureAlgorithms.Length; i++)
+				{
+					data[2 + 2 * i] = (byte)(signatureAlgorithms[i] >> 8);
+					data[3 + 2 * i] = (byte)signatureAlgorithms[i];
+				}
+				return data;
+			}
+		}
 
 		public override int lctal
 		{
@@ -88,7 +110,7 @@ namespace draralor
 			buffer[namesStart - 1] = (byte)(offset & 0xFF);
 		}
 
-		public CertificateRequestMessage(DistinguishedName[] names, Rebex.Net.TlsProtocol protocol)
+		public jkpzi(DistinguishedName[] names, Rebex.Net.TlsProtocol protocol)
 			: base(yfivb.ixvuk)
 		{
 			this.authorities = names;
@@ -109,7 +131,7 @@ namespace draralor
 			}
 		}
 
-		public CertificateRequestMessage(byte[] buffer, int offset, int length, Rebex.Net.TlsProtocol protocol)
+		public jkpzi(byte[] buffer, int offset, int length, Rebex.Net.TlsProtocol protocol)
 			: base(yfivb.ixvuk)
 		{
 			// header
