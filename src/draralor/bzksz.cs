@@ -30,15 +30,17 @@ namespace draralor
 			if (bytes.Length == 0)
 			{
 				// Nothing to send (a send that only switches keys): no record, not even an empty one.
-				return new nklao(new byte[0]);
+				return new nklao(new byte[0], 0);
 			}
 			int offset = 0;
+			ulong records = 0;
 			do
 			{
 				int length = Math.Min(MaxFragmentLength, bytes.Length - offset);
 				byte[] fragment = new byte[length];
 				Array.Copy(bytes, offset, fragment, 0, length);
 				offset += length;
+				records++;
 				if (contentType == wjbac.cslcp)
 				{
 					// The compatibility change_cipher_spec always goes in clear (RFC 8446 5, D.4).
@@ -54,7 +56,7 @@ namespace draralor
 				}
 			}
 			while (offset < bytes.Length);
-			return new nklao(output.ToArray());
+			return new nklao(output.ToArray(), records);
 		}
 
 		private static void WriteProtected(MemoryStream output, byte[] fragment, wjbac contentType, fzxeg encryptor, czyhz counters)

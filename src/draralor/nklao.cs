@@ -1,15 +1,17 @@
 namespace draralor
 {
 	/// <summary>
-	/// Serialized TLS records, ready to be sent.
+	/// One or more serialized records in a single buffer, with the number of records written.
 	/// </summary>
-	internal sealed class nklao
+	internal struct nklao
 	{
-		public nklao(dzieq<byte> records)
+		public nklao(dzieq<byte> records, ulong recordsCount)
 		{
-			sohru = records;
+			this.sohru = records;
+			this.RecordsCount = recordsCount;
 		}
 
-		public dzieq<byte> sohru { get; private set; }
+		public dzieq<byte> sohru { get; }
+		public ulong RecordsCount { get; }
 	}
 }
