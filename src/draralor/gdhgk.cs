@@ -42,7 +42,7 @@ namespace draralor
 			}
 			dzieq<byte> raw = data.vwwze(0, HeaderLength + length);
 			dzieq<byte> rest = data.dxmwr(HeaderLength + length);
-			var recordHeader = new emmst(contentType, (fwocq)(bytes[1] << 8 | bytes[2]), length);
+			var recordHeader = new emmst(contentType, (fwocq)(bytes[1] << 8 | bytes[2]), (ushort)length);
 			if (contentType != wjbac.ucqsb || !decryptor.xtkrj)
 			{
 				return new hutcq(drsad.bpqja, raw, data.vwwze(HeaderLength, length), rest, contentType, false, recordHeader);
