@@ -25,6 +25,39 @@ namespace draralor
 
 		public mmylx<nklao> doqes(dzieq<byte> data, wjbac contentType, fwocq version, deqwe<fzxeg> encryptor, czyhz counters)
 		{
+			if (contentType != wjbac.qmlmg && contentType != wjbac.feeei && contentType != wjbac.kppcl && contentType != wjbac.ucqsb && contentType != wjbac.cslcp)
+			{
+				throw new ArgumentException("contentType");
+			}
+
+			// Only application data may be empty.
+			if (data.hgfpu && contentType != wjbac.ucqsb)
+			{
+				throw new ArgumentException("rawData");
+			}
+
+			if (version == default(fwocq))
+			{
+				throw new ArgumentException("protocolVersionForRecords");
+			}
+
+			if (counters == null)
+			{
+				throw new ArgumentNullException("writeRecordCounter");
+			}
+
+			try
+			{
+				return WriteRecords(data, contentType, version, encryptor, counters);
+			}
+			catch (Exception ex)
+			{
+				return hcgfj.nizwm(ex);
+			}
+		}
+
+		private static nklao WriteRecords(dzieq<byte> data, wjbac contentType, fwocq version, deqwe<fzxeg> encryptor, czyhz counters)
+		{
 			var output = new MemoryStream();
 			byte[] bytes = data.dxivr();
 			if (bytes.Length == 0)
@@ -48,18 +81,21 @@ namespace draralor
 				}
 				else if (encryptor.xtkrj)
 				{
-					WriteProtected(output, fragment, contentType, encryptor.rfcmq(), counters);
+					WriteProtected(output, fragment, contentType, encryptor.rfcmq());
 				}
 				else
 				{
 					WriteRecord(output, contentType, version, fragment, fragment.Length);
 				}
+
+				// The write counter is advanced only after a record is written, plain records included.
+				counters.fwmqr();
 			}
 			while (offset < bytes.Length);
 			return new nklao(output.ToArray(), records);
 		}
 
-		private static void WriteProtected(MemoryStream output, byte[] fragment, wjbac contentType, fzxeg encryptor, czyhz counters)
+		private static void WriteProtected(MemoryStream output, byte[] fragment, wjbac contentType, fzxeg encryptor)
 		{
 			byte[] inner = new byte[fragment.Length + 1];
 			Array.Copy(fragment, inner, fragment.Length);
@@ -69,10 +105,6 @@ namespace draralor
 			byte[] sealedRecord = new byte[length];
 			encryptor.Attach(new irmfi(header));
 			int written = encryptor.Process(inner, sealedRecord);
-			if (counters != null)
-			{
-				counters.fwmqr();
-			}
 			output.Write(header, 0, header.Length);
 			output.Write(sealedRecord, 0, written);
 		}
