@@ -6,7 +6,7 @@ namespace draralor
 	internal interface czyhz
 	{
 		/// <summary>
-		/// Returns the sequence number of the next record sent and counts it.
+		/// Counts a record sent; returns the counter after the increment.
 		/// </summary>
 		ulong fwmqr();
 	}

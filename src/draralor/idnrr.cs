@@ -6,7 +6,7 @@ namespace draralor
 	internal interface idnrr
 	{
 		/// <summary>
-		/// Returns the sequence number of the next record received and counts it.
+		/// Counts a record received; returns the counter after the increment.
 		/// </summary>
 		ulong pkuxi();
 	}
