@@ -1,42 +1,46 @@
+using System;
+
 namespace draralor
 {
 	/// <summary>
-	/// A pseudo handshake message (kind hxlwm) standing for "no whole message yet": it carries the
-	/// number of bytes still needed, and the handshake processor filters it out (almjj.sdvxz).
+	/// Represents pseudo-message indicating that no parsable message is in the buffer.
 	/// </summary>
-	internal sealed class nujcg : sbnsj
-	{
-		private readonly int missingLength;
+	internal class nujcg : sbnsj {
+		/// <summary>
+		/// This shared instance reports zero required bytes.
+		/// </summary>
+		public static readonly nujcg Instance = new nujcg();
 
-		public nujcg(int missingLength)
-		{
-			this.missingLength = missingLength;
+		private readonly int requiredBytesForFullMessage;
+
+		public nujcg() : this(0) { }
+
+		public nujcg(int requiredBytesForFullMessage) : base() {
+			// A negative count is rejected; zero means no more bytes are known to be needed.
+			if (requiredBytesForFullMessage < 0) throw new ArgumentOutOfRangeException("requiredBytesForFullMessage");
+			this.requiredBytesForFullMessage = requiredBytesForFullMessage;
 		}
 
-		/// <summary>The number of bytes still needed, the record header included.</summary>
-		public int vrfbj
-		{
-			get { return missingLength; }
+		public int vrfbj {
+			get {
+				oxrlt();
+				return this.requiredBytesForFullMessage;
+			}
 		}
 
-		public override string tarnj()
-		{
-			return licmh.cubxy("IncompleteMessage ({0} bytes missing)", new object[] { missingLength });
-		}
+		public override string tarnj() { oxrlt(); return "EmptyPseudoMessage"; }
 
-		protected override int gzqbl()
-		{
-			return 0;
-		}
+		/// <summary>
+		/// The reported length is the byte count still missing, not a real body size.
+		/// </summary>
+		protected override int gzqbl() { return vrfbj; }
 
-		protected override wiesh pklfb()
-		{
-			return wiesh.hxlwm;
-		}
+		protected override wiesh pklfb() { return wiesh.hxlwm; }
 
-		protected override mmylx<mptrx> dvywq(nntla connectionState)
-		{
-			return new mmylx<mptrx>(new mptrx(connectionState));
-		}
+		/// <summary>
+		/// This marks no message; the state machine must never receive it, so processing it always
+		/// throws.
+		/// </summary>
+		protected override mmylx<mptrx> dvywq(nntla stateMachine) { throw new InvalidOperationException(); }
 	}
 }
