@@ -25,7 +25,11 @@ namespace draralor
 			return (message, state, context) =>
 			{
 				nujcg incomplete = message as nujcg;
-				return Again(context, incomplete == null ? 0 : incomplete.vrfbj, state);
+				// The pending read grows to at least the length the handshake message still needs
+				// and never shrinks.
+				reliu request = context.flsyr as reliu;
+				int missing = incomplete == null ? 0 : incomplete.vrfbj;
+				return Again(context, request == null ? missing : Math.Max(request.ggblo(0), missing), state);
 			};
 		}
 
