@@ -512,13 +512,22 @@ namespace draralor
                 {
                     return;
                 }
-                // The message is built inside a callback so the formatting is done only if Verbose
-                // output is written.
-                log.mvetl(Rebex.LogLevel.Verbose, "TLS", () => licmh.cubxy("Connection Id: {0}; Request Id: {1}; Transformed Object: {2}.", dataFlowChannel.htmht, dataFlowChannel.flsyr.rhkam, yokls.arvcx(transformedObject)));
-                // The data flow history is added only when the channel has dxoku set.
-                if (dataFlowChannel.dxoku)
+                try
                 {
-                    log.mvetl(Rebex.LogLevel.Verbose, "TLS", () => licmh.cubxy("Data flow history:\n{0}", dataFlowChannel.cbxch()));
+                    // The message is built inside a callback so the formatting is done only if Verbose
+                    // output is written.
+                    log.mvetl(Rebex.LogLevel.Verbose, "TLS", () => licmh.cubxy("Connection Id: {0}; Request Id: {1}; Transformed Object: {2}.", dataFlowChannel.htmht, dataFlowChannel.flsyr.rhkam, yokls.arvcx(transformedObject)));
+                    // The data flow history is added only when the channel has dxoku set.
+                    if (dataFlowChannel.dxoku)
+                    {
+                        log.mvetl(Rebex.LogLevel.Verbose, "TLS", () => licmh.cubxy("Data flow history:\n{0}", dataFlowChannel.cbxch()));
+                    }
+                }
+                catch (Exception e)
+                {
+                    // Errors are logged rather than rethrown so one bad item does not fault the
+                    // node; if this call also throws, that exception is not caught here.
+                    log.dzmko(Rebex.LogLevel.Error, "TLS", e.ToString());
                 }
             };
         }

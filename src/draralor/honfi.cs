@@ -23,7 +23,7 @@ namespace draralor
         // Engine nodes (h-tls, fuiat): one line each.
         public static aykff<T, zhqce> iayze<T>(Func<T, eyypu, Task> action, uajbq settings, Func<T, eyypu, bool> filter) { return fuiat.AsyncAction(action, settings, filter); }
         public static aykff<TIn, TOut> pgpmp<TIn, TOut>(Func<aykff<TIn, TOut>> target) { return fuiat.Reference(target); }
-        public static aykff<TIn, TOut> ytiff<TIn, TOut, TState>(Func<TIn, TState, eyypu, Task<idwis<TState, TOut>>> func, uajbq settings, params vbnbz<TOut>[] targets) { return fuiat.Transform(func, settings, null, targets); }
+        public static aykff<TIn, TOut> ytiff<TIn, TOut, TState>(Func<TIn, TState, eyypu, Task<idwis<TState, TOut>>> func, uajbq settings, params vbnbz<TOut>[] targets) { return fuiat.Transform(func, settings, targets); }
         public static aykff<TIn, TOut> svvua<TIn, TOut, TState>(Func<TIn, TState, eyypu, Task<idwis<TState, TOut>>> func, uajbq settings, Func<TIn, eyypu, bool> filter, params vbnbz<TOut>[] targets) { return fuiat.Transform(func, settings, filter, targets); }
     }
 }
