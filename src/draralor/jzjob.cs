@@ -9,10 +9,12 @@ namespace draralor
 	/// The dataflow node of the TLS pipeline: it carries results (mmylx). The transform is given
 	/// in one of many shapes; a transform that takes the plain input is not called for an error
 	/// input, which is passed on as it is, and a transform that gives plain outputs has them
-	/// wrapped. An exception thrown by the transform becomes an error output.
+	/// wrapped. An exception thrown by the transform is logged and becomes an error output.
 	/// </summary>
 	internal class jzjob<TInput, TOutput, TState> : iqsic<mmylx<TInput>, mmylx<TOutput>, TState>
 	{
+		public const string ProcessingErrorMessage = "An error occurred during processing request: {0}\n{1}";
+
 		private readonly AsyncTransform asyncTransform;
 		private readonly SyncTransform syncTransform;
 
@@ -240,6 +242,7 @@ namespace draralor
 			}
 			catch (Exception ex)
 			{
+				LogException(message.nzznc, ex);
 				return ltdpr.ixvpb<mmylx<TOutput>, TState>(state, new mmylx<TOutput>((hcgfj)ex));
 			}
 		}
@@ -257,7 +260,16 @@ namespace draralor
 			}
 			catch (Exception ex)
 			{
+				LogException(message.nzznc, ex);
 				return ltdpr.ixvpb<mmylx<TOutput>, TState>(state, new mmylx<TOutput>((hcgfj)ex));
+			}
+		}
+
+		private static void LogException(eyypu context, Exception e)
+		{
+			if (context.hmicb != null)
+			{
+				tjnvt.zrwmq(context.hmicb, Rebex.LogLevel.Error, "TLS", ProcessingErrorMessage, new object[] { context, e });
 			}
 		}
 
