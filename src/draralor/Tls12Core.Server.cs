@@ -56,7 +56,7 @@ namespace draralor
 			{
 				hello = (wwhha)await ReadMessageAsync(yfivb.fzgze).ConfigureAwait(false);
 			}
-			clientRandom = hello.Random;
+			clientRandom = hello.toobk;
 
 			TlsProtocol protocol = Array.Find(ServerVersions, version => (int)version <= hello.ProtocolVersion && parameters.IsEnabled((fwocq)version, version));
 			if (protocol == TlsProtocol.None)
@@ -86,7 +86,7 @@ namespace draralor
 
 			bool extendedMasterSecret = hello.tgkej((xfgef)23, true).pgxxk > 0;
 			bool cacheSessions = (parameters.Options & TlsOptions.DoNotCacheSessions) == 0;
-			TlsSession resumed = !renegotiating && cacheSessions && hello.SessionID.Length > 0 ? TlsSession.Get(TlsSession.GetID(hello.SessionID)) : null;
+			TlsSession resumed = !renegotiating && cacheSessions && hello.qsdfq.Length > 0 ? TlsSession.Get(TlsSession.GetID(hello.qsdfq)) : null;
 			byte[] sessionId = resumed != null ? resumed.ID : new byte[cacheSessions ? 32 : 0];
 			if (resumed == null)
 				gksxd.pxdob(sessionId, 0, sessionId.Length);
@@ -133,8 +133,8 @@ namespace draralor
 						newClientChain = ((srffc)await ReadMessageAsync(yfivb.zowzy).ConfigureAwait(false)).qaltj();
 						if (newClientChain == null && parameters.CertificatePolicy == TlsCertificatePolicy.RequireClientCertificate)
 							throw new TlsException(qgcxo.HandshakeFailure, "The client sent no certificate.");
-						if (newClientChain != null && parameters.CertificateVerifier.Verify(Owner, null, newClientChain) != TlsCertificateAcceptance.Accept)
-							throw new TlsException(qgcxo.BadCertificate, "Client certificate was rejected by the verifier.");
+						if (newClientChain != null)
+							VerifyChain(parameters, null, newClientChain, "Client");
 					}
 
 					var keyExchange = (jotyx)await ReadMessageAsync(yfivb.qfedr).ConfigureAwait(false);
@@ -164,7 +164,6 @@ namespace draralor
 			}
 
 			cipher = newCipher;
-			masterSecret = newMasterSecret;
 			serverChain = newServerChain;
 			clientChain = newClientChain;
 			session = resumed ?? new TlsSession(sessionId, newMasterSecret, newServerChain, newClientChain);

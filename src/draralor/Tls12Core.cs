@@ -39,6 +39,7 @@ namespace draralor
 		private bool closeReceived;
 		private bool secure;
 		private bool remoteAlert;
+		private bool closeSent;
 		private byte[] finishedHash;
 
 		private MemoryStream transcript;
@@ -48,7 +49,6 @@ namespace draralor
 		private CertificateChain clientChain;
 		private byte[] clientRandom;
 		private byte[] serverRandom;
-		private byte[] masterSecret;
 		private byte[] clientVerifyData;
 		private byte[] serverVerifyData;
 		private bool secureRenegotiation;
@@ -166,7 +166,13 @@ namespace draralor
 
 		public override int Available
 		{
-			get { return current == null ? 0 : current.Length - currentOffset; }
+			get
+			{
+				int available = current == null ? 0 : current.Length - currentOffset;
+				foreach (byte[] data in received)
+					available += data.Length;
+				return available;
+			}
 		}
 
 		/// <summary>
@@ -235,8 +241,10 @@ namespace draralor
 			wwhha hello;
 			if (sentHello != null)
 			{
+				// Sent already: the channel after a fallback takes the first write as sent.
 				hello = new wwhha(sentHello, 0, sentHello.Length);
 				transcript.Write(sentHello, 0, sentHello.Length);
+				await WriteRecordAsync(22, sentHello, 0, sentHello.Length).ConfigureAwait(false);
 				offeredId = null;
 			}
 			else
@@ -244,7 +252,7 @@ namespace draralor
 				hello = vtlna.ljkhd(parameters, true, offeredId, serverName, renegotiating, clientVerifyData);
 				await SendHandshakeAsync(hello).ConfigureAwait(false);
 			}
-			clientRandom = hello.Random;
+			clientRandom = hello.toobk;
 
 			var serverHello = (oupss)await ReadMessageAsync(yfivb.plalh).ConfigureAwait(false);
 			TlsProtocol protocol = serverHello.Protocol;
@@ -258,7 +266,7 @@ namespace draralor
 			TlsCipher newCipher = TlsCipher.Create(suite, protocol);
 			recordVersion = protocol;
 			serverRandom = serverHello.Random;
-			bool extendedMasterSecret = serverHello.tgkej((xfgef)23, true).pgxxk > 0;
+			bool extendedMasterSecret = serverHello.tgkej(xfgef.ExtendedMasterSecret, true).pgxxk > 0;
 			CheckRenegotiationInfo(serverHello, renegotiating);
 
 			byte[] sessionId = serverHello.SessionId;
@@ -325,7 +333,6 @@ namespace draralor
 			}
 
 			cipher = newCipher;
-			masterSecret = newMasterSecret;
 			serverChain = newServerChain;
 			clientChain = newClientChain;
 			if (resumed)
@@ -369,9 +376,31 @@ namespace draralor
 			if (chain.LeafCertificate.KeyAlgorithm != newCipher.Authentication)
 				throw new TlsException(qgcxo.HandshakeFailure, "The server's certificate does not fit the cipher suite.");
 
+			VerifyChain(parameters, serverName, chain, "Server");
+		}
+
+		/// <summary>
+		/// Asks the certificate verifier about the peer's chain; a verdict other than Accept fails
+		/// with its alert.
+		/// </summary>
+		private void VerifyChain(TlsParameters parameters, string serverName, CertificateChain chain, string peer)
+		{
 			TlsCertificateAcceptance acceptance = parameters.CertificateVerifier.Verify(Owner, serverName, chain);
-			if (acceptance != TlsCertificateAcceptance.Accept)
-				throw new TlsException(qgcxo.BadCertificate, licmh.cubxy("Server certificate was rejected by the verifier because of an unknown certificate authority ({0}).", acceptance));
+			if (acceptance == TlsCertificateAcceptance.Accept)
+				return;
+
+			string message;
+			switch (acceptance)
+			{
+				case TlsCertificateAcceptance.Bad: message = TlsMessages.CertificateBad; break;
+				case TlsCertificateAcceptance.Revoked: message = TlsMessages.CertificateRevoked; break;
+				case TlsCertificateAcceptance.Expired: message = TlsMessages.CertificateExpired; break;
+				case TlsCertificateAcceptance.UnknownAuthority: message = TlsMessages.CertificateUnknownAuthority; break;
+				case TlsCertificateAcceptance.Unsupported:
+				case TlsCertificateAcceptance.UnsupportedSignatureAlgorithm: message = TlsMessages.CertificateUnsupported; break;
+				default: message = TlsMessages.CertificateOtherProblem; break;
+			}
+			throw new TlsException((qgcxo)acceptance.tyvdj(), licmh.cubxy(message, peer));
 		}
 
 		/// <summary>
@@ -391,13 +420,18 @@ namespace draralor
 			{
 				// RSA signs the MD5 and SHA-1 hashes together, with PKCS #1 type 1 padding and
 				// no DigestInfo.
-				byte[] hash = Concat(MD5.HashData(signed), SHA1.HashData(signed));
 				using (RSA rsa = leaf.X509.GetRSAPublicKey())
 				{
-					var raw = new System.Numerics.BigInteger(keyExchange.Signature, true, true);
-					RSAParameters key = rsa.ExportParameters(false);
-					byte[] block = System.Numerics.BigInteger.ModPow(raw, new System.Numerics.BigInteger(key.Exponent, true, true), new System.Numerics.BigInteger(key.Modulus, true, true)).ToByteArray(true, true);
-					valid = block.Length == key.Modulus.Length - 1 && block[0] == 1 && block[block.Length - hash.Length - 1] == 0 && Equal(hash, Slice(block, block.Length - hash.Length, hash.Length));
+					var engine = new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(new Org.BouncyCastle.Crypto.Engines.RsaEngine());
+					engine.Init(false, Org.BouncyCastle.Security.DotNetUtilities.GetRsaPublicKey(rsa));
+					try
+					{
+						valid = Equal(engine.ProcessBlock(keyExchange.Signature, 0, keyExchange.Signature.Length), Md5Sha1(signed));
+					}
+					catch (Org.BouncyCastle.Crypto.InvalidCipherTextException)
+					{
+						valid = false;
+					}
 				}
 			}
 			else
@@ -468,7 +502,16 @@ namespace draralor
 			if (protocol < TlsProtocol.TLS12)
 			{
 				if (keyAlgorithm == KeyAlgorithm.RSA)
-					throw new TlsException(qgcxo.HandshakeFailure, "Client certificates with RSA keys need TLS 1.2.");
+				{
+					// MD5 and SHA-1 together, PKCS #1 type 1 padding, no DigestInfo
+					using (RSA rsa = leaf.X509.GetRSAPrivateKey())
+					{
+						var engine = new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(new Org.BouncyCastle.Crypto.Engines.RsaBlindedEngine());
+						engine.Init(true, Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(rsa).Private);
+						byte[] digest = Md5Sha1(messages);
+						return new onyqc(SignatureHashAlgorithm.MD5SHA1, keyAlgorithm, engine.ProcessBlock(digest, 0, digest.Length), protocol);
+					}
+				}
 				return new onyqc(SignatureHashAlgorithm.SHA1, keyAlgorithm, leaf.SignMessage(messages, new SignatureParameters { HashAlgorithm = HashingAlgorithmId.SHA1 }), protocol);
 			}
 
@@ -559,7 +602,7 @@ namespace draralor
 		{
 			byte[] messages = transcript.ToArray();
 			if (newCipher.Protocol < TlsProtocol.TLS12)
-				return Concat(MD5.HashData(messages), SHA1.HashData(messages));
+				return Md5Sha1(messages);
 			return HashingAlgorithm.ComputeHash(armpb.lcngy(newCipher.PrfHash.ToString()), messages);
 		}
 
@@ -652,7 +695,8 @@ namespace draralor
 							throw new TlsException("The connection was closed by the server.");
 						break;
 					}
-					if (record[5] == (byte)cdlnx.Warning)
+					// A warning is let pass, except no_renegotiation (100) in answer to ours.
+					if (record[5] == (byte)cdlnx.Warning && !(handshaking && record[6] == 100))
 						break;
 					remoteAlert = true;
 					throw new TlsException(cdlnx.Fatal, (qgcxo)record[6], licmh.cubxy("Fatal error '{0}' has been reported by the remote connection end.", lokxk.obhrc((jlldc)record[6])), null);
@@ -756,36 +800,41 @@ namespace draralor
 
 		public override void Shutdown(SocketShutdown how)
 		{
-			if (secure && how != SocketShutdown.Receive && (cymqm.Options & TlsOptions.SilentClose) == 0)
-			{
-				try
-				{
-					izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
-				}
-				catch (Exception)
-				{
-				}
-			}
+			if (how != SocketShutdown.Receive)
+				SendCloseNotify();
 			base.Shutdown(how);
 		}
 
 		public override void Close()
 		{
-			if (secure && (cymqm.Options & TlsOptions.SilentClose) == 0)
-			{
-				try
-				{
-					izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
-				}
-				catch (Exception)
-				{
-				}
-				secure = false;
-			}
+			SendCloseNotify();
 			base.Close();
 		}
 
+		/// <summary>
+		/// Sends close_notify once, unless SilentClose is set.
+		/// </summary>
+		private void SendCloseNotify()
+		{
+			if (!secure || closeSent || (cymqm.Options & TlsOptions.SilentClose) != 0)
+				return;
+
+			closeSent = true;
+			try
+			{
+				izmys.rsvfq(WithLimit(SendAlertAsync(cdlnx.Warning, qgcxo.CloseNotify)));
+			}
+			catch (Exception)
+			{
+			}
+		}
+
 		#endregion
+
+		private static byte[] Md5Sha1(byte[] data)
+		{
+			return Concat(MD5.HashData(data), SHA1.HashData(data));
+		}
 
 		private static byte[] Concat(byte[] a, byte[] b)
 		{

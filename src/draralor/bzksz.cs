@@ -25,20 +25,55 @@ namespace draralor
 
 		public mmylx<nklao> doqes(dzieq<byte> data, wjbac contentType, fwocq version, deqwe<fzxeg> encryptor, czyhz counters)
 		{
+			if (contentType != wjbac.qmlmg && contentType != wjbac.feeei && contentType != wjbac.kppcl && contentType != wjbac.ucqsb && contentType != wjbac.cslcp)
+			{
+				throw new ArgumentException("contentType");
+			}
+
+			// Only application data may be empty.
+			if (data.hgfpu && contentType != wjbac.ucqsb)
+			{
+				throw new ArgumentException("rawData");
+			}
+
+			if (version == default(fwocq))
+			{
+				throw new ArgumentException("protocolVersionForRecords");
+			}
+
+			if (counters == null)
+			{
+				throw new ArgumentNullException("writeRecordCounter");
+			}
+
+			try
+			{
+				return WriteRecords(data, contentType, version, encryptor, counters);
+			}
+			catch (Exception ex)
+			{
+				return hcgfj.nizwm(ex);
+			}
+		}
+
+		private static nklao WriteRecords(dzieq<byte> data, wjbac contentType, fwocq version, deqwe<fzxeg> encryptor, czyhz counters)
+		{
 			var output = new MemoryStream();
 			byte[] bytes = data.dxivr();
 			if (bytes.Length == 0)
 			{
 				// Nothing to send (a send that only switches keys): no record, not even an empty one.
-				return new nklao(new byte[0]);
+				return new nklao(new byte[0], 0);
 			}
 			int offset = 0;
+			ulong records = 0;
 			do
 			{
 				int length = Math.Min(MaxFragmentLength, bytes.Length - offset);
 				byte[] fragment = new byte[length];
 				Array.Copy(bytes, offset, fragment, 0, length);
 				offset += length;
+				records++;
 				if (contentType == wjbac.cslcp)
 				{
 					// The compatibility change_cipher_spec always goes in clear (RFC 8446 5, D.4).
@@ -46,18 +81,21 @@ namespace draralor
 				}
 				else if (encryptor.xtkrj)
 				{
-					WriteProtected(output, fragment, contentType, encryptor.rfcmq(), counters);
+					WriteProtected(output, fragment, contentType, encryptor.rfcmq());
 				}
 				else
 				{
 					WriteRecord(output, contentType, version, fragment, fragment.Length);
 				}
+
+				// The write counter is advanced only after a record is written, plain records included.
+				counters.fwmqr();
 			}
 			while (offset < bytes.Length);
-			return new nklao(output.ToArray());
+			return new nklao(output.ToArray(), records);
 		}
 
-		private static void WriteProtected(MemoryStream output, byte[] fragment, wjbac contentType, fzxeg encryptor, czyhz counters)
+		private static void WriteProtected(MemoryStream output, byte[] fragment, wjbac contentType, fzxeg encryptor)
 		{
 			byte[] inner = new byte[fragment.Length + 1];
 			Array.Copy(fragment, inner, fragment.Length);
@@ -67,10 +105,6 @@ namespace draralor
 			byte[] sealedRecord = new byte[length];
 			encryptor.Attach(new irmfi(header));
 			int written = encryptor.Process(inner, sealedRecord);
-			if (counters != null)
-			{
-				counters.fwmqr();
-			}
 			output.Write(header, 0, header.Length);
 			output.Write(sealedRecord, 0, written);
 		}

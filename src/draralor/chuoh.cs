@@ -39,10 +39,20 @@ namespace draralor
                 return base.knnvp();
             }
 
-            // A server was handed the ClientHello message itself (ekmwo): it answers it and reads on
-            // from the transport.
-            if (cymqm.Entity != TlsConnectionEnd.Server)
-                Channel = vcaqz.WithData(Transport, replay.ReceivedData, exokn.aixxt);
+            // The bytes the TLS 1.3 core received (its refused ServerHello and what followed) are
+            // read again; without the shared channel, the refused record is rebuilt from rtdjf.
+            // A server was handed the ClientHello message itself (ekmwo): it answers it and reads
+            // on from the transport, where a receive the TLS 1.3 core left waiting leaves its bytes.
+            SharedReceiveChannel shared = Transport as SharedReceiveChannel;
+            byte[] received = shared != null ? shared.Detach() : new byte[0];
+            if (cymqm.Entity == TlsConnectionEnd.Server)
+                return NegotiateAsync(replay.ClientHello.dxivr());
+            if (received.Length == 0)
+            {
+                int length = replay.ReceivedData.pgxxk;
+                received = replay.ReceivedData.pblcs(new dzieq<byte>(new byte[] { 22, 3, 3, (byte)(length >> 8), (byte)length })).dxivr();
+            }
+            Channel = vcaqz.WithData(Transport, received, exokn.aixxt);
             return NegotiateAsync(replay.ClientHello.dxivr());
         }
 

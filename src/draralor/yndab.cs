@@ -8,14 +8,14 @@ using Rebex.Security.Certificates;
 namespace draralor
 {
 	/// <summary>
-	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the data
-	/// flow graph (the entry-node factory in shxkd, meoww) over the transport and starts the
-	/// client or server handshake (TlsParameters.Entity) with the settings taken from TlsParameters (the three TLS 1.3 suites, the
+	/// TlsSocket's TLS 1.3 core: it runs engine B under the socket. Negotiating builds the TLS 1.3
+	/// channel pfkty over the transport, whose data flow graph comes from the entry-node factory in
+	/// shxkd (meoww) through this core (ucmdh), and starts the client or server handshake (TlsParameters.Entity) with the settings taken from TlsParameters (the three TLS 1.3 suites, the
 	/// enabled groups and signature schemes, the server name, ALPN); data then goes through the
-	/// graph's writer and reader, and Cipher, Session and the chains come from what the handshake
+	/// channel, and Cipher, Session and the chains come from what the handshake
 	/// learned (wopvz).
 	/// </summary>
-	internal class yndab : hrrfj
+	internal class yndab : hrrfj, ucmdh
 	{
 		private static readonly mnahm[] Suites = new mnahm[]
 		{
@@ -31,17 +31,13 @@ namespace draralor
 		/// </summary>
 		private static readonly hyeyu[] KeyShareGroups = new hyeyu[] { hyeyu.owcaa, hyeyu.dhpqj, hyeyu.lkeoh, hyeyu.ceivw };
 
-		private static int lastChannelId;
-
 		private readonly shxkd transport;
-
-		private readonly HandoverChannel channel;
-
-		private HandoverChannel successor;
 
 		private readonly vujbm log;
 
 		private readonly wopvz connectionInfo = new kgvxj();
+
+		private pfkty channel;
 
 		private zhdiz graph;
 
@@ -49,8 +45,8 @@ namespace draralor
 			: base(transport == null ? null : transport.lnpqj)
 		{
 			this.transport = transport;
-			this.channel = transport == null ? null : new HandoverChannel(transport.iwiuy);
 			this.log = log;
+			Transport = transport == null ? null : transport.iwiuy;
 		}
 
 		public override void wefdm()
@@ -63,10 +59,15 @@ namespace draralor
 			TlsParameters parameters = cymqm ?? new TlsParameters();
 			hyeyu[] groups = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parameters.mnvrv(), group => System.Array.IndexOf(KeyShareGroups, group) >= 0 || qgaid.ptqnl(group)));
 			njuhw handshakeSettings = new njuhw((dzieq<mnahm>)Suites, (dzieq<hyeyu>)groups, (dzieq<allxv>)parameters.naiee());
-			handshakeSettings.tjqvr = (dzieq<fwocq>)new fwocq[] { fwocq.ynsxv };
+			handshakeSettings.tjqvr = (dzieq<fwocq>)parameters.lcanc();
 			handshakeSettings.hpani = jjgzg.fxdua(parameters);
 			// Key shares for the elliptic-curve groups go in the first ClientHello (jdclm.vhtzz).
 			handshakeSettings.jsqnm = false;
+			// The ticket of an earlier connection (Parameters.Session) is offered for resumption.
+			if (parameters.Session != null && parameters.Session.HasPskSessionTickets)
+			{
+				handshakeSettings.jtlkg = (dzieq<hfpoe>)new hfpoe[] { parameters.Session.PskSessionTicket.rfcmq() };
+			}
 			string serverName = zckgt ?? parameters.CommonName;
 			if (!string.IsNullOrEmpty(serverName))
 			{
@@ -86,12 +87,11 @@ namespace draralor
 				services.yubkr = jjgzg.fxdua<ygjac>(new ParametersCertificateProvider(parameters));
 			}
 			// The states read their services from the handshake settings (hgfja), the graph from the channel settings: the same set.
-			dzgdv channelSettings = new dzgdv(role, services, new fwocq[] { fwocq.ynsxv }, new jjpoe(augnb, gbepr));
+			dzgdv channelSettings = new dzgdv(role, new jjpoe(augnb, gbepr), new fwocq[] { fwocq.ynsxv }, services);
 
-			int channelId = System.Threading.Interlocked.Increment(ref lastChannelId);
-			graph = transport.laiql.uouut(channel, channelId, log, channelSettings);
+			channel = new pfkty(transport.iwiuy, this, log, channelSettings);
 			log.dzmko(LogLevel.Debug, "TLS", role == exokn.rtjkj ? "TLS 1.3: starting the server handshake." : "TLS 1.3: starting the client handshake.");
-			Task handshake = graph.imqta.ogxou(handshakeSettings);
+			Task handshake = channel.crvre(handshakeSettings);
 			// The handshake reads only when asked: each empty receive (waiting, xxrgv) drives the
 			// next record in until the handshake has ended.
 			while (!handshake.IsCompleted)
@@ -100,18 +100,75 @@ namespace draralor
 				await Task.WhenAny(handshake, receive).ConfigureAwait(false);
 			}
 			await handshake.ConfigureAwait(false);
-			await graph.imqta.egwis.ConfigureAwait(false);
+			await channel.qpgwv.ConfigureAwait(false);
 			log.zrwmq(LogLevel.Info, "TLS", "TLS 1.3: connection secured with {0}.", kdcsy);
+		}
+
+		/// <summary>
+		/// pfkty builds its graph through this: the graph comes from TlsSocket's factory and is
+		/// kept, so receives can drive the handshake and the shutdown, which pfkty's reads wait for.
+		/// </summary>
+		zhdiz ucmdh.uouut(eroju lowerLayerChannel, int channelId, vujbm channelLog, dzgdv channelSettings)
+		{
+			graph = transport.laiql.uouut(lowerLayerChannel, channelId, channelLog, channelSettings);
+			return graph;
 		}
 
 		public override Task<int> hewyh(ArraySegment<byte> buffer)
 		{
-			return graph == null ? base.hewyh(buffer) : graph.tshpe.yvkux(buffer);
+			return channel == null ? base.hewyh(buffer) : channel.yvkux(buffer);
 		}
 
 		public override Task<int> qupvo(ArraySegment<byte> buffer)
 		{
-			return graph == null ? base.qupvo(buffer) : graph.mvnil.cfpiw(buffer);
+			return channel == null ? base.qupvo(buffer) : channel.cfpiw(buffer);
+		}
+
+		/// <summary>
+		/// Ends TLS and goes on plain over the same transport: close_notify both ways (none under
+		/// SilentUnprotect), then the graph is closed; the transport stays open.
+		/// </summary>
+		public override void pxohr()
+		{
+			zhdiz current = graph;
+			if (channel == null)
+			{
+				base.pxohr();
+				return;
+			}
+			// The graph is closed without pfkty, which would shut the transport down.
+			if ((cymqm.Options & TlsOptions.SilentUnprotect) == 0)
+			{
+				ReadWhile(current.tshpe.vuqgd()).GetAwaiter().GetResult();
+			}
+			else
+			{
+				// Stopped, the channel sends no close_notify when it is closed.
+				((honbd)current.tshpe).ubjex.wxrcn();
+			}
+			channel = null;
+			graph = null;
+			current.yviyf().GetAwaiter().GetResult();
+		}
+
+		/// <summary>
+		/// The record protection in use: "ReadStateCipher" the decryptor, "WriteStateCipher" the encryptor.
+		/// </summary>
+		public override object smgmd(object arg)
+		{
+			honbd records = graph == null ? null : graph.tshpe as honbd;
+			if (records != null && records.msipd.xtkrj)
+			{
+				tterw keys = records.msipd.rfcmq();
+				switch (arg as string)
+				{
+					case "ReadStateCipher":
+						return keys.bqzwd.guwmf(null);
+					case "WriteStateCipher":
+						return keys.mkbkc.guwmf(null);
+				}
+			}
+			return base.smgmd(arg);
 		}
 
 		public override TlsCipher kdcsy
@@ -143,9 +200,29 @@ namespace draralor
 			}
 		}
 
+		/// <summary>
+		/// The decrypted bytes the channel holds unread (phjxe.gzzst).
+		/// </summary>
+		public override int Available
+		{
+			get
+			{
+				phjxe reader = channel;
+				return reader == null ? 0 : izmys.rsvfq(reader.gzzst());
+			}
+		}
+
+		/// <summary>
+		/// Decrypted data waiting can be read at once, whatever the socket holds.
+		/// </summary>
+		public override bool Poll(int microSeconds, SocketSelectMode mode)
+		{
+			return mode == SocketSelectMode.SelectRead && Available > 0 || base.Poll(microSeconds, mode);
+		}
+
 		public override bool whwil
 		{
-			get { return graph != null && connectionInfo.wbhqt; }
+			get { return channel != null && connectionInfo.wbhqt; }
 		}
 
 		public override void Shutdown(SocketShutdown how)
@@ -155,14 +232,20 @@ namespace draralor
 
 		public override async Task esdfu()
 		{
-			if (graph == null)
+			if (channel == null)
 			{
 				await base.esdfu().ConfigureAwait(false);
 				return;
 			}
-			// The shutdown sends close_notify and then waits for the peer's close_notify (or the end
-			// of the stream): receives read it in, as they drive the handshake.
-			Task shutdown = graph.tshpe.vuqgd();
+			await ReadWhile(channel.vuqgd()).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Waits for a shutdown, which sends close_notify and then waits for the peer's
+		/// close_notify (or the end of the stream): receives read it in, as they drive the handshake.
+		/// </summary>
+		private async Task ReadWhile(Task shutdown)
+		{
 			while (!shutdown.IsCompleted)
 			{
 				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
@@ -180,25 +263,15 @@ namespace draralor
 			yviyf().GetAwaiter().GetResult();
 		}
 
-		/// <summary>
-		/// After Close, the transport as the core that takes over after a fallback reads it: first
-		/// the bytes of a read the graph left waiting (HandoverChannel).
-		/// </summary>
-		internal eroju ReadChannel
-		{
-			get { return successor; }
-		}
-
 		public override async Task yviyf()
 		{
-			zhdiz current = graph;
-			graph = null;
-			if (channel != null)
-			{
-				successor = channel.HandOver();
-			}
+			pfkty current = channel;
 			if (current != null)
 			{
+				// Closing shuts down first; the peer's close_notify is read in as Shutdown reads it.
+				await esdfu().ConfigureAwait(false);
+				channel = null;
+				graph = null;
 				await current.yviyf().ConfigureAwait(false);
 			}
 			await base.yviyf().ConfigureAwait(false);

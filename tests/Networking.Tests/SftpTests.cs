@@ -62,6 +62,29 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void SftpItemComparerSortsAListFromTheServer()
+		{
+			File.WriteAllText(Path.Combine(remote, "a.txt"), "hello world");
+			File.WriteAllText(Path.Combine(remote, "b.txt"), "hi");
+			File.SetLastWriteTimeUtc(Path.Combine(remote, "a.txt"), new DateTime(2021, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+			File.SetLastWriteTimeUtc(Path.Combine(remote, "b.txt"), new DateTime(2019, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+			using (Sftp sftp = Open())
+			{
+				SftpItem[] items = sftp.GetList(remote).Cast<SftpItem>().ToArray();
+				string Sorted(SftpItemComparerType type, Rebex.IO.SortingOrder order)
+				{
+					Array.Sort(items, new SftpItemComparer(type, order));
+					return string.Join(",", items.Select(i => i.Name));
+				}
+
+				Assert.Equal("b.txt,a.txt", Sorted(SftpItemComparerType.Name, Rebex.IO.SortingOrder.Descending));
+				Assert.Equal("b.txt,a.txt", Sorted(SftpItemComparerType.Size, Rebex.IO.SortingOrder.Ascending));
+				Assert.Equal("a.txt,b.txt", Sorted(SftpItemComparerType.DateModified, Rebex.IO.SortingOrder.Descending));
+				Assert.Throws<InvalidOperationException>(() => new SftpItemComparer((SftpItemComparerType)99));
+			}
+		}
+
+		[Fact]
 		public void PutFileAndGetFileRoundTripStreamsAndLocalPaths()
 		{
 			byte[] data = new byte[300000];
@@ -78,6 +101,56 @@ namespace Networking.Tests
 				Assert.Equal(data.Length, sftp.PutFile(Path.Combine(local, "l.bin"), remote + "/l.bin"));
 				Assert.Equal(data.Length, sftp.GetFile(remote + "/l.bin", Path.Combine(local, "back.bin")));
 				Assert.Equal(data, File.ReadAllBytes(Path.Combine(local, "back.bin")));
+			}
+		}
+
+		[Fact]
+		public void ASingleGetFileAndPutFileReportStartGrowingBytesAndEnd()
+		{
+			byte[] data = new byte[300000];
+			using (Sftp sftp = Open())
+			{
+				var events = new System.Collections.Generic.List<Rebex.IO.TransferProgressChangedEventArgs>();
+				sftp.TransferProgressChanged += (sender, e) => events.Add(e);
+				foreach (Action transfer in new Action[] { () => sftp.PutFile(new MemoryStream(data), remote + "/a.bin"), () => sftp.GetFile(remote + "/a.bin", new MemoryStream()) })
+				{
+					events.Clear();
+					transfer();
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferring, events.First().TransferState);
+					Assert.Equal(Rebex.IO.TransferProgressState.FileTransferred, events.Last().TransferState);
+					Assert.Equal(1, events.Last().FilesTransferred);
+					Assert.Equal(data.Length, events.Last().BytesTransferred);
+					long[] bytes = events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.DataBlockProcessed).Select(e => e.BytesTransferred).ToArray();
+					Assert.Equal(bytes.OrderBy(b => b), bytes);
+					Assert.Equal(data.Length, bytes.Last());
+					Assert.All(events, e => Assert.Equal(data.Length, e.BytesTotal));
+				}
+			}
+		}
+
+		[Fact]
+		public void ABatchUploadAndDownloadEndAtTheirFilesBytes()
+		{
+			string tree = Path.Combine(local, "up");
+			Directory.CreateDirectory(tree);
+			File.WriteAllBytes(Path.Combine(tree, "a.bin"), new byte[100000]);
+			File.WriteAllBytes(Path.Combine(tree, "b.bin"), new byte[50000]);
+			string back = Path.Combine(local, "back");
+			Directory.CreateDirectory(back);
+			using (Sftp sftp = Open())
+			{
+				var events = new System.Collections.Generic.List<Rebex.IO.TransferProgressChangedEventArgs>();
+				sftp.TransferProgressChanged += (sender, e) => events.Add(e);
+				foreach (Action batch in new Action[] { () => sftp.Upload(tree, remote), () => sftp.Download(remote + "/up", back) })
+				{
+					events.Clear();
+					batch();
+					Assert.Equal(new long[] { 100000, 50000 }, events.Where(e => e.TransferState == Rebex.IO.TransferProgressState.FileTransferred).Select(e => e.BytesTransferred).OrderDescending());
+					Rebex.IO.TransferProgressChangedEventArgs end = events.Last();
+					Assert.Equal(Rebex.IO.TransferProgressState.TransferCompleted, end.TransferState);
+					Assert.Equal(150000, end.BytesTotal);
+					Assert.Equal(100, end.ProgressPercentage);
+				}
 			}
 		}
 
@@ -141,6 +214,26 @@ namespace Networking.Tests
 				Assert.Equal(SftpExceptionStatus.ProtocolError, error.Status);
 				Assert.Equal(SftpErrorCode.NoSuchFile, error.Code);
 				Assert.Throws<SftpException>(() => sftp.DeleteFile(remote + "/missing.bin"));
+			}
+		}
+
+		[Fact]
+		public void GetConnectionStateSeesTheServerDropTheConnection()
+		{
+			using (Sftp sftp = Open())
+			{
+				Assert.True(sftp.GetConnectionState().Connected);
+				sftp.CheckConnectionState();
+				// the server and its per-connection processes end: the connection drops for real
+				sshd.Kill(true);
+				sshd.WaitForExit();
+				// the end of the processes reaches the client's socket a moment later
+				SftpConnectionState state;
+				DateTime deadline = DateTime.UtcNow.AddSeconds(5);
+				while ((state = sftp.GetConnectionState()).Connected && DateTime.UtcNow < deadline)
+					System.Threading.Thread.Sleep(50);
+				Assert.False(state.Connected);
+				Assert.Equal((int)System.Net.Sockets.SocketError.ConnectionReset, state.NativeErrorCode);
 			}
 		}
 

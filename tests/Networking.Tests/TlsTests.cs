@@ -165,7 +165,7 @@ namespace Networking.Tests
 		}
 
 		// A client for the server's test certificate (trusted unless said otherwise).
-		static TestTlsSocket Connect(int port, bool trusted = true)
+		internal static TestTlsSocket Connect(int port, bool trusted = true)
 		{
 			var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			tcp.Connect(IPAddress.Loopback, port);
@@ -247,8 +247,72 @@ namespace Networking.Tests
 			}
 		}
 
+		// A client without a certificate answers the server's request with an empty Certificate:
+		// s_server -verify asks for one and goes on; -Verify requires one, and its alert after the
+		// handshake fails the client's next read, named.
 		[Fact]
-		public void ShutdownSendsCloseNotify()
+		public void ClientWithoutCertificateAnswersACertificateRequest()
+		{
+			using (var server = new OpensslServer("-verify 1 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+			}
+			using (var server = new OpensslServer("-Verify 1 -rev"))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				var error = Assert.ThrowsAny<TlsException>(() => socket.Receive(new byte[100]));
+				Assert.Contains("CertificateRequired", error.Message);
+			}
+		}
+
+		// A peer that answers the ClientHello with a fatal alert (illegal_parameter) and then only
+		// reads: the alert names the failure, and a Send after it fails and sends nothing.
+		[Fact]
+		public void RefusedNegotiationNamesTheAlertAndSendsNothingAfter()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try
+			{
+				Task<int> peer = Task.Run(() =>
+				{
+					using (Socket raw = listener.AcceptSocket())
+					{
+						byte[] buffer = new byte[65536];
+						raw.Receive(buffer);
+						raw.Send(new byte[] { 21, 3, 3, 0, 2, 2, 47 });
+						raw.Shutdown(SocketShutdown.Send);
+						raw.ReceiveTimeout = 2000;
+						int received = 0, n;
+						try
+						{
+							while ((n = raw.Receive(buffer)) > 0)
+								received += n;
+						}
+						catch (SocketException)
+						{
+						}
+						return received;
+					}
+				});
+				var socket = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
+				Assert.Equal("Handshake failed due to: IllegalParameter", Assert.Throws<TlsException>(() => socket.Negotiate()).Message);
+				Assert.ThrowsAny<TlsException>(() => socket.Send(Encoding.ASCII.GetBytes("secret text")));
+				Assert.Equal(0, peer.Result);
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
+		// Shutdown sends close_notify; so does Close without Shutdown, and it returns once the
+		// peer has answered with its own.
+		[Fact]
+		public void ShutdownAndCloseSendCloseNotify()
 		{
 			using (var server = new OpensslServer("-rev"))
 			{
@@ -258,6 +322,13 @@ namespace Networking.Tests
 				socket.Shutdown(SocketShutdown.Both);
 				server.WaitFor("CONNECTION CLOSED");
 				socket.Close();
+
+				socket = Connect(server.Port);
+				socket.Negotiate();
+				ExchangeLine(socket);
+				var watch = Stopwatch.StartNew();
+				socket.Close();
+				Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10));
 			}
 		}
 
@@ -299,6 +370,67 @@ namespace Networking.Tests
 				ReceiveText(socket, "after the update\n");
 				socket.Send(Encoding.ASCII.GetBytes("client reply\n"));
 				server.WaitFor("client reply");
+			}
+		}
+
+		// A second connection given the first one's Session (its ticket) is resumed.
+		[Fact]
+		public void SessionOfAnEarlierConnectionIsResumed()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var first = Connect(server.Port);
+				first.Negotiate();
+				server.WaitFor("CIPHER is");
+				// The tickets come after the handshake; a read takes them in.
+				server.Type("first");
+				ReceiveText(first, "first\n");
+				TlsSession session = first.Session;
+				first.Close();
+
+				var second = Connect(server.Port);
+				second.Parameters.Session = session;
+				second.Negotiate();
+				server.WaitFor("Reused session-id");
+			}
+		}
+
+		// With a debug level set, the debug event (FTP's TlsDebug) reports the data sent and received.
+		[Fact]
+		public void DebugEventReportsTheDataSentAndReceived()
+		{
+			using (var server = new OpensslServer("-rev"))
+			{
+				var socket = Connect(server.Port);
+				var reported = new StringBuilder();
+				socket.vzgkr += (sender, e) => reported.Append(Encoding.ASCII.GetString(e.GetRawData()));
+#pragma warning disable 618
+				socket.DebugLevel = TlsDebugLevel.Important;
+#pragma warning restore 618
+				socket.Negotiate();
+				socket.Send(Encoding.ASCII.GetBytes("abc\n"));
+				ReceiveText(socket, "cba\n");
+				Assert.Equal("abc\ncba\n", reported.ToString());
+			}
+		}
+
+		// What a record brought and a read left is Available, and Poll finds it.
+		[Fact]
+		public void DecryptedDataLeftUnreadIsAvailable()
+		{
+			using (var server = new OpensslServer(""))
+			{
+				var socket = Connect(server.Port);
+				socket.Negotiate();
+				server.WaitFor("CIPHER is");
+				server.Type("hello world");
+				byte[] buffer = new byte[5];
+				Assert.Equal(5, socket.Receive(buffer));
+				Assert.Equal(7, socket.Available);
+				Assert.True(socket.Poll(0, SocketSelectMode.SelectRead));
+				ReceiveText(socket, " world\n");
+				Assert.Equal(0, socket.Available);
+				Assert.False(socket.Poll(0, SocketSelectMode.SelectRead));
 			}
 		}
 

@@ -197,6 +197,8 @@ namespace Rebex.Net
 			if (ftgic &&
 				transferDirection.yprtt != TransferAction.Listing && delta > 0)
 			{
+				if (speed > 0)
+					transferDirection.rphnl = speed;
 				transferDirection.wvsqc = position;
 				transferDirection.dsixz += delta;
 
@@ -234,7 +236,7 @@ namespace Rebex.Net
 
 		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection)
 		{
-			OnTransferProgressChanged(state, transferDirection, 0, 0);
+			OnTransferProgressChanged(state, transferDirection, transferDirection.wvsqc, 0);
 		}
 
 		private void OnTransferProgressChanged(Rebex.IO.TransferProgressState state, iifoc transferDirection,
@@ -658,9 +660,12 @@ namespace Rebex.Net
 			//set the state
 			gvvee(FtpTransferState.None, -1, null, null);
 			// After Dispose the state stays Disposed. Calling suxxb from Disposed would throw
-			// ObjectDisposedException.
+			// ObjectDisposedException, so the connection is closed here first.
 			if (afdft == FtpState.Disposed)
+			{
+				ltgyk(qptlm.ecazt);
 				return;
+			}
 
 			suxxb(FtpState.Disconnected);
 
@@ -685,7 +690,7 @@ namespace Rebex.Net
 				smrre = false;
 
 				// reset tickcount
-				sykgj = 0;
+				xnsoo = 0;
 
 				oijfg = false;
 				scyym = false;
@@ -696,6 +701,8 @@ namespace Rebex.Net
 				// reset transfer parameters
 				voshe = FtpTransferMode.Stream;
 
+				qmgzs = null;
+
 				sfapr = 0;
 				zziqv = true;
 
@@ -704,6 +711,7 @@ namespace Rebex.Net
 				ServerPort = 0;
 				UserName = null;
 
+				vbfcy = false;
 				gpdef = SslMode.None;
 			}
 		}
@@ -725,9 +733,9 @@ namespace Rebex.Net
 			// While an abort is pending the timestamp is frozen, so the abort timeout counts from
 			// the last activity before the abort.
 			if (!smrre)
-				sykgj = Environment.TickCount;
+				xnsoo = Environment.TickCount;
 
-			return sykgj;
+			return xnsoo;
 		}
 
 		/// <exclude/>
@@ -735,7 +743,7 @@ namespace Rebex.Net
 		{
 			lock (kjqoa)
 			{
-				int delta = Environment.TickCount - sykgj;
+				int delta = Environment.TickCount - xnsoo;
 
 				// Async operations are exempt from the command timeout unless
 				// TimeoutAsynchronousMethods is set. A timeout of 0 or less disables the check.

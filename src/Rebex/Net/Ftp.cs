@@ -104,14 +104,16 @@ namespace Rebex.Net
         private static Ftp.bmf<long, Ftp.bmd> yqmem;
         private static Ftp.bmf<string, Checksum> qpwxx;
         private static Ftp.bmf<string, Checksum> smxro;
+        private xzccw sessionLog;
         /// <summary>
-        /// The session's log writer, as handed to sockets and proxies.
+        /// The session's log writer over LogWriter, as handed to sockets and proxies; it hides confidential data dumps.
         /// </summary>
-        internal ILogWriter ihjhn
+        internal xzccw ihjhn
         {
             get
             {
-                return LogWriter;
+                (sessionLog ??= new xzccw(typeof(Ftp), InstanceId)).dqren = LogWriter;
+                return sessionLog;
             }
         }
         internal void betvz(LogLevel level, string area, string message)
@@ -136,11 +138,7 @@ namespace Rebex.Net
         }
         internal void xamsr(LogLevel level, string area, string message, byte[] data, int offset, int count)
         {
-            ILogWriter writer = LogWriter;
-            if (writer != null && writer.Level <= level && tjnvt.hiddenData == 0)
-            {
-                writer.Write(level, typeof(Ftp), InstanceId, area, message, data, offset, count);
-            }
+            ihjhn.meykt(level, area, message, data, offset, count);
         }
         /// <summary>
         /// The encoding of commands and replies on the control connection.
@@ -177,18 +175,23 @@ namespace Rebex.Net
             }
         }
         /// <summary>
-        /// The path as the argument of MLST, which takes the rest of the line as it is.
+        /// Escapes a file name for a command line: a CR in a pathname is sent as CR NUL
+        /// (RFC 959, RFC 2640), so it does not end the command.
         /// </summary>
         internal static string nvrbn(string path)
         {
-            return path;
+            return path.Replace("\r", "\r\0");
         }
         /// <summary>
-        /// The argument of MLSD, which names a directory and takes no mask, as it is given.
+        /// MLSD names a directory and takes no mask: a mask in the last part of the arguments is
+        /// taken off, and returned as the pattern the names of the listed items must match.
         /// </summary>
-        private static string FixWildcardsInMlsdFsh(string arguments)
+        private static string FixWildcardsInMlsdFsh(string arguments, out System.Text.RegularExpressions.Regex mask)
         {
-            return arguments;
+            mask = null;
+            if (arguments == null)
+                return null;
+            return SftpItemCollection.gngub(arguments, out mask, false);
         }
         /// <summary>
         /// Transfer info of an upload or download from or to a stream.
@@ -212,14 +215,24 @@ namespace Rebex.Net
             return iifoc.ewlsg(TransferAction.Deleting, remotePath, null, rrghc());
         }
         /// <summary>
-        /// A setting may change only on a live object with no operation running.
+        /// A setting may change only on a live object with no operation running. CheckState
+        /// takes the session lock, so no operation starts while the setting changes; the
+        /// setter's UpdateState releases it.
         /// </summary>
         private void CheckState()
         {
-            if (afdft == FtpState.Disposed)
-                throw new ObjectDisposedException(ctkqj);
-            if (dedyd)
+            System.Threading.Monitor.Enter(kjqoa);
+            if (afdft == FtpState.Disposed || dedyd)
+            {
+                System.Threading.Monitor.Exit(kjqoa);
+                if (afdft == FtpState.Disposed)
+                    throw new ObjectDisposedException(ctkqj);
                 throw new InvalidOperationException("Another operation is pending.");
+            }
+        }
+        private void UpdateState()
+        {
+            System.Threading.Monitor.Exit(kjqoa);
         }
         /// <summary>
         /// The error a failed TLS negotiation of this session reports.

@@ -78,7 +78,7 @@ namespace Rebex.Net
 			_negotiating = new draralor.fvldy();
 
 			// Both cores are given this same transport, and CreateTls13Core wraps it as well.
-			_transport = CreateTransport(socket, _socketActive);
+			_transport = new draralor.SharedReceiveChannel(CreateTransport(socket, _socketActive));
 
 			if (preferTaskBasedCore)
 			{
@@ -1458,6 +1458,12 @@ namespace Rebex.Net
 		{
 			var xport = new draralor.shxkd(_transport, _socket, this, _tls13EntryNodesFactory);
 			var core = new draralor.yndab(xport, _logger);
+
+			// Replays handlers registered before this core existed, as for the other cores.
+			if (_debugHandlers.Count > 0)
+			{
+				draralor.ssrqg.jfciu(_debugHandlers, handler => AddDebugHandler(core, handler));
+			}
 			return core;
 		}
 
@@ -1619,11 +1625,6 @@ namespace Rebex.Net
 			// one on the TLS 1.3 path.
 			SetCore(_taskCore);
 			sourceCore.Close();
-			// A read the TLS 1.3 core left waiting gives its bytes to the task-based core.
-			if (sourceCore is draralor.yndab)
-			{
-				_taskCore.xclwb(((draralor.yndab)sourceCore).ReadChannel);
-			}
 
 			// _tls13Name is always logged as the preferred version, whichever core failed.
 			string correctVersionString = TlsCipher.ulzxg(draralor.lmmig.hstib(badRecord.vsmdb));
