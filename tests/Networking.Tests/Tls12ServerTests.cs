@@ -21,29 +21,20 @@ namespace Networking.Tests
 		[Fact]
 		public void OpensslClientNegotiatesTls12AndExchangesDataLargerThanOneRecord()
 		{
-			var listener = Listen();
-			try
+			RunClient("-tls1_2", (client, accepted) =>
 			{
-				Task<TestTlsSocket> accepted = Accept(listener, MakeCertificate());
-				using (var client = new OpensslProcess("s_client -tls1_2 -connect 127.0.0.1:" + PortOf(listener)))
-				{
-					TestTlsSocket server = accepted.Result;
-					server.Negotiate();
-					Assert.Equal("TLS 1.2, AES 128-bit GCM, ECDHE", server.Cipher.ToString());
+				TestTlsSocket server = accepted.Result;
+				server.Negotiate();
+				Assert.Equal("TLS 1.2, AES 128-bit GCM, ECDHE", server.Cipher.ToString());
 
-					// 20000 bytes take two records each way. Digits only: s_client takes a line
-					// starting with some letters as a command.
-					string line = string.Concat(Enumerable.Range(0, 20000).Select(i => (char)('0' + i % 10))) + "$";
-					server.Send(Encoding.ASCII.GetBytes(line + "\n"));
-					client.WaitFor(line.Substring(line.Length - 50));
-					client.Type(line);
-					TlsTests.ReceiveText(server, line + "\n");
-				}
-			}
-			finally
-			{
-				listener.Stop();
-			}
+				// 20000 bytes take two records each way. Digits only: s_client takes a line
+				// starting with some letters as a command.
+				string line = string.Concat(Enumerable.Range(0, 20000).Select(i => (char)('0' + i % 10))) + "$";
+				server.Send(Encoding.ASCII.GetBytes(line + "\n"));
+				client.WaitFor(line.Substring(line.Length - 50));
+				client.Type(line);
+				TlsTests.ReceiveText(server, line + "\n");
+			});
 		}
 	
 
@@ -81,19 +72,9 @@ namespace Networking.Tests
 			}
 		}
 
-		// The suites of each key exchange (ECDHE with RSA and ECDSA certificates, DHE, RSA key
-		// transport) with AES-GCM, ChaCha20-Poly1305 and AES-CBC with HMAC-SHA1/SHA256/SHA384.
+		// The client tests' suites (Tls12Tests.Suites), served.
 		[Theory]
-		[InlineData("ECDHE-RSA-AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, ECDHE")]
-		[InlineData("ECDHE-ECDSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, ECDHE")]
-		[InlineData("ECDHE-RSA-CHACHA20-POLY1305", "TLS 1.2, Chacha20Poly1305 256-bit GCM, ECDHE")]
-		[InlineData("ECDHE-RSA-AES128-SHA256", "TLS 1.2, AES 128-bit CBC, ECDHE")]
-		[InlineData("ECDHE-ECDSA-AES256-SHA384", "TLS 1.2, AES 256-bit CBC, ECDHE")]
-		[InlineData("ECDHE-RSA-AES128-SHA", "TLS 1.2, AES 128-bit CBC, ECDHE")]
-		[InlineData("DHE-RSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, DHE")]
-		[InlineData("DHE-RSA-AES256-SHA256", "TLS 1.2, AES 256-bit CBC, DHE")]
-		[InlineData("AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, RSA")]
-		[InlineData("AES128-SHA", "TLS 1.2, AES 128-bit CBC, RSA")]
+		[MemberData(nameof(Tls12Tests.Suites), MemberType = typeof(Tls12Tests))]
 		public void OpensslClientNegotiatesEachKeyExchangeAndCipher(string suite, string cipher)
 		{
 			RunClient("-tls1_2 -cipher " + suite, (client, accepted) =>

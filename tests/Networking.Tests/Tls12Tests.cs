@@ -64,17 +64,22 @@ namespace Networking.Tests
 
 		// The suites of each key exchange (ECDHE with RSA and ECDSA certificates, DHE, RSA key
 		// transport) with AES-GCM, ChaCha20-Poly1305 and AES-CBC with HMAC-SHA1/SHA256/SHA384.
+		public static readonly TheoryData<string, string> Suites = new TheoryData<string, string>
+		{
+			{ "ECDHE-RSA-AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, ECDHE" },
+			{ "ECDHE-ECDSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, ECDHE" },
+			{ "ECDHE-RSA-CHACHA20-POLY1305", "TLS 1.2, Chacha20Poly1305 256-bit GCM, ECDHE" },
+			{ "ECDHE-RSA-AES128-SHA256", "TLS 1.2, AES 128-bit CBC, ECDHE" },
+			{ "ECDHE-ECDSA-AES256-SHA384", "TLS 1.2, AES 256-bit CBC, ECDHE" },
+			{ "ECDHE-RSA-AES128-SHA", "TLS 1.2, AES 128-bit CBC, ECDHE" },
+			{ "DHE-RSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, DHE" },
+			{ "DHE-RSA-AES256-SHA256", "TLS 1.2, AES 256-bit CBC, DHE" },
+			{ "AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, RSA" },
+			{ "AES128-SHA", "TLS 1.2, AES 128-bit CBC, RSA" },
+		};
+
 		[Theory]
-		[InlineData("ECDHE-RSA-AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, ECDHE")]
-		[InlineData("ECDHE-ECDSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, ECDHE")]
-		[InlineData("ECDHE-RSA-CHACHA20-POLY1305", "TLS 1.2, Chacha20Poly1305 256-bit GCM, ECDHE")]
-		[InlineData("ECDHE-RSA-AES128-SHA256", "TLS 1.2, AES 128-bit CBC, ECDHE")]
-		[InlineData("ECDHE-ECDSA-AES256-SHA384", "TLS 1.2, AES 256-bit CBC, ECDHE")]
-		[InlineData("ECDHE-RSA-AES128-SHA", "TLS 1.2, AES 128-bit CBC, ECDHE")]
-		[InlineData("DHE-RSA-AES128-GCM-SHA256", "TLS 1.2, AES 128-bit GCM, DHE")]
-		[InlineData("DHE-RSA-AES256-SHA256", "TLS 1.2, AES 256-bit CBC, DHE")]
-		[InlineData("AES256-GCM-SHA384", "TLS 1.2, AES 256-bit GCM, RSA")]
-		[InlineData("AES128-SHA", "TLS 1.2, AES 128-bit CBC, RSA")]
+		[MemberData(nameof(Suites))]
 		public void NegotiatesEachKeyExchangeAndCipherWithOpenssl(string suite, string cipher)
 		{
 			string dir = System.IO.Directory.CreateTempSubdirectory("tls12").FullName;
