@@ -1,4 +1,4 @@
-using Rebex.Security.Cryptography.Pkcs;
+using System;
 
 namespace draralor
 {
@@ -7,25 +7,43 @@ namespace draralor
 	/// </summary>
 	internal class aqmmx : iwnlf
 	{
-		public aqmmx() : base(qliey.vyujs, null)
-		{
-		}
-
-		public aqmmx(byte[] value) : base(qliey.vyujs, value)
-		{
-		}
-
-		public aqmmx(byte[] value, bool clone) : base(qliey.vyujs, clone ? (byte[])value.Clone() : value)
+		internal aqmmx()
 		{
 		}
 
 		/// <summary>
-		/// Decodes an encoded OCTET STRING.
+		/// The array is copied by default, so later changes by the caller do not alter this value.
 		/// </summary>
-		public static aqmmx apbum(byte[] encoded)
+		public aqmmx(byte[] data) : this(data, true)
 		{
-			var value = new aqmmx();
-			mmqvf.dqtyf(value, encoded);
+		}
+
+		/// <summary>
+		/// With clone false the caller's array is used directly and changes to it show through.
+		/// </summary>
+		public aqmmx(byte[] data, bool clone) : base(qliey.vyujs, clone ? CloneData(data) : data)
+		{
+		}
+
+		private static byte[] CloneData(byte[] data)
+		{
+			if (data == null)
+			{
+				throw new ArgumentNullException("data");
+			}
+			return (byte[])data.Clone();
+		}
+
+		public override void qprjn(qliey tag, bool isConstructed, int length)
+		{
+			mmqvf.sbzcg(qliey.vyujs, tag, isConstructed);
+			base.qprjn(tag, isConstructed, length);
+		}
+
+		public static aqmmx apbum(byte[] data)
+		{
+			aqmmx value = new aqmmx();
+			mmqvf.iixot(value, data, 0, data.Length);
 			return value;
 		}
 
@@ -40,12 +58,6 @@ namespace draralor
 		public byte[] Value
 		{
 			get { return pjqyl; }
-		}
-
-		public override void qprjn(qliey tag, bool constructed, int length)
-		{
-			draralor.mmqvf.sbzcg(qliey.vyujs, tag, constructed);
-			base.qprjn(tag, constructed, length);
 		}
 	}
 }

@@ -12,49 +12,6 @@ using Rebex.Security.Authentication;
 
 namespace draralor
 {
-	internal class AsnBinaryValue : iwnlf
-	{
-		internal AsnBinaryValue()
-		{
-		}
-
-		/// <summary>
-		/// The array is copied by default, so later changes by the caller do not alter this value.
-		/// </summary>
-		public AsnBinaryValue(byte[] data) : this(data, true)
-		{
-		}
-
-		/// <summary>
-		/// With clone false the caller's array is used directly and changes to it show through.
-		/// </summary>
-		public AsnBinaryValue(byte[] data, bool clone) : base(qliey.rraip, clone ? CloneData(data) : data)
-		{
-		}
-
-		private static byte[] CloneData(byte[] data)
-		{
-			if (data == null)
-			{
-				throw new ArgumentNullException("data");
-			}
-			return (byte[])data.Clone();
-		}
-
-		public override void qprjn(qliey tag, bool isConstructed, int length)
-		{
-			mmqvf.sbzcg(qliey.vyujs, tag, isConstructed);
-			base.qprjn(tag, isConstructed, length);
-		}
-
-		public static AsnBinaryValue Decode(byte[] data)
-		{
-			AsnBinaryValue value = new AsnBinaryValue();
-			mmqvf.iixot(value, data, 0, data.Length);
-			return value;
-		}
-	}
-
 	internal class AsnOctetString : pltqx, yxqtu
 	{
 		private qvkqb _content;
