@@ -1,119 +1,215 @@
 using System;
-using System.Text;
-using Rebex.Net;
 
 namespace draralor
 {
-    /// <summary>
-    /// Reads the SSH data types (RFC 4251 §5) from a message payload; reading past its end throws
-    /// an SshException.
-    /// </summary>
-    internal class mhwqh
-    {
-        private readonly byte[] buffer;
-        private readonly int end;
-        private readonly Encoding encoding;
-        private int position;
+	internal class mhwqh
+	{
+		public const string NotEnoughData = "Not enough data.";
+		public const string DataTooLong = "Data too long.";
+		public const string InvalidData = "Invalid data.";
 
-        public mhwqh(byte[] buffer, int offset, int count, Encoding encoding)
-        {
-            this.buffer = buffer;
-            this.position = offset;
-            this.end = offset + count;
-            this.encoding = encoding;
-        }
+		readonly System.Text.Encoding textEncoding;
+		readonly byte[] data;
+		int position;
+		int remaining;
 
-        private void Need(int count)
-        {
-            if (count < 0 || end - position < count)
-                throw new SshException(usjdr.ProtocolError, "Unexpected end of packet.");
-        }
+		public byte[] wxcka()
+		{
+			return data;
+		}
 
-        public byte nrumc()
-        {
-            Need(1);
-            return buffer[position++];
-        }
+		public int lbwgm
+		{
+			get { return position; }
+		}
 
-        public bool gfqtc()
-        {
-            return nrumc() != 0;
-        }
+		public int vvvpx
+		{
+			get { return remaining; }
+		}
 
-        public uint zoxhg()
-        {
-            Need(4);
-            uint value = kifgr.ReadUInt32BigEndian(buffer, position);
-            position += 4;
-            return value;
-        }
+		/// <summary>
+		/// Reads bytes offset..offset+count-1 of buffer without copying it, so GetBuffer returns
+		/// the caller's array.
+		/// </summary>
+		public mhwqh(byte[] buffer, int offset, int count, System.Text.Encoding encoding)
+		{
+			data = buffer;
+			position = offset;
+			remaining = count;
+			textEncoding = encoding;
+		}
 
-        public int udumx()
-        {
-            return (int)zoxhg();
-        }
+		public byte nrumc()
+		{
+			if (remaining == 0)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
 
-        /// <summary>
-        /// Reads count bytes that have no length before them.
-        /// </summary>
-        public byte[] fuify(int count)
-        {
-            Need(count);
-            byte[] data = new byte[count];
-            Buffer.BlockCopy(buffer, position, data, 0, count);
-            position += count;
-            return data;
-        }
+			byte b = data[position];
+			position++;
+			remaining -= 1;
+			return b;
+		}
 
-        public long ReadInt64()
-        {
-            return (long)svcsx();
-        }
+		public bool gfqtc()
+		{
+			byte b = nrumc();
+			return b != 0;
+		}
 
-        public ulong svcsx()
-        {
-            ulong high = zoxhg();
-            return (high << 32) | zoxhg();
-        }
+		/// <summary>
+		/// Reinterprets the bits: 0xFFFFFFFF gives -1.
+		/// </summary>
+		public int udumx()
+		{
+			return (int)zoxhg();
+		}
 
-        /// <summary>
-        /// The underlying buffer, the read position in it and the bytes left to read.
-        /// </summary>
-        public byte[] wxcka
-        {
-            get { return buffer; }
-        }
+		public uint zoxhg()
+		{
+			if (remaining < 4)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
 
-        public int lbwgm
-        {
-            get { return position; }
-        }
+			// Big-endian: 00 00 01 02 gives 258.
+			uint ui = data[position] * (uint)0x1000000 + data[position + 1] * (uint)0x10000 + data[position + 2] * (uint)0x100 + data[position + 3];
+			position += 4;
+			remaining -= 4;
+			return ui;
+		}
 
-        public int vvvpx
-        {
-            get { return end - position; }
-        }
+		public long ReadInt64()
+		{
+			return (long)svcsx();
+		}
 
-        public byte[] qgiif()
-        {
-            uint length = zoxhg();
-            if (length > int.MaxValue)
-                throw new SshException(usjdr.ProtocolError, "Unexpected end of packet.");
-            return fuify((int)length);
-        }
+		public ulong svcsx()
+		{
+			uint i1 = zoxhg();
+			uint i2 = zoxhg();
+			// The high word comes first: 00 00 00 01 00 00 00 02 gives 0x100000002.
+			return ((ulong)i1 << 32) + i2;
+		}
 
-        public string hgkim()
-        {
-            return encoding.GetString(qgiif());
-        }
+		public byte[] fuify(int length)
+		{
+			if (remaining < length)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
 
-        /// <summary>
-        /// Reads a name-list; an empty string gives no names.
-        /// </summary>
-        public string[] hxnig()
-        {
-            string list = Encoding.ASCII.GetString(qgiif());
-            return list.Length == 0 ? new string[0] : list.Split(',');
-        }
-    }
+			byte[] b = new byte[length];
+			System.Array.Copy(data, position, b, 0, length);
+			position += length;
+			remaining -= length;
+			return b;
+		}
+
+		/// <summary>
+		/// Length prefixes above 0xFFFF are rejected. With stripLeadingZero, a first byte of 0x80
+		/// or more is rejected as negative, and a single leading zero is dropped: 00 00 00 02 00 80
+		/// yields {0x80}. A zero length yields an empty array.
+		/// </summary>
+		public byte[] ReadMPInt(bool stripLeadingZero)
+		{
+			uint ui = zoxhg();
+
+			if (ui > 0xFFFF)
+			{
+				throw new System.InvalidOperationException(DataTooLong);
+			}
+
+			if (remaining < ui)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			if (ui == 0)
+			{
+				return new byte[0];
+			}
+
+			if (stripLeadingZero)
+			{
+				if (data[position] >= 0x80)
+				{
+					throw new System.InvalidOperationException(InvalidData);
+				}
+
+				if (data[position] == 0)
+				{
+					// skip the first octet
+					ui--;
+					position++;
+					remaining--;
+				}
+			}
+
+			return fuify((int)ui);
+		}
+
+		public byte[] qgiif()
+		{
+			uint ui = zoxhg();
+
+			// Up to 0x10000 (65536) bytes are allowed.
+			if (ui > 0x10000)
+			{
+				throw new System.InvalidOperationException(DataTooLong);
+			}
+
+			if (remaining < ui)
+			{
+				throw new System.InvalidOperationException(NotEnoughData);
+			}
+
+			return fuify((int)ui);
+		}
+
+		/// <summary>
+		/// After decoding, characters below space are removed, except tab, CR and LF.
+		/// </summary>
+		public string hgkim()
+		{
+			byte[] buffer = qgiif();
+			string s = textEncoding.GetString(buffer, 0, buffer.Length);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+
+			for (int i = 0; i < s.Length; i++)
+			{
+			 	char c = s[i];
+
+			 	// filter out the control characters
+			 	if (c >= ' ' || c == '\t' || c == '\r' || c == '\n')
+			 	{
+			 		sb.Append(c);
+			 	}
+			}
+
+			return sb.ToString();
+		}
+
+		public string[] hxnig()
+		{
+			string s = hgkim();
+
+			if (s.Length == 0)
+			{
+				return new string[0];
+			}
+
+			// Trailing commas are dropped, so "a,b," gives {"a","b"}. An inner ",," still yields
+			// an empty name.
+			return s.TrimEnd(',').Split(',');
+		}
+
+		public byte[] ReadRemaining()
+		{
+			return fuify(remaining);
+		}
+
+	}
 }

@@ -509,7 +509,7 @@ namespace Rebex.Net
 			// The length prefix counts characters, not bytes. pos and remaining are local copies
 			// used only to measure how many bytes those characters take.
 			uint length = parser.zoxhg();
-			byte[] data = parser.wxcka;
+			byte[] data = parser.wxcka();
 			int pos = parser.lbwgm;
 			int remaining = parser.vvvpx;
 
