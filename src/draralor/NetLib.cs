@@ -170,25 +170,6 @@ namespace draralor
 
 
     /// <summary>
-    /// Declared out of numeric order; RenegotiationInfo is 65281 and ServerName is 0, so do not
-    /// rely on declaration order.
-    /// </summary>
-    enum TlsExtensionType : int
-    {
-        SupportedGroups = 10,
-
-        EcPointFormats = 11,
-
-        SignatureAlgorithms = 13,
-
-        RenegotiationInfo = 65281,
-
-        ApplicationLayerProtocol = 16,
-
-        ServerName = 0
-    }
-
-    /// <summary>
     /// Values 1 to 10 follow the order of the name-lists in a key exchange init message; reordering
     /// breaks any indexing by position.
     /// </summary>

@@ -1,17 +1,25 @@
 namespace draralor
 {
-	/// <summary>
-	/// TLS extension types of the versions before TLS 1.3.
-	/// </summary>
-	internal enum xfgef : ushort
-	{
-		ServerName = 0,
-		SupportedGroups = 10,
-		pupzx = 11,
-		ppjjj = 13,
-		ApplicationLayerProtocolNegotiation = 16,
-		ExtendedMasterSecret = 23,
-		SupportedVersions = 43,
-		nkpsj = 0xFF01,
-	}
+    /// <summary>
+    /// Declared out of numeric order; RenegotiationInfo is 65281 and ServerName is 0, so do not
+    /// rely on declaration order.
+    /// </summary>
+    internal enum xfgef : int
+    {
+        SupportedGroups = 10,
+
+        pupzx = 11,
+
+        ppjjj = 13,
+
+        nkpsj = 65281,
+
+        ApplicationLayerProtocolNegotiation = 16,
+
+        ExtendedMasterSecret = 23,
+
+        SupportedVersions = 43,
+
+        ServerName = 0
+    }
 }
