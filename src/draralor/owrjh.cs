@@ -1,27 +1,34 @@
-using System.Linq;
+namespace draralor {
+    /// <summary>
+    /// == SERVER TLS STATE ==
+    /// Waits until the server flight has been sent. If a certificate request was
+    /// sent, the client certificate is awaited next, otherwise the client finished.
+    /// </summary>
+    internal class owrjh : qgtic {
+        public owrjh(cnmoq handshakeConnectionStateFactory, lyixp messageSerializer, qgtic previousState)
+            : base(handshakeConnectionStateFactory, messageSerializer, previousState, bgtxa.xltah)
+        {
+        }
 
-namespace draralor
-{
-	/// <summary>
-	/// The server state after its flight is sent (bgtxa.xltah), the twin of TlsSharp's
-	/// ServerWaitFlight2State: when the flight (the transition that led here) carried a
-	/// CertificateRequest, the client's Certificate is awaited next (vwung, xihcl), otherwise its
-	/// Finished (nlsjb, akysg).
-	/// </summary>
-	internal class owrjh : qgtic
-	{
-		public owrjh(cnmoq handshakeConnectionStateFactory, lyixp messageSerializer, qgtic previousState)
-			: base(handshakeConnectionStateFactory, messageSerializer, previousState, bgtxa.xltah)
-		{
-		}
+        protected override mmylx<mptrx> aqgsk(ohypl message)
+        {
+            // Base processing runs first. Its sent messages are carried into the new transition.
+            return
+                from result in base.aqgsk(message)
+                from nextState in SelectNextState(message)
+                select new mptrx(nextState, result.xerdv);
+        }
 
-		protected override mmylx<mptrx> aqgsk(ohypl input)
-		{
-			return from result in base.aqgsk(input)
-				   let certificateRequested = input.tmcpu.odmne(
-					   transition => transition.xerdv.Any(sent => sent.xjckx.wqnfw.oaakm == wiesh.CertificateRequest),
-					   () => false)
-				   select new mptrx(sdavh.bveum(this, certificateRequested ? bgtxa.vwung : bgtxa.nlsjb, yuyxq), result.xerdv);
-		}
-	}
+        private mmylx<nntla> SelectNextState(ohypl message)
+        {
+            // GetValue assumes the message carries a transition.
+            var transition = message.tmcpu.rfcmq();
+            // The branch depends on whether a CertificateRequest was actually sent in this flight,
+            // not on configuration.
+            var certificateRequested = transition.xerdv.yrjuo(sent => sent.xjckx.wqnfw.oaakm == wiesh.CertificateRequest);
+            return rlphg.trabs(certificateRequested
+                ? sdavh.bveum(this, bgtxa.vwung, yuyxq)
+                : sdavh.bveum(this, bgtxa.nlsjb, yuyxq));
+        }
+    }
 }
