@@ -1,127 +1,127 @@
 using System;
 using System.Linq;
+using Rebex;
 using Rebex.Security.Certificates;
 
-namespace draralor
-{
-	/// <summary>
-	/// The server waiting for the client's CertificateVerify (bgtxa.cdvjy), the twin of TlsSharp's
-	/// ServerWaitForCertificateVerifyState (RFC 8446 4.4.3): the scheme must be one the
-	/// CertificateRequest offered, the chain from the last Certificate must build and be accepted,
-	/// and the signature must verify against the transcript before this message; only then does
-	/// the message enter the transcript, the chain get stored (each holder its own copy) and
-	/// Finished become awaited (nlsjb).
-	/// </summary>
-	internal class ikrfm : qgtic
-	{
-		private const string SignatureAlgorithmNotAllowedByRequestSignatureAlgorithmsExtension =
-			"Client certificate signature uses signature algorithm which is not allowed by the CertificateRequest-SignatureAlgorithms extension.";
+namespace draralor {
+    /// <summary>
+    /// == SERVER TLS STATE ==
+    /// Handshake state - waits for the client CertificateVerify message. Checks
+    /// that the signature algorithm was offered in the certificate request, builds
+    /// and verifies the client certificate chain and validates the signature.
+    /// </summary>
+    internal class ikrfm : qgtic {
+        private const string SignatureAlgorithmNotAllowedByRequestSignatureAlgorithmsExtension =
+            "Client certificate signature uses signature algorithm which is not allowed by the CertificateRequest-SignatureAlgorithms extension.";
+        private const string ClientCertificateVerificationFailedFormat = "Validation of Client Certificate failed with: {0}.";
+        private const string BadClientCertificateVerifySignature = "Bad Client CertificateVerify.Signature.";
+        private const string CannotBuildValidCertificateChain = "Cannot build valid certificate chain.";
 
-		private const string ClientCertificateVerificationFailedFormat = "Validation of Client Certificate failed with: {0}.";
+        private readonly dxcxy _certificateService;
+        private readonly wopvz _tlsConnectionInfo;
 
-		private const string BadClientCertificateVerifySignature = "Bad Client CertificateVerify.Signature.";
+        public ikrfm(cnmoq handshakeConnectionStateFactory, lyixp messageSerializer, qgtic previousState, dxcxy certificateService, wopvz tlsConnectionInfo)
+            : base(handshakeConnectionStateFactory, messageSerializer, previousState, bgtxa.cdvjy) {
+            if (tlsConnectionInfo == null)
+                throw new ArgumentNullException("tlsConnectionInfo");
 
-		private const string CannotBuildValidCertificateChain = "Cannot build valid certificate chain.";
+            _certificateService = certificateService;
+            _tlsConnectionInfo = tlsConnectionInfo;
+        }
 
-		private readonly dxcxy certificateService;
+        protected override mmylx<mptrx> rigfz(kjhkt message) {
+            // The order matters. The signature is checked against the transcript hash before this
+            // CertificateVerify is added, so UpdateTranscript must follow ParseCertificate. A
+            // failure at any step leaves no certificate stored.
+            return
+                from validMessage in ValidateMessage(message)
+                from certificateChain in ParseCertificate(message)
+                from transcript in yoxkl(message)
+                from stored in StoreClientCertificate(certificateChain)
+                let nextState = sdavh.bveum(this, bgtxa.nlsjb, yuyxq)
+                select new mptrx(nextState);
+        }
 
-		private readonly wopvz connectionInfo;
+        private mmylx<zhqce> StoreClientCertificate(CertificateChain certificateChain) {
+            // The state and the connection details each receive their own Duplicate() of the
+            // chain.
+            ffrqa = certificateChain.cauwj();
+            _tlsConnectionInfo.hhtlh = new vjhkd(
+                certificateChain.cauwj(),
+                _tlsConnectionInfo.hhtlh.ymxeh(certificates => certificates.wvlrq).oafdh());
+            return zhqce.lpeqd;
+        }
 
-		public ikrfm(cnmoq handshakeConnectionStateFactory, lyixp messageSerializer, qgtic previousState, dxcxy certificateService, wopvz tlsConnectionInfo)
-			: base(handshakeConnectionStateFactory, messageSerializer, previousState, bgtxa.cdvjy)
-		{
-			if (certificateService == null)
-			{
-				throw new ArgumentNullException("certificateService");
-			}
-			if (tlsConnectionInfo == null)
-			{
-				throw new ArgumentNullException("tlsConnectionInfo");
-			}
-			this.certificateService = certificateService;
-			this.connectionInfo = tlsConnectionInfo;
-		}
+        private mmylx<CertificateChain> ParseCertificate(kjhkt certificateVerify) {
+            // Only the most recent Certificate message is used.
+            var certificateMessage = ubblp<iwhee>().Last();
+            var chain = _certificateService.ajnue(certificateMessage.hzvfx);
+            if (chain.gdtyz)
+                return hcgfj.ntflv("ServerWaitForCertificateVerifyState/parseCertificate - " + CannotBuildValidCertificateChain);
 
-		protected override mmylx<mptrx> rigfz(kjhkt message)
-		{
-			return from valid in ValidateMessage(message)
-				   from chain in ParseCertificate(message)
-				   from recorded in this.yoxkl(message)
-				   from stored in StoreClientCertificate(chain)
-				   select new mptrx(sdavh.bveum(this, bgtxa.nlsjb, yuyxq));
-		}
+            // The built chain is disposed when this block ends. The result is therefore a
+            // Duplicate that outlives it.
+            using (var certificateChain = chain.rfcmq()) {
+                return
+                    from verified in VerifyCertificate(_certificateService, certificateChain)
+                    from signatureValid in ValidateSignature(certificateChain, certificateVerify)
+                    let result = certificateChain.cauwj()
+                    select result;
+            }
+        }
 
-		private mmylx<zhqce> StoreClientCertificate(CertificateChain chain)
-		{
-			// The client's chain takes the client's place (ffrqa, the first of the pair, as akysg
-			// and the client states keep it); the server's chain stays.
-			ffrqa = chain.cauwj();
-			connectionInfo.hhtlh = new vjhkd(chain.cauwj(), dnatw.oafdh(dnatw.ymxeh(connectionInfo.hhtlh, info => info.wvlrq)));
-			return zhqce.lpeqd;
-		}
+        private mmylx<zhqce> VerifyCertificate(dxcxy certificateService, CertificateChain certificateChain) {
+            if (certificateChain.LeafCertificate == null)
+                xhboo.dzmko(LogLevel.Debug, "TLS", "Verifying client certificate.");
+            else
+                xhboo.zrwmq(LogLevel.Debug, "TLS", "Verifying client certificate ('{0}').", certificateChain.LeafCertificate.GetSubjectName());
 
-		private mmylx<CertificateChain> ParseCertificate(kjhkt message)
-		{
-			iwhee certificateMessage = ubblp<iwhee>().Last();
-			deqwe<CertificateChain> built = certificateService.ajnue(certificateMessage.hzvfx);
-			if (!built.xtkrj)
-			{
-				return hcgfj.FromAlert("ikrfm/parseCertificate - " + CannotBuildValidCertificateChain, jlldc.svyje);
-			}
-			using (CertificateChain chain = built.rfcmq())
-			{
-				return from verified in VerifyCertificate(chain)
-					   from signatureValid in ValidateSignature(chain, message)
-					   select chain.cauwj();
-			}
-		}
+            // Verification runs with default parameters.
+            var acceptance = certificateService.gzhvf(certificateChain, default(rieji));
+            xhboo.zrwmq(LogLevel.Debug, "TLS", "Certificate verification result: {0}.", acceptance);
 
-		private mmylx<zhqce> VerifyCertificate(CertificateChain chain)
-		{
-			if (chain.LeafCertificate == null)
-			{
-				xhboo.dzmko(Rebex.LogLevel.Debug, "TLS", "Verifying client certificate.");
-			}
-			else
-			{
-				xhboo.zrwmq(Rebex.LogLevel.Debug, "TLS", "Verifying client certificate ('{0}').", chain.LeafCertificate.GetSubjectName());
-			}
-			Rebex.Net.TlsCertificateAcceptance acceptance = certificateService.gzhvf(chain, default(rieji));
-			xhboo.zrwmq(Rebex.LogLevel.Debug, "TLS", "Certificate verification result: {0}.", acceptance);
-			if (acceptance != Rebex.Net.TlsCertificateAcceptance.Accept)
-			{
-				string text = "ikrfm/verifyCertificate - " + licmh.cubxy(ClientCertificateVerificationFailedFormat, acceptance);
-				return hcgfj.rbiwe(text, lokxk.tyvdj(acceptance), Rebex.Net.CertificateVerifier.gzadg(acceptance, "client", chain, null));
-			}
-			return zhqce.lpeqd;
-		}
+            // Any result other than Accept fails. The alert description is derived from the
+            // acceptance value.
+            if (acceptance != Rebex.Net.TlsCertificateAcceptance.Accept)
+                return hcgfj.rbiwe(
+                    "ServerWaitForCertificateVerifyState/verifyCertificate - " + licmh.cubxy(ClientCertificateVerificationFailedFormat, acceptance),
+                    lokxk.tyvdj(acceptance),
+                    Rebex.Net.CertificateVerifier.gzadg(acceptance, "client", certificateChain, null));
 
-		private mmylx<zhqce> ValidateSignature(CertificateChain chain, kjhkt message)
-		{
-			if (xhboo.mfqle(Rebex.LogLevel.Debug))
-			{
-				xhboo.zrwmq(Rebex.LogLevel.Debug, "TLS", "Verifying client identity (CertificateVerify message with {0} signature).", lokxk.anqyz(message.ajxyv));
-			}
-			// The transcript does not hold this CertificateVerify yet.
-			bool valid = certificateService.iyigs(chain.LeafCertificate, message.tmgpi, message.ajxyv, ybxtq.rfcmq().xxgqf.qnuwc, exokn.rtjkj);
-			if (!valid)
-			{
-				// 51 decrypt_error.
-				return hcgfj.FromAlert("ikrfm/validateSignature - " + BadClientCertificateVerifySignature, jlldc.itvir);
-			}
-			return zhqce.lpeqd;
-		}
+            return zhqce.lpeqd;
+        }
 
-		private mmylx<kjhkt> ValidateMessage(kjhkt message)
-		{
-			osdku request = bhihc<osdku>().rfcmq();
-			vdxbb extension = request.rixbd(hvxvq.kokob).FirstOrDefault();
-			dzieq<allxv> offered = extension == null ? dzieq<allxv>.pklaw : lzigc.qvrbm(extension).abqww;
-			if (!offered.Any(scheme => scheme == message.ajxyv))
-			{
-				return hcgfj.FromAlert("ikrfm/validateMessage - " + SignatureAlgorithmNotAllowedByRequestSignatureAlgorithmsExtension, jlldc.gbkxe);
-			}
-			return message;
-		}
-	}
+        private mmylx<zhqce> ValidateSignature(CertificateChain certificateChain, kjhkt certificateVerify) {
+            if (xhboo.mfqle(LogLevel.Debug))
+                xhboo.zrwmq(LogLevel.Debug, "TLS", "Verifying client identity (CertificateVerify message with {0} signature).", lokxk.anqyz(certificateVerify.ajxyv));
+
+            // The transcript hash does not yet include this CertificateVerify message.
+            var isValid = _certificateService.iyigs(
+                certificateChain.LeafCertificate,
+                certificateVerify.tmgpi,
+                certificateVerify.ajxyv,
+                ybxtq.rfcmq().xxgqf.qnuwc,
+                exokn.rtjkj);
+            if (!isValid)
+                return hcgfj.xfdif("ServerWaitForCertificateVerifyState/validateSignature - " + BadClientCertificateVerifySignature);
+
+            return zhqce.lpeqd;
+        }
+
+        private mmylx<kjhkt> ValidateMessage(kjhkt certificateVerify) {
+            // GetValue assumes a CertificateRequest was received, and FindFirst assumes it carries
+            // a SignatureAlgorithms extension.
+            var certificateRequest = bhihc<osdku>().rfcmq();
+            var supportedSignatureAlgorithms = ((lzigc)certificateRequest.pypko
+                .czmcr(extension => extension.fhyzd == hvxvq.kokob))
+                .abqww;
+
+            // The algorithm must appear in the requested list. An empty list rejects every
+            // algorithm, because TrueForAll on an empty list returns true.
+            if (supportedSignatureAlgorithms.All(algorithm => certificateVerify.ajxyv != algorithm))
+                return hcgfj.gefqx("ServerWaitForCertificateVerifyState/validateMessage - " + SignatureAlgorithmNotAllowedByRequestSignatureAlgorithmsExtension);
+
+            return certificateVerify;
+        }
+    }
 }
