@@ -222,10 +222,11 @@ namespace draralor
         {
             this.ogsoz();
             tterw updated = this.hnoyn(lastKeyScheduleResult);
-            // Only the client traffic secret and the encryptor move forward. The decryptor and the
-            // other secrets come from the previous result. Afterwards the unused half of each
-            // result is released.
-            tterw result = new zijoj(updated.zxpbo, updated.awxtc, updated.mkbkc, lastKeyScheduleResult.bqzwd, deqwe<fzxeg>.pmvke, deqwe<glagu>.pmvke, new lhsom(lastKeyScheduleResult.imypp.hwfvw, updated.imypp.iwmko, lastKeyScheduleResult.imypp.hwoxy, lastKeyScheduleResult.imypp.dfreo, lastKeyScheduleResult.imypp.yurkt), lastKeyScheduleResult.eqxhc, lastKeyScheduleResult.vwcaq, (deqwe<tterw>)null, lastKeyScheduleResult.bgziy.pynyj()).tgmjr();
+            bool client = lastKeyScheduleResult.zxpbo == exokn.aixxt;
+            // Only our own traffic secret (the client's for a client, the server's for a server)
+            // and the encryptor move forward. The decryptor and the other secrets come from the
+            // previous result. Afterwards the unused half of each result is released.
+            tterw result = new zijoj(updated.zxpbo, updated.awxtc, updated.mkbkc, lastKeyScheduleResult.bqzwd, deqwe<fzxeg>.pmvke, deqwe<glagu>.pmvke, new lhsom(lastKeyScheduleResult.imypp.hwfvw, client ? updated.imypp.iwmko : lastKeyScheduleResult.imypp.iwmko, client ? lastKeyScheduleResult.imypp.hwoxy : updated.imypp.hwoxy, lastKeyScheduleResult.imypp.dfreo, lastKeyScheduleResult.imypp.yurkt), lastKeyScheduleResult.eqxhc, lastKeyScheduleResult.vwcaq, (deqwe<tterw>)null, lastKeyScheduleResult.bgziy.pynyj()).tgmjr();
             lastKeyScheduleResult.xkmvh();
             updated.iuyos();
             return result;
@@ -235,9 +236,10 @@ namespace draralor
         {
             this.ogsoz();
             tterw updated = this.hnoyn(lastKeyScheduleResult);
-            // This mirrors dkxzi for the server side. The decryptor and the server secret come
-            // from the update, and the encryptor and the client secret stay unchanged.
-            tterw result = new zijoj(updated.zxpbo, updated.awxtc, lastKeyScheduleResult.mkbkc, updated.bqzwd, deqwe<fzxeg>.pmvke, deqwe<glagu>.pmvke, new lhsom(lastKeyScheduleResult.imypp.hwfvw, lastKeyScheduleResult.imypp.iwmko, updated.imypp.hwoxy, lastKeyScheduleResult.imypp.dfreo, lastKeyScheduleResult.imypp.yurkt), lastKeyScheduleResult.eqxhc, lastKeyScheduleResult.vwcaq, (deqwe<tterw>)null, lastKeyScheduleResult.bgziy.hkfoe()).tgmjr();
+            bool client = lastKeyScheduleResult.zxpbo == exokn.aixxt;
+            // This mirrors dkxzi for the receiving side. The decryptor and the peer's traffic
+            // secret come from the update, and the encryptor and our own secret stay unchanged.
+            tterw result = new zijoj(updated.zxpbo, updated.awxtc, lastKeyScheduleResult.mkbkc, updated.bqzwd, deqwe<fzxeg>.pmvke, deqwe<glagu>.pmvke, new lhsom(lastKeyScheduleResult.imypp.hwfvw, client ? lastKeyScheduleResult.imypp.iwmko : updated.imypp.iwmko, client ? updated.imypp.hwoxy : lastKeyScheduleResult.imypp.hwoxy, lastKeyScheduleResult.imypp.dfreo, lastKeyScheduleResult.imypp.yurkt), lastKeyScheduleResult.eqxhc, lastKeyScheduleResult.vwcaq, (deqwe<tterw>)null, lastKeyScheduleResult.bgziy.hkfoe()).tgmjr();
             lastKeyScheduleResult.iuyos();
             updated.xkmvh();
             return result;

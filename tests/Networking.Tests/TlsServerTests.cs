@@ -59,6 +59,20 @@ namespace Networking.Tests
 					client.Type("client line");
 					TlsTests.ReceiveText(server, "client line\n");
 					Assert.Equal(TlsProtocol.TLS13, server.Cipher.Protocol);
+					// The client's KeyUpdates ("k" twice, then "K", which asks for ours) move the
+					// keys each time. Each line follows its KeyUpdate after a pause: a record that
+					// arrives together with a KeyUpdate is not read yet.
+					string[] commands = { "k", "k", "K" };
+					for (int i = 0; i < commands.Length; i++)
+					{
+						Task received = Task.Run(() => TlsTests.ReceiveText(server, "line " + i + "\n"));
+						client.Type(commands[i]);
+						System.Threading.Thread.Sleep(500);
+						client.Type("line " + i);
+						received.Wait();
+						server.Send(Encoding.ASCII.GetBytes("reply " + i + "\n"));
+						client.WaitFor("reply " + i);
+					}
 				}
 			}
 			finally
