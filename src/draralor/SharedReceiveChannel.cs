@@ -98,9 +98,16 @@ namespace draralor
 					if (inFlight == null)
 					{
 						data = new byte[Math.Max(buffer.Count, 5 + 16384 + 2048)];
-						inFlight = FillAsync(data);
+						pending = FillAsync(data);
+						// A receive that completed at once has run FillAsync's finally (this lock
+						// is the same thread's) already: none is in flight.
+						if (!pending.IsCompleted)
+							inFlight = pending;
 					}
-					pending = inFlight;
+					else
+					{
+						pending = inFlight;
+					}
 				}
 
 				int received = await pending.ConfigureAwait(false);

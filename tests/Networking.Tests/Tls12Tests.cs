@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -107,6 +108,38 @@ namespace Networking.Tests
 				Assert.Equal(TlsProtocol.TLS12, socket.Cipher.Protocol);
 				ExchangeLine(socket);
 			}
+		}
+
+		// A receive of the shared transport that completes at once (the bytes were in the socket
+		// already) leaves no receive in flight behind: the next receive reads again instead of
+		// spinning on the finished one.
+		[Fact]
+		public void SharedReceiveChannelReadsOnAfterAReceiveThatCompletedAtOnce()
+		{
+			var shared = new draralor.SharedReceiveChannel(new StreamChannel(new MemoryStream(new byte[] { 1, 2 })));
+			var buffer = new byte[1];
+			Assert.Equal(1, shared.cfpiw(new ArraySegment<byte>(buffer)).Result);
+			Assert.Equal(1, shared.cfpiw(new ArraySegment<byte>(buffer)).Result);
+			Task<int> end = Task.Run(() => shared.cfpiw(new ArraySegment<byte>(buffer)));
+			Assert.True(end.Wait(5000) && end.Result == 0);
+		}
+
+		// A channel over a stream whose receives complete at once.
+		class StreamChannel : draralor.eroju
+		{
+			readonly Stream stream;
+
+			public StreamChannel(Stream stream) { this.stream = stream; }
+
+			public Task<int> cfpiw(ArraySegment<byte> buffer) => Task.FromResult(stream.Read(buffer.Array, buffer.Offset, buffer.Count));
+
+			public Task<int> yvkux(ArraySegment<byte> buffer) => Task.FromResult(0);
+
+			public Task vuqgd() => Task.CompletedTask;
+
+			public Task yviyf() => Task.CompletedTask;
+
+			public void Dispose() { }
 		}
 
 		// TLS 1.1 and 1.0 (which openssl serves at security level 0) with CBC and the MD5/SHA-1
