@@ -811,7 +811,11 @@ namespace Rebex.Net
 					// the peer asked for an older version (fngsc): TlsSocket goes on with that.
 					if (p0.rllrq.xtkrj && p0.rllrq.rfcmq().IsLocal() && this.state.ojgwp && this.state.zjmrt.akfzm && !p0.yjdpv.odmne(e => e is fngsc, () => false))
 					{
-						rmlmk alert = this.kkpes(zgnyt(p0.rllrq), this.schedule, new izqwi<int>(), CancellationToken.None);
+						// Recorded as the last send, as uftcg records each send: a shutdown (Close after
+						// the failed handshake) waits until the alert is written instead of cancelling it.
+						izqwi<int> sent = new izqwi<int>();
+						this.lastSendTask.kcytw(sent.mcwdm);
+						rmlmk alert = this.kkpes(zgnyt(p0.rllrq), this.schedule, sent, CancellationToken.None);
 						await this.zfeyq(rlphg.trabs<rmlmk>(alert), alert).ConfigureAwait(false);
 					}
 					// The peer's fatal alert ends the channel: the receives queued behind this
