@@ -60,16 +60,16 @@ namespace Networking.Tests
 					TlsTests.ReceiveText(server, "client line\n");
 					Assert.Equal(TlsProtocol.TLS13, server.Cipher.Protocol);
 					// The client's KeyUpdates ("k" twice, then "K", which asks for ours) move the
-					// keys each time. Each line follows its KeyUpdate after a pause: a record that
-					// arrives together with a KeyUpdate is not read yet.
+					// keys each time. s_client sends the KeyUpdate as it takes the command and drops
+					// the rest of what it read with it, so each line is typed once it has printed
+					// KEYUPDATE; the line then comes right behind the KeyUpdate, often in one read.
 					string[] commands = { "k", "k", "K" };
 					for (int i = 0; i < commands.Length; i++)
 					{
-						Task received = Task.Run(() => TlsTests.ReceiveText(server, "line " + i + "\n"));
 						client.Type(commands[i]);
-						System.Threading.Thread.Sleep(500);
+						client.WaitFor("KEYUPDATE", i + 1);
 						client.Type("line " + i);
-						received.Wait();
+						TlsTests.ReceiveText(server, "line " + i + "\n");
 						server.Send(Encoding.ASCII.GetBytes("reply " + i + "\n"));
 						client.WaitFor("reply " + i);
 					}

@@ -81,13 +81,13 @@ namespace Networking.Tests
 			process.StandardInput.Flush();
 		}
 
-		// Waits until the process has printed the text.
-		public void WaitFor(string text)
+		// Waits until the process has printed the text (the given number of times).
+		public void WaitFor(string text, int times = 1)
 		{
 			for (int i = 0; i < 100; i++)
 			{
 				lock (output)
-					if (output.ToString().Contains(text))
+					if (output.ToString().Split(text).Length > times)
 						return;
 				Thread.Sleep(100);
 			}
