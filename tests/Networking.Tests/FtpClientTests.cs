@@ -424,12 +424,15 @@ namespace Networking.Tests
 			var ftp = Open();
 			Folder(ftp, "single");
 			long transferred = -1;
-			int percentage = -1;
+			int percentage = -1, files = -1;
 			ftp.TransferProgressChanged += (s, e) =>
 			{
 				percentage = e.ProgressPercentage;
 				if (e.TransferState == TransferProgressState.FileTransferred)
+				{
 					transferred = e.BytesTransferred;
+					files = e.FilesTotal;
+				}
 			};
 			ftp.MaxUploadSpeed = 30000;
 			var watch = Stopwatch.StartNew();
@@ -437,6 +440,7 @@ namespace Networking.Tests
 			Assert.True(watch.ElapsedMilliseconds >= 1800, watch.ElapsedMilliseconds + " ms");
 			Assert.Equal(60000, transferred);
 			Assert.Equal(100, percentage);
+			Assert.Equal(1, files);
 
 			transferred = percentage = -1;
 			ftp.MaxDownloadSpeed = 20000;

@@ -246,7 +246,7 @@ namespace Rebex.Net
 					// Batch counters and the FileTransferred event change only after success. A
 					// failed or aborted file leaves them as they were.
 					transferInfo.ItemsProcessed += 1;
-					transferInfo.xeidv += 1;
+					transferInfo.nlufs += 1;
 					transferInfo.jqwjw += totalPayload;
 
 					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
@@ -424,7 +424,7 @@ namespace Rebex.Net
 				if (success && transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 				{
 					transferInfo.ItemsProcessed += 1;
-					transferInfo.xeidv += 1;
+					transferInfo.nlufs += 1;
 					transferInfo.jqwjw += totalPayload;
 					OnTransferProgressChanged(TransferProgressState.FileTransferred, transferInfo);
 				}
@@ -514,7 +514,7 @@ namespace Rebex.Net
 				if (success && transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
 					transferInfo.ItemsProcessed += 1;
-					transferInfo.xeidv += 1;
+					transferInfo.nlufs += 1;
 					if (command.StartsWith("DELE", StringComparison.Ordinal))
 					{
 						OnDeleteProgressChanged(DeleteProgressState.FileDeleted, transferInfo);
