@@ -316,6 +316,28 @@ namespace Networking.Tests
 			ftp.Disconnect();
 		}
 
+		// The task-based methods run through the same queue as Begin/End; a refused command faults
+		// the task with the FtpException.
+		[Fact]
+		public async System.Threading.Tasks.Task TaskBasedMethodsTransferAndFault()
+		{
+			var ftp = new Ftp();
+			ftp.DoConnectImpl("127.0.0.1", server.Port, null, SslMode.None, FtpSecureUpgradeType.Any);
+			await ftp.LoginAsync(VsftpdServer.User, VsftpdServer.Password);
+			string dir = Folder(ftp, "tasks");
+			Assert.Equal(3, await ftp.PutFileAsync(new MemoryStream(new byte[] { 1, 2, 3 }), "t.bin"));
+			Assert.Equal("t.bin", Assert.Single(await ftp.GetListAsync()).Name);
+			var back = new MemoryStream();
+			Assert.Equal(3, await ftp.GetFileAsync("t.bin", back));
+			Assert.Equal(new byte[] { 1, 2, 3 }, back.ToArray());
+			var error = await Assert.ThrowsAsync<FtpException>(() => ftp.GetFileLengthAsync("missing.bin"));
+			Assert.Equal(550, error.Response.Code);
+			await ftp.DeleteFileAsync("t.bin");
+			Assert.False(File.Exists(Path.Combine(dir, "t.bin")));
+			await ftp.DisconnectAsync();
+			Assert.False(ftp.IsConnected);
+		}
+
 		[Fact]
 		public void CommandsAndSessionState()
 		{

@@ -691,6 +691,7 @@ using draralor;
             operation.Kind = method;
             operation.Converter = converter;
             operation.Completion = new TaskCompletionSource<TResult>(state);
+            operation.Observed = zlmzq(operation.Session, operation.Kind);
             AsyncCallback callback = new AsyncCallback(operation.OnCompleted);
             rxspb(true, operation.Session, operation.Kind, callback, state, args);
             return operation.Completion.Task;
