@@ -42,6 +42,20 @@ namespace draralor
 			}
 		}
 
+		/// <summary>
+		/// The bytes received and kept here for later receives, which the socket no longer holds.
+		/// </summary>
+		public int Buffered
+		{
+			get
+			{
+				lock (sync)
+				{
+					return count;
+				}
+			}
+		}
+
 		public Task<int> cfpiw(ArraySegment<byte> buffer)
 		{
 			return buffer.Count == 0 ? WaitAsync(buffer) : ReceiveAsync(buffer);

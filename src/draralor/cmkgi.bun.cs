@@ -37,7 +37,9 @@ namespace draralor
 					deqwe<tterw> next = index == count - 1 ? transition.jmlqm : deqwe<tterw>.pmvke;
 					Task<int> send = mifal.hjdft(new eurab(item.xjckx.naguw, wjbac.kppcl, new deqwe<object>(item)), schedule, next);
 					izmys.oqyyh(send, dbbmk);
-					state.xwmng = schedule;
+					// After the last message the channel holds the next schedule, so a transition
+					// that sends nothing under it later does not switch to it again.
+					state.xwmng = next.xtkrj ? next : schedule;
 				}
 				if (count == 0 && transition.jmlqm.xtkrj && upohv(state.xwmng, transition.jmlqm))
 				{

@@ -351,6 +351,10 @@ namespace draralor
 
         public virtual bool Poll(int microSeconds, SocketSelectMode mode)
         {
+            // Bytes the transport has received already are readable, though the socket is empty.
+            SharedReceiveChannel shared = transport as SharedReceiveChannel;
+            if (mode == SocketSelectMode.SelectRead && shared != null && shared.Buffered > 0)
+                return true;
             return socket.Poll(microSeconds, mode);
         }
 

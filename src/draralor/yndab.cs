@@ -217,7 +217,30 @@ namespace draralor
 		/// </summary>
 		public override bool Poll(int microSeconds, SocketSelectMode mode)
 		{
-			return mode == SocketSelectMode.SelectRead && Available > 0 || base.Poll(microSeconds, mode);
+			if (mode != SocketSelectMode.SelectRead)
+			{
+				return base.Poll(microSeconds, mode);
+			}
+			// A receive the channel keeps waiting takes records off the socket as they come, so the
+			// socket is asked in steps of at most 10 ms, and the channel between them.
+			long start = System.Diagnostics.Stopwatch.GetTimestamp();
+			while (true)
+			{
+				honbd records = graph == null ? null : graph.tshpe as honbd;
+				if (Available > 0 || records != null && records.HasUnreadTransportBytes)
+				{
+					return true;
+				}
+				long left = microSeconds < 0 ? 10000 : microSeconds - (long)System.Diagnostics.Stopwatch.GetElapsedTime(start).TotalMicroseconds;
+				if (base.Poll((int)Math.Min(Math.Max(left, 0), 10000), mode))
+				{
+					return true;
+				}
+				if (left <= 10000 && microSeconds >= 0)
+				{
+					return false;
+				}
+			}
 		}
 
 		public override bool whwil

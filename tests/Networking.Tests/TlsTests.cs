@@ -423,7 +423,12 @@ namespace Networking.Tests
 				var socket = Connect(server.Port);
 				socket.Negotiate();
 				server.WaitFor("CIPHER is");
-				server.Type("hello world");
+				// a record that comes while Poll waits ends the wait (the channel's own receive,
+				// which reads the server's tickets, takes it off the socket)
+				Task.Run(() => { Thread.Sleep(500); server.Type("hello world"); });
+				var watch = Stopwatch.StartNew();
+				Assert.True(socket.Poll(3000000, SocketSelectMode.SelectRead));
+				Assert.True(watch.ElapsedMilliseconds < 2000, watch.ElapsedMilliseconds + " ms");
 				byte[] buffer = new byte[5];
 				Assert.Equal(5, socket.Receive(buffer));
 				Assert.Equal(7, socket.Available);
@@ -521,5 +526,78 @@ namespace Networking.Tests
 			decryptor.Attach(new irmfi(header));
 			Assert.ThrowsAny<CryptographicException>(() => decryptor.Process(sealedRecord, output));
 		}
+
+		// An SslStream server of the given version on 127.0.0.1 that runs the body on its one connection.
+		static int Serve(SslProtocols protocol, Func<SslStream, TcpClient, Task> body)
+		{
+			var certificate = TlsServerTests.MakeCertificate();
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Task.Run(async () =>
+			{
+				using (var client = await listener.AcceptTcpClientAsync())
+				using (var stream = new SslStream(client.GetStream()))
+				{
+					await stream.AuthenticateAsServerAsync(new SslServerAuthenticationOptions { ServerCertificate = certificate, EnabledSslProtocols = protocol });
+					await body(stream, client);
+				}
+				listener.Stop();
+			});
+			return ((IPEndPoint)listener.LocalEndpoint).Port;
+		}
+
+		// Two records that came in one read of the socket: the second is still readable after the
+		// first was received, though the socket itself holds nothing.
+		[Theory]
+		[InlineData(SslProtocols.Tls12)]
+		[InlineData(SslProtocols.Tls13)]
+		public void PollSeesARecordTheTransportHasReadAlready(SslProtocols protocol)
+		{
+			int port = Serve(protocol, async (stream, client) =>
+			{
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("a\n"));
+				await Task.Delay(300);
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("b\n"));
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("c\n"));
+				await stream.ReadAsync(new byte[1]);
+			});
+			var socket = Connect(port);
+			socket.Negotiate();
+			ReceiveText(socket, "a\n");
+			Thread.Sleep(600);
+			ReceiveText(socket, "b\n");
+			Assert.True(socket.Poll(0, SocketSelectMode.SelectRead));
+			ReceiveText(socket, "c\n");
+			Assert.False(socket.Poll(100000, SocketSelectMode.SelectRead));
+			socket.Close();
+		}
+
+		// Close waits for the peer's close_notify or the end of its stream, not for the time limit:
+		// the peer closed first (and we answered), or it ends the stream after our close_notify.
+		[Theory]
+		[InlineData(SslProtocols.Tls12, true)]
+		[InlineData(SslProtocols.Tls13, true)]
+		[InlineData(SslProtocols.Tls13, false)]
+		public void CloseReturnsOnceThePeerHasClosed(SslProtocols protocol, bool peerSendsCloseNotify)
+		{
+			int port = Serve(protocol, async (stream, client) =>
+			{
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("a\n"));
+				if (peerSendsCloseNotify)
+					await stream.ShutdownAsync();
+				await stream.ReadAsync(new byte[1]);
+				client.Client.Shutdown(SocketShutdown.Send);
+				await Task.Delay(5000);
+			});
+			var socket = Connect(port);
+			socket.Negotiate();
+			ReceiveText(socket, "a\n");
+			if (peerSendsCloseNotify)
+				Assert.Equal(0, socket.Receive(new byte[10]));
+			var watch = Stopwatch.StartNew();
+			socket.Close();
+			Assert.True(watch.ElapsedMilliseconds < 3000, watch.ElapsedMilliseconds + " ms");
+		}
+
 	}
 }

@@ -833,6 +833,8 @@ namespace Rebex.Net
 				bool flag3 = thpkd.altcv(p0);
 				if (flag3)
 				{
+					// The end of the stream ends reading, and a shutdown waiting for the peer.
+					this.state.fimgj();
 					p1.ltyat(0);
 					return;
 				}
@@ -854,6 +856,8 @@ namespace Rebex.Net
 						if (flag5)
 						{
 							await this.qpfzd(() => this.qzbkq(completion), completion, pgztk.cyjxm).ConfigureAwait(false);
+							// Both close-notifys are out: the shutdown this answer started is over.
+							this.state.vvpcu();
 						}
 						p1.ltyat(0);
 					}
@@ -1294,6 +1298,14 @@ namespace Rebex.Net
 			honbd.SelfStartReceiveMessage p5 = this.receiveMessagePool.aochv();
 			p5.naajg(this, p0, p2, p3, p4, this.receiveMessagePool);
 			return this.fzfrr(p5, p4, p1);
+		}
+
+		/// <summary>
+		/// Bytes read from the transport after the last record handed on wait for the next receive.
+		/// </summary>
+		internal bool HasUnreadTransportBytes
+		{
+			get { return this.receiveFlag; }
 		}
 
 		private bool HasBufferedData()
