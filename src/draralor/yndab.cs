@@ -222,7 +222,8 @@ namespace draralor
 				return base.Poll(microSeconds, mode);
 			}
 			// A receive the channel keeps waiting takes records off the socket as they come, so the
-			// socket is asked in steps of at most 10 ms, and the channel between them.
+			// socket is asked in steps of at most 10 ms (not while that receive is in flight), and
+			// the channel between them.
 			long start = System.Diagnostics.Stopwatch.GetTimestamp();
 			while (true)
 			{
@@ -232,7 +233,12 @@ namespace draralor
 					return true;
 				}
 				long left = microSeconds < 0 ? 10000 : microSeconds - (long)System.Diagnostics.Stopwatch.GetElapsedTime(start).TotalMicroseconds;
-				if (base.Poll((int)Math.Min(Math.Max(left, 0), 10000), mode))
+				if (records != null && records.ReceiveInFlight)
+				{
+					// Bytes on the socket are that receive's, and may carry no data (a session ticket).
+					System.Threading.Thread.Sleep(1);
+				}
+				else if (base.Poll((int)Math.Min(Math.Max(left, 0), 10000), mode))
 				{
 					return true;
 				}

@@ -1308,6 +1308,14 @@ namespace Rebex.Net
 			get { return this.receiveFlag; }
 		}
 
+		/// <summary>
+		/// A receive is in the data-flow: what comes on the socket goes to it.
+		/// </summary>
+		internal bool ReceiveInFlight
+		{
+			get { return this.receivePending; }
+		}
+
 		private bool HasBufferedData()
 		{
 			return !this.currentBuffer.hgfpu || this.receivedBuffers.Count > 0;
