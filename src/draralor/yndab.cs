@@ -139,7 +139,7 @@ namespace draralor
 			// The graph is closed without pfkty, which would shut the transport down.
 			if ((cymqm.Options & TlsOptions.SilentUnprotect) == 0)
 			{
-				ReadWhile(current.tshpe.vuqgd()).GetAwaiter().GetResult();
+				ReadWhile(current.tshpe.vuqgd(), null).GetAwaiter().GetResult();
 			}
 			else
 			{
@@ -266,18 +266,20 @@ namespace draralor
 				await base.esdfu().ConfigureAwait(false);
 				return;
 			}
-			await ReadWhile(channel.vuqgd()).ConfigureAwait(false);
+			await ReadWhile(channel.vuqgd(), null).ConfigureAwait(false);
 		}
 
 		/// <summary>
 		/// Waits for a shutdown, which sends close_notify and then waits for the peer's
 		/// close_notify (or the end of the stream): receives read it in, as they drive the handshake.
+		/// Closing gives a buffer for the data still coming, which is dropped: an empty receive
+		/// ends at once while data waits, and would read no further.
 		/// </summary>
-		private async Task ReadWhile(Task shutdown)
+		private async Task ReadWhile(Task shutdown, byte[] discard)
 		{
 			while (!shutdown.IsCompleted)
 			{
-				Task<int> receive = graph.mvnil.tvsof(pgztk.xxrgv);
+				Task<int> receive = discard == null ? graph.mvnil.tvsof(pgztk.xxrgv) : channel.cfpiw(new ArraySegment<byte>(discard));
 				await Task.WhenAny(shutdown, receive).ConfigureAwait(false);
 				if (receive.IsCompleted && (receive.Status != TaskStatus.RanToCompletion || receive.Result <= 0))
 				{
@@ -298,7 +300,7 @@ namespace draralor
 			if (current != null)
 			{
 				// Closing shuts down first; the peer's close_notify is read in as Shutdown reads it.
-				await esdfu().ConfigureAwait(false);
+				await ReadWhile(current.vuqgd(), new byte[16384]).ConfigureAwait(false);
 				channel = null;
 				graph = null;
 				await current.yviyf().ConfigureAwait(false);

@@ -578,21 +578,27 @@ namespace Networking.Tests
 		[InlineData(SslProtocols.Tls12, true)]
 		[InlineData(SslProtocols.Tls13, true)]
 		[InlineData(SslProtocols.Tls13, false)]
-		public void CloseReturnsOnceThePeerHasClosed(SslProtocols protocol, bool peerSendsCloseNotify)
+		[InlineData(SslProtocols.Tls13, null)]
+		public void CloseReturnsOnceThePeerHasClosed(SslProtocols protocol, bool? peerSendsCloseNotify)
 		{
 			int port = Serve(protocol, async (stream, client) =>
 			{
 				await stream.WriteAsync(Encoding.ASCII.GetBytes("a\n"));
-				if (peerSendsCloseNotify)
+				if (peerSendsCloseNotify == true)
 					await stream.ShutdownAsync();
-				await stream.ReadAsync(new byte[1]);
+				// null: the peer sends on (as an FTP server whose download is aborted) until our
+				// close_notify comes
+				var reading = stream.ReadAsync(new byte[1]).AsTask();
+				while (peerSendsCloseNotify == null && !reading.IsCompleted)
+					await stream.WriteAsync(new byte[16384]);
+				await reading;
 				client.Client.Shutdown(SocketShutdown.Send);
 				await Task.Delay(5000);
 			});
 			var socket = Connect(port);
 			socket.Negotiate();
 			ReceiveText(socket, "a\n");
-			if (peerSendsCloseNotify)
+			if (peerSendsCloseNotify == true)
 				Assert.Equal(0, socket.Receive(new byte[10]));
 			var watch = Stopwatch.StartNew();
 			socket.Close();
