@@ -299,7 +299,8 @@ namespace draralor
 			pfkty current = channel;
 			if (current != null)
 			{
-				// Closing shuts down first; the peer's close_notify is read in as Shutdown reads it.
+				// Closing shuts down first, reading in the peer's close_notify as Shutdown does, but
+				// dropping the data that still comes.
 				await ReadWhile(current.vuqgd(), new byte[16384]).ConfigureAwait(false);
 				channel = null;
 				graph = null;
