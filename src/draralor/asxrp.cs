@@ -35,11 +35,9 @@ namespace draralor
 
 		private int disposeStarted;
 
-		private int receiveEnded;
-
 		private deqwe<Exception> failure = deqwe<Exception>.pmvke;
 
-		/// <summary>Set once anything was received or sent through the channel.</summary>
+		/// <summary>Set when something was received or sent through the channel; cleared when a send ends (mggji).</summary>
 		public bool jtbhs { get; set; }
 
 		/// <summary>Whether gighl (start) ran.</summary>
@@ -85,10 +83,10 @@ namespace draralor
 			get { return Volatile.Read(ref stopped) == 0 && !gqhfs.xtkrj; }
 		}
 
-		/// <summary>Whether the channel may still read: not stopped, not failed, and no close-notify from the peer.</summary>
+		/// <summary>Whether the channel may still read: not stopped, not failed, and no close-notify or end of stream from the peer.</summary>
 		public bool twkzl
 		{
-			get { return ojgwp && Volatile.Read(ref peerClosed) == 0 && Volatile.Read(ref receiveEnded) == 0; }
+			get { return ojgwp && Volatile.Read(ref peerClosed) == 0; }
 		}
 
 		/// <summary>Enters starting; false when the channel started already or is disposing.</summary>
@@ -119,20 +117,20 @@ namespace draralor
 			}
 		}
 
-		/// <summary>The peer sent close-notify: reading ends and a waiting shutdown is over.</summary>
+		/// <summary>
+		/// The peer sent close-notify or ended its stream: reading ends, and a shutdown, waiting
+		/// now or started later, has nothing more to wait for.
+		/// </summary>
 		public void fimgj()
 		{
 			Volatile.Write(ref peerClosed, 1);
-			if (Volatile.Read(ref shutdownStarted) == 1)
-			{
-				shutdownDone.TrySetResult(0);
-			}
+			shutdownDone.TrySetResult(0);
 		}
 
-		/// <summary>A receive was ended by a closing alert.</summary>
+		/// <summary>A send has ended (queued, failed, or ended by a closing alert): the flag jtbhs is cleared.</summary>
 		public void mggji()
 		{
-			Volatile.Write(ref receiveEnded, 1);
+			jtbhs = false;
 		}
 
 		/// <summary>Stops all communication.</summary>

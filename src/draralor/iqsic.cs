@@ -120,7 +120,8 @@ namespace draralor
 
 		/// <summary>
 		/// Completes the node: items already queued are still processed, then the node finishes
-		/// (fsady completes) and passes the completion to the linked nodes (once, so cycles end).
+		/// (fsady completes) and passes the completion to each linked node (once, so cycles end),
+		/// as hriyw does.
 		/// </summary>
 		public void qkuhi()
 		{
@@ -130,7 +131,8 @@ namespace draralor
 
 		/// <summary>
 		/// Faults the node: it finishes at once with the exception, takes no more items and faults
-		/// the linked nodes.
+		/// the linked nodes, each of them even when another one throws (a handshake end already
+		/// closed).
 		/// </summary>
 		public void hriyw(Exception exception)
 		{
@@ -141,7 +143,7 @@ namespace draralor
 			completion.hfrtz(exception);
 			foreach (vbnbz<TOutput> target in Snapshot())
 			{
-				target.hriyw(exception);
+				qsgsb.ainvu(() => target.hriyw(exception));
 			}
 		}
 
@@ -154,7 +156,7 @@ namespace draralor
 			completion.bqavg(null);
 			foreach (vbnbz<TOutput> target in Snapshot())
 			{
-				target.qkuhi();
+				qsgsb.ainvu(new Action(target.qkuhi));
 			}
 		}
 

@@ -572,37 +572,60 @@ namespace Networking.Tests
 			socket.Close();
 		}
 
-		// Close waits for the peer's close_notify or the end of its stream, not for the time limit:
-		// the peer closed first (and we answered), or it ends the stream after our close_notify.
+		// Close returns at once, not after the time limit, once the peer has closed: it sent its
+		// close_notify first (and we answered), it ended its stream first, it ends the stream after
+		// our close_notify, it sends on until our close_notify (as an FTP server whose download is
+		// aborted), or it resets the connection.
 		[Theory]
-		[InlineData(SslProtocols.Tls12, true)]
-		[InlineData(SslProtocols.Tls13, true)]
-		[InlineData(SslProtocols.Tls13, false)]
-		[InlineData(SslProtocols.Tls13, null)]
-		public void CloseReturnsOnceThePeerHasClosed(SslProtocols protocol, bool? peerSendsCloseNotify)
+		[InlineData(SslProtocols.Tls12, "close_notify")]
+		[InlineData(SslProtocols.Tls13, "close_notify")]
+		[InlineData(SslProtocols.Tls13, "end first")]
+		[InlineData(SslProtocols.Tls13, "end")]
+		[InlineData(SslProtocols.Tls13, "sends on")]
+		[InlineData(SslProtocols.Tls12, "reset")]
+		[InlineData(SslProtocols.Tls13, "reset")]
+		public void CloseReturnsOnceThePeerHasClosed(SslProtocols protocol, string peer)
 		{
 			int port = Serve(protocol, async (stream, client) =>
 			{
 				await stream.WriteAsync(Encoding.ASCII.GetBytes("a\n"));
-				if (peerSendsCloseNotify == true)
+				if (peer == "reset")
+				{
+					// once the client has read the record
+					await stream.ReadAsync(new byte[1]);
+					client.Client.LingerState = new LingerOption(true, 0);
+					client.Client.Close();
+					return;
+				}
+				if (peer == "close_notify")
 					await stream.ShutdownAsync();
-				// null: the peer sends on (as an FTP server whose download is aborted) until our
-				// close_notify comes
-				var reading = stream.ReadAsync(new byte[1]).AsTask();
-				while (peerSendsCloseNotify == null && !reading.IsCompleted)
+				var reading = peer == "end first" ? Task.FromResult(0) : stream.ReadAsync(new byte[1]).AsTask();
+				while (peer == "sends on" && !reading.IsCompleted)
 					await stream.WriteAsync(new byte[16384]);
 				await reading;
 				client.Client.Shutdown(SocketShutdown.Send);
 				await Task.Delay(5000);
 			});
 			var socket = Connect(port);
+			socket.Timeout = 20000;
 			socket.Negotiate();
 			ReceiveText(socket, "a\n");
-			if (peerSendsCloseNotify == true)
+			if (peer == "close_notify" || peer == "end first")
+			{
+				// a receive after the one that read the peer's close ends at once too
 				Assert.Equal(0, socket.Receive(new byte[10]));
+				var receiving = Stopwatch.StartNew();
+				Assert.Equal(0, socket.Receive(new byte[10]));
+				Assert.True(receiving.ElapsedMilliseconds < 500, receiving.ElapsedMilliseconds + " ms");
+			}
+			if (peer == "reset")
+			{
+				socket.Send(new byte[1]);
+				Thread.Sleep(300);
+			}
 			var watch = Stopwatch.StartNew();
 			socket.Close();
-			Assert.True(watch.ElapsedMilliseconds < 3000, watch.ElapsedMilliseconds + " ms");
+			Assert.True(watch.ElapsedMilliseconds < 500, watch.ElapsedMilliseconds + " ms");
 		}
 
 	}

@@ -638,16 +638,14 @@ namespace Rebex.Net
 				p2.bqavg(count);
 				return;
 			}
-			// An empty target with no buffered data is valid only while the state allows reading,
-			// and mjfrq throws otherwise.
-			bool flag2 = p0.hgfpu;
-			if (flag2)
+			// With no buffered data, reading is valid only while the state allows it: mjfrq throws
+			// for a stopped or failed channel, and once the peer has closed the receive ends with 0.
+			bool flag3 = !this.ubjex.twkzl;
+			if (flag3)
 			{
-				bool flag3 = !this.ubjex.twkzl;
-				if (flag3)
-				{
-					this.state.mjfrq(honbd.exceptionWrapper);
-				}
+				this.state.mjfrq(honbd.exceptionWrapper);
+				p2.bqavg(0);
+				return;
 			}
 			reliu request = this.vghua(p0, p1, p2, p3, p4);
 			mmylx<reliu> message = rlphg.trabs<reliu>(request);
@@ -833,9 +831,11 @@ namespace Rebex.Net
 				bool flag3 = thpkd.altcv(p0);
 				if (flag3)
 				{
-					// The end of the stream ends reading, and a shutdown waiting for the peer.
+					// The end of the stream ends reading, and a shutdown waiting for the peer; the
+					// receives queued behind this one end too (obwhn).
 					this.state.fimgj();
 					p1.ltyat(0);
+					await this.ProcessPendingReceivesAsync().ConfigureAwait(false);
 					return;
 				}
 				bool flag4 = !thpkd.svzej(p0, p1) && !closing;
@@ -860,6 +860,7 @@ namespace Rebex.Net
 							this.state.vvpcu();
 						}
 						p1.ltyat(0);
+						await this.ProcessPendingReceivesAsync().ConfigureAwait(false);
 					}
 					else
 					{
