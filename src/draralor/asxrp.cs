@@ -58,7 +58,7 @@ namespace draralor
 			get { return closeNotifySent; }
 		}
 
-		/// <summary>Completes when the shutdown ends: the peer's close-notify came, the channel failed, or the wait timed out.</summary>
+		/// <summary>Completes when the shutdown ends: the peer closed (close-notify or end of stream, even before the shutdown started), the channel failed, or the wait timed out.</summary>
 		public Task nqaqf
 		{
 			get { return shutdownDone.Task; }

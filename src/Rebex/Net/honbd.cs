@@ -860,12 +860,8 @@ namespace Rebex.Net
 							this.state.vvpcu();
 						}
 						p1.ltyat(0);
-						await this.ProcessPendingReceivesAsync().ConfigureAwait(false);
 					}
-					else
-					{
-						await this.ProcessPendingReceivesAsync().ConfigureAwait(false);
-					}
+					await this.ProcessPendingReceivesAsync().ConfigureAwait(false);
 				}
 				p1.pekzt(alertError);
 			}
