@@ -55,7 +55,7 @@ namespace draralor
 		{
 			if (!BitConverter.IsLittleEndian)
 			{
-				long lo = buffer[  off] | buffer[++off] << 8 | buffer[++off] << 16 | buffer[++off] << 24;
+				long lo = (uint)(buffer[  off] | buffer[++off] << 8 | buffer[++off] << 16 | buffer[++off] << 24);
 				long hi = buffer[++off] | buffer[++off] << 8 | buffer[++off] << 16 | buffer[++off] << 24;
                 return (hi << 32) | lo;
             }
