@@ -54,7 +54,7 @@ namespace Rebex.IO.FileSystem
 			// Unspecified is relabeled as UTC without shifting the clock value. Local is converted
 			// by offset, and UTC is returned unchanged.
 			if (date.Kind == DateTimeKind.Unspecified)
-				return new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second, DateTimeKind.Utc);
+				return DateTime.SpecifyKind(date, DateTimeKind.Utc);
 			else if (date.Kind == DateTimeKind.Local)
 				return date.ToUniversalTime();
 			else
