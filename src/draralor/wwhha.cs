@@ -99,15 +99,15 @@ namespace draralor
 			if (extensionData.Length < 2) // extension doesn't contain any values (or contains invalid data)
 				return default;
 
-			// The first two bytes give the list length in bytes, so endOffset counts those two
-			// bytes too. Example: 00 04 03 04 03 03 gives endOffset 6.
-			int endOffset = 2 + ((extensionData[0] << 8) + extensionData[1]);
-			if ((endOffset & 1) != 0 || endOffset > extensionData.Length)
-				return default; // invalid length (list of 16bit values, 2 bytes for length, 2 bytes per item)
+			// The first byte gives the list length in bytes, so endOffset counts that byte too.
+			// Example: 04 03 04 03 03 gives endOffset 5.
+			int endOffset = 1 + extensionData[0];
+			if ((extensionData[0] & 1) != 0 || endOffset > extensionData.Length)
+				return default; // invalid length (list of 16bit values, 1 byte for length, 2 bytes per item)
 
 			// The first version enabled for this connection wins, so the client's ordering decides
 			// the result.
-			for (int i = 2; i < endOffset; i += 2)
+			for (int i = 1; i < endOffset; i += 2)
 			{
 				var version = (fwocq)((extensionData[i] << 8) + extensionData[i + 1]);
 				if (!parameters.IsEnabled(version, connectionProtocol))
