@@ -856,7 +856,10 @@ namespace Rebex.Net
 						throw new ObjectDisposedException(ctkqj, "Ftp object was disposed.");
 
 					if (CanStartOperation())
+					{
+						dedyd = true;
 						break;
+					}
 				}
 				finally
 				{
