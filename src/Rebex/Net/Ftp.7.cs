@@ -527,13 +527,13 @@ namespace Rebex.Net
 				{
 					ufgfn("MLST " + nvrbn(remotePath));
 					ftpResponse = kzkxu(2);
-					DateTime dateTime = ParseMlstDateTime(ftpResponse);
+					DateTime dateTime = ParseMlstDateTime(ftpResponse, DateTime.MinValue);
 					// The server's reported time is checked against the requested one. If they
 					// differ by more than a minute, the difference is added and MDTM is sent
 					// again. For example, 12:00 requested and 10:00 read back gives +2h, so 14:00
 					// is sent. No further check follows.
 					TimeSpan timeSpan = newDateTime - dateTime;
-					if (Math.Abs(timeSpan.TotalMinutes) > 1.0)
+					if (dateTime != DateTime.MinValue && Math.Abs(timeSpan.TotalMinutes) > 1.0)
 					{
 						newDateTime += timeSpan;
 						ufgfn("MDTM " + newDateTime.ToString(format, CultureInfo.InvariantCulture) + " " + remotePath);
@@ -559,7 +559,7 @@ namespace Rebex.Net
 			}
 		}
 
-		private DateTime ParseMlstDateTime(FtpResponse response)
+		private DateTime ParseMlstDateTime(FtpResponse response, DateTime missing)
 		{
 			string input = oqkor.yyrfs(response.Raw);
 			FtpItem item = FtpItem.osjee(input, FtpListingType.MachineProcessingList, szaru) ?? teqos.dvaiq(input, true);
@@ -567,9 +567,9 @@ namespace Rebex.Net
 			{
 				throw new FtpException("Invalid item format.", FtpExceptionStatus.UnclassifiableError, response);
 			}
-			// A listing without a last write time falls back to the local current time. That value
-			// then drives the difference computed above.
-			return item.LastWriteTime ?? DateTime.Now;
+			// A listing without a last write time yields the caller's value for a missing time;
+			// DateTime.MinValue makes the caller above skip the difference.
+			return item.LastWriteTime ?? missing;
 		}
 
 		[Rebex.Utils.AsyncMethod]

@@ -774,7 +774,7 @@ namespace Rebex.Net
 			try
 			{
 				if (useModifyListing)
-					return ParseMlstDateTime(response);
+					return ParseMlstDateTime(response, DateTime.Now);
 
 				return oqkor.jwncm(response.Raw);
 			}
