@@ -338,9 +338,9 @@ namespace draralor
 							type = FtpItemType.File;
 							break;
 						case 's':
-							// ParseInt32 returns -1 for sizes above int range or for non-digits,
+							// ParseLong returns -1 for sizes above long range or for non-digits,
 							// and CreateFtpItem then clamps that to 0.
-							size = ParseInt32(line.Substring(start + 1, i - start - 1));
+							size = ParseLong(line.Substring(start + 1, i - start - 1));
 							break;
 						case 'm':
 							try
@@ -858,7 +858,7 @@ namespace draralor
 
 			string[] chunks;
 			// Attribute columns such as "DIR" may sit between the size and the mm-dd-yy(yy) date.
-			// The loop skips them until a 10-character dash-separated token appears.
+			// The loop skips them until an 8- or 10-character dash-separated token appears.
 			while (true)
 			{
 				if (lexeme == "DIR")
@@ -868,7 +868,7 @@ namespace draralor
 				if (lexeme == null)
 					return null;
 
-				if (lexeme.Length == 10)
+				if (lexeme.Length == 10 || lexeme.Length == 8)
 				{
 					chunks = lexeme.Split(new char[] { '-' });
 					if (chunks.Length == 3)
@@ -1414,7 +1414,7 @@ namespace draralor
 
 			try
 			{
-				date = DateTime.ParseExact(dateString, "yyyy-MM-dd", CultureInfo.InvariantCulture).ToLocalTime();
+				date = DateTime.ParseExact(dateString, "yyyy-MM-dd", CultureInfo.InvariantCulture);
 				return true;
 			}
 			catch (FormatException)
