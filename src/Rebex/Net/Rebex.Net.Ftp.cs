@@ -922,7 +922,7 @@ namespace Rebex.Net
                     }
                 }
 
-                if (response.Code == 426)
+                if (response != null && response.Code == 426)
                 {
                     switch (dcpld)
                     {
