@@ -88,6 +88,8 @@ namespace Rebex.Net {
 
         draralor.rbkfw handle = channel.ljmdm(remotePath, openMode, true, operation);
 
+        try {
+
         long totalLength = -1;
         
         // -1 stands for an unknown total. For a single transfer (rwnvj), the length is fetched from the
@@ -135,7 +137,6 @@ namespace Rebex.Net {
         
         this.cnimu((Rebex.Net.SftpTransferState.Downloading), false, 0, progress, ref reportedBytes, ref lastBytes, ref lastTick, operation);
         
-        try {
           long startOffset = remoteOffset;
 
           for (; ; ) {
@@ -665,6 +666,12 @@ namespace Rebex.Net {
                   }
                 }
               }
+            }
+          }
+
+          if (createdOperation) {
+            lock (this.xkjpx) {
+              this.wnmcu.Remove(((object) (operation)));
             }
           }
 
