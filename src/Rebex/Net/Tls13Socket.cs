@@ -598,6 +598,7 @@ namespace Rebex.Net
 		}
 		public IAsyncResult BeginConnect(string serverName, int serverPort, AsyncCallback callback, object state)
 		{
+			_serverName = new ReferenceHost(serverName);
 			return WithInnerSocketExt(delegate(ISocketExt socket)
 			{
 				return socket.BeginConnect(serverName, serverPort, callback, state);
