@@ -156,7 +156,7 @@ namespace Rebex.Net
 
 		public static bool CanReceive(Optional<DataRequest> request, FlowContext context)
 		{
-			return request.IsDefined || request.Value.Limit > 0 || !request.Value.AllowsPartial;
+			return request.IsDefined && (request.Value.Limit > 0 || !request.Value.AllowsPartial);
 		}
 
 		private static Segment<byte> GetBuffer(DataRequest request, RecordState state, int size)
