@@ -145,14 +145,15 @@ namespace Rebex.Net
 				ArrayList obsoleteSessionKeys = new ArrayList();
 				// Keys are collected first and removed afterwards because a Hashtable cannot be
 				// changed while its values are being enumerated.
-				foreach (TlsSession session in _sessions.Values) {
+				foreach (DictionaryEntry entry in _sessions) {
+					TlsSession session = (TlsSession)entry.Value;
 					int ticksSinceAccess = tickCount - session.AccessTimestamp;
 					// A session never resumed is dropped after 5 minutes idle. A resumed one is
 					// dropped after 30 minutes idle, one day from creation, or when its ticket
 					// flags it.
 					if (session.AccessCount == 0) {
 						if (ticksSinceAccess > 300000) // 300 seconds
-							obsoleteSessionKeys.Add(session.Id);
+							obsoleteSessionKeys.Add((string)entry.Key);
 						continue;
 					}
 
