@@ -287,9 +287,9 @@ namespace Rebex.Net
                             resp = kzkxu(0);
                             if (resp.Group == 2)
                                 return draralor.pcioi.phviy;
-                            // Failing even on the absolute directory path marks the command
-                            // unusable, the same as a 500.
-                            return draralor.pcioi.itygr;
+                            // Failing on the absolute directory path means the command exists
+                            // but refuses directories.
+                            return draralor.pcioi.bhoqv;
                         }
                     }
                 }
