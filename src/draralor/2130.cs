@@ -297,9 +297,9 @@ namespace draralor
                                     return newState;
                                 }
                                 producedMessagesMaybe = CreateTransitionError(currentState, newState, message);
-                                // The error state is worked out from the rejected target state,
-                                // not from the state the transition started in.
-                                return GetStateAfterError(producedMessagesMaybe.iausw, cursor, newState);
+                                // The error state is worked out from the state the transition
+                                // started in, not from the rejected target state.
+                                return GetStateAfterError(producedMessagesMaybe.iausw, cursor, currentState);
                             });
                     }
                     while (pendingMessage.xtkrj && producedMessagesMaybe.qmtpb);
