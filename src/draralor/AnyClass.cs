@@ -249,10 +249,10 @@ namespace draralor
 				{
 				var stream=new estfw();
 				gtnng(stream);
-				// gqpmt is called with the still-empty raw data; rawData is replaced on the next
-				// line, before the copy is used.
-				var copy=gqpmt(typeValue,rawData,handshake);
-				copy.rawData=(dzieq<byte>)stream.mtbyb();
+				// gqpmt is called with the serialized bytes, so the copy parses them as if received.
+				var data=(dzieq<byte>)stream.mtbyb();
+				var copy=gqpmt(typeValue,data,handshake);
+				copy.rawData=data;
 				return copy;
 				}
 			return this;
