@@ -265,7 +265,7 @@ namespace draralor
 
 			// checked makes overflow throw OverflowException instead of wrapping; for example,
 			// int.MaxValue plus 1 throws.
-			for (int i = array.ymzvh; i < end; i++)
+			for (int i = 0; i < end; i++)
 
 				result = checked(result + array[i]);
 
@@ -297,7 +297,7 @@ namespace draralor
 
 			int end = array.pgxxk;
 
-			for (int i = array.ymzvh; i < end; i++)
+			for (int i = 0; i < end; i++)
 
 				result = checked(result + array[i]);
 
