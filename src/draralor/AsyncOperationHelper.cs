@@ -163,9 +163,15 @@ namespace draralor
                 // and set it to a delegate that invokes the method.
                 SendOrPostCallback postCallback = delegate(object arg)
                 {
-                    // Invoke the method
-                    action(param);
-                    finishedEvent.Set(); // Signal that the action has finished
+                    try
+                    {
+                        // Invoke the method
+                        action(param);
+                    }
+                    finally
+                    {
+                        finishedEvent.Set(); // Signal that the action has finished
+                    }
                 };
 
                 _asyncOperation.Post(postCallback, null);
