@@ -60,7 +60,7 @@ namespace draralor
             {
                 UInt32 n = num[0];
                 UInt32 q = n / den;
-                res[0] = q;
+                if (res != null) res[0] = q;
                 lenRes = 1;
 
                 UInt32 rm = n - (q * den);
@@ -211,7 +211,7 @@ namespace draralor
                         for (int n = 0; n < lenDen; n++)
                         {
                             product += (UInt64)den[n] + num[j + n];
-                            num[lenRes + n] = (UInt32)product;
+                            num[j + n] = (UInt32)product;
                             product >>= 32;
                         }
                     }
@@ -232,6 +232,10 @@ namespace draralor
             }
 
             lenNum = lenDen;
+            while (lenNum > 0 && num[lenNum - 1] == 0)
+            {
+                --lenNum;
+            }
         }
         private static UInt64 CombineWords(
              UInt32 num
