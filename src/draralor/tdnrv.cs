@@ -72,6 +72,12 @@ namespace draralor
 			try
 			{
 				await izmys.yhlpq(this.ShutdownSendExclusive(), false);
+			}
+			catch (Exception)
+			{
+			}
+			try
+			{
 				await izmys.yhlpq(this.channelState.dlncf(new Func<Task>(this.CloseSocket)), false);
 			}
 			catch (Exception)
