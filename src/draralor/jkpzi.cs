@@ -42,8 +42,8 @@ namespace draralor
 		{
 			get
 			{
-				// Starts at 4 for the handshake header. With two types, six algorithms and no
-				// authorities: 4 + 3 + 14 + 2 = 23.
+				// Starts at 4 for the handshake header. With two types, five algorithms and no
+				// authorities: 4 + 3 + 12 + 2 = 21.
 				int length = 4;
 
 				length += 1 + certificateTypes.Length;
@@ -120,8 +120,7 @@ namespace draralor
 			// the version.
 			if (protocol >= Rebex.Net.TlsProtocol.ozskq)
 			{
-				signatureAlgorithms = new ushort[6]{
-					0x0101,	// md5, rsa
+				signatureAlgorithms = new ushort[5]{
 					0x0201, // sha1, rsa
 					0x0401, // sha256, rsa
 					0x0501, // sha384, rsa
