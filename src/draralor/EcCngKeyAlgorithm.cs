@@ -196,7 +196,7 @@ namespace draralor
          // Only ECDH keys can derive key material. ECDSA keys reach the throw below.
          if (rksen is ECDiffieHellmanCng)
          {
-            var dh = (ECDiffieHellmanCng) rksen;
+            var dh = new ECDiffieHellmanCng(cngKey);
 
             // get the other party's public key
             var bytes = aqahe.qknem(otherKeyData, xevvb.qxalg, publicKeySizeInBytes, false);
@@ -204,7 +204,7 @@ namespace draralor
             // same curve. It is imported into this key's own provider.
             var importedKey = CngKey.Import(bytes, CngKeyBlobFormat.EccPublicBlob, cngKey.Provider);
 
-            // The deriver gets this object's own ECDiffieHellmanCng instance. Disposing the
+            // The deriver gets its own ECDiffieHellmanCng instance over this key. Disposing the
             // deriver also disposes that instance and the imported peer key.
             return new EcdhKeyMaterialDeriver(dh, importedKey);
          }
@@ -510,9 +510,10 @@ namespace draralor
             if (parameters == null)
                throw new ArgumentNullException("parameters");
 
-            // The default id leaves no hash algorithm set. Otherwise the enum member's name is
+            // The default id keeps the hash algorithm already set. Otherwise the enum member's name is
             // used as the CNG algorithm name, so the two names must agree.
-            _dh.HashAlgorithm = parameters.HashAlgorithm != default(HashingAlgorithmId) ? new CngAlgorithm(parameters.HashAlgorithm.ToString()) : null;
+            if (parameters.HashAlgorithm != default(HashingAlgorithmId))
+               _dh.HashAlgorithm = new CngAlgorithm(parameters.HashAlgorithm.ToString());
             _dh.HmacKey = parameters.HmacKey;
             // Only "HASH" and "HMAC" are accepted. Any other value, including null, throws before
             // any derivation takes place.
@@ -540,8 +541,8 @@ namespace draralor
 
             if (disposing)
             {
-               // This also disposes the ECDiffieHellmanCng held by the EcCngKeyAlgorithm that
-               // created this deriver.
+               // This disposes the deriver's own ECDiffieHellmanCng, not the one held by the
+               // EcCngKeyAlgorithm that created this deriver.
                _dh.Dispose();
                _otherKey.Dispose();
             }
