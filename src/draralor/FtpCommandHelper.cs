@@ -165,8 +165,8 @@ namespace draralor
 
         public static string yyrfs(string response)
         {
-            // Lines are compared in lower case, so the returned line is lower case too.
-            response = response.Replace("\r", "").TrimEnd(new char[0]).ToLowerInvariant();
+            // Lines are compared without regard to case, and the returned line keeps its case.
+            response = response.Replace("\r", "").TrimEnd(new char[0]);
             string[] strArray = response.Split(new char[1]
             {
           '\n'
@@ -188,7 +188,7 @@ namespace draralor
             string str1 = strArray[1].Trim();
             if (!str1.StartsWith("250-", StringComparison.Ordinal))
                 return "";
-            if (str1.IndexOf("type=", StringComparison.Ordinal) >= 0)
+            if (str1.IndexOf("type=", StringComparison.OrdinalIgnoreCase) >= 0)
                 return str1.Substring(4);
             return "";
         }
