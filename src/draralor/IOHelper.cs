@@ -77,7 +77,7 @@ namespace draralor
 				replaced = text.Replace(oldValue, newValue);
 			}
 
-			return text;
+			return replaced;
 		}
 		public static Boolean StartsWithAny(String text, params Char[] chars)
 		{
