@@ -5,7 +5,7 @@ using System.IO;
 namespace draralor
 {
 	/// <summary>
-	/// Position is a cached value that only Read, Seek and the Position setter change.
+	/// Position is a cached value that only Read, ReadByte, Seek and the Position setter change.
 	/// </summary>
 	class PositionTrackingStream : azqtu
 	{
@@ -43,7 +43,15 @@ namespace draralor
 
 		internal Stream InnerStream		{get {			return baseStream;		}}
 
-		public override int ReadByte()		{			return baseStream.ReadByte();		}
+		public override int ReadByte()
+		{
+			var value = baseStream.ReadByte();
+			if (value != -1)
+			{
+				currentPosition++;
+			}
+			return value;
+		}
 
 		public override void Flush()		{			baseStream.Flush();		}
 
