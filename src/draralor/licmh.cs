@@ -513,10 +513,8 @@ namespace draralor
 				}
 			}
 
-			// Only hex digits reach this line, but more than two digits can exceed 255, and
-			// Convert.ToByte then throws OverflowException instead of returning false.
-			result = Convert.ToByte( value, 16 );
-			return true;
+			// Only hex digits reach this line; an empty string or a value above 255 returns false.
+			return Byte.TryParse( value, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out result );
 		}
 		#endregion
 
