@@ -172,7 +172,8 @@ namespace draralor
 			// Registered before the timer starts, so a token that is already canceled cancels the
 			// task immediately; TrySetCanceled and TrySetResult let the timer and the token race
 			// without throwing.
-			cancellationToken.Register(cancelCompletionSource, tcs);
+			var registration = cancellationToken.Register(cancelCompletionSource, tcs);
+			tcs.Task.ContinueWith(_ => registration.Dispose(), TaskScheduler.Default);
 			if (milliseconds > 0) {
 				// One-shot timer: period -1 disables repeating, so the callback fires once after
 				// the delay.
@@ -320,8 +321,8 @@ namespace draralor
 			var tcs = new TaskCompletionSource<TResult[]>();
 			var count = taskIncompleteList.Count;
 			// All tasks were already complete, so the result is set synchronously from the
-			// original sequence, which is enumerated again here.
-			if (count == 0) SetFromCompletedTasks<TResult>(tcs, tasks);
+			// list collected above.
+			if (count == 0) SetFromCompletedTasks<TResult>(tcs, taskList);
 			else {
 				foreach (var t in taskIncompleteList) {
 					izmys.oqyyh(t, _ => {
