@@ -46,8 +46,8 @@ namespace draralor
         }
 
         /// <summary>
-        /// The private value X is imported first. If Y is present, the public blob is imported and
-        /// the method returns. Without Y, qergw is called instead.
+        /// If X is present, the private blob is imported and the method returns. Otherwise, if Y is present,
+        /// the public blob is imported and the method returns. Without X or Y, qergw is called instead.
         /// </summary>
         public void ptsoy(DiffieHellmanParameters parameters)
         {
@@ -56,6 +56,8 @@ namespace draralor
                 var privateBlob = yslcq.mhxwe(parameters, true, true);
 
                 rrjht(privateBlob);
+
+                return;
             }
 
             if (parameters.Y != null && parameters.Y.Length != 0)
