@@ -15,6 +15,10 @@ namespace draralor {
             while (remaining > 0)
             {
                 int read = await channel.cfpiw((ArraySegment<byte>)data.dxmwr(data.pgxxk - remaining)).ConfigureAwait(false);
+                if (read == 0)
+                {
+                    throw new System.IO.EndOfStreamException();
+                }
                 remaining -= read;
             }
         }
