@@ -648,8 +648,8 @@ namespace draralor
 
         /// <summary>
         /// When the view cannot expose its backing array directly, a copy is taken and the offset
-        /// is 0. That copy starts at the view's start, not at position, so callers reading from the
-        /// copy must account for that.
+        /// is the position. That copy starts at the view's start, so position indexes it
+        /// directly.
         /// </summary>
         private byte[] GetRawBuffer(out int offset)
         {
@@ -657,7 +657,7 @@ namespace draralor
             byte[] bytes = copy ? this.buffer.tqjbi() : this.buffer.uwori;
             // Otherwise the offset is translated from the logical position into the backing array
             // by adding the view's own start offset.
-            offset = copy ? 0 : (this.position + this.buffer.ymzvh);
+            offset = copy ? this.position : (this.position + this.buffer.ymzvh);
             return bytes;
         }
 
