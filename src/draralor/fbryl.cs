@@ -23,9 +23,11 @@ namespace draralor
         protected override sbnsj txdbo(hywmj reader, eadmj header)
         {
             zkged deserializer;
-            // The result of TryGetValue is ignored; for an unregistered type the deserializer is
-            // null and the next call throws NullReferenceException.
-            packetDeserializers.TryGetValue(header.oaakm, out deserializer);
+            // A message type with no registered reader is rejected.
+            if (!packetDeserializers.TryGetValue(header.oaakm, out deserializer))
+            {
+                throw new imftc("Unexpected handshake message.", new khlec(tdwbk.Fatal, jlldc.UnexpectedMessage));
+            }
             return deserializer.hicur(reader, header);
         }
     }
