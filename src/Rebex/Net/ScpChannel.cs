@@ -71,13 +71,15 @@ namespace Rebex.Net
 				// The buffer holds 0x0800 bytes, so a response line longer than that can never be
 				// terminated and is rejected instead of growing the buffer.
 				var length = _buffer.Length - _bufferUsed;
-				// A zero-byte receive leaves _bufferUsed unchanged and the loop receives again.
 				if (length == 0)
 					throw new ScpException("Unparsable server response.", ScpExceptionStatus.ServerProtocolViolation);
 
 				// Reading straight into the shared buffer means any bytes after the terminator
 				// stay in _buffer for ReceiveData to hand out later.
 				int numBytesRead = _channel.Receive(_buffer, _bufferUsed, length);
+				// A zero-byte receive means the server closed the connection and is reported as such.
+				if (numBytesRead == 0)
+					throw new ScpException("The server has closed the connection.", ScpExceptionStatus.ConnectionClosed);
 				_bufferUsed += numBytesRead;
 			}
 		}
