@@ -26,7 +26,7 @@ namespace draralor
                 // requested cancellation, is returned unchanged, and fngsc is always returned
                 // unchanged, so only cancellations that match a requested token are rewrapped
                 // below.
-                if ((!(exception is System.OperationCanceledException) && !cancellationToken.xakul.IsCancellationRequested) || exception is fngsc)
+                if ((!(exception is System.OperationCanceledException) || !cancellationToken.xakul.IsCancellationRequested) || exception is fngsc)
                     return exception;
                 // When exyfo.zzaxd accepts the exception it is wrapped by vzywm.iidoq; every other
                 // exception is wrapped with the error's phrpf and rllrq.
