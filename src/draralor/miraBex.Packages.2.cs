@@ -47,11 +47,11 @@ namespace draralor
 			// Both asynchronous and synchronous invocations receive the per-item context from the
 			// message alongside the item.
 			Task task = _itemAsyncAction.Invoke(item, message.nzznc);
-			// A task that has already finished skips the continuation and returns the shared
+			// A task that has already finished successfully skips the continuation and returns the shared
 			// cached result. This avoids allocating a new task for each item.
-			if (!task.IsCompleted)
+			if (task.Status != TaskStatus.RanToCompletion)
 			{
-				// A pending task is handed to _continuation, which maps the action's outcome to
+				// A pending or unsuccessful task is handed to _continuation, which maps the action's outcome to
 				// the node result once the task ends.
 				return izmys.bhbeq<idwis<object, zhqce>>(task, _continuation);
 			}
