@@ -507,13 +507,9 @@ namespace draralor
         /// <param name="microSeconds">Number of microseconds to wait.</param>
         /// <returns>Returns true if the socket is readable.</returns>
         private bool WaitForData(int microSeconds) {
-            Rebex.Net.ISocket s = socket;
-
-            if (secured) {
-                s = tlsSocket;
-            }
-
-            return s.Poll(microSeconds, Rebex.Net.SocketSelectMode.SelectRead);
+            // The socket that receives is polled: after a downgrade that is still the TLS socket,
+            // which goes on plain over the same transport and may hold bytes it has read ahead.
+            return activeSocket.Poll(microSeconds, Rebex.Net.SocketSelectMode.SelectRead);
         }
 
         /// <summary>
