@@ -105,19 +105,9 @@ namespace draralor
 				wwsqq.rfcmq().Dispose();
 			}
 
-			if (hbmuj.xtkrj)
-			{
-				hbmuj.rfcmq().Dispose();
-			}
-
 			if (ycozw.xtkrj)
 			{
 				ycozw.rfcmq().Dispose();
-			}
-
-			if (wwsqq.xtkrj)
-			{
-				wwsqq.rfcmq().Dispose();
 			}
 
 			if (thkwa.xtkrj)
