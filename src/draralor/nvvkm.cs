@@ -457,10 +457,6 @@ namespace draralor
             {
                 // RSA schemes in this list select PSS padding. The cases at 420 use the library
                 // default.
-                case allxv.bvusr:
-                case allxv.rpnvu:
-                case allxv.addts:
-                case allxv.uzhdf:
                 case allxv.gtvll:
                 case allxv.glfck:
                 case allxv.zmimn:
@@ -468,6 +464,12 @@ namespace draralor
                 case allxv.cjqrl:
                 case allxv.adwsy:
                     return SignaturePaddingScheme.Pss;
+
+                case allxv.bvusr:
+                case allxv.rpnvu:
+                case allxv.addts:
+                case allxv.uzhdf:
+                    return SignaturePaddingScheme.Default;
 
                 case allxv.xsgnp:
                 case allxv.nbxdr:
