@@ -136,6 +136,12 @@ namespace draralor
                 long num = wjxoj - value;
                 long p = num / chunkSize;
                 RemoveChunks(p);
+                byte[] tail = GetChunk(value);
+                if (tail != null)
+                {
+                    int start = GetChunkOffset(value);
+                    Array.Clear(tail, start, tail.Length - start);
+                }
             }
             length = value;
             // Keeps Position inside the new length. Past the end it is pulled back to the last
