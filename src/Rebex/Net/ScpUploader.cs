@@ -142,9 +142,9 @@ namespace Rebex.Net
 				// Directory messages always send a length of 0.
 				return "D" + fileMode + " 0 " + fileName;
 			case ScpMessageType.Time:
-				// Both sub-second fields are sent as 0, and the string ends with a trailing space
-				// before the newline is added.
-				return "T" + modifiedSeconds + " 0 " + accessedSeconds + " 0 ";
+				// Both sub-second fields are sent as 0, and the string ends right after the last
+				// field, before the newline is added.
+				return "T" + modifiedSeconds + " 0 " + accessedSeconds + " 0";
 			case ScpMessageType.End:
 				return "E";
 			default:
