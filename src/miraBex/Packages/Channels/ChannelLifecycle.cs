@@ -148,14 +148,15 @@ namespace miraBex.Packages.Channels
             await semaphore.WaitAsync().ConfigureAwait(false);
             try
             {
-                // Exceptions from the action are swallowed, so callers never see a failure and the
-                // semaphore is always released.
+                // Exceptions from the action reach the caller, and the semaphore is always
+                // released.
                 try
                 {
                     action();
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
             finally
@@ -206,10 +207,8 @@ namespace miraBex.Packages.Channels
                 SetState(ChannelState.Disposed);
                 disposeCompletion.TrySetResult(null);
                 semaphore.Release();
-                // The semaphore is disposed right after release, so any later call that waits on
-                // it, including a repeated dispose, throws ObjectDisposedException instead of
-                // reaching the Disposed check above.
-                semaphore.Dispose();
+                // The semaphore stays usable after release, so any later call that waits on it,
+                // including a repeated dispose, reaches the Disposed check above.
             }
         }
 
