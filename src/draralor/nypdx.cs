@@ -258,6 +258,12 @@ namespace draralor
 			try
 			{
 				await izmys.yhlpq(qsgsb.ngdnh(new Func<Task>(this.ShutdownSendExclusive)), false);
+			}
+			catch (Exception)
+			{
+			}
+			try
+			{
 				await izmys.yhlpq(qsgsb.ngdnh(new Func<Task>(this.ReleaseExclusive)), false);
 			}
 			catch (Exception)
