@@ -163,7 +163,7 @@ namespace draralor
 				throw new ArgumentException("rawData");
 			}
 
-			return new wwhha(rawData.tqjbi(), rawData.ymzvh, rawData.pgxxk);
+			return new wwhha(rawData.tqjbi(), 0, rawData.pgxxk);
 		}
 
 		/// <summary>
