@@ -453,11 +453,11 @@ namespace Rebex.Net
                 else
                     writeSize = ytitm.UploadBufferSize;
 
-                // report transfer initialized
-                cnimu(SftpTransferState.Uploading, false, 0L, transferInfo, ref givenOffset, ref totalWrittenOut, ref lastUpdate, context);
-
                 #region While there is any data to be transferred
                 try {
+                    // report transfer initialized
+                    cnimu(SftpTransferState.Uploading, false, 0L, transferInfo, ref givenOffset, ref totalWrittenOut, ref lastUpdate, context);
+
                     // initialize checksumming object
                     Rebex.Security.Cryptography.IHashTransform transform;
                     if (ytitm.LogChecksums)
