@@ -93,6 +93,22 @@ namespace Networking.Tests
 		}
 
 		[Fact]
+		public void EplfAndOs2ListingLinesParse()
+		{
+			// Sizes above the int range and two-digit years.
+			Assert.Equal(3000000000, FtpItem.Parse("+r,s3000000000,\tbig.iso").Length);
+			FtpItem os2 = FtpItem.Parse("     345           A   12-23-93   15:31  README.TXT");
+			Assert.Equal("README.TXT", os2.Name);
+			Assert.Equal(new DateTime(1993, 12, 23, 15, 31, 0), os2.LastWriteTime);
+		}
+
+		[Fact]
+		public void MlstReplyKeepsTheCaseOfItsFactLine()
+		{
+			Assert.Equal("type=file;UNIX.owner=Ann; Read.Me", oqkor.yyrfs("250-Listing\r\n type=file;UNIX.owner=Ann; Read.Me\r\n250 End\r\n"));
+		}
+
+		[Fact]
 		public void LinesNoParserKnowsGiveNoItem()
 		{
 			Assert.Null(FtpItem.Parse("Total 42 files in 3 directories"));
