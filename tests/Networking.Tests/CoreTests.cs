@@ -186,6 +186,8 @@ namespace Networking.Tests
 		[InlineData(new uint[] { 0x89ABCDEF, 0x01234567, 0xFFFFFFFF, 0x7FFFFFFF }, new uint[] { 0xFFFFFFFF, 0x00000001 })]
 		[InlineData(new uint[] { 0, 0, 0x80000000 }, new uint[] { 1, 0x80000000 })]
 		[InlineData(new uint[] { 0xDEADBEEF, 0x12345678 }, new uint[] { 0x10001 })]
+		// The trial quotient overshoots on a lower word, so the add-back step runs there.
+		[InlineData(new uint[] { 0, 0, 0, 0x7FFFFFFF }, new uint[] { 1, 0, 0x80000000 })]
 		public void BigNumberDivisionGivesQuotientAndRemainder(uint[] numerator, uint[] denominator)
 		{
 			BigInteger expectedQuotient = BigInteger.DivRem(ToBig(numerator), ToBig(denominator), out BigInteger expectedRemainder);
