@@ -30,7 +30,7 @@ namespace Rebex.Net
         /// </summary>
         private const int DefaultBufferSize = 65536;
         // One field block for the whole class, under the names the obfuscated layer of
-        // Rebex.Net.Ftp.cs, Ftp.4/7/11-13 and ftp.5 uses.
+        // Rebex.Net.Ftp.cs and the other Ftp.*.cs parts uses.
         internal FtpSettings szaru;
         internal FtpState afdft;
         internal FtpTransferState ztipr;

@@ -8,7 +8,8 @@ using Rebex.IO;
 
 namespace Rebex.Net
 {
-	// Members of Sftp that its fragments call and that no fragment holds.
+	// Directory, link, attribute, file system and stream operations of Sftp with their async forms,
+	// and the session's log and connection state members.
 	public partial class Sftp
 	{
 		// home directory, set at login
