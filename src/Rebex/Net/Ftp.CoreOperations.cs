@@ -96,9 +96,9 @@ namespace Rebex.Net
 			try
 			{
 				yebvg();
-				// The async state comes from ihgvs when an asynchronous call is in progress and is
+				// The async state comes from asyncOperation when an asynchronous call is in progress and is
 				// null otherwise.
-				recnt transfer = new recnt(this, ihgvs == null ? null : ((IAsyncResult)ihgvs).AsyncState);
+				recnt transfer = new recnt(this, asyncOperation == null ? null : ((IAsyncResult)asyncOperation).AsyncState);
 				transfer.qrmtg(TransferAction.Uploading, items, remoteDirectoryPath, transferMethod, Settings.MultiFileMoveMode, linkMode, existingFileMode);
 			}
 			catch (Exception ex)
@@ -193,7 +193,7 @@ namespace Rebex.Net
 			try
 			{
 				yebvg();
-				recnt transfer = new recnt(this, ihgvs == null ? null : ((IAsyncResult)ihgvs).AsyncState);
+				recnt transfer = new recnt(this, asyncOperation == null ? null : ((IAsyncResult)asyncOperation).AsyncState);
 				transfer.qrmtg(TransferAction.Downloading, items, localDirectoryPath, transferMethod, moveMode, linkMode, existingFileMode);
 			}
 			catch (Exception ex)

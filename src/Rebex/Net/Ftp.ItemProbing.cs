@@ -885,7 +885,7 @@ namespace Rebex.Net
 
                     try
                     {
-                        Monitor.Enter(sync = p1.kjqoa, ref lockTaken);
+                        Monitor.Enter(sync = p1.sessionLock, ref lockTaken);
 
                         // abort the transfer when requested
                         if (p1.smrre)

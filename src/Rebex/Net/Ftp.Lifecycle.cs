@@ -303,7 +303,7 @@ namespace Rebex.Net
 		internal object AsyncState
 		{
 			// Null when no async operation is in progress.
-			get { return ihgvs == null ? null : ((IAsyncResult)ihgvs).AsyncState; }
+			get { return asyncOperation == null ? null : ((IAsyncResult)asyncOperation).AsyncState; }
 		}
 
 		internal System.Text.Encoding kqsau = EncodingTools.Default;
@@ -317,7 +317,7 @@ namespace Rebex.Net
 		internal int mjktl = 3 * 1000;
 		internal FtpProxy vvxrk = new FtpProxy();
 
-		internal object kjqoa = new object();
+		internal object sessionLock = new object();
 		internal FtpExtensions fsfie = (FtpExtensions)1535;
 		internal bool dryin = true;
 		internal int _dataChannelBufferSize = 16384;
@@ -422,9 +422,9 @@ namespace Rebex.Net
 		/// </summary>
 		private bool CanStartOperation()
 		{
-			if (ihgvs != null)
+			if (asyncOperation != null)
 			{
-				if (ihgvs.Thread == Thread.CurrentThread.ManagedThreadId)
+				if (asyncOperation.Thread == Thread.CurrentThread.ManagedThreadId)
 					return true;
 
 				// Without EnableMultipleBlockingCalls, a second concurrent call fails at once
@@ -437,7 +437,7 @@ namespace Rebex.Net
 				return false;
 			}
 
-			if (!dedyd)
+			if (!operationInProgress)
 				return true;
 			
 			if (szaru.EnableMultipleBlockingCalls) {
@@ -461,13 +461,13 @@ namespace Rebex.Net
 				locked = false;
 				try
 				{
-					Monitor.Enter(kjqoa, ref locked);
+					Monitor.Enter(sessionLock, ref locked);
 					if (afdft == FtpState.Disposed)
 						throw new ObjectDisposedException(ctkqj, "Ftp object was disposed.");
 
 					if (CanStartOperation())
 					{
-						dedyd = true;
+						operationInProgress = true;
 						break;
 					}
 				}
@@ -475,7 +475,7 @@ namespace Rebex.Net
 				{
 					if (locked)
 					{
-						Monitor.Exit(kjqoa);
+						Monitor.Exit(sessionLock);
 					}
 				}
 
@@ -494,11 +494,11 @@ namespace Rebex.Net
 			bool locked = false;
 			try
 			{
-				Monitor.Enter(kjqoa, ref locked);
-				if (ihgvs != null)
+				Monitor.Enter(sessionLock, ref locked);
+				if (asyncOperation != null)
 					return;
 
-				if (!dedyd)
+				if (!operationInProgress)
 				{
 					if (afdft != FtpState.Disconnected && afdft != FtpState.Disposed)
 					{
@@ -506,7 +506,7 @@ namespace Rebex.Net
 						throw new InvalidOperationException("Ftp object is not locked.");
 					}
 				}
-				dedyd = false;
+				operationInProgress = false;
 				// Each abort request applies only to the operation it was raised during.
 				smrre = false;
 			}
@@ -514,7 +514,7 @@ namespace Rebex.Net
 			{
 				if (locked)
 				{
-					Monitor.Exit(kjqoa);
+					Monitor.Exit(sessionLock);
 				}
 			}
 		}
@@ -529,14 +529,14 @@ namespace Rebex.Net
 			bool locked = false;
 			try
 			{
-				Monitor.Enter(kjqoa, ref locked);
+				Monitor.Enter(sessionLock, ref locked);
 				ztipr = transferState;
 			}
 			finally
 			{
 				if (locked)
 				{
-					Monitor.Exit(kjqoa);
+					Monitor.Exit(sessionLock);
 				}
 			}
 
@@ -616,7 +616,7 @@ namespace Rebex.Net
 		{
 			// The state is set to Disposed under the lock first, so operations waiting in
 			// cchyx or CreateAsyncOperationInstance fail instead of starting.
-			lock (kjqoa)
+			lock (sessionLock)
 			{
 				if (afdft != FtpState.Disposed)
 				{
@@ -678,15 +678,15 @@ namespace Rebex.Net
 		/// but doesn't dispose them to allow their reuse.
 		/// </summary>
 		void ResetObjectToInitialState() {
-			lock (kjqoa) {
+			lock (sessionLock) {
 				jqafv = null;
 
 				// reset async
-				ihgvs = null;
-				jqocg = null;
+				asyncOperation = null;
+				asyncCallerContext = null;
 
 				// reset locks
-				dedyd = false;
+				operationInProgress = false;
 				smrre = false;
 
 				// reset tickcount
@@ -741,13 +741,13 @@ namespace Rebex.Net
 		/// <exclude/>
 		internal void rywgo()
 		{
-			lock (kjqoa)
+			lock (sessionLock)
 			{
 				int delta = Environment.TickCount - xnsoo;
 
 				// Async operations are exempt from the command timeout unless
 				// TimeoutAsynchronousMethods is set. A timeout of 0 or less disables the check.
-				if (ihgvs == null || szaru.TimeoutAsynchronousMethods)
+				if (asyncOperation == null || szaru.TimeoutAsynchronousMethods)
 				{
 					if (kwdjg > 0 && delta > kwdjg)
 					{
@@ -851,13 +851,13 @@ namespace Rebex.Net
 				bool locked = false;
 				try
 				{
-					Monitor.Enter(kjqoa, ref locked);
+					Monitor.Enter(sessionLock, ref locked);
 					if (afdft == FtpState.Disposed)
 						throw new ObjectDisposedException(ctkqj, "Ftp object was disposed.");
 
 					if (CanStartOperation())
 					{
-						dedyd = true;
+						operationInProgress = true;
 						break;
 					}
 				}
@@ -865,7 +865,7 @@ namespace Rebex.Net
 				{
 					if (locked)
 					{
-						Monitor.Exit(kjqoa);
+						Monitor.Exit(sessionLock);
 					}
 				}
 
@@ -879,23 +879,23 @@ namespace Rebex.Net
 			bool locked2 = false;
 			try
 			{
-				Monitor.Enter(kjqoa, ref locked2);
+				Monitor.Enter(sessionLock, ref locked2);
 				try
 				{
-					this.ihgvs = new ihbta(isNonSessionOperation, new ihbta.AsyncFlowHandler(InvokeOperation), this, code, null, callback, state, parameters);
-					jqocg = SynchronizationContext.Current;
-					dedyd = true;
-					ihgvs.StartAsyncOperation();
+					this.asyncOperation = new ihbta(isNonSessionOperation, new ihbta.AsyncFlowHandler(InvokeOperation), this, code, null, callback, state, parameters);
+					asyncCallerContext = SynchronizationContext.Current;
+					operationInProgress = true;
+					asyncOperation.StartAsyncOperation();
 
-					return ihgvs;
+					return asyncOperation;
 				}
 				catch
 				{
 					// If start-up fails, all three fields are cleared so the session is not left
 					// locked by an operation that never ran.
-					ihgvs = null;
-					jqocg = null;
-					dedyd = false;
+					asyncOperation = null;
+					asyncCallerContext = null;
+					operationInProgress = false;
 					throw;
 				}
 			}
@@ -903,7 +903,7 @@ namespace Rebex.Net
 			{
 				if (locked2)
 				{
-					Monitor.Exit(kjqoa);
+					Monitor.Exit(sessionLock);
 				}
 			}
 		}

@@ -116,7 +116,7 @@ using draralor;
                     throw new InvalidOperationException("Invalid call of old API. Use the Settings properties instead.");
                 }
 
-                lock (kjqoa) {
+                lock (sessionLock) {
                     szaru.SetOptions(value);
                 }
             }
@@ -135,7 +135,7 @@ using draralor;
                     throw new ArgumentNullException(nameof(value), "Value cannot be null.");
                 }
 
-                lock (kjqoa) {
+                lock (sessionLock) {
                     szaru = value;
                     // The counter is kept on the assigned object itself. Assigning the same
                     // instance twice increments it twice.
@@ -165,7 +165,7 @@ using draralor;
         /// </remarks>
         public FtpExtensions SupportedExtensions {
             get {
-                lock (kjqoa) {
+                lock (sessionLock) {
                     // This checks the same flag that IsConnected returns, not iqzxq as IsSecured
                     // and the endpoint properties do. The two checks can therefore disagree during
                     // connect or disconnect.
@@ -211,7 +211,7 @@ using draralor;
 
                 // The lock keeps the stored limit and the copy pushed to an existing zasic in
                 // step. Without the push, a change would not reach zasic while it exists.
-                lock (kjqoa) {
+                lock (sessionLock) {
                     uebom = value;
                     var c = zasic;
                     if (c != null) {
@@ -237,7 +237,7 @@ using draralor;
 
                 // Same pattern as MaxDownloadSpeed: store the value, then forward it to zasic if
                 // present, all under one lock.
-                lock (kjqoa) {
+                lock (sessionLock) {
                     agpib = value;
                     var c = zasic;
                     if (c != null) {
@@ -334,7 +334,7 @@ using draralor;
         /// </remarks>
         public bool IsSecured {
             get {
-                lock (kjqoa) {
+                lock (sessionLock) {
                     // This checks iqzxq rather than the connected flag. It throws whenever the
                     // control connection object is absent.
                     if (iqzxq == null) {
@@ -354,7 +354,7 @@ using draralor;
         /// </remarks>
         public TlsSocket TlsSocket {
             get {
-                lock (kjqoa) {
+                lock (sessionLock) {
                     if (iqzxq == null) {
                         throw new InvalidOperationException("Not connected to the server.");
                     }
@@ -488,7 +488,7 @@ using draralor;
         /// </summary>
         public bool IsBusy {
             get {
-                return dedyd;
+                return operationInProgress;
             }
         }
 
@@ -507,7 +507,7 @@ using draralor;
         /// <exception cref="InvalidOperationException">Control connection does not exist.</exception>
         public EndPoint LocalEndPoint {
             get {
-                lock (kjqoa) {
+                lock (sessionLock) {
                     if (iqzxq == null) {
                         throw new InvalidOperationException("Not connected to the server.");
                     }
@@ -523,7 +523,7 @@ using draralor;
         /// <exception cref="InvalidOperationException">Control connection does not exist.</exception>
         public EndPoint RemoteEndPoint {
             get {
-                lock (kjqoa) {
+                lock (sessionLock) {
                     if (iqzxq == null) {
                         throw new InvalidOperationException("Not connected to the server.");
                     }

@@ -599,8 +599,8 @@ namespace Rebex.Net
 			{
 				yebvg();
 
-				// The runner receives the async state of ihgvs when one exists, otherwise null.
-				var task = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				// The runner receives the async state of asyncOperation when one exists, otherwise null.
+				var task = new recnt(this, asyncOperation != null ? ((IAsyncResult)asyncOperation).AsyncState : null);
 				// Only deletion runs here. The transfer method, move mode and existing-file action
 				// are fixed, and link handling follows Settings.MultiFileLinkMode.
 				task.qrmtg(TransferAction.Deleting, wrapper, null, TransferMethod.Copy, MoveMode.All, Settings.MultiFileLinkMode, ActionOnExistingFiles.ThrowException);
@@ -1020,9 +1020,9 @@ namespace Rebex.Net
 		/// </remarks>
 		public ChecksumAlgorithm[] GetSupportedChecksumAlgorithms()
 		{
-			// The logon flag and lwjzz are read together under kjqoa. Before logon the method
+			// The logon flag and lwjzz are read together under sessionLock. Before logon the method
 			// throws instead of returning an empty list.
-			lock (kjqoa)
+			lock (sessionLock)
 			{
 				if (!this.oijfg)
 				{

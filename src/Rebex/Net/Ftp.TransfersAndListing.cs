@@ -161,9 +161,9 @@ namespace Rebex.Net
 
 						rywgo();
 
-						// The abort flag is read under kjqoa after every written buffer, so an
+						// The abort flag is read under sessionLock after every written buffer, so an
 						// abort takes effect at most one buffer late.
-						lock (kjqoa)
+						lock (sessionLock)
 						{
 							if (smrre)
 							{
@@ -206,7 +206,7 @@ namespace Rebex.Net
 						if (count > 0)
 							UpdateTransferProgress(false, totalPayload, transferInfo, ref reportedBytes, ref speed, ref timeBase);
 
-						lock (kjqoa)
+						lock (sessionLock)
 						{
 							if (smrre)
 							{
@@ -322,7 +322,7 @@ namespace Rebex.Net
 					if (transferInfo.rwnvj && (transferInfo.IsUploading || transferInfo.IsDownloading))
 					{
 						transferInfo.dozuj = totalBytes;
-						transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+						transferInfo.fbjto = asyncOperation != null ? ((IAsyncResult)asyncOperation).AsyncState : null;
 
 						// batch log
 
@@ -384,7 +384,7 @@ namespace Rebex.Net
 						if (listStream != null && listStream.IsCancelled)
 							break;
 
-						lock (kjqoa)
+						lock (sessionLock)
 						{
 							if (smrre)
 							{
@@ -475,7 +475,7 @@ namespace Rebex.Net
 
 				if (transferInfo.rwnvj && transferInfo.IsDeleting)
 				{
-					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = asyncOperation != null ? ((IAsyncResult)asyncOperation).AsyncState : null;
 
 					// The two prefixes are checked separately. A command matching neither still
 					// gets DeleteCompleted on success.
@@ -867,7 +867,7 @@ namespace Rebex.Net
 			{
 				if (transferInfo.rwnvj)
 				{
-					transferInfo.fbjto = ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null;
+					transferInfo.fbjto = asyncOperation != null ? ((IAsyncResult)asyncOperation).AsyncState : null;
 
 					OnTraversing(TraversingState.HierarchyRetrieving, transferInfo);
 					lvlcc(FtpBatchTransferOperation.HierarchyRetrievalStarted, transferInfo);
@@ -971,7 +971,7 @@ namespace Rebex.Net
 			try
 			{
 				yebvg();
-				var recursiveLister = new recnt(this, ihgvs != null ? ((IAsyncResult)ihgvs).AsyncState : null);
+				var recursiveLister = new recnt(this, asyncOperation != null ? ((IAsyncResult)asyncOperation).AsyncState : null);
 
 				return recursiveLister.xgaap(options, Settings.MultiFileLinkMode);
 			}

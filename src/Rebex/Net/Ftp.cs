@@ -63,7 +63,7 @@ namespace Rebex.Net
         internal bool scyym;
         internal bool zziqv = true;
         internal bool noiuv;
-        internal bool dedyd;
+        internal bool operationInProgress;
         internal bool smrre;
         internal bool ezkzf;
         internal bool nycel;
@@ -82,8 +82,8 @@ namespace Rebex.Net
         internal EventHandler<FtpTlsDebugEventArgs> stykg;
         internal System.Security.Cryptography.ICryptoTransform uasyr;
         internal System.Security.Cryptography.ICryptoTransform hiohu;
-        internal ihbta ihgvs;
-        internal object jqocg;
+        internal ihbta asyncOperation;
+        internal object asyncCallerContext;
         internal object mualh;
         internal static readonly char[] unkpk = new char[] { '\r', '\n' };
         internal lvbvn eventDispatcher;
@@ -166,7 +166,7 @@ namespace Rebex.Net
             {
                 data.gxirs(reason);
             }
-            dedyd = false;
+            operationInProgress = false;
             oijfg = false;
             scyym = false;
             if (afdft != FtpState.Disposed)
@@ -221,10 +221,10 @@ namespace Rebex.Net
         /// </summary>
         private void CheckState()
         {
-            System.Threading.Monitor.Enter(kjqoa);
-            if (afdft == FtpState.Disposed || dedyd)
+            System.Threading.Monitor.Enter(sessionLock);
+            if (afdft == FtpState.Disposed || operationInProgress)
             {
-                System.Threading.Monitor.Exit(kjqoa);
+                System.Threading.Monitor.Exit(sessionLock);
                 if (afdft == FtpState.Disposed)
                     throw new ObjectDisposedException(ctkqj);
                 throw new InvalidOperationException("Another operation is pending.");
@@ -232,7 +232,7 @@ namespace Rebex.Net
         }
         private void UpdateState()
         {
-            System.Threading.Monitor.Exit(kjqoa);
+            System.Threading.Monitor.Exit(sessionLock);
         }
         /// <summary>
         /// The error a failed TLS negotiation of this session reports.

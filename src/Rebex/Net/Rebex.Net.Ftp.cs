@@ -18,16 +18,16 @@ namespace Rebex.Net
             draralor.ihbta result = draralor.ihbta.jcdgd(asyncResult, ftp, methodName, arguments);
             if (ftp != null)
             {
-                lock (ftp.kjqoa)
+                lock (ftp.sessionLock)
                 {
-                    ftp.ihgvs = null;
-                    ftp.jqocg = null;
+                    ftp.asyncOperation = null;
+                    ftp.asyncCallerContext = null;
                     bme operation = (bme)result.dgdjk;
-                    // dedyd is cleared only for operations other than default and qdhjp. smrre is
+                    // operationInProgress is cleared only for operations other than default and qdhjp. smrre is
                     // always cleared, so Abort can act on the next operation.
                     if (operation != default(bme) && operation != bme.qdhjp)
                     {
-                        ftp.dedyd = false;
+                        ftp.operationInProgress = false;
                     }
 
                     ftp.smrre = false;
@@ -90,12 +90,12 @@ namespace Rebex.Net
 
         public void Abort()
         {
-            object lock_ = kjqoa;
+            object lock_ = sessionLock;
             lock (lock_)
             {
-                // dedyd and smrre are read and set under kjqoa, so concurrent calls reach yxgjh at
+                // operationInProgress and smrre are read and set under sessionLock, so concurrent calls reach yxgjh at
                 // most once until smrre is cleared by byrnp or pjgnl.
-                if (!dedyd)
+                if (!operationInProgress)
                 {
                     betvz(LogLevel.Info, "Info", "Not aborting operation, nothing to abort.");
                     return;
