@@ -112,16 +112,16 @@ namespace Rebex.Net {
         }
 
         public string GetCurrentDirectory() {
-            // uzjzu and the read of pzwuk run under the lock on xkjpx, as in GetHomeDirectory and
+            // uzjzu and the read of pzwuk run under the lock on sessionLock, as in GetHomeDirectory and
             // TryGetChecksum.
-            lock (this.xkjpx) {
+            lock (this.sessionLock) {
                 this.uzjzu();
                 return this.pzwuk;
             }
         }
 
         public string GetHomeDirectory() {
-            lock (this.xkjpx) {
+            lock (this.sessionLock) {
                 this.uzjzu();
                 return this.ytoar;
             }
@@ -504,9 +504,9 @@ namespace Rebex.Net {
         internal System.Nullable<Rebex.IO.Checksum> yhyeu(draralor.tuqaz target, string[] algorithms, long offset, long count, int blockSize, bool throwIfUnsupported, OperationState context) {
             try {
                 draralor.oqkzr client;
-                // hmrxj is read and the path resolved through szdrj under the same lock on xkjpx.
+                // hmrxj is read and the path resolved through szdrj under the same lock on sessionLock.
                 // The checksum request itself runs outside the lock.
-                lock (this.xkjpx) {
+                lock (this.sessionLock) {
                     this.uzjzu();
                     client = this.hmrxj;
                     if (target.aozup) {

@@ -29,7 +29,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock(xkjpx)
+                lock(sessionLock)
                 {
                     // uljfg is the same field that SetSocketFactory writes, so assigning a proxy
                     // or a socket factory replaces the other. A new Proxy is created only when the
@@ -45,7 +45,7 @@ namespace Rebex.Net {
                 if (value == null)
                     throw new ArgumentNullException(nameof(value));
 
-                lock(xkjpx)
+                lock(sessionLock)
                     uljfg = value;
             }
         }
@@ -58,7 +58,7 @@ namespace Rebex.Net {
         {
             // This writes the same field as the Proxy setter, so it replaces any proxy set
             // earlier.
-            lock(xkjpx)
+            lock(sessionLock)
                 uljfg = factory;
         }
 
@@ -179,7 +179,7 @@ namespace Rebex.Net {
                 if (ytitm.jllrj > 1)
                     throw new InvalidOperationException("Invalid call of old API. Use the Settings properties instead.");
 
-                lock(xkjpx)
+                lock(sessionLock)
                     ytitm.qbzes(value);
             }
         }
@@ -195,7 +195,7 @@ namespace Rebex.Net {
                 if (value == null)
                     throw new ArgumentNullException(nameof(value), "Value cannot be null.");
 
-                lock(xkjpx)
+                lock(sessionLock)
                 {
                     // The increment follows the swap, so the count is recorded on the new settings
                     // object, not the one it replaced.
@@ -227,7 +227,7 @@ namespace Rebex.Net {
                 if (value < 0)
                     throw zjdis.cpbwk(nameof(value), value, "Argument is out of range of valid values.");
 
-                lock(xkjpx)
+                lock(sessionLock)
                 {
                     khhmg = value;
 
@@ -251,7 +251,7 @@ namespace Rebex.Net {
                 if (value < 0)
                     throw zjdis.cpbwk(nameof(value), value, "Argument is out of range of valid values.");
 
-                lock(xkjpx)
+                lock(sessionLock)
                 {
                     pazok = value;
 
@@ -293,7 +293,7 @@ namespace Rebex.Net {
 
                 // The stored value and the copies in the session, the channel and adtxh are all
                 // updated under one lock, so they stay in agreement.
-                lock(xkjpx)
+                lock(sessionLock)
                 {
                     bjvwg = value;
 
@@ -316,7 +316,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
                     // uzjzu runs before hmrxj is dereferenced, and both happen under the same
                     // lock.
@@ -342,10 +342,10 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
-                    // The null check and the read both happen inside xkjpx, so another section
-                    // that locks xkjpx cannot replace bkhlv between them.
+                    // The null check and the read both happen inside sessionLock, so another section
+                    // that locks sessionLock cannot replace bkhlv between them.
                     if (bkhlv == null)
                         throw new InvalidOperationException("Not connected to the server.");
 
@@ -361,7 +361,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
                     if (bkhlv == null)
                         throw new InvalidOperationException("Not connected to the server.");
@@ -378,7 +378,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
                     if (bkhlv == null)
                         throw new InvalidOperationException("Not connected to the server.");
@@ -395,7 +395,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
                     if (bkhlv == null)
                         throw new InvalidOperationException("Not connected to the server.");
@@ -412,7 +412,7 @@ namespace Rebex.Net {
         {
             get
             {
-                lock (xkjpx)
+                lock (sessionLock)
                 {
                     if (bkhlv == null)
                         throw new InvalidOperationException("Not connected to the server.");
@@ -542,9 +542,9 @@ namespace Rebex.Net {
             SshSession session;
 
             // The session is read under the lock but the keep-alive is sent outside it, so a slow
-            // round trip does not hold xkjpx. A null session means nothing is sent and no error is
+            // round trip does not hold sessionLock. A null session means nothing is sent and no error is
             // raised.
-            lock (xkjpx)
+            lock (sessionLock)
             {
                 gxkjl();
                 session = bkhlv;

@@ -244,7 +244,7 @@ namespace Rebex.Net {
 				// path is resolved. The network call runs after the lock is released, so the lock
 				// is not held during a server round trip. The captured transport is the one that
 				// was current when the state was checked.
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -294,7 +294,7 @@ namespace Rebex.Net {
 		private void InternalChangeDirectory(string remotePath, TraceOperation async)
 		{
 			try {
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 
 					// early handling path "." to avoid possible error when reading data from file.
@@ -418,7 +418,7 @@ namespace Rebex.Net {
 		private string InternalCreateDirectory(string path, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 					// generate absolute path
@@ -497,7 +497,7 @@ namespace Rebex.Net {
 		{
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -553,7 +553,7 @@ namespace Rebex.Net {
 		string InternalResolveSymlink(string path, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -722,7 +722,7 @@ namespace Rebex.Net {
 			try {
 				SftpTransport transport;
 				string absolutePath;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -814,7 +814,7 @@ namespace Rebex.Net {
 		void InternalSetAttributes(string remotePath, SftpAttributes attributes, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -885,7 +885,7 @@ namespace Rebex.Net {
 		private void InternalSetFileDateTime(string remotePath, DateTime newDateTime, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -921,7 +921,7 @@ namespace Rebex.Net {
 		internal Stream InternalOpenFile(string remotePath, SftpFileOpenFlags flags, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -1006,16 +1006,16 @@ namespace Rebex.Net {
 		/// </exception>
 		private void InternalDelete(TransferAction action, TraceOperation async, TransferEntry transferEntry, string currentFile, TransferMethod transferMethod, MoveMode moveMode, LinkProcessingMode linkMode, ActionOnExistingFiles existingFilesAction) {
 			bool release = false;
-			lock (xkjpx) {
+			lock (sessionLock) {
 				CheckSessionState();
 
 				// An operation is created and registered only when the caller passed none, after
 				// the session check succeeds. A closed session throws before anything is added to
-				// wnmcu.
+				// runningOperations.
 				if (async == null) {
 					release = true;
 					async = new TraceOperation(null);
-					wnmcu.Add(async);
+					runningOperations.Add(async);
 				}
 			}
 
@@ -1027,8 +1027,8 @@ namespace Rebex.Net {
 				// Only an operation created here is removed, and it is removed even when
 				// processing throws. A caller-supplied operation stays registered.
 				if (release) {
-					lock (xkjpx) {
-						wnmcu.Remove(async);
+					lock (sessionLock) {
+						runningOperations.Remove(async);
 					}
 				}
 			}
@@ -1056,7 +1056,7 @@ namespace Rebex.Net {
 		/// </exception>
 		private SftpItemCollection InternalDeleteItems(TraceOperation async, TransferEntry transferEntry) {
 			bool release = false;
-			lock (xkjpx) {
+			lock (sessionLock) {
 				CheckSessionState();
 
 				// Same ownership rule as InternalDelete: an operation created here is registered
@@ -1064,7 +1064,7 @@ namespace Rebex.Net {
 				if (async == null) {
 					release = true;
 					async = new TraceOperation(null);
-					wnmcu.Add(async);
+					runningOperations.Add(async);
 				}
 			}
 
@@ -1074,8 +1074,8 @@ namespace Rebex.Net {
 			}
 			finally {
 				if (release) {
-					lock (xkjpx) {
-						wnmcu.Remove(async);
+					lock (sessionLock) {
+						runningOperations.Remove(async);
 					}
 				}
 			}
@@ -1109,7 +1109,7 @@ namespace Rebex.Net {
 		SftpFileSystemInfo InternalGetFileSystemInfo(string path, TraceOperation async) {
 			try {
 				SftpTransport transport;
-				lock (xkjpx) {
+				lock (sessionLock) {
 					CheckSessionState();
 					transport = hmrxj;
 
@@ -1150,7 +1150,7 @@ namespace Rebex.Net {
 		private SocketException InternalCheckSocketConnected()
 		{
 			// begin the operation
-			lock (xkjpx) {
+			lock (sessionLock) {
 				// Only the disposed test and GCKeepAlive run under the lock. The probing below
 				// runs without it when called from CheckConnectionState.
 				if (aghqa == SftpState.Disposed)
@@ -1249,7 +1249,7 @@ namespace Rebex.Net {
 		/// <returns>An <see cref="SftpConnectionState"/> object, representing current network state.</returns>
 		public SftpConnectionState GetConnectionState()
 		{
-			lock (xkjpx) {
+			lock (sessionLock) {
 				// A session whose flag is false or that is disposed gets a not-connected state
 				// with error code 0. It is never probed, so this method does not throw
 				// ObjectDisposedException for a disposed session.
@@ -1257,7 +1257,7 @@ namespace Rebex.Net {
 					return new SftpConnectionState(false, 0);
 				}
 
-				// This call takes xkjpx again while it is already held here. C# lock is re-entrant
+				// This call takes sessionLock again while it is already held here. C# lock is re-entrant
 				// on the same thread, so this does not deadlock, but the whole probe, including
 				// any keep-alive, runs under the lock.
 				SocketException exception = InternalCheckSocketConnected();

@@ -15,7 +15,7 @@ namespace Rebex.Net
     {
         private void rknvr(Rebex.Net.SshGssApiCredentials credentials, OperationState context)
         {
-            lock (xkjpx) {
+            lock (sessionLock) {
                 if (aghqa == SftpState.Disposed)
                     throw new System.ObjectDisposedException(eqazo);
 
@@ -79,7 +79,7 @@ namespace Rebex.Net
             }
             finally {
                 // The flag is cleared under the same lock that set it.
-                lock (xkjpx)
+                lock (sessionLock)
                     yoyly = false;
             }
         }
@@ -166,7 +166,7 @@ namespace Rebex.Net
 
         private void dnzee(Rebex.Net.SshSession session, OperationState context)
         {
-            lock (xkjpx) {
+            lock (sessionLock) {
                 if (aghqa == SftpState.Disposed)
                     throw new System.ObjectDisposedException(eqazo);
 
@@ -210,7 +210,7 @@ namespace Rebex.Net
                 throw;
             }
             finally {
-                lock (xkjpx)
+                lock (sessionLock)
                     yoyly = false;
             }
         }
@@ -230,7 +230,7 @@ namespace Rebex.Net
         {
             // Unlike binding to a session, the whole initialization runs while holding the lock,
             // and yoyly is not used.
-            lock (xkjpx) {
+            lock (sessionLock) {
                 if (aghqa == SftpState.Disposed)
                     throw new System.ObjectDisposedException(eqazo);
 
@@ -372,7 +372,7 @@ namespace Rebex.Net
                 #region Init
 
                 // start operation in queue
-                lock (xkjpx) {
+                lock (sessionLock) {
                     uzjzu();
                     pwidd = this.hmrxj;
 
@@ -380,7 +380,7 @@ namespace Rebex.Net
                     if (context == null) {
                         restoreCriticalException = true;
                         context = new OperationState(null);
-                        wnmcu.Add(context);
+                        runningOperations.Add(context);
                     }
 
                     remotePath = szdrj(remotePath); // canonicalize the remote file path
@@ -472,7 +472,7 @@ namespace Rebex.Net
                     bool feedLastByte = false;
                     while (true) {
                         // end on abort request
-                        lock (xkjpx) {
+                        lock (sessionLock) {
                             // The abort flag is checked under the lock before every chunk. The
                             // exception carries the number of bytes written so far.
                             if (context.sclaa) {
@@ -613,10 +613,10 @@ namespace Rebex.Net
                     }
                 }
                 finally {
-                    // Only a context created by this method is removed from wnmcu.
+                    // Only a context created by this method is removed from runningOperations.
                     if (restoreCriticalException) {
-                        lock (xkjpx)
-                            wnmcu.Remove(context);
+                        lock (sessionLock)
+                            runningOperations.Remove(context);
                     }
 
                     // wait for all outstanding requests
@@ -675,7 +675,7 @@ namespace Rebex.Net
 
         internal long djewh(System.IO.FileMode mode, OperationState context, string remotePath, string localPath, long remoteOffset, long localOffset, long length, draralor.iifoc transferInfo)
         {
-            lock (xkjpx)
+            lock (sessionLock)
                 uzjzu();
 
             // open local file

@@ -90,7 +90,7 @@ namespace Rebex.Net
             OperationState progressUpdate = null;
 
             // The reporter is looked up only when a server is given. This keeps progressUpdate
-            // null whenever server is null, so the server.wnmcu locks below are never reached with
+            // null whenever server is null, so the server.runningOperations locks below are never reached with
             // a null server.
             if (server != null)
             {
@@ -106,13 +106,13 @@ namespace Rebex.Net
 
             if (progressUpdate != null)
             {
-                // The reporter is registered in wnmcu before launch, so AbortTransfer can find and
+                // The reporter is registered in runningOperations before launch, so AbortTransfer can find and
                 // flag the operation while it runs.
                 progressUpdate.Dispatcher = draralor.lvbvn.diwun();
 
-                lock (server.wnmcu)
+                lock (server.runningOperations)
                 {
-                    server.wnmcu.Add(progressUpdate);
+                    server.runningOperations.Add(progressUpdate);
                 }
             }
 
@@ -141,9 +141,9 @@ namespace Rebex.Net
                 // if the operation wasn't succesfully launched, remove the progress update from the server
                 if (!launched && progressUpdate != null)
                 {
-                    lock (server.wnmcu)
+                    lock (server.runningOperations)
                     {
-                        server.wnmcu.Remove(progressUpdate);
+                        server.runningOperations.Remove(progressUpdate);
                     }
                 }
             }
@@ -162,9 +162,9 @@ namespace Rebex.Net
                 if (progressUpdate != null)
                 {
                     progressUpdate.Dispatcher = null;
-                    lock (server.wnmcu)
+                    lock (server.runningOperations)
                     {
-                        server.wnmcu.Remove(progressUpdate);
+                        server.runningOperations.Remove(progressUpdate);
                     }
                 }
             }
@@ -243,9 +243,9 @@ namespace Rebex.Net
 
             // A null state matches every registered operation. Otherwise each operation's state is
             // compared with state.Equals.
-            lock (this.xkjpx)
+            lock (this.sessionLock)
             {
-                foreach (OperationState pu in this.wnmcu)
+                foreach (OperationState pu in this.runningOperations)
                 {
                     if (state != null && !state.Equals(pu.TransferId))
                         continue;
@@ -352,7 +352,7 @@ namespace Rebex.Net
             {
                 // The disposed check and the connecting flag are tested and set under one lock, so
                 // two concurrent Connect calls cannot both proceed.
-                lock (this.xkjpx)
+                lock (this.sessionLock)
                 {
                     if (aghqa == SftpState.Disposed)
                         throw new ObjectDisposedException(eqazo);
@@ -394,10 +394,10 @@ namespace Rebex.Net
                 Sftp.ccz session;
                 while (true)
                 {
-                    // kospq and the creation and storing of the new socket happen under xkjpx, so
+                    // kospq and the creation and storing of the new socket happen under sessionLock, so
                     // the socket is stored in pgzwy under the same lock that guards the connecting
                     // flag.
-                    lock (this.xkjpx)
+                    lock (this.sessionLock)
                     {
                         kospq();
                         this.pgzwy = factory.CreateSocket();
@@ -502,7 +502,7 @@ namespace Rebex.Net
             finally
             {
                 // The connecting flag is cleared on every exit path, including failures.
-                lock (this.xkjpx)
+                lock (this.sessionLock)
                 {
                     ftkyz = false;
                 }
@@ -520,7 +520,7 @@ namespace Rebex.Net
 
         private void DoDisconnect(OperationState progress)
         {
-            lock (this.xkjpx)
+            lock (this.sessionLock)
             {
                 donoc(progress, true);
             }
@@ -816,7 +816,7 @@ namespace Rebex.Net
 
         private void DoLoginHelper(string login, string password, SshPrivateKey privateKey, OperationState progress)
         {
-            lock (this.xkjpx)
+            lock (this.sessionLock)
             {
                 // validate state
                 if (this.ftkyz || this.bkhlv == null)
@@ -893,7 +893,7 @@ namespace Rebex.Net
             }
             finally
             {
-                lock (this.xkjpx)
+                lock (this.sessionLock)
                 {
                     this.yoyly = false;
                 }

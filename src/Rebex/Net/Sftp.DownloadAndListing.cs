@@ -38,9 +38,9 @@ namespace Rebex.Net {
         bool createdOperation = false;
         draralor.oqkzr channel;
 
-        // The channel is captured under xkjpx and then used without the lock for the rest of the
+        // The channel is captured under sessionLock and then used without the lock for the rest of the
         // call.
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;
@@ -48,7 +48,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.wnmcu.Add(((object) (operation)));
+            this.runningOperations.Add(((object) (operation)));
           }
 
           remotePath = this.szdrj(remotePath);
@@ -153,7 +153,7 @@ namespace Rebex.Net {
 
             // Abort is checked under the same lock once per loop pass, before the next request is
             // sent.
-            lock (this.xkjpx) {
+            lock (this.sessionLock) {
 
               if (operation.sclaa) {
                 this.betvz(Rebex.LogLevel.Debug, "Info", "Aborting operation.");
@@ -330,11 +330,11 @@ namespace Rebex.Net {
           return transferred;
         } finally {
 
-          // Only an operation created by this call is removed from wnmcu. One supplied by the
+          // Only an operation created by this call is removed from runningOperations. One supplied by the
           // caller stays registered.
           if (createdOperation) {
-            lock (this.xkjpx) {
-              this.wnmcu.Remove(((object) (operation)));
+            lock (this.sessionLock) {
+              this.runningOperations.Remove(((object) (operation)));
             }
           }
 
@@ -450,7 +450,7 @@ namespace Rebex.Net {
       try {
         draralor.oqkzr channel;
 
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;
@@ -542,7 +542,7 @@ namespace Rebex.Net {
       OperationState operation, System.Text.RegularExpressions.Regex itemRegex) {
       // Abort is checked only when an operation is supplied.
       if ((operation != null)) {
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
 
           if (operation.sclaa) {
             this.betvz(Rebex.LogLevel.Debug, "Info", "Aborting operation.");
@@ -598,7 +598,7 @@ namespace Rebex.Net {
         bool createdOperation = false;
         draralor.oqkzr channel;
 
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;
@@ -606,7 +606,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.wnmcu.Add(((object) (operation)));
+            this.runningOperations.Add(((object) (operation)));
           }
 
           if ((path == null)) {
@@ -670,8 +670,8 @@ namespace Rebex.Net {
           }
 
           if (createdOperation) {
-            lock (this.xkjpx) {
-              this.wnmcu.Remove(((object) (operation)));
+            lock (this.sessionLock) {
+              this.runningOperations.Remove(((object) (operation)));
             }
           }
 
@@ -752,8 +752,8 @@ namespace Rebex.Net {
         }
         finally {
           if (createdOperation) {
-            lock (this.xkjpx) {
-              this.wnmcu.Remove(((object) (operation)));
+            lock (this.sessionLock) {
+              this.runningOperations.Remove(((object) (operation)));
             }
           }
 
@@ -808,7 +808,7 @@ namespace Rebex.Net {
         bool createdOperation = false;
         draralor.oqkzr channel;
 
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;
@@ -816,7 +816,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.wnmcu.Add(((object) (operation)));
+            this.runningOperations.Add(((object) (operation)));
           }
 
           if ((path == null)) {
@@ -887,8 +887,8 @@ namespace Rebex.Net {
         finally {
 
           if ((createdOperation)) {
-            lock (this.xkjpx) {
-              this.wnmcu.Remove(((object) (operation)));
+            lock (this.sessionLock) {
+              this.runningOperations.Remove(((object) (operation)));
             }
           }
 
@@ -916,7 +916,7 @@ namespace Rebex.Net {
         var createdOperation = false;
         draralor.oqkzr channel;
 
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;
@@ -924,7 +924,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.wnmcu.Add(((object) (operation)));
+            this.runningOperations.Add(((object) (operation)));
           }
 
           if ((path == null)) {
@@ -1001,8 +1001,8 @@ namespace Rebex.Net {
         finally {
 
           if ((createdOperation)) {
-            lock (this.xkjpx) {
-              this.wnmcu.Remove(((object) (operation)));
+            lock (this.sessionLock) {
+              this.runningOperations.Remove(((object) (operation)));
             }
           }
 
@@ -1071,7 +1071,7 @@ namespace Rebex.Net {
       try {
         draralor.oqkzr channel;
 
-        lock (this.xkjpx) {
+        lock (this.sessionLock) {
           this.uzjzu();
 
           channel = this.hmrxj;

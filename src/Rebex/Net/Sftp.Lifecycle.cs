@@ -13,8 +13,8 @@ namespace Rebex.Net
     {
         #region fields
 
-        private readonly ArrayList wnmcu = new ArrayList();
-        private object xkjpx = new object();
+        private readonly ArrayList runningOperations = new ArrayList();
+        private object sessionLock = new object();
         private Encoding tfmst = EncodingTools.Default;
         private int bjvwg = 60000;
 
@@ -555,12 +555,12 @@ namespace Rebex.Net
 
         /// <summary>
         /// Only the state swap is locked. The state event is raised after the lock is released, so
-        /// handlers run without holding xkjpx.
+        /// handlers run without holding sessionLock.
         /// </summary>
         private void ljedt(SftpState newState, OperationState context)
         {
             SftpState oldState;
-            lock (xkjpx)
+            lock (sessionLock)
             {
                 // Disposed is final: once it is set, no further transition or event happens.
                 // Setting the current state again raises nothing.
@@ -635,7 +635,7 @@ namespace Rebex.Net
             SftpState state;
             // The state is switched to Disposed under the lock first, so ljedt ignores any later
             // transition, including the Disconnected one from donoc.
-            lock (xkjpx)
+            lock (sessionLock)
             {
                 state = aghqa;
                 if (state != SftpState.Disposed)
@@ -804,12 +804,12 @@ namespace Rebex.Net
         }
 
         /// <summary>
-        /// Resets connection and session fields to their initial values under xkjpx. It is used by
+        /// Resets connection and session fields to their initial values under sessionLock. It is used by
         /// the constructor, Dispose and donoc, and it does not change aghqa.
         /// </summary>
         private void vkbcm()
         {
-            lock (xkjpx)
+            lock (sessionLock)
             {
                 bkhlv = null;
                 iimug = false;

@@ -280,7 +280,7 @@ namespace Rebex.Net
 				return target;
 			});
 
-			lock (xkjpx)
+			lock (sessionLock)
 			{
 				pzwuk = resolved;
 			}
@@ -311,7 +311,7 @@ namespace Rebex.Net
 			try
 			{
 				oqkzr channel;
-				lock (xkjpx)
+				lock (sessionLock)
 				{
 					uzjzu();
 					channel = hmrxj;
@@ -442,7 +442,7 @@ namespace Rebex.Net
 		/// </summary>
 		private SocketException InternalCheckSocketConnected()
 		{
-			lock (xkjpx)
+			lock (sessionLock)
 			{
 				kospq();
 			}
@@ -529,7 +529,7 @@ namespace Rebex.Net
 		/// <returns>An <see cref="SftpConnectionState"/> object, representing current network state.</returns>
 		public SftpConnectionState GetConnectionState()
 		{
-			lock (xkjpx)
+			lock (sessionLock)
 			{
 				// a session not connected or disposed is not probed
 				if (!nkdno || aghqa == SftpState.Disposed)
@@ -597,7 +597,7 @@ namespace Rebex.Net
 		/// </summary>
 		internal void fzzli(TransferAction action, OperationState context, scqtq source, string targetPath, TransferMethod method, MoveMode moveMode, LinkProcessingMode linkMode, ActionOnExistingFiles existingFiles)
 		{
-			lock (xkjpx)
+			lock (sessionLock)
 			{
 				uzjzu();
 			}
@@ -609,7 +609,7 @@ namespace Rebex.Net
 		/// </summary>
 		private SftpItemCollection dbepx(OperationState context, scqtq source)
 		{
-			lock (xkjpx)
+			lock (sessionLock)
 			{
 				uzjzu();
 			}
