@@ -48,7 +48,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.runningOperations.Add(((object) (operation)));
+            this.runningOperations.Add(operation);
           }
 
           remotePath = this.szdrj(remotePath);
@@ -104,7 +104,7 @@ namespace Rebex.Net {
               if ((item != null)) {
                 totalLength = item.Length;
 
-                ((draralor.kblkh) (progress.Item)).nliwa(((long) (totalLength)));
+                ((draralor.kblkh) (progress.Item)).nliwa(totalLength);
               }
             }
           }
@@ -233,12 +233,12 @@ namespace Rebex.Net {
                   emptyReadCount++;
 
                   if ((emptyReadCount > 8)) {
-                    this.labne(((Rebex.LogLevel) (20)), "Info", "Server is unable to read a block of data at offset {1}.", ((object) (request.tqffh)), ((object) (request.yegnw)));
+                    this.labne(Rebex.LogLevel.Debug, "Info", "Server is unable to read a block of data at offset {1}.", request.tqffh, request.yegnw);
 
                     output.pllox = true;
 
                     throw new Rebex.Net.SftpException("Unable to read file data", (Rebex.Net.SftpException) null,
-                      Rebex.Net.SftpExceptionStatus.ServerProtocolViolation, ((long) (transferred)));
+                      Rebex.Net.SftpExceptionStatus.ServerProtocolViolation, transferred);
                   }
                 }
               }
@@ -291,7 +291,7 @@ namespace Rebex.Net {
                 if ((requests.Count > 0)) {
                   bool first = true;
 
-                  this.labne(((Rebex.LogLevel) (20)), "Info", "Waiting for {0} outstanding read requests to arrive.", ((object) (requests.Count)));
+                  this.labne(Rebex.LogLevel.Debug, "Info", "Waiting for {0} outstanding read requests to arrive.", requests.Count);
                   
                   while (requests.Count > 0) {
                     request = ((draralor.yprqf) (requests.Dequeue()));
@@ -334,7 +334,7 @@ namespace Rebex.Net {
           // caller stays registered.
           if (createdOperation) {
             lock (this.sessionLock) {
-              this.runningOperations.Remove(((object) (operation)));
+              this.runningOperations.Remove(operation);
             }
           }
 
@@ -343,7 +343,7 @@ namespace Rebex.Net {
           // below.
           if ((requests.Count > 0)) {
 
-            this.labne(((Rebex.LogLevel) (20)), "Info", "Waiting for {0} outstanding read requests to arrive.", ((object) (requests.Count)));
+            this.labne(Rebex.LogLevel.Debug, "Info", "Waiting for {0} outstanding read requests to arrive.", requests.Count);
 
             while (requests.Count > 0) {
               draralor.yprqf outstanding = ((draralor.yprqf) (requests.Dequeue()));
@@ -552,7 +552,7 @@ namespace Rebex.Net {
         } /* lock */
       }
 
-      this.labne(((Rebex.LogLevel) (20)), "Info", "Item: {0}", ((object) (name)));
+      this.labne(Rebex.LogLevel.Debug, "Info", "Item: {0}", name);
 
       item.uktcc(this.exjhx, this.Settings.TreatUnknownItemsAsFiles);
 
@@ -606,7 +606,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.runningOperations.Add(((object) (operation)));
+            this.runningOperations.Add(operation);
           }
 
           if ((path == null)) {
@@ -671,7 +671,7 @@ namespace Rebex.Net {
 
           if (createdOperation) {
             lock (this.sessionLock) {
-              this.runningOperations.Remove(((object) (operation)));
+              this.runningOperations.Remove(operation);
             }
           }
 
@@ -715,10 +715,10 @@ namespace Rebex.Net {
                 // entry is logged and dropped; otherwise the listing fails with
                 // ServerProtocolViolation.
                 if ((items.Contains(item.Path))) {
-                  this.labne(((Rebex.LogLevel) (30)), "Info", "Duplicate item encountered: \'{0}\'.", ((object) (item.Path)));
+                  this.labne(Rebex.LogLevel.Info, "Info", "Duplicate item encountered: \'{0}\'.", item.Path);
 
                   if ((!this.ytitm.SkipDuplicateItems)) {
-                    throw new Rebex.Net.SftpException(draralor.licmh.cubxy("Duplicate item \'{0}\' encountered.", ((object) (item.Name))), Rebex.Net.SftpExceptionStatus.ServerProtocolViolation);
+                    throw new Rebex.Net.SftpException(draralor.licmh.cubxy("Duplicate item \'{0}\' encountered.", item.Name), Rebex.Net.SftpExceptionStatus.ServerProtocolViolation);
                   }
                 }
                 else {
@@ -753,7 +753,7 @@ namespace Rebex.Net {
         finally {
           if (createdOperation) {
             lock (this.sessionLock) {
-              this.runningOperations.Remove(((object) (operation)));
+              this.runningOperations.Remove(operation);
             }
           }
 
@@ -816,7 +816,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.runningOperations.Add(((object) (operation)));
+            this.runningOperations.Add(operation);
           }
 
           if ((path == null)) {
@@ -873,7 +873,7 @@ namespace Rebex.Net {
               proceed = this.zbwtg(out skip, item, line, operation, itemRegex);
 
               if (!skip) {
-                lines.Add(((object) (line)));
+                lines.Add(line);
               }
 
               if (proceed == false) {
@@ -888,7 +888,7 @@ namespace Rebex.Net {
 
           if ((createdOperation)) {
             lock (this.sessionLock) {
-              this.runningOperations.Remove(((object) (operation)));
+              this.runningOperations.Remove(operation);
             }
           }
 
@@ -924,7 +924,7 @@ namespace Rebex.Net {
           if ((operation == null)) {
             createdOperation = true;
             operation = new OperationState(null);
-            this.runningOperations.Add(((object) (operation)));
+            this.runningOperations.Add(operation);
           }
 
           if ((path == null)) {
@@ -987,7 +987,7 @@ namespace Rebex.Net {
               proceed = this.zbwtg(out skip, item, item.Name, operation, itemRegex);
 
               if (!skip) {
-                  names.Add(((object) (item.Name)));
+                  names.Add(item.Name);
               }
 
               if (proceed == false) {
@@ -1002,7 +1002,7 @@ namespace Rebex.Net {
 
           if ((createdOperation)) {
             lock (this.sessionLock) {
-              this.runningOperations.Remove(((object) (operation)));
+              this.runningOperations.Remove(operation);
             }
           }
 
