@@ -886,10 +886,8 @@ namespace draralor
             int lastIndex, lastInner;
             FindPosition(_count - 1, out lastIndex, out lastInner);
 
-            // The offset returned is the inner start within the first piece. That piece is itself
-            // contiguous, so this is taken as its start in the shared array.
-            offset = firstInner;
-            int? expectedOffset = firstInner;
+            // The offset returned is where the first non-empty piece starts in the shared array.
+            int? expectedOffset = null;
             T[] current = null;
 
             for (int i = firstIndex; i <= lastIndex; i++)
@@ -916,7 +914,7 @@ namespace draralor
                     // starts at the expected position. The first piece sets both.
                     if (current == null || ReferenceEquals(current, subArray))
                     {
-                        if (i == firstIndex || subView.ymzvh == expectedOffset)
+                        if (current == null || subOffset == expectedOffset)
                             accepted = true;
                     }
                 }
@@ -928,9 +926,11 @@ namespace draralor
                     return false;
                 }
 
+                if (current == null)
+                    offset = subOffset;
                 current = subArray;
                 array = subArray;
-                expectedOffset = expectedOffset + subView.pgxxk;
+                expectedOffset = subOffset + subView.pgxxk;
             }
 
             return true;
