@@ -273,9 +273,9 @@ namespace draralor
 
 		private static mmylx<hutcq> CreateRecordInfo(DecryptedRecord record, emmst header, dzieq<byte> restBlob, dzieq<byte> data)
 		{
-			// The raw span length is computed from the message length, so for encrypted records it
-			// may differ from the bytes actually consumed.
-			return new hutcq(drsad.bpqja, data.vwwze(0, 5 + record.Message.pgxxk),
+			// The raw span is the header and the whole record as received, so for encrypted records
+			// it ends where the rest blob starts.
+			return new hutcq(drsad.bpqja, data.vwwze(0, 5 + header.OuterLength),
 				record.Message, restBlob, record.WireContentType, record.WasContentEncrypted, header, 0);
 		}
 

@@ -116,12 +116,41 @@ namespace Networking.Tests
 			var joined = new dzieq<byte>(whole, 0, 2).nfwub(new dzieq<byte>(whole, 2, 2));
 			Assert.False(joined.tlnye);
 			Assert.Same(whole, joined.dxivr());
+			// also where the first piece starts past the array's start
+			Assert.Equal(new byte[] { 8, 7 }, new dzieq<byte>(new dzieq<byte>(whole, 1, 2)).tqjbi());
+			var shifted = new dzieq<byte>(whole, 1, 1).nfwub(new dzieq<byte>(whole, 2, 2));
+			Assert.False(shifted.tlnye);
+			Assert.Equal(new byte[] { 8, 7, 6 }, shifted.tqjbi());
 
 			// copying into a chained target writes through to every piece
 			var target = new dzieq<byte>(new dzieq<byte>(new byte[2]), new dzieq<byte>(new byte[3]));
 			chain.vwwze(1, 5).nfxdp(target);
 			Assert.Equal(new byte[] { 1, 2, 3, 4, 6 }, target.tqjbi());
 			Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 6, 7, 8, 5 }, chain.pblcs(dzieq<byte>.pklaw).nfwub(new byte[] { 5 }).tqjbi());
+		}
+
+		// A writer's fault reaches the caller of WriteToAsync, and nothing is consumed.
+		[Fact]
+		public async System.Threading.Tasks.Task GrowingBufferWriteToAsyncPassesTheWritersFault()
+		{
+			var buffer = new GrowingBuffer<byte>(16);
+			buffer.Produce(3);
+			await Assert.ThrowsAsync<IOException>(() => buffer.WriteToAsync(segment => System.Threading.Tasks.Task.FromException<int>(new IOException())));
+			Assert.Equal(3, buffer.Count);
+		}
+
+		// An operation disposed while it runs still completes and calls back.
+		[Fact]
+		public void AsyncOperationDisposedWhileRunningCallsBack()
+		{
+			using var release = new System.Threading.ManualResetEventSlim();
+			using var calledBack = new System.Threading.ManualResetEventSlim();
+			Func<int> work = () => { release.Wait(); return 1; };
+			var operation = new ammef("Work", work, result => calledBack.Set(), null);
+			operation.qpagj();
+			operation.Dispose();
+			release.Set();
+			Assert.True(calledBack.Wait(10000));
 		}
 
 		[Fact]
