@@ -223,9 +223,9 @@ namespace draralor
 			if (!IsInitialized)
 				ywjvt.yavjm<wldjl>();
 
-			// The empty instance serializes as a zero-length payload with no length fields.
+			// The empty instance serializes as a zero extension length with no list.
 			if (this.serverNames.hgfpu)
-				return new hntcv<wldjl>(hvxvq.fwdut, this, stream => { }, (ushort)0);
+				return new hntcv<wldjl>(hvxvq.fwdut, this, stream => stream.wmfah(EmptyExtensionLength), (ushort)0);
 
 			dzieq<rieji> names = upuve;
 			// For example, a single name of 11 characters gives 1 + 2 + 11 = 14 for the list and
