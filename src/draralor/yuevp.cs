@@ -184,7 +184,7 @@ namespace draralor
                 startAt = 1;
             }
 
-            // Index 0 holds the root and is never removed by "." or "..".
+            // With a root, index 0 holds it and is never removed by "." or "..".
             for (int i = startAt; i < names.Count; i++)
             {
                 string accessor = names[i];
@@ -198,10 +198,11 @@ namespace draralor
                         i--;
                         break;
                     case "..":
-                        // ".." removes itself and the previous segment only from index 2 on, so at
-                        // index 1 it is simply dropped and never climbs above the first entry;
-                        // e.g. names "C:", "a", "..", "b" becomes "C:", "b".
-                        if (i > 1)
+                        // ".." removes itself and the previous segment when there is one after the
+                        // root, else it is simply dropped and never climbs above the root;
+                        // e.g. names "C:", "a", "..", "b" becomes "C:", "b", and "a", "..", "b"
+                        // becomes "b".
+                        if (i > startAt)
                         {
                             names.RemoveRange(i - 1, 2);
                             i -= 2;

@@ -245,6 +245,7 @@ namespace Networking.Tests
 			Assert.Equal("D:\\x", windows.lyxgp("C:\\a", "D:\\x"));
 			Assert.Equal("C:\\x", windows.lyxgp("C:\\", "..\\..\\x"));
 			Assert.Equal("\\C:", windows.lyxgp("C:\\a", ".."));
+			Assert.Equal("b", windows.lyxgp("a", "..\\b"));
 			Assert.Equal("a\\b", windows.vqkgh("a/b"));
 			Assert.True(windows.IsPathRooted("x:y"));
 			Assert.Equal(hjvfm.recou, Assert.Throws<pvqtw>(() => windows.lyxgp("C:\\a", "b|c")).Status);
