@@ -281,7 +281,7 @@ namespace draralor
 		/// Passes the data in the buffer to an asynchronous writer routine and removes as many items as it reports.
 		/// </summary>
 		/// <param name="writer">Routine that reads from the head of the buffer and returns the number of items it took.</param>
-		public async void WriteToAsync(aqode<T> writer)
+		public async Task WriteToAsync(aqode<T> writer)
 		{
 			// The segment refers to the current array, so the buffer must not be resized,
 			// compacted or disposed until the writer's task completes.
