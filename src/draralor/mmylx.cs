@@ -164,17 +164,18 @@ namespace draralor
         }
 
         /// <summary>
-        /// Only the other result's kind is tested; an error result compared with a value result
-        /// falls back to comparing the value fields or the error fields on their own.
+        /// An error result never equals a value result; two errors compare their error fields, two
+        /// values their value fields.
         /// </summary>
         public bool Equals(mmylx<T> other)
         {
             return
-                !other.qmtpb
+                _isError == other._isError &&
+                (!other.qmtpb
                     ?
                     Equals(_error, other._error)
                     :
-                    EqualityComparer<T>.Default.Equals(_value, other._value);
+                    EqualityComparer<T>.Default.Equals(_value, other._value));
         }
 
         /// <summary>
