@@ -106,17 +106,15 @@ namespace draralor
             }
 
             // This is a second switch, so a value the finite-field switch did not catch lands
-            // here. bhzne maps to None just like an unknown group, because only the four groups
-            // above map to ECDHE.
+            // here. The elliptic-curve groups map to ECDHE, an unknown group to None.
             switch (group)
             {
                 case hyeyu.owcaa:
                 case hyeyu.dhpqj:
                 case hyeyu.lkeoh:
                 case hyeyu.ceivw:
-                    return Rebex.Net.TlsKeyExchangeAlgorithm.ECDHE;
                 case hyeyu.bhzne:
-                    return Rebex.Net.TlsKeyExchangeAlgorithm.None;
+                    return Rebex.Net.TlsKeyExchangeAlgorithm.ECDHE;
                 default:
                     return Rebex.Net.TlsKeyExchangeAlgorithm.None;
             }
