@@ -147,6 +147,7 @@ namespace draralor
 			// Closing the TLS socket also covers the plain socket under it, so only one of the two
 			// is closed.
 			gmkjd.Close();
+			gmkjd = null;
 			uuqbl = null;
 		}
 		else if (uuqbl != null)
@@ -592,9 +593,9 @@ namespace draralor
 			{
 				uuqbl.Send(buffer, offset, count, System.Net.Sockets.SocketFlags.None);
 			}
-			// cyuuj counts bytes handed to the socket, and in block mode that includes
-			// the 3-byte headers.
-			cyuuj += count;
+			// cyuuj counts the file's bytes: in block mode each send carries one 3-byte header,
+			// which is left out.
+			cyuuj += xgony == FtpTransferMode.Block ? count - 3 : count;
 			tiqtd.yxgjh();
 		}
 		catch (System.Net.Sockets.SocketException ex)
