@@ -295,12 +295,12 @@ namespace draralor
             dzieq<byte> truncatedClientHello = clientHello.sfuvy;
 
             // Only the last client opening message of type 1 is swapped for its truncated form;
-            // every other message contributes the context transcript bytes instead.
+            // every other message contributes its own transcript bytes.
             dzieq<byte> success = okmqc().Aggregate(dzieq<byte>.pklaw,
                 (dzieq<byte> transcript, sbnsj message) =>
                     message.wqnfw.oaakm == (wiesh)1 && message.Equals((object)clientHello)
                         ? qyepl.eknah(transcript, truncatedClientHello)
-                        : qyepl.eknah(transcript, context.mczsf));
+                        : qyepl.eknah(transcript, message.mczsf));
             return success;
         }
 
