@@ -242,7 +242,7 @@ namespace Rebex.Net
 					n = baseStream.Read(packet, 0, n);
 					// With a known length, the stream ending early means fewer bytes exist than
 					// were announced in the header.
-					if (n == 0)
+					if (n == 0 && length >= 0)
 					{
 						throw new ScpException("Local file changed while uploading.", ScpExceptionStatus.OperationFailure);
 					}
