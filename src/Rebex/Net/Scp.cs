@@ -1366,11 +1366,11 @@ namespace Rebex.Net
                     channel = StartScp(ScpMode.Upload, target, true, false, state);
                 }
 
-                CheckResponse(channel.ReadResponse());
-
-                ScpUploader uploader = new ScpUploader(this, channel, state);
                 try
                 {
+                    CheckResponse(channel.ReadResponse());
+
+                    ScpUploader uploader = new ScpUploader(this, channel, state);
                     uploader.Upload(localPath, remotePath);
                 }
                 finally
