@@ -260,9 +260,12 @@ namespace draralor
             finally
             {
                 // The flag and the event are set before the callback, so the callback sees
-                // IsCompleted true and can call End without blocking.
+                // IsCompleted true and can call End without blocking. After Dispose there is no
+                // event to set.
                 System.Threading.Interlocked.Exchange(ref completedFlag, 1);
-                completedEvent.Set();
+                System.Threading.ManualResetEvent completed = completedEvent;
+                if (completed != null)
+                    completed.Set();
 
                 if (userCallback != null)
                     userCallback(this);
